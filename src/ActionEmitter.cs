@@ -1,0 +1,15 @@
+using Svelto.ServiceLayer;
+
+internal abstract class ActionEmitter<T0, T1> : zq
+{
+    private System.Action<T0, T1> _callback;
+    protected ActionEmitter() { }
+    public void SetCallback(System.Action<T0, T1> callback)
+    {
+        _callback = callback;
+    }
+    protected void Emit(T0 first, T1 second)
+    {
+        _callback.Invoke(first, second);
+    }
+}

@@ -1,0 +1,33 @@
+internal sealed class ApplyItemCommand3 : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
+{
+  private ItemRequestData _data;
+  private CoreEventBus _inventory;
+  public ApplyItemCommand3()
+  {
+  }
+
+  [Svelto.IoC.Inject]
+  public CoreEventBus Inventory
+  {
+    private get
+    {
+      return _inventory;
+    }
+
+    set
+    {
+      _inventory = value;
+    }
+  }
+
+  public Svelto.Command.ICommand Inject(object dependency)
+  {
+    _data = dependency as ItemRequestData;
+    return this;
+  }
+
+  public void Execute()
+  {
+    Inventory.ApplyItem(_data.Item);
+  }
+}

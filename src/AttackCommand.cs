@@ -1,0 +1,100 @@
+using Svelto.Command;
+using Svelto.ServiceLayer;
+using Svelto.IoC;
+
+internal sealed class AttackCommand : ICommand, IInjectableCommand
+{
+    private ActionData actionData;
+    private MachineDestructionEffects targets;
+    private ItemCalculator modules;
+    private WeaponFireDispatcher dispatcher;
+    private TimedEffectScheduler attacker;
+    private TargetIndexTable validator;
+
+    public AttackCommand()
+    {
+    }
+
+    [Inject]
+    public MachineDestructionEffects Targets
+    {
+        private get
+        {
+            return targets;
+        }
+        set
+        {
+            targets = value;
+        }
+    }
+
+    [Inject]
+    public ItemCalculator Modules
+    {
+        private get
+        {
+            return modules;
+        }
+        set
+        {
+            modules = value;
+        }
+    }
+
+    [Inject]
+    public WeaponFireDispatcher Dispatcher
+    {
+        private get
+        {
+            return dispatcher;
+        }
+        set
+        {
+            dispatcher = value;
+        }
+    }
+
+    [Inject]
+    public TimedEffectScheduler Attacker
+    {
+        private get
+        {
+            return attacker;
+        }
+        set
+        {
+            attacker = value;
+        }
+    }
+
+    [Inject]
+    public TargetIndexTable Validator
+    {
+        private get
+        {
+            return validator;
+        }
+        set
+        {
+            validator = value;
+        }
+    }
+
+    public ICommand Inject(object a)
+    {
+        actionData = (a as ActionData);
+        return this;
+    }
+
+    public void Execute()
+    {
+        if (!Validator.Contains(TargetType.Player, actionData.org))
+        {
+            return;
+        }
+        Attacker.RemovePrimaryEffect(actionData, TargetType.TeamBase);
+        var result = Modules.mdf(TargetType.TeamBase, actionData.orl(), actionData.org, actionData.orj);
+        Targets.ProcessTargets(result, actionData.org, actionData.orh, TargetType.TeamBase);
+        Dispatcher.FireWeapon(TargetType.TeamBase, actionData.orj[0], false, actionData.orh, actionData.org, actionData.ori);
+    }
+}

@@ -1,0 +1,4 @@
+internal sealed class BinaryPayload
+{
+    public byte[] payload;
+}

@@ -1,0 +1,6 @@
+internal sealed class BinaryPayload2
+{
+	public BinaryPayload2(byte[] data)
+	{
+	}
+}

@@ -1,0 +1,132 @@
+/*
+ * Contracts for building robots from cubes: a cube collection that places, spawns, removes and
+ * clears cubes on a grid and notifies listeners of each change, a holder of the selected cube and
+ * its rotation, an editor cube factory, placement data, cube categories and faces, fabric parts
+ * arranged as a parent-child tree, and small modifier and fire records.
+ */
+using System;
+using UnityEngine;
+
+internal interface CubeCollection
+{
+    void AddCubeAddedListener(Action<CubeData> listener);
+    void AddCubeRemovedListener(Action<CubeData> listener);
+    void AddCubeHoveredListener(Action<CubeData> listener);
+    void AddCubeClickedListener(Action<CubeData> listener);
+    void AddWorldClearedListener(Action listener);
+    void AddWorldResetListener(Action listener);
+    /// <summary>
+    /// CanPlaceCube works from a raycast hit, while the TryPlaceCube overloads take an explicit
+    /// grid location; the four-argument overload omits the direction.
+    /// </summary>
+    bool CanPlaceCube(RaycastHit hit, CubeTypeID type);
+    bool TryPlaceCube(Int3 gridLocation, Int3 direction, Vector3 position, CubeTypeID type, CubePlacementSource source);
+    bool TryPlaceCube(Int3 gridLocation, Vector3 position, CubeTypeID type, CubePlacementSource source);
+    /// <summary>
+    /// Returns the created GameObject; this overload takes type and rotation directly, the next
+    /// takes an ICubeHolder, which exposes a selected type and rotation, in their place.
+    /// </summary>
+    GameObject SpawnCube(Int3 gridLocation, Int3 direction, Vector3 position, CubeTypeID type, int rotation, CubePlacementSource source);
+    GameObject SpawnCube(Int3 gridLocation, Int3 direction, Vector3 position, ICubeHolder cubeHolder, CubePlacementSource source);
+    void RemoveCube(CubeData cube);
+    void AddCube(CubeData cube);
+    void ClearCubes();
+    void ResetWorld();
+    void SaveWorld();
+    void LoadMachine(MachineModel model);
+}
+
+public interface ICubeHolder
+{
+    event Action<CubeTypeID> OnCubeSelectedChanged;
+    CubeTypeID selectedCubeID { get; set; }
+    int currentRotation { get; set; }
+}
+
+public interface IEditorCubeFactory : ICubeFactory
+{
+    GameObject BuildStaticCube(CubeTypeID type, Vector3 position, Quaternion rotation, TargetType targetType);
+    GameObject BuildDummyCube(CubeTypeID type, bool visible);
+}
+
+public struct CubePlacedData
+{
+    public Byte3 gridLocation;
+    public Quaternion rotation;
+}
+
+public enum CubeCategory
+{
+    None,
+    Chassis,
+    Driving,
+    Special,
+    Hardware,
+    Cosmetic,
+}
+
+public enum CubeFace
+{
+    Up,
+    Down,
+    Front,
+    Back,
+    Right,
+    Left,
+    Other,
+}
+
+internal interface IFabricPart
+{
+    float GetRadius();
+    double GetWeight();
+    Bounds GetBounds();
+    IFabricPart GetRoot();
+    void CopyFrom(IFabricPart other);
+    bool IsLocked();
+    bool IsEnabled();
+    System.Collections.Generic.List<FabricChild> GetChildren();
+    IFabricPart GetParent();
+    IFabricPart GetOwner();
+    void Reset();
+    void Clear();
+    IFabricPart Attach(IFabricPart part);
+    IFabricPart Detach(IFabricPart part);
+    bool HasChildren();
+    void SetVisible(bool visible);
+}
+
+internal interface IFunctionalsToggle
+{
+    void SetFunctionalsEnabled(bool enabled);
+}
+
+internal interface IUpgradeable
+{
+    void Upgrade(float amount);
+}
+
+internal interface IRadiusProvider
+{
+    float GetRadiusMultiplier();
+}
+
+internal interface ShieldComponent
+{
+    bool isEnemy { get; }
+    void EnableShield(bool enable);
+}
+
+internal struct TypeModifier
+{
+    public ModifierKind Kind;
+    public int Value;
+}
+
+internal struct FireRequest
+{
+    public int SlotId;
+    public Byte3 Location;
+    public int Amount;
+    public bool IsLocked;
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Svelto.Context;
+using Svelto.ES.Legacy;
+using Svelto.IoC;
+using Svelto.Ticker;
+using UnityEngine;
+
+internal sealed class CharacterInputComponent3 : ComponentBase2, IAuthorityComponent, IInputComponent, IWaitForFrameworkDestruction, IComponent, ITickable, ITickableBase
+{
+	private bqp activeInput;
+
+	private Dictionary<bqp, GameObject> avatarInputs = new Dictionary<bqp, GameObject>();
+
+	private Action<ml, float> inputChanged = delegate(ml s, float f)
+	{
+	};
+
+	[Inject]
+	public MachineSetup WorldEvents { private get; set; }
+
+	[Inject]
+	public AudioSettings InputDataSource { private get; set; }
+
+	[MethodImpl(MethodImplOptions.Synchronized)]
+	public void AddInputHandler(Action<ml, float> handler)
+	{
+		this.inputChanged = (Action<ml, float>)Delegate.Combine(this.inputChanged, handler);
+	}
+
+	[MethodImpl(MethodImplOptions.Synchronized)]
+	public void RemoveInputHandler(Action<ml, float> handler)
+	{
+		this.inputChanged = (Action<ml, float>)Delegate.Remove(this.inputChanged, handler);
+	}
+
+	public float GetActiveScale()
+	{
+		if (this.activeInput != null)
+		{
+			return this.activeInput.aawk();
+		}
+		return 1f;
+	}
+
+	public void OnDependenciesInjected()
+	{
+		this.WorldEvents.AddBuiltListener(new Action<GameObject, MachineSetupData, bool>(this.OnAvatarBuilt));
+	}
+
+	public void OnFrameworkDestroyed()
+	{
+		if (this.WorldEvents != null)
+		{
+			this.WorldEvents.RemoveBuiltListener(new Action<GameObject, MachineSetupData, bool>(this.OnAvatarBuilt));
+		}
+		foreach (KeyValuePair<bqp, GameObject> current in this.avatarInputs)
+		{
+			current.Key.aawl();
+		}
+	}
+
+	public void HandleCharacterInput(InputCharacterData data)
+	{
+		if (this.activeInput != null)
+		{
+			this.activeInput.aawm(data);
+		}
+	}
+
+	public void Tick(float dt)
+	{
+		bool flag = true;
+		GameObject gameObject;
+		if (this.activeInput != null && this.avatarInputs.TryGetValue(this.activeInput, out gameObject) && gameObject.activeInHierarchy)
+		{
+			flag = false;
+		}
+		if (flag)
+		{
+			foreach (KeyValuePair<bqp, GameObject> current in this.avatarInputs)
+			{
+				if (current.Value.activeInHierarchy)
+				{
+					this.activeInput = current.Key;
+					break;
+				}
+			}
+		}
+	}
+
+	private void OnAvatarBuilt(GameObject avatarGameObject, MachineSetupData behaviours, bool isLocalAvatar)
+	{
+		bqp input = new bqp(avatarGameObject, this.inputChanged, this.InputDataSource.IsVibrationEnabled());
+		if (isLocalAvatar)
+		{
+			this.activeInput = input;
+		}
+		this.avatarInputs[input] = avatarGameObject;
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using Svelto.Context;
+using Svelto.ES.Legacy;
+using UnityEngine;
+
+internal sealed class CharacterInputHandler : IAuthorityComponent, IInputListener, IInputComponent, IComponent
+{
+    public CharacterInputHandler()
+    {
+    }
+    
+    public void AddCharacterInputListener(Action<InputCharacterData> listener)
+    {
+        _inputEvent += listener;
+    }
+    
+    public void RemoveCharacterInputListener(Action<InputCharacterData> listener)
+    {
+        _inputEvent -= listener;
+    }
+    
+    public void HandleCharacterInput(InputCharacterData inputData)
+    {
+        _inputEvent(inputData);
+    }
+    
+    private Action<InputCharacterData> _inputEvent;
+}

@@ -1,0 +1,73 @@
+using System;
+
+#pragma warning disable 162, 219, 414
+internal sealed class OverclockerLevelEvents {
+	public Action<int, uint, OverclockerLevelData> LevelChanged = delegate {
+	};
+
+	public void Notify(int playerId, uint level, OverclockerLevelData data) {
+		LevelChanged(playerId, level, data);
+	}
+}
+
+internal sealed class ResetOnSignal : ComponentBase2, Svelto.Context.IWaitForFrameworkDestruction {
+	private GarageController2 _tickerSource;
+	private SaveController _eventSource;
+	private ChatController _resetTarget;
+
+	[Svelto.IoC.Inject]
+	internal GarageController2 TickerSource
+	{
+		private get	{
+			return _tickerSource;
+		}
+		set
+		{
+			_tickerSource = value;
+		}
+	}
+
+	[Svelto.IoC.Inject]
+	internal SaveController EventSource
+	{
+		private get	{
+			return _eventSource;
+		}
+		set
+		{
+			_eventSource = value;
+		}
+	}
+
+	[Svelto.IoC.Inject]
+	internal ChatController ResetTarget
+	{
+		private get	{
+			return _resetTarget;
+		}
+		set
+		{
+			_resetTarget = value;
+		}
+	}
+
+	public void OnDependenciesInjected() {
+		TickerSource.AddMachineChangedListener(new Action(RefreshChat));
+		TickerSource.AddMachineLoadedListener(new Action(RefreshChat));
+		EventSource.AddSavedHandler(new Action<uint>(RefreshChat));
+	}
+
+	public void OnFrameworkDestroyed() {
+		TickerSource.RemoveMachineChangedListener(new Action(RefreshChat));
+		TickerSource.RemoveMachineLoadedListener(new Action(RefreshChat));
+		EventSource.RemoveSavedHandler(new Action<uint>(RefreshChat));
+	}
+
+	private void RefreshChat() {
+		ResetTarget.SendCurrentChannelRequest();
+	}
+
+	private void RefreshChat(uint revision) {
+		ResetTarget.SendCurrentChannelRequest();
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * Empty marker component that tags a part by its presence.
+ */
+using UnityEngine;
+
+public sealed class CubeCentrePosition : MonoBehaviour
+{
+	public CubeCentrePosition()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public sealed class CubeGridLocation : MonoBehaviour
+{
+    public Byte3 gridLocation;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public sealed class CubeHealthEffects : MonoBehaviour
+{
+}

@@ -1,0 +1,5 @@
+internal sealed class CubeTypeRecord
+{
+    public uint Id;
+    public string Name;
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Runtime.CompilerServices;
+using Svelto.Ticker;
+
+internal sealed class DecayTimer : ITickable, ITickableBase
+{
+	private float remainingTime;
+
+	private float elapsedTime;
+
+	private int direction;
+
+	private bool isRunning;
+
+	private Action<float> onTick = delegate
+	{
+	};
+
+	[MethodImpl(MethodImplOptions.Synchronized)]
+	public void AddTickListener(Action<float> action)
+	{
+		onTick = (Action<float>)Delegate.Combine(onTick, action);
+	}
+
+	[MethodImpl(MethodImplOptions.Synchronized)]
+	public void RemoveTickListener(Action<float> action)
+	{
+		onTick = (Action<float>)Delegate.Remove(onTick, action);
+	}
+
+	public void Start()
+	{
+		direction = GameModeRules.IsStandardMode(AppFlags.syt()) ? 1 : -1;
+		isRunning = true;
+	}
+
+	public void Stop()
+	{
+		isRunning = false;
+	}
+
+	public void SetRemainingTime(float time)
+	{
+		remainingTime = time;
+	}
+
+	public float GetRemainingTime()
+	{
+		return remainingTime;
+	}
+
+	public float GetElapsed()
+	{
+		return elapsedTime;
+	}
+
+	public void Tick(float deltaSec)
+	{
+		if (isRunning)
+		{
+			if (remainingTime > 0f)
+			{
+				remainingTime += deltaSec * direction;
+				if (remainingTime <= 0f)
+				{
+					remainingTime = 0f;
+					Stop();
+				}
+			}
+			elapsedTime += deltaSec;
+		}
+		onTick(remainingTime);
+	}
+}

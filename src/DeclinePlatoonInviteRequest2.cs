@@ -1,0 +1,46 @@
+/*
+ * Sends the Photon operation that declines a platoon invite, with operation code 12 and the
+ * inviter name set by Inject under parameter key 17. On a response the name is dropped from
+ * PlatoonSession.knu. The answer given to SetAnswer, if it has a succeed handler, then receives
+ * the name with the remaining knu entries.
+ */
+using Svelto.ServiceLayer;
+
+internal sealed class DeclinePlatoonInviteRequest2 : NetworkRequestBase, IServiceRequest<string>, IAnswerOnComplete<PlayerNameInfo>, bmq
+{
+	public DeclinePlatoonInviteRequest2() : base(PlatoonOperationCode.DECLINE_PLATOON_INVITE_FAILED, 0) { }
+
+	protected override byte __n801cdac2bb952f7f5cb18769() { return 12; }
+
+	protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
+	{
+		// The name is removed whether or not an answer was set.
+		PlatoonSession.knu.Remove(inviterName);
+
+		var ans = failureAnswer as IServiceAnswer<PlayerNameInfo>;
+		if (ans != null && ans.succeed != null)
+		{
+			var info = new PlayerNameInfo(inviterName, PlatoonSession.knu.ToArray());
+			ans.succeed(info);
+		}
+	}
+
+	protected override ExitGames.Client.Photon.OperationRequest __ndea4260a746937cbab216700()
+	{
+		var request = new ExitGames.Client.Photon.OperationRequest();
+		request.OperationCode = __n801cdac2bb952f7f5cb18769();
+		request.Parameters = new System.Collections.Generic.Dictionary<byte, object>();
+		request.Parameters[17] = inviterName;
+		return request;
+	}
+
+	public void Inject(string name) { inviterName = name; }
+
+	public IServiceRequest SetAnswer(IServiceAnswer<PlayerNameInfo> answer)
+	{
+		failureAnswer = answer;
+		return this;
+	}
+
+	string inviterName;
+}

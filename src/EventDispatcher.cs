@@ -1,0 +1,22 @@
+/*
+ * Sends network events and binds commands to them: payloads go to one peer, listed players, one
+ * client or everyone, or as raw bytes to a generic target, optionally tagged with a NetworkViewID.
+ */
+using NetworkEvents;
+using Svelto.Command;
+
+internal interface EventDispatcher
+{
+    void RegisterCommand(NetworkEvent networkEvent, ICommand command);
+    /// <summary>
+    /// The generic overload limits T to SerializableData subtypes, binding the command together
+    /// with that payload type.
+    /// </summary>
+    void RegisterCommand<T>(NetworkEvent networkEvent, ICommand command) where T : SerializableData;
+    void SendToPeer(NetworkEvent networkEvent, int peerId, SerializableData data);
+    void SendToPlayers(NetworkEvent networkEvent, int[] playerIds, SerializableData data);
+    void Broadcast(NetworkEvent networkEvent, SerializableData data);
+    void SendToClient(NetworkEvent networkEvent, int clientId, SerializableData data);
+    void SendData<T>(NetworkEvent networkEvent, T target, byte[] data);
+    void SendData<T>(NetworkEvent networkEvent, T target, byte[] data, UnityEngine.NetworkViewID viewId);
+}

@@ -1,0 +1,420 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Svelto.DataStructures;
+
+internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
+    LobbyStartTimer lobbyStartTimer;
+    DelayedEventTicker delayedEventTicker;
+    TargetAssignments targetAssignments;
+    public static float sharedCooldown;
+    List<RailGunWeapon> weapons = new List<RailGunWeapon>();
+    FasterList<RailGunWeapon> firingQueue = new FasterList<RailGunWeapon>();
+    RailGunSoundPlayer soundPlayer;
+    FireTimingController.FireState state;
+    float currentChargeTime;
+    float totalChargeTime = 1f;
+    float chargeTimer;
+    int numChargeable = 1;
+    bool isLocalPlayer;
+    int numCharged;
+    float chargeProgress;
+    float nextFireTime;
+    float baseAccuracyDecay;
+    float baseFireDelay;
+    bool wasFirePressed;
+    bool hasStarted;
+    System.Action _onUnitEnded = delegate { };
+    public event System.Action onUnitEnded {
+        add { _onUnitEnded += value; }
+        remove { _onUnitEnded -= value; }
+    }
+    System.Action _onUnitStarted = delegate { };
+    public event System.Action onUnitStarted {
+        add { _onUnitStarted += value; }
+        remove { _onUnitStarted -= value; }
+    }
+    System.Action _onSentryModeFullyCharged = delegate { };
+    System.Action _onSentryModeBroken = delegate { };
+    IMachineControl machineControl;
+    public FireTimingController(Simulation.FireTimingMonoBehaviour fireTiming) {
+        SetReady(false);
+        SetFiring(false);
+        if (GetChargeTimes() == null) {
+            SetChargeTimes(new float[0]);
+        }
+        soundPlayer = fireTiming.arkq;
+        lobbyStartTimer = fireTiming.arkr;
+        delayedEventTicker = fireTiming.arku;
+        targetAssignments = fireTiming.arkt;
+        state = FireTimingController.FireState.AT_REST;
+        baseAccuracyDecay = WeaponAccuracyCalculator.repeatFireWindow;
+        baseFireDelay = GetFireDelay();
+    }
+    public void AddCompleted(System.Action action) {
+        _onSentryModeFullyCharged += action;
+    }
+    public void RemoveCompleted(System.Action action) {
+        _onSentryModeFullyCharged -= action;
+    }
+    public void AddInterrupted(System.Action action) {
+        _onSentryModeBroken += action;
+    }
+    public void RemoveInterrupted(System.Action action) {
+        _onSentryModeBroken -= action;
+    }
+    public void SetMachineControl(IMachineControl control) {
+        machineControl = control;
+    }
+    IMachineControl GetMachineControl() {
+        return machineControl;
+    }
+    static float[] chargeTimes;
+    public static float[] GetChargeTimes() {
+        return chargeTimes;
+    }
+    public static void SetChargeTimes(float[] times) {
+        chargeTimes = times;
+    }
+    static float[] rechargeTimes;
+    public static float[] GetRechargeTimes() {
+        return rechargeTimes;
+    }
+    public static void SetRechargeTimes(float[] times) {
+        rechargeTimes = times;
+    }
+    static float fireDelay;
+    public static float GetFireDelay() {
+        return fireDelay;
+    }
+    public static void SetFireDelay(float delay) {
+        fireDelay = delay;
+    }
+    public float __n13827e5dc25aafd97f8d8a05() {
+        return totalChargeTime;
+    }
+    public void LevelUp(OverclockerLevelData levelData) {
+        WeaponAccuracyCalculator.repeatFireWindow = levelData.railgunAccuracyDecayTime * baseAccuracyDecay;
+        SetFireDelay(baseFireDelay * levelData.railFireDelay);
+    }
+    public int __n0aeaf79b625e478d894283c1() {
+        return weapons.Count;
+    }
+    public int __n7d33fccb5509b3d9d8020825() {
+        if (state == FireTimingController.FireState.SPINNING_UP || state == FireTimingController.FireState.FIRING) {
+            return Mathf.Min(numCharged, firingQueue.Count);
+        }
+        return 0;
+    }
+    public void __n50a38f3980ac055cfd3e99b5(float value) {
+        sharedCooldown = value;
+    }
+    public float __nf2220dee9ddfb90ee8b9ce37() {
+        return sharedCooldown;
+    }
+    public bool __ne2e608c48fca83a3c67a5c2f() {
+        return true;
+    }
+    public bool __nc4d47bdf6f33e13db3029e0b() {
+        return isFiring;
+    }
+    bool isFiring;
+    public void SetFiring(bool value) {
+        isFiring = value;
+    }
+    bool isReady;
+    public bool __n2d09f3c7c09020cfb500c188() {
+        return isReady;
+    }
+    public void SetReady(bool value) {
+        isReady = value;
+    }
+    public float __n43ee81f2142ba2d0b37a6fa8() {
+        if (state == FireTimingController.FireState.AT_REST) {
+            return 0.0f;
+        } else if (state == FireTimingController.FireState.FIRING || state == FireTimingController.FireState.RESTING) {
+            return 1.0f;
+        }
+        return chargeProgress;
+    }
+    public void __nc32be88e9851955d4ba23d67(int playerSlot) {
+        isLocalPlayer = targetAssignments.IsPlayerSlot(playerSlot);
+        delayedEventTicker.SetDuration(this, playerSlot);
+    }
+    public RailGunWeapon GetFirstActiveShot() {
+        if (weapons.Count > 0) {
+            return weapons[0];
+        }
+        return null;
+    }
+    public float ComputeRemainingDelay() {
+        int numUnitsFiring = 0;
+        for (int i = 0; i < weapons.Count; i++) {
+            if (weapons[i].GetState() == FireTimingController.FireState.FIRING) {
+                numUnitsFiring++;
+            }
+        }
+        if (numUnitsFiring == 0) {
+            return totalChargeTime;
+        }
+        int numRemaining = numChargeable - numUnitsFiring;
+        float timeToFully = GetRechargeTimes()[Mathf.Max(0, numRemaining - 1)];
+        for (int i = 1; i < numRemaining; i++) {
+            timeToFully += GetChargeTimes()[i];
+        }
+        return timeToFully;
+    }
+    public void __n5c28685dddfaddf4506ac7fe(WeaponController weapon) {
+        AddWeapon(weapon);
+    }
+    void AddWeapon(WeaponController weapon) {
+        if (weapons.Count == 0) {
+            _onUnitStarted();
+        }
+        weapons.Add(weapon as RailGunWeapon);
+        if (state == FireTimingController.FireState.SPINNING_UP) {
+            firingQueue.Add(weapon as RailGunWeapon);
+        }
+        RefreshWeapons();
+    }
+    public void __n62668b743f962e52650ae23b(WeaponController weapon) {
+        RemoveWeapon(weapon as RailGunWeapon);
+    }
+    void RemoveWeapon(RailGunWeapon weapon) {
+        weapons.Remove(weapon);
+        firingQueue.Remove(weapon);
+        RefreshWeapons();
+        if (__n0aeaf79b625e478d894283c1() <= 0) {
+            _onUnitEnded();
+        }
+    }
+    void RefreshWeapons() {
+        weapons.RemoveAll(weapon => weapon == null);
+        weapons.Sort((first, second) => {
+            int levelA = first.abba.Level;
+            int levelB = second.abba.Level;
+            if (levelA > levelB) {
+                return -1;
+            } else if (levelB > levelA) {
+                return 1;
+            }
+            return 0;
+        });
+        if (__n0aeaf79b625e478d894283c1() <= 0) {
+            state = FireTimingController.FireState.AT_REST;
+            chargeTimer = 0f;
+            for (int i = 0; i < weapons.Count; i++) {
+                soundPlayer.StopCharging(weapons[i].abaz.gameObject);
+                soundPlayer.PlayFullyCharged(weapons[i].abaz.gameObject);
+            }
+        }
+        if (state == FireTimingController.FireState.FIRING && firingQueue.Count <= 0) {
+            state = FireTimingController.FireState.AT_REST;
+        }
+        numChargeable = Mathf.Min(__n0aeaf79b625e478d894283c1(), GetChargeTimes().Length);
+        if (state == FireTimingController.FireState.SPINNING_UP && __n0aeaf79b625e478d894283c1() <= numCharged) {
+            numCharged = __n0aeaf79b625e478d894283c1();
+            StartFiring();
+        }
+        ComputeTotalChargeTime();
+    }
+    void ComputeTotalChargeTime() {
+        var numSpinCounts = Mathf.Min(numChargeable, GetChargeTimes().Length);
+        totalChargeTime = 0.0f;
+        for (int i = 0; i < numSpinCounts; i++) {
+            totalChargeTime += GetChargeTimes()[i];
+        }
+    }
+    public void __n4a35906e29d6d18c8e82ff30(GameObject machine) {
+        if (GetMachineControl() == null) {
+            FindMachineControl(machine);
+        }
+        if (GetMachineControl() == null) {
+            return;
+        }
+        weapons.Remove(null);
+        if (__n0aeaf79b625e478d894283c1() <= 0) {
+            return;
+        }
+        bool hasUnitFired = false;
+        for (int i = 0; i < __n0aeaf79b625e478d894283c1(); i++) {
+            if (weapons[i].IsReady()) {
+                hasUnitFired = true;
+                break;
+            }
+        }
+        if (!hasUnitFired) {
+            return;
+        }
+        SetReady(false);
+        switch (state) {
+        case FireTimingController.FireState.AT_REST:
+            UpdateAtRest();
+            break;
+        case FireTimingController.FireState.SPINNING_UP:
+            UpdateSpinningUp();
+            break;
+        case FireTimingController.FireState.FIRING:
+            UpdateFiring();
+            break;
+        case FireTimingController.FireState.RESTING:
+            UpdateResting();
+            break;
+        }
+    }
+    void UpdateAtRest() {
+        if (lobbyStartTimer.IsClosed()) {
+            if (!hasStarted) {
+                __n8cddbbf4c007b240b79f36de();
+                hasStarted = true;
+            } else {
+                StartSpinUp();
+            }
+        }
+    }
+    void StartSpinUp() {
+        state = FireTimingController.FireState.SPINNING_UP;
+        numCharged = 0;
+        SetFiring(false);
+        currentChargeTime = GetChargeTimes()[0];
+        for (int i = 0; i < numChargeable; i++) {
+            firingQueue.Add(weapons[i]);
+        }
+        soundPlayer.StartCharging(weapons[0].abaz.gameObject);
+        weapons[0].BeginCharging();
+    }
+    public void __n238e28dd2f640a27859b8525() {
+        if (isLocalPlayer) {
+            if (state == FireTimingController.FireState.FIRING || state == FireTimingController.FireState.RESTING) {
+                if (firingQueue.Count < numChargeable) {
+                    _onSentryModeBroken();
+                    state = FireTimingController.FireState.SPINNING_UP;
+                    numCharged = firingQueue.Count;
+                    SetFiring(false);
+                    var timeIndex = (numChargeable - numCharged);
+                    currentChargeTime = GetRechargeTimes()[timeIndex - 1];
+                    firingQueue.Clear();
+                    for (int i = 0; i < numChargeable; i++) {
+                        firingQueue.Add(weapons[i]);
+                    }
+                    soundPlayer.StartCharging(weapons[0].abaz.gameObject);
+                    weapons[0].BeginCharging();
+                }
+            }
+        }
+    }
+    void UpdateSpinningUp() {
+        chargeTimer += Time.deltaTime;
+        if (chargeTimer >= currentChargeTime && numCharged < weapons.Count) {
+            weapons[numCharged].DetachMuzzleFlash();
+            weapons[numCharged].BeginCharged();
+            soundPlayer.PlayChargeComplete(weapons[numCharged].abaz.gameObject);
+            soundPlayer.StopCharging(weapons[numCharged].abaz.gameObject);
+            numCharged++;
+            chargeTimer = 0f;
+            chargeProgress = 0f;
+            if (numCharged == numChargeable) {
+                StartFiring();
+                _onSentryModeFullyCharged();
+            } else {
+                currentChargeTime = GetChargeTimes()[numCharged];
+                weapons[numCharged].BeginCharging();
+                soundPlayer.StartCharging(weapons[numCharged].abaz.gameObject);
+            }
+        }
+        chargeProgress = chargeTimer / currentChargeTime;
+        var max = Mathf.Min(numCharged, __n0aeaf79b625e478d894283c1() - 1);
+        if (max >= 0) {
+            soundPlayer.UpdateChargePitch(chargeTimer / totalChargeTime, weapons[max].abaz.gameObject);
+        }
+        if (IsFirePressed()) {
+            if (!wasFirePressed) {
+                soundPlayer.PlayShot();
+            }
+            wasFirePressed = true;
+        } else {
+            wasFirePressed = false;
+        }
+    }
+    void StartFiring() {
+        state = FireTimingController.FireState.FIRING;
+        foreach (var weapon in firingQueue) {
+            if (weapon.GetState() != FireTimingController.FireState.FIRING) {
+                weapon.DetachMuzzleFlash();
+                weapon.BeginCharged();
+            }
+            soundPlayer.StopCharging(weapon.abaz.gameObject);
+        }
+    }
+    void UpdateFiring() {
+        if (__n3a5fcba65e2bf83a7a32b682(firingQueue[0])) {
+            if (IsFirePressed()) {
+                if (!__nc4d47bdf6f33e13db3029e0b()) {
+                    var weapon = firingQueue[0];
+                    firingQueue.RemoveAt(0);
+                    MarkFired(weapon);
+                    weapon.DetachMuzzleFlash();
+                    SetFiring(true);
+                    if (firingQueue.Count <= 0) {
+                        StopFiring();
+                    } else {
+                        StartResting();
+                    }
+                }
+            } else {
+                SetFiring(false);
+            }
+        }
+    }
+    void StopFiring() {
+        state = FireTimingController.FireState.AT_REST;
+        numCharged = 0;
+        chargeProgress = 0.0f;
+    }
+    bool IsFirePressed() {
+        return GetMachineControl().fire1 > 0;
+    }
+    void MarkFired(RailGunWeapon weapon) {
+        weapon.abay = true;
+        SetReady(true);
+    }
+    void FindMachineControl(GameObject machine) {
+        var machineControlWrapper = machine.GetComponents<MonoBehaviour>();
+        foreach (MonoBehaviour behaviour in machineControlWrapper) {
+            if (behaviour is IMachineControl) {
+                SetMachineControl(behaviour as IMachineControl);
+                break;
+            }
+        }
+    }
+    public virtual bool __n3a5fcba65e2bf83a7a32b682(WeaponController weapon) {
+        return true;
+    }
+    public RailGunWeapon GetFiringShot() {
+        if (firingQueue != null) {
+            return firingQueue[0];
+        }
+        return null;
+    }
+    void StartResting() {
+        state = FireTimingController.FireState.RESTING;
+        nextFireTime = Time.time + GetFireDelay();
+    }
+    void UpdateResting() {
+        if (Time.time >= nextFireTime) {
+            nextFireTime = 0f;
+            if (firingQueue.Count > 0) {
+                StartFiring();
+            } else {
+                StopFiring();
+            }
+        } else {
+            SetFiring(false);
+        }
+    }
+    public void __n8cddbbf4c007b240b79f36de() {
+        firingQueue.Clear();
+        StartSpinUp();
+        currentChargeTime = 0f;
+        chargeTimer = 0f;
+    }
+}

@@ -1,0 +1,14 @@
+internal struct FlagBox
+{
+    private bool flag;
+
+    public bool GetFlag ()
+    {
+        return flag;
+    }
+
+    public void SetFlag (bool data)
+    {
+        flag = data;
+    }
+}

@@ -1,0 +1,25 @@
+using Svelto.Command;
+using Svelto.IoC;
+
+internal sealed class ForwardCommand2 : ICommand
+{
+	private IAdvancementController target;
+
+	[Inject]
+	internal IAdvancementController Target
+	{
+		private get
+		{
+			return target;
+		}
+		set
+		{
+			target = value;
+		}
+	}
+
+	public void Execute()
+	{
+		Target.__n894d7f4c4b579262ec442a43();
+	}
+}

@@ -1,0 +1,205 @@
+using Svelto.Context;
+using Svelto.Factories;
+using Svelto.IoC;
+using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
+{
+	private GameObject loadingScreen;
+
+	[Inject]
+	internal IRewardsPresenter LevelLoader
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal GarageController2 InputLock
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal IGameObjectFactory ObjectFactory
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal ICursorMode CursorModes
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal GuiScreenController ShortcutManager
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal PlatoonInvitePresenter2 SessionManager
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal TeleportCooldownDialog PersistenceStore
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal TransitionController TransitionHandler
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal RateYourRobotController PopupQueue
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal ErrorDialogPresenter InteractionGate
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal LevelUpPresenter OverlayController
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal PlayerStatsController AnalyticsTracker
+	{
+		private get;
+		set;
+	}
+
+	[Inject]
+	internal ConfigStore ConfigProvider
+	{
+		private get;
+		set;
+	}
+
+	private Action startupCallbacks = delegate
+	{
+	};
+
+	[MethodImpl(MethodImplOptions.Synchronized)]
+	public void RegisterStartupCallback(Action finishedLoading)
+	{
+		startupCallbacks += finishedLoading;
+	}
+
+	[MethodImpl(MethodImplOptions.Synchronized)]
+	public void UnregisterStartupCallback(Action finishedLoading)
+	{
+		startupCallbacks -= finishedLoading;
+	}
+
+	public void OnFrameworkInitialized()
+	{
+		TaskRunner.Instance.Run(RunStartupSequence(), true);
+	}
+
+	private IEnumerator RunStartupSequence()
+	{
+		CreateLoadingScreen();
+		InputLock.wsa(true);
+		ShortcutManager.aaxz(ShortCutMode.NoKeyboardInputAllowed);
+		while (!InputLock.wsg())
+		{
+			yield return null;
+		}
+		InputLock.wts();
+		while (InputLock.wsh())
+		{
+			yield return null;
+		}
+		LevelLoader.rju();
+		while (!LevelLoader.rjt())
+		{
+			yield return null;
+		}
+		OverlayController.RequestLevelUpData();
+		TransitionHandler.wce();
+		while (!TransitionHandler.wcd())
+		{
+			yield return null;
+		}
+		DestroyLoadingScreen();
+		LevelLoader.rjv();
+		while (LevelLoader.IsWidgetActive())
+		{
+			yield return null;
+		}
+		while (!OverlayController.IsReady())
+		{
+			yield return null;
+		}
+		OverlayController.ShowLevelUp();
+		while (OverlayController.IsWidgetActive())
+		{
+			yield return null;
+		}
+		TransitionHandler.wcf();
+		while (!TransitionHandler.wcd())
+		{
+			yield return null;
+		}
+		if (AppFlags.syq())
+		{
+			PopupQueue.ShowRatingPopup();
+			while (PopupQueue.IsPopupVisible())
+			{
+				yield return null;
+			}
+		}
+		while (InteractionGate.TryShowPendingError())
+		{
+			while (!InteractionGate.IsReady())
+			{
+				yield return null;
+			}
+		}
+		InputLock.wsa(false);
+		ShortcutManager.aaxz(ShortCutMode.AllShortCuts);
+		SessionManager.MarkReady();
+		PersistenceStore.Activate();
+		ShortcutManager.aaxx();
+		startupCallbacks();
+	}
+
+	private void CreateLoadingScreen()
+	{
+		loadingScreen = ObjectFactory.Build(StringResolver.ResolveString(85315268));
+		loadingScreen.name = StringResolver.ResolveString(85289856);
+		loadingScreen.SetActive(value: true);
+		CursorModes.PushFreeMode();
+	}
+
+	private void DestroyLoadingScreen()
+	{
+		UnityEngine.Object.Destroy(loadingScreen);
+	}
+}

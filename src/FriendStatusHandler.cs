@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+
+using SocialServiceLayer;
+
+using ExitGames.Client.Photon;
+
+internal sealed class FriendStatusHandler : ActionEmitter2<IList<FriendEntry>>, ICallbackListener<IList<FriendEntry>>, IShopProvider, IEntityView
+{
+	[System.Runtime.CompilerServices.SpecialName]
+	public override SocialEventCode __nbb0199b98e29ac392f433d2f()
+	{
+		return SocialEventCode.FriendStatusUpdate;
+	}
+	
+	protected override void __n03095aa7e0b7104a5bdcc9e4(EventData eventData)
+	{
+		string friendName = (string)eventData.Parameters[(byte)1];
+		bool isOnline = (bool)eventData.Parameters[(byte)2];
+		FriendStatus status = (FriendStatus)(byte)eventData.Parameters[(byte)3];
+		if (PlatoonSession.knr != null)
+		{
+			FriendEntry friend = PlatoonSession.knr.Find(entry =>
+			{
+				return entry.naa() == friendName;
+			}
+			);
+			if (friend != null)
+			{
+				friend.nae(status);
+				friend.nad(isOnline);
+			}
+			else
+			{
+				friend = new FriendEntry(friendName, status);
+				friend.nad(isOnline);
+				PlatoonSession.knr.Add(friend);
+			}
+		}
+		else
+		{
+			FriendEntry newFriend = new FriendEntry(friendName, status);
+			newFriend.nad(isOnline);
+			PlatoonSession.knr = new List<FriendEntry>();
+			PlatoonSession.knr.Add(newFriend);
+		}
+		Emit(PlatoonSession.knr.AsReadOnly());
+	}
+	
+	internal void ListenForFriendStatus(Action<IList<FriendEntry>> listener)
+	{
+		SetCallback(listener);
+	}
+}

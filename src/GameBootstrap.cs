@@ -1,0 +1,6 @@
+sealed class GameBootstrap : TooltipPresenter2
+{
+    public override void OnFrameworkInitialized()
+    {
+    }
+}

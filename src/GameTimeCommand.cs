@@ -1,0 +1,32 @@
+using Svelto.Command;
+using Svelto.IoC;
+
+internal sealed class GameTimeCommand : ICommand, IInjectableCommand
+{
+    float serverTime;
+    EventDispatcher eventSink;
+
+    [Inject]
+    public EventDispatcher EventSink
+    {
+        private get
+        {
+            return eventSink;
+        }
+        set
+        {
+            eventSink = value;
+        }
+    }
+
+    public ICommand Inject(object a)
+    {
+        serverTime = (float)a;
+        return this;
+    }
+
+    public void Execute()
+    {
+        EventSink.Dispatch(NetworkEvents.NetworkEvent.CurrentGameTime, new GameTimeData(serverTime));
+    }
+}

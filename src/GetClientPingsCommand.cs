@@ -1,0 +1,34 @@
+using Svelto.Command;
+using Svelto.IoC;
+
+internal sealed class GetClientPingsCommand : ICommand, IInjectableCommand
+{
+	private PingCommandData pingData;
+
+	private EventDispatcher clientPingSender;
+
+	[Inject]
+	public EventDispatcher ClientPingSender
+	{
+		private get
+		{
+			return clientPingSender;
+		}
+		set
+		{
+			clientPingSender = value;
+		}
+	}
+
+	public ICommand Inject(object data)
+	{
+		pingData = data as PingCommandData;
+		pingData.lbu = pingData.SequenceId;
+		return this;
+	}
+
+	public void Execute()
+	{
+		ClientPingSender.__n593ddbbef59daed950d4fa99(NetworkEvents.NetworkEvent.GetClientPings, pingData.lbt, pingData);
+	}
+}

@@ -1,0 +1,10 @@
+#region Using Directives
+
+
+#endregion
+
+
+internal interface IActivatable
+{
+	void SetActive(bool active);
+}

@@ -1,0 +1,11 @@
+#region Using Directives
+
+using System;
+
+#endregion
+
+
+internal interface IDependentLoadable : IEntityView
+{
+	void OnReady(Action onReady);
+}

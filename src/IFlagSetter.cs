@@ -1,0 +1,3 @@
+internal interface IFlagSetter {
+    void SetFlag(bool value);
+}

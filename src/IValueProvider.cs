@@ -1,0 +1,12 @@
+#region Using Directives
+
+
+#endregion
+
+
+internal interface IValueProvider
+{
+	bool IsAvailable();
+	object GetValue();
+	void Reset();
+}

@@ -1,0 +1,12 @@
+/*
+ * Pairs a texture icon with a text label as plain data.
+ */
+using Svelto.Utilities;
+using Svelto.ServiceLayer;
+using UnityEngine;
+
+internal sealed class IconEntry2
+{
+    public Texture2D Icon;
+    public string Label;
+}

@@ -1,0 +1,8 @@
+using System;
+
+internal sealed class InitializationException : Exception
+{
+	public InitializationException() : base(StringResolver.ResolveString(85263480))
+	{
+	}
+}

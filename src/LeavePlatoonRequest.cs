@@ -1,0 +1,56 @@
+/*
+ * Sends a Photon operation with code 13 and, when the reply arrives, may reset the shared
+ * PlatoonSession.knt before handing the stored answer the result of knt.Clone(). SetAnswer must
+ * run before a response is handled, because HandleResponse reads the answer it stored.
+ */
+using System;
+using ExitGames.Client.Photon;
+using Services.Web.Photon;
+using Svelto.ServiceLayer;
+using Svelto.Tasks;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+#pragma warning disable
+
+#pragma warning restore
+internal sealed class LeavePlatoonRequest : NetworkRequestBase, Svelto.ServiceLayer.IAnswerOnComplete<ChatMessage>, IPlatoonCallback, Svelto.ServiceLayer.IServiceRequest
+{
+    public LeavePlatoonRequest()
+        : base(PlatoonOperationCode.LEAVE_PLATOON_FAILED, 0)
+    {
+    }
+    /// <summary>
+    /// knt is replaced by a fresh ChatMessage only when knt.tfk() is true and knt.tfe() equals the
+    /// string in response parameter 16. Otherwise it is left as it is. Either way the answer
+    /// receives Clone()'s result rather than the shared instance.
+    /// </summary>
+    protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
+    {
+        string tos = (string)response.Parameters[(byte)16];
+        if (PlatoonSession.knt.tfk() && PlatoonSession.knt.tfe() == tos)
+            PlatoonSession.knt = new ChatMessage();
+        (this.failureAnswer as IServiceAnswer<ChatMessage>).succeed.Invoke((ChatMessage) PlatoonSession.knt.Clone());
+    }
+
+    protected override ExitGames.Client.Photon.OperationRequest __ndea4260a746937cbab216700()
+    {
+        return new OperationRequest
+        {
+            OperationCode = (byte)this.__n801cdac2bb952f7f5cb18769()
+        };
+    }
+
+    protected override byte __n801cdac2bb952f7f5cb18769()
+    {
+        return (byte) 13;
+    }
+
+    public IServiceRequest SetAnswer(IServiceAnswer<ChatMessage> answer)
+    {
+        this.failureAnswer = answer;
+
+        return this;
+    }
+}

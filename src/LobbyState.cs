@@ -1,0 +1,22 @@
+internal sealed class LobbyState : SessionPresenterBase
+{
+  public LobbyState()
+  {
+  }
+
+  public void HandleLobbyUpdate(ChatMessage message)
+  {
+    this.ApplyUpdate(message);
+  }
+
+  protected override string GetLobbyStateName()
+  {
+    return SessionPresenterBase.SessionStates.Lobby.ToString();
+  }
+
+  private void ApplyUpdate(ChatMessage message)
+  {
+    this.isActive = !message.IsClosed();
+    this.UpdateSession(message);
+  }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using Svelto.DataStructures;
+
+using Svelto.Context;
+
+internal sealed class MatchInitializer : ComponentBase2, IWaitForFrameworkDestruction {
+    ControllerBase controller;
+    SelectPlayerTargetCommand selectTargetCommand;
+    [Svelto.IoC.Inject]
+    internal IntEventSource playerSelectedSource { private get; set; }
+    [Svelto.IoC.Inject]
+    internal ComponentEvents componentEvents { get; private set; }
+    [Svelto.IoC.Inject]
+    internal TargetAssignments targetAssignments { get; private set; }
+    [Svelto.IoC.Inject]
+    internal CommandFactory2 commandFactory { get; private set; }
+    public void OnDependenciesInjected() {
+        playerSelectedSource.Subscribe(OnPlayerSelected);
+        componentEvents.tlc(OnControllerRegistered);
+        selectTargetCommand = commandFactory.Build<SelectPlayerTargetCommand>();
+    }
+    public void OnFrameworkDestroyed() {
+        playerSelectedSource.Unsubscribe(OnPlayerSelected);
+        componentEvents.tld(OnControllerRegistered);
+    }
+
+    void OnControllerRegistered(ControllerBase registeredController) {
+        controller = registeredController;
+    }
+    void OnPlayerSelected(int playerId) {
+        if (playerId == targetAssignments.GetPlayerSlot()) {
+            controller.__n8cddbbf4c007b240b79f36de();
+        }
+        selectTargetCommand.Inject(playerId).Execute();
+    }
+}

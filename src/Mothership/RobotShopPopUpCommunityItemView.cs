@@ -1,0 +1,59 @@
+/*
+ * Fills the community robot pop-up from a CommunityItemModel and starts a thumbnail download
+ * through the injected ShopDataProvider. Bind records the model it last showed. The download
+ * callback writes the texture only if that model is still the one shown.
+ */
+using Svelto.IoC;
+using UnityEngine;
+
+namespace Mothership
+{
+    public sealed class RobotShopPopUpCommunityItemView : MonoBehaviour
+    {
+        [Inject]
+        internal ShopDataProvider ImageLoader
+        {
+            private get;
+            set;
+        }
+
+        public UILabel title;
+        public UILabel description;
+        public UILabel robotRanking;
+        public UILabel cost;
+        public UILabel creator;
+        public RobotShopRating styleRating;
+        public RobotShopRating combatRating;
+        public GameObject lockedRoot;
+        public UILabel levelRequired;
+        public UITexture thumbnail;
+        
+        /// <summary>
+        /// Identity of the latest bound model. If the pop-up is rebound from A to B before A's
+        /// image arrives, A's late texture is ignored and B's is kept.
+        /// </summary>
+        object _lastRequestObject;
+
+        internal void Bind(CommunityItemModel target)
+        {
+            _lastRequestObject = target;
+            title.text = target.GetItem().GetName();
+            description.text = target.GetItem().GetDescription();
+            robotRanking.text = target.GetItem().GetRobotRanking().ToString();
+            cost.text = target.GetItem().GetCost().Value2.ToString();
+            creator.text = target.GetItem().GetCreator();
+            styleRating.Set(target.GetItem().GetStyleRating());
+            combatRating.Set(target.GetItem().GetCombatRating());
+            // The locked marker is shown only when the model is neither locked nor expanded.
+            lockedRoot.SetActive(target.IsLocked() == false && target.IsExpanded() == false);
+            levelRequired.text = string.Format(StringResolver.ResolveString(85275510), target.GetItem().GetLevelRequired());
+            ImageLoader.LoadTextureFromURL(target.GetItem().GetThumbnailUrl(), com => OnComplete(target, com));
+        }
+
+        void OnComplete(object requestObject, Texture2D tex)
+        {
+            if(requestObject == _lastRequestObject)
+                thumbnail.mainTexture = tex;
+        }
+    }
+}

@@ -1,0 +1,5 @@
+internal sealed class NetworkIdPair
+{
+    public uint FirstId;
+    public uint SecondId;
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+internal sealed class NetworkServerController : IConnectionStatusHandlerServer, INetworkConnectionServer {
+    EventDispatcher2 networkEvents;
+    EventDispatcher roomEvents;
+    public NetworkServerController(EventDispatcher2 networkEventDispatcher, EventDispatcher roomEventDispatcher) {
+        networkEvents = networkEventDispatcher;
+        roomEvents = roomEventDispatcher;
+    }
+    public void StartServer(int connections, int listenPort, bool useNat) {
+        if (Network.peerType != NetworkPeerType.Disconnected) {
+            return;
+        }
+        Utility.Console.Log(StringResolver.ResolveString(85271708));
+        Network.InitializeSecurity();
+        Network.InitializeServer(connections, listenPort, useNat);
+        networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnServerStarted);
+    }
+    public void StopServer() {
+        Utility.Console.Log(StringResolver.ResolveString(85271686));
+        Network.Disconnect();
+        networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnServerStopped);
+    }
+    public void OnPlayerConnected(int playerId) {
+        networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnPlayerConnectedToServer);
+        roomEvents.__n593ddbbef59daed950d4fa99(NetworkEvents.NetworkEvent.OnConnectedToRoom, playerId, new EnemySpottedEvent(playerId));
+    }
+    public void OnPlayerDisconnected(int playerId) {
+        networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnPlayerDisconnectedFromServer, new ValueChangedEventArgs(playerId));
+    }
+}

@@ -1,0 +1,15 @@
+using ExitGames.Client.Photon;
+
+internal sealed class PhotonEventHandler : EventHandlerBase<string>, ICallbackListener<string>, IDataContainer<string>, IEntityView, IMessageSink
+{
+    public override int GetEventCode()
+    {
+        return 6;
+    }
+
+    protected override void OnEventReceived(EventData data)
+    {
+        string index = string.Empty;
+        this.Notify(index);
+    }
+}

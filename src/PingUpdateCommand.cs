@@ -1,0 +1,38 @@
+using Svelto.Command;
+using Svelto.IoC;
+
+internal sealed class PingUpdateCommand : ICommand, IInjectableCommand
+{
+	[Inject]
+	public MachineUpdaterRegistry MachineRegistry
+	{
+		get
+		{
+			return this.machineRegistry;
+		}
+		set
+		{
+			this.machineRegistry = value;
+		}
+	}
+
+	public void Execute()
+	{
+		if (this.MachineRegistry.HasUpdater(this.pingData.lbt))
+		{
+			float time = (UnityEngine.Time.time - this.pingData.lbs) * 0.5f;
+			IMachineUpdater machineUpdater = this.MachineRegistry.GetUpdater(this.pingData.lbt);
+			machineUpdater.SetPing(time);
+		}
+	}
+
+	public ICommand Inject(object value)
+	{
+		this.pingData = (value as PingCommandData);
+		return this;
+	}
+
+	private PingCommandData pingData;
+
+	private MachineUpdaterRegistry machineRegistry;
+}

@@ -1,0 +1,22 @@
+using System;
+using ExitGames.Client.Photon;
+using SocialServiceLayer;
+
+internal sealed class PlatoonIdealLobbyListener : ActionEmitter2<ChatMessage>, ICallbackListener<ChatMessage>, IEntityView, ILoginProvider {
+    public PlatoonIdealLobbyListener() {
+    }
+
+    public override SocialEventCode GetEventCode() {
+        return SocialEventCode.PlatoonIdealLobbyChanged;
+    }
+
+    protected override void OnEvent(EventData eventData) {
+        string message = (string) eventData.Parameters[14];
+        PlatoonSession.knt.tfi(message);
+        this.Emit((ChatMessage) PlatoonSession.knt.Clone());
+    }
+
+    internal void Subscribe(Action<ChatMessage> callback) {
+        this.SetCallback(callback);
+    }
+}

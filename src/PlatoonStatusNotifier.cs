@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using Svelto.Context;
+using Svelto.IoC;
+
+internal sealed class PlatoonStatusNotifier : IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
+{
+	public Action<lg> PlatoonStatusChanged;
+
+	private lg currentStatus;
+
+	private bool isSolo;
+
+	private bool isAvailable;
+
+	private bool anyInQueue;
+
+	private bool allInQueue;
+
+	[Inject]
+	public kd ConnectionSource { private get; set; }
+
+	public PlatoonStatusNotifier()
+	{
+		this.PlatoonStatusChanged = new Action<lg>(PlatoonStatusNotifier.IgnoreStatus);
+		this.isSolo = true;
+	}
+
+	public void OnFrameworkInitialized()
+	{
+		this.ConnectionSource.gbo += new Action<bool>(this.OnAvailabilityChanged);
+	}
+
+	public void OnFrameworkDestroyed()
+	{
+		this.ConnectionSource.gbo -= new Action<bool>(this.OnAvailabilityChanged);
+	}
+
+	public void OnPlatoonLoaded(ChatMessage data)
+	{
+		if (!data.tfk())
+		{
+			this.UpdateCounts(0, 1);
+		}
+		else
+		{
+			CubeEntry[] players = data.tfj();
+			int inQueueCount = Enumerable.Count<CubeEntry>(Enumerable.Where<CubeEntry>(players, (CubeEntry p) => p.acho == CubeEntry.MemberRole.InQueue));
+			int maxInQueue = data.tfl();
+			this.UpdateCounts(inQueueCount, maxInQueue);
+		}
+	}
+
+	private void UpdateCounts(int inQueueCount, int maxInQueue)
+	{
+		this.isSolo = (maxInQueue == 1);
+		this.anyInQueue = (inQueueCount > 0);
+		this.allInQueue = (inQueueCount == maxInQueue);
+		this.UpdateStatus();
+	}
+
+	private void OnAvailabilityChanged(bool available)
+	{
+		this.isAvailable = available;
+		this.UpdateStatus();
+	}
+
+	private void UpdateStatus()
+	{
+		lg switchMode = lg.Max;
+		if (this.isSolo)
+		{
+			switchMode = lg.Max;
+		}
+		else if (!this.isAvailable)
+		{
+			if (this.anyInQueue)
+			{
+				switchMode = lg.OfflinePlatoon;
+			}
+		}
+		else if (this.allInQueue)
+		{
+			switchMode = lg.PlatoonQueued;
+		}
+		else
+		{
+			switchMode = lg.PlatoonOnline;
+		}
+		if (this.currentStatus != switchMode)
+		{
+			this.PlatoonStatusChanged(switchMode);
+			this.currentStatus = switchMode;
+		}
+	}
+
+	private static void IgnoreStatus(lg status)
+	{
+	}
+}

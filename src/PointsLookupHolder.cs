@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+internal sealed class PointsLookupHolder
+{
+    public Dictionary<uint, uint> pointsLookup;
+
+    public PointsLookupHolder()
+    {
+        this.pointsLookup = new Dictionary<uint, uint>();
+    }
+}

@@ -1,0 +1,123 @@
+using Svelto.ES.Legacy;
+
+internal sealed class PracticeModeScreenComponent : ComponentBase3, IComponent
+{
+	private AppFlags guiState;
+
+	private CommandFactory2 factory;
+
+	private GuiScreenController guiInput;
+
+	private BuildModeGuard practice;
+
+	public PracticeModeScreenComponent()
+	{
+	}
+
+	[Svelto.IoC.Inject]
+	public AppFlags GuiState
+	{
+		private get
+		{
+			return guiState;
+		}
+		set
+		{
+			guiState = value;
+		}
+	}
+
+	[Svelto.IoC.Inject]
+	public CommandFactory2 Factory
+	{
+		private get
+		{
+			return factory;
+		}
+		set
+		{
+			factory = value;
+		}
+	}
+
+	[Svelto.IoC.Inject]
+	public GuiScreenController GuiInput
+	{
+		private get
+		{
+			return guiInput;
+		}
+		set
+		{
+			guiInput = value;
+		}
+	}
+
+	[Svelto.IoC.Inject]
+	public BuildModeGuard Practice
+	{
+		private get
+		{
+			return practice;
+		}
+		set
+		{
+			practice = value;
+		}
+	}
+
+	[System.Runtime.CompilerServices.SpecialName]
+	public GuiScreens ScreenType()
+	{
+		return GuiScreens.PracticeMode;
+	}
+
+	[System.Runtime.CompilerServices.SpecialName]
+	public TopBarStyle TopBarMode()
+	{
+		return TopBarStyle.OffScreen;
+	}
+
+	[System.Runtime.CompilerServices.SpecialName]
+	public ShortCutMode ShortCut()
+	{
+		return ShortCutMode.OnlyEsc;
+	}
+
+	[System.Runtime.CompilerServices.SpecialName]
+	public bool IsFullScreen()
+	{
+		return false;
+	}
+
+	public bool CanClose()
+	{
+		return false;
+	}
+
+	public ScreenResult HandleInput()
+	{
+		if (Practice.TryActivate())
+		{
+			SaveRobot();
+			return ScreenResult.Shown;
+		}
+		return ScreenResult.NotShown;
+	}
+
+	public bool IsVisible()
+	{
+		return true;
+	}
+
+	private void SaveRobot()
+	{
+		RobotSaveCommand command = Factory.Build<RobotSaveCommand>(GuiState);
+		command.Execute();
+	}
+
+	private void Hide()
+	{
+		GuiInput.aayc(ScreenType(), GuiInputType.Hide);
+	}
+}

@@ -1,0 +1,14 @@
+using Assets.Scripts.Assets.Scripts.Factories;
+using Svelto.Factories;
+using Svelto.ObserversPlus;
+using Svelto.ServiceLayer;
+using UnityEngine;
+
+internal abstract class PresenterBase
+{
+    protected PhotonLobbyClient context;
+
+    protected PresenterBase()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+sealed class PriorityCommand : rm
+{
+    protected override int GetPriority()
+    {
+        return 10;
+    }
+}

@@ -1,0 +1,29 @@
+using Svelto.Command;
+
+internal sealed class RailGunShotCommand : MachineSpawner2, ICommand, IInjectableCommand
+{
+    private MachineSaveData railGunShotData;
+
+    public RailGunShotCommand()
+    {
+    }
+
+    public ICommand Inject(object source)
+    {
+        railGunShotData = source as MachineSaveData;
+        return this;
+    }
+
+    public void Execute()
+    {
+        SpawnRemoteMachine(
+            railGunShotData.Kind,
+            railGunShotData.Level,
+            railGunShotData.Slots,
+            railGunShotData.Position,
+            railGunShotData.Rotation,
+            railGunShotData.Label,
+            railGunShotData.OwnerId
+            );
+    }
+}

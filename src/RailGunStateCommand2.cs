@@ -1,0 +1,35 @@
+using NetworkEvents;
+using Svelto.Command;
+using Svelto.IoC;
+
+internal sealed class RailGunStateCommand2 : ICommand, IInjectableCommand
+{
+	private hf stateData;
+
+	private EventDispatcher networkSender;
+
+	[Inject]
+	public EventDispatcher NetworkSender
+	{
+		private get
+		{
+			return this.networkSender;
+		}
+		set
+		{
+			this.networkSender = value;
+		}
+	}
+
+	public ICommand Inject(object value)
+	{
+		this.stateData = (value as hf);
+		return this;
+	}
+
+	public void Execute()
+	{
+		hf value = new hf(this.stateData.fby, this.stateData.fbz, this.stateData.fca, this.stateData.fcb);
+		this.NetworkSender.__nf689ef0cc8513d45b9a8a092(NetworkEvent.RailGunState, this.stateData.acnp, value);
+	}
+}

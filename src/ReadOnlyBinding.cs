@@ -1,0 +1,26 @@
+using Svelto.ServiceLayer;
+
+internal abstract class ReadOnlyBinding : TypedValue
+{
+    protected ReadOnlyBinding()
+    {
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    public override object GetValue2()
+    {
+        throw new System.InvalidOperationException();
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    public override void SetValue2(object value)
+    {
+        throw new System.InvalidOperationException();
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    public override bool __n417345e72d6fb9183eaba806()
+    {
+        return true;
+    }
+}

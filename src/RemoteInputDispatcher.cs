@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using Svelto.IoC;
+
+internal sealed class RemoteInputDispatcher
+{
+    [Inject]
+    public ReplayBuffers SessionSource { protected get; set; }
+
+    [Inject]
+    public TargetAssignments Thresholds { protected get; set; }
+
+    [Inject]
+    public TargetIndexTable TargetLocator { protected get; set; }
+
+    private Dictionary<int, List<MachineInputWrapperRemoteClient>> clientsByPlayer = new Dictionary<int, List<MachineInputWrapperRemoteClient>>();
+
+    public void RegisterClient(int a, MachineInputWrapperRemoteClient b)
+    {
+        if (!clientsByPlayer.ContainsKey(a))
+        {
+            clientsByPlayer[a] = new List<MachineInputWrapperRemoteClient>();
+        }
+        clientsByPlayer[a].Add(b);
+    }
+
+    public void ApplyInputs(CommandData2 a)
+    {
+        foreach (var kvp in a.lfr)
+        {
+            if (!Thresholds.IsPlayerSlot(kvp.Key) && clientsByPlayer.ContainsKey(kvp.Key))
+            {
+                this.RecordInput(kvp.Key, kvp.Value);
+                foreach (MachineInputWrapperRemoteClient item in clientsByPlayer[kvp.Key])
+                {
+                    item.horizontalAxis = kvp.Value.lfv;
+                    item.forwardAxis = kvp.Value.lfw;
+                    item.moveUpwards = kvp.Value.lfx;
+                    item.moveDown = kvp.Value.lfy;
+                    item.pulseAR = kvp.Value.lga;
+                    item.toggleLight = kvp.Value.lfz;
+                }
+            }
+        }
+    }
+
+    private void RecordInput(int a, CommandData2.ya b)
+    {
+        PlayerHistoryBuffer<Timeline> history = this.SessionSource.GetTimeline(a);
+        if (history != null && b != null)
+        {
+            Timeline timeline = new Timeline();
+            timeline.aavg(b.lfv);
+            timeline.aavh(b.lfw);
+            timeline.aavi(b.lfx);
+            timeline.aavj(b.lfy);
+            timeline.pulseAR = b.lga;
+            timeline.aavo(b.lfz);
+            history.Add(timeline);
+        }
+    }
+}

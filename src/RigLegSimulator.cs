@@ -1,0 +1,46 @@
+/*
+ * Advances a rig's legs each frame. The constructor wraps the first child Rigidbody's object in an
+ * axy. Step advances that object by deltaTime, and LateStep runs akly plus velocity and foot
+ * updates for each leg with akjw set and aklt() false. Both return early when no legs are
+ * attached.
+ */
+using UnityEngine;
+
+internal sealed class RigLegSimulator:CubeLegController
+{
+	public RigLegSimulator(GameObject root)
+	{
+		var body = root.GetComponentInChildren<Rigidbody>();
+		cubeRegistry = new axy(((Component)body).gameObject);
+	}
+	
+	public override void Step(float deltaTime)
+	{
+		var historyBuffer = attachedLegs;
+		if (historyBuffer.Count <= 0)
+			return;
+
+		cubeRegistry.uoa(deltaTime);
+	}
+
+	public override void LateStep(float deltaTime)
+	{
+		var historyBuffer = attachedLegs;
+		if (historyBuffer.Count <= 0)
+			return;
+
+		for (int i = 0; i < historyBuffer.Count; ++i)
+		{
+			var leg = historyBuffer[i];
+			if (leg.akjw == null)
+				continue;
+
+			if (!leg.aklt())
+			{
+				leg.akly();
+				UpdateVelocity(leg, deltaTime);
+				UpdateFootPlacement(leg, deltaTime);
+			}
+		}
+	}
+}

@@ -1,0 +1,35 @@
+/*
+ * Sends an encrypted Photon operation with code 10 and no parameters, and on a response calls
+ * succeed on the answer given to SetAnswer.
+ */
+using log4net;
+using Svelto.ServiceLayer;
+
+internal sealed class RobotSelectionErrorRequest : PhotonServiceRequest, are, IAnswerOnComplete, IServiceRequest
+{
+	public RobotSelectionErrorRequest() : base(ServerOperationCode.ROBOT_SELECTION_ERROR, 0) { }
+
+	protected override bool IsEncrypted() { return true; }
+	protected override byte __n801cdac2bb952f7f5cb18769() { return 10; }
+
+	protected override void OnResponse(ExitGames.Client.Photon.OperationResponse response)
+	{
+		// SetAnswer must have supplied a non-null answer before the response, since it is used
+		// without a null check.
+		var answer = failureAnswer as IServiceAnswer;
+		answer.succeed ();
+	}
+
+	protected override ExitGames.Client.Photon.OperationRequest __ndea4260a746937cbab216700()
+	{
+		return new ExitGames.Client.Photon.OperationRequest() {
+			OperationCode = __n801cdac2bb952f7f5cb18769()
+		};
+   	}
+
+	public IServiceRequest SetAnswer(IServiceAnswer answer)
+	{
+		failureAnswer = answer;
+		return this;
+	}
+}

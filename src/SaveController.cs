@@ -1,0 +1,255 @@
+using System;
+using System.Collections;
+using Svelto.Context;
+using Svelto.IoC;
+using Svelto.ServiceLayer;
+using Svelto.Tasks;
+
+internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruction
+{
+    ///Did a service just start, that must finish?
+    private bool _isSaving;
+
+    //How many block creations and destroys have occurred? 
+    //Zero means nothing has happened, so no save is needed. 
+    private int _blockCreationCount;
+
+    private Action<uint> OnServiceAnswer = _ => { };
+
+    private Action AllSavesComplete = delegate { };
+
+    private CubeCollection _cubeProvider;
+    private IServiceRequestFactory _serviceFactory;
+    private ChunkStorage _saveDataSource;
+    private IDispatchWorldSwitching _dispatchWorldSwitching;
+    private GarageController2 _robotState;
+    private GuiScreenController _guiState;
+    private GridPieceMover _positionTracker;
+
+    public void AddSavedHandler(Action<uint> handler)
+    {
+        OnServiceAnswer += handler;
+    }
+
+    public void RemoveSavedHandler(Action<uint> handler)
+    {
+        OnServiceAnswer -= handler;
+    }
+
+    [Inject]
+    public CubeCollection CubeProvider
+    {
+        private get { return _cubeProvider; }
+        set { _cubeProvider = value; }
+    }
+
+    [Inject]
+    public IServiceRequestFactory ServiceRequestFactory
+    {
+        private get { return _serviceFactory; }
+        set { _serviceFactory = value; }
+    }
+
+    [Inject]
+    public ChunkStorage SaveDataSource
+    {
+        private get { return _saveDataSource; }
+        set { _saveDataSource = value; }
+    }
+
+    [Inject]
+    public IDispatchWorldSwitching WorldSwitching
+    {
+        private get { return _dispatchWorldSwitching; }
+        set { _dispatchWorldSwitching = value; }
+    }
+
+    [Inject]
+    public GarageController2 RobotState
+    {
+        private get { return _robotState; }
+        set { _robotState = value; }
+    }
+
+    [Inject]
+    public GuiScreenController GuiState
+    {
+        private get { return _guiState; }
+        set { _guiState = value; }
+    }
+
+    [Inject]
+    public GridPieceMover PositionTracker
+    {
+        private get { return _positionTracker; }
+        set { _positionTracker = value; }
+    }
+
+    public void OnDependenciesInjected()
+    {
+        if (CubeProvider != null)
+        {
+            CubeProvider.__nffd6783f479ff9d19e05e066(RobotChanged);
+            CubeProvider.__n672ce834571f0d62b9e9b3b0(RobotChanged);
+        }
+
+        WorldSwitching.OnWorldIsSwitching.Add(OnWorldIsSwitching());
+        if (GuiState != null)
+        {
+            GuiState.aaxn(OnScreenChanged);
+        }
+        if (PositionTracker != null)
+        {
+            PositionTracker.AddMovedListener(RobotMoved);
+        }
+    }
+
+    public void OnFrameworkDestroyed()
+    {
+        if (GuiState != null)
+        {
+            GuiState.aaxo(OnScreenChanged);
+        }
+        if (CubeProvider != null)
+        {
+            CubeProvider.__n73ea8a12d24c4fe3279c6828(RobotChanged);
+            CubeProvider.__na19175be7a85d46f1ae511f5(RobotChanged);
+        }
+        if (PositionTracker != null)
+        {
+            PositionTracker.RemoveMovedListener(RobotMoved);
+        }
+    }
+
+    private void OnScreenChanged()
+    {
+        if (_blockCreationCount > 0)
+        {
+            GuiScreens screen = GuiState.aayg();
+            if (screen == GuiScreens.Garage || screen == GuiScreens.RobotShop || screen == GuiScreens.PauseMenu || screen == GuiScreens.EnterPlanetDialogue || screen == GuiScreens.CubeDepot)
+            {
+                SaveRobot(false);
+            }
+        }
+    }
+
+    private void RobotMoved(Int3 position)
+    {
+        _blockCreationCount++;
+    }
+
+    public void StartSave(Action onSaved)
+    {
+        TaskRunner.Instance.Run(SaveWhenIdle(onSaved), true);
+    }
+
+    public void ResetAndSave(Action onSaved)
+    {
+        RobotChanged(null);
+        StartSave(onSaved);
+    }
+
+    private IEnumerator SaveWhenIdle(Action onSaved)
+    {
+        while (_isSaving)
+        {
+            yield return null;
+        }
+
+        if (_blockCreationCount > 0 || RobotState.wrl() == RobotClass.unknown)
+        {
+            AllSavesComplete += onSaved;
+            SaveRobot(false);
+        }
+        else
+        {
+            onSaved();
+        }
+    }
+
+    private ITask SaveRobot(bool silent)
+    {
+        _isSaving = true;
+        sf requestCall = ServiceRequestFactory.Create<sf, MachineModelHolder>(new MachineModelHolder(SaveDataSource.__n201a48f20374f19ed07d17a4()));
+        if (!silent)
+        {
+            requestCall.SetAnswer(new ServiceAnswer<ny>(OnSaveAnswer, OnSaveFailed));
+        }
+        else
+        {
+            requestCall.SetAnswer(new ServiceAnswer<ny>(OnAutoSaveAnswer, failure => { _isSaving = false; }));
+        }
+        requestCall.Execute();
+        return requestCall as ITask;
+    }
+
+    private void OnSaveAnswer(ny answer)
+    {
+        Utility.Console.Log(StringResolver.ResolveString(85320282));
+        int result = answer.hif;
+        uint eventId = answer.hig;
+        _isSaving = false;
+        switch ((gc)result)
+        {
+            case gc.Success:
+                OnServiceAnswer(eventId);
+                AllSavesComplete();
+                _blockCreationCount = 0;
+                break;
+            case gc.NotEnoughCubes:
+                ShowSaveError(ServerOperationCode.SAVE_ERROR_INSUFFICIENT_CUBES);
+                break;
+            case gc.NotEnoughCpu:
+                ShowSaveError(ServerOperationCode.SAVE_ERROR_INSUFFICIENT_CPU);
+                break;
+            case gc.TooManyWeaponTypes:
+                ShowSaveError(ServerOperationCode.SAVE_ERROR_TOO_MANY_WEAPON_TYPES);
+                break;
+            case gc.InvalidCubePosition:
+                ShowSaveError(ServerOperationCode.SAVE_ERROR_INVALID_CUBE_POSITION);
+                break;
+            case gc.MultiplePilotSeats:
+                ShowSaveError(ServerOperationCode.SAVE_ERROR_MULTIPLE_PILOT_SEAT);
+                break;
+            default:
+                ShowSaveError(ServerOperationCode.SAVE_ERROR_GENERIC);
+                break;
+        }
+        AllSavesComplete = () => { };
+    }
+
+    private static void ShowSaveError(ServerOperationCode error)
+    {
+        var localization = LocalizedStringTable<LocalizationTable>.GetInstance();
+        ErrorWindow.ShowErrorWindow(new GenericErrorData(localization.GetTitle(error), localization.GetBody(error), localization.Localize(StringResolver.ResolveString(85325092)), () => { }), true);
+    }
+
+    private void RobotChanged(CubeData cube)
+    {
+        _blockCreationCount++;
+    }
+
+    private IEnumerator OnWorldIsSwitching()
+    {
+        if (AppFlags.sxn && _blockCreationCount > 0)
+        {
+            yield return new AsyncTask(SaveRobot(true));
+        }
+        else
+        {
+            yield return null;
+        }
+    }
+
+    private void OnSaveFailed(ServiceBehaviour failedService)
+    {
+        _isSaving = false;
+        ErrorWindow.ShowStandardErrorWindow(failedService);
+    }
+
+    private void OnAutoSaveAnswer(ny answer)
+    {
+        _isSaving = false;
+        _blockCreationCount = 0;
+    }
+}

@@ -1,0 +1,56 @@
+using Svelto.Context;
+using Svelto.IoC;
+
+internal sealed class SceneTracker : IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
+{
+	private string currentChannel;
+
+	private ChatController chatController;
+
+	[Inject]
+	private ChatController Chat
+	{
+		get
+		{
+			return chatController;
+		}
+		set
+		{
+			chatController = value;
+		}
+	}
+
+	public void OnFrameworkInitialized()
+	{
+		Chat.RequestChatData(HandleInitialChatData);
+		Chat.AddMessageListener(HandleSceneChange);
+	}
+
+	public void OnFrameworkDestroyed()
+	{
+		Chat.RemoveMessageListener(HandleSceneChange);
+	}
+
+	public void HandleSceneChange(ChatMessage message)
+	{
+		if (message.tfk() && message.tfe() != currentChannel)
+		{
+			currentChannel = message.tfe();
+			Chat.JoinPlatoon(currentChannel);
+		}
+		else if (!message.tfk() && currentChannel != null)
+		{
+			Chat.LeavePlatoon();
+			currentChannel = null;
+		}
+	}
+
+	private void HandleInitialChatData(ChatMessage message)
+	{
+		if (message.tfk() && message.tfe() != currentChannel)
+		{
+			currentChannel = message.tfe();
+			Chat.JoinPlatoon(currentChannel);
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using Svelto.Command;
+using Svelto.IoC;
+
+internal sealed class SendBuildRequestCommand : ICommand, IInjectableCommand
+{
+    StatusMessage2 _message;
+
+    [Inject]
+    public TargetAssignments IdProvider { private get; set; }
+
+    [Inject]
+    public CommandFactory2 CommandFactory { private get; set; }
+
+    public ICommand Inject(object dependency)
+    {
+        _message = dependency as StatusMessage2;
+
+        return this;
+    }
+
+    public void Execute()
+    {
+        CommandFactory.Build<BuildRequestClientCommand>(new object[]
+        {
+            new SpawnSlot(_message.GetStatusValue(), IdProvider.GetPlayerSlot(), 1u, ModifierType.BuildRequest)
+        }).Execute();
+    }
+}

@@ -1,0 +1,4 @@
+internal sealed class SessionHolder
+{
+    public CommunityItemModel Session;
+}

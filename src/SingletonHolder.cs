@@ -1,0 +1,3 @@
+internal sealed class SingletonHolder : LocalizedStringTable<SingletonHolder>
+{
+}

@@ -1,0 +1,6 @@
+namespace SocialMessage
+{
+    public sealed class UpdateMe
+    {
+    }
+}

@@ -1,0 +1,23 @@
+internal sealed class StatsRequest : Svelto.ServiceLayer.IAnswerOnComplete<PointsLookupHolder>, IRequestable, Svelto.ServiceLayer.IServiceRequest
+{
+    public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<PointsLookupHolder> answer)
+    {
+        serviceAnswer = answer;
+        return this;
+    }
+
+    public void Execute()
+    {
+        PointsLookupHolder ack = new PointsLookupHolder();
+        if (SessionState2.eff != null)
+        {
+            ack.pointsLookup = new System.Collections.Generic.Dictionary<uint, uint>(SessionState2.eff);
+        }
+        if (serviceAnswer != null && serviceAnswer.succeed != null)
+        {
+            serviceAnswer.succeed(ack);
+        }
+    }
+
+    Svelto.ServiceLayer.IServiceAnswer<PointsLookupHolder> serviceAnswer;
+}

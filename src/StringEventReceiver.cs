@@ -1,0 +1,15 @@
+using ExitGames.Client.Photon;
+
+internal sealed class StringEventReceiver : ActionSlot<string>, ICallbackListener<string>, bpe<string>, IEntityView, DevMessageKind
+{
+	public override int EventCode()
+	{
+		return 1;
+	}
+
+	protected override void HandleEvent(EventData photonEvent)
+	{
+		string text = (string)photonEvent.Parameters[2];
+		Emit(text);
+	}
+}

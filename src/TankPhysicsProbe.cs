@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+internal sealed class TankPhysicsProbe
+{
+	public WeaponRaycast Weapon;
+	private Rigidbody _body;
+	private bool _disabled;
+	public List<BodyPart> Bodies = new List<BodyPart>();
+
+	public void DrawGizmos()
+	{
+		if (Bodies != null && Bodies.Count > 0)
+		{
+			Gizmos.DrawSphere(Bodies[0].aazp.rotation * Bodies[0].aazp.centerOfMass + Bodies[0].aazp.position, 0.2f);
+		}
+	}
+
+	public void Disable()
+	{
+		_disabled = true;
+	}
+
+	public byte[] GetSnapshotBytes()
+	{
+		if (_disabled || Weapon == null || Bodies.Count == 0)
+		{
+			return null;
+		}
+		if (_body == null || !_body.gameObject.activeInHierarchy)
+		{
+			FindActiveBody();
+		}
+		if (_body == null)
+		{
+			return null;
+		}
+		xm snapshot = new xm(_body, _body.centerOfMass, Weapon.aimPoint, Time.time);
+		return snapshot.kxc();
+	}
+
+	private void FindActiveBody()
+	{
+		for (int i = 0; i < Bodies.Count; i++)
+		{
+			if (Bodies[i].aazp != null && Bodies[i].aazp.gameObject.activeInHierarchy)
+			{
+				_body = Bodies[i].aazp;
+				return;
+			}
+		}
+		_body = null;
+	}
+}

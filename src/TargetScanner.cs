@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+internal static class TargetScanner
+{
+    public static int scanLayerMask = (1 << (int)Layers.LayerIndex06) | (1 << (int)Layers.LayerIndex04) | (1 << (int)Layers.LayerIndex19) | (1 << (int)Layers.LayerIndex21);
+
+
+    static CubeRaycaster.RaycastQuery s_RaycastQuery = new CubeRaycaster.RaycastQuery();
+    static CubeRaycaster.RaycastResult s_RaycastResult = default(CubeRaycaster.RaycastResult);
+
+    public sealed class ScanResult
+    {
+        public CubeData Cube;
+        public float Distance;
+    }
+
+    public sealed class ScanQuery
+    {
+        public Vector3 Origin;
+        public float Radius;
+    }
+
+    public sealed class ScanResults
+    {
+        public Dictionary<int, ScanResult> nearestPlayers = new Dictionary<int, ScanResult>();
+        public Dictionary<int, ScanResult> teamBases = new Dictionary<int, ScanResult>();
+        public Dictionary<int, ScanResult> fusionTowers = new Dictionary<int, ScanResult>();
+    }
+
+    public sealed class ScanServices
+    {
+        public TargetObjectProvider targetRegistry;
+        public BodyLookup rigidbodyRegistry;
+        public CameraProbe fieldLookup;
+    }
+
+    public static void ScanTargets(ScanQuery query, ScanServices services, ref ScanResults results)
+    {
+        results.nearestPlayers = new Dictionary<int, ScanResult>();
+        results.teamBases = new Dictionary<int, ScanResult>();
+        results.fusionTowers = new Dictionary<int, ScanResult>();
+        Vector3 origin = query.Origin;
+        Collider[] colliders = Physics.OverlapSphere(origin, query.Radius, scanLayerMask);
+
+        foreach (Collider collider in colliders)
+        {
+            Transform col_transform = collider.transform;
+            Vector3 raydir = col_transform.position - origin;
+
+            if (collider is BoxCollider)
+            {
+                raydir += col_transform.rotation * (collider as BoxCollider).center;
+            }
+
+            TargetType targetType = akm.onp(col_transform.gameObject.layer);
+            if (akm.ono(targetType))
+            {
+                GameObject colGO = GameObjectUtility.GetRootObject(col_transform);
+                int id = services.targetRegistry.accf(targetType, colGO);
+                ChunkStorage destroyedPositions = services.fieldLookup.ulv(targetType, id);
+                Rigidbody rigidbody = services.rigidbodyRegistry.rlo(targetType, id);
+                s_RaycastQuery.Configure(origin, rigidbody, origin, raydir.normalized, query.Radius,
+                    destroyedPositions, targetType, null);
+
+                if (CubeRaycaster.TryRaycastCube(s_RaycastQuery, ref s_RaycastResult))
+                {
+                    ScanResult info = new ScanResult();
+                    info.Cube = destroyedPositions.__n3d4effef9bfbb1368a477678(s_RaycastResult.hitCell).zsl();
+
+                    if (akm.ono(targetType))
+                    {
+                        Vector3 finalCenterOfMass = VoxelMath.GetWorldPosition(s_RaycastResult.hitCell, services.rigidbodyRegistry.rlo(targetType, id), targetType);
+                        info.Distance = (finalCenterOfMass - origin).magnitude;
+
+                        if (targetType == TargetType.TeamBase)
+                        {
+                            results.teamBases[id] = info;
+                        }
+                        else if (targetType == TargetType.FusionTower)
+                        {
+                            results.fusionTowers[id] = info;
+                        }
+                        else if (targetType == TargetType.Player)
+                        {
+                            if (!results.nearestPlayers.ContainsKey(id))
+                            {
+                                results.nearestPlayers[id] = info;
+                            }
+                            else if (info.Distance < results.nearestPlayers[id].Distance)
+                            {
+                                results.nearestPlayers[id] = info;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using Svelto.Context;
+using Svelto.DataStructures;
+using Svelto.IoC;
+
+internal sealed class TeamBaseAudioAlert : IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
+{
+	private float lastAlertTime;
+
+	private ButtonService events;
+
+	private TargetAssignments registry;
+
+	private CommandFactory2 factory;
+
+	[Inject]
+	public ButtonService Events
+	{
+		private get
+		{
+			return events;
+		}
+		set
+		{
+			events = value;
+		}
+	}
+
+	[Inject]
+	public TargetAssignments Registry
+	{
+		private get
+		{
+			return registry;
+		}
+		set
+		{
+			registry = value;
+		}
+	}
+
+	[Inject]
+	public CommandFactory2 Factory
+	{
+		private get
+		{
+			return factory;
+		}
+		set
+		{
+			factory = value;
+		}
+	}
+
+	public void OnFrameworkInitialized()
+	{
+		Events.myl(OnCubesHit);
+	}
+
+	public void OnFrameworkDestroyed()
+	{
+		Events.mym(OnCubesHit);
+	}
+
+	private void OnCubesHit(int shooterId, int targetId, FasterList<CubeData> cubes)
+	{
+		if (Registry.IsPlayerAt(targetId))
+		{
+			PlayAlert(AudioFabricGameEvents.TeamBaseUnderAttack);
+		}
+	}
+
+	private void PlayAlert(AudioFabricGameEvents audioEvent)
+	{
+		float num = UnityEngine.Time.time - lastAlertTime;
+		if (num > 10f)
+		{
+			lastAlertTime = UnityEngine.Time.time;
+			Factory.Build<AudioEventCommand>().Inject(AudioFabricEvent.StringEvents[(int)audioEvent]).Execute();
+		}
+	}
+}

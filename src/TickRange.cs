@@ -1,0 +1,5 @@
+sealed class TickRange
+{
+    public uint startTick;
+    public uint endTick;
+}

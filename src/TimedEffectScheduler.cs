@@ -1,0 +1,287 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Utility;
+using Svelto.Context;
+using Svelto.Ticker;
+
+sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITickableBase
+{
+  System.Collections.Generic.Dictionary<float, TimedEffectScheduler.PendingEffect> primaryEffects = new System.Collections.Generic.Dictionary<float, TimedEffectScheduler.PendingEffect>();
+  System.Collections.Generic.Dictionary<float, TimedEffectScheduler.PendingEffect> secondaryEffects = new System.Collections.Generic.Dictionary<float, TimedEffectScheduler.PendingEffect>();
+  Svelto.DataStructures.FasterList<float> expiredKeys = new Svelto.DataStructures.FasterList<float>();
+  CameraProbe targets;
+  TargetAssignments playerStatus;
+  TargetIndexTable playerIdentity;
+  [Svelto.IoC.Inject]
+  public CameraProbe Targets
+  {
+    private get
+    {
+      return this.targets;
+    }
+    set
+    {
+      this.targets = value;
+    }
+  }
+
+  [Svelto.IoC.Inject]
+  public TargetAssignments PlayerStatus
+  {
+    private get
+    {
+      return this.playerStatus;
+    }
+    set
+    {
+      this.playerStatus = value;
+    }
+  }
+
+  [Svelto.IoC.Inject]
+  public TargetIndexTable PlayerIdentity
+  {
+    private get
+    {
+      return this.playerIdentity;
+    }
+    set
+    {
+      this.playerIdentity = value;
+    }
+  }
+
+  public void AddPrimaryEffect(TimedEffectSource source, TargetType targetType)
+  {
+    if (source.orj.Count > 0)
+    {
+      float previousKey = source.orl();
+      while (this.primaryEffects.ContainsKey(source.orl()))
+      {
+        source.orn();
+        if (previousKey == source.orl())
+        {
+          break;
+        }
+
+        previousKey = source.orl();
+      }
+
+      this.primaryEffects[source.orl()] = new TimedEffectScheduler.PendingEffect(targetType, source.orj);
+      this.ApplyPrimaryModifiers(source.orj, targetType, true);
+    }
+  }
+
+  public void AddPrimaryEffect(EffectSource source, TargetType targetType)
+  {
+    if (source.knh.Count > 0)
+    {
+      float previousKey = source.knm();
+      while (this.primaryEffects.ContainsKey(source.knm()))
+      {
+        source.kno();
+        if (previousKey == source.knm())
+        {
+          break;
+        }
+
+        previousKey = source.knm();
+      }
+
+      this.primaryEffects[source.knm()] = new TimedEffectScheduler.PendingEffect(targetType, source.knh);
+      this.ApplyPrimaryModifiers(source.knh, targetType, true);
+    }
+  }
+
+  public void AddSecondaryEffect(EffectSource source, TargetType targetType)
+  {
+    if (source.kni.Count > 0)
+    {
+      float previousKey = source.knm();
+      while (this.secondaryEffects.ContainsKey(source.knm()))
+      {
+        source.kno();
+        if (previousKey == source.knm())
+        {
+          break;
+        }
+
+        previousKey = source.knm();
+      }
+
+      this.secondaryEffects[source.knm()] = new TimedEffectScheduler.PendingEffect(targetType, source.kni);
+      this.ApplySecondaryModifiers(source.kni, targetType, true);
+    }
+  }
+
+  public void RemovePrimaryEffect(ActionData action, TargetType targetType)
+  {
+    if (this.PlayerIdentity.Contains(TargetType.Player, action.org))
+    {
+      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, action.org);
+      if (this.PlayerStatus.IsPlayerSlot(playerIndex))
+      {
+        if (this.primaryEffects.ContainsKey(action.orl()))
+        {
+          this.ApplyPrimaryModifiers(this.primaryEffects[action.orl()].Modifiers, targetType, false);
+          this.primaryEffects.Remove(action.orl());
+        }
+        else
+        {
+          Utility.Console.LogWarning(StringResolver.ResolveString(85241322));
+        }
+      }
+    }
+  }
+
+  public void RemovePrimaryEffect(EffectSource source, TargetType targetType)
+  {
+    if (this.PlayerIdentity.Contains(TargetType.Player, source.knc))
+    {
+      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source.knc);
+      if (this.PlayerStatus.IsPlayerSlot(playerIndex))
+      {
+        if (this.primaryEffects.ContainsKey(source.knm()))
+        {
+          this.ApplyPrimaryModifiers(this.primaryEffects[source.knm()].Modifiers, targetType, false);
+          this.primaryEffects.Remove(source.knm());
+        }
+        else
+        {
+          Utility.Console.LogWarning(StringResolver.ResolveString(85241322));
+        }
+      }
+    }
+  }
+
+  public void RemoveSecondaryEffect(EffectSource source, TargetType targetType)
+  {
+    if (this.PlayerIdentity.Contains(TargetType.Player, source.knc))
+    {
+      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source.knc);
+      if (this.PlayerStatus.IsPlayerSlot(playerIndex))
+      {
+        if (this.secondaryEffects.ContainsKey(source.knm()))
+        {
+          this.secondaryEffects.Remove(source.knm());
+          this.ApplySecondaryModifiers(source.kni, targetType, false);
+        }
+        else
+        {
+          Utility.Console.LogWarning(StringResolver.ResolveString(85241219));
+        }
+      }
+    }
+  }
+
+  void ApplyPrimaryModifiers(System.Collections.Generic.List<FireRequest> requests, TargetType targetType, bool apply)
+  {
+    int i;
+    int currentChunk = 0;
+    ChunkStorage chunk = null;
+    for (i = 0; i < requests.Count; i++)
+    {
+      Cube cube;
+      FireRequest request = requests[i];
+      if (this.Targets.ulw(targetType, request.xqz))
+      {
+        if (chunk == null || currentChunk != request.xqz)
+        {
+          currentChunk = request.xqz;
+          chunk = this.Targets.ulv(targetType, currentChunk);
+        }
+
+        cube = chunk.__n3d4effef9bfbb1368a477678(request.xra);
+        if (apply)
+        {
+          cube.zsl().nbq += request.xrb;
+        }
+        else
+        {
+          cube.zsl().nbq -= request.xrb;
+        }
+      }
+    }
+  }
+
+  void ApplySecondaryModifiers(System.Collections.Generic.List<FireRequest> requests, TargetType targetType, bool apply)
+  {
+    ChunkStorage chunk;
+    int i;
+    int currentChunk = 0;
+    chunk = null;
+    for (i = 0; i < requests.Count; i++)
+    {
+      Cube cube;
+      FireRequest request = requests[i];
+      if (this.Targets.ulw(targetType, request.xqz))
+      {
+        if (chunk == null || currentChunk != request.xqz)
+        {
+          currentChunk = request.xqz;
+          chunk = this.Targets.ulv(targetType, currentChunk);
+        }
+
+        if (chunk != null)
+        {
+          cube = chunk.__n3d4effef9bfbb1368a477678(request.xra);
+          if (apply)
+          {
+            cube.zsl().nbr += request.xrb;
+          }
+          else
+          {
+            cube.zsl().nbr -= request.xrb;
+          }
+        }
+      }
+    }
+  }
+
+  public void Tick(float deltaTime)
+  {
+    this.expiredKeys.Clear();
+    int i;
+    float key;
+    foreach (System.Collections.Generic.KeyValuePair<float, TimedEffectScheduler.PendingEffect> primary in this.primaryEffects)
+    {
+      if (primary.Key + 4f < GameTime.zsd())
+      {
+        this.expiredKeys.Add(primary.Key);
+        this.ApplyPrimaryModifiers(primary.Value.Modifiers, primary.Value.Target, false);
+        Utility.Console.LogWarning(StringResolver.ResolveString(85240920) + primary.Key);
+      }
+    }
+
+    foreach (System.Collections.Generic.KeyValuePair<float, TimedEffectScheduler.PendingEffect> secondary in this.secondaryEffects)
+    {
+      if (secondary.Key + 4f < GameTime.zsd())
+      {
+        this.expiredKeys.Add(secondary.Key);
+        this.ApplySecondaryModifiers(secondary.Value.Modifiers, secondary.Value.Target, false);
+        Utility.Console.LogWarning(StringResolver.ResolveString(85240959) + secondary.Key);
+      }
+    }
+
+    for (i = 0; i < this.expiredKeys.Count; i++)
+    {
+      key = this.expiredKeys[i];
+      this.primaryEffects.Remove(key);
+      this.secondaryEffects.Remove(key);
+    }
+  }
+
+  struct PendingEffect
+  {
+    public TargetType Target;
+    public System.Collections.Generic.List<FireRequest> Modifiers;
+
+    public PendingEffect(TargetType target, System.Collections.Generic.List<FireRequest> modifiers)
+    {
+      this.Target = target;
+      this.Modifiers = modifiers;
+    }
+  }
+}

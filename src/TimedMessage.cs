@@ -1,0 +1,5 @@
+internal sealed class TimedMessage
+{
+    public string Text;
+    public float Duration;
+}

@@ -1,0 +1,22 @@
+internal static class TimerInfoFactory
+{
+    internal static FireRequest CreateTimerInfo(int id, Byte3 position, int delta, ChunkStorage storage, TargetType targetType)
+    {
+        Cube cube = storage.__n3d4effef9bfbb1368a477678(position);
+        FireRequest request;
+        request = new FireRequest();
+        request.xqz = id;
+        request.xra = position;
+        if (!cube.zsl().ncf())
+        {
+            request.xrb = cube.zsl().nbm + cube.zsl().nbp - delta;
+            request.xrc = delta == 0;
+        }
+        else
+        {
+            request.xrb = 0;
+            request.xrc = false;
+        }
+        return request;
+    }
+}

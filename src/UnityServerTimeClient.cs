@@ -1,0 +1,11 @@
+internal sealed class UnityServerTimeClient : IServerTimeClient {
+    public UnityServerTimeClient() {
+    }
+    public float time {
+		get {
+			return UnityEngine.Time.time;
+        }
+		set {
+        }
+    }
+}

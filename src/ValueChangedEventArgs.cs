@@ -1,0 +1,11 @@
+using System;
+
+internal sealed class ValueChangedEventArgs : EventArgs
+{
+    public int Value;
+
+    public ValueChangedEventArgs(int pN)
+    {
+        Value = pN;
+    }
+}

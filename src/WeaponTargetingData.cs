@@ -1,0 +1,20 @@
+internal sealed class WeaponTargetingData
+{
+    public MachineModel machineModel;
+    public Svelto.DataStructures.FasterList<CubeData> candidateTargets;
+    public Svelto.DataStructures.FasterList<UnityEngine.Transform> muzzleTransforms;
+    public System.Collections.Generic.List<BodyPart> pendingHits;
+    public WeaponRaycast raycaster;
+    public UnityEngine.GameObject weaponObject;
+    public System.Collections.Generic.List<MachineInputWrapperRemoteClient> remoteInputs;
+    public System.Collections.Generic.Dictionary<uint, WeaponStats> remoteStates;
+    public ColliderPoolManager aimController;
+    public ChunkStorage targetSelector;
+    public ControllerBase ammoSource;
+    public UnityEngine.Transform aimPivot;
+    public System.Action<bool, bool> stateChanged;
+    public bool isFiring;
+    public UnityEngine.Renderer[] renderers;
+    public MachineSetupData hitHistory = new MachineSetupData();
+    public int lockedIndex = -1;
+}

@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using Svelto.IoC;
+using Svelto.ServiceLayer;
+using UnityEngine;
+
+internal static class RequestThrottle {
+    private static List<float> _requestTimes = new List<float>();
+    private static int _penaltyCount = 0;
+    private static float _penaltyStartTime = 0f;
+    private static bool _resetPending = false;
+    public static bool TryAcquire() {
+        if (IsPenalized()) {
+            return false;
+        }
+        if (_resetPending) {
+            _requestTimes.Clear();
+            _resetPending = false;
+        }
+        if (RecordRequestAndDetectBurst()) {
+            StartPenalty();
+            return false;
+        }
+        return true;
+    }
+    private static void StartPenalty() {
+        _penaltyCount++;
+        _penaltyStartTime = Time.realtimeSinceStartup;
+        _resetPending = true;
+    }
+    private static bool IsPenalized() {
+        return Time.realtimeSinceStartup - _penaltyStartTime < 10f * _penaltyCount;
+    }
+    private static bool RecordRequestAndDetectBurst() {
+        bool isBurst = false;
+        _requestTimes.Add(Time.realtimeSinceStartup);
+        if (_requestTimes.Count >= 4) {
+            if (_requestTimes[3] - _requestTimes[0] <= 4f) {
+                isBurst = true;
+            }
+            _requestTimes.RemoveAt(0);
+        }
+        return isBurst;
+    }
+}
+internal sealed class GarageController3 {
+    private Mothership.GarageView _garageView;
+    public GarageController3(Mothership.GarageView garageView, IContainer container) {
+        _garageView = garageView;
+        _garageView.SetSlotSelector(this);
+        container.Inject<GarageController3>(this);
+    }
+    [Inject]
+    internal GarageController2 GarageData { private get; set; }
+    [Inject]
+    internal IServiceRequestFactory RequestFactory { private get; set; }
+    [Inject]
+    internal CubeCollection PlayerData { private get; set; }
+    public void TryEquipLoadout(uint loadoutId, bool option) {
+        if (!GarageData.wsc()) {
+            GarageData.wsd();
+            GarageData.wth(loadoutId, option);
+            GarageData.wtq();
+            GarageData.wtt();
+            GarageData.wsq();
+            GarageData.wse();
+        }
+    }
+    public void SendPurchaseRequest(uint itemId) {
+        PurchaseCommand command = RequestFactory.Create<PurchaseCommand, uint>(itemId);
+        command.Execute();
+    }
+    public void SubmitNameChange(string newName) {
+        GarageData.wtr(newName);
+        NameChangeRequest request = RequestFactory.Create<NameChangeRequest, NameChangeData>(new NameChangeData(GarageData.wrs(), newName));
+        request.SetAnswer(new ServiceAnswer<string>(result => { }, OnNameChangeFailed));
+        request.Execute();
+    }
+    private void OnNameChangeFailed(ServiceBehaviour behaviour) {
+        ErrorWindow.ShowStandardErrorWindow(behaviour);
+        GarageData.wse();
+    }
+}
+internal sealed class WeaponFireDispatcher {
+    private Action<NanoBeamWeapon, BeamHitState, Vector3> _impactListeners = delegate { };
+    private Action<TeslaRamController, Vector3, TargetType> _shotListeners = delegate { };
+    public WeaponFireDispatcher() {
+    }
+    public void AddImpactListener(Action<NanoBeamWeapon, BeamHitState, Vector3> listener) {
+        _impactListeners += listener;
+    }
+    public void RemoveImpactListener(Action<NanoBeamWeapon, BeamHitState, Vector3> listener) {
+        _impactListeners -= listener;
+    }
+    public void AddShotListener(Action<TeslaRamController, Vector3, TargetType> listener) {
+        _shotListeners += listener;
+    }
+    public void RemoveShotListener(Action<TeslaRamController, Vector3, TargetType> listener) {
+        _shotListeners -= listener;
+    }
+    [Inject]
+    internal ITargetRegistry WeaponRegistry { private get; set; }
+    [Inject]
+    internal CameraProbe TargetLookup { private get; set; }
+    [Inject]
+    internal TargetAssignments CooldownTracker { private get; set; }
+    [Inject]
+    internal AmmoService AmmoService { private get; set; }
+    [Inject]
+    internal BodyLookup BodyLookup { private get; set; }
+    [Inject]
+    internal ModelRepository WeaponSlots { private get; set; }
+    [Inject]
+    internal TargetIndexTable GridTargeting { private get; set; }
+    public void FireWeapon(TargetType targetType, FireRequest request, bool applyForce, Byte3 weaponCell, int shooterId, Vector3 hitOffset) {
+        int shooterIndex = GridTargeting.Get(TargetType.Player, shooterId);
+        bool shooterIsPlayer = CooldownTracker.IsPlayerSlot(shooterIndex);
+        int targetIndex = GridTargeting.Get(targetType, request.xqz);
+        bool targetIgnored = WeaponRegistry.lix(targetType, targetIndex);
+        if (!shooterIsPlayer && !targetIgnored) {
+            try {
+                ChunkStorage chunks = TargetLookup.ulv(targetType, request.xqz);
+                Rigidbody body = BodyLookup.rlo(targetType, request.xqz);
+                FireAtTarget(request, applyForce, ref weaponCell, shooterId, ref hitOffset, chunks, body, targetType);
+            } catch (Exception e) {
+                Debug.LogException(e);
+            }
+        }
+    }
+    private void FireAtTarget(FireRequest request, bool applyForce, ref Byte3 weaponCell, int shooterId, ref Vector3 hitOffset, ChunkStorage chunks, Rigidbody body, TargetType targetType) {
+        BaseWeapon weapon;
+        Vector3 hitPosition;
+        CubeData cubeData;
+        GameObject weaponObject;
+        Vector3 targetPosition;
+        Cube hitCube = chunks.__n3d4effef9bfbb1368a477678(request.xra);
+        cubeData = null;
+        if (hitCube != null) {
+            cubeData = hitCube.zsl();
+        }
+        weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
+        if (!IsMissing(weaponObject)) {
+            weapon = weaponObject.GetComponentInChildren<BaseWeapon>();
+            WeaponStats stats = AmmoService.lia(shooterId)[weaponCell.GridKey()];
+            targetPosition = VoxelMath.GetWorldPosition(body.transform, request.xra, targetType);
+            hitPosition = targetPosition + hitOffset;
+            switch (stats.GetCategory()) {
+                case WeaponCategory.LaserCannon: {
+                    Vector3 laserDirection = hitPosition - weapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
+                    FireInstant((object)weapon.__n386ab51d5451aeb3436c3bd6() as InstantWeaponBehaviour, targetType, null, laserDirection, hitPosition, applyForce, cubeData);
+                    break;
+                }
+                case WeaponCategory.RailGun: {
+                    Vector3 railDirection = hitPosition - weapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
+                    FireRailGun((object)weapon.__n386ab51d5451aeb3436c3bd6() as RailGunWeapon, null, railDirection, hitPosition, applyForce, cubeData, targetType);
+                    break;
+                }
+                case WeaponCategory.PlasmaCannon: {
+                    FirePlasma((object)weapon.__n386ab51d5451aeb3436c3bd6() as PlasmaCannonController, Vector3.up, hitPosition, targetPosition, cubeData, targetType);
+                    break;
+                }
+                case WeaponCategory.TeslaRam: {
+                    Simulation.CubeTeslaRam teslaRam = weaponObject.GetComponentInChildren<Simulation.CubeTeslaRam>();
+                    bool isOwnShot = shooterId == request.xqz && targetType == TargetType.Player;
+                    if (!isOwnShot) {
+                        _shotListeners.Invoke(teslaRam.akog(), hitOffset, targetType);
+                        if (!body.isKinematic) {
+                            PushBody(body, hitOffset, targetPosition);
+                        }
+                    }
+                    break;
+                }
+            }
+        }
+    }
+    public void FireImpactAt(Byte3 hitCell, int targetId, bool isLocal, Byte3 weaponCell, int shooterId, Vector3 hitOffset, bool firstFlag, bool secondFlag, TargetType targetType) {
+        BeamHitState hitState;
+        GameObject weaponObject;
+        int shooterIndex = GridTargeting.Get(TargetType.Player, shooterId);
+        bool shooterIsPlayer = CooldownTracker.IsPlayerSlot(shooterIndex);
+        if (!shooterIsPlayer && !WeaponRegistry.lix(targetType, targetId)) {
+            try {
+                weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
+                if (!IsMissing(weaponObject)) {
+                    BaseWeapon weapon = weaponObject.GetComponentInChildren<BaseWeapon>();
+                    int bodyIndex = GridTargeting.GetExtra(targetType, targetId);
+                    Rigidbody body = BodyLookup.rlo(targetType, bodyIndex);
+                    Vector3 cellPosition = VoxelMath.GetWorldPosition(body.transform, hitCell, targetType);
+                    Vector3 hitPosition = cellPosition + hitOffset;
+                    hitState = new BeamHitState();
+                    hitState.abqx = firstFlag;
+                    hitState.abqu = secondFlag;
+                    hitState.abqv = true;
+                    hitState.abqs = true;
+                    hitState.abqy = targetType;
+                    _impactListeners.Invoke((object)weapon.__n386ab51d5451aeb3436c3bd6() as NanoBeamWeapon, hitState, hitPosition);
+                }
+            } catch (Exception e) {
+                Debug.LogException(e);
+            }
+        }
+    }
+    public void FireNanoBeam(Byte3 weaponCell, int shooterId, BeamHitState hitState, Vector3 hitPosition) {
+        try {
+            GameObject weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
+            if (!IsMissing(weaponObject)) {
+                Simulation.NanoBeam nanoBeam = weaponObject.GetComponentInChildren<Simulation.NanoBeam>();
+                _impactListeners.Invoke((object)nanoBeam.__n386ab51d5451aeb3436c3bd6() as NanoBeamWeapon, hitState, hitPosition);
+            }
+        } catch (Exception e) {
+            Debug.LogException(e);
+        }
+    }
+    private void FireInstant(InstantWeaponBehaviour weapon, TargetType targetType, Rigidbody body, Vector3 direction, Vector3 hitPosition, bool applyForce, CubeData cubeData) {
+        weapon.FireProjectile(targetType, true, false, Vector3.up, direction, direction.magnitude, false, false, cubeData);
+        if (applyForce) {
+            weapon.ApplyImpactForce(body, direction.normalized, hitPosition);
+        }
+    }
+    private void FireRailGun(RailGunWeapon weapon, Rigidbody body, Vector3 direction, Vector3 hitPosition, bool applyForce, CubeData cubeData, TargetType targetType) {
+        weapon.FireShot(true, true, false, Vector3.up, direction, false, false, cubeData, targetType);
+        if (applyForce) {
+            weapon.ApplyImpactForce(body, direction.normalized, hitPosition);
+        }
+    }
+    private void FirePlasma(PlasmaCannonController weapon, Vector3 normal, Vector3 hitPosition, Vector3 targetPosition, CubeData cubeData, TargetType targetType) {
+        weapon.PlayImpactEffects(hitPosition, targetPosition, normal, true, false, cubeData, targetType);
+    }
+    private bool IsMissing(GameObject weaponObject) {
+        return weaponObject == null;
+    }
+    private void PushBody(Rigidbody body, Vector3 force, Vector3 position) {
+        ApplyImpactForceToRigidBodyCommand command = new ApplyImpactForceToRigidBodyCommand(body, force, force.magnitude, position);
+        command.Execute();
+    }
+}
+internal sealed class LobbySessionPresenter : SessionPresenterBase {
+    public LobbySessionPresenter() {
+    }
+    [Inject]
+    internal TargetAssignments PlayerRoster { private get; set; }
+    [Inject]
+    internal EventBus Presence { private get; set; }
+    protected override void Initialize() {
+        eqf = false;
+        Presence.AddStatusListener(OnStatusChanged);
+        string hash = StringUtil.CalculateMD5Hash(string.Concat(new object[]{GameTime.zqz, StringResolver.ResolveString(85325951), GameTime.zra, StringResolver.ResolveString(85325951), GameTime.zrb}));
+        eqe = hash + StringResolver.ResolveString(85325951) + GameTime.zrm().ToString();
+        eqd = new List<string>();
+    }
+    protected override void Activate() {
+        Presence.RemoveStatusListener(OnStatusChanged);
+        eqv(OnChatMessage);
+    }
+    protected override void Deactivate() {
+        eqe = null;
+        base.Deactivate();
+    }
+    protected override string GetStateName() {
+        return SessionPresenterBase.SessionStates.InGame.ToString();
+    }
+    private void OnStatusChanged(CubeViewInfo info) {
+        if (PlayerRoster.IsSameSlotAsPlayer(TargetType.Player, info.tes)) {
+            eqd.Add(info.tet);
+        }
+        eqt(null);
+    }
+    private void OnChatMessage(ChatMessage message) {
+        if (!message.tfk()) {
+            equ();
+        }
+    }
+}
