@@ -17,7 +17,7 @@ internal sealed class SteamMicroTxnService : BaseService, IServiceRequest<Player
         _serviceBehaviour = new ServiceBehaviour(ServerOperationCode.STEAM_AUTHORIZATION_FAILED, StringResolver.ResolveString(85283662), 0);
     }
 
-    private Callback<MicroTxnAuthorizationResponse_t> _authorizationCallback;
+    private Steamworks.Callback<MicroTxnAuthorizationResponse_t> _authorizationCallback;
 
     PlayerSession _request; // Buy Request
 
@@ -46,7 +46,7 @@ internal sealed class SteamMicroTxnService : BaseService, IServiceRequest<Player
 
     override public void Execute() {
         // Registered before the message goes out, so Steam's answer cannot arrive unobserved.
-        _authorizationCallback = Callback<MicroTxnAuthorizationResponse_t>.Create(OnConnectionStateChange);
+        _authorizationCallback = Steamworks.Callback<MicroTxnAuthorizationResponse_t>.Create(OnConnectionStateChange);
         base.Execute();
     }
 

@@ -10,7 +10,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using RoboCraft.MiniJSON;
+using MiniJSON;
 using Steamworks;
 using Svelto.Tasks;
 using UnityEngine;

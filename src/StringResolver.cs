@@ -1,0 +1,12 @@
+/*
+ * Stands where the code keeps its strings out of plain sight. Each id resolves to a stable opaque
+ * token made from the id alone: the same id always gives the same token, two ids never give the
+ * same one, and no text is recovered from it.
+ */
+public static class StringResolver
+{
+    public static string ResolveString(int id)
+    {
+        return "#" + id;
+    }
+}

@@ -1,0 +1,42 @@
+/* Stand-in for the social server's wire values beside SocialServiceLayer.SocialOperationCode:
+ * parameter keys, event codes, platoon member roles and friend statuses. Keys and friend statuses
+ * follow the client's readers (FriendStatus, the event handlers, the requests); the event codes,
+ * the member-list keys and the role numbers are this server's own, and the client's
+ * SocialEventCode, Param and CubeEntry.MemberRole must carry the same numbers. */
+namespace GameServers
+{
+    public static class SocialProtocol
+    {
+        // Parameter keys.
+        public const byte User = 1;
+        public const byte Online = 2;
+        public const byte Status = 3;
+        public const byte IdealLobby = 14;
+        public const byte Platoon = 16;
+        public const byte Inviter = 17;
+        public const byte Members = 18;
+        public const byte MemberRoles = 19;
+        public const byte Leader = 20;
+        public const byte Settings = 30;
+
+        // Event codes.
+        public const byte FriendStatusUpdate = 0;
+        public const byte FriendInviteAccepted = 1;
+        public const byte PlatoonInviteReceived = 10;
+        public const byte PlatoonInviteCancelled = 11;
+        public const byte PlatoonMemberAdded = 12;
+        public const byte PlatoonMemberStatusChanged = 13;
+        public const byte KickedFromPlatoon = 14;
+        public const byte PlatoonDisbanded = 15;
+        public const byte PlatoonIdealLobbyChanged = 16;
+
+        // Platoon member roles (CubeEntry.MemberRole), sent as int.
+        public const int RoleReady = 0;
+        public const int RoleInvited = 2;
+
+        // Friend statuses (FriendStatus), sent as byte.
+        public const byte InviteSent = 0;
+        public const byte InvitePending = 1;
+        public const byte Accepted = 2;
+    }
+}

@@ -1,0 +1,43 @@
+/* Stand-in for the game's web-services Photon server, in memory: the static-data loads answer
+ * with the table kept for their operation under WebServicesParameterCode.StaticData (StaticData
+ * starts empty, so an empty table), and the single-player robot and game operations are
+ * acknowledged. Failures answer WebServicesErrorCode.UnexpectedError. */
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using Services.Web.Photon;
+
+namespace GameServers
+{
+    public sealed class WebServicesServer : PhotonApplication
+    {
+        /// <summary>The static data tables, by operation code.</summary>
+        public readonly Dictionary<byte, Dictionary<string, Hashtable>> StaticData = new Dictionary<byte, Dictionary<string, Hashtable>>();
+
+        public WebServicesServer()
+        {
+            Handle((byte)WebServicesOperationCode.GetGalaxyCashPricePoints, SendStaticData);
+            Handle((byte)WebServicesOperationCode.GetPlayerLevelData, SendStaticData);
+            Handle((byte)WebServicesOperationCode.GetIncomeScales, SendStaticData);
+            Handle((byte)WebServicesOperationCode.GetInitialRobotSinglePlayer, Acknowledge);
+            Handle((byte)WebServicesOperationCode.GetNextRobotSinglePlayer, Acknowledge);
+            Handle((byte)WebServicesOperationCode.SinglePlayerGameEnded, Acknowledge);
+            Handle((byte)WebServicesOperationCode.SinglePlayerGameStarted, Acknowledge);
+        }
+
+        protected override short FailureCode
+        {
+            get { return (short)WebServicesErrorCode.UnexpectedError; }
+        }
+
+        private void SendStaticData(PhotonConnection peer, Dictionary<byte, object> request, OperationResponse reply)
+        {
+            Dictionary<string, Hashtable> table;
+            StaticData.TryGetValue(reply.OperationCode, out table);
+            reply.Parameters[(byte)WebServicesParameterCode.StaticData] = table == null ? new Dictionary<string, Hashtable>() : new Dictionary<string, Hashtable>(table);
+        }
+
+        private void Acknowledge(PhotonConnection peer, Dictionary<byte, object> request, OperationResponse reply)
+        {
+        }
+    }
+}

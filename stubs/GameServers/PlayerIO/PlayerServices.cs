@@ -1,0 +1,102 @@
+/* Stand-in of the services that load and save one user's own data: settings, level and points,
+   wallet, inventory, premium time, machines, and what the user sends in (uploads, ratings,
+   reports). A new user starts from zeros and empty tables; what a request saves is kept in the
+   user's store, where a later load finds it. */
+using System.Collections.Generic;
+using PlayerIOClient;
+
+namespace GameServers
+{
+    internal static class PlayerServices
+    {
+        internal const string SoftCurrency = "softCurrency";
+        internal const string HardCurrency = "hardCurrency";
+        const string Level = "level";
+        const string TotalRp = "totalRp";
+        const string IronCubes = "ironCubes";
+        const string IronCubesCap = "ironCubesCap";
+        internal const string Inventory = "inventory";
+        const string Machines = "machines";
+        const string Uploads = "uploads";
+        const string Ratings = "ratings";
+        const string Reports = "reports";
+
+        internal static void Register()
+        {
+            // chat settings: no tags, the login tag, sound on, music on
+            MessageRouter.Add(85249605, call => new object[] { 0, string.Empty, true, true });
+            MessageRouter.Add(85248085, call => new object[] { call.User.Get(Level, 0u) });
+            MessageRouter.Add(85248517, call => new object[] { call.User.Get(TotalRp, 0u) });
+            MessageRouter.Add(85249964, call => new object[] { 0u });               // cpu bonus
+            MessageRouter.Add(85249726, call => new object[] { string.Empty });     // moderator rights: none
+            MessageRouter.Add(85249903, call => new object[] { true });             // first battle still ahead
+            MessageRouter.Add(85247409, call => new object[] { true });             // robot valid
+            MessageRouter.Add(85250028, call => new object[0]);                     // player stats: none
+            MessageRouter.Add(85248030, call => new object[] { 0 });                // rentals: none
+            MessageRouter.Add(85248061, call => new object[] { 0, 0, 0, 0 });       // premium time left: days, hours, minutes, seconds
+            MessageRouter.Add("OpenEasterEgg", call => new object[] { call.User.Get(IronCubes, 0u), call.User.Get(IronCubesCap, 0) });
+            // daily bonus: bonus index, then the wallet
+            MessageRouter.Add(85249245, call => new object[] { 0u, call.User.Get(SoftCurrency, 0u), call.User.Get(HardCurrency, 0u) });
+            MessageRouter.Add("LoadInventory", call => CountTable(call.User.Table<uint, uint>(Inventory)));
+
+            // machines: slot, model, robot class
+            MessageRouter.Add(85248850, call =>
+            {
+                uint slot = call.Request.GetUInt(0);
+                return new object[] { slot, Machine(call.User, slot), 0 };
+            });
+            // robot id, whether it is the user's own, model, tier, cube count, armour tier, weapon category, robot class
+            MessageRouter.Add(85249744, call => new object[] { 0u, true, Machine(call.User, 0u), 0u, 0u, 0u, 0u, 0 });
+            // game type, easy flag, model, tier, cube count, armour tier, weapon category, robot class
+            MessageRouter.Add("GetMachineModel", call =>
+            {
+                uint gameType = call.Request.GetUInt(0);
+                return new object[] { gameType, call.Request.GetBoolean(1), Machine(call.User, gameType), 0u, 0u, 0u, 0u, 0 };
+            });
+
+            // upload: id, name, description, icon, build; the reply's second value is the state (0: success)
+            MessageRouter.Add(85247363, call =>
+            {
+                call.User.List<Message>(Uploads).Add(call.Request);
+                return new object[] { call.Request[0], 0 };
+            });
+            MessageRouter.Add(85247386, call =>
+            {
+                call.User.List<Message>(Ratings).Add(call.Request);
+                return new object[] { true };
+            });
+            MessageRouter.Add(85247301, call =>
+            {
+                call.User.List<Message>(Reports).Add(call.Request);
+                return new object[] { true };
+            });
+            MessageRouter.Add("ResetDemoAccount", call =>
+            {
+                call.User.Clear();
+                return new object[0];
+            });
+            // codes: the server knows none
+            MessageRouter.Add(85249402, call => new object[] { false, string.Empty });
+            MessageRouter.Add(85249391, call => new object[] { 0f, string.Empty });
+        }
+
+        /* A table as its count followed by key and value pairs. */
+        static object[] CountTable(Dictionary<uint, uint> table)
+        {
+            List<object> values = new List<object>();
+            values.Add(table.Count);
+            foreach (KeyValuePair<uint, uint> entry in table)
+            {
+                values.Add(entry.Key);
+                values.Add(entry.Value);
+            }
+            return values.ToArray();
+        }
+
+        static byte[] Machine(UserStore user, uint slot)
+        {
+            byte[] model;
+            return user.Table<uint, byte[]>(Machines).TryGetValue(slot, out model) ? model : new byte[0];
+        }
+    }
+}

@@ -1,0 +1,36 @@
+/* Stand-in for NGUI's UIPopupList: keeps its list of items and the selected one, and runs its
+   onChange delegates when the selection changes. The list itself is never drawn. */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIPopupList : MonoBehaviour
+{
+    /// <summary>
+    /// The popup list whose onChange delegates are running.
+    /// </summary>
+    public static UIPopupList current;
+
+    public List<string> items = new List<string>();
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    [SerializeField] string mSelectedItem;
+
+    public string value
+    {
+        get { return mSelectedItem; }
+        set
+        {
+            if (mSelectedItem == value)
+            {
+                return;
+            }
+            mSelectedItem = value;
+            if (mSelectedItem != null && current == null)
+            {
+                current = this;
+                EventDelegate.Execute(onChange);
+                current = null;
+            }
+        }
+    }
+}

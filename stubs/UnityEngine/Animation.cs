@@ -1,0 +1,132 @@
+/* Stand-in for the engine's legacy animation (Animation, AnimationState, AnimationClip): an
+   Animation keeps the states of its clips and which of them play; there are no clip assets, so
+   a fresh Animation has none, and nothing is sampled. */
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class Animation : Behaviour, IEnumerable
+    {
+        readonly List<AnimationState> states = new List<AnimationState>();
+
+        public AnimationClip clip { get; set; }
+
+        public bool playAutomatically { get; set; } = true;
+
+        public AnimationState this[string name]
+        {
+            get { return states.Find(s => s.name == name); }
+        }
+
+        public bool isPlaying
+        {
+            get { return states.Exists(s => s.enabled); }
+        }
+
+        public bool IsPlaying(string name)
+        {
+            AnimationState state = this[name];
+            return state != null && state.enabled;
+        }
+
+        public bool Play()
+        {
+            return clip != null && Play(clip.name);
+        }
+
+        public bool Play(string animation)
+        {
+            AnimationState state = this[animation];
+            if (state == null)
+            {
+                return false;
+            }
+            foreach (AnimationState other in states)
+            {
+                other.enabled = other == state;
+            }
+            state.weight = 1f;
+            return true;
+        }
+
+        public void Blend(string animation, float targetWeight, float fadeLength)
+        {
+            AnimationState state = this[animation];
+            if (state != null)
+            {
+                state.enabled = true;
+                state.weight = targetWeight;
+            }
+        }
+
+        public void Stop()
+        {
+            foreach (AnimationState state in states)
+            {
+                state.enabled = false;
+                state.time = 0f;
+            }
+        }
+
+        public void Rewind()
+        {
+            foreach (AnimationState state in states)
+            {
+                state.time = 0f;
+            }
+        }
+
+        public void Sample()
+        {
+        }
+
+        public AnimationClip GetClip(string name)
+        {
+            AnimationState state = this[name];
+            return state == null ? null : state.clip;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return new List<AnimationState>(states).GetEnumerator();
+        }
+    }
+
+    public sealed class AnimationState
+    {
+        internal AnimationState(AnimationClip clip, string name)
+        {
+            this.clip = clip;
+            this.name = name;
+        }
+
+        public AnimationClip clip { get; private set; }
+
+        public string name { get; set; }
+
+        public bool enabled { get; set; }
+
+        public float weight { get; set; }
+
+        public float speed { get; set; } = 1f;
+
+        public float time { get; set; }
+
+        public float length
+        {
+            get { return clip == null ? 0f : clip.length; }
+        }
+
+        public float normalizedTime
+        {
+            get { return length > 0f ? time / length : 0f; }
+            set { time = value * length; }
+        }
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        public float length { get; set; }
+    }
+}

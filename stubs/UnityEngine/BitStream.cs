@@ -1,0 +1,13 @@
+/* Stand-in for the engine's legacy BitStream: what state synchronization reads or writes. */
+namespace UnityEngine
+{
+    public sealed class BitStream
+    {
+        public bool isReading { get; internal set; }
+
+        public bool isWriting
+        {
+            get { return !isReading; }
+        }
+    }
+}

@@ -1,0 +1,424 @@
+/* Stand-in for the engine's GameObject: a named node that holds components, always a Transform
+   first. Activation, AddComponent and the GetComponent family work for real; lifecycle calls go
+   through EngineHost. */
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool isAsset;
+        internal bool dontDestroyOnLoad;
+        internal bool lifecycleDeferred;
+        internal bool destroying;
+        internal int creationIndex;
+        bool selfActive = true;
+        Transform ownTransform;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, false)
+        {
+        }
+
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            if (components != null)
+            {
+                foreach (Type type in components)
+                {
+                    AddComponent(type);
+                }
+            }
+        }
+
+        internal GameObject(string name, bool asset)
+        {
+            this.name = name;
+            isAsset = asset;
+            tag = "Untagged";
+            ownTransform = new Transform();
+            ownTransform.AttachTo(this);
+            components.Add(ownTransform);
+            EngineHost.RegisterGameObject(this);
+        }
+
+        public Transform transform
+        {
+            get { return ownTransform; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        /* The engine's old shortcut properties: the first component of that kind. */
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+
+        public int layer { get; set; }
+
+        public string tag { get; set; }
+
+        public bool isStatic { get; set; }
+
+        public bool activeSelf
+        {
+            get { return selfActive; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (!selfActive || destroyed)
+                {
+                    return false;
+                }
+                Transform parent = ownTransform.parentTransform;
+                return parent == null || parent.gameObject.activeInHierarchy;
+            }
+        }
+
+        public bool active
+        {
+            get { return activeInHierarchy; }
+            set { SetActive(value); }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (selfActive == value || destroyed)
+            {
+                return;
+            }
+            selfActive = value;
+            EngineHost.SyncTree(this);
+        }
+
+        public void SetActiveRecursively(bool state)
+        {
+            foreach (Transform child in ownTransform.ChildrenSnapshot())
+            {
+                child.gameObject.SetActiveRecursively(state);
+            }
+            SetActive(state);
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return this.tag == tag;
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (destroyed)
+            {
+                return null;
+            }
+            if (componentType == typeof(Transform))
+            {
+                return ownTransform;
+            }
+            foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type needed in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
+                {
+                    if (needed != null && GetComponent(needed) == null)
+                    {
+                        AddComponent(needed);
+                    }
+                }
+            }
+            Component component = (Component)Activator.CreateInstance(componentType, true);
+            AttachComponent(component);
+            if (component is Behaviour)
+            {
+                EngineHost.SyncBehaviour((Behaviour)component);
+            }
+            return component;
+        }
+
+        internal void AttachComponent(Component component)
+        {
+            component.AttachTo(this);
+            components.Add(component);
+            EngineHost.RegisterComponent(component);
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components)
+            {
+                if (type.IsInstanceOfType(c) && !c.destroyed)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in components)
+            {
+                if (c is T && !c.destroyed)
+                {
+                    return (T)(object)c;
+                }
+            }
+            return default(T);
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in components)
+            {
+                if (c.GetType().Name == type && !c.destroyed)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> found = new List<Component>();
+            foreach (Component c in components)
+            {
+                if (type.IsInstanceOfType(c) && !c.destroyed)
+                {
+                    found.Add(c);
+                }
+            }
+            return found.ToArray();
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> found = new List<T>();
+            GetComponents(found);
+            return found.ToArray();
+        }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            foreach (Component c in components)
+            {
+                if (c is T && !c.destroyed)
+                {
+                    results.Add((T)(object)c);
+                }
+            }
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            List<T> found = new List<T>();
+            CollectInChildren(found, includeInactive, true);
+            return found.Count > 0 ? found[0] : default(T);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            foreach (Component c in GetComponentsInChildren(type, false))
+            {
+                return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> found = new List<T>();
+            CollectInChildren(found, includeInactive, false);
+            return found.ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            CollectInChildren(results, includeInactive, false);
+        }
+
+        public void GetComponentsInChildren<T>(List<T> results)
+        {
+            GetComponentsInChildren(false, results);
+        }
+
+        public Component[] GetComponentsInChildren(Type type)
+        {
+            return GetComponentsInChildren(type, false);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            List<Component> found = new List<Component>();
+            CollectInChildren(found, includeInactive, false);
+            return found.FindAll(c => type.IsInstanceOfType(c)).ToArray();
+        }
+
+        internal void CollectInChildren<T>(List<T> found, bool includeInactive, bool firstOnly)
+        {
+            if (!includeInactive && !activeInHierarchy)
+            {
+                return;
+            }
+            foreach (Component c in components)
+            {
+                if (c is T && !c.destroyed)
+                {
+                    found.Add((T)(object)c);
+                    if (firstOnly)
+                    {
+                        return;
+                    }
+                }
+            }
+            foreach (Transform child in ownTransform.ChildrenSnapshot())
+            {
+                child.gameObject.CollectInChildren(found, includeInactive, firstOnly);
+                if (firstOnly && found.Count > 0)
+                {
+                    return;
+                }
+            }
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = ownTransform; t != null; t = t.parentTransform)
+            {
+                if (t.gameObject.activeInHierarchy)
+                {
+                    T found = t.gameObject.GetComponent<T>();
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return default(T);
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            for (Transform t = ownTransform; t != null; t = t.parentTransform)
+            {
+                Component found = t.gameObject.GetComponent(type);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>()
+        {
+            return GetComponentsInParent<T>(false);
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            List<T> found = new List<T>();
+            for (Transform t = ownTransform; t != null; t = t.parentTransform)
+            {
+                if (includeInactive || t.gameObject.activeInHierarchy)
+                {
+                    foreach (T c in t.gameObject.GetComponents<T>())
+                    {
+                        found.Add(c);
+                    }
+                }
+            }
+            return found.ToArray();
+        }
+
+        public void SendMessage(string methodName)
+        {
+            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            SendMessage(methodName, null, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!EngineHost.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+            foreach (Transform child in ownTransform.ChildrenSnapshot())
+            {
+                child.gameObject.BroadcastMessage(methodName, parameter, options);
+            }
+        }
+
+        public static GameObject Find(string name)
+        {
+            return EngineHost.FindGameObject(name);
+        }
+
+        public static GameObject FindWithTag(string tag)
+        {
+            return FindGameObjectWithTag(tag);
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            GameObject[] found = FindGameObjectsWithTag(tag);
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> found = new List<GameObject>();
+            foreach (GameObject go in EngineHost.SceneObjects())
+            {
+                if (go.tag == tag && go.activeInHierarchy)
+                {
+                    found.Add(go);
+                }
+            }
+            return found.ToArray();
+        }
+    }
+}

@@ -1,0 +1,62 @@
+/* Stand-in for the engine's MonoBehaviour: the base of the game's scripts. EngineHost calls their
+   Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable and OnDestroy by reflection;
+   coroutines run on EngineHost's frame loop. */
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool started;
+
+        public bool useGUILayout { get; set; }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return Coroutines.Start(this, routine, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine(methodName, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo method = MessageTable.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            if (method == null)
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                return null;
+            }
+            IEnumerator routine = method.Invoke(this, value == null ? null : new[] { value }) as IEnumerator;
+            return Coroutines.Start(this, routine, methodName);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Coroutines.Stop(this, routine);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Coroutines.Stop(this, routine);
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            Coroutines.Stop(this, methodName);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Coroutines.StopAll(this);
+        }
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+/* Stand-in for the engine's legacy NetworkPlayer: one peer of a connection. */
+namespace UnityEngine
+{
+    public struct NetworkPlayer
+    {
+        public string guid { get; internal set; }
+
+        public string ipAddress { get; internal set; }
+
+        public int port { get; internal set; }
+    }
+}

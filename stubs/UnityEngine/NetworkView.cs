@@ -1,0 +1,17 @@
+/* Stand-in for the engine's legacy NetworkView: names a networked object by its view id and
+   keeps what it observes and how; RPC sends nothing yet. */
+namespace UnityEngine
+{
+    public sealed class NetworkView : Behaviour
+    {
+        public NetworkViewID viewID { get; set; }
+
+        public Component observed { get; set; }
+
+        public NetworkStateSynchronization stateSynchronization { get; set; } = NetworkStateSynchronization.ReliableDeltaCompressed;
+
+        public void RPC(string name, RPCMode mode, params object[] args)
+        {
+        }
+    }
+}

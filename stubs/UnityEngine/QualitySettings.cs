@@ -1,0 +1,28 @@
+/* Stand-in for the engine's QualitySettings: the chosen quality level, kept as set. */
+namespace UnityEngine
+{
+    public static class QualitySettings
+    {
+        static int level;
+
+        public static string[] names
+        {
+            get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; }
+        }
+
+        public static int GetQualityLevel()
+        {
+            return level;
+        }
+
+        public static void SetQualityLevel(int index)
+        {
+            level = index;
+        }
+
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+        {
+            level = index;
+        }
+    }
+}
