@@ -12,7 +12,7 @@ sealed class AcceptPlatoonInviteRequest : NetworkRequestBase, IServiceRequest<st
         return 11;
     }
 
-    protected override void ParseResponse(OperationResponse response) {
+    protected override void HandleResponse(OperationResponse response) {
         string platoonID = (string)response.Parameters[(byte)Param.P];
         string playerID = (string)response.Parameters[(byte)Param.ID];
         string[] allies = (string[]) response.Parameters[(byte) Param.AL];
@@ -27,10 +27,10 @@ sealed class AcceptPlatoonInviteRequest : NetworkRequestBase, IServiceRequest<st
 
         PlatoonSession.Platoons.Remove(playerID);
         ItemEntry response1 = new ItemEntry((ChatMessage)PlatoonSession.Platoon.Clone(), PlatoonSession.Platoons.ToArray());
-        (resultServiceAnswer as IServiceAnswer<ItemEntry>).succeed(response1);
+        (failureAnswer as IServiceAnswer<ItemEntry>).succeed(response1);
     }
 
-    protected override OperationRequest BuildRequest() {
+    protected override OperationRequest CreateRequest() {
         OperationRequest request = new OperationRequest();
         request.OperationCode = GetOperationCode();
         request.Parameters = new Dictionary<byte, object>();
@@ -45,7 +45,7 @@ sealed class AcceptPlatoonInviteRequest : NetworkRequestBase, IServiceRequest<st
 
     public IServiceRequest SetAnswer(IServiceAnswer<ItemEntry> answer)
     {
-        resultServiceAnswer = answer;
+        failureAnswer = answer;
         return this;
     }
 }

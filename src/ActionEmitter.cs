@@ -1,6 +1,6 @@
 using Svelto.ServiceLayer;
 
-internal abstract class ActionEmitter<T0, T1> : zq
+internal abstract class ActionEmitter<T0, T1> : SocialEventBase
 {
     private System.Action<T0, T1> _callback;
     protected ActionEmitter() { }

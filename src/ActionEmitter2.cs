@@ -1,6 +1,6 @@
 using Svelto.ServiceLayer;
 
-internal abstract class ActionEmitter2<T0> : zq
+internal abstract class ActionEmitter2<T0> : SocialEventBase
 {
     private System.Action<T0> _callback;
     protected ActionEmitter2() { }

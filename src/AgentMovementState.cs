@@ -24,7 +24,7 @@ internal sealed class AgentMovementState : CubePlacementSource
         return(this.isStopped && this.Speed == 0f && !this.isDisabled);
     }
 
-    public bool IsIdleUnlocked()
+    public override bool IsIdleUnlocked()
     {
         return(!this.IsLocked() && this.Speed == 0f && !this.isDisabled);
     }
@@ -49,7 +49,7 @@ internal sealed class AgentMovementState : CubePlacementSource
         this.isBlocked = aValue;
     }
 
-    public bool IsGrounded()
+    public override bool IsGrounded()
     {
         return(this.isGrounded);
     }
@@ -59,7 +59,7 @@ internal sealed class AgentMovementState : CubePlacementSource
         this.isGrounded = aValue;
     }
 
-    public Int3 GetDestination()
+    public override Int3 GetDestination()
     {
         return(this.destination);
     }
@@ -69,7 +69,7 @@ internal sealed class AgentMovementState : CubePlacementSource
         this.destination = aValue;
     }
 
-    public bool IsPaused()
+    public override bool IsPaused()
     {
         return(this.isPaused);
     }

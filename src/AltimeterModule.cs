@@ -1,6 +1,6 @@
-internal class AltimeterModule : rm
+internal class AltimeterModule : AltitudeTracker
 {
-	protected override int GetOrder()
+	protected override int GetTickInterval()
 	{
 		return 2;
 	}
@@ -11,7 +11,7 @@ internal class AltimeterModule : rm
 		if (cubeAltimeters.Length == 0)
 			return;
 
-		base.__na0575947d57f22235e403bd9(rootOfGameObject, syncIntervalSecond, ticker);
+		base.Initialize(rootOfGameObject, syncIntervalSecond, ticker);
 		ConstructAltimeterHud(gameObjectFactory, config);
 	}
 	
@@ -20,6 +20,6 @@ internal class AltimeterModule : rm
 		
 		UnityEngine.GameObject newAltimeterHudObject = targetFactory.Build(StringResolver.ResolveString(85325296));
 		AltimeterHud newAltimeterHud = newAltimeterHudObject.GetComponent<AltimeterHud>();
-		newAltimeterHud.acwt( this, config);
+		newAltimeterHud.Bind(this, config);
 	}
 }

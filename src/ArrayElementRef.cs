@@ -25,7 +25,7 @@ internal sealed class ArrayElementRef : SerializableValue
 		_indices = indices;
 	}
 
-	public override object __nbad553075f5d58634a1d772e()
+	public override object ReadValue()
 	{
 		return GetArray().GetValue(GetIndices());
 	}

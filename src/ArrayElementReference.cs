@@ -1,6 +1,6 @@
 using System;
 
-public class ArrayElementReference : SerializableValue
+internal class ArrayElementReference : SerializableValue
 {
     private Array items;
     private long index;

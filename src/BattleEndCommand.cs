@@ -130,7 +130,7 @@ internal sealed class BattleEndCommand : ICommand
 	public void Execute()
 	{
 		Game.SetResult(GameStateResult.Won);
-		Match.fyt();
+		Match.Raise();
 		Simulation.Disable();
 		if (!Targets.lix(TargetType.Player, Registry.GetPlayerSlot()))
 		{

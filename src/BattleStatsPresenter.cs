@@ -149,7 +149,7 @@ internal class BattleStatsPresenter : PresenterBase2, ComponentBase2, ComponentB
 
 	void SubscribeToFriendMessages()
 	{
-		_messageHub = MessageHubSource.GetMessageHub();
+		_messageHub = MessageHubSource.CreateMessageHub();
 		_messageHub.Subscribe<FriendsUpdatedMessage, LabeledItems>((LabeledItems message) => OnFriendStatusChanged(message));
 		_messageHub.Subscribe<FriendInviteMessage, LabeledItems>(OnFriendInviteReceived);
 	}
@@ -429,13 +429,13 @@ internal class BattleStatsPresenter : PresenterBase2, ComponentBase2, ComponentB
 		if (robotClass == RobotClass.MegabotFlier || robotClass == RobotClass.MegabotGround)
 			return RobotClassIcon.Megabot;
 
-		if (robotClass == RobotClass.NoClass || robotClass == RobotClass.SMGDrone ||
+		if (robotClass == RobotClass.unknown || robotClass == RobotClass.SMGDrone ||
 		    robotClass == RobotClass.Interceptor || robotClass == RobotClass.SMGHover ||
 		    robotClass == RobotClass.SMGCruiser || robotClass == RobotClass.SMGWalker ||
 		    robotClass == RobotClass.SMGTank || robotClass == RobotClass.SMGRotor)
 			return RobotClassIcon.SMG;
 
-		if (robotClass == RobotClass.Scout || weaponClass == WeaponCategory.None)
+		if (robotClass == RobotClass.Scout || weaponClass == WeaponCategory.NotAWeapon)
 			return RobotClassIcon.NoWeapon;
 
 		return
@@ -583,4 +583,11 @@ internal class BattleStatsPresenter : PresenterBase2, ComponentBase2, ComponentB
 	{
 		OnFriendListLoaded(list);
 	}
+
+	GuiScreens ComponentBase3.GetScreen() { return ScreenId; }
+	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBar; }
+	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortcutPolicy; }
+	ScreenResult ComponentBase3.Open() { return ShowScreen(); }
+	bool ComponentBase3.Close() { return TryHideScreen(); }
+	bool ComponentBase3.IsOpen() { return IsShowing(); }
 }

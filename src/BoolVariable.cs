@@ -42,28 +42,28 @@ internal sealed class BoolVariable : TypedValue
       this.SetBoolValue(((BoolVariable)source).GetBoolValue());
       break;
     case ValueKind.NativePointer:
-      this.SetBoolValue(System.Convert.ToBoolean(((NativePointerValue)source).lwr()));
+      this.SetBoolValue(System.Convert.ToBoolean(((NativePointerValue)source).GetValue()));
       break;
     case ValueKind.CountValue:
-      this.SetBoolValue(System.Convert.ToBoolean(((CountValue)source).kvd()));
+      this.SetBoolValue(System.Convert.ToBoolean(((CountValue)source).GetValue()));
       break;
     case ValueKind.CountVariable:
-      this.SetBoolValue(System.Convert.ToBoolean(((CountVariable)source).zcj()));
+      this.SetBoolValue(System.Convert.ToBoolean(((CountVariable)source).GetValue()));
       break;
     case ValueKind.Distance:
-      this.SetBoolValue(System.Convert.ToBoolean(((DistanceValue)source).nat()));
+      this.SetBoolValue(System.Convert.ToBoolean(((DistanceValue)source).GetValue()));
       break;
     case ValueKind.ULong:
       this.SetBoolValue(System.Convert.ToBoolean(((ULongValue)source).GetValue()));
       break;
     case ValueKind.Byte:
-      this.SetBoolValue(System.Convert.ToBoolean(((ByteValue)source).iqu()));
+      this.SetBoolValue(System.Convert.ToBoolean(((ByteValue)source).GetUShortValue()));
       break;
     case ValueKind.IntPtr:
       this.SetBoolValue(System.Convert.ToBoolean(((IntPtrValue)source).GetHandle()));
       break;
     case ValueKind.Point:
-      this.SetBoolValue(System.Convert.ToBoolean(((PointVariable)source).acgq()));
+      this.SetBoolValue(System.Convert.ToBoolean(((PointVariable)source).GetValue()));
       break;
     case ValueKind.Object:
       this.SetBoolValue(System.Convert.ToBoolean(((ObjectValue)source).GetObject()));
@@ -72,10 +72,10 @@ internal sealed class BoolVariable : TypedValue
       this.SetBoolValue(System.Convert.ToBoolean(((SByteValue)source).GetValue()));
       break;
     case ValueKind.Integer:
-      this.SetBoolValue(System.Convert.ToBoolean(((IntegerValue)source).svn()));
+      this.SetBoolValue(System.Convert.ToBoolean(((IntegerValue)source).GetValue()));
       break;
     case ValueKind.Flag:
-      this.SetBoolValue(System.Convert.ToBoolean(((FlagValue)source).rhq()));
+      this.SetBoolValue(System.Convert.ToBoolean(((FlagValue)source).GetValue()));
       break;
     default:
       throw new System.ArgumentOutOfRangeException();

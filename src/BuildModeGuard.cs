@@ -2,9 +2,9 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 {
     public bool TryActivate()
     {
-        if (BuildRecovery.wsp())
+        if (BuildRecovery.HasRentalExpired())
         {
-            BuildRecovery.wuc();
+            BuildRecovery.OnRentalExpired();
             
             return false;
         }
@@ -121,7 +121,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
     {
         for (int i = 0; i < cubeObjects.Count; i++)
         {
-            Highlighter.__n6f33a9c94dbfd99bb0501473(cubeObjects[i]);
+            Highlighter.RemoveCube(cubeObjects[i]);
         }
     }
 

@@ -9,31 +9,32 @@ using UnityEngine;
 
 internal interface CubeCollection
 {
-    void AddCubeAddedListener(Action<CubeData> listener);
-    void AddCubeRemovedListener(Action<CubeData> listener);
-    void AddCubeHoveredListener(Action<CubeData> listener);
-    void AddCubeClickedListener(Action<CubeData> listener);
-    void AddWorldClearedListener(Action listener);
-    void AddWorldResetListener(Action listener);
+    void AddCubeCreatedListener(Action<CubeData> listener);
+    void RemoveCubeCreatedListener(Action<CubeData> listener);
+    void AddCubeDestroyedListener(Action<CubeData> listener);
+    void RemoveCubeDestroyedListener(Action<CubeData> listener);
+    void AddCubesClearedListener(Action listener);
+    void RemoveCubesClearedListener(Action listener);
     /// <summary>
-    /// CanPlaceCube works from a raycast hit, while the TryPlaceCube overloads take an explicit
-    /// grid location; the four-argument overload omits the direction.
+    /// CanPlaceCube and CanPlaceCubeAtCell take an explicit grid location, the latter without the
+    /// direction; CheckCanPickUpCube works from a raycast hit.
     /// </summary>
-    bool CanPlaceCube(RaycastHit hit, CubeTypeID type);
-    bool TryPlaceCube(Int3 gridLocation, Int3 direction, Vector3 position, CubeTypeID type, CubePlacementSource source);
-    bool TryPlaceCube(Int3 gridLocation, Vector3 position, CubeTypeID type, CubePlacementSource source);
+    bool CanPlaceCube(Int3 gridLocation, Int3 direction, Vector3 position, CubeTypeID type, CubePlacementSource source);
+    bool CanPlaceCubeAtCell(Int3 gridLocation, Vector3 position, CubeTypeID type, CubePlacementSource source);
+    bool CheckCanPickUpCube(RaycastHit hit, CubeTypeID type);
     /// <summary>
-    /// Returns the created GameObject; this overload takes type and rotation directly, the next
+    /// Returns the created GameObject; PlaceCube takes type and rotation directly, PlaceHeldCube
     /// takes an ICubeHolder, which exposes a selected type and rotation, in their place.
     /// </summary>
-    GameObject SpawnCube(Int3 gridLocation, Int3 direction, Vector3 position, CubeTypeID type, int rotation, CubePlacementSource source);
-    GameObject SpawnCube(Int3 gridLocation, Int3 direction, Vector3 position, ICubeHolder cubeHolder, CubePlacementSource source);
+    GameObject PlaceCube(Int3 gridLocation, Int3 direction, Vector3 position, CubeTypeID type, int rotation, CubePlacementSource source);
+    GameObject PlaceHeldCube(Int3 gridLocation, Int3 direction, Vector3 position, ICubeHolder cubeHolder, CubePlacementSource source);
+    GameObject GetCubeAtHit(RaycastHit hit);
     void RemoveCube(CubeData cube);
-    void AddCube(CubeData cube);
-    void ClearCubes();
-    void ResetWorld();
-    void SaveWorld();
-    void LoadMachine(MachineModel model);
+    void RemoveCubeSilently(CubeData cube);
+    void ClearAllCubes();
+    void HideAllCubes();
+    void RemoveAllCubes();
+    void RemoveInvalidCubes(MachineModel model);
 }
 
 public interface ICubeHolder

@@ -36,25 +36,25 @@ internal sealed class CharValue : TypedValue
         switch (other.GetTypeCode())
         {
         case ValueKind.Int:
-            SetChar((char)((IntegerValue)other).svn());
+            SetChar((char)((IntegerValue)other).GetValue());
             break;
         case ValueKind.UInt:
-            SetChar((char)((CountVariable)other).zcj());
+            SetChar((char)((CountVariable)other).GetValue());
             break;
-        case ValueKind.Long:
-            SetChar((char)((NativePointerValue)other).lwr());
+        case ValueKind.NativePointer:
+            SetChar((char)((NativePointerValue)other).GetValue());
             break;
-        case ValueKind.Short:
-            SetChar((char)((CountValue)other).kvd());
+        case ValueKind.CountValue:
+            SetChar((char)((CountValue)other).GetValue());
             break;
         case ValueKind.SByte:
             SetChar((char)((SByteValue)other).GetValue());
             break;
         case ValueKind.Byte:
-            SetChar((char)((ByteValue)other).iqu());
+            SetChar((char)((ByteValue)other).GetUShortValue());
             break;
-        case ValueKind.Double:
-            SetChar((char)((DistanceValue)other).nat());
+        case ValueKind.Distance:
+            SetChar((char)((DistanceValue)other).GetValue());
             break;
         case ValueKind.ULong:
             SetChar((char)((ULongValue)other).GetValue());
@@ -63,7 +63,7 @@ internal sealed class CharValue : TypedValue
             SetChar((char)(int)((IntPtrValue)other).GetHandle());
             break;
         case ValueKind.UIntPtr:
-            SetChar((char)(uint)((PointVariable)other).acgq());
+            SetChar((char)(uint)((PointVariable)other).GetValue());
             break;
         case ValueKind.Bool:
             SetChar(Convert.ToChar(((BoolVariable)other).GetBoolValue()));
@@ -72,7 +72,7 @@ internal sealed class CharValue : TypedValue
             SetChar(Convert.ToChar(((ObjectValue)other).GetObject()));
             break;
         case ValueKind.Enum:
-            SetChar(Convert.ToChar(((FlagValue)other).rhq()));
+            SetChar(Convert.ToChar(((FlagValue)other).GetValue()));
             break;
         case ValueKind.Char:
             SetChar(((CharValue)other).GetChar());

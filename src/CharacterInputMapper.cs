@@ -219,7 +219,7 @@ internal sealed class CharacterInputMapper : IInputPlugin, IComponent
 		characterData.Reset();
 		foreach (KeyValuePair<string, int> item in inputMap)
 		{
-			float num = InputService.opm().opn(item.Key);
+			float num = InputService.GetInstance().GetAxis(item.Key);
 			if (num != 0f)
 			{
 				characterData.Set((CharacterInputAxis)item.Value, num);

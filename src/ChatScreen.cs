@@ -63,4 +63,9 @@ sealed class ChatScreen : ComponentBase3, IComponent
 	}
 
 	private HUDChatWidget _widget;
+
+	GuiScreens ComponentBase3.GetScreen() { return GetGuiScreen(); }
+	ScreenResult ComponentBase3.Open() { return OpenChat(); }
+	bool ComponentBase3.Close() { return CloseChat(); }
+	bool ComponentBase3.IsOpen() { return IsChatOpen(); }
 }

@@ -168,7 +168,7 @@ public sealed partial class CheckGameVersion : MonoBehaviour
 /// </summary>
 public class CheckGameVersionException : Exception
 {
-    public static string CODE_ERROR = "";
+    public static string CODE_ERROR = "CHECK_GAME_VERSION_ERROR";
 
     public CheckGameVersionException (string message) : base (CODE_ERROR + ":" + message)
 	{

@@ -47,13 +47,13 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
     public void OnDependenciesInjected() {
         this.chunkRoot = new GameObject(StringResolver.ResolveString(85279862));
         this.meshUpdater = this.chunkRoot.AddComponent<ChunkMeshUpdater>();
-        this.ChunkEvents.__nb4961a64738c656ca5840154(this.ClearChunks);
+        this.ChunkEvents.AddCubesClearedListener(this.ClearChunks);
         this.GridEvents.AddMovedListener(this.OnGridMoved);
         TaskRunner.Instance.Run(this.RunUpdateLoop(), true);
     }
 
     public void OnFrameworkDestroyed() {
-        this.ChunkEvents.__nf632962f7a3fd2f6488eda57(this.ClearChunks);
+        this.ChunkEvents.RemoveCubesClearedListener(this.ClearChunks);
         this.GridEvents.RemoveMovedListener(this.OnGridMoved);
     }
 
@@ -157,7 +157,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
 
     private void RestoreMaterials(CubeData cube) {
         this.restoreQueue.Add(cube);
-        this.meshUpdater.adgh(this.restoreQueue);
+        this.meshUpdater.RemoveNodes(this.restoreQueue);
         this.restoreQueue.Clear();
     }
 
@@ -169,12 +169,12 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
         while (true) {
             yield return null;
             if ((this.additionQueue.Count > 0) || (this.removalQueue.Count > 0)) {
-                this.meshUpdater.adgj(this.additionQueue, this.removalQueue);
+                this.meshUpdater.ApplyNodeStates(this.additionQueue, this.removalQueue);
                 this.additionQueue.Clear();
                 this.removalQueue.Clear();
             }
             if (this.restoreQueue.Count > 0) {
-                this.meshUpdater.adgh(this.restoreQueue);
+                this.meshUpdater.RemoveNodes(this.restoreQueue);
                 this.restoreQueue.Clear();
             }
         }

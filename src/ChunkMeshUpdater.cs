@@ -1,9 +1,9 @@
 /*
  * Keeps per-cube shading data in the combined chunk meshes in step with cube changes.
  * chunkMeshesByHash maps a cube's grid-location hash to every combined part that draws it. Each
- * part owns seven connection pixels starting at pixelIndex, plus one index pixel found by dividing
- * pixelIndex by GetSeven(). Adds and removes go through UpdateSquares and UpdateCube, which
- * rewrite connection alpha for the cube and its neighbours and then upload connectionTexture.
+ * part owns seven connection pixels starting at pixelOffset, plus one index pixel found by dividing
+ * pixelOffset by GetSeven(). Adds and removes go through UpdateSquares and UpdateCube, which
+ * rewrite connection alpha for the cube and its neighbours and then upload faceTexture.
  * Marker and health changes go through ApplyNodeStates or ResetNodeStates and upload indexTexture.
  * Each batch gathers touched parts by meshFilterId, so each texture is uploaded once.
  */
@@ -120,7 +120,7 @@ public sealed class ChunkMeshUpdater : MonoBehaviour
                         chunkMeshesToUpdate[chunkMesh.meshFilterId] = chunkMesh;
                     }
 
-                    var pixel = chunkMesh.pixelIndex / CubeFaceExtensions2.GetSeven();
+                    var pixel = chunkMesh.pixelOffset / CubeFaceExtensions2.GetSeven();
                     pixels[pixel].r = value;
                 }
             }
@@ -133,8 +133,8 @@ public sealed class ChunkMeshUpdater : MonoBehaviour
         {
             // Apply(false, false) uploads the pixels without rebuilding mipmaps and keeps the
             // texture readable, so later SetPixels32 calls still work.
-            meshData.connectionTexture.SetPixels32(meshData.connectionColors);
-            meshData.connectionTexture.Apply(false,false);
+            meshData.faceTexture.SetPixels32(meshData.faceColors);
+            meshData.faceTexture.Apply(false,false);
         }
     }
 
@@ -198,10 +198,10 @@ public sealed class ChunkMeshUpdater : MonoBehaviour
     }
 
     /// <summary>
-    /// For each part drawing the cube, sets all seven connection alphas from pixelIndex to 255 for
+    /// For each part drawing the cube, sets all seven connection alphas from pixelOffset to 255 for
     /// a removed cube or 0 for an added one. An added cube then sets 255 on the face pixel toward
     /// each live neighbour whose own face toward it occludes; a neighbour whose direction maps to
-    /// face 2 sets pixelIndex + 2.
+    /// face 2 sets pixelOffset + 2.
     /// </summary>
     void UpdateConnectionPixels(CubeData squareData, List<CubeChunkCombiner.CombinedPart> chunkMeshes,
         Dictionary<int, CubeChunkCombiner.CombinedPart> chunkMeshesToUpdate, bool added)
@@ -210,14 +210,14 @@ public sealed class ChunkMeshUpdater : MonoBehaviour
         for (var cnt = chunkMeshes.Count - 1; cnt >= 0; --cnt)
         {
             var chunkMesh = chunkMeshes[cnt];
-            var connectPixels = chunkMesh.connectionColors;
+            var connectPixels = chunkMesh.faceColors;
 
             if (chunkMeshesToUpdate.ContainsKey(chunkMesh.meshFilterId) == false)
             {
                 chunkMeshesToUpdate[chunkMesh.meshFilterId] = chunkMesh;
             }
 
-            var startPixel = chunkMesh.pixelIndex;
+            var startPixel = chunkMesh.pixelOffset;
             byte alpha = 255;
             if (added)
                 alpha = 0;
@@ -281,10 +281,10 @@ public sealed class ChunkMeshUpdater : MonoBehaviour
                 {
                     var chunkMesh = chunkMeshes[cnt];
 
-                    var pixels = chunkMesh.connectionColors;
+                    var pixels = chunkMesh.faceColors;
                     // Skips neighbour parts whose seventh pixel alpha is 255, the value
                     // UpdateConnectionPixels gives all seven pixels of a removed cube.
-                    if (pixels[chunkMesh.pixelIndex + 6].a == 255)
+                    if (pixels[chunkMesh.pixelOffset + 6].a == 255)
                         continue;
 
                     if (chunkMeshesToUpdate.ContainsKey(chunkMesh.meshFilterId) == false)
@@ -300,12 +300,12 @@ public sealed class ChunkMeshUpdater : MonoBehaviour
                     var sampleFirstNeighbouringCubeX = (int) BoundsUtility.GetFaceFromDirection(direction);
 
                     if (showDig)
-                        pixels[chunkMesh.pixelIndex + sampleFirstNeighbouringCubeX].a = 0;
+                        pixels[chunkMesh.pixelOffset + sampleFirstNeighbouringCubeX].a = 0;
                     else if (CubeFaceExtensions.IsOccludingFaceTowards(squareData.GetPersistentData(),
                                  CubeInfo.GetRotation(squareData.rotationIndex),
                                  (neighbourCube.gridLocation - squareData.gridLocation).ToVector3()))
                     {
-                        pixels[chunkMesh.pixelIndex + sampleFirstNeighbouringCubeX].a = 255;
+                        pixels[chunkMesh.pixelOffset + sampleFirstNeighbouringCubeX].a = 255;
                     }
                 }
             }
@@ -361,7 +361,7 @@ public sealed class ChunkMeshUpdater : MonoBehaviour
                     chunkMeshesToUpdate[chunkMesh.meshFilterId] = chunkMesh;
                 }
 
-                var pixel = chunkMesh.pixelIndex / CubeFaceExtensions2.GetSeven();
+                var pixel = chunkMesh.pixelOffset / CubeFaceExtensions2.GetSeven();
                 pixels[pixel].a = (byte) (meshProportion * 255);
             }
         }

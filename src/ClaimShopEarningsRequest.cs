@@ -38,10 +38,10 @@ sealed class ClaimShopEarningsRequest : BaseService, IAnswerOnComplete<ClaimShop
     {
         ClaimShopEarningsAnswer earnings = new ClaimShopEarningsAnswer();
         uint index = 0;
-        earnings.firstAmount = message.GetUInt(index++);
-        earnings.secondAmount = message.GetUInt(index++);
-        earnings.thirdAmount = message.GetUInt(index++);
-        earnings.fourthAmount = message.GetUInt(index++);
+        earnings.tqu = message.GetUInt(index++);
+        earnings.tqv = message.GetUInt(index++);
+        earnings.tqw = message.GetUInt(index++);
+        earnings.tqx = message.GetUInt(index++);
         _onSuccessCallback = () =>
         {
             IServiceAnswer<ClaimShopEarningsAnswer> answer = _answer as IServiceAnswer<ClaimShopEarningsAnswer>;

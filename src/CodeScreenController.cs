@@ -93,4 +93,8 @@ internal sealed class CodeScreenController : ComponentBase3, Svelto.ES.Legacy.IC
         // Unity's overloaded bool check skips an overlay that is missing or already destroyed.
         if (_loadingScreen) MonoBehaviour.Destroy(_loadingScreen);
     }
+
+    GuiScreens ComponentBase3.GetScreen() { return ScreenKind(); }
+    TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBar(); }
+    ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutKind(); }
 }

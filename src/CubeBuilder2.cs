@@ -372,7 +372,7 @@ internal sealed class CubeBuilder2 : ComponentBase2, CubeCollection
     }
     public void RemoveInvalidCubes(MachineModel model)
     {
-        for (var i = 0; i < model.GetCubes().Size(); i++)
+        for (var i = 0; i < model.GetCubes().GetCount(); i++)
         {
             var cubeInfo = model.GetCubes()[i];
             if (!UnlockRules.IsCubeAllowed((CubeTypeID)cubeInfo.typeId) || !CubeCatalog.IsCubeValid((CubeTypeID)cubeInfo.typeId))

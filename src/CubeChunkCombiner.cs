@@ -43,7 +43,7 @@ internal sealed partial class CubeChunkCombiner {
 
         AtlasBuilder.GroupMeshesByMaterial(go, meshFilterMap, partsCache, quaternionMap, scaleMap, true, target2);
 
-        chunk_mesh_updater.adgf = partsCache;
+        chunk_mesh_updater.chunkMeshesByHash = partsCache;
 
         UpdatePartTextures(childCubes, partsCache, true);
     }
@@ -57,8 +57,8 @@ internal sealed partial class CubeChunkCombiner {
         combinedCubeGO.transform.localRotation = Quaternion.identity;
 
         ChunkMeshUpdater chunkMeshUpdater = transform.parent.gameObject.AddComponent<ChunkMeshUpdater>();
-        chunkMeshUpdater.adgg = combinedCubeGO;
-        chunkMeshUpdater.adgf = infosMap;
+        chunkMeshUpdater._dummyCuboids = combinedCubeGO;
+        chunkMeshUpdater.chunkMeshesByHash = infosMap;
     }
 
     private static void CollectCubeMeshes(FasterList<CubeTransform> childCubes, Transform target, Dictionary<int, MeshFilter[]> meshFilterMap, Dictionary<int, List<CombinedPart>> infosMap, Dictionary<int, Quaternion> quaternionMap, Dictionary<int, Vector3> scaleMap, Dictionary<CubeTypeID, MeshFilter[]> cubeTypeMap)

@@ -39,7 +39,7 @@ internal sealed class CubeDepotData : ComponentBase2, ICubeDepotData
         RequestFactory.Create<ResearchRequest>().
             SetAnswer(new ServiceAnswer<ResearchData>((ResearchData msg) =>
             {
-                cataloguePriceScale = msg.priceScale;
+                cataloguePriceScale = msg.scaleSell;
                 if (m_catalogue != null)
                     OnCatalogueLoaded();
             }, OnServiceFailed)).Execute();

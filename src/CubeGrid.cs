@@ -18,42 +18,42 @@ internal sealed class CubeGrid : ChunkStorage
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	public void AddCubeAddedListener(Action<Byte3, Cube> listener)
+	public override void AddCubeAddedListener(Action<Byte3, Cube> listener)
 	{
 		this.cubeAdded += listener;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	public void RemoveCubeAddedListener(Action<Byte3, Cube> listener)
+	public override void RemoveCubeAddedListener(Action<Byte3, Cube> listener)
 	{
 		this.cubeAdded -= listener;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	public void AddCubeRemovedListener(Action<Byte3, Cube> listener)
+	public override void AddCubeRemovedListener(Action<Byte3, Cube> listener)
 	{
 		this.cubeRemoved += listener;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	public void RemoveCubeRemovedListener(Action<Byte3, Cube> listener)
+	public override void RemoveCubeRemovedListener(Action<Byte3, Cube> listener)
 	{
 		this.cubeRemoved -= listener;
 	}
 
-	public void SetSize(byte sizeX, byte sizeY, byte sizeZ)
+	public override void SetSize(byte sizeX, byte sizeY, byte sizeZ)
 	{
 		this.sizeX = sizeX;
 		this.sizeY = sizeY;
 		this.sizeZ = sizeZ;
 	}
 
-	public Byte3 GetSize()
+	public override Byte3 GetSize()
 	{
 		return new Byte3(this.sizeX, this.sizeY, this.sizeZ);
 	}
 
-	public void SetCube(Byte3 coords, CubeData ecs, GameObject cubeGO)
+	public override void SetCube(Byte3 coords, CubeData ecs, GameObject cubeGO)
 	{
 		if (cubeGO == null)
 		{
@@ -97,7 +97,7 @@ internal sealed class CubeGrid : ChunkStorage
 		return coords;
 	}
 
-	public void AddCubeWithoutEvents(Byte3 coords, CubeData ecc, GameObject cubeGO)
+	public override void AddCubeWithoutEvents(Byte3 coords, CubeData ecc, GameObject cubeGO)
 	{
 		Cube addedCube = this.CreateCube(ref coords, ecc, cubeGO);
 		this.StoreCube(coords, addedCube);
@@ -114,7 +114,7 @@ internal sealed class CubeGrid : ChunkStorage
 		this.UnregisterCube(cube);
 	}
 
-	public void RemoveCubeWithoutEvents(Byte3 coords)
+	public override void RemoveCubeWithoutEvents(Byte3 coords)
 	{
 		uint key = coords.GridKey();
 		if (this.cubesByKey.ContainsKey(key))
@@ -135,12 +135,12 @@ internal sealed class CubeGrid : ChunkStorage
 		this.cubesByKey.Remove(cube.zsl().nbu.GridKey());
 	}
 
-	public Cube GetCube(Byte3 cubeCoords)
+	public override Cube GetCube(Byte3 cubeCoords)
 	{
 		return this.GetCube(cubeCoords.x, cubeCoords.y, cubeCoords.z);
 	}
 
-	public Cube GetCube(Int3 cubeCoords)
+	public override Cube GetCube(Int3 cubeCoords)
 	{
 		return this.GetCube(cubeCoords.x, cubeCoords.y, cubeCoords.z);
 	}
@@ -171,12 +171,12 @@ internal sealed class CubeGrid : ChunkStorage
 		return null;
 	}
 
-	public GameObject GetCubeObject(Byte3 cubeCoords)
+	public override GameObject GetCubeObject(Byte3 cubeCoords)
 	{
 		return this.GetCubeObject(cubeCoords.x, cubeCoords.y, cubeCoords.z);
 	}
 
-	public GameObject GetCubeObject(Int3 cubeCoords)
+	public override GameObject GetCubeObject(Int3 cubeCoords)
 	{
 		return this.GetCubeObject(cubeCoords.x, cubeCoords.y, cubeCoords.z);
 	}
@@ -196,12 +196,12 @@ internal sealed class CubeGrid : ChunkStorage
 		return this.GetCube(cubeCoords.x, cubeCoords.y, cubeCoords.z) != null;
 	}
 
-	public bool HasCube(Int3 cubeCoords)
+	public override bool HasCube(Int3 cubeCoords)
 	{
 		return this.GetCube(cubeCoords.x, cubeCoords.y, cubeCoords.z) != null;
 	}
 
-	public bool IsInBounds(Int3 cubeCoords)
+	public override bool IsInBounds(Int3 cubeCoords)
 	{
 		return this.IsInBounds(cubeCoords.x, cubeCoords.y, cubeCoords.z);
 	}
@@ -216,9 +216,9 @@ internal sealed class CubeGrid : ChunkStorage
 		return x >= 0 && y >= 0 && z >= 0 && (x < this.sizeX && y < this.sizeY && z < this.sizeZ);
 	}
 
-	public Int3 GetGridCellFromHit(RaycastHit initalHit, int radius)
+	public override Int3 GetGridCellFromHit(RaycastHit initalHit, int radius)
 	{
-		Int3 adjacentIntegerCoords = VoxelMath.ToVoxelCoordinate(initalHit.point + initalHit.normal * (radius * TargetRadiiTable.RadiiByTarget[TargetType.Player].lqn), TargetType.Player);
+		Int3 adjacentIntegerCoords = VoxelMath.ToVoxelCoordinate(initalHit.point + initalHit.normal * (radius * TargetRadiiTable.RadiiByTarget[TargetType.Player].byte3MinusOne), TargetType.Player);
 		return adjacentIntegerCoords;
 	}
 
@@ -249,6 +249,23 @@ internal sealed class CubeGrid : ChunkStorage
 		this.selectedCubes.Remove(ecc);
 	}
 
+	public override void SetCubeData(CubeData ecc)
+	{
+		if (ecc.ncf())
+		{
+			this.allCubes.Remove(ecc);
+		}
+		else
+		{
+			this.allCubes.Add(ecc);
+		}
+	}
+
+	public override void Restore(CubeData ecc)
+	{
+		this.allCubes.Add(ecc);
+	}
+
 	public int GetCubeCount()
 	{
 		return this.allCubes.Count;
@@ -266,7 +283,7 @@ internal sealed class CubeGrid : ChunkStorage
 		this.ClearAll();
 	}
 
-	public HashSet<CubeData> GetAllCubes()
+	public override HashSet<CubeData> GetAllCubes()
 	{
 		return this.allCubes;
 	}
@@ -306,7 +323,7 @@ internal sealed class CubeGrid : ChunkStorage
 		this.allCubes.Clear();
 	}
 
-	public MachineModel ToMachineModel()
+	public override MachineModel ToMachineModel()
 	{
 		CubeInfo blockData;
 		MachineModel structure = new MachineModel();
@@ -320,7 +337,7 @@ internal sealed class CubeGrid : ChunkStorage
 				blockData.jib = (uint)ecc.ncg().cubeType;
 				blockData.jic = cubeEntity.zsk();
 				blockData.jid = (byte)CubeInfo.jih(cube.transform.rotation);
-				structure.agmb().sdo(blockData);
+				structure.agmb().Add(blockData);
 			}
 		}
 		return structure;

@@ -215,7 +215,7 @@ internal sealed class CubeHolder : ICubeInventory, IWaitForFrameworkInitializati
 		}
 	}
 
-	public void AddInventoryPart(CubeTypeID cubeType, uint amount)
+	public void AddCubes(CubeTypeID cubeType, uint amount)
 	{
 		if (inventory.ContainsKey(cubeType.ID))
 		{
@@ -227,6 +227,11 @@ internal sealed class CubeHolder : ICubeInventory, IWaitForFrameworkInitializati
 			inventoryAdded.Add(cubeType.ID, 0u);
 		}
 		onInventoryChangeAction(cubeType, GetCubeCount(cubeType));
+	}
+
+	public void SetCubeCount(CubeTypeID cubeType, uint amount)
+	{
+		RemoveCubes(cubeType, amount);
 	}
 
 	public void RemoveCubes(CubeTypeID cubeType, uint amount)

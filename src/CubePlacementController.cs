@@ -80,8 +80,8 @@ class CubePlacementController : ComponentBase2
 
 	public void OnDependenciesInjected()
 	{
-		ServerSignals.RegisterForCapacityChanged(OnCapacityChanged);
-		ServerSignals.RegisterForUsageChanged(OnUsageChanged);
+		ServerSignals.RegisterPowerListener(OnCapacityChanged);
+		ServerSignals.RegisterTotalListener(OnUsageChanged);
 	}
 
 	public bool TryPlaceCube(CubeTypeID cubeType, CubePlacementSource source)

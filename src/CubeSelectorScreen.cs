@@ -94,4 +94,8 @@ sealed class CubeSelectorScreen : ComponentBase3, Svelto.ES.Legacy.IComponent
             PlayerPrefs.Save();
         }
     }
+
+    ScreenResult ComponentBase3.Open() { return ShowScreen(); }
+    bool ComponentBase3.Close() { return HideScreen(); }
+    bool ComponentBase3.IsOpen() { return IsScreenActive(); }
 }

@@ -17,7 +17,7 @@ sealed class CubeTypeRegistry : CubeInventoryService
         _preCurrentList = new Dictionary<CubeTypeID, CubeInstance2>();
     }
 
-    public IServiceRequest RequestActiveCubes()
+    public override IServiceRequest CreateLoadDataServiceRequest()
     {
         IServiceRequest request =
             RequestFactory
@@ -26,7 +26,7 @@ sealed class CubeTypeRegistry : CubeInventoryService
         return request;
     }
 
-    public CubeInstance2 GetActiveCube(CubeTypeID cubeTypeId)
+    public override CubeInstance2 GetTechTreeDataForCubeType(CubeTypeID cubeTypeId)
     {
         if (_currentRobotList.ContainsKey(cubeTypeId))
         {
@@ -45,9 +45,35 @@ sealed class CubeTypeRegistry : CubeInventoryService
         return null;
     }
 
-    public List<CubeInstance2> GetActiveCubes()
+    public override List<CubeInstance2> GetAllCubes()
     {
         return new List<CubeInstance2>(_currentRobotList.Values);
+    }
+
+    public override CubeInstance2 GetTechTreeDataForCoordinate(Int3 coordinate)
+    {
+        foreach (CubeInstance2 item in _currentRobotList.Values)
+        {
+            if (item.hexCoordinate.Equals(coordinate))
+            {
+                return item;
+            }
+        }
+        return null;
+    }
+
+    // The tree starts from the nodes that no other node has to unlock first.
+    public override IEnumerable<CubeInstance2> GetPotentialStartingData()
+    {
+        List<CubeInstance2> startingNodes = new List<CubeInstance2>();
+        foreach (CubeInstance2 item in _currentRobotList.Values)
+        {
+            if (item.linkedItems.Count == 0)
+            {
+                startingNodes.Add(item);
+            }
+        }
+        return startingNodes;
     }
 
     public List<CubeInstance2> GetCubesInCategory(CubeCategory category)
@@ -98,7 +124,7 @@ sealed class CubeTypeRegistry : CubeInventoryService
             }
             else
             {
-                if (!UnlockService.IsRandomUnlocked(item.cubeType.ID))
+                if (!UnlockService.ContainsItem(item.cubeType.ID))
                 {
                     toRemove.Add(item.cubeType);
                 }

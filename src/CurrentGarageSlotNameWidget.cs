@@ -26,7 +26,7 @@ public sealed class CurrentGarageSlotNameWidget : MonoBehaviour, IInjectable
     // without a check.
     if (this.SlotNameSource != null)
     {
-      this.SlotNameSource.Subscribe(new Action<string>(this.SetName));
+      this.SlotNameSource.AddGarageNameListener(new Action<string>(this.SetName));
     }
     this.GarageDataSource.AddOnSaveStartDelegate(new Action<string>(this.SetName));
     this.GarageDataSource.AddOnSaveEndDelegate(new Action<byte[], string, bool, bool>(this.OnSaveEnd));
@@ -40,7 +40,7 @@ public sealed class CurrentGarageSlotNameWidget : MonoBehaviour, IInjectable
     this.GarageDataSource.RemoveOnSaveStartDelegate(new Action<string>(this.SetName));
     if (this.SlotNameSource != null)
     {
-      this.SlotNameSource.Unsubscribe(new Action<string>(this.SetName));
+      this.SlotNameSource.RemoveGarageNameListener(new Action<string>(this.SetName));
     }
   }
   #endregion

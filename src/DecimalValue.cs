@@ -29,19 +29,19 @@ internal sealed class DecimalValue : TypedValue
                 break;
                 
             case ValueKind.Int:
-                SetValue((other as IntegerValue).svn());
+                SetValue((other as IntegerValue).GetValue());
                 break;
                 
             case ValueKind.UInt:
-                SetValue((other as CountVariable).zcj());
+                SetValue((other as CountVariable).GetValue());
                 break;
                 
-            case ValueKind.IntPtr:
+            case ValueKind.NativePointer:
                 SetValue((other as NativePointerValue).GetValue());
                 break;
 
             case ValueKind.Long:
-                SetValue((other as CountValue).kvd());
+                SetValue((other as CountValue).GetValue());
                 break;
                 
             case ValueKind.SByte:
@@ -53,7 +53,7 @@ internal sealed class DecimalValue : TypedValue
                 break;
 
             case ValueKind.Short:
-                SetValue((other as DistanceValue).nat());
+                SetValue((other as DistanceValue).GetValue());
                 break;
 
             case ValueKind.ULong:

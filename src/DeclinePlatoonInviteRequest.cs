@@ -9,30 +9,30 @@ internal sealed class DeclinePlatoonInviteRequest : NetworkRequestBase, hx, IAns
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	protected override byte __n801cdac2bb952f7f5cb18769()
+	protected override byte GetOperationCode()
 	{
 		return 20;
 	}
 
 	protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
 	{
-		IServiceAnswer serviceAnswer = pendingAnswer as IServiceAnswer;
+		IServiceAnswer serviceAnswer = failureAnswer as IServiceAnswer;
 		if (serviceAnswer != null && serviceAnswer.succeed != null)
 		{
 			serviceAnswer.succeed();
 		}
 	}
 
-	protected override ExitGames.Client.Photon.OperationRequest __ndea4260a746937cbab216700()
+	protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
 	{
 		ExitGames.Client.Photon.OperationRequest operationRequest = new ExitGames.Client.Photon.OperationRequest();
-		operationRequest.OperationCode = __n801cdac2bb952f7f5cb18769();
+		operationRequest.OperationCode = GetOperationCode();
 		return operationRequest;
 	}
 
 	public IServiceRequest SetAnswer(IServiceAnswer answer)
 	{
-		pendingAnswer = answer;
+		failureAnswer = answer;
 		return this;
 	}
 }

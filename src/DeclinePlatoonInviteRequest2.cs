@@ -10,7 +10,7 @@ internal sealed class DeclinePlatoonInviteRequest2 : NetworkRequestBase, IServic
 {
 	public DeclinePlatoonInviteRequest2() : base(PlatoonOperationCode.DECLINE_PLATOON_INVITE_FAILED, 0) { }
 
-	protected override byte __n801cdac2bb952f7f5cb18769() { return 12; }
+	protected override byte GetOperationCode() { return 12; }
 
 	protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
 	{
@@ -25,10 +25,10 @@ internal sealed class DeclinePlatoonInviteRequest2 : NetworkRequestBase, IServic
 		}
 	}
 
-	protected override ExitGames.Client.Photon.OperationRequest __ndea4260a746937cbab216700()
+	protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
 	{
 		var request = new ExitGames.Client.Photon.OperationRequest();
-		request.OperationCode = __n801cdac2bb952f7f5cb18769();
+		request.OperationCode = GetOperationCode();
 		request.Parameters = new System.Collections.Generic.Dictionary<byte, object>();
 		request.Parameters[17] = inviterName;
 		return request;

@@ -27,8 +27,8 @@ internal sealed class DevMessagePresenter : ComponentBase2, Svelto.Context.IWait
 
     public void OnDependenciesInjected()
     {
-        this.messageSource = Provider.__n251e4a35ebac2b977a8bd8e1();
-        ((MessageBus)messageSource).__n64775e7e6a3b9d99acaa803b<DevMessageKind, string>(ShowMessage);
+        this.messageSource = Provider.Create();
+        ((MessageBus)messageSource).Subscribe<DevMessageKind, string>(ShowMessage);
         ((IServiceRequestFactory)Factory).Create<IPhotonRequest>().SetAnswer(new ServiceAnswer<string>(ShowMessage, ErrorWindow.ShowStandardErrorWindow)).Execute();
     }
 
@@ -36,7 +36,7 @@ internal sealed class DevMessagePresenter : ComponentBase2, Svelto.Context.IWait
     {
         if (this.messageSource != null)
         {
-            this.messageSource.__n259230a4a5de2a9583992e30();
+            this.messageSource.ClearAndDetach();
             this.messageSource = null;
         }
     }

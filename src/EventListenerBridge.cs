@@ -9,19 +9,20 @@ sealed class EventListenerBridge : EventDispatcherBase, MessageHub, MessageBus
         : base(GameServiceProxy.GetInstance().GetService())
     {
         _event = eventDispatcher;
+        client.RegisterSubscriber(this);
     }
 
-    public TListener RegisterEventCallback<TListener, T>(Action<T> method) where TListener : ICallbackListener<T>
+    public TListener Subscribe<TListener, T>(Action<T> method) where TListener : ICallbackListener<T>
     {
-        TListener listener = _event.CreateListener<TListener, T>(method);
+        TListener listener = _event.Create<TListener, T>(method);
         AddListener((IEntityView)listener);
 
         return listener;
     }
 
-    public TListener RegisterEventCallback<TListener, T1, T2>(Action<T1, T2> method) where TListener : ICallbackRegistrar<T1, T2>
+    public TListener Subscribe<TListener, T1, T2>(Action<T1, T2> method) where TListener : ICallbackRegistrar<T1, T2>
     {
-        TListener listener = _event.CreateListener<TListener, T1, T2>(method);
+        TListener listener = _event.Create<TListener, T1, T2>(method);
         AddListener((IEntityView)listener);
 
         return listener;
@@ -37,17 +38,17 @@ sealed class EventListenerBridge : EventDispatcherBase, MessageHub, MessageBus
         UnregisterEvent(listener as PhotonEventHandlerBase);
     }
 
-    public void AddSessionCallback(Action callback)
+    public void AddConnectionListener(Action callback)
     {
         AddConnectHandler(callback);
     }
 
-    internal bool IsConnected()
+    public bool IsConnected()
     {
         return IsClientConnected();
     }
 
-    internal void Shutdown()
+    public void Disconnect()
     {
         ClearAndDetach();
     }

@@ -7,11 +7,11 @@ internal sealed class EventListenerRegistry : EventDispatcherBase, MessageSource
         this.settingsStore = settingsStore;
     }
 
-    public TListener AddListener<TListener, T>(System.Action<T> callback) where TListener : ICallbackListener<T>
+    public TListener Subscribe<TListener, T>(System.Action<T> callback) where TListener : ICallbackListener<T>
     {
-        TListener listener = this.settingsStore.CreateListener<TListener, T>(callback);
+        TListener listener = this.settingsStore.Create<TListener, T>(callback);
 
-        this.RegisterListener((IEntityView)listener);
+        this.AddListener((IEntityView)listener);
 
         return listener;
     }
@@ -21,7 +21,7 @@ internal sealed class EventListenerRegistry : EventDispatcherBase, MessageSource
         this.UnregisterEvent(view as PhotonEventHandlerBase);
     }
 
-    void RegisterListener(IEntityView view)
+    public void AddListener(IEntityView view)
     {
         this.RegisterEvent(view as PhotonEventHandlerBase);
     }

@@ -45,7 +45,7 @@ internal class FirstBattleRequest : Services.Web.PlayerIO.BaseService, Svelto.Se
 			});
 	}
 
-	public void ResetFirstBattleFlag()
+	public void ForceRefresh()
 	{
 		SessionState2.efn = null;
 	}

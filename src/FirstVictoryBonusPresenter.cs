@@ -71,7 +71,7 @@ sealed class FirstVictoryBonusPresenter : ComponentBase2
 
 	public void OnDependenciesInjected()
 	{
-		ViewFlow.AddOnLoaded(SubscribeEvents);
+		ViewFlow.AddOnGarageDataFetched(SubscribeEvents);
 	}
 
 	private void HideDisplayer()
@@ -83,7 +83,7 @@ sealed class FirstVictoryBonusPresenter : ComponentBase2
 	{
 		if (GuiScreens.GetOpenModal() == global::GuiScreens.None || GuiScreens.GetOpenModal() == global::GuiScreens.Chat || GuiScreens.GetOpenModal() == global::GuiScreens.LevelRewards)
 		{
-			if (!ScreenEventSource.IsActive() && ViewFlow.IsBonusAvailable())
+			if (!ScreenEventSource.IsActive() && ViewFlow.CurrentCubeSlotCanBeRewarded())
 			{
 				_statisticsDisplay.Show();
 				return;
@@ -103,7 +103,7 @@ sealed class FirstVictoryBonusPresenter : ComponentBase2
 
 	public void UnsubscribeEvents()
 	{
-		ViewFlow.RemoveOnLoaded(SubscribeEvents);
+		ViewFlow.RemoveOnGarageDataFetched(SubscribeEvents);
 		ScreenEventSource.RemoveOnActivated(HideDisplayer);
 		ScreenEventSource.RemoveOnDeactivated(ShowDisplayer);
 		PlayerEvents.RemoveOnFinished(HideDisplayer);

@@ -52,7 +52,7 @@ internal sealed class FloatVariant : TypedValue {
                 SetFloatValue(((SByteValue)dataSim).GetValue());
                 break;
             case ValueKind.Byte:
-                SetFloatValue(((ByteValue)dataSim).GetValue());
+                SetFloatValue(((ByteValue)dataSim).GetUShortValue());
                 break;
             case ValueKind.Distance:
                 SetFloatValue((float)((DistanceValue)dataSim).GetValue());

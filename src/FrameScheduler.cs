@@ -12,7 +12,6 @@ using UnityEngine;
 using Svelto.IoC;
 using Svelto.Factories;
 using Svelto.Tasks;
-using VikingCrewTools.UI;
 internal sealed partial class FrameScheduler
 {
 	/// <summary>

@@ -125,14 +125,14 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 	private IEnumerator RunStartupSequence()
 	{
 		CreateLoadingScreen();
-		InputLock.wsa(true);
+		InputLock.SetDidEnter(true);
 		ShortcutManager.aaxz(ShortCutMode.NoKeyboardInputAllowed);
-		while (!InputLock.wsg())
+		while (!InputLock.IsGarageReady())
 		{
 			yield return null;
 		}
-		InputLock.wts();
-		while (InputLock.wsh())
+		InputLock.FetchGarageData();
+		while (InputLock.IsFetchingData())
 		{
 			yield return null;
 		}
@@ -182,7 +182,7 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 				yield return null;
 			}
 		}
-		InputLock.wsa(false);
+		InputLock.SetDidEnter(false);
 		ShortcutManager.aaxz(ShortCutMode.AllShortCuts);
 		SessionManager.MarkReady();
 		PersistenceStore.Activate();

@@ -9,7 +9,7 @@ internal sealed class FriendInviteAcceptedEventHandler : ActionEmitter2<LabeledI
         return SocialEventCode.FriendInviteAccepted;
     }
 
-    protected override void OnEventReceived(EventData eventData)
+    protected override void HandleEvent(EventData eventData)
     {
         string friendName = (string)eventData.Parameters[1];
 

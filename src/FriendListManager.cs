@@ -223,7 +223,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
          FriendEntry entry = this.friends.Where(delegate(FriendEntry o) {
             return o.GetUsername() == username;
          }).FirstOrDefault<FriendEntry>();
-         if (entry != null && entry.GetStatus() == FriendStatus.InvitePending) {
+         if (entry != null && entry.GetStatus() == FriendStatus.InviteSent) {
             IServiceRequest request = ((IServiceRequestFactory)this.ServiceRequests).Create<CancelInviteRequest, string>(username).SetAnswer(new ServiceAnswer<IList<FriendEntry>>(delegate(IList<FriendEntry> list) {
                this.OnInviteCancelled(username, list);
             }, this.OnRequestFailed));
@@ -243,7 +243,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
          FriendEntry entry = this.friends.Where(delegate(FriendEntry o) {
             return o.GetUsername() == username;
          }).FirstOrDefault<FriendEntry>();
-         if (entry != null && entry.GetStatus() == FriendStatus.None) {
+         if (entry != null && entry.GetStatus() == FriendStatus.InvitePending) {
             IServiceRequest request = ((IServiceRequestFactory)this.ServiceRequests).Create<DeclineInviteRequest, string>(username).SetAnswer(new ServiceAnswer<IList<FriendEntry>>(delegate(IList<FriendEntry> list) {
                this.OnInviteDeclined(username, list);
             }, this.OnRequestFailed));
@@ -263,7 +263,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
             return o.GetUsername() == username;
          }).FirstOrDefault<FriendEntry>();
          if (entry != null && entry.GetStatus() == FriendStatus.Accepted) {
-            IServiceRequest request = ((IServiceRequestFactory)this.ServiceRequests).Create<RemoveFriendRequest, string>(username).SetAnswer(new ServiceAnswer<IList<FriendEntry>>(delegate(IList<FriendEntry> list) {
+            IServiceRequest request = ((IServiceRequestFactory)this.ServiceRequests).Create<IRemoveFriendRequest, string>(username).SetAnswer(new ServiceAnswer<IList<FriendEntry>>(delegate(IList<FriendEntry> list) {
                this.OnFriendRemoved(username, list);
             }, this.OnRequestFailed));
             request.Execute();
@@ -299,7 +299,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
    private void RequestFriendList() {
       FriendListRequest request = ((IServiceRequestFactory)this.ServiceRequests).Create<FriendListRequest>();
       request.SetAnswer(new ServiceAnswer<IList<FriendEntry>>(this.OnFriendListReceived, delegate(ServiceBehaviour behaviour) {
-         FriendErrorCode reason = (behaviour as FriendServiceBehaviour).GetErrorCode();
+         FriendErrorCode reason = (behaviour as PhotonOperation).GetErrorCode();
          if (reason == FriendErrorCode.UNEXPECTED_ERROR) {
             ErrorReporter.ReportError(behaviour.errorTitle, behaviour.errorBody, null, (Dictionary<string, string>)null);
          }
@@ -316,7 +316,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
 
    private void OnPrivateChannelCreated(string username) {
       string channelName = this.BuildChannelName(username);
-      SettingsDefaults.PrivateChannels[username] = channelName;
+      SettingsDefaults.lookup[username] = channelName;
       this.LocalStorage.AddFriend(username, channelName, true);
       Utility.Console.Log(StringResolver.ResolveString(85278338) + channelName + StringResolver.ResolveString(85278380) + username);
    }
@@ -409,7 +409,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
    }
 
    private void OnRequestFailed(ServiceBehaviour behaviour) {
-      FriendErrorCode reason = (behaviour as FriendServiceBehaviour).GetErrorCode();
+      FriendErrorCode reason = (behaviour as PhotonOperation).GetErrorCode();
       if (reason == FriendErrorCode.UNEXPECTED_ERROR) {
          behaviour.SetAlternativeBehaviourAsCancel(delegate {}, StringResolver.ResolveString(85309124));
          ErrorWindow.ShowStandardErrorWindow(behaviour);
@@ -427,7 +427,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
    private void RemoveStaleChannels() {
       List<string> staleUsers = new List<string>();
 
-      foreach (string key in SettingsDefaults.PrivateChannels.Keys) {
+      foreach (string key in SettingsDefaults.lookup.Keys) {
          string username = key;
          FriendEntry entry = this.friends.Where(delegate(FriendEntry a) {
             return a.GetUsername() == username;
@@ -439,7 +439,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
 
       foreach (string staleUser in staleUsers) {
          this.LocalStorage.RemoveFriend(staleUser);
-         SettingsDefaults.PrivateChannels.Remove(staleUser);
+         SettingsDefaults.lookup.Remove(staleUser);
       }
    }
 

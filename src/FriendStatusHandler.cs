@@ -8,12 +8,12 @@ using ExitGames.Client.Photon;
 internal sealed class FriendStatusHandler : ActionEmitter2<IList<FriendEntry>>, ICallbackListener<IList<FriendEntry>>, IShopProvider, IEntityView
 {
 	[System.Runtime.CompilerServices.SpecialName]
-	public override SocialEventCode __nbb0199b98e29ac392f433d2f()
+	public override SocialEventCode GetEventCode()
 	{
 		return SocialEventCode.FriendStatusUpdate;
 	}
 	
-	protected override void __n03095aa7e0b7104a5bdcc9e4(EventData eventData)
+	protected override void HandleEvent(EventData eventData)
 	{
 		string friendName = (string)eventData.Parameters[(byte)1];
 		bool isOnline = (bool)eventData.Parameters[(byte)2];

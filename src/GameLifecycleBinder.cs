@@ -41,11 +41,11 @@ sealed class GameLifecycleBinder : ComponentBase2, IWaitForFrameworkDestruction
 
     public void OnDependenciesInjected()
     {
-        Events.SubscribeCubeAdded(onCubeAdded);
-        Events.SubscribeCubeRemoved(onCubeRemoved);
-        Events.SubscribeLoaded(onCubesLoaded);
+        Events.AddCubeCreatedListener(onCubeAdded);
+        Events.AddCubeDestroyedListener(onCubeRemoved);
+        Events.AddCubesClearedListener(onCubesLoaded);
 
-        Scheduler.Add(onScheduledUpdate);
+        Scheduler.AddListener(onScheduledUpdate);
     }
 
     void onCubesLoaded()
@@ -55,10 +55,10 @@ sealed class GameLifecycleBinder : ComponentBase2, IWaitForFrameworkDestruction
 
     public void OnFrameworkDestroyed()
     {
-        Events.UnsubscribeCubeAdded(onCubeAdded);
-        Events.UnsubscribeCubeRemoved(onCubeRemoved);
+        Events.RemoveCubeCreatedListener(onCubeAdded);
+        Events.RemoveCubeDestroyedListener(onCubeRemoved);
 
-        Scheduler.Remove(onScheduledUpdate);
+        Scheduler.RemoveListener(onScheduledUpdate);
     }
 
     void onScheduledUpdate()
@@ -83,7 +83,7 @@ sealed class GameLifecycleBinder : ComponentBase2, IWaitForFrameworkDestruction
 
     public void ResetState()
     {
-        Events.Clear();
+        Events.ClearAllCubes();
         Repository.ClearChunks();
     }
 }

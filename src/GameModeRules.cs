@@ -4,7 +4,7 @@ internal static class GameModeRules
 {
     static internal bool IsStandardMode(GameModeType target)
     {
-        return target == GameModeType.Campaign || target == GameModeType.Ranked;
+        return target == GameModeType.Normal || target == GameModeType.Ranked;
     }
 
     static internal bool IsPitMode(GameModeType target)

@@ -220,7 +220,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	}
 	
 	[Inject]
-	public jn RobotValidator
+	public MegabotPlacementChecker RobotValidator
 	{
 		private get;
 		set;
@@ -582,10 +582,10 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 			}
 			GetGarageView().Hide();
 			GetPropActivator().OnLeaveGarageScreen(IsRentalSelected);
-			if (slotChanged && !RobotShopView.__n3a96c6b0fa2be21e807c0a83())
+			if (slotChanged && !RobotShopView.IsActive())
 			{
 				onGarageScreenSwitch(EnteredSlot, IsRentalSelected);
-				GarageCubes.__n5fc4bb69d160b1cf42d2d1de();
+				GarageCubes.ClearAllCubes();
 				LoadGarageSlot();
 				UpdateRobotName();
 			}
@@ -615,7 +615,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		{
 			cubes = new Dictionary<uint, uint>();
 		}
-		RobotValidator.fxs(cubes, delegate()
+		RobotValidator.CheckGarageSwitch(cubes, delegate()
 		{
 			isOperationPending = false;
 			SwitchGarage();
@@ -744,7 +744,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	
 	public void OpenRobotShop()
 	{
-		bool isPremium = 100u <= communityItem.GetItem().twn();
+		bool isPremium = 100u <= communityItem.GetItem().GetStock();
 		GetPropActivator().SwitchRobotShopProp(true, isPremium);
 		ShopPurchaseManager.tcc(communityItem);
 		ScreenController.aayd(GuiScreens.RobotShop);
@@ -755,7 +755,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		ISuccessCallbackTarget request = ServiceRequestFactory.Create<ISuccessCallbackTarget>();
 		request.SetAnswer(new ServiceAnswer<SessionHolder>(delegate(SessionHolder response)
 		{
-			response.Session.GetItem().txf(cubeList);
+			response.Session.GetItem().ResolveParent(cubeList);
 			communityItem = response.Session;
 			GetGarageView().UpdateRentalSlot(communityItem);
 		}
@@ -866,6 +866,11 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		GetGarageView().ShowSlots();
 	}
 	
+	public void SelectGarageSlot(GarageSlotDependency a)
+	{
+		SetCurrentGarageSlot((uint)garageSlots.IndexOf(a));
+	}
+	
 	public void ReloadCubeInventory()
 	{
 		onCubeInventoryClear();
@@ -883,7 +888,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		{
 			if (CubeTable.lih((CubeTypeID)keyValuePair.Key) && CubeInventory.IsUnlocked((CubeTypeID)keyValuePair.Key))
 			{
-				CubeInventory.__n0976dffa5fd84b9ee3e78c31((CubeTypeID)keyValuePair.Key, keyValuePair.Value);
+				CubeInventory.AddCubes((CubeTypeID)keyValuePair.Key, keyValuePair.Value);
 			}
 		}
 	}
@@ -982,7 +987,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		);
 	}
 	
-	private void ShowLoadingScreen()
+	internal void ShowLoadingScreen()
 	{
 		if (loadingScreen == null)
 		{
@@ -993,7 +998,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		loadingScreen.SetActive(true);
 	}
 	
-	private void HideLoadingScreen()
+	internal void HideLoadingScreen()
 	{
 		loadingCount = 0;
 		if (loadingScreen != null)
@@ -1016,21 +1021,21 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	{
 		GarageSlotData2 rental = RentalStore.__na9903f598917b89df305f062(CurrentRentalSlot);
 		RobotShopTransaction transaction = new RobotShopTransaction(RobotShopTransactionType.Renew, rental.abjt(), default(DateTime));
-		ShopTransactions.uzl(transaction);
+		ShopTransactions.BeginTransaction(transaction);
 	}
 	
 	public void PurchaseCommunityRobot()
 	{
 		GarageSlotData2 rental = RentalStore.__na9903f598917b89df305f062(CurrentRentalSlot);
 		RobotShopTransaction transaction = new RobotShopTransaction(RobotShopTransactionType.PurchaseCommunity, rental.abjt(), default(DateTime));
-		ShopTransactions.uzl(transaction);
+		ShopTransactions.BeginTransaction(transaction);
 	}
 	
 	public void DeleteRental()
 	{
 		GarageSlotData2 rental = RentalStore.__na9903f598917b89df305f062(CurrentRentalSlot);
 		RobotShopTransaction transaction = new RobotShopTransaction(RobotShopTransactionType.DeleteRental, rental.abjt(), rental.abjv());
-		ShopTransactions.uzl(transaction);
+		ShopTransactions.BeginTransaction(transaction);
 	}
 	
 	public void OnRentalExpired()
@@ -1038,7 +1043,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		rentalExpired = true;
 		GarageSlotData2 rental = RentalStore.__na9903f598917b89df305f062(CurrentRentalSlot);
 		RobotShopTransaction transaction = new RobotShopTransaction(RobotShopTransactionType.RentalExpired, rental.abjt(), rental.abjv());
-		ShopTransactions.uzl(transaction);
+		ShopTransactions.BeginTransaction(transaction);
 	}
 	
 	private void ShowRetryErrorWindow(ServiceBehaviour behaviour)
@@ -1077,7 +1082,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		{
 			GarageSlotDependency slotData = garageSlots[(int)response.nmx];
 			slotData.sunkCubes = new Dictionary<uint, uint>();
-			foreach (CubeInfo cube in response.nmy.agmb().sds())
+			foreach (CubeInfo cube in response.nmy.agmb().GetItems())
 			{
 				uint cubeId = cube.jib;
 				if (!slotData.sunkCubes.ContainsKey(cubeId))
@@ -1105,7 +1110,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	{
 		if (IsRentalSelected)
 		{
-			return RentalStore.__na9903f598917b89df305f062(CurrentRentalSlot).abjt().tvx();
+			return RentalStore.__na9903f598917b89df305f062(CurrentRentalSlot).abjt().GetName();
 		}
 		return garageSlots[(int)CurrentGarageSlot].name;
 	}

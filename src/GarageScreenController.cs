@@ -86,7 +86,7 @@ internal sealed class GarageScreenController : ComponentBase3, Svelto.ES.Legacy.
 
   public bool Exit()
   {
-    bool exited = GarageService.ExitGarage();
+    bool exited = GarageService.LeaveGarage();
     if (exited)
     {
       _onExit.Invoke();
@@ -102,6 +102,10 @@ internal sealed class GarageScreenController : ComponentBase3, Svelto.ES.Legacy.
       return false;
     }
 
-    return GarageService.IsGarageActive();
+    return GarageService.IsGarageViewActive();
   }
+
+  ScreenResult ComponentBase3.Open() { return Enter(); }
+  bool ComponentBase3.Close() { return Exit(); }
+  bool ComponentBase3.IsOpen() { return IsActive(); }
 }

@@ -46,7 +46,7 @@ internal sealed class GarageSlotController : ComponentBase2 {
     }
  
     public void OnDependenciesInjected() {
-        GarageService.Subscribe_BadgeCheck(_OnBadgeCheck);
+        GarageService.AddOnCubeDataForCurrentGarageSlot(_OnBadgeCheck);
     }
  
     void _OnBadgeCheck(GarageSlotDependency dependency) {
@@ -57,7 +57,7 @@ internal sealed class GarageSlotController : ComponentBase2 {
     }
 
     public void FinishSlot() {
-        GarageService.DoBadgeRequest(false);
+        GarageService.SetCurrentCubeSlotCanBeRewarded(false);
         _onFinished();
     }
 }

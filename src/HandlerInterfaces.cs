@@ -15,18 +15,16 @@ internal interface ICallbackRegistrar<T0, T1> : IEntityView
 
 internal interface ICallbackSource
 {
-    void AddOnceListener(Action listener);
-    void RemoveOnceListener(Action listener);
-    void AddListener(Action listener);
+    void StartService(Action callback);
 }
 
 internal interface ICameraRig
 {
     /// <summary>
-    /// Handler must derive from ActionListener&lt;CallBackArg&gt; and, because of the new()
+    /// Handler must derive from ActionSlot&lt;CallBackArg&gt; and, because of the new()
     /// constraint, have a public parameterless constructor.
     /// </summary>
-    Handler Create<Handler, CallBackArg>(Action<CallBackArg> callback) where Handler : ActionListener<CallBackArg>, new();
+    Handler Create<Handler, CallBackArg>(Action<CallBackArg> callback) where Handler : ActionSlot<CallBackArg>, new();
 }
 
 internal interface IViewFactoryProvider
@@ -79,7 +77,7 @@ internal interface CommandFactory2
     /// constraint and takes an object array instead.
     /// </summary>
     TCommand Build<TCommand>() where TCommand : ICommand, new();
-    TCommand Build<TCommand>(object[] args) where TCommand : ICommand;
+    TCommand Build<TCommand>(params object[] args) where TCommand : ICommand;
 }
 
 internal interface INodeHolder

@@ -1,5 +1,4 @@
 using Mothership;
-using Simulation.Units;
 using Svelto.Context;
 using Svelto.IoC;
 using System.Collections.Generic;

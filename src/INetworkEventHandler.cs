@@ -7,4 +7,5 @@ internal interface INetworkEventHandler {
         where T: SerializableData;
     void Handle(NetworkEvent networkEvent, SerializableData data);
     void Handle(NetworkEvent networkEvent, NetworkViewMessage message);
+    void Dispatch<T>(NetworkEvent networkEvent, T sender, byte[] data);
 }

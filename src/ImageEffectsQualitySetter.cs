@@ -146,7 +146,7 @@ public sealed class ImageEffectsQualitySetter : MonoBehaviour
 				component5.enabled = true;
 				component5.hdr = HDRBloomMode.Off;
 			}
-			else if (qualityLevelSettings[currentQualityLevel].BloomAndFlares == BloomAndFlaresModes.Enabled)
+			else if (qualityLevelSettings[currentQualityLevel].BloomAndFlares == BloomAndFlaresModes.HDROn)
 			{
 				Utility.Console.LogWarning(StringResolver.ResolveString(85297848));
 				component5.enabled = true;

@@ -65,4 +65,8 @@ internal sealed class InfoScreen : ComponentBase3, IComponent
 		errorData = data;
 		ScreenManager.aayc(GuiScreens.Info, GuiInputType.Show);
 	}
+
+	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
+	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarLayout(); }
+	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutPolicy(); }
 }

@@ -13,7 +13,7 @@ internal sealed class InputPluginHandler : IInputPlugin, IComponent
     public void RegisterComponent(IInputComponent component)
     {
         if (component is ComponentBase)
-            OnToggle += (component as ComponentBase).OnToggleInput;
+            OnToggle += (component as ComponentBase).SetLocked;
         if (component is FireInputComponent)
             OnFire += (component as FireInputComponent).OnFireInput;
         if (component is PrimaryInputComponent)
@@ -21,7 +21,7 @@ internal sealed class InputPluginHandler : IInputPlugin, IComponent
         if (component is GameModeComponent)
             OnGameMode += (component as GameModeComponent).OnGameModeInput;
         if (component is ModeComponent)
-            OnMode += (component as ModeComponent).OnModeInput;
+            OnMode += (component as ModeComponent).Trigger;
         if (component is QuaternaryInputComponent)
             OnQuaternary += (component as QuaternaryInputComponent).OnQuaternaryInput;
     }
@@ -29,7 +29,7 @@ internal sealed class InputPluginHandler : IInputPlugin, IComponent
     public void UnregisterComponent(IInputComponent component)
     {
         if (component is ComponentBase)
-            OnToggle -= (component as ComponentBase).OnToggleInput;
+            OnToggle -= (component as ComponentBase).SetLocked;
         if (component is FireInputComponent)
             OnFire -= (component as FireInputComponent).OnFireInput;
         if (component is PrimaryInputComponent)
@@ -37,7 +37,7 @@ internal sealed class InputPluginHandler : IInputPlugin, IComponent
         if (component is GameModeComponent)
             OnGameMode -= (component as GameModeComponent).OnGameModeInput;
         if (component is ModeComponent)
-            OnMode -= (component as ModeComponent).OnModeInput;
+            OnMode -= (component as ModeComponent).Trigger;
         if (component is QuaternaryInputComponent)
             OnQuaternary -= (component as QuaternaryInputComponent).OnQuaternaryInput;
     }

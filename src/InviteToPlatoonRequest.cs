@@ -15,15 +15,15 @@ sealed class InviteToPlatoonRequest : NetworkRequestBase, IAnswerOnComplete<Chat
         _parametersManager = parametersManager;
     }
 
-    protected override byte HandlesRequestCode()
+    protected override byte GetOperationCode()
     {
         return 10;
     }
 
-    protected override OperationRequest UpdateRequestParameters()
+    protected override OperationRequest CreateRequest()
     {
         OperationRequest operationRequest = new OperationRequest();
-        operationRequest.OperationCode = HandlesRequestCode();
+        operationRequest.OperationCode = GetOperationCode();
         operationRequest.Parameters = new Dictionary<byte, object>();
         (operationRequest.Parameters as Dictionary<byte, object>)[1] = _parametersManager.invitedPlayerIOID;
         (operationRequest.Parameters as Dictionary<byte, object>)[14] = _parametersManager.senderPlayerIOID;
@@ -31,7 +31,7 @@ sealed class InviteToPlatoonRequest : NetworkRequestBase, IAnswerOnComplete<Chat
         return operationRequest;
     }
 
-    protected override void OnOperationResponse(OperationResponse request)
+    protected override void HandleResponse(OperationResponse request)
     {
         string platoonId = (string)(request.Parameters as Dictionary<byte, object>)[16];
         if (PlatoonSession.MyPlatoon == null || !PlatoonSession.MyPlatoon.IsActive())
@@ -40,12 +40,12 @@ sealed class InviteToPlatoonRequest : NetworkRequestBase, IAnswerOnComplete<Chat
             PlatoonSession.MyPlatoon.AddMember(new CubeEntry(_parametersManager.senderUserName, CubeEntry.MemberRole.Ready));
         }
         PlatoonSession.MyPlatoon.AddMember(new CubeEntry(_parametersManager.invitedPlayerIOID, CubeEntry.MemberRole.Invited));
-        (_callback as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.MyPlatoon.Clone());
+        (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.MyPlatoon.Clone());
     }
 
     public IServiceRequest SetAnswer(IServiceAnswer<ChatMessage> answer)
     {
-        _callback = answer;
+        failureAnswer = answer;
         return this;
     }
 }

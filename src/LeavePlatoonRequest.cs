@@ -34,15 +34,15 @@ internal sealed class LeavePlatoonRequest : NetworkRequestBase, Svelto.ServiceLa
         (this.failureAnswer as IServiceAnswer<ChatMessage>).succeed.Invoke((ChatMessage) PlatoonSession.knt.Clone());
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest __ndea4260a746937cbab216700()
+    protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
     {
         return new OperationRequest
         {
-            OperationCode = (byte)this.__n801cdac2bb952f7f5cb18769()
+            OperationCode = (byte)this.GetOperationCode()
         };
     }
 
-    protected override byte __n801cdac2bb952f7f5cb18769()
+    protected override byte GetOperationCode()
     {
         return (byte) 13;
     }

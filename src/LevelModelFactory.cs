@@ -20,7 +20,7 @@ internal sealed class LevelModelFactory : FactoryBase
     public MessageSource Create()
     {
         EventListenerRegistry result = new EventListenerRegistry(LevelContext);
-        GameServerConnection.GetInstance().GetConnection().AddListener(result);
+        GameServerConnection.GetInstance().GetConnection().RegisterSubscriber(result);
         return result;
     }
 }

@@ -136,7 +136,7 @@ internal sealed class LevelProgressionTracker : CubeSpawnRules, IWaitForFramewor
 
 	public void OnFrameworkInitialized()
 	{
-		FrameTicker.__n0d26bb90547870c6a54c977b(delegate
+		FrameTicker.AddValueListener(delegate
 		{
 			uint num = CalculateMaxPower();
 			onPowerChanged(num, powerMultiplier);

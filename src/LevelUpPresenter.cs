@@ -120,9 +120,9 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
                             item.Title = cubeTypeData.name;
                             levelUpCosmetics.Add(item);
                         }
-                        else if (ItemNames.IsValid(cube.cubeType.ID))
+                        else if (ItemNames.ContainsItem(cube.cubeType.ID))
                         {
-                            ItemNames.Execute(cube.cubeType.ID, out var cosmeticName, out var spriteName);
+                            ItemNames.GetItemDisplayNames(cube.cubeType.ID, out var cosmeticName, out var spriteName);
                             PageEntry item;
                             item.Sprite = spriteName;
                             item.Title = cosmeticName;
@@ -231,7 +231,7 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
         {
             GuiNavigator.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
             ShowLoadingScreen();
-            TaskRunner.Instance.CreateTask().Start(WaitForLevelUpData(), startNextFrame: true);
+            TaskRunner.Instance.CreateTask().Start(WaitForLevelUpData());
         }
         else
         {
@@ -324,4 +324,9 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
 
         public string Title;
     }
+
+    GuiScreens ComponentBase3.GetScreen() { return GetScreenType(); }
+    ScreenResult ComponentBase3.Open() { return ShowWidget(); }
+    bool ComponentBase3.Close() { return HandleBackPressed(); }
+    bool ComponentBase3.IsOpen() { return IsWidgetActive(); }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Fabric;
-using InputEngine;
 using Svelto.ES.Legacy;
 using Svelto.IoC;
 using Svelto.Ticker;

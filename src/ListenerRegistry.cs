@@ -1,19 +1,19 @@
 using System;
 
-sealed class ListenerRegistry : EventDispatcherBase, IGodLevelSceneObservers, MessageBus
+sealed class ListenerRegistry : EventDispatcherBase, ViewFactory, MessageBus
 {
-	readonly IScenesManager _scenesMan;
+	readonly IHandlerRegistrar _scenesMan;
 
-    public ListenerRegistry(IScenesManager sceneMan):base(GameServerConnection.GetInstance().GetConnection())
+    public ListenerRegistry(IHandlerRegistrar sceneMan):base(GameServerConnection.GetInstance().GetConnection())
 	{
         _scenesMan = sceneMan;
 	}
 
 	public TListener Subscribe<TListener, T>(Action<T> action) where TListener : ICallbackListener<T>
 	{
-        TListener ret = _scenesMan.CreateSceneListener<TListener, T>(action);
+        TListener ret = _scenesMan.Create<TListener, T>(action);
 
-        OnConcreteListenerCreated((IEntityView)ret);
+        AddListener((IEntityView)ret);
         return ret;
 	}
 
@@ -22,7 +22,7 @@ sealed class ListenerRegistry : EventDispatcherBase, IGodLevelSceneObservers, Me
         UnregisterEvent(listener as PhotonEventHandlerBase);
 	}
 
-	void OnConcreteListenerCreated(IEntityView listener)
+	public void AddListener(IEntityView listener)
 	{
         RegisterEvent(listener as PhotonEventHandlerBase);
 	}

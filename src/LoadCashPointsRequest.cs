@@ -37,7 +37,7 @@ internal sealed class LoadCashPointsRequest : LoadRequestBase, IAnswerOnComplete
     
     public IServiceRequest SetAnswer(IServiceAnswer<GalaxyCashEntryPointTable> answer)
     {
-        _answer = answer;
+        this.answer = answer;
         return this;
     }
 
@@ -49,7 +49,7 @@ internal sealed class LoadCashPointsRequest : LoadRequestBase, IAnswerOnComplete
     
     protected override byte opCode { get { return 1; } }
 
-    protected override OperationRequest GetOperationRequest()
+    protected override OperationRequest createOperationRequest()
     {
         return new OperationRequest() { Parameters = new Dictionary<byte, object>(), OperationCode = opCode };
     }
@@ -58,7 +58,7 @@ internal sealed class LoadCashPointsRequest : LoadRequestBase, IAnswerOnComplete
     {
         if (SessionState2.GalaxyCash != null)
         {
-            var answer = _answer as IServiceAnswer<GalaxyCashEntryPointTable>;
+            var answer = this.answer as IServiceAnswer<GalaxyCashEntryPointTable>;
             
             SetCompleteState(true);
             SetProgress(1f);
@@ -76,9 +76,9 @@ internal sealed class LoadCashPointsRequest : LoadRequestBase, IAnswerOnComplete
         SessionState2.GalaxyCash = null;
     }
     
-    protected override void OnResponse(OperationResponse operationResponse)
+    protected override void OnOperationResponse(OperationResponse operationResponse)
     {
-        var answer = _answer as IServiceAnswer<GalaxyCashEntryPointTable>;
+        var answer = this.answer as IServiceAnswer<GalaxyCashEntryPointTable>;
         GalaxyCashEntryPointTable table = new GalaxyCashEntryPointTable();
 
         var data = (Dictionary<string, Hashtable>)operationResponse.Parameters[1];

@@ -6,7 +6,7 @@ using Svelto.ServiceLayer;
 /// internal service
 internal sealed class LoadChatSettingsService : BaseService, IAnswerOnComplete<ClientSettings>, IChatSettingsRequest, IServiceRequest
 {
-    public LoadChatSettingsService() : base((Enum)ServiceOperationCode.LOAD_CHAT_SETTINGS)
+    public LoadChatSettingsService() : base((Enum)ServerOperationCode.LOAD_CHAT_SETTINGS)
     {
     }
 
@@ -18,7 +18,7 @@ internal sealed class LoadChatSettingsService : BaseService, IAnswerOnComplete<C
 
     public IServiceRequest SetAnswer(IServiceAnswer<ClientSettings> answer)
     {
-        this._answer = (IServiceAnswer)answer;
+        this._answer = answer;
         return (IServiceRequest)this;
     }
 

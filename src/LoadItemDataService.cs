@@ -10,7 +10,7 @@ internal sealed class LoadItemDataService : BaseService, IAnswerOnComplete<Sessi
     private bool _isServiceFinished;
     private float _serviceProgress;
 
-    public LoadItemDataService():base((Enum)ServiceOperationCode.NEWROBOTSHOP_LOADITEMDATA)
+    public LoadItemDataService():base((Enum)ServerOperationCode.NEWROBOTSHOP_LOADITEMDATA)
     {
     }
 

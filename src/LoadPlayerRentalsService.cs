@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 using Svelto.Tasks;
 using System;
 
-sealed class LoadPlayerRentalsService : BaseService, IAnswerOnComplete<ItemBatch>
+sealed class LoadPlayerRentalsService : BaseService, IAnswerOnComplete<ItemBatch>, IServiceRequest, IAbstractTask, ITask
 {
 	System.Action<bool> onComplete;
 

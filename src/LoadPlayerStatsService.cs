@@ -32,8 +32,8 @@ sealed class LoadPlayerStatsService : BaseService, IAnswerOnComplete<Dictionary<
       {
          List<string> values = new List<string>();
          string key = msg.GetString(index++);
-         values.Add(msg.GetString(++index));
-         values.Add(msg.GetString(++index));
+         values.Add(msg.GetString(index++));
+         values.Add(msg.GetString(index++));
          stats.Add(key, values);
       }
 

@@ -35,7 +35,7 @@ internal sealed class LoadProgressionRequest : LoadRequestBase, Svelto.ServiceLa
 
   public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<ProgressionData> answer)
   {
-    _answer = answer;
+    this.answer = answer;
     return this;
   }
 
@@ -45,17 +45,17 @@ internal sealed class LoadProgressionRequest : LoadRequestBase, Svelto.ServiceLa
     return this;
   }
 
-  protected override byte GetOperationCode()
+  protected override byte opCode
   {
-    return 5;
+    get { return 5; }
   }
 
-  protected override ExitGames.Client.Photon.OperationRequest BuildOperationRequest()
+  protected override ExitGames.Client.Photon.OperationRequest createOperationRequest()
   {
     return new ExitGames.Client.Photon.OperationRequest()
     {
       Parameters = new System.Collections.Generic.Dictionary<byte, object>(),
-      OperationCode = GetOperationCode()
+      OperationCode = opCode
     };
   }
 
@@ -68,7 +68,7 @@ internal sealed class LoadProgressionRequest : LoadRequestBase, Svelto.ServiceLa
 
     if (SessionState2.PremiumCache.CachedValue1.HasValue)
     {
-      Svelto.ServiceLayer.IServiceAnswer<ProgressionData> answer = _answer as Svelto.ServiceLayer.IServiceAnswer<ProgressionData>;
+      Svelto.ServiceLayer.IServiceAnswer<ProgressionData> answer = this.answer as Svelto.ServiceLayer.IServiceAnswer<ProgressionData>;
       ProgressionData data = new ProgressionData();
       data.Value1 = SessionState2.PremiumCache.CachedValue1.Value;
       data.Value2 = SessionState2.PremiumCache.CachedValue2.Value;
@@ -87,7 +87,7 @@ internal sealed class LoadProgressionRequest : LoadRequestBase, Svelto.ServiceLa
     }
     else if (SessionState2.ProgressionTable != null && SessionState2.ProgressionTable.ContainsKey(StringResolver.ResolveString(85250486)))
     {
-      Svelto.ServiceLayer.IServiceAnswer<ProgressionData> answer = _answer as Svelto.ServiceLayer.IServiceAnswer<ProgressionData>;
+      Svelto.ServiceLayer.IServiceAnswer<ProgressionData> answer = this.answer as Svelto.ServiceLayer.IServiceAnswer<ProgressionData>;
       ProgressionData data = new ProgressionData();
       data.Value1 = System.Convert.ToInt32(SessionState2.ProgressionTable[StringResolver.ResolveString(85250486)][(object)StringResolver.ResolveString(85250138)]);
       data.Value2 = System.Convert.ToInt32(SessionState2.ProgressionTable[StringResolver.ResolveString(85250486)][(object)StringResolver.ResolveString(85250135)]);
@@ -118,9 +118,9 @@ internal sealed class LoadProgressionRequest : LoadRequestBase, Svelto.ServiceLa
     SessionState2.PremiumCache.CachedValue3 = null;
   }
 
-  protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
+  protected override void OnOperationResponse(ExitGames.Client.Photon.OperationResponse response)
   {
-    Svelto.ServiceLayer.IServiceAnswer<ProgressionData> answer = _answer as Svelto.ServiceLayer.IServiceAnswer<ProgressionData>;
+    Svelto.ServiceLayer.IServiceAnswer<ProgressionData> answer = this.answer as Svelto.ServiceLayer.IServiceAnswer<ProgressionData>;
     ProgressionData data = Parse((System.Collections.Generic.Dictionary<string, ExitGames.Client.Photon.Hashtable>)response.Parameters[1]);
     SetDone(true);
     SetProgress(1f);

@@ -84,11 +84,11 @@ sealed class LoadRespawnTimeRequest : BaseService, IServiceRequest, IAnswerOnCom
 
     PlayerProfile GetRespawnTimeCopy()
     {
-        PlayerProfile copy = new PlayerProfile(SessionState2.efl.jip(),
-                                        SessionState2.efl.jir(),
-                                        SessionState2.efl.jit(),
-                                        SessionState2.efl.jiv(),
-                                        SessionState2.efl.jix());
+        PlayerProfile copy = new PlayerProfile(SessionState2.efl.GetTowerRates(),
+                                        SessionState2.efl.GetKillBonuses(),
+                                        SessionState2.efl.GetRateStartMinutes(),
+                                        SessionState2.efl.GetRateEndMinutes(),
+                                        SessionState2.efl.GetMaxRateMultiplier());
         return copy;
     }
 

@@ -12,7 +12,7 @@ sealed class LoadingScreenScene : KeyboardController
 
     protected override void OnEnterScene()
     {
-        muy.__n0b38484942ee2876e411561b();
+        muy.Connect();
     }
 
     protected override void OnSceneLoaded()
@@ -45,7 +45,7 @@ sealed class LoadingScreenScene : KeyboardController
 
     void ___onSucceed()
     {
-        muy.__nd62c57a7ac34ed6022a34d29();
+        muy.Disconnect();
         AnalyticsEvents.LogPrice(_price);
         aplx.mud(mvr);
     }

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-internal class LobbyLoadingController : ComponentBase2, bck, Svelto.Context.IWaitForFrameworkDestruction, Svelto.Context.IWaitForFrameworkInitialization
+internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.Context.IWaitForFrameworkDestruction, Svelto.Context.IWaitForFrameworkInitialization
 {
     public static GameObject LobbyRoot;
 
@@ -147,7 +147,7 @@ internal class LobbyLoadingController : ComponentBase2, bck, Svelto.Context.IWai
         }
     }
 
-    public void __n1b0b6fd41f1e054461afec70(Action callback)
+    public void StartService(Action callback)
     {
         _onLobbyReady = callback;
     }

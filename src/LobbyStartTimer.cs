@@ -49,6 +49,10 @@ internal sealed class LobbyStartTimer : ITickable
 			remainingTime = Mathf.Max(remainingTime, 0f);
 			view.SetTimer(remainingTime);
 			lastTickTime = Time.realtimeSinceStartup;
+			if (remainingTime <= 0f)
+			{
+				Complete();
+			}
 		}
 	}
 

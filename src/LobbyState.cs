@@ -9,7 +9,7 @@ internal sealed class LobbyState : SessionPresenterBase
     this.ApplyUpdate(message);
   }
 
-  protected override string GetLobbyStateName()
+  protected override string GetStateName()
   {
     return SessionPresenterBase.SessionStates.Lobby.ToString();
   }

@@ -59,7 +59,7 @@ internal sealed class ShowBattleStatsCommand : Svelto.Command.ICommand
     public void Execute()
     {
         GameState.SetResult(GameStateResult.Lost);
-        Session.Flush();
+        Session.Raise();
         CombatState.Disable();
 
         Animation animation = GameObjects.Build(StringResolver.ResolveString(85245895)).GetComponent<Animation>();

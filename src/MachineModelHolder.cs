@@ -1,7 +1,5 @@
 using Mothership;
 using Simulation;
-using Simulation.Units;
-using Simulation.Vehicles;
 
 internal sealed class MachineModelHolder
 {

@@ -426,7 +426,7 @@ internal sealed class MachineSpawner : ComponentBase2
             CubeData cube = machine.candidateTargets[i];
             WeaponCategory category = cube.GetInfo().weaponCategory;
 
-            if (category != WeaponCategory.None && category != WeaponCategory.TeslaRam)
+            if (category != WeaponCategory.NotAWeapon && category != WeaponCategory.TeslaRam)
             {
                 Transform cubeTransform = machine.targetSelector.GetCubeObject(cube.gridPosition).transform;
                 BaseWeapon weapon = cubeTransform.GetComponent<BaseWeapon>();

@@ -170,6 +170,8 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         container.Bind<IScoreTracker>().AsSingle<RelationRequestFactory>();
 
+        container.Bind<IHintSystem>().AsSingle<HintSystem>();
+
         container.BindSelf<DialogService>();
 
         container.BindSelf<RemoteFlagList>();
@@ -275,6 +277,12 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
         container.BindSelf<ChatNetworkService>();
 
         container.BindSelf<InventoryScreen>();
+
+        container.Bind<IShowGalaxyCashButton>().AsSingle<InventoryScreen>();
+
+        container.Bind<IShowDepotButton>().AsSingle<ShopScreen>();
+
+        container.Bind<IShowNewShopButton>().AsSingle<RobotShopScreen>();
 
         container.BindSelf<PremiumTimer>();
 
@@ -456,6 +464,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
             container.Build<TransitionController>(),
             container.Build<PracticeModeScreenComponent>(),
             container.Build<TestModeLauncher>(),
+            container.Build<BattleLauncher>(),
             container.Build<GarageInputGate>(),
             container.Build<SocialScreenComponent>(),
             container.Build<ChatScreen>(),
@@ -514,6 +523,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
         enginesRoot.AddComponent(container.Build<CameraComponent>());
         enginesRoot.AddComponent(container.Build<PhysicsComponent>());
         enginesRoot.AddComponent(container.Inject(new InjectedComponent()));
+        enginesRoot.AddComponent(container.Build<EditModeInput>());
 
         FillContainers();
 
@@ -532,6 +542,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
         container.Build<IdleEngine>();
         container.Build<SoundEngine>();
         container.Build<GameLifecycleBinder>();
+        container.Build<ConsoleLogRelay>();
 
         _lobbyState = container.Inject(new LobbyState());
 

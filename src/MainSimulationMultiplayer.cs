@@ -11,6 +11,7 @@
 using Simulation;
 using Simulation.Pit;
 using Svelto.Context;
+using Svelto.Factories;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 

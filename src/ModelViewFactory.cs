@@ -1,11 +1,11 @@
 using Svelto.IoC;
 
-internal sealed class ModelViewFactory : IListenerFactory
+internal sealed class ModelViewFactory : IViewFactoryProvider
 {
-    private ListenerModel _model;
+    private IHandlerRegistrar _model;
 
     [Inject]
-    internal ListenerModel Model
+    internal IHandlerRegistrar Model
     {
         private get
         {
@@ -17,10 +17,10 @@ internal sealed class ModelViewFactory : IListenerFactory
         }
     }
 
-    public IMessageListener Create()
+    public ViewFactory Create()
     {
         ListenerRegistry registry = new ListenerRegistry(Model);
-        GameServerConnection.GetInstance().GetConnection().AddListener(registry);
+        GameServerConnection.GetInstance().GetConnection().RegisterSubscriber(registry);
         return registry;
     }
 }

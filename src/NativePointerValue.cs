@@ -86,16 +86,16 @@ internal sealed class NativePointerValue:TypedValue
 			SetValue((int)((FloatVariant)source).GetFloatValue());
 			break;
 		case ValueKind.Integer:
-			SetValue(((IntegerValue)source).svn());
+			SetValue(((IntegerValue)source).GetValue());
 			break;
 		case ValueKind.Counter:
-			SetValue(((CountVariable)source).zcj());
+			SetValue(((CountVariable)source).GetValue());
 			break;
 		case ValueKind.Int32:
 			SetValue(((NativePointerValue)source).GetValue());
 			break;
 		case ValueKind.Count:
-			SetValue(Convert.ToInt32(((CountValue)source).kvd()));
+			SetValue(Convert.ToInt32(((CountValue)source).GetValue()));
 			break;
 		case ValueKind.SByte:
 			SetValue(((SByteValue)source).GetValue());
@@ -104,7 +104,7 @@ internal sealed class NativePointerValue:TypedValue
 			SetValue(((ByteValue)source).GetUShortValue());
 			break;
 		case ValueKind.Distance:
-			SetValue((int)((DistanceValue)source).nat());
+			SetValue((int)((DistanceValue)source).GetValue());
 			break;
 		case ValueKind.ULong:
 			SetValue((int)((ULongValue)source).GetValue());
@@ -113,7 +113,7 @@ internal sealed class NativePointerValue:TypedValue
 			SetValue((int)(IntPtr)((IntPtrValue)source).GetHandle());
 			break;
 		case ValueKind.UIntPtr:
-			SetValue((int)(uint)(UIntPtr)((PointVariable)source).acgq());
+			SetValue((int)(uint)(UIntPtr)((PointVariable)source).GetValue());
 			break;
 		case ValueKind.Bool:
 			// Convert.ToByte maps true to 1 and false to 0.
@@ -124,7 +124,7 @@ internal sealed class NativePointerValue:TypedValue
 			SetValue(Convert.ToInt32(((ObjectValue)source).GetObject()));
 			break;
 		case ValueKind.Flag:
-			SetValue(Convert.ToInt32(((FlagValue)source).rhq()));
+			SetValue(Convert.ToInt32(((FlagValue)source).GetValue()));
 			break;
 		default:
 			throw new ArgumentOutOfRangeException();

@@ -120,7 +120,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, (Svelto.Command.ICommand) this.commandFactory.Build<RequestPitSpawnCommand>());
         this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, (Svelto.Command.ICommand) this.commandFactory.Build<ClearRobotDataCommand>());
         this.networkEventHandler.Dispatch<MachineTransformMessage>(NetworkEvents.NetworkEvent.FreeRespawnPoint, (Svelto.Command.ICommand) this.commandFactory.Build<FreeRespawnPointCommand>());
-        this.networkEventHandler.Dispatch<PitLeaderBoardData>(NetworkEvents.NetworkEvent.PitLeaderBoardUpdate, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyMachineInputCommand>());
+        this.networkEventHandler.Dispatch<apr>(NetworkEvents.NetworkEvent.PitLeaderBoardUpdate, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyMachineInputCommand>());
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWon, (Svelto.Command.ICommand) this.commandFactory.Build<PitGameWonCommand>());
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLost, (Svelto.Command.ICommand) this.commandFactory.Build<PitGameLostCommand>());
         this.networkEventHandler.Dispatch<ByteShortPayload>(NetworkEvents.NetworkEvent.SetRespawnWaitingTime, (Svelto.Command.ICommand) this.commandFactory.Build<RequestForwardCommand>());
@@ -139,22 +139,22 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
     }));
     this.networkEventHandler.Dispatch<CommandParameters>(NetworkEvents.NetworkEvent.RegisterNewMachine, (Svelto.Command.ICommand) this.commandFactory.Build<InvokeBaseCommand>());
     this.networkEventHandler.Dispatch<MachineSaveData>(NetworkEvents.NetworkEvent.RegisterExistingMachine, (Svelto.Command.ICommand) this.commandFactory.Build<RailGunShotCommand>());
-    this.networkEventHandler.Dispatch<IntPayload>(NetworkEvents.NetworkEvent.ClientUnregistered, (Svelto.Command.ICommand) this.commandFactory.Build<ClientUnregisteredCommand>());
-    this.networkEventHandler.Dispatch<AwardedCyclesData>(NetworkEvents.NetworkEvent.AwardedClockCyclesPerPlayerList, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyBatchCommand>());
+    this.networkEventHandler.Dispatch<IntPayload>(NetworkEvents.NetworkEvent.ClientUnregistered, (Svelto.Command.ICommand) this.commandFactory.Build<PlayerDespawnCommand>());
+    this.networkEventHandler.Dispatch<aea>(NetworkEvents.NetworkEvent.AwardedClockCyclesPerPlayerList, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyBatchCommand>());
     this.networkEventHandler.Dispatch<CommandData2>(NetworkEvents.NetworkEvent.OnServerReceivedInputChange, (Svelto.Command.ICommand) this.commandFactory.Build<ForwardCommand>());
     this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyCube, (Svelto.Command.ICommand) this.commandFactory.Build<PerformActionCommand>());
     this.networkEventHandler.Dispatch<TransformSnapshot>(NetworkEvents.NetworkEvent.FireWeaponEffect, (Svelto.Command.ICommand) this.commandFactory.Build<FireWeaponEffectCommand>());
     this.networkEventHandler.Dispatch<TargetPacket>(NetworkEvents.NetworkEvent.FireMiss, (Svelto.Command.ICommand) this.commandFactory.Build<WeaponFireCommand>());
-    this.networkEventHandler.Dispatch<RailGunStateData>(NetworkEvents.NetworkEvent.RailGunState, (Svelto.Command.ICommand) this.commandFactory.Build<FireRailGunCommand>());
+    this.networkEventHandler.Dispatch<RailGunFireData>(NetworkEvents.NetworkEvent.RailGunState, (Svelto.Command.ICommand) this.commandFactory.Build<FireRailGunCommand>());
     this.networkEventHandler.Dispatch<NanoBeamStateData>(NetworkEvents.NetworkEvent.NanoBeamFireState, (Svelto.Command.ICommand) this.commandFactory.Build<NanoBeamFireStateCommand>());
-    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamHits, (Svelto.Command.ICommand) this.commandFactory.Build<NanoBeamHitsCommand>());
+    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamHits, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyPlayerTargetsCommand>());
     this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamBaseHits, (Svelto.Command.ICommand) this.commandFactory.Build<DispatchTeamBaseCommand>());
     this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamTowerHits, (Svelto.Command.ICommand) this.commandFactory.Build<FusionTowerCommand3>());
-    this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.TimeToGameStart, (Svelto.Command.ICommand) this.commandFactory.Build<TimeToGameStartCommand>());
+    this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.TimeToGameStart, (Svelto.Command.ICommand) this.commandFactory.Build<ProcessInventoryCommand>());
     this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.EndGame, (Svelto.Command.ICommand) this.commandFactory.Build<EndGameCommand>());
     this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseState, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseStateCommand>());
     this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureStart, (Svelto.Command.ICommand) this.commandFactory.Build<UpdateItemsCommand>());
-    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureReset, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseCaptureResetCommand>());
+    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureReset, (Svelto.Command.ICommand) this.commandFactory.Build<DataCommand>());
     this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureStop, (Svelto.Command.ICommand) this.commandFactory.Build<ItemActionCommand>());
     this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseSectionComplete, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseSectionCompleteCommand>());
     this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseFinalSectionComplete, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseFinalSectionCompleteCommand>());
@@ -162,7 +162,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
     this.networkEventHandler.Dispatch<PingCommandData>(NetworkEvents.NetworkEvent.GetClientPings, (Svelto.Command.ICommand) this.commandFactory.Build<GetClientPingsCommand>());
     this.networkEventHandler.Dispatch<PingCommandData>(NetworkEvents.NetworkEvent.SetClientPing, (Svelto.Command.ICommand) this.commandFactory.Build<PingUpdateCommand>());
     this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.OnClientExitWorld, (Svelto.Command.ICommand) this.commandFactory.Build<ClientExitWorldCommand>());
-    this.networkEventHandler.Dispatch<EquipmentSerializable>(NetworkEvents.NetworkEvent.WarnPlayer, (Svelto.Command.ICommand) this.commandFactory.Build<WarnPlayerCommand>(new object[]
+    this.networkEventHandler.Dispatch<EquipmentSerializable>(NetworkEvents.NetworkEvent.WarnPlayer, (Svelto.Command.ICommand) this.commandFactory.Build<CheckServerRequestErrorAnswerCommand>(new object[]
     {
       this.container.Build<Svelto.Factories.IGameObjectFactory>()
     }));

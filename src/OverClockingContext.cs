@@ -1,6 +1,6 @@
 /// <summary>
-/// Overclock view contract that adds and removes level views, and a level-up reply carrying a ready
-/// flag with start tick, end tick and duration.
+/// Overclock view contract that adds and removes level views, and a level-up reply carrying whether
+/// there is a level-up to show, the new level, the experience and the CPU it brings.
 /// </summary>
 internal interface OverclockViewBase
 {
@@ -10,8 +10,8 @@ internal interface OverclockViewBase
 
 internal struct LevelUpResponse
 {
-    public bool IsReady;
-    public uint StartTick;
-    public uint EndTick;
-    public uint Duration;
+    public bool haveData;
+    public uint level;
+    public uint experience;
+    public uint cpu;
 }

@@ -210,7 +210,7 @@ internal sealed partial class OwGameEventsBridge : ComponentBase2, IWaitForFrame
 
     public void OnDependenciesInjected()
     {
-        Runner.Run(() =>
+        Runner.AddListener(() =>
         {
             if (NativeHandle != IntPtr.Zero && !isdisable)
             {
@@ -279,6 +279,11 @@ internal sealed partial class OwGameEventsBridge : ComponentBase2, IWaitForFrame
         }
 
         OnEnableProxy += action;
+    }
+
+    void NotifyDataReady()
+    {
+        OnEnableProxy(_assetMap);
     }
 
     void OnRequestFailed(ServiceBehaviour behaviour)

@@ -115,4 +115,8 @@ internal sealed class PauseMenuController : ComponentBase3, IPauseMenuController
 			CancelQuit();
 		}
 	}
+
+	ScreenResult ComponentBase3.Open() { return Show(); }
+	bool ComponentBase3.Close() { return Hide(); }
+	bool ComponentBase3.IsOpen() { return IsVisible(); }
 }

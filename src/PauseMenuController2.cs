@@ -1,6 +1,5 @@
 using Svelto.ES.Legacy;
 using System.Collections;
-using Frontend;
 using Simulation;
 using System;
 using UnityEngine;
@@ -128,4 +127,9 @@ sealed class PauseMenuController2 : ComponentBase3, IPauseMenuController, ICompo
          TeleportToHubButtonPressed();
       }
    }
+
+    GuiScreens ComponentBase3.GetScreen() { return GetScreenType(); }
+    ScreenResult ComponentBase3.Open() { return OpenMenu(); }
+    bool ComponentBase3.Close() { return CloseMenu(); }
+    bool ComponentBase3.IsOpen() { return IsMenuOpen(); }
 }

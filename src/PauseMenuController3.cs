@@ -149,7 +149,7 @@ internal sealed class PauseMenuController3 : ComponentBase3, IPauseMenuControlle
 		TeleportController.TeleportAttemptStarted();
 		if (TeleportController.TeleportIsAllowed())
 		{
-			var command = CommandFactory.Build<aqe>();
+			var command = CommandFactory.Build<TeleportCommand>();
 			command.Execute();
 		}
 		GuiController.aayc(GuiScreens.None, GuiInputType.Toggle);
@@ -178,4 +178,11 @@ internal sealed class PauseMenuController3 : ComponentBase3, IPauseMenuControlle
 			Teleport();
 		}
 	}
+
+	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
+	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarMode(); }
+	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutKeyMode(); }
+	ScreenResult ComponentBase3.Open() { return ShowMenu(); }
+	bool ComponentBase3.Close() { return HideMenu(); }
+	bool ComponentBase3.IsOpen() { return IsMenuActive(); }
 }

@@ -143,4 +143,8 @@ internal sealed class PauseMenuController4 : ComponentBase3, IPauseMenuControlle
                 break;
         }
     }
+
+    GuiScreens ComponentBase3.GetScreen() { return ScreenKind(); }
+    TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBar(); }
+    ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutKind(); }
 }

@@ -226,4 +226,11 @@ internal sealed class PauseMenuPresenter : ComponentBase3, IPauseMenuController,
 			OnSurrenderClicked();
 		}
 	}
+
+	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
+	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarStyle(); }
+	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutMode(); }
+	ScreenResult ComponentBase3.Open() { return ShowMenu(); }
+	bool ComponentBase3.Close() { return HideMenu(); }
+	bool ComponentBase3.IsOpen() { return IsMenuOpen(); }
 }

@@ -8,7 +8,7 @@ internal abstract class PhotonServiceRequest
     protected ServiceBehaviour serviceBehaviour;
     protected IServiceFailedAnswer failureAnswer;
 
-    abstract protected byte BackendFunction();
+    abstract protected byte GetOperationCode();
     abstract protected void OnResponse(OperationResponse answ);
     abstract protected OperationRequest CreateRequest();
 

@@ -8,12 +8,12 @@ using System;
 
 internal sealed class PingProvider : ActionEmitter2<ChatMessage>, IPingProvider, ICallbackListener<ChatMessage>, IEntityView
 {
-	public override SocialServiceLayer.SocialEventCode EventCode()
+	public override SocialServiceLayer.SocialEventCode GetEventCode()
 	{
 		return SocialServiceLayer.SocialEventCode.PlatoonDisbanded;
 	}
 
-	protected override void OnEventReceived(EventData eventData)
+	protected override void HandleEvent(EventData eventData)
 	{
 		string text = (string)eventData.Parameters[16];
 		if (PlatoonSession.SelfUser.IsInPlatoon() && PlatoonSession.SelfUser.GetPlatoonId() == text)

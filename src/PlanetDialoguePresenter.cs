@@ -109,4 +109,9 @@ internal sealed class PlanetDialoguePresenter : ComponentBase3, Svelto.ES.Legacy
         dialogueView.SetPitModeAvailability(PitModeSource.CanUsePit());
         dialogueView.SetRankedModeAvailability(RankedModeSource.GetAvailabilityState());
     }
+
+    GuiScreens ComponentBase3.GetScreen() { return GetGuiScreen(); }
+    ScreenResult ComponentBase3.Open() { return OnEnter(); }
+    bool ComponentBase3.Close() { return OnExit(); }
+    bool ComponentBase3.IsOpen() { return IsDialogueActive(); }
 }

@@ -10,7 +10,7 @@ internal sealed class PlatoonIdealLobbyListener : ActionEmitter2<ChatMessage>, I
         return SocialEventCode.PlatoonIdealLobbyChanged;
     }
 
-    protected override void OnEvent(EventData eventData) {
+    protected override void HandleEvent(EventData eventData) {
         string message = (string) eventData.Parameters[14];
         PlatoonSession.knt.tfi(message);
         this.Emit((ChatMessage) PlatoonSession.knt.Clone());

@@ -8,7 +8,7 @@ internal sealed class PlatoonInviteEventHandler : ActionEmitter<string, string[]
 
     public override SocialServiceLayer.SocialEventCode GetEventCode() { return SocialServiceLayer.SocialEventCode.PlatoonInviteCancelled; }
 
-    protected override void OnEvent(EventData eventData)
+    protected override void HandleEvent(EventData eventData)
     {
         var invitedFriend = (string)eventData.Parameters[InvitedFriendParameter];
         

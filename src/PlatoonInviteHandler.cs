@@ -10,7 +10,7 @@ internal sealed class PlatoonInviteHandler : ActionEmitter<string, string[]>, IC
         return SocialEventCode.PlatoonInviteReceived;
     }
 
-    protected override void HandlePlatoonInvite(EventData eventData)
+    protected override void HandleEvent(EventData eventData)
     {
         string inviter = (string)eventData.Parameters[17];
 

@@ -65,13 +65,13 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	public bool HasActivePlatoonService()
 	{
-		return this.messageHub != null && this.messageHub.__n5eab3c235c6156bbadd98a26();
+		return this.messageHub != null && this.messageHub.IsConnected();
 	}
 
 	public void OnFrameworkInitialized()
 	{
-		this.messageHub = this.ClientSession.__n251e4a35ebac2b977a8bd8e1();
-		this.messageHub.__n60cfd0b266a2d9b0830e8567(new Action(this.RequestPlatoonData));
+		this.messageHub = this.ClientSession.CreateMessageHub();
+		this.messageHub.AddConnectionListener(new Action(this.RequestPlatoonData));
 		this.RegisterNotifications();
 		this.GameModeService.mbn(new Action<GameModeType>(this.OnGameModeChanged));
 		this.RequestPlatoonDataForced();
@@ -82,7 +82,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	{
 		if (this.messageHub != null)
 		{
-			this.messageHub.__n259230a4a5de2a9583992e30();
+			this.messageHub.Disconnect();
 			this.messageHub = null;
 		}
 		if (this.GameModeService != null)
@@ -161,7 +161,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	public void RefreshPlatoon()
 	{
-		this.RequestFactory.Create<all>().SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.OnPlatoonRefreshed), new Action<ServiceBehaviour>(this.OnRequestFailed))).Execute();
+		this.RequestFactory.Create<IPlatoonCallback>().SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.OnPlatoonRefreshed), new Action<ServiceBehaviour>(this.OnRequestFailed))).Execute();
 	}
 
 	public void RequestFriendList(Action<string[]> onSuccess)
@@ -172,7 +172,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	public void RequestFriendListUpdate(Action<string[]> onSuccess)
 	{
 		IPlatoonInvites request = this.RequestFactory.Create<IPlatoonInvites>();
-		request.__n49f9a0c753d1613264dc739d();
+		request.ForceRefresh();
 		request.SetAnswer(new ServiceAnswer<string[]>(onSuccess, new Action<ServiceBehaviour>(this.OnRequestFailed))).Execute();
 	}
 
@@ -202,7 +202,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	private void RequestPlatoonDataForced()
 	{
 		ChatDataRequest request = this.RequestFactory.Create<ChatDataRequest>();
-		request.__n49f9a0c753d1613264dc739d();
+		request.ForceRefresh();
 		request.SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.OnPlatoonDataReceived), new Action<ServiceBehaviour>(this.OnRequestFailed))).Execute();
 	}
 
@@ -247,24 +247,24 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	private void RegisterNotifications()
 	{
-		this.messageHub.__n64775e7e6a3b9d99acaa803b<IHandleProvider, string, string[]>(new Action<string, string[]>(this.OnInviteReceived));
-		this.messageHub.__n64775e7e6a3b9d99acaa803b<IChunkProvider, ChatMessage>(delegate(ChatMessage platoon)
+		this.messageHub.Subscribe<IHandleProvider, string, string[]>(new Action<string, string[]>(this.OnInviteReceived));
+		this.messageHub.Subscribe<IChunkProvider, ChatMessage>(delegate(ChatMessage platoon)
 		{
 			this.ApplyPlatoon(platoon);
 		});
-		this.messageHub.__n64775e7e6a3b9d99acaa803b<IPingProvider, ChatMessage>(new Action<ChatMessage>(this.OnPlatoonChanged));
-		this.messageHub.__n64775e7e6a3b9d99acaa803b<ILoginProvider, ChatMessage>(new Action<ChatMessage>(this.OnLeaderChanged));
-		this.messageHub.__n64775e7e6a3b9d99acaa803b<IEquipmentProvider, ChatMessage>(new Action<ChatMessage>(this.OnPlatoonLayoutRefresh));
-		this.messageHub.__n64775e7e6a3b9d99acaa803b<IPlatoonSubscriber, ChatMessage>(new Action<ChatMessage>(this.OnPlatoonSubscribed));
-		this.messageHub.__n64775e7e6a3b9d99acaa803b<IStateProvider, ChatMessage>(delegate(ChatMessage platoon)
+		this.messageHub.Subscribe<IPingProvider, ChatMessage>(new Action<ChatMessage>(this.OnPlatoonChanged));
+		this.messageHub.Subscribe<ILoginProvider, ChatMessage>(new Action<ChatMessage>(this.OnLeaderChanged));
+		this.messageHub.Subscribe<IEquipmentProvider, ChatMessage>(new Action<ChatMessage>(this.OnPlatoonLayoutRefresh));
+		this.messageHub.Subscribe<IPlatoonSubscriber, ChatMessage>(new Action<ChatMessage>(this.OnPlatoonSubscribed));
+		this.messageHub.Subscribe<IStateProvider, ChatMessage>(delegate(ChatMessage platoon)
 		{
 			this.ApplyPlatoon(platoon);
 		});
-		this.messageHub.__n64775e7e6a3b9d99acaa803b<IModuleProvider, ChatMessage>(delegate(ChatMessage platoon)
+		this.messageHub.Subscribe<IModuleProvider, ChatMessage>(delegate(ChatMessage platoon)
 		{
 			this.ApplyPlatoon(platoon);
 		});
-		this.messageHub.__n64775e7e6a3b9d99acaa803b<IPlatoonNotifier, string, string[]>(delegate(string inviterName, string[] invites)
+		this.messageHub.Subscribe<IPlatoonNotifier, string, string[]>(delegate(string inviterName, string[] invites)
 		{
 			if (this.inviteListChanged != null)
 			{
@@ -316,7 +316,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	private void OnRequestFailed(ServiceBehaviour result)
 	{
-		ij reason = (result as akp).onr();
+		ij reason = (result as PhotonOperation).onr();
 		if (reason == ij.UNEXPECTED_ERROR)
 		{
 			result.SetAlternativeBehaviourAsCancel(delegate
@@ -476,8 +476,8 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 				{
 					status = CubeEntry.MemberRole.Ready;
 				}
-				btt requestObject = new btt(userName, status);
-				this.presenter.RequestFactory.Create<agc, btt>(requestObject).SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.presenter.OnStatusUpdated), new Action<ServiceBehaviour>(this.presenter.OnRequestFailed))).Execute();
+				BufPlatoonMemberStatusChange requestObject = new BufPlatoonMemberStatusChange(userName, status);
+				this.presenter.RequestFactory.Create<IPlatoonMemberStatusRequest, BufPlatoonMemberStatusChange>(requestObject).SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.presenter.OnStatusUpdated), new Action<ServiceBehaviour>(this.presenter.OnRequestFailed))).Execute();
 			}
 		}
 	}

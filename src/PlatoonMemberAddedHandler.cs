@@ -4,12 +4,12 @@ using ExitGames.Client.Photon;
 
 sealed class PlatoonMemberAddedHandler : ActionEmitter2<ChatMessage>, ICallbackListener<ChatMessage>, IEntityView, IPlatoonSubscriber
 {
-	public override SocialServiceLayer.SocialEventCode EventCode()
+	public override SocialServiceLayer.SocialEventCode GetEventCode()
 	{
 		return SocialServiceLayer.SocialEventCode.PlatoonMemberAdded;
 	}
 
-	protected override void OnEvent(EventData eventData)
+	protected override void HandleEvent(EventData eventData)
 	{
 		string text = (string)((Dictionary<byte, object>)eventData.Parameters)[1];
 		PlatoonSession.MyPlatoon.AddMember(new CubeEntry(text, CubeEntry.MemberRole.Invited));

@@ -10,21 +10,21 @@ sealed class PlatoonMemberStatusRequest : NetworkRequestBase, IAnswerOnComplete<
         : base(PlatoonOperationCode.SET_PLATOON_MEMBER_STATUS_FAILED, 0)
     { }
 
-    protected override byte operationCode
+    protected override byte GetOperationCode()
     {
-        get { return 17; }
+        return 17;
     }
 
     override protected void HandleResponse(OperationResponse opResponse)
     {
         PlatoonSession.platoon.SetMemberStatus(_data.playerId, _data.status);
-        ((IServiceAnswer<ChatMessage>)_answer).succeed((ChatMessage)PlatoonSession.platoon.Clone());
+        ((IServiceAnswer<ChatMessage>)failureAnswer).succeed((ChatMessage)PlatoonSession.platoon.Clone());
     }
 
     protected override OperationRequest CreateRequest()
     {
         OperationRequest opRequest = new OperationRequest();
-        opRequest.OperationCode = operationCode;
+        opRequest.OperationCode = GetOperationCode();
         opRequest.Parameters = new Dictionary<byte, object>();
         ((Dictionary<byte, object>)opRequest.Parameters)[3] = _data.status;
 
@@ -38,7 +38,7 @@ sealed class PlatoonMemberStatusRequest : NetworkRequestBase, IAnswerOnComplete<
 
     public IServiceRequest SetAnswer(IServiceAnswer<ChatMessage> answer)
     {
-        _answer = answer;
+        failureAnswer = answer;
 
         return this;
     }

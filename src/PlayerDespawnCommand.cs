@@ -5,7 +5,6 @@
  * list are read from registries that are emptied later in the same pass.
  */
 using System;
-using Entities.Enums;
 using Fabric;
 using Svelto.Command;
 

@@ -199,11 +199,11 @@ internal sealed class PlayerLevelReporter : ComponentBase2
         SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText05     , ReportKeys.ConfigText08     , victoryMachineRobotClassStringBuilder                                .ToString()  );
         SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText05     , ReportKeys.ConfigText09      , victoryMachineMovementCategoryStringBuilder                          .ToString()  );
         SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText05     , ReportKeys.ConfigText10     , victoryMachineClassificationStringBuilder                            .ToString()  );
-        SetInfoKeyAndPairAsEventType(ReportKeys.vip     , ReportKeys.ConfigText12     , defeatMachineIdStringBuilder                                         .ToString()  );
-        SetInfoKeyAndPairAsEventType(ReportKeys.vip     , ReportKeys.ConfigText13     , defeatMachineRealNameStringBuilder                                   .ToString()  );
-        SetInfoKeyAndPairAsEventType(ReportKeys.vip     , ReportKeys.ConfigText14     , defeatMachineRobotClassStringBuilder                                 .ToString()  );
-        SetInfoKeyAndPairAsEventType(ReportKeys.vip     , ReportKeys.ConfigText15     , defeatMachineMovementCategoryStringBuilder                           .ToString() );
-        SetInfoKeyAndPairAsEventType(ReportKeys.vip     , ReportKeys.ConfigText16     , defeatMachineClassificationStringBuilder                             .ToString()  );
+        SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText11     , ReportKeys.ConfigText12     , defeatMachineIdStringBuilder                                         .ToString()  );
+        SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText11     , ReportKeys.ConfigText13     , defeatMachineRealNameStringBuilder                                   .ToString()  );
+        SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText11     , ReportKeys.ConfigText14     , defeatMachineRobotClassStringBuilder                                 .ToString()  );
+        SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText11     , ReportKeys.ConfigText15     , defeatMachineMovementCategoryStringBuilder                           .ToString() );
+        SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText11     , ReportKeys.ConfigText16     , defeatMachineClassificationStringBuilder                             .ToString()  );
 
         if (ReportKeys.ConfigLines != null)
         {
@@ -234,7 +234,7 @@ internal sealed class PlayerLevelReporter : ComponentBase2
     {
         OWGameEvents.OwGameEventsDllWrapper.owgame_events_begin_info_transaction(ReportKeys.NativeHandle);
         // Log the event
-        SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText01, ReportKeys.via     , progress.ToString( ));
+        SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText01, ReportKeys.ConfigText04     , progress.ToString( ));
         OWGameEvents.OwGameEventsDllWrapper.owgame_events_commit_info_transaction(ReportKeys.NativeHandle);
         PlayerLevelAdvancement.RemovePlayerLevelProgressChanged(OnPlayerLevelProgressAdvanced);
     }

@@ -127,6 +127,7 @@ internal sealed class PlayerStatsController : ComponentBase3, Svelto.Context.IWa
   public ScreenResult Enter()
   {
     _screen.Show();
+    RequestStats();
     return default(ScreenResult);
   }
 
@@ -181,4 +182,8 @@ internal sealed class PlayerStatsController : ComponentBase3, Svelto.Context.IWa
   {
     _dataLoaded = false;
   }
+
+  ScreenResult ComponentBase3.Open() { return Enter(); }
+  bool ComponentBase3.Close() { return Exit(); }
+  bool ComponentBase3.IsOpen() { return IsActive(); }
 }

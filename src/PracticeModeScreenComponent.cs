@@ -120,4 +120,11 @@ internal sealed class PracticeModeScreenComponent : ComponentBase3, IComponent
 	{
 		GuiInput.aayc(ScreenType(), GuiInputType.Hide);
 	}
+
+	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
+	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarMode(); }
+	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCut(); }
+	ScreenResult ComponentBase3.Open() { return HandleInput(); }
+	bool ComponentBase3.Close() { return CanClose(); }
+	bool ComponentBase3.IsOpen() { return IsVisible(); }
 }

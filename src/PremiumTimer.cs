@@ -158,7 +158,7 @@ internal sealed class PremiumTimer : ITickable, IWaitForFrameworkInitialization
         IPremiumRequestMarker a = ServiceRequests.Create<IPremiumRequestMarker>();
         if (populateInventory)
         {
-            a.PopulateInventory();
+            a.ResetPremiumCache();
         }
         a.SetAnswer(new ServiceAnswer<TimeSpan>(delegate(TimeSpan remaining)
         {
@@ -185,15 +185,15 @@ internal sealed class PremiumTimer : ITickable, IWaitForFrameworkInitialization
     }
     private void OnProductCatalogueLoaded(MissionData model)
     {
-        Offers = model.products.ToArray();
+        Offers = model.Items.ToArray();
         onProductsLoaded(Offers);
         isProductCatalogueLoaded = true;
     }
     private void OnTierRefillInfoLoaded(ProgressionData model)
     {
-        SetRank(model.rank);
-        SetScore(model.score);
-        SetBonus(model.bonus);
+        SetRank(model.Value1);
+        SetScore(model.Value2);
+        SetBonus(model.Value3);
         isPremiumTimeLeftLoaded = true;
     }
     public void SelectOffer(uint a)

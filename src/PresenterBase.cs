@@ -1,4 +1,3 @@
-using Assets.Scripts.Assets.Scripts.Factories;
 using Svelto.Factories;
 using Svelto.ObserversPlus;
 using Svelto.ServiceLayer;

@@ -1,6 +1,6 @@
-sealed class PriorityCommand : rm
+sealed class PriorityCommand : AltitudeTracker
 {
-    protected override int GetPriority()
+    protected override int GetTickInterval()
     {
         return 10;
     }

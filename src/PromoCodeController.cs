@@ -224,11 +224,11 @@ internal sealed class PromoCodeController
 		LoadingOverlay.RequestRemainingTime(true);
 		UnlockedItems.Refresh(delegate
 		{
-			ProfileData.__ne860b84a64fc5c94f66579c8();
+			ProfileData.ResetValue();
 			Unlocks.OnLoaded(delegate
 			{
-				Squad.wss();
-				Squad.wsj(OnSquadRefreshed);
+				Squad.ValidateAndSwitchGarage();
+				Squad.WhenGarageReady(OnSquadRefreshed);
 				Shop.aazf();
 			});
 		});
@@ -256,6 +256,6 @@ internal sealed class PromoCodeController
 
 	private void OnSquadRefreshed()
 	{
-		Squad.wtu(null);
+		Squad.ReloadCurrentSlot(null);
 	}
 }

@@ -49,13 +49,13 @@ internal sealed class RateYourRobotController {
     public void BindRatingPopup(Mothership.RateYourRobotPopup popup) {
         this.ratingPopup = popup;
         this.ratingPopup.OnRatingConfirmedEvent += (uint firstScore, uint secondScore) => {
-            GarageSlotData2 slot = this.Repository.__na9903f598917b89df305f062(this.Session.wru());
-            arp dependency = new arp();
-            dependency.rvr = slot.abjt().tvv();
-            dependency.rvs = firstScore;
-            dependency.rvt = secondScore;
+            GarageSlotData2 slot = this.Repository.__na9903f598917b89df305f062(this.Session.CurrentRentalSlot);
+            UintTriple dependency = new UintTriple();
+            dependency.First = slot.abjt().GetId();
+            dependency.Second = firstScore;
+            dependency.Third = secondScore;
             this.LoadingPresenter.NotifyLoading();
-            aul request = this.RequestFactory.Create<aul, arp>(dependency);
+            aul request = this.RequestFactory.Create<aul, UintTriple>(dependency);
             request.SetAnswer(new ServiceAnswer<bool>(this.OnRatingSaved, this.OnRatingFailed));
             request.Execute();
         };
@@ -66,13 +66,13 @@ internal sealed class RateYourRobotController {
     }
 
     public void ShowRatingPopup() {
-        if (this.Session.wry() == true) {
-            GarageSlotData2 slot = this.Repository.__na9903f598917b89df305f062(this.Session.wru());
+        if (this.Session.IsRentalSelected == true) {
+            GarageSlotData2 slot = this.Repository.__na9903f598917b89df305f062(this.Session.CurrentRentalSlot);
             if (slot.abkf() == false) {
-                this.ThumbnailLoader.tlz(slot.abjt().twb(), (Texture2D thumbnail) => {
+                this.ThumbnailLoader.LoadTextureFromURL(slot.abjt().GetSlug(), (Texture2D thumbnail) => {
                     this.ratingPopup.ShowThumbnail(thumbnail);
                 });
-                this.ratingPopup.Show(slot.abjt().tvx());
+                this.ratingPopup.Show(slot.abjt().GetName());
             }
         }
     }
@@ -86,7 +86,7 @@ internal sealed class RateYourRobotController {
     }
 
     private void FinishRating() {
-        GarageSlotData2 slot = this.Repository.__na9903f598917b89df305f062(this.Session.wru());
+        GarageSlotData2 slot = this.Repository.__na9903f598917b89df305f062(this.Session.CurrentRentalSlot);
         slot.abke(true);
         this.LoadingPresenter.NotifyLoadingDone();
     }

@@ -19,7 +19,7 @@ internal abstract class ReadOnlyBinding : TypedValue
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public override bool __n417345e72d6fb9183eaba806()
+    public override bool HasValueCopySemantic()
     {
         return true;
     }

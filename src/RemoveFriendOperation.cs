@@ -9,15 +9,15 @@ internal sealed class RemoveFriendOperation : NetworkRequestBase, IServiceReques
 
     public RemoveFriendOperation() : base(PlatoonOperationCode.REMOVE_FRIEND_FAILED, 0) { }
 
-    protected override byte OperationCode
+    protected override byte GetOperationCode()
     {
-        get { return 3; }
+        return 3;
     }
 
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateRequest()
     {
         OperationRequest request = new OperationRequest();
-        request.OperationCode = OperationCode;
+        request.OperationCode = GetOperationCode();
 
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         parameters[1] = accountName;
@@ -26,9 +26,9 @@ internal sealed class RemoveFriendOperation : NetworkRequestBase, IServiceReques
         return request;
     }
 
-    protected override void ProcessResponse(OperationResponse response)
+    protected override void HandleResponse(OperationResponse response)
     {
-        IServiceAnswer<IList<FriendEntry>> answer = _serviceAnswer as IServiceAnswer<IList<FriendEntry>>;
+        IServiceAnswer<IList<FriendEntry>> answer = failureAnswer as IServiceAnswer<IList<FriendEntry>>;
 
         FriendEntry entryToRemove = PlatoonSession.FriendEntries.Find((entry) => { return entry.AccountName() == accountName; });
 
@@ -51,7 +51,7 @@ internal sealed class RemoveFriendOperation : NetworkRequestBase, IServiceReques
 
     public IServiceRequest SetAnswer(IServiceAnswer<IList<FriendEntry>> answer)
     {
-        _serviceAnswer = answer;
+        failureAnswer = answer;
 
         return this;
     }

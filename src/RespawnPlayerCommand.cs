@@ -49,7 +49,7 @@ internal class RespawnPlayerCommand : Svelto.Command.ICommand, Svelto.Command.II
 
 		PlayerService.SetExtra(TargetType.Player, targetPlayerId, targetSkillTypeId);
 		ResourceService.liv(TargetType.Player, targetPlayerId);
-		ModuleService.ing(new MachineTransformMessage(playerModelRigidbodyCenterOfMass, playerModelRigidbodyRotation, targetPlayerId, playerModelRigidbodyVelocity, playerModelRigidbodyAngularVelocity));	
+		ModuleService.StartDespawn(new MachineTransformMessage(playerModelRigidbodyCenterOfMass, playerModelRigidbodyRotation, targetPlayerId, playerModelRigidbodyVelocity, playerModelRigidbodyAngularVelocity));	
 
 		if (!TargetIndexTable.IsLeftChildOf(targetPlayerId, targetSkillTypeId))
 		{

@@ -20,7 +20,7 @@ sealed class RobotSelectionController : ComponentBase2, ICallbackSource, IWaitFo
     /// </summary>
     Action _onceListeners;
     /// <summary>
-    /// Holds one callback: SetLoadedCallback replaces it instead of appending.
+    /// Holds one callback: StartService replaces it instead of appending.
     /// </summary>
     event Action _onLoaded;
 
@@ -97,7 +97,7 @@ sealed class RobotSelectionController : ComponentBase2, ICallbackSource, IWaitFo
         set { _robotSelectionState = value; }
     }
 
-    public void SetLoadedCallback(Action onLoaded)
+    public void StartService(Action onLoaded)
     {
         _onLoaded = onLoaded;
     }

@@ -71,7 +71,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
 			_selectedItem = item;
 			UpdateItemState(item);
         });
-        TransactionService.uyu(OnTransactionCompleted);
+        TransactionService.AddRentCompletedListener(OnTransactionCompleted);
     }
     public void BindCommunityListView(Mothership.RobotShopCommunityListView listView) {
         _listView = listView;
@@ -114,7 +114,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
 				_filter.SetMinLevel((int)minLevel);
 			}
 			_filter.SetOnlyAvailable(filterState.Locked);
-			_filter.SetIncludeAll(filterState.raw);
+			_filter.SetIncludeAll(filterState.Enabled);
 			RefreshIfVisible();
         });
         _listView.ahrd(LoadNextPage);
@@ -233,13 +233,13 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
         SelectItem(_items[(int)_selectedIndex]);
     }
     private void SelectItem(CommunityItemModel item) {
-        ItemDetailsRequest request;
+        IItemDataRequest request;
         ItemDetailsHandler handler = new ItemDetailsHandler();
         handler.item = item;
         handler.owner = this;
         LoadingPresenter.NotifyLoading();
-        request = RequestFactory.Create<ItemDetailsRequest, uint>(handler.item.GetItem().GetId());
-        request.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<BinaryPayload>(handler.HandleDetailsAnswer, HandleServiceError));
+        request = RequestFactory.Create<IItemDataRequest, uint>(handler.item.GetItem().GetId());
+        request.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<ItemData3>(handler.HandleDetailsAnswer, HandleServiceError));
         request.Execute();
     }
     private void RentItem(uint index) {
@@ -247,12 +247,12 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
         if (item == null) {
             item = _items[(int)index];
         }
-        RobotShopTransaction transaction = new RobotShopTransaction(item.IsFavourite() ? Mothership.RobotShopTransactionType.Favourite : Mothership.RobotShopTransactionType.Standard, item.GetItem(), default(System.DateTime));
-        TransactionService.uzl(transaction);
+        RobotShopTransaction transaction = new RobotShopTransaction(item.IsFavourite() ? Mothership.RobotShopTransactionType.Renew : Mothership.RobotShopTransactionType.Rent, item.GetItem(), default(System.DateTime));
+        TransactionService.BeginTransaction(transaction);
     }
-    private void ShowItemModel(CommunityItemModel item, BinaryPayload data) {
+    private void ShowItemModel(CommunityItemModel item, ItemData3 data) {
         bool hasEnoughStock = 100u <= item.GetItem().GetStock();
-        PurchaseManager.tbz(data.payload, item.GetItem().GetName(), true, hasEnoughStock);
+        PurchaseManager.tbz(data.data, item.GetItem().GetName(), true, hasEnoughStock);
         _modelView.ahur(item, item.IsLocked());
         LoadingPresenter.NotifyLoadingDone();
     }
@@ -286,7 +286,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
         internal RobotShopCommunityPresenter owner;
         public ItemDetailsHandler() {
         }
-        internal void HandleDetailsAnswer(BinaryPayload answer) {
+        internal void HandleDetailsAnswer(ItemData3 answer) {
             owner.ShowItemModel(item, answer);
         }
     }

@@ -156,7 +156,7 @@ internal sealed class RobotShopController : IRobotShopView
     {
         _suspended = false;
 
-        if (!GarageService.IsBusy())
+        if (!GarageService.IsLoading())
         {
             _returnToGarage = true;
             GetView().Show();
@@ -166,8 +166,8 @@ internal sealed class RobotShopController : IRobotShopView
 
             if (!_robotsLoaded) //Only load once from server and then use the local data.
             {
-                LoadRobotShopItemsRequest request = RequestFactory.Create<LoadRobotShopItemsRequest>();
-                request.SetAnswer(new ServiceAnswer<RobotShopItemsResponse>(OnRobotsLoaded, OnRequestFailed));
+                IGetItemsConfigService request = RequestFactory.Create<IGetItemsConfigService>();
+                request.SetAnswer(new ServiceAnswer<GetItemsConfigResponse>(OnRobotsLoaded, OnRequestFailed));
                 request.Execute();
             }
             else
@@ -185,7 +185,7 @@ internal sealed class RobotShopController : IRobotShopView
     {
         GetView().Hide();
         _propActivator.OnLeaveRobotShopScreen(_returnToGarage);
-        GarageService.OnRobotShopClosed();
+        GarageService.UpdateRobotName();
 
         return true;
     }
@@ -198,6 +198,31 @@ internal sealed class RobotShopController : IRobotShopView
     public bool IsViewActive()
     {
         return GetView().IsActive;
+    }
+
+    public bool IsActive()
+    {
+        return IsViewActive();
+    }
+
+    public ScreenResult GetState()
+    {
+        return Enter();
+    }
+
+    public bool IsReady()
+    {
+        return Exit();
+    }
+
+    public void Deactivate()
+    {
+        OnSuspend();
+    }
+
+    public void Spawn()
+    {
+        OnResume();
     }
 
     public void ShowLoading()
@@ -230,13 +255,13 @@ internal sealed class RobotShopController : IRobotShopView
         ErrorWindow.ShowStandardErrorWindow(serviceBehaviour);
     }
 
-    void OnRobotsLoaded(RobotShopItemsResponse response)
+    void OnRobotsLoaded(GetItemsConfigResponse response)
     {
         if (!_suspended)
         {
             _robots = response.items;
             _robotsLoaded = true;
-            GetView().SetRobotList(_robots);
+            GetView().PopulateItemList(_robots);
             LoadSelectedRobot();
         }
     }
@@ -253,7 +278,7 @@ internal sealed class RobotShopController : IRobotShopView
             {
                 DestroyPreviewCubes();
 
-                MachineModel model = new MachineModel(data.machineData);
+                MachineModel model = new MachineModel(data.data);
                 BuildPreviewCubes(model);
 
                 HideLoading();
@@ -350,17 +375,17 @@ internal sealed class RobotShopController : IRobotShopView
 
         UnlockedItems.UnlockNodes(itemsUnlocked.ToArray()); //Sets all required nodes to unlocked state.
 
-        GarageService.AddMachine(response.machineData);
+        GarageService.AddSlotCubes(item);
         GarageService.AddGarageSlot(item);
         GarageService.SelectGarageSlot(item);
-        TierSink.SetTier(response.tier);
+        TierSink.SetValue(response.tier);
         Wallet.RefreshBalance();
         LoadingOverlay.RequestRemainingTime(true);
 
         _modelLoaded = false;
         DestroyPreviewCubes();
 
-        GarageService.RefreshGarage(() =>
+        GarageService.RefreshGarageData(() =>
         {
             _returnToGarage = false;
             ShortcutController.ShowScreen(GuiScreens.Garage, GuiInputType.Show);
@@ -370,7 +395,7 @@ internal sealed class RobotShopController : IRobotShopView
 
     void BuildPreviewCubes(MachineModel model)
     {
-        foreach (CubeInfo cube in model.GetCubeMap().GetAllCubes())
+        foreach (CubeInfo cube in model.GetCubeMap().GetItems())
         {
             GameObject cubeObject = EditorCubeFactory.BuildStaticCube((CubeTypeID)cube.typeId, VoxelMath.ToWorldPosition(cube.gridLocation, TargetType.Player), CubeInfo.GetRotation(cube.rotationIndex), TargetType.Player);
             _previewCubes.Add(cubeObject);

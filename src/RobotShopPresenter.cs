@@ -128,7 +128,7 @@ internal sealed partial class RobotShopPresenter : ComponentBase2, IRobotShopVie
 		this.RobotShopModel.tcb();
 		this.DestroyLoadedCubes();
 		this.mainView.Hide();
-		this.ScreenNavigator.wtq();
+		this.ScreenNavigator.UpdateRobotName();
 		this.propActivator.OnLeaveRobotShopScreen(true);
 		return true;
 	}

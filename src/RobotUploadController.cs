@@ -114,10 +114,10 @@ sealed class RobotUploadController : ComponentBase2
   Mothership.MothershipPropActivator propActivator;
   public void OnDependenciesInjected()
   {
-    this.RobotData.wpb(this.OnRobotChanged);
-    this.RobotData.wpf(this.OnGarageChanged);
-    this.RobotData.wpn(this.OnSlotDependencyChanged);
-    this.GarageNotifier.luc(this.UpdateUploadButton);
+    this.RobotData.AddOnGarageScreenSwitch(this.OnRobotChanged);
+    this.RobotData.AddOnGarageStartFetchingData(this.OnGarageChanged);
+    this.RobotData.AddOnCubeDataForCurrentGarageSlot(this.OnSlotDependencyChanged);
+    this.GarageNotifier.AddListener(this.UpdateUploadButton);
     IDataTask costRequest = this.RequestFactory.Create<IDataTask>();
     costRequest.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<CubeListResponse>((CubeListResponse response) => {
       this.costTiers = response.mei;
@@ -146,7 +146,7 @@ sealed class RobotUploadController : ComponentBase2
     this.submissionView = view;
     this.submissionView.OnUploadConfirmedEvent += (string robotName, string description) => {
       this.LoadingPresenter.NotifyLoading();
-      IconEntry entry = new IconEntry(this.RobotData.wrs(), robotName, description, this.thumbnail);
+      IconEntry entry = new IconEntry(this.RobotData.CurrentGarageSlot, robotName, description, this.thumbnail);
       RobotUploadRequest request = this.RequestFactory.Create<RobotUploadRequest, IconEntry>(entry);
       request.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<UploadResponseState>(this.OnUploadResponse, this.OnUploadFailed));
       request.Execute();
@@ -169,11 +169,11 @@ sealed class RobotUploadController : ComponentBase2
 
   void UpdateUploadButton()
   {
-    bool hidden = this.RobotData.wry();
+    bool hidden = this.RobotData.IsRentalSelected;
     this.triggerUploadView.SetActive(!hidden);
     if (!hidden)
     {
-      bool isMegabot = RobotClassGroups.IsMegabot(this.RobotData.wrl());
+      bool isMegabot = RobotClassGroups.IsMegabot(this.RobotData.GetCurrentCubeSlotRobotClass());
       bool belowLimit = this.submissionCount < this.maxSubmissions;
       bool buildModeValid = this.UploadPermissions.IsBuildModeValid();
       this.triggerUploadView.SetEnabled(!isMegabot && belowLimit && buildModeValid);
@@ -199,7 +199,7 @@ sealed class RobotUploadController : ComponentBase2
   {
     this.Wallet.RemoveWalletChangedListener(this.OnWalletChanged);
     this.thumbnail = this.propActivator.InitThumbnail();
-    uint robotValue = (uint)this.RobotData.wrm();
+    uint robotValue = (uint)this.RobotData.GetCurrentCubeSlotRobotRanking();
     ValueSet tier = null;
     for (int i = 0; i < this.costTiers.Count; i++)
     {
@@ -217,12 +217,12 @@ sealed class RobotUploadController : ComponentBase2
     }
 
     bool canAfford = tier.Value4 <= balance;
-    this.submissionView.Show(this.RobotData.wrn(), this.thumbnail, tier.Value6, tier.Value5, tier.Value4, canAfford);
+    this.submissionView.Show(this.RobotData.GetCurrentRobotName(), this.thumbnail, tier.Value6, tier.Value5, tier.Value4, canAfford);
   }
 
   void OnUploadResponse(UploadResponseState state)
   {
-    if (state == UploadResponseState.SUCCEED)
+    if (state == UploadResponseState.SUCCESS)
     {
       this.submissionCount++;
       this.RefreshUploadButton();

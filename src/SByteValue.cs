@@ -53,7 +53,7 @@ internal sealed class SByteValue : TypedValue
     [global::System.Runtime.CompilerServices.SpecialName]
     public override ValueKind GetTypeCode()
     {
-        return ValueKind.Byte;
+        return ValueKind.SByte;
     }
 
     public override TypedValue ConvertFrom(TypedValue n)
@@ -61,47 +61,47 @@ internal sealed class SByteValue : TypedValue
         SetValueType(n.GetValueType());
         switch (n.GetTypeCode())
         {
-            case ValueKind.String:
+            case ValueKind.Bool:
                 SetValue(System.Convert.ToSByte(((BoolVariable)n).GetBoolValue()));
                 break;
-            case ValueKind.Byte:
+            case ValueKind.SByte:
                 SetValue(((SByteValue)n).GetValue());
                 break;
-            case ValueKind.ByteArray:
-                SetValue(System.Convert.ToSByte(((FlagValue)n).rhq()));
+            case ValueKind.Flag:
+                SetValue(System.Convert.ToSByte(((FlagValue)n).GetValue()));
                 break;
-            case ValueKind.Bool:
-                SetValue((sbyte)((IntegerValue)n).svn());
+            case ValueKind.Integer:
+                SetValue((sbyte)((IntegerValue)n).GetValue());
                 break;
-            case ValueKind.Char:
-                SetValue((sbyte)((CountVariable)n).zcj());
+            case ValueKind.CountVariable:
+                SetValue((sbyte)((CountVariable)n).GetValue());
                 break;
-            case ValueKind.Double:
-                SetValue((sbyte)((NativePointerValue)n).lwr());
-                break;
-            case ValueKind.Float:
-                SetValue((sbyte)((ByteValue)n).iqu());
-                break;
-            case ValueKind.Int:
-                SetValue((sbyte)((DistanceValue)n).nat());
-                break;
-            case ValueKind.Int64:
-                SetValue((sbyte)((CountValue)n).kvd());
-                break;
-            case ValueKind.Short:
-                SetValue((sbyte)((ULongValue)n).GetValue());
-                break;
-            case ValueKind.UInt:
-                SetValue(System.Convert.ToSByte(((ObjectValue)n).GetObject()));
-                break;
-            case ValueKind.UInt64:
-                SetValue((sbyte)(int)((IntPtrValue)n).GetHandle());
+            case ValueKind.NativePointer:
+                SetValue((sbyte)((NativePointerValue)n).GetValue());
                 break;
             case ValueKind.UShort:
+                SetValue((sbyte)((ByteValue)n).GetUShortValue());
+                break;
+            case ValueKind.Distance:
+                SetValue((sbyte)((DistanceValue)n).GetValue());
+                break;
+            case ValueKind.CountValue:
+                SetValue((sbyte)((CountValue)n).GetValue());
+                break;
+            case ValueKind.ULong:
+                SetValue((sbyte)((ULongValue)n).GetValue());
+                break;
+            case ValueKind.Object:
+                SetValue(System.Convert.ToSByte(((ObjectValue)n).GetObject()));
+                break;
+            case ValueKind.IntPtr:
+                SetValue((sbyte)(int)((IntPtrValue)n).GetHandle());
+                break;
+            case ValueKind.Float:
                 SetValue((sbyte)((FloatVariant)n).GetFloatValue());
                 break;
-            case ValueKind.IntArray:
-                SetValue((sbyte)((DecimalValue)n).fyk());
+            case ValueKind.Decimal:
+                SetValue((sbyte)((DecimalValue)n).GetValue());
                 break;
             default:
                 throw new ArgumentOutOfRangeException();

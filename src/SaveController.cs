@@ -89,8 +89,8 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
     {
         if (CubeProvider != null)
         {
-            CubeProvider.__nffd6783f479ff9d19e05e066(RobotChanged);
-            CubeProvider.__n672ce834571f0d62b9e9b3b0(RobotChanged);
+            CubeProvider.AddCubeCreatedListener(RobotChanged);
+            CubeProvider.AddCubeDestroyedListener(RobotChanged);
         }
 
         WorldSwitching.OnWorldIsSwitching.Add(OnWorldIsSwitching());
@@ -112,8 +112,8 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
         }
         if (CubeProvider != null)
         {
-            CubeProvider.__n73ea8a12d24c4fe3279c6828(RobotChanged);
-            CubeProvider.__na19175be7a85d46f1ae511f5(RobotChanged);
+            CubeProvider.RemoveCubeCreatedListener(RobotChanged);
+            CubeProvider.RemoveCubeDestroyedListener(RobotChanged);
         }
         if (PositionTracker != null)
         {
@@ -156,7 +156,7 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
             yield return null;
         }
 
-        if (_blockCreationCount > 0 || RobotState.wrl() == RobotClass.unknown)
+        if (_blockCreationCount > 0 || RobotState.GetCurrentCubeSlotRobotClass() == RobotClass.unknown)
         {
             AllSavesComplete += onSaved;
             SaveRobot(false);

@@ -6,11 +6,45 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class SceneTable
+public static partial class SceneTable
 {
     public static readonly Dictionary<string, string> Starts = new Dictionary<string, string>();
 
     public static void Register()
     {
+        RegisterLogin();
+        RegisterMothership();
+        RegisterBattles();
+    }
+
+    /* Each scene is written in a file of its own; one whose classes don't compile yet is left out
+       of the build, and its registration with it. */
+    static partial void RegisterLogin();
+
+    static partial void RegisterMothership();
+
+    static partial void RegisterBattles();
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    static UIButton Button(GameObject parent, string name, EventDelegate.Callback onClick)
+    {
+        UIButton button = Child(parent, name).AddComponent<UIButton>();
+        EventDelegate.Add(button.onClick, onClick);
+        return button;
+    }
+
+    static UIInput Field(GameObject parent, string name, EventDelegate.Callback onSubmit)
+    {
+        GameObject field = Child(parent, name);
+        UIInput input = field.AddComponent<UIInput>();
+        input.label = Child(field, "Label").AddComponent<UILabel>();
+        EventDelegate.Add(input.onSubmit, onSubmit);
+        return input;
     }
 }

@@ -1,8 +1,8 @@
 /*
  * Service request contracts built on Svelto.ServiceLayer: each request interface fixes the result
- * type its completion delivers, such as a TimeSpan, an ItemBatch or a friend list, and exposes
- * either Execute or ExecuteAsync to start it. Failure reasons and friend link states are
- * enumerated below.
+ * type its completion delivers, such as a TimeSpan, an ItemBatch or a friend list, and is started
+ * with Execute; ForceRefresh makes a cached one ask the server again. Failure reasons and friend
+ * link states are enumerated below.
  */
 using System;
 using System.Collections.Generic;
@@ -11,6 +11,7 @@ using Svelto.ServiceLayer;
 internal interface IPremiumRequestMarker : IAnswerOnComplete<TimeSpan>, IServiceRequest
 {
     void Execute();
+    void ResetPremiumCache();
 }
 
 internal interface IProfileRequest : IAnswerOnComplete<ItemBatch>, IServiceRequest
@@ -20,22 +21,23 @@ internal interface IProfileRequest : IAnswerOnComplete<ItemBatch>, IServiceReque
 
 internal interface FriendListRequest : IAnswerOnComplete<IList<FriendEntry>>, IServiceRequest
 {
-    void Execute();
+    void ForceRefresh();
 }
 
 internal interface IPlatoonInvites : IAnswerOnComplete<string[]>, IServiceRequest
 {
-    void ExecuteAsync();
+    void ForceRefresh();
 }
 
 internal interface LoginRequest : IAnswerOnComplete<FlagBox>, IServiceRequest
 {
     void Execute();
+    void ForceRefresh();
 }
 
 internal interface ChatDataRequest : IAnswerOnComplete<ChatMessage>, IServiceRequest
 {
-    void ExecuteAsync();
+    void ForceRefresh();
 }
 
 internal interface IServiceBase

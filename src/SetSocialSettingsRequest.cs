@@ -22,7 +22,7 @@ internal sealed class SetSocialSettingsRequest : NetworkRequestBase, Svelto.Serv
         return 25;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest CreateOperation()
+    protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
     {
         ExitGames.Client.Photon.OperationRequest operationRequest = new ExitGames.Client.Photon.OperationRequest();
 
@@ -46,7 +46,7 @@ internal sealed class SetSocialSettingsRequest : NetworkRequestBase, Svelto.Serv
 
     public Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer answer)
     {
-        this._answer = answer;
+        this.failureAnswer = answer;
 
         return this;
     }

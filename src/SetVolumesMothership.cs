@@ -42,20 +42,20 @@ public class SetVolumesMothership : IVolumeSetter
             _musicGroup = musicGroup;
             _soundGroup = soundGroup;
             
-            VolumeSettings.SlidersUpdated(WhenChangeMasterVolumes);
+            VolumeSettings.Add(WhenChangeMasterVolumes);
 
-            if (VolumeSettings.AreSlidersSet())
+            if (VolumeSettings.HasAudioUpdated())
             {
-                _musicGroup.Volume = VolumeSettings.GetMasterMusicVolume();
-                _soundGroup.Volume = VolumeSettings.GetMasterSoundVolume();
+                _musicGroup.Volume = VolumeSettings.GetMusicAudioVolume();
+                _soundGroup.Volume = VolumeSettings.GetEffectAudioVolume();
                 
-                this.VolumeMixer.UpdateSlider(_musicGroup.Volume, _soundGroup.Volume);
+                this.VolumeMixer.OnAudioChanged(_musicGroup.Volume, _soundGroup.Volume);
             }
             else
             { 
-                VolumeSettings.SetSliders(_musicGroup.Volume, _soundGroup.Volume, VolumeSettings.GetScaler());
+                VolumeSettings.Submit(_musicGroup.Volume, _soundGroup.Volume, VolumeSettings.GetUiAudioVolume());
                 
-                this.VolumeMixer.UpdateSlider(_musicGroup.Volume, _soundGroup.Volume);
+                this.VolumeMixer.OnAudioChanged(_musicGroup.Volume, _soundGroup.Volume);
             }
         }
     }
@@ -64,7 +64,7 @@ public class SetVolumesMothership : IVolumeSetter
     {
         if (VolumeSettings != null)
         {
-            VolumeSettings.StoreSliderValues();
+            VolumeSettings.Save();
         }
     }
     

@@ -21,9 +21,9 @@ internal sealed class SettingsInitializer : Svelto.Context.IWaitForFrameworkInit
 
   public void OnFrameworkInitialized()
   {
-    foreach (string name in SettingsDefaults.DefaultFriends.Keys)
+    foreach (string name in SettingsDefaults.lookup.Keys)
     {
-      Chat.AddFriend(name, SettingsDefaults.DefaultFriends[name], false);
+      Chat.AddFriend(name, SettingsDefaults.lookup[name], false);
     }
   }
 }

@@ -61,4 +61,9 @@ internal sealed class SettingsScreenController : ComponentBase3, IComponent
 
         return Screen.IsActive();
     }
+
+    GuiScreens ComponentBase3.GetScreen() { return GetScreenId(); }
+    ScreenResult ComponentBase3.Open() { return ShowScreen(); }
+    bool ComponentBase3.Close() { return HideScreen(); }
+    bool ComponentBase3.IsOpen() { return IsScreenActive(); }
 }

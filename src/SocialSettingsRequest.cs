@@ -10,31 +10,31 @@ sealed class SocialSettingsRequest : NetworkRequestBase, IAnswerOnComplete<Dicti
     public override void Execute()
     {
         if (PlatoonSession.kns != null)
-            (vaa as IServiceAnswer<Dictionary<string, object>>).succeed(PlatoonSession.kns);
+            (failureAnswer as IServiceAnswer<Dictionary<string, object>>).succeed(PlatoonSession.kns);
         else
             base.Execute();
     }
 
-    protected override byte __n801cdac2bb952f7f5cb18769()
+    protected override byte GetOperationCode()
     {
         return 24;
     }
 
-    protected override ExitGames.Client.Photon.OperationRequest __ndea4260a746937cbab216700()
+    protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
     {
-        return new ExitGames.Client.Photon.OperationRequest() { OperationCode = __n801cdac2bb952f7f5cb18769() };
+        return new ExitGames.Client.Photon.OperationRequest() { OperationCode = GetOperationCode() };
     }
 
     protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse operationResponse)
     {
         var tmpEnemeyData = (Dictionary<string, object>)operationResponse.Parameters[30];
         PlatoonSession.kns = tmpEnemeyData;
-        (vaa as IServiceAnswer<Dictionary<string, object>>).succeed(tmpEnemeyData);
+        (failureAnswer as IServiceAnswer<Dictionary<string, object>>).succeed(tmpEnemeyData);
     }
 
     public IServiceRequest SetAnswer(IServiceAnswer<Dictionary<string, object>> answer)
     {
-        vaa = answer;
+        failureAnswer = answer;
 
         return this;
     }

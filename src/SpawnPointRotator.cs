@@ -3,12 +3,12 @@ using UnityEngine;
 
 internal sealed class SpawnPointRotator : SpawnPointProvider
 {
-  public void RegisterSpawnPoints(int team, SpawningPoint[] points)
+  public void SetSpawningPoints(int team, SpawningPoint[] points)
   {
     this.spawnPoints.Add(team, points);
   }
 
-  public SpawningPoint NextSpawnPoint(int team, bool isRespawn)
+  public SpawningPoint GetSpawningPoint(int team, bool isRespawn)
   {
     SpawningPoint point = this.spawnPoints[team][this.nextIndex];
     this.nextIndex = (this.nextIndex + 1) % this.spawnPoints[team].Length;

@@ -33,8 +33,8 @@ internal sealed class SteamMicroTxnService : BaseService, IServiceRequest<Player
 
     override protected Message SetupMessage() {
         Message message = PlayerIOClient.Message.Create(StringResolver.ResolveString(85249142), 
-                                                     (int) _request.wvu,
-                                                     _request.wvt.m_SteamID.ToString(),
+                                                     (int) _request.Platform,
+                                                     _request.SteamId.m_SteamID.ToString(),
                                                      _request.wvo,
                                                      _request.wvp,
                                                      (float.Parse(_request.wvr) * 100).ToString(), // Cost cents.

@@ -5,15 +5,15 @@ internal static class TargetRadiiTable
 {
 	internal struct TargetRadii
 	{
-		public float Radius;
-		public float HalfRadius;
-		public float InverseRadius;
+		public float unitSizeInVector3Space;
+		public float byte3MinusOne;
+		public float vector3ToByteMultiplier;
 
 		public TargetRadii(float radius)
 		{
-			Radius = radius;
-			HalfRadius = Radius * 0.5f;
-			InverseRadius = 1.0f / Radius;
+			unitSizeInVector3Space = radius;
+			byte3MinusOne = unitSizeInVector3Space * 0.5f;
+			vector3ToByteMultiplier = 1.0f / unitSizeInVector3Space;
 		}
 	}
 

@@ -7,5 +7,6 @@ public enum TargetType
     Environment,
     TeamBase,
     FusionShield,
-    FusionTower
+    FusionTower,
+    ForgeRoom
 }

@@ -71,6 +71,10 @@ internal sealed class TechTreeScreen : ComponentBase3, IComponent
 
 	internal void RefreshTree()
 	{
-		TechTreeView.ahwx();
+		TechTreeView.RequestLayoutRefresh();
 	}
+
+	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
+	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarLayout(); }
+	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutPolicy(); }
 }

@@ -40,4 +40,9 @@ internal sealed class TestModeLauncher : ComponentBase3, Svelto.ES.Legacy.ICompo
         RunTaskStep task = ContextFactory.Build<RunTaskStep>(new object[] { matchInfo, GameSettings });
         task.Execute();
     }
+
+    GuiScreens ComponentBase3.GetScreen() { return GetStartScreen(); }
+    ScreenResult ComponentBase3.Open() { return EnterState(); }
+    bool ComponentBase3.Close() { return IsOverlay(); }
+    bool ComponentBase3.IsOpen() { return IsSingleInstance(); }
 }

@@ -87,7 +87,7 @@ internal class ToggleSettingsService : ComponentBase2
 		datas.Add(StringResolver.ResolveString(85240426), enabled);
         datas.Add(StringResolver.ResolveString(85240329), !inverted);
 
-        Svelto.ServiceLayer.IServiceRequest request = RequestFactory.Create<bhb, System.Collections.Generic.Dictionary<string, object>>(datas).SetAnswer(
+        Svelto.ServiceLayer.IServiceRequest request = RequestFactory.Create<ISocialSettingsRequest, System.Collections.Generic.Dictionary<string, object>>(datas).SetAnswer(
 			new Svelto.ServiceLayer.ServiceAnswer((alv) =>
 				{
 					ErrorWindow.ShowStandardErrorWindow(alv);

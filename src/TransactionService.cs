@@ -27,7 +27,7 @@ internal sealed class TransactionService
 	/// These listener chains are built with Delegate.Combine and stay null until a listener is
 	/// added or after the last one is removed, which is why each call site checks for null.
 	/// </summary>
-	private Action<RecordEntry, FastTrackResult> onPurchaseSuccessAction;
+	private Action<RecordEntry, PurchaseRobotResponse> onPurchaseSuccessAction;
 
 	private Action<RobotRecord, TransactionResult> onRentSuccessAction;
 
@@ -75,14 +75,14 @@ internal sealed class TransactionService
 		set;
 	}
 
-	internal void AddPurchaseCompletedListener(Action<RecordEntry, FastTrackResult> action)
+	internal void AddPurchaseCompletedListener(Action<RecordEntry, PurchaseRobotResponse> action)
 	{
-		onPurchaseSuccessAction = (Action<RecordEntry, FastTrackResult>)Delegate.Combine(onPurchaseSuccessAction, action);
+		onPurchaseSuccessAction = (Action<RecordEntry, PurchaseRobotResponse>)Delegate.Combine(onPurchaseSuccessAction, action);
 	}
 
-	internal void RemovePurchaseCompletedListener(Action<RecordEntry, FastTrackResult> action)
+	internal void RemovePurchaseCompletedListener(Action<RecordEntry, PurchaseRobotResponse> action)
 	{
-		onPurchaseSuccessAction = (Action<RecordEntry, FastTrackResult>)Delegate.Remove(onPurchaseSuccessAction, action);
+		onPurchaseSuccessAction = (Action<RecordEntry, PurchaseRobotResponse>)Delegate.Remove(onPurchaseSuccessAction, action);
 	}
 
 	internal void AddRentCompletedListener(Action<RobotRecord, TransactionResult> action)
@@ -156,7 +156,7 @@ internal sealed class TransactionService
 			// Fast-track takes the value from the pending item, while community purchase uses the
 			// parent's buy price plus the answer's capacity, e.g. buy price 100 and capacity 20
 			// gives 120.
-			num = ((pendingTransaction.TransactionType() != RobotShopTransactionType.PurchaseFastTrack) ? (pendingTransaction.Answer().GetParent().buyPrice + pendingTransaction.Answer().GetCapacity()) : pendingTransaction.Item().GetTypeId());
+			num = ((pendingTransaction.TransactionType() != RobotShopTransactionType.PurchaseFastTrack) ? (pendingTransaction.Answer().GetParent().Value3 + pendingTransaction.Answer().GetCapacity()) : pendingTransaction.Item().GetTypeId());
 			// The check is against the new balance and is inclusive: a price of 120 with a balance
 			// of 120 takes the not-enough-money branch.
 			if (num >= newBalance)
@@ -171,7 +171,7 @@ internal sealed class TransactionService
 		}
 		case RobotShopTransactionType.Rent:
 		{
-			uint rentPrice = pendingTransaction.Answer().GetParent().rentPrice;
+			uint rentPrice = pendingTransaction.Answer().GetParent().Value2;
 			// Rent and renew check the rent price against the old balance instead, again
 			// inclusively.
 			if (rentPrice >= oldBalance)
@@ -186,7 +186,7 @@ internal sealed class TransactionService
 		}
 		case RobotShopTransactionType.Renew:
 		{
-			uint renewPrice = pendingTransaction.Answer().GetParent().rentPrice;
+			uint renewPrice = pendingTransaction.Answer().GetParent().Value2;
 			if (renewPrice >= oldBalance)
 			{
 				dialogs.ShowNotEnoughRPDialog(renewPrice);
@@ -220,8 +220,8 @@ internal sealed class TransactionService
 		case RobotShopTransactionType.PurchaseFastTrack:
 		{
 			// Fast-track sends the item id and reports back through OnPurchaseResponse.
-			FastTrackServiceRequest fastTrackRequest = ServiceRequestFactory.Create<FastTrackServiceRequest, uint>(pendingTransaction.Item().GetId());
-			fastTrackRequest.SetAnswer(new ServiceAnswer<FastTrackResult>(OnPurchaseResponse, OnFailure));
+			PurchaseRobotRequest fastTrackRequest = ServiceRequestFactory.Create<PurchaseRobotRequest, uint>(pendingTransaction.Item().GetId());
+			fastTrackRequest.SetAnswer(new ServiceAnswer<PurchaseRobotResponse>(OnPurchaseResponse, OnFailure));
 			fastTrackRequest.Execute();
 			LoadingPresenter.NotifyLoading();
 			break;
@@ -236,7 +236,7 @@ internal sealed class TransactionService
 			RobotShopTransactionState transactionState = new RobotShopTransactionState();
 			transactionState.SetTransactionType(pendingTransaction.TransactionType());
 			transactionState.SetTransactionId(pendingTransaction.Answer().GetId());
-			RentRequest rentRequest = ServiceRequestFactory.Create<RentRequest, RobotShopTransactionState>(transactionState);
+			IRentalBotPurchaseRequest rentRequest = ServiceRequestFactory.Create<IRentalBotPurchaseRequest, RobotShopTransactionState>(transactionState);
 			rentRequest.SetAnswer(new ServiceAnswer<TransactionResult>(delegate(TransactionResult result)
 			{
 				OnRentResponse(result);
@@ -299,7 +299,7 @@ internal sealed class TransactionService
 		LoadingPresenter.NotifyLoadingDone();
 	}
 
-	private void OnPurchaseResponse(FastTrackResult purchaseEvent)
+	private void OnPurchaseResponse(PurchaseRobotResponse purchaseEvent)
 	{
 		ScreenManager.SetPendingInventoryChanged(false);
 		if (onPurchaseSuccessAction != null)

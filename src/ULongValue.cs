@@ -59,7 +59,7 @@ internal sealed class ULongValue : TypedValue {
 		case ValueKind.Integer:
 			SetValue(((IntegerValue)other).GetValue());
 			break;
-		case ValueKind.Count:
+		case ValueKind.CountVariable:
 			SetValue((ulong)((CountVariable)other).GetValue());
 			break;
 		case ValueKind.NativePointer:
@@ -69,12 +69,12 @@ internal sealed class ULongValue : TypedValue {
 			SetValue((ulong)((SByteValue)other).GetValue());
 			break;
 		case ValueKind.Byte:
-			SetValue(((ByteValue)other).GetValue());
+			SetValue(((ByteValue)other).GetUShortValue());
 			break;
 		case ValueKind.Distance:
 			SetValue(((DistanceValue)other).GetValue());
 			break;
-		case ValueKind.Counter:
+		case ValueKind.CountValue:
 			SetValue((ulong)((CountValue)other).GetValue());
 			break;
 		case ValueKind.ULong:

@@ -86,6 +86,6 @@ internal sealed class UnlockedItemsProvider : IUnlockedItemsData
 
     public bool IsSpecialItemUnlocked(uint itemId)
     {
-        return SpecialItems.IsSpecialItem(itemId) && _unlockedItems.Contains(itemId);
+        return SpecialItems.ContainsItem(itemId) && _unlockedItems.Contains(itemId);
     }
 }

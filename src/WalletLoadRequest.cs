@@ -4,7 +4,7 @@ using Svelto.ServiceLayer;
 using Svelto.Tasks;
 using UnityEngine;
 
-class WalletLoadRequest : BaseService, IAnswerOnComplete<uint[]>, IServiceRequest<bool>, IdListRequest
+class WalletLoadRequest : BaseService, IAnswerOnComplete<uint[]>, IServiceRequest<bool>, IdListRequest, IAbstractTask, ITask
 {
     public WalletLoadRequest()
         : base(ServerOperationCode.LOAD_WALLET)

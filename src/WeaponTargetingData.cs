@@ -17,4 +17,39 @@ internal sealed class WeaponTargetingData
     public UnityEngine.Renderer[] renderers;
     public MachineSetupData hitHistory = new MachineSetupData();
     public int lockedIndex = -1;
+
+    public int id
+    {
+        get { return lockedIndex; }
+    }
+
+    public int hvr
+    {
+        get { return lockedIndex; }
+    }
+
+    public Svelto.DataStructures.FasterList<CubeData> hvc
+    {
+        get { return candidateTargets; }
+    }
+
+    public System.Collections.Generic.List<MachineInputWrapperRemoteClient> hvh
+    {
+        get { return remoteInputs; }
+    }
+
+    public System.Collections.Generic.List<BodyPart> playerKartSetupRef
+    {
+        get { return pendingHits; }
+    }
+
+    public UnityEngine.Renderer[] playerRenderers
+    {
+        get { return renderers; }
+    }
+
+    public MachineSetupData playerSpawnZoneRef
+    {
+        get { return hitHistory; }
+    }
 }

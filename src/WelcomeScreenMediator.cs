@@ -225,4 +225,8 @@ internal sealed class WelcomeScreenMediator : ComponentBase2, ComponentBase3, IW
 			ScreenService.ShowScreen(GuiScreens.WelcomeScreen, GuiInputType.Show);
 		}
 	}
+
+	ScreenResult ComponentBase3.Open() { return OpenWelcome(); }
+	bool ComponentBase3.Close() { return TryCloseScreen(); }
+	bool ComponentBase3.IsOpen() { return IsScreenReady(); }
 }

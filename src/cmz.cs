@@ -89,13 +89,13 @@ internal sealed class RadarSpottingHandler : ComponentBase2, Svelto.Context.IWai
 
     private void RequestFirstSpotting(int playerId)
     {
-        aat request = new aat(playerId);
+        IntPayload request = new IntPayload(playerId);
         this.Network.Handle(NetworkEvents.NetworkEvent.RequestFirstSpotting, request);
     }
 
     private void RequestFirstRadarDetection(int playerId)
     {
-        aat request = new aat(playerId);
+        IntPayload request = new IntPayload(playerId);
         this.Network.Handle(NetworkEvents.NetworkEvent.RequestFirstRadarDetection, request);
     }
 }
@@ -104,7 +104,7 @@ internal sealed class EmptyPlaceholder2
 {
 }
 
-internal sealed class PlayerNameLabelPresenter : aye
+internal sealed class PlayerNameLabelPresenter : IDamageLabelAnimator
 {
     private TargetObjectProvider playerTargets;
 
@@ -131,7 +131,7 @@ internal sealed class PlayerNameLabelPresenter : aye
     [Svelto.IoC.Inject]
     internal ProfanityFilter LabelFormatter { private get { return this.labelFormatter; } set { this.labelFormatter = value; } }
 
-    public System.Collections.IEnumerator UpdateNameLabel(UnityEngine.GameObject target, UILabel label)
+    public System.Collections.IEnumerator AnimateLabel(UnityEngine.GameObject target, UILabel label)
     {
         yield return null;
 
@@ -433,7 +433,7 @@ internal class MachineSpawner2
 
         this.MachineStatusRegistry.Register(playerId, playerName);
         this.NameRegistry.nnh(playerId, playerName);
-        this.ObjectLifecycle.lwb(playerId, health);
+        this.ObjectLifecycle.AddCount(playerId, health);
         this.PlayerOwnership.AddTarget(TargetType.Player, playerId, teamId);
         this.PlayerRegistry.liu(TargetType.Player, playerId);
     }

@@ -77,7 +77,7 @@ internal sealed class MachineInputBuffer
     {
         internal SessionKind machine;
 
-        internal string identifier;
+        internal string playerName;
 
         internal MessageKind input;
 

@@ -57,13 +57,13 @@ internal sealed class GarageController3 {
     [Inject]
     internal CubeCollection PlayerData { private get; set; }
     public void TryEquipLoadout(uint loadoutId, bool option) {
-        if (!GarageData.wsc()) {
-            GarageData.wsd();
-            GarageData.wth(loadoutId, option);
-            GarageData.wtq();
-            GarageData.wtt();
-            GarageData.wsq();
-            GarageData.wse();
+        if (!GarageData.IsLoading()) {
+            GarageData.BeginLoading();
+            GarageData.SelectSlot(loadoutId, option);
+            GarageData.LoadGarageSlot();
+            GarageData.UpdateRobotName();
+            GarageData.ValidateAndSwitchGarage();
+            GarageData.EndLoading();
         }
     }
     public void SendPurchaseRequest(uint itemId) {
@@ -71,14 +71,14 @@ internal sealed class GarageController3 {
         command.Execute();
     }
     public void SubmitNameChange(string newName) {
-        GarageData.wtr(newName);
-        NameChangeRequest request = RequestFactory.Create<NameChangeRequest, NameChangeData>(new NameChangeData(GarageData.wrs(), newName));
+        GarageData.SetRobotName(newName);
+        NameChangeRequest request = RequestFactory.Create<NameChangeRequest, NameChangeData>(new NameChangeData(GarageData.CurrentGarageSlot, newName));
         request.SetAnswer(new ServiceAnswer<string>(result => { }, OnNameChangeFailed));
         request.Execute();
     }
     private void OnNameChangeFailed(ServiceBehaviour behaviour) {
         ErrorWindow.ShowStandardErrorWindow(behaviour);
-        GarageData.wse();
+        GarageData.EndLoading();
     }
 }
 internal sealed class WeaponFireDispatcher {

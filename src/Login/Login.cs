@@ -273,15 +273,15 @@ namespace Login
         }
         public void ConnectToPlayerIOUsingBasic(Dictionary<string, object> data)
         {
-	        username_str = data[RoboCraftX.ROBOCRAFT_AUTH.Keys.USERNAME] as string;
-            	                            List<object> equippedAchievements = data[RoboCraftX.ROBOCRAFT_AUTH.Keys.EQUIPPED_ACHIEVEMENTS] as List<object>;
+	        username_str = data[RoboAuthService.AuthKeys.USERNAME] as string;
+            	                            List<object> equippedAchievements = data[RoboAuthService.AuthKeys.EQUIPPED_ACHIEVEMENTS] as List<object>;
             	                            SessionState.Begin(username_str, equippedAchievements);
             	
             	                            loadingScreen.text = LocalizedStringTable<LocalizationTable>.GetInstance().GetBody(ServerOperationCode.CONNECTING_TO_SERVER);
             	
-            	                            Dictionary<string, object> credentialsDict = data[RoboCraftX.ROBOCRAFT_AUTH.Keys.CREDENTIALS] as Dictionary<string, object>;
-            	                            string connectionKey = credentialsDict[RoboCraftX.ROBOCRAFT_AUTH.Keys.TOKEN] as string;
-            	                            string userId = credentialsDict[RoboCraftX.ROBOCRAFT_AUTH.Keys.USER_ID] as string;
+            	                            Dictionary<string, object> credentialsDict = data[RoboAuthService.AuthKeys.CREDENTIALS] as Dictionary<string, object>;
+            	                            string connectionKey = credentialsDict[RoboAuthService.AuthKeys.TOKEN] as string;
+            	                            string userId = credentialsDict[RoboAuthService.AuthKeys.USER_ID] as string;
             	                            PlayerIOSession.GetInstance().LoginUser(connectionKey, userId, OnLoginSuccess, OnLoginError);
         }
         void MigratePasswordForPlayerIo()
@@ -534,7 +534,7 @@ namespace Login
         		Utility.Console.LogError("Error message:" + errorMessage);
         		SendHeartBeatEvent("LoginPerformance", errorMessage, errorStack);
         		
-	            bool needRestart = errorMessage.Contains(EACException.CODE_ERROR) || errorMessage.Contains(CheckGameVersionException.CODE_ERROR);
+	            bool needRestart = errorMessage.Contains(ValidateEACException.CODE_ERROR) || errorMessage.Contains(CheckGameVersionException.CODE_ERROR);
 
 	            ShowLoadingScreen(false);
 	            string titleText = LocalizedStringTable<LocalizationTable>.GetInstance().GetTitle(ServerOperationCode.LOGIN_FAIL);
@@ -550,7 +550,7 @@ namespace Login
 	            string bodyText;
 	            if (needRestart)
 	            {
-		            bodyText = LocalizedStringTable<LocalizationTable>.GetInstance().GetBody(ServerOperationCode.RESTART_ROBOCRAFT);
+		            bodyText = LocalizedStringTable<LocalizationTable>.GetInstance().GetBody(ServerOperationCode.RESTART_GAME);
 	            }
 	            else
 	            {

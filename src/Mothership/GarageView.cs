@@ -158,16 +158,16 @@ namespace Mothership
         }
         public void OnDependenciesInjected()
         {
-            this.Presenter.wrb(this);
+            this.Presenter.SetGarageView(this);
             UIEventListener uiEventListener = this.robotNameInput.GetComponent<UIEventListener>();
-            uiEventListener.onSelect = new UIEventListener.BoolDelegate(this.Presenter.wto);
+            uiEventListener.onSelect = new UIEventListener.BoolDelegate(this.Presenter.OnRobotNameInputSelected);
             this.timerTask = TaskRunner.Instance.CreateTask().Start(this.UpdateSlotTimer(), true);
             this.TierData.RegisterOnTierDataLoaded(new Action<List<float>, List<uint>, List<uint>, List<string>>(this.OnTierDataLoaded));
         }
         private void OnDestroy()
         {
             this.timerTask.Stop();
-            this.Presenter.wrb(null);
+            this.Presenter.SetGarageView(null);
         }
         private void Start()
         {
@@ -209,19 +209,19 @@ namespace Mothership
                         this.GetDataSource().ook();
                         return;
                     case ButtonType.SelectRobot:
-                        this.Presenter.wsq();
+                        this.Presenter.ValidateAndSwitchGarage();
                         return;
                     case ButtonType.BeginRenewRental:
-                        this.Presenter.wtz();
+                        this.Presenter.RenewRental();
                         return;
                     case ButtonType.BeginBuyCommunityItem:
-                        this.Presenter.wua();
+                        this.Presenter.PurchaseCommunityRobot();
                         return;
                     case ButtonType.DeleteRentalItem:
-                        this.Presenter.wub();
+                        this.Presenter.DeleteRental();
                         return;
                     case ButtonType.PreviewRobot:
-                        this.Presenter.wsv();
+                        this.Presenter.OpenRobotShop();
                         break;
                     default:
                         return;
@@ -299,7 +299,7 @@ namespace Mothership
                         UIToggleButtonBroadcaster uitoggleButtonBroadcaster = GameObjectUtility.GetComponentInChildrenOfType<UIToggleButtonBroadcaster>(gameObject);
                         if (uitoggleButtonBroadcaster != null)
                         {
-                            UIButton[] componentsInChildren = GameObjectUtility.xqc<UIButton>(uitoggleButtonBroadcaster.gameObject);
+                            UIButton[] componentsInChildren = GameObjectUtility.GetComponentsInChildrenOfType<UIButton>(uitoggleButtonBroadcaster.gameObject);
                             foreach (UIButton uibutton in componentsInChildren)
                             {
                                 if (uitoggleButtonBroadcaster.toggleObject == uibutton.tweenTarget.gameObject)
@@ -349,18 +349,18 @@ namespace Mothership
                         component2.smallLabel.text = num3.ToString(this.formatter);
                         component2.bigLabelTitle.text = num3.ToString(this.formatter);
                         component2.smallLabelTitle.text = num3.ToString(this.formatter);
-                        component2.robotNameLabel.text = keyValuePair.Value.abjt().tvx();
+                        component2.robotNameLabel.text = keyValuePair.Value.abjt().GetName();
                         component2.bigx2Label.enabled = keyValuePair.Value.abkd();
                         component2.smallx2Label.enabled = keyValuePair.Value.abkd();
-                        string text2 = GameObjectUtility.FormatCompactNumber((float)keyValuePair.Value.abjt().twd());
+                        string text2 = GameObjectUtility.FormatCompactNumber((float)keyValuePair.Value.abjt().GetLevel());
                         component2.robotRankingLabel.text = text2;
                         component2.robotRankingRolloverLabel.text = text2;
-                        this.Thumbnails.tlz(keyValuePair.Value.abjt().twb(), new Action<Texture2D>(component2.ShowThumbnail));
+                        this.Thumbnails.LoadTextureFromURL(keyValuePair.Value.abjt().GetSlug(), new Action<Texture2D>(component2.ShowThumbnail));
                         slotPosition.x += (float)this.slotWidth;
                         UIToggleButtonBroadcaster uitoggleButtonBroadcaster2 = GameObjectUtility.GetComponentInChildrenOfType<UIToggleButtonBroadcaster>(gameObject3);
                         if (uitoggleButtonBroadcaster2 != null)
                         {
-                            UIButton[] componentsInChildren2 = GameObjectUtility.xqc<UIButton>(uitoggleButtonBroadcaster2.gameObject);
+                            UIButton[] componentsInChildren2 = GameObjectUtility.GetComponentsInChildrenOfType<UIButton>(uitoggleButtonBroadcaster2.gameObject);
                             foreach (UIButton button in componentsInChildren2)
                             {
                                 if (uitoggleButtonBroadcaster2.toggleObject == button.tweenTarget.gameObject)
@@ -409,7 +409,7 @@ namespace Mothership
         internal void UpdateRentalSlot(CommunityItemModel item)
         {
             GameObject gameObject = this.garageSlots[this.buyRentalPosition];
-            if (item.GetItem().tvx().Length > 0)
+            if (item.GetItem().GetName().Length > 0)
             {
                 gameObject.SetActive(true);
                 RandomRentalSlot component = gameObject.GetComponent<RandomRentalSlot>();
@@ -417,11 +417,11 @@ namespace Mothership
                 {
                     for (int i = 0; i < component.rentalPriceLabels.Length; i++)
                     {
-                        component.rentalPriceLabels[i].text = item.GetItem().txe().juq.ToString();
+                        component.rentalPriceLabels[i].text = item.GetItem().GetParent().Value2.ToString();
                     }
-                    component.nameLabel.text = item.GetItem().tvx();
-                    component.id = item.GetItem().tvv();
-                    this.Thumbnails.tlz(item.GetItem().twb(), new Action<Texture2D>(component.ShowThumbnail));
+                    component.nameLabel.text = item.GetItem().GetName();
+                    component.id = item.GetItem().GetId();
+                    this.Thumbnails.LoadTextureFromURL(item.GetItem().GetSlug(), new Action<Texture2D>(component.ShowThumbnail));
                     return;
                 }
             }
@@ -432,7 +432,7 @@ namespace Mothership
         }
         private void LateUpdate()
         {
-            if (!this.Presenter.wsc() && this.syncActiveToggle && this.activeGO != null)
+            if (!this.Presenter.IsLoading() && this.syncActiveToggle && this.activeGO != null)
             {
                 this.syncActiveToggle = false;
                 this.toggleLabelGroup.SelectedButton(this.activeGO);
@@ -483,7 +483,7 @@ namespace Mothership
         }
         internal void ShowRentalGarage(uint rentalId, GarageSlotData2 rental)
         {
-            this.currentGarageNameLabel.text = rental.abjt().tvx();
+            this.currentGarageNameLabel.text = rental.abjt().GetName();
             this.bayNumberLabel.text = rental.abkb().ToString(this.formatter);
             this.rentalDueDate = rental.abjv();
             this.isInRental = true;
@@ -500,12 +500,12 @@ namespace Mothership
             UIButton[] componentsInChildren = this.renewRobotBtn.GetComponents<UIButton>();
             foreach (UIButton uibutton in componentsInChildren)
             {
-                uibutton.isEnabled = (rental.abjt().twr() && rental.abjt().twp() > DateTime.UtcNow);
+                uibutton.isEnabled = (rental.abjt().IsLocked() && rental.abjt().GetCreated() > DateTime.UtcNow);
             }
             UIButton[] componentsInChildren2 = this.buyRobotBtn.GetComponents<UIButton>();
             foreach (UIButton uibutton2 in componentsInChildren2)
             {
-                uibutton2.isEnabled = (rental.abjt().twt() && rental.abjt().twp() > DateTime.UtcNow);
+                uibutton2.isEnabled = (rental.abjt().IsVisible() && rental.abjt().GetCreated() > DateTime.UtcNow);
             }
             UIButton[] componentsInChildren3 = this.robotNameInput.GetComponents<UIButton>();
             foreach (UIButton uibutton3 in componentsInChildren3)
@@ -597,14 +597,14 @@ namespace Mothership
         {
             for(;;)
             {
-                if (!this.Presenter.wsc() && isInRental && !this.Presenter.wsi())
+                if (!this.Presenter.IsLoading() && isInRental && !this.Presenter.IsRentalExpired())
                 {
                     CountdownState countdownState = CountdownState.WHITE;
-                    if (this.Presenter.wsp())
+                    if (this.Presenter.HasRentalExpired())
                     {
                         countdownLabel.text = "Preview only";
                         countdownState = CountdownState.RED;
-                        this.Presenter.wuc();
+                        this.Presenter.OnRentalExpired();
                         
                         timerTask.Pause();
                     }

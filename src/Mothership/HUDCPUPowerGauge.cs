@@ -70,13 +70,13 @@ public sealed class HUDCPUPowerGauge : MonoBehaviour
 	{
 		// A maximum change recomputes the minimum bar before redrawing, because the bar's width
 		// depends on maxCPU.
-		Service.RegisterOnCPUUpdated( (uint maxArenaSize, float tierTextScale) => {
+		Service.RegisterPowerListener( (uint maxArenaSize, float tierTextScale) => {
 			maxCPU = maxArenaSize;
 			this.tierTextScale = tierTextScale;
 			UpdateCPUValue_tierUpdate ();
 			DisplayPowerGauge ();
 		});	
-		Service.RegisterOnCPUValueChanged (OnCPUUpdated);
+		Service.RegisterTotalListener (OnCPUUpdated);
 		TierData.RegisterOnTierDataLoaded (OnTierDataLoaded);		
 		
 		AIStateService.AddCountListener(delegate(uint t)

@@ -38,16 +38,16 @@ namespace Mothership
         {
             _lastRequestObject = target;
             title.text = target.GetItem().GetName();
-            description.text = target.GetItem().GetDescription();
-            robotRanking.text = target.GetItem().GetRobotRanking().ToString();
-            cost.text = target.GetItem().GetCost().Value2.ToString();
-            creator.text = target.GetItem().GetCreator();
-            styleRating.Set(target.GetItem().GetStyleRating());
-            combatRating.Set(target.GetItem().GetCombatRating());
+            description.text = target.GetItem().GetTitle();
+            robotRanking.text = target.GetItem().GetLevel().ToString();
+            cost.text = target.GetItem().GetParent().Value2.ToString();
+            creator.text = target.GetItem().GetNote();
+            styleRating.Set(target.GetItem().GetWeight());
+            combatRating.Set(target.GetItem().GetPower());
             // The locked marker is shown only when the model is neither locked nor expanded.
             lockedRoot.SetActive(target.IsLocked() == false && target.IsExpanded() == false);
-            levelRequired.text = string.Format(StringResolver.ResolveString(85275510), target.GetItem().GetLevelRequired());
-            ImageLoader.LoadTextureFromURL(target.GetItem().GetThumbnailUrl(), com => OnComplete(target, com));
+            levelRequired.text = string.Format(StringResolver.ResolveString(85275510), target.GetItem().GetStock());
+            ImageLoader.LoadTextureFromURL(target.GetItem().GetSlug(), com => OnComplete(target, com));
         }
 
         void OnComplete(object requestObject, Texture2D tex)

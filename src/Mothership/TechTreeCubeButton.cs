@@ -31,7 +31,7 @@ namespace Mothership
         /// </summary>
         double _premiumEndTime;
 
-        public CubeTypeID CubeType     { get; set; }
+        public CubeTypeID type     { get; set; }
         public string cubeName     { get; set; }
         public string cubeSpriteName { get; set; }
         /// <summary>

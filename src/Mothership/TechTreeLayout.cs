@@ -455,7 +455,7 @@ namespace Mothership
                 CubeTypeID type = preReq.cubeID;
                 if (CubeCatalog.IsCubeValid(type) && UnlockedItems.IsCubeUnlocked(type))
                     return true;
-                else if (SpecialItems.IsSpecialItem(type.ID) && UnlockedItems.IsSpecialItemUnlocked(type.ID))
+                else if (SpecialItems.ContainsItem(type.ID) && UnlockedItems.IsSpecialItemUnlocked(type.ID))
                     return true;
             }
 
@@ -494,10 +494,10 @@ namespace Mothership
                 CubeTypeData cubeData = CubeCatalog.CubeTypeDataOf(item.cubeID);
                 return BuildCubes(item, cubeData.name, cubeData.spriteName);
             }
-            else if (SpecialItems.IsSpecialItem(item.cubeID.ID))
+            else if (SpecialItems.ContainsItem(item.cubeID.ID))
             {
                 string name, sprite;
-                SpecialItems.GetSpecialItemData(item.cubeID.ID, out name, out sprite);
+                SpecialItems.GetItemDisplayNames(item.cubeID.ID, out name, out sprite);
                 return BuildCubes(item, name, sprite);
             }
             //data is not correct!

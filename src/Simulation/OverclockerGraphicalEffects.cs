@@ -11,7 +11,6 @@ using Svelto.Context;
 using Svelto.IoC;
 using UnityEngine;
 using UnityEngine.Assertions;
-using Utils;
 
 namespace Simulation
 {

@@ -27,6 +27,22 @@ namespace Rewired
             get { return _controllers; }
         }
 
+        /* No device is connected, so no action's button goes down or up and every axis reads 0. */
+        public bool GetButtonDown(string actionName)
+        {
+            return false;
+        }
+
+        public bool GetButtonUp(string actionName)
+        {
+            return false;
+        }
+
+        public float GetAxis(string actionName)
+        {
+            return 0f;
+        }
+
         /* The player's maps for saving; with userAssignableMapsOnly, maps of categories the user may not reassign are left out. */
         public PlayerSaveData GetSaveData(bool userAssignableMapsOnly)
         {

@@ -1,6 +1,7 @@
 /*
  * Stand-in for Rewired's ReInput: the players, the controllers (keyboard, mouse, joysticks) with
- * assignment conflict checking, and the mapping definitions (actions, map categories, layouts).
+ * assignment conflict checking, and the mapping definitions (actions and their categories, map
+ * categories, layouts).
  * The players and definitions come from the input manager's user data when it wakes; no devices
  * are connected, so there are no joysticks unless some are given.
  */
@@ -181,6 +182,16 @@ namespace Rewired
             public InputAction GetAction(int actionId)
             {
                 return _userData.actions.Find(a => a.id == actionId);
+            }
+
+            public IList<InputCategory> ActionCategories
+            {
+                get { return _userData.actionCategories.AsReadOnly(); }
+            }
+
+            public IEnumerable<InputAction> ActionsInCategory(int categoryId)
+            {
+                return _userData.actions.FindAll(a => a.categoryId == categoryId);
             }
 
             public IList<InputLayout> MapLayouts(ControllerType controllerType)

@@ -1,4 +1,5 @@
-/* Stand-in for Steamworks.NET's SteamAPI: no Steam client runs on this machine, so Init fails. */
+/* Stand-in for Steamworks.NET's SteamAPI: no Steam client runs on this machine, so Init fails,
+   there are no callbacks to run and nothing to shut down. */
 namespace Steamworks
 {
     public static class SteamAPI
@@ -6,6 +7,14 @@ namespace Steamworks
         public static bool Init()
         {
             return false;
+        }
+
+        public static void RunCallbacks()
+        {
+        }
+
+        public static void Shutdown()
+        {
         }
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
 
-        public bool playAutomatically { get; set; } = true;
-
         public AnimationState this[string name]
         {
             get { return states.Find(s => s.name == name); }
@@ -50,7 +48,7 @@ namespace UnityEngine
             return true;
         }
 
-        public void Blend(string animation, float targetWeight, float fadeLength)
+        public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
         {
             AnimationState state = this[animation];
             if (state != null)

@@ -24,11 +24,6 @@ namespace UnityEngine
             }
         }
 
-        public int length
-        {
-            get { return keyframes.Length; }
-        }
-
         public float Evaluate(float time)
         {
             if (keyframes.Length == 0)

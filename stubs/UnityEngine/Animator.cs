@@ -1,4 +1,4 @@
-/* Stand-in for the engine's Animator: remembers the state it was told to play and where in it;
+/* Stand-in for the engine's Animator: remembers where in the state it was told to play it stands;
    with no controller asset there is nothing to advance. */
 namespace UnityEngine
 {
@@ -8,7 +8,7 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            current = new AnimatorStateInfo(stateName, normalizedTime);
+            current = new AnimatorStateInfo(normalizedTime);
         }
 
         public void Update(float deltaTime)
@@ -23,19 +23,11 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        readonly string stateName;
-
-        internal AnimatorStateInfo(string stateName, float normalizedTime)
+        internal AnimatorStateInfo(float normalizedTime)
         {
-            this.stateName = stateName;
             this.normalizedTime = normalizedTime;
         }
 
         public float normalizedTime { get; private set; }
-
-        public bool IsName(string name)
-        {
-            return stateName == name;
-        }
     }
 }

@@ -16,10 +16,5 @@ namespace UnityEngine
             bundle.name = Path.GetFileNameWithoutExtension(path);
             return bundle;
         }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            destroyed = true;
-        }
     }
 }

@@ -18,25 +18,10 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
         }
     }
 
@@ -48,15 +33,7 @@ namespace UnityEngine
             componentMenu = menuName;
         }
 
-        public AddComponentMenu(string menuName, int order)
-        {
-            componentMenu = menuName;
-            componentOrder = order;
-        }
-
         public string componentMenu { get; private set; }
-
-        public int componentOrder { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -64,25 +41,9 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RPC : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName)
-        {
-            menuItem = itemName;
-        }
-
-        public string menuItem { get; private set; }
     }
 
     public abstract class PropertyAttribute : Attribute
@@ -121,41 +82,6 @@ namespace UnityEngine
         public HeaderAttribute(string header)
         {
             this.header = header;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class MultilineAttribute : PropertyAttribute
-    {
-        public readonly int lines;
-
-        public MultilineAttribute()
-        {
-            lines = 3;
-        }
-
-        public MultilineAttribute(int lines)
-        {
-            this.lines = lines;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TextAreaAttribute : PropertyAttribute
-    {
-        public readonly int minLines;
-        public readonly int maxLines;
-
-        public TextAreaAttribute()
-        {
-            minLines = 3;
-            maxLines = 3;
-        }
-
-        public TextAreaAttribute(int minLines, int maxLines)
-        {
-            this.minLines = minLines;
-            this.maxLines = maxLines;
         }
     }
 }

@@ -3,11 +3,5 @@ namespace UnityEngine
 {
     public sealed class BitStream
     {
-        public bool isReading { get; internal set; }
-
-        public bool isWriting
-        {
-            get { return !isReading; }
-        }
     }
 }

@@ -27,10 +27,6 @@ namespace UnityEngine
 
         public float orthographicSize { get; set; } = 5f;
 
-        public int cullingMask { get; set; } = -1;
-
-        public Color backgroundColor { get; set; }
-
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
 
         public DepthTextureMode depthTextureMode { get; set; }
@@ -126,12 +122,6 @@ namespace UnityEngine
             return new Vector3(0.5f + local.x / halfWidth * 0.5f, 0.5f + local.y / halfHeight * 0.5f, local.z);
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 viewport = WorldToViewportPoint(position);
-            return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z);
-        }
-
         /* A point in camera space (before the camera's rotation) for a viewport point at a given
            distance along the view axis. */
         Vector3 ViewportToCameraSpace(Vector3 viewport, float distance)
@@ -152,7 +142,6 @@ namespace UnityEngine
     public enum RenderingPath
     {
         UsePlayerSettings = -1,
-        VertexLit = 0,
         Forward = 1,
         DeferredLighting = 2
     }
@@ -160,8 +149,6 @@ namespace UnityEngine
     [System.Flags]
     public enum DepthTextureMode
     {
-        None = 0,
-        Depth = 1,
-        DepthNormals = 2
+        None = 0
     }
 }

@@ -17,11 +17,6 @@ namespace UnityEngine
             set { material = value; }
         }
 
-        public Rigidbody attachedRigidbody
-        {
-            get { return GetComponentInParent<Rigidbody>(); }
-        }
-
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }
@@ -62,8 +57,6 @@ namespace UnityEngine
         public Vector3 center { get; set; }
 
         public float radius { get; set; } = 0.5f;
-
-        public float height { get; set; } = 2f;
     }
 
     public class TerrainCollider : Collider
@@ -73,9 +66,5 @@ namespace UnityEngine
     public class PhysicMaterial : Object
     {
         public float dynamicFriction { get; set; } = 0.6f;
-
-        public float staticFriction { get; set; } = 0.6f;
-
-        public float bounciness { get; set; }
     }
 }

@@ -8,18 +8,6 @@ namespace UnityEngine
 
         public Collider collider { get; set; }
 
-        public Vector3 relativeVelocity { get; set; }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider == null ? null : collider.attachedRigidbody; }
-        }
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
-
         public GameObject gameObject
         {
             get { return collider == null ? null : collider.gameObject; }
@@ -29,10 +17,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; set; }
-
-        public Vector3 normal { get; set; }
-
-        public Collider thisCollider { get; set; }
 
         public Collider otherCollider { get; set; }
     }

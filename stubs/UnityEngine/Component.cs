@@ -46,11 +46,6 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return owner.CompareTag(tag);
-        }
-
         public Component GetComponent(Type type)
         {
             return owner.GetComponent(type);
@@ -61,24 +56,9 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(string type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return owner.GetComponents(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            owner.GetComponents(results);
         }
 
         public T GetComponentInChildren<T>()
@@ -91,11 +71,6 @@ namespace UnityEngine
             return owner.GetComponentInChildren<T>(includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return owner.GetComponentInChildren(type);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return owner.GetComponentsInChildren<T>();
@@ -106,69 +81,9 @@ namespace UnityEngine
             return owner.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            owner.GetComponentsInChildren(includeInactive, results);
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            owner.GetComponentsInChildren(results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return owner.GetComponentsInChildren(type);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            return owner.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return owner.GetComponentInParent<T>();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return owner.GetComponentInParent(type);
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return owner.GetComponentsInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return owner.GetComponentsInParent<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            owner.BroadcastMessage(methodName, parameter, options);
         }
 
         /* The engine's old shortcut properties: the first component of that kind. */

@@ -17,7 +17,7 @@ namespace UnityEngine
         bool selfActive = true;
         Transform ownTransform;
 
-        public GameObject() : this("New Game Object")
+        public GameObject() : this("New Game Object", false)
         {
         }
 
@@ -88,12 +88,6 @@ namespace UnityEngine
             }
         }
 
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (selfActive == value || destroyed)
@@ -102,15 +96,6 @@ namespace UnityEngine
             }
             selfActive = value;
             EngineHost.SyncTree(this);
-        }
-
-        public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform child in ownTransform.ChildrenSnapshot())
-            {
-                child.gameObject.SetActiveRecursively(state);
-            }
-            SetActive(state);
         }
 
         public bool CompareTag(string tag)
@@ -135,12 +120,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
+                if (required.m_Type0 != null && GetComponent(required.m_Type0) == null)
                 {
-                    if (needed != null && GetComponent(needed) == null)
-                    {
-                        AddComponent(needed);
-                    }
+                    AddComponent(required.m_Type0);
                 }
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
@@ -183,31 +165,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type && !c.destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> found = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c) && !c.destroyed)
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> found = new List<T>();
@@ -239,15 +196,6 @@ namespace UnityEngine
             return found.Count > 0 ? found[0] : default(T);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            foreach (Component c in GetComponentsInChildren(type, false))
-            {
-                return c;
-            }
-            return null;
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -258,29 +206,6 @@ namespace UnityEngine
             List<T> found = new List<T>();
             CollectInChildren(found, includeInactive, false);
             return found.ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            CollectInChildren(results, includeInactive, false);
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren(false, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> found = new List<Component>();
-            CollectInChildren(found, includeInactive, false);
-            return found.FindAll(c => type.IsInstanceOfType(c)).ToArray();
         }
 
         internal void CollectInChildren<T>(List<T> found, bool includeInactive, bool firstOnly)
@@ -326,50 +251,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = ownTransform; t != null; t = t.parentTransform)
-            {
-                Component found = t.gameObject.GetComponent(type);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> found = new List<T>();
-            for (Transform t = ownTransform; t != null; t = t.parentTransform)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                {
-                    foreach (T c in t.gameObject.GetComponents<T>())
-                    {
-                        found.Add(c);
-                    }
-                }
-            }
-            return found.ToArray();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
@@ -383,29 +264,9 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in ownTransform.ChildrenSnapshot())
-            {
-                child.gameObject.BroadcastMessage(methodName, parameter, options);
-            }
-        }
-
         public static GameObject Find(string name)
         {
             return EngineHost.FindGameObject(name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] found = FindGameObjectsWithTag(tag);
-            return found.Length > 0 ? found[0] : null;
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

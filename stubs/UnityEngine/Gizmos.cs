@@ -10,10 +10,6 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawWireSphere(Vector3 center, float radius)
-        {
-        }
-
         public static void DrawLine(Vector3 from, Vector3 to)
         {
         }

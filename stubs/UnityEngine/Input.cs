@@ -14,22 +14,7 @@ namespace UnityEngine
             get { return string.Empty; }
         }
 
-        public static bool anyKey
-        {
-            get { return false; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return false; }
-        }
-
         public static bool GetKey(KeyCode key)
-        {
-            return false;
-        }
-
-        public static bool GetKeyDown(KeyCode key)
         {
             return false;
         }
@@ -39,19 +24,14 @@ namespace UnityEngine
             return false;
         }
 
-        public static bool GetKey(string name)
+        public static bool GetKeyDown(KeyCode key)
         {
             return false;
         }
 
-        public static bool GetKeyDown(string name)
+        public static bool anyKeyDown
         {
-            return false;
-        }
-
-        public static bool GetKeyUp(string name)
-        {
-            return false;
+            get { return false; }
         }
 
         public static bool GetMouseButton(int button)
@@ -72,26 +52,6 @@ namespace UnityEngine
         public static float GetAxis(string axisName)
         {
             return 0f;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return 0f;
-        }
-
-        public static bool GetButton(string buttonName)
-        {
-            return false;
-        }
-
-        public static bool GetButtonDown(string buttonName)
-        {
-            return false;
-        }
-
-        public static bool GetButtonUp(string buttonName)
-        {
-            return false;
         }
     }
 }

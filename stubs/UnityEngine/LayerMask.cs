@@ -10,12 +10,6 @@ namespace UnityEngine
 
         int mask;
 
-        public int value
-        {
-            get { return mask; }
-            set { mask = value; }
-        }
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName))
@@ -33,25 +27,6 @@ namespace UnityEngine
             }
             layerNames.Add(layerName);
             return layerNames.Count - 1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < layerNames.Count ? layerNames[layer] ?? string.Empty : string.Empty;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int result = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer >= 0)
-                {
-                    result |= 1 << layer;
-                }
-            }
-            return result;
         }
 
         public static implicit operator int(LayerMask mask)

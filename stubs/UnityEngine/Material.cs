@@ -8,9 +8,9 @@ namespace UnityEngine
     {
         Dictionary<string, object> properties = new Dictionary<string, object>();
 
-        public Material(Shader shader)
+        /* A blank material (Resources.Load gives these). */
+        internal Material()
         {
-            this.shader = shader;
         }
 
         public Material(Material source)
@@ -24,18 +24,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
 
         public int renderQueue { get; set; }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
 
         public Vector2 mainTextureOffset
         {
@@ -72,11 +60,6 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value)
         {
             properties[propertyName] = value;
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            return Get<Texture>(propertyName, null);
         }
 
         public void SetTexture(string propertyName, Texture texture)

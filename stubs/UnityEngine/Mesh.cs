@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public Vector2[] uv2 { get; set; } = new Vector2[0];
 
-        public Bounds bounds { get; set; }
-
         public int subMeshCount
         {
             get { return subMeshes.Count; }
@@ -48,16 +46,6 @@ namespace UnityEngine
             }
         }
 
-        public int[] triangles
-        {
-            get { return GetTriangles(0); }
-            set
-            {
-                subMeshCount = 1;
-                SetTriangles(value, 0);
-            }
-        }
-
         public int[] GetTriangles(int submesh)
         {
             return (int[])subMeshes[submesh].Clone();
@@ -66,32 +54,6 @@ namespace UnityEngine
         public void SetTriangles(int[] triangles, int submesh)
         {
             subMeshes[submesh] = triangles == null ? new int[0] : (int[])triangles.Clone();
-        }
-
-        public void RecalculateBounds()
-        {
-            if (vertexArray.Length == 0)
-            {
-                bounds = new Bounds();
-                return;
-            }
-            Bounds b = new Bounds(vertexArray[0], Vector3.zero);
-            foreach (Vector3 v in vertexArray)
-            {
-                b.Encapsulate(v);
-            }
-            bounds = b;
-        }
-
-        public void Clear()
-        {
-            vertexArray = new Vector3[0];
-            normals = new Vector3[0];
-            tangents = new Vector4[0];
-            colors = new Color[0];
-            uv = new Vector2[0];
-            uv2 = new Vector2[0];
-            subMeshes = new List<int[]> { new int[0] };
         }
 
         internal override Object CloneObject()

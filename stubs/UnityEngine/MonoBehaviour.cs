@@ -10,8 +10,6 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Coroutines.Start(this, routine, null);
@@ -19,18 +17,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo method = MessageTable.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            MethodInfo method = MessageTable.FindMethod(GetType(), methodName, 0);
             if (method == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            IEnumerator routine = method.Invoke(this, value == null ? null : new[] { value }) as IEnumerator;
+            IEnumerator routine = method.Invoke(this, null) as IEnumerator;
             return Coroutines.Start(this, routine, methodName);
         }
 
@@ -52,11 +45,6 @@ namespace UnityEngine
         public void StopAllCoroutines()
         {
             Coroutines.StopAll(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -1,9 +1,10 @@
-/* Stand-in for the engine's legacy Network: the peer's state and connections. Nothing is sent
-   or received yet: InitializeServer records the port and makes this peer a server with no
+/* Stand-in for the engine's legacy Network: the peer's state and connections. Connect records
+   the address and port asked for and connects to the game server stand-in through
+   NetworkTransport, InitializeServer records the port and makes this peer a server with no
    clients, and view ids are handed out in order. */
 namespace UnityEngine
 {
-    public static class Network
+    public static partial class Network
     {
         static int lastViewId;
 
@@ -19,6 +20,19 @@ namespace UnityEngine
         internal static int listenPort { get; private set; }
 
         internal static int maxConnections { get; private set; }
+
+        /* The address and port of the last Connect. */
+        internal static string connectAddress { get; private set; }
+
+        internal static int connectPort { get; private set; }
+
+        public static NetworkConnectionError Connect(string IP, int remotePort)
+        {
+            connectAddress = IP;
+            connectPort = remotePort;
+            Debug.Log("Network.Connect: " + IP + ":" + remotePort);
+            return NetworkTransport.Connect(IP, remotePort);
+        }
 
         public static void InitializeSecurity()
         {
@@ -38,6 +52,7 @@ namespace UnityEngine
 
         public static void Disconnect()
         {
+            NetworkTransport.Disconnect();
             peerType = NetworkPeerType.Disconnected;
         }
 
@@ -60,41 +75,23 @@ namespace UnityEngine
     {
         Disconnected = 0,
         Server = 1,
-        Client = 2,
-        Connecting = 3
+        Client = 2
     }
 
     public enum NetworkConnectionError
     {
         NoError = 0,
-        RSAPublicKeyMismatch = 21,
-        InvalidPassword = 23,
-        ConnectionFailed = 15,
-        TooManyConnectedPlayers = 18,
-        ConnectionBanned = 22,
-        AlreadyConnectedToServer = 16,
         AlreadyConnectedToAnotherServer = -1,
-        CreateSocketOrThreadFailure = -2,
-        IncorrectParameters = -3,
-        EmptyConnectTarget = -4,
-        InternalDirectConnectFailed = -5,
-        NATTargetNotConnected = 69,
-        NATTargetConnectionLost = 71,
-        NATPunchthroughFailed = 73
+        ConnectionFailed = 15
     }
 
     public enum RPCMode
     {
-        Server = 0,
-        Others = 1,
-        OthersBuffered = 5,
-        All = 2,
-        AllBuffered = 6
+        Server = 0
     }
 
     public enum NetworkStateSynchronization
     {
-        Off = 0,
         ReliableDeltaCompressed = 1,
         Unreliable = 2
     }

@@ -4,9 +4,5 @@ namespace UnityEngine
     public struct NetworkPlayer
     {
         public string guid { get; internal set; }
-
-        public string ipAddress { get; internal set; }
-
-        public int port { get; internal set; }
     }
 }

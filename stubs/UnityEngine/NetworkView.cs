@@ -1,5 +1,5 @@
 /* Stand-in for the engine's legacy NetworkView: names a networked object by its view id and
-   keeps what it observes and how; RPC sends nothing yet. */
+   keeps what it observes and how; RPC goes to the game server stand-in through NetworkTransport. */
 namespace UnityEngine
 {
     public sealed class NetworkView : Behaviour
@@ -12,6 +12,7 @@ namespace UnityEngine
 
         public void RPC(string name, RPCMode mode, params object[] args)
         {
+            NetworkTransport.Send(this, name, mode, args);
         }
     }
 }

@@ -134,26 +134,6 @@ namespace UnityEngine
             }
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return EngineHost.Clone(original, null, null, null, false);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return EngineHost.Clone(original, position, rotation, null, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return EngineHost.Clone(original, null, null, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return EngineHost.Clone(original, null, null, parent, instantiateInWorldSpace);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)EngineHost.Clone(original, null, null, null, false);
@@ -162,11 +142,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)EngineHost.Clone(original, position, rotation, null, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)EngineHost.Clone(original, null, null, parent, false);
         }
 
         public static Object FindObjectOfType(Type type)

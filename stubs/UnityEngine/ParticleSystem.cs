@@ -8,35 +8,9 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
-        public bool isStopped
-        {
-            get { return !isPlaying; }
-        }
-
-        public bool loop { get; set; } = true;
-
-        public bool playOnAwake { get; set; } = true;
-
         public Color startColor { get; set; } = Color.white;
 
-        public float startSize { get; set; } = 1f;
-
-        public float startSpeed { get; set; } = 5f;
-
-        public float startLifetime { get; set; } = 5f;
-
-        public float emissionRate { get; set; } = 10f;
-
-        public float duration { get; set; } = 5f;
-
-        public float playbackSpeed { get; set; } = 1f;
-
         public float time { get; set; }
-
-        public int particleCount
-        {
-            get { return particles.Length; }
-        }
 
         public void Play()
         {
@@ -86,11 +60,6 @@ namespace UnityEngine
             Simulate(t, true, true);
         }
 
-        public void Simulate(float t, bool withChildren)
-        {
-            Simulate(t, withChildren, true);
-        }
-
         public void Simulate(float t, bool withChildren, bool restart)
         {
             time = restart ? t : time + t;
@@ -106,13 +75,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetParticles(Particle[] particles)
-        {
-            int count = System.Math.Min(particles.Length, this.particles.Length);
-            System.Array.Copy(this.particles, particles, count);
-            return count;
-        }
-
         public struct Particle
         {
             public Vector3 position { get; set; }
@@ -124,10 +86,6 @@ namespace UnityEngine
             public float size { get; set; }
 
             public float lifetime { get; set; }
-
-            public float startLifetime { get; set; }
-
-            public float rotation { get; set; }
         }
     }
 }

@@ -4,8 +4,6 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         public static bool Raycast(Vector3 origin, Vector3 direction)
@@ -87,16 +85,6 @@ namespace UnityEngine
             return false;
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-        {
-            return new RaycastHit[0];
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius)
-        {
-            return new Collider[0];
-        }
-
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             return new Collider[0];
@@ -113,16 +101,6 @@ namespace UnityEngine
         public float distance { get; set; }
 
         public Collider collider { get; set; }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider == null ? null : collider.attachedRigidbody; }
-        }
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
     }
 
     public enum ForceMode
@@ -135,22 +113,11 @@ namespace UnityEngine
 
     public enum RigidbodyConstraints
     {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezePosition = 14,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezeRotation = 112,
         FreezeAll = 126
     }
 
     public enum CollisionDetectionMode
     {
-        Discrete = 0,
-        Continuous = 1,
         ContinuousDynamic = 2
     }
 }

@@ -15,10 +15,5 @@ namespace UnityEngine
         {
             get { return false; }
         }
-
-        public int time
-        {
-            get { return -1; }
-        }
     }
 }

@@ -5,22 +5,12 @@ namespace UnityEngine
     {
         static int level;
 
-        public static string[] names
-        {
-            get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; }
-        }
-
         public static int GetQualityLevel()
         {
             return level;
         }
 
         public static void SetQualityLevel(int index)
-        {
-            level = index;
-        }
-
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
             level = index;
         }

@@ -60,10 +60,6 @@ namespace UnityEngine
         {
             positions[index] = position;
         }
-
-        public void SetWidth(float start, float end)
-        {
-        }
     }
 
     public sealed class ParticleSystemRenderer : Renderer

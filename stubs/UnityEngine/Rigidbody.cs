@@ -1,7 +1,7 @@
 /* Stand-in for the engine's Rigidbody: keeps its mass, velocities and settings. There is no
    physics step: forces change the velocity at once (an impulse or velocity change fully, a force
    or acceleration by one fixed step) and nothing moves by itself. Position and rotation are the
-   transform's. */
+   transform's; MovePosition and MoveRotation set them at once. */
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -51,6 +51,16 @@ namespace UnityEngine
         public Vector3 worldCenterOfMass
         {
             get { return transform.TransformPoint(centerOfMass); }
+        }
+
+        public void MovePosition(Vector3 position)
+        {
+            transform.position = position;
+        }
+
+        public void MoveRotation(Quaternion rot)
+        {
+            transform.rotation = rot;
         }
 
         public void AddForce(Vector3 force)

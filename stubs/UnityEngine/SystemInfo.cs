@@ -16,11 +16,6 @@ namespace UnityEngine
             get { return RuntimeInformation.ProcessArchitecture.ToString(); }
         }
 
-        public static int processorCount
-        {
-            get { return Environment.ProcessorCount; }
-        }
-
         public static string operatingSystem
         {
             get { return RuntimeInformation.OSDescription; }
@@ -34,11 +29,6 @@ namespace UnityEngine
         public static string deviceModel
         {
             get { return RuntimeInformation.RuntimeIdentifier; }
-        }
-
-        public static string deviceUniqueIdentifier
-        {
-            get { return Environment.MachineName; }
         }
     }
 }

@@ -11,24 +11,9 @@ namespace UnityEngine
         {
         }
 
-        public TextAsset(string text)
-        {
-            content = text ?? string.Empty;
-        }
-
         public string text
         {
             get { return content; }
-        }
-
-        public byte[] bytes
-        {
-            get { return Encoding.UTF8.GetBytes(content); }
-        }
-
-        public override string ToString()
-        {
-            return content;
         }
     }
 }

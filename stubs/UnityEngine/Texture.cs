@@ -15,15 +15,14 @@ namespace UnityEngine
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 
         public TextureWrapMode wrapMode { get; set; }
-
-        public int anisoLevel { get; set; } = 1;
     }
 
     public sealed class Texture2D : Texture
     {
         Color32[] pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true)
+        /* A blank texture (Resources.Load gives these). */
+        internal Texture2D() : this(0, 0, TextureFormat.ARGB32, false)
         {
         }
 
@@ -58,31 +57,7 @@ namespace UnityEngine
             Array.Copy(colors, pixels, pixels.Length);
         }
 
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])pixels.Clone();
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                pixels[y * width + x] = color;
-            }
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, Math.Max(0, width - 1));
-            y = Mathf.Clamp(y, 0, Math.Max(0, height - 1));
-            return pixels.Length == 0 ? Color.clear : (Color)pixels[y * width + x];
-        }
-
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
         {
         }
 
@@ -175,17 +150,14 @@ namespace UnityEngine
     public enum TextureFormat
     {
         Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
-        RGBA32 = 4,
         ARGB32 = 5
     }
 
     public enum FilterMode
     {
         Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public enum TextureWrapMode

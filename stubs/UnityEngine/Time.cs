@@ -41,11 +41,6 @@ namespace UnityEngine
             get { return (float)unscaledClock; }
         }
 
-        public static float fixedTime
-        {
-            get { return (float)fixedClock; }
-        }
-
         public static float fixedDeltaTime
         {
             get { return fixedDeltaTimeValue; }

@@ -27,11 +27,6 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public float progress
-        {
-            get { return 1f; }
-        }
-
         public string error { get; private set; }
 
         public Dictionary<string, string> responseHeaders { get; private set; }
@@ -41,9 +36,9 @@ namespace UnityEngine
             get { return new byte[0]; }
         }
 
-        public string text
+        public Texture2D texture
         {
-            get { return string.Empty; }
+            get { return new Texture2D(); }
         }
 
         public object Current

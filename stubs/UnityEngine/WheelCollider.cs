@@ -15,18 +15,11 @@ namespace UnityEngine
 
         public WheelFrictionCurve sidewaysFriction { get; set; }
 
-        public float mass { get; set; } = 1f;
-
         public float motorTorque { get; set; }
 
         public float brakeTorque { get; set; }
 
         public float steerAngle { get; set; }
-
-        public bool isGrounded
-        {
-            get { return false; }
-        }
 
         public float rpm
         {
@@ -43,16 +36,6 @@ namespace UnityEngine
     public struct WheelHit
     {
         public Collider collider { get; set; }
-
-        public Vector3 point { get; set; }
-
-        public Vector3 normal { get; set; }
-
-        public Vector3 forwardDir { get; set; }
-
-        public Vector3 sidewaysDir { get; set; }
-
-        public float force { get; set; }
 
         public float forwardSlip { get; set; }
 
@@ -74,8 +57,6 @@ namespace UnityEngine
 
     public struct JointSpring
     {
-        public float spring;
-        public float damper;
         public float targetPosition;
     }
 }

@@ -1,6 +1,8 @@
 /* Stand-in for the machine that runs the game's Photon server applications: in this process, no
  * sockets. An application is reached by the name the client connects with (the server address
- * is not looked at); a name nobody registered refuses the connection. */
+ * is not looked at); a name nobody registered refuses the connection. The social server and the
+ * web-services server run from the start under the names their clients connect with
+ * (PhotonLobbyConnection, qc). */
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +11,11 @@ namespace GameServers
     public static class PhotonServerHost
     {
         internal static readonly object Sync = new object();
-        private static readonly Dictionary<string, PhotonApplication> applications = new Dictionary<string, PhotonApplication>();
+        private static readonly Dictionary<string, PhotonApplication> applications = new Dictionary<string, PhotonApplication>
+        {
+            { "SocialServer", new SocialServer() },
+            { "WebServicesServer", new WebServicesServer() },
+        };
 
         /// <summary>
         /// Serves the application under that name from now on (a new instance replaces the old).

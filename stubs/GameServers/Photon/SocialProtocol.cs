@@ -1,8 +1,7 @@
 /* Stand-in for the social server's wire values beside SocialServiceLayer.SocialOperationCode:
- * parameter keys, event codes, platoon member roles and friend statuses. Keys and friend statuses
- * follow the client's readers (FriendStatus, the event handlers, the requests); the event codes,
- * the member-list keys and the role numbers are this server's own, and the client's
- * SocialEventCode, Param and CubeEntry.MemberRole must carry the same numbers. */
+ * parameter keys, event codes, platoon member roles, friend statuses and the failure code, as the
+ * client reads them (Param, SocialEventCode, CubeEntry.MemberRole, FriendStatus,
+ * ServerErrorCode). */
 namespace GameServers
 {
     public static class SocialProtocol
@@ -16,12 +15,19 @@ namespace GameServers
         public const byte Inviter = 17;
         public const byte Members = 18;
         public const byte MemberRoles = 19;
-        public const byte Leader = 20;
+        // The platoon's ideal lobby in the platoon replies (Param.LEADER); the platoon's leader goes
+        // under Inviter there.
+        public const byte PlatoonLobby = 20;
         public const byte Settings = 30;
 
         // Event codes.
         public const byte FriendStatusUpdate = 0;
         public const byte FriendInviteAccepted = 1;
+        public const byte FriendInviteReceived = 3;
+        public const byte FriendInviteCancelled = 4;
+        public const byte FriendRemoved = 5;
+        public const byte FriendInviteDeclined = 6;
+        public const byte FriendChatStarted = 8;
         public const byte PlatoonInviteReceived = 10;
         public const byte PlatoonInviteCancelled = 11;
         public const byte PlatoonMemberAdded = 12;
@@ -29,6 +35,8 @@ namespace GameServers
         public const byte KickedFromPlatoon = 14;
         public const byte PlatoonDisbanded = 15;
         public const byte PlatoonIdealLobbyChanged = 16;
+        public const byte PlatoonMemberLeft = 17;
+        public const byte PlatoonMemberRemoved = 18;
 
         // Platoon member roles (CubeEntry.MemberRole), sent as int.
         public const int RoleReady = 0;
@@ -38,5 +46,8 @@ namespace GameServers
         public const byte InviteSent = 0;
         public const byte InvitePending = 1;
         public const byte Accepted = 2;
+
+        // The return code of a failed operation (ServerErrorCode.UNEXPECTED_ERROR).
+        public const short UnexpectedError = 1;
     }
 }

@@ -1,9 +1,10 @@
 /* Stand-in for the game's social Photon server (friends, platoons, social settings), in memory
  * and starting empty. Users are the ids their connections authenticated with. It keeps each
  * user's friends with their FriendStatus, settings, pending platoon invites and platoons (members
- * in joining order with their role, the first being the leader), and raises to the users
- * concerned the events the other side causes. Wire values: SocialOperationCode and
- * SocialProtocol. */
+ * in joining order with their role, the first being the leader, and the lobby the platoon wants),
+ * answers what a user asks about them, and raises to the users concerned the events the other
+ * side causes. A failed operation answers SocialProtocol.UnexpectedError. Wire values:
+ * SocialOperationCode and SocialProtocol. */
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -23,10 +24,11 @@ namespace GameServers
         {
             Handle((byte)SocialOperationCode.InviteFriend, InviteFriend);
             Handle((byte)SocialOperationCode.AcceptFriend, AcceptFriend);
-            Handle((byte)SocialOperationCode.DeclineFriend, ForgetFriend);
-            Handle((byte)SocialOperationCode.RemoveFriend, ForgetFriend);
-            Handle((byte)SocialOperationCode.CancelInvite, ForgetFriend);
+            Handle((byte)SocialOperationCode.DeclineFriend, (peer, request, reply) => ForgetFriend(peer, request, P.FriendInviteDeclined));
+            Handle((byte)SocialOperationCode.RemoveFriend, (peer, request, reply) => ForgetFriend(peer, request, P.FriendRemoved));
+            Handle((byte)SocialOperationCode.CancelInvite, (peer, request, reply) => ForgetFriend(peer, request, P.FriendInviteCancelled));
             Handle((byte)SocialOperationCode.RequestFriendList, RequestFriendList);
+            Handle((byte)SocialOperationCode.StartFriendChat, (peer, request, reply) => Raise((string)request[P.User], P.FriendChatStarted, new Dictionary<byte, object> { { P.User, peer.UserId } }));
             Handle((byte)SocialOperationCode.InviteToPlatoon, InviteToPlatoon);
             Handle((byte)SocialOperationCode.AcceptPlatoonInvite, AcceptPlatoonInvite);
             Handle((byte)SocialOperationCode.DeclinePlatoonInvite, (peer, request, reply) => DeclinePlatoonInvite(peer.UserId, (string)request[P.Inviter]));
@@ -35,8 +37,15 @@ namespace GameServers
             Handle((byte)SocialOperationCode.KickFromPlatoon, KickFromPlatoon);
             Handle((byte)SocialOperationCode.SetPlatoonIdealLobby, SetPlatoonIdealLobby);
             Handle((byte)SocialOperationCode.SetPlatoonMemberStatus, SetPlatoonMemberStatus);
+            Handle((byte)SocialOperationCode.GetPlatoonData, GetPlatoonData);
+            Handle((byte)SocialOperationCode.GetPlatoonInvites, (peer, request, reply) => reply.Parameters[P.Inviter] = InvitesOf(peer.UserId).ToArray());
             Handle((byte)SocialOperationCode.GetSettings, GetSettings);
             Handle((byte)SocialOperationCode.SetSetting, SetSetting);
+        }
+
+        protected override short FailureCode
+        {
+            get { return P.UnexpectedError; }
         }
 
         protected override void OnUserOnline(string userId)
@@ -54,7 +63,7 @@ namespace GameServers
             string other = (string)request[P.User];
             FriendsOf(peer.UserId)[other] = P.InviteSent;
             FriendsOf(other)[peer.UserId] = P.InvitePending;
-            RaiseFriendStatus(other, peer.UserId);
+            Raise(other, P.FriendInviteReceived, new Dictionary<byte, object> { { P.User, peer.UserId }, { P.Online, true } });
         }
 
         private void AcceptFriend(PhotonConnection peer, Dictionary<byte, object> request, OperationResponse reply)
@@ -65,11 +74,13 @@ namespace GameServers
             Raise(other, P.FriendInviteAccepted, new Dictionary<byte, object> { { P.User, peer.UserId } });
         }
 
-        private void ForgetFriend(PhotonConnection peer, Dictionary<byte, object> request, OperationResponse reply)
+        /// <summary>Ends the link both ways and tells the other user with the event given.</summary>
+        private void ForgetFriend(PhotonConnection peer, Dictionary<byte, object> request, byte eventCode)
         {
             string other = (string)request[P.User];
             FriendsOf(peer.UserId).Remove(other);
             FriendsOf(other).Remove(peer.UserId);
+            Raise(other, eventCode, new Dictionary<byte, object> { { P.User, peer.UserId } });
         }
 
         private void RequestFriendList(PhotonConnection peer, Dictionary<byte, object> request, OperationResponse reply)
@@ -88,6 +99,7 @@ namespace GameServers
             if (!_platoonOf.TryGetValue(peer.UserId, out platoon))
             {
                 platoon = new Platoon(Guid.NewGuid().ToString(), peer.UserId);
+                platoon.IdealLobby = (string)request[P.IdealLobby];
                 _platoonOf[peer.UserId] = platoon;
             }
             if (platoon.IndexOf(invitee) < 0)
@@ -136,7 +148,20 @@ namespace GameServers
             reply.Parameters[P.Platoon] = platoon.Id;
             reply.Parameters[P.Members] = platoon.Members.ToArray();
             reply.Parameters[P.MemberRoles] = platoon.Roles.ToArray();
-            reply.Parameters[P.Leader] = platoon.Members[0];
+            reply.Parameters[P.PlatoonLobby] = platoon.IdealLobby;
+        }
+
+        private void GetPlatoonData(PhotonConnection peer, Dictionary<byte, object> request, OperationResponse reply)
+        {
+            Platoon platoon;
+            if (_platoonOf.TryGetValue(peer.UserId, out platoon))
+            {
+                reply.Parameters[P.Platoon] = platoon.Id;
+                reply.Parameters[P.Inviter] = platoon.Members[0];
+                reply.Parameters[P.Members] = platoon.Members.ToArray();
+                reply.Parameters[P.MemberRoles] = platoon.Roles.ToArray();
+                reply.Parameters[P.PlatoonLobby] = platoon.IdealLobby;
+            }
         }
 
         private void DeclinePlatoonInvite(string me, string inviter)
@@ -149,7 +174,7 @@ namespace GameServers
                 if (index >= 0 && platoon.Roles[index] == P.RoleInvited)
                 {
                     platoon.RemoveAt(index);
-                    RaiseToPlatoon(platoon, null, P.PlatoonInviteCancelled, new Dictionary<byte, object> { { P.Inviter, me } });
+                    RaiseToPlatoon(platoon, null, P.PlatoonMemberLeft, new Dictionary<byte, object> { { P.User, me } });
                 }
             }
         }
@@ -181,7 +206,14 @@ namespace GameServers
             {
                 throw new InvalidOperationException("not in the platoon");
             }
+            bool invited = platoon.Roles[platoon.IndexOf(member)] == P.RoleInvited;
             platoon.RemoveAt(platoon.IndexOf(member));
+            RaiseToPlatoon(platoon, peer.UserId, P.PlatoonMemberRemoved, new Dictionary<byte, object> { { P.User, member } });
+            if (invited)
+            {
+                CancelPlatoonInvite(member, peer.UserId);
+                return;
+            }
             _platoonOf.Remove(member);
             Raise(member, P.KickedFromPlatoon, new Dictionary<byte, object> { { P.Platoon, platoon.Id } });
         }
@@ -191,7 +223,8 @@ namespace GameServers
             Platoon platoon;
             if (_platoonOf.TryGetValue(peer.UserId, out platoon))
             {
-                RaiseToPlatoon(platoon, peer.UserId, P.PlatoonIdealLobbyChanged, new Dictionary<byte, object> { { P.IdealLobby, request[P.IdealLobby] } });
+                platoon.IdealLobby = (string)request[P.IdealLobby];
+                RaiseToPlatoon(platoon, peer.UserId, P.PlatoonIdealLobbyChanged, new Dictionary<byte, object> { { P.IdealLobby, platoon.IdealLobby } });
             }
         }
 
@@ -221,7 +254,8 @@ namespace GameServers
         }
 
         /// <summary>
-        /// Takes the member out; when the leader leaves, the platoon ends for everyone in it.
+        /// Takes the member out and tells the others; when the leader leaves, the platoon ends for
+        /// everyone in it and its pending invites are taken back.
         /// </summary>
         private void Leave(string member, Platoon platoon)
         {
@@ -230,6 +264,7 @@ namespace GameServers
             _platoonOf.Remove(member);
             if (!leader)
             {
+                RaiseToPlatoon(platoon, null, P.PlatoonMemberLeft, new Dictionary<byte, object> { { P.User, member } });
                 return;
             }
             for (int i = 0; i < platoon.Members.Count; i++)
@@ -239,7 +274,18 @@ namespace GameServers
                     _platoonOf.Remove(platoon.Members[i]);
                     Raise(platoon.Members[i], P.PlatoonDisbanded, new Dictionary<byte, object> { { P.Platoon, platoon.Id } });
                 }
+                else
+                {
+                    CancelPlatoonInvite(platoon.Members[i], member);
+                }
             }
+        }
+
+        /// <summary>Takes back the inviter's pending platoon invite to the user.</summary>
+        private void CancelPlatoonInvite(string user, string inviter)
+        {
+            InvitesOf(user).Remove(inviter);
+            Raise(user, P.PlatoonInviteCancelled, new Dictionary<byte, object> { { P.Inviter, inviter } });
         }
 
         /// <summary>Raises the event to the platoon's members who are not just invited, but one.</summary>
@@ -304,6 +350,7 @@ namespace GameServers
         private sealed class Platoon
         {
             public readonly string Id;
+            public string IdealLobby;
             public readonly List<string> Members = new List<string>();
             public readonly List<int> Roles = new List<int>();
 

@@ -15,6 +15,9 @@ namespace GameServers
 
         public static string MaintenanceText = string.Empty;
 
+        /* The graphics quality level the bandwidth test advises. */
+        public static int QualityLevel = 0;
+
         /* How many users a chat room holds. */
         public static int ChatRoomCapacity = 100;
 
@@ -27,7 +30,8 @@ namespace GameServers
             MessageRouter.Add("MaintenanceMode", call => new object[] { GameOpen, MaintenanceText });
             // obsolete cubes pending, placed-not-owned pending, error title, error body, tracking enabled
             MessageRouter.Add("GetUserData", call => new object[] { false, false, string.Empty, string.Empty, false });
-            MessageRouter.Add("BandwidthQuality", call => new object[0]);
+            // the graphics quality level advised after the bandwidth test
+            MessageRouter.Add("BandwidthQuality", call => new object[] { QualityLevel });
             // the token the lobby server is joined with
             MessageRouter.Add(85270441, call => new object[] { LobbyToken(call.User) });
             MessageRouter.Add(85269140, call => new object[] { ChatRoomCapacity });

@@ -36,6 +36,9 @@ namespace GameServers
             GameDataServices.Register();
             PlayerServices.Register();
             ShopServices.Register();
+            LoadingServices.Register();
+            ProgressionServices.Register();
+            GarageServices.Register();
         }
 
         internal static readonly string ErrorType = StringResolver.ResolveString(85315899);

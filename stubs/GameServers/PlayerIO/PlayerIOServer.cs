@@ -136,6 +136,17 @@ namespace GameServers
             return found;
         }
 
+        /* A message the server sends to every connection of every room, such as a maintenance notice. */
+        public static void SendToAll(Message message)
+        {
+            ServerRoom[] all = new ServerRoom[rooms.Count];
+            rooms.Values.CopyTo(all, 0);
+            for (int i = 0; i < all.Length; i++)
+            {
+                all[i].SendToAll(message);
+            }
+        }
+
         internal static void RemoveRoom(ServerRoom room)
         {
             ServerRoom kept;

@@ -11,8 +11,8 @@ namespace GameServers
     {
         internal const string SoftCurrency = "softCurrency";
         internal const string HardCurrency = "hardCurrency";
-        const string Level = "level";
-        const string TotalRp = "totalRp";
+        internal const string Level = "level";
+        internal const string TotalRp = "totalRp";
         const string IronCubes = "ironCubes";
         const string IronCubesCap = "ironCubesCap";
         internal const string Inventory = "inventory";
@@ -20,6 +20,7 @@ namespace GameServers
         const string Uploads = "uploads";
         const string Ratings = "ratings";
         const string Reports = "reports";
+        internal const string PlayerStats = "playerStats";
 
         internal static void Register()
         {
@@ -31,8 +32,19 @@ namespace GameServers
             MessageRouter.Add(85249726, call => new object[] { string.Empty });     // moderator rights: none
             MessageRouter.Add(85249903, call => new object[] { true });             // first battle still ahead
             MessageRouter.Add(85247409, call => new object[] { true });             // robot valid
-            MessageRouter.Add(85250028, call => new object[0]);                     // player stats: none
-            MessageRouter.Add(85248030, call => new object[] { 0 });                // rentals: none
+            // player stats: each kept stat as its name, the count and the specs of the robot it was made with
+            MessageRouter.Add(85250028, call =>
+            {
+                List<object> values = new List<object>();
+                foreach (KeyValuePair<string, string[]> stat in call.User.Table<string, string[]>(PlayerStats))
+                {
+                    values.Add(stat.Key);
+                    values.Add(stat.Value[0]);
+                    values.Add(stat.Value[1]);
+                }
+                return values.ToArray();
+            });
+            MessageRouter.Add(85248030, call => ShopServices.RentalRecords(call.User)); // rentals
             MessageRouter.Add(85248061, call => new object[] { 0, 0, 0, 0 });       // premium time left: days, hours, minutes, seconds
             MessageRouter.Add("OpenEasterEgg", call => new object[] { call.User.Get(IronCubes, 0u), call.User.Get(IronCubesCap, 0) });
             // daily bonus: bonus index, then the wallet
@@ -44,6 +56,14 @@ namespace GameServers
             {
                 uint slot = call.Request.GetUInt(0);
                 return new object[] { slot, Machine(call.User, slot), 0 };
+            });
+            // save: the model goes to the selected garage slot, where the loads above read it; the
+            // reply is the result (0: saved) and the slot
+            MessageRouter.Add("SaveMachine", call =>
+            {
+                uint slot = call.User.Get(GarageServices.SelectedSlot, 0u);
+                call.User.Table<uint, byte[]>(Machines)[slot] = call.Request.GetByteArray(0);
+                return new object[] { 0, slot };
             });
             // robot id, whether it is the user's own, model, tier, cube count, armour tier, weapon category, robot class
             MessageRouter.Add(85249744, call => new object[] { 0u, true, Machine(call.User, 0u), 0u, 0u, 0u, 0u, 0 });
@@ -75,9 +95,15 @@ namespace GameServers
                 call.User.Clear();
                 return new object[0];
             });
-            // codes: the server knows none
-            MessageRouter.Add(85249402, call => new object[] { false, string.Empty });
-            MessageRouter.Add(85249391, call => new object[] { 0f, string.Empty });
+            // codes: a promo code is accepted with its message when the server knows it (ShopServices
+            // .PromoCodes), else refused; the server knows no serial key, so one fails
+            MessageRouter.Add(85249402, call =>
+            {
+                string message;
+                bool known = ShopServices.PromoCodes.TryGetValue(call.Request.GetString(0), out message);
+                return new object[] { known, known ? message : string.Empty };
+            });
+            MessageRouter.Add(85249391, call => { throw new System.InvalidOperationException("Unknown serial key"); });
         }
 
         /* A table as its count followed by key and value pairs. */

@@ -88,6 +88,21 @@ namespace GameServers
             }
         }
 
+        /* The connection of a user that joined last. */
+        internal RoomPeer LatestPeer(string userId)
+        {
+            return peers.FindLast(p => p.UserId == userId);
+        }
+
+        internal void SendToAll(Message message)
+        {
+            RoomPeer[] all = peers.ToArray();
+            for (int i = 0; i < all.Length; i++)
+            {
+                all[i].Send(message);
+            }
+        }
+
         internal void SendToOthers(RoomPeer sender, Message message)
         {
             RoomPeer[] others = peers.ToArray();
@@ -157,11 +172,26 @@ namespace GameServers
         }
     }
 
-    /* The services room: each request is answered to its sender by the message router. */
+    /* The services room: each request is answered to its sender by the message router. Once the
+       user has joined again from another client, a request from the older connection is answered
+       with the other error type the client listens for, the session conflict, with the caller's
+       session id at the end. */
     internal sealed class ServicesRoom : IRoomBehaviour
     {
+        static readonly string SessionConflictType = StringResolver.ResolveString(85315886);
+
         public void OnMessage(ServerRoom room, RoomPeer sender, Message message)
         {
+            if (room.LatestPeer(sender.UserId) != sender)
+            {
+                Message conflict = new Message(SessionConflictType, "The account is in use on another client");
+                if (message.Count > 0 && message[message.Count - 1] is string)
+                {
+                    conflict.Add((string)message[message.Count - 1]);
+                }
+                sender.Send(conflict);
+                return;
+            }
             sender.Send(MessageRouter.Handle(sender.UserId, message));
         }
     }

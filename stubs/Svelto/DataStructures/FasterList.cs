@@ -142,6 +142,11 @@ namespace Svelto.DataStructures
             return array;
         }
 
+        public System.Collections.ObjectModel.ReadOnlyCollection<T> AsReadOnly()
+        {
+            return new System.Collections.ObjectModel.ReadOnlyCollection<T>(ToArray());
+        }
+
         public IEnumerator<T> GetEnumerator()
         {
             for (int i = 0; i < _count; i++)

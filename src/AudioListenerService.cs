@@ -1,0 +1,6 @@
+/*
+ * The audio listener service as the mothership's root binds it; the code asks nothing of it.
+ */
+internal sealed class AudioListenerService
+{
+}

@@ -1,0 +1,52 @@
+/*
+ * One physical body of a built machine: the machine's object, the transform its cubes hang
+ * under, and the rigidbody that moves them.
+ */
+using UnityEngine;
+
+internal sealed class BodyPart
+{
+    public GameObject aazq;
+    public Rigidbody rigidbody;
+
+    public BodyPart(GameObject machineObject, Rigidbody rigidbody)
+    {
+        aazq = machineObject;
+        this.rigidbody = rigidbody;
+    }
+
+    public GameObject root
+    {
+        get { return aazq; }
+    }
+
+    public Rigidbody aazp
+    {
+        get { return rigidbody; }
+    }
+
+    public Rigidbody body
+    {
+        get { return rigidbody; }
+    }
+
+    public Rigidbody rigidBody
+    {
+        get { return rigidbody; }
+    }
+
+    public Rigidbody _transform
+    {
+        get { return rigidbody; }
+    }
+
+    public Rigidbody playerHandle
+    {
+        get { return rigidbody; }
+    }
+
+    public Rigidbody vehicleComponentController
+    {
+        get { return rigidbody; }
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * The camera component the mothership's root hands its engines root; no engine of the
+ * mothership takes it.
+ */
+internal sealed class CameraComponent : Svelto.ES.Legacy.IComponent
+{
+}

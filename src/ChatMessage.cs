@@ -1,0 +1,123 @@
+/*
+ * The player's platoon as the social server reports it: its id, its leader, the lobby it wants to
+ * play in and its members with their roles. A ChatMessage made without arguments means "not in a
+ * platoon". The session keeps one (PlatoonSession.knt) and hands out clones of it.
+ */
+using System;
+using System.Collections.Generic;
+
+internal sealed class ChatMessage : ICloneable
+{
+    private readonly string platoonId;
+    private readonly string leader;
+    private string idealLobby;
+    private List<CubeEntry> members = new List<CubeEntry>();
+
+    public ChatMessage()
+    {
+    }
+
+    public ChatMessage(string platoonId, string leader, string idealLobby)
+    {
+        this.platoonId = platoonId;
+        this.leader = leader;
+        this.idealLobby = idealLobby;
+    }
+
+    /// <summary>True when the player is in a platoon.</summary>
+    public bool tfk()
+    {
+        return platoonId != null;
+    }
+
+    public bool IsActive()
+    {
+        return tfk();
+    }
+
+    public bool IsInPlatoon()
+    {
+        return tfk();
+    }
+
+    public bool IsClosed()
+    {
+        return !tfk();
+    }
+
+    public string tfe()
+    {
+        return platoonId;
+    }
+
+    public string GetPlatoonId()
+    {
+        return tfe();
+    }
+
+    /// <summary>The leader's name.</summary>
+    public string tff()
+    {
+        return leader;
+    }
+
+    /// <summary>The lobby the platoon wants to play in.</summary>
+    public string tfh()
+    {
+        return idealLobby;
+    }
+
+    public void tfi(string lobby)
+    {
+        idealLobby = lobby;
+    }
+
+    public CubeEntry[] tfj()
+    {
+        return members.ToArray();
+    }
+
+    /// <summary>How many members have joined (invited players not counted).</summary>
+    public int tfl()
+    {
+        return members.FindAll(member => member.acho != CubeEntry.MemberRole.Invited).Count;
+    }
+
+    public void tfo(string name, CubeEntry.MemberRole role)
+    {
+        CubeEntry member = members.Find(entry => entry.Name == name);
+        if (member != null)
+        {
+            member.acho = role;
+        }
+    }
+
+    public void SetMemberStatus(string name, CubeEntry.MemberRole role)
+    {
+        tfo(name, role);
+    }
+
+    public bool tfq(string name)
+    {
+        return members.Exists(entry => entry.Name == name);
+    }
+
+    /// <summary>Adds the member, or replaces the one with the same name.</summary>
+    public void AddMember(CubeEntry member)
+    {
+        members.RemoveAll(entry => entry.Name == member.Name);
+        members.Add(member);
+    }
+
+    public void RemoveMember(string name)
+    {
+        members.RemoveAll(entry => entry.Name == name);
+    }
+
+    public object Clone()
+    {
+        ChatMessage copy = new ChatMessage(platoonId, leader, idealLobby);
+        copy.members = members.ConvertAll(entry => new CubeEntry(entry.Name, entry.acho));
+        return copy;
+    }
+}

@@ -1,0 +1,25 @@
+/*
+ * The game server's clock of a Pit match: sets the match clock to it and runs it.
+ */
+using Svelto.Command;
+using Svelto.IoC;
+
+internal sealed class ClearRobotDataCommand : ICommand, IInjectableCommand
+{
+    GameTimeData _data;
+
+    [Inject]
+    internal DecayTimer GameClock { private get; set; }
+
+    public ICommand Inject(object dependency)
+    {
+        _data = dependency as GameTimeData;
+        return this;
+    }
+
+    public void Execute()
+    {
+        GameClock.SetRemainingTime(_data.floatValue);
+        GameClock.Start();
+    }
+}

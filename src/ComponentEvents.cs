@@ -1,0 +1,44 @@
+/*
+ * Makes the fire timing controller of each machine's weapons and tells the listeners of every
+ * controller made.
+ */
+using System;
+using Svelto.IoC;
+
+internal sealed class ComponentEvents
+{
+    Action<ControllerBase> _onCreated = delegate { };
+
+    [Inject]
+    internal IContainer Container { private get; set; }
+
+    public void AddOnCreated(Action<ControllerBase> listener)
+    {
+        _onCreated += listener;
+    }
+
+    public void tlc(Action<ControllerBase> listener)
+    {
+        AddOnCreated(listener);
+    }
+
+    public void tld(Action<ControllerBase> listener)
+    {
+        _onCreated -= listener;
+    }
+
+    public FireTimingController getFireTiming(Type weaponType, Simulation.FireTimingMonoBehaviour fireTiming)
+    {
+        FireTimingController controller = Container.Inject(new FireTimingController(fireTiming));
+        _onCreated(controller);
+        return controller;
+    }
+
+    /// <summary>
+    /// The fire timing of a machine's secondary weapons, which starts charged.
+    /// </summary>
+    public FireTimingController getFireTimingChargingOffset(Type weaponType, Simulation.FireTimingMonoBehaviour fireTiming)
+    {
+        return getFireTiming(weaponType, fireTiming);
+    }
+}

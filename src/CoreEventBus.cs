@@ -1,0 +1,103 @@
+/*
+ * The protonium core's events in a battle: the notice before a core spawns, the core spawning at
+ * a place, a player picking it up or dropping it, the core despawning, and a megabot spawned with
+ * it. Commands for the game server's core events raise them; the shields, the audio and the
+ * listeners of the battle subscribe.
+ */
+using System;
+using UnityEngine;
+using Svelto.IoC;
+
+internal sealed class CoreEventBus
+{
+    Action _onPreSpawnNotice = delegate { };
+    Action _onPreSpawn = delegate { };
+    Action<Vector3> _onCoreAppeared = delegate { };
+    Action<Vector3> _onCoreSpawned = delegate { };
+    Action<int> _onCoreTaken = delegate { };
+    Action<int, int> _onOpBotSpawned = delegate { };
+    Action<Vector3> _onDropped = delegate { };
+    Action<int> _onPickedUp = delegate { };
+    Action<Vector3> _onKilledByEnemy = delegate { };
+    Action _onDespawned = delegate { };
+
+    [Inject]
+    internal TargetAssignments Teams { private get; set; }
+
+    [Inject]
+    internal TargetIndexTable Machines { private get; set; }
+
+    [Inject]
+    internal BodyLookup Bodies { private get; set; }
+
+    public void lgz(Action listener) { _onPreSpawnNotice += listener; }
+    public void lha(Action listener) { _onPreSpawnNotice -= listener; }
+    public void lhb(Action<Vector3> listener) { _onCoreAppeared += listener; }
+    public void lhc(Action<Vector3> listener) { _onCoreAppeared -= listener; }
+    public void lhd(Action<int> listener) { _onCoreTaken += listener; }
+    public void lhe(Action<int> listener) { _onCoreTaken -= listener; }
+    public void lhf(Action<Vector3> listener) { _onCoreSpawned += listener; }
+    public void lhg(Action<Vector3> listener) { _onCoreSpawned -= listener; }
+    public void lhh(Action listener) { _onPreSpawn += listener; }
+    public void lhi(Action listener) { _onPreSpawn -= listener; }
+    public void lhj(Action<int, int> listener) { _onOpBotSpawned += listener; }
+    public void lhk(Action<int, int> listener) { _onOpBotSpawned -= listener; }
+
+    public void AddOnProtoniumCoreDropped(Action<Vector3> listener) { _onDropped += listener; }
+    public void RemoveOnProtoniumCoreDropped(Action<Vector3> listener) { _onDropped -= listener; }
+    public void AddOnProtoniumCorePickedUp(Action<int> listener) { _onPickedUp += listener; }
+    public void RemoveOnProtoniumCorePickedUp(Action<int> listener) { _onPickedUp -= listener; }
+    public void AddOnProtoniumCoreKilledByEnemy(Action<Vector3> listener) { _onKilledByEnemy += listener; }
+    public void RemoveOnProtoniumCoreKilledByEnemy(Action<Vector3> listener) { _onKilledByEnemy -= listener; }
+    public void AddOnProtoniumCoreDespawned(Action listener) { _onDespawned += listener; }
+    public void RemoveOnProtoniumCoreDespawned(Action listener) { _onDespawned -= listener; }
+
+    /// <summary>
+    /// A core is about to spawn.
+    /// </summary>
+    public void RaisePreSpawn()
+    {
+        _onPreSpawnNotice();
+        _onPreSpawn();
+    }
+
+    /// <summary>
+    /// A core spawned at that place.
+    /// </summary>
+    public void lhm(Vector3 position)
+    {
+        _onCoreAppeared(position);
+        _onCoreSpawned(position);
+    }
+
+    /// <summary>
+    /// A player picked the core up.
+    /// </summary>
+    public void ApplyRobo(int playerId)
+    {
+        _onCoreTaken(playerId);
+        _onPickedUp(Teams.GetTargetSlot(TargetType.Player, playerId));
+    }
+
+    /// <summary>
+    /// The player carrying the core dropped it where the machine stands.
+    /// </summary>
+    public void ApplyItem(int playerId)
+    {
+        Rigidbody body = Bodies.rlo(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));
+        _onDropped(body.position);
+    }
+
+    /// <summary>
+    /// A player spawned a megabot with the core.
+    /// </summary>
+    public void lhq(int playerId, int megabotId)
+    {
+        _onOpBotSpawned(playerId, megabotId);
+    }
+
+    public void RaiseProtoniumCoreDespawned()
+    {
+        _onDespawned();
+    }
+}

@@ -1,0 +1,39 @@
+/*
+ * The crosshairs on the HUD: each registers itself while it is shown; the range indicator shows
+ * while any crosshair is up.
+ */
+using System.Collections.Generic;
+using Svelto.Ticker;
+
+internal sealed class CrosshairRegistry : ITickable
+{
+    readonly List<CrosshairView> _views = new List<CrosshairView>();
+    bool _anyShown;
+
+    public void Add(CrosshairView view)
+    {
+        _views.Add(view);
+    }
+
+    public void Remove(CrosshairView view)
+    {
+        _views.Remove(view);
+    }
+
+    public bool ldr()
+    {
+        return _anyShown;
+    }
+
+    public void Tick(float deltaSec)
+    {
+        _anyShown = false;
+        foreach (CrosshairView view in _views)
+        {
+            if (view.GetIsEnabled() && view.IsVisible())
+            {
+                _anyShown = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+/*
+ * One item of the tech tree: the cube type (or special item) it unlocks, its cell on the tree's
+ * hex grid, the items linked to it (the ones it leads from), how many locks it still has, the tier
+ * and player level it needs, the level-up it comes with and what it unlocks.
+ */
+using System.Collections.Generic;
+
+internal sealed class CubeInstance2
+{
+    public CubeTypeID cubeType;
+    public Int3 hexCoordinate;
+    public List<CubeInstance2> linkedItems = new List<CubeInstance2>();
+    public int locksCount;
+    public uint tier;
+    public uint playerLevel;
+    public uint levelUpLevel;
+    public uint unlocks;
+
+    public CubeTypeID cubeID
+    {
+        get { return cubeType; }
+    }
+}

@@ -1,0 +1,61 @@
+/*
+ * A snapshot of a remote machine at one time: the position, rotation and angular velocity of each
+ * of its bodies, in the order of the machine's body parts, and the state of its weapon (the point
+ * it aims at and the target point in the weapon's frame). The interpolators read the bodies under
+ * several names.
+ */
+using UnityEngine;
+
+internal sealed class CubeList : PlayerHistoryFrame
+{
+    public BodyState[] entities = new BodyState[0];
+    public WeaponState weaponData = new WeaponState();
+
+    public BodyState[] points
+    {
+        get { return entities; }
+    }
+
+    public BodyState[] playerStates
+    {
+        get { return entities; }
+    }
+
+    public BodyState[] nkq
+    {
+        get { return entities; }
+    }
+
+    public WeaponState weaponRaycastState
+    {
+        get { return weaponData; }
+    }
+
+    public WeaponState aimPoint
+    {
+        get { return weaponData; }
+    }
+
+    internal sealed class BodyState
+    {
+        public Vector3 position;
+        public Quaternion rotation = Quaternion.identity;
+        public Vector3 angularVelocity;
+
+        public Vector3 nkt
+        {
+            get { return position; }
+        }
+
+        public Quaternion nku
+        {
+            get { return rotation; }
+        }
+    }
+
+    internal sealed class WeaponState
+    {
+        public Vector3 aimPoint;
+        public Vector3 localTargetPoint;
+    }
+}

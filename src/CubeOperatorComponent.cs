@@ -1,0 +1,7 @@
+/*
+ * Operations on the cubes of the machines in a battle. The battle's composition root makes it;
+ * nothing in the code asks it for anything yet.
+ */
+internal sealed class CubeOperatorComponent
+{
+}

@@ -1,0 +1,7 @@
+/*
+ * The clean-up of an offline battle. The battle's composition root makes it; nothing in the code
+ * asks it for anything yet.
+ */
+internal sealed class DelayedCleanupController
+{
+}

@@ -1,0 +1,91 @@
+/*
+ * Finds the cubes of the robot being built that are not joined, face to face through other cubes,
+ * to its pilot seat. Each cube's nca tells whether it is joined; ujz and ujy give the cubes that
+ * are not. Without a pilot seat no cube is joined, and none counts as detached (the missing seat
+ * is a fault of its own). The search runs again whenever a cube comes or goes, and on Initialise
+ * and Refresh.
+ */
+using System.Collections.Generic;
+using Svelto.IoC;
+
+internal sealed class DetachedCubeFinder
+{
+    readonly List<CubeData> detached = new List<CubeData>();
+
+    [Inject]
+    internal ChunkStorage Cubes { private get; set; }
+
+    [Inject]
+    internal CubePowerTable CubeRules { private get; set; }
+
+    public void Initialise()
+    {
+        Refresh();
+    }
+
+    public void OnCubeAdded(CubeData cube)
+    {
+        Refresh();
+    }
+
+    public void OnCubeRemoved(CubeData cube)
+    {
+        Refresh();
+    }
+
+    public void Refresh()
+    {
+        detached.Clear();
+        CubeData seat = null;
+        foreach (CubeData cube in Cubes.GetAllCubes())
+        {
+            cube.nca = false;
+            if (seat == null && CubeRules.lio(cube.ncg().cubeType))
+            {
+                seat = cube;
+            }
+        }
+        if (seat == null)
+        {
+            return;
+        }
+        Queue<CubeData> pending = new Queue<CubeData>();
+        seat.nca = true;
+        pending.Enqueue(seat);
+        while (pending.Count > 0)
+        {
+            CubeData cube = pending.Dequeue();
+            List<Byte3> cells = new List<Byte3>(cube.occupiedCells);
+            cells.Add(cube.gridPosition);
+            for (int i = 0; i < cells.Count; i++)
+            {
+                for (int face = 0; face <= (int)CubeFace.Left; face++)
+                {
+                    Cube neighbour = Cubes.GetCube(new Int3(cells[i]) + BoundsUtility.oms((CubeFace)face));
+                    if (neighbour != null && !neighbour.GetData().nca)
+                    {
+                        neighbour.GetData().nca = true;
+                        pending.Enqueue(neighbour.GetData());
+                    }
+                }
+            }
+        }
+        foreach (CubeData cube in Cubes.GetAllCubes())
+        {
+            if (!cube.nca)
+            {
+                detached.Add(cube);
+            }
+        }
+    }
+
+    public IList<CubeData> ujz()
+    {
+        return detached;
+    }
+
+    public IList<CubeData> ujy()
+    {
+        return new List<CubeData>(detached);
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * The dialogs of a battle. The battle's composition root makes it; nothing in the code asks it for
+ * anything yet.
+ */
+internal sealed class DialogService
+{
+}

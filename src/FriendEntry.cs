@@ -1,0 +1,70 @@
+/*
+ * One name on the player's friend list with its link state (invite sent, invite pending, accepted)
+ * and whether that player is online. Some callers read the name as GetName, GetUsername, naa or
+ * AccountName, and set the state through nae or SetStatus: the same values.
+ */
+internal sealed class FriendEntry
+{
+    private readonly string name;
+    private FriendStatus status;
+    private bool online;
+
+    public FriendEntry(string name, FriendStatus status)
+    {
+        this.name = name;
+        this.status = status;
+    }
+
+    public string naa()
+    {
+        return name;
+    }
+
+    public string GetName()
+    {
+        return name;
+    }
+
+    public string GetUsername()
+    {
+        return name;
+    }
+
+    public string AccountName()
+    {
+        return name;
+    }
+
+    public FriendStatus GetStatus()
+    {
+        return status;
+    }
+
+    public void nae(FriendStatus status)
+    {
+        this.status = status;
+    }
+
+    public void SetStatus(FriendStatus status)
+    {
+        nae(status);
+    }
+
+    public void SetIsAccepted(bool accepted)
+    {
+        if (accepted)
+        {
+            status = FriendStatus.Accepted;
+        }
+    }
+
+    public bool IsOnline()
+    {
+        return online;
+    }
+
+    public void nad(bool online)
+    {
+        this.online = online;
+    }
+}

@@ -1,0 +1,6 @@
+/*
+ * The garage view's state as the mothership's root binds it; the code asks nothing of it.
+ */
+internal sealed class GarageViewState
+{
+}

@@ -1,0 +1,7 @@
+/*
+ * The hits of the weapons in a battle. The battle's composition root makes it; nothing in the code
+ * asks it for anything yet.
+ */
+internal sealed class HitRegistry
+{
+}

@@ -1,0 +1,51 @@
+/*
+ * The Galaxy Cash screen, where the player buys GC with real money: opening it tells the
+ * listeners (the top bar lights its button).
+ */
+using System;
+using System.Runtime.CompilerServices;
+
+internal sealed class InventoryScreen : ComponentBase3, IShowGalaxyCashButton
+{
+    bool _isOpen;
+    Action _onShow = delegate { };
+
+    [MethodImpl(MethodImplOptions.Synchronized)]
+    public void SubscribeForShowGalaxyCashButton(Action onShow)
+    {
+        _onShow += onShow;
+    }
+
+    public GuiScreens GetScreen()
+    {
+        return GuiScreens.GalaxyCash;
+    }
+
+    public TopBarStyle GetTopBarStyle()
+    {
+        return TopBarStyle.FullScreenInterface;
+    }
+
+    public ShortCutMode GetShortCutMode()
+    {
+        return ShortCutMode.OnlyGUINoSwitching;
+    }
+
+    public ScreenResult Open()
+    {
+        _isOpen = true;
+        _onShow();
+        return ScreenResult.Shown;
+    }
+
+    public bool Close()
+    {
+        _isOpen = false;
+        return true;
+    }
+
+    public bool IsOpen()
+    {
+        return _isOpen;
+    }
+}

@@ -1,0 +1,100 @@
+/*
+ * Loads the tech tree: for each item the cube type it unlocks, its cell on the hex grid, its tier,
+ * the player level it needs, the level-up it comes with, what it unlocks and the items it is
+ * linked from. The reply is the count, then for each item those values, the count of its links
+ * and the cube types of the linked items. Each link is a lock the item starts with.
+ */
+using System;
+using System.Collections.Generic;
+using PlayerIOClient;
+using Services.Web.PlayerIO;
+using Svelto.ServiceLayer;
+using Svelto.Tasks;
+
+internal interface CubeMaterialRequest : IAnswerOnComplete<Dictionary<CubeTypeID, CubeInstance2>>, IServiceRequest, ITask
+{
+    new void Execute();
+}
+
+internal sealed class LoadTechTreeService : BaseService, CubeMaterialRequest
+{
+    private Action<bool> _onComplete;
+
+    public LoadTechTreeService() : base(ServerOperationCode.LOAD_TECHTREE)
+    {
+    }
+
+    public bool isDone { get; private set; }
+
+    public float progress { get; private set; }
+
+    public IAbstractTask OnComplete(Action<bool> action)
+    {
+        _onComplete += action;
+        return this;
+    }
+
+    public IServiceRequest SetAnswer(IServiceAnswer<Dictionary<CubeTypeID, CubeInstance2>> answer)
+    {
+        _answer = answer;
+        return this;
+    }
+
+    protected override Message SetupMessage()
+    {
+        return Message.Create("LoadTechTree");
+    }
+
+    protected override void ParseData(Message message)
+    {
+        Dictionary<CubeTypeID, CubeInstance2> items = new Dictionary<CubeTypeID, CubeInstance2>();
+        Dictionary<CubeInstance2, List<CubeTypeID>> links = new Dictionary<CubeInstance2, List<CubeTypeID>>();
+        uint index = 0u;
+        int count = message.GetInt(index++);
+        for (int i = 0; i < count; i++)
+        {
+            CubeInstance2 item = new CubeInstance2();
+            item.cubeType = message.GetUInt(index++);
+            item.hexCoordinate = new Int3(message.GetInt(index++), message.GetInt(index++), message.GetInt(index++));
+            item.tier = message.GetUInt(index++);
+            item.playerLevel = message.GetUInt(index++);
+            item.levelUpLevel = message.GetUInt(index++);
+            item.unlocks = message.GetUInt(index++);
+            int linkCount = message.GetInt(index++);
+            List<CubeTypeID> linked = new List<CubeTypeID>();
+            for (int j = 0; j < linkCount; j++)
+            {
+                linked.Add(message.GetUInt(index++));
+            }
+            item.locksCount = linkCount;
+            items.Add(item.cubeType, item);
+            links.Add(item, linked);
+        }
+        foreach (KeyValuePair<CubeInstance2, List<CubeTypeID>> item in links)
+        {
+            foreach (CubeTypeID linked in item.Value)
+            {
+                item.Key.linkedItems.Add(items[linked]);
+            }
+        }
+        _onSuccessCallback = () =>
+        {
+            IServiceAnswer<Dictionary<CubeTypeID, CubeInstance2>> answer = _answer as IServiceAnswer<Dictionary<CubeTypeID, CubeInstance2>>;
+            if (answer != null && answer.succeed != null)
+            {
+                answer.succeed(items);
+            }
+        };
+        Complete();
+    }
+
+    private void Complete()
+    {
+        isDone = true;
+        progress = 1f;
+        if (_onComplete != null)
+        {
+            _onComplete(true);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/*
+ * The loading progress as the mothership's root binds it; the code asks nothing of it.
+ */
+internal sealed class LoadingProgressService
+{
+}

@@ -1,0 +1,7 @@
+/*
+ * The building of the machines of a battle. The battle's composition root makes it; nothing in the
+ * code asks it for anything yet.
+ */
+internal sealed class MachineBuilder
+{
+}

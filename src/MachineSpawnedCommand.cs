@@ -1,0 +1,37 @@
+/*
+ * The local player's machine was given its spawn point: registers the machine built for the
+ * local player under the id the game server gave it, on the local player's team, and places it
+ * at the spawn point.
+ */
+using Svelto.Command;
+using Svelto.IoC;
+
+internal sealed class MachineSpawnedCommand : MachineSpawner2, ICommand, IInjectableCommand
+{
+    CommandParameters _parameters;
+
+    [Inject]
+    internal MachineStore Machines { private get; set; }
+
+    [Inject]
+    internal PickupEngine Spawner { private get; set; }
+
+    public ICommand Inject(object dependency)
+    {
+        _parameters = dependency as CommandParameters;
+        return this;
+    }
+
+    public void Execute()
+    {
+        int playerId = _parameters.machineId;
+        string playerName = _parameters.playerName;
+
+        WeaponTargetingData primary = Machines.GetByName(playerName);
+        WeaponTargetingData secondary = Machines.FindSecondaryByName(playerName);
+
+        RegisterRemoteMachine(playerId, GameTime.zrm(), primary, secondary, playerName, _parameters.health);
+
+        Spawner.StartSpawn(new MachineTransformMessage(_parameters.position, _parameters.rotation, playerId));
+    }
+}

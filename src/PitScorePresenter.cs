@@ -1,0 +1,7 @@
+/*
+ * The scores of the players in the Pit. The battle's composition root makes it; nothing in the code
+ * asks it for anything yet.
+ */
+internal sealed class PitScorePresenter
+{
+}

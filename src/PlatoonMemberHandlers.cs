@@ -1,0 +1,35 @@
+/*
+ * Handlers of the social server's events about a member who is no longer in the player's
+ * platoon: one who left or declined the invite, and one the leader removed. Each takes the member
+ * out of the session's platoon (PlatoonSession.knt) and hands on a copy of it.
+ */
+using ExitGames.Client.Photon;
+using SocialServiceLayer;
+
+internal sealed class PlatoonMemberLeftHandler : ActionEmitter2<ChatMessage>, IStateProvider
+{
+    public override SocialEventCode GetEventCode()
+    {
+        return SocialEventCode.PlatoonMemberLeft;
+    }
+
+    protected override void HandleEvent(EventData eventData)
+    {
+        PlatoonSession.knt.RemoveMember((string)eventData.Parameters[1]);
+        Emit((ChatMessage)PlatoonSession.knt.Clone());
+    }
+}
+
+internal sealed class PlatoonMemberRemovedHandler : ActionEmitter2<ChatMessage>, IEquipmentProvider
+{
+    public override SocialEventCode GetEventCode()
+    {
+        return SocialEventCode.PlatoonMemberRemoved;
+    }
+
+    protected override void HandleEvent(EventData eventData)
+    {
+        PlatoonSession.knt.RemoveMember((string)eventData.Parameters[1]);
+        Emit((ChatMessage)PlatoonSession.knt.Clone());
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * The targets of the practice battle. The battle's composition root makes it; nothing in the code
+ * asks it for anything yet.
+ */
+internal sealed class PracticeTargetPresenter
+{
+}

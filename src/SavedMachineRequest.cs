@@ -1,0 +1,49 @@
+/*
+ * Loads the robot of a garage slot as the server last saved it (the slot is the flag's
+ * timestamp): the answer is the slot and its model.
+ */
+using PlayerIOClient;
+using Services.Web.PlayerIO;
+using Svelto.ServiceLayer;
+
+internal sealed class SavedMachineRequest : BaseService, bhy
+{
+    uint _slot;
+
+    public SavedMachineRequest() : base(ServerOperationCode.LOAD_MACHINE)
+    {
+    }
+
+    public void Inject(TimedFlag slot)
+    {
+        _slot = slot.Timestamp;
+    }
+
+    public IServiceRequest SetAnswer(IServiceAnswer<agu> answer)
+    {
+        _answer = answer;
+        return this;
+    }
+
+    protected override Message SetupMessage()
+    {
+        Message message = Message.Create(StringResolver.ResolveString(85248850));
+        message.Add(_slot);
+        return message;
+    }
+
+    protected override void ParseData(Message message)
+    {
+        agu result = new agu();
+        result.nmx = message.GetUInt(0);
+        result.nmy = new MachineModel(message.GetByteArray(1));
+        _onSuccessCallback = () =>
+        {
+            IServiceAnswer<agu> answer = _answer as IServiceAnswer<agu>;
+            if (answer != null && answer.succeed != null)
+            {
+                answer.succeed(result);
+            }
+        };
+    }
+}

@@ -1,0 +1,62 @@
+/*
+ * The login scene, where the program starts: Login.Login with the form, the Steam panel, the error
+ * dialogue and the loading screen it is handed, as the scene holds them.
+ */
+using UnityEngine;
+
+public static partial class SceneTable
+{
+    /* The login scene: no code loads it by name, the program starts in it. */
+    public const string LoginScene = "Login";
+
+    static partial void RegisterLogin()
+    {
+        EngineHost.RegisterScene(LoginScene, BuildLogin);
+        Starts["login"] = LoginScene;
+    }
+
+    /* Login.Login with the form, the Steam panel, the error dialogue and the loading screen it is
+       handed, each button and input wired to its handler; CheckGameVersion beside it. */
+    static void BuildLogin()
+    {
+        GameObject root = new GameObject("Login");
+        global::Login.Login login = root.AddComponent<global::Login.Login>();
+
+        GameObject panel = Child(root, "Panel");
+        login.Panel = panel.AddComponent<UIPanel>();
+        login.PanelDark = Child(panel, "PanelDark").AddComponent<UISprite>();
+        login.PanelShadow = Child(panel, "PanelShadow").AddComponent<UISprite>();
+        login.username = Field(panel, "Username", login.OnSubmitUsername);
+        login.password = Field(panel, "Password", login.OnSubmitPassword);
+        login.rememberMe = Child(panel, "RememberMe").AddComponent<UIToggle>();
+        EventDelegate.Add(login.rememberMe.onChange, login.OnValueChangeRememberMe);
+        Button(panel, "LoginButton", login.OnClickLoginButton);
+        Button(panel, "RegisterButton", login.OnClickRegisterButton);
+        Button(panel, "RecoverPasswordButton", login.OnClickRecoverPassword);
+        login.LoginWithSteam = Button(panel, "LoginWithSteam", login.SwapToSteamLogin);
+
+        login.SteamLogin = Child(root, "SteamLogin").AddComponent<SteamLogin>();
+        login.steamLogo = Child(root, "SteamLogo");
+        login.gameAnalytics = Child(root, "GameAnalytics");
+        login.gameAnalytics.SetActive(false);
+
+        GameObject dialog = Child(root, "ErrorDialog");
+        GenericErrorDialogue errorDialog = dialog.AddComponent<GenericErrorDialogue>();
+        errorDialog.headerLabel = Child(dialog, "Header").AddComponent<UILabel>();
+        errorDialog.bodyLabel = Child(dialog, "Body").AddComponent<UILabel>();
+        errorDialog.okButtonLabel = Child(Button(dialog, "OkButton", errorDialog.OnOkClicked).gameObject, "Label").AddComponent<UILabel>();
+        errorDialog.cancelButton = Button(dialog, "CancelButton", errorDialog.OnCancelClicked).gameObject;
+        errorDialog.cancelButtonLabel = Child(errorDialog.cancelButton, "Label").AddComponent<UILabel>();
+        dialog.SetActive(false);
+        login.errorDialog = errorDialog;
+
+        GameObject loading = Child(root, "LoadingScreen");
+        login.loadingScreen = loading.AddComponent<GenericLoadingScreen>();
+        login.loadingScreen.label = Child(loading, "Label").AddComponent<UILabel>();
+        login.loadingScreen.slider = Child(loading, "Slider").AddComponent<UISlider>();
+        login.loadingScreen.slider.gameObject.SetActive(false);
+        loading.SetActive(false);
+
+        new GameObject("CheckGameVersion").AddComponent<CheckGameVersion>().errorDialog = errorDialog;
+    }
+}

@@ -1,0 +1,6 @@
+/*
+ * The sound engine, which the mothership's root builds at its start; the code asks nothing of it.
+ */
+internal sealed class SoundEngine
+{
+}

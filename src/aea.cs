@@ -1,0 +1,55 @@
+/*
+ * The clock cycles the game server awarded, player by player: the players' ids and, in the same
+ * order, what each was awarded.
+ */
+using System.Collections.Generic;
+using System.IO;
+
+internal sealed class aea : SerializableData
+{
+    public List<int> mup = new List<int>();
+    public List<float> muq = new List<float>();
+
+    public aea(List<int> playerIds, List<float> awarded)
+    {
+        mup = playerIds;
+        muq = awarded;
+    }
+
+    public aea(byte[] data) : base(data)
+    {
+    }
+
+    public override byte[] Serialize()
+    {
+        using (MemoryStream stream = new MemoryStream())
+        {
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                writer.Write(mup.Count);
+                for (int i = 0; i < mup.Count; i++)
+                {
+                    writer.Write(mup[i]);
+                    writer.Write(muq[i]);
+                }
+                return stream.ToArray();
+            }
+        }
+    }
+
+    public override void Deserialize(byte[] data)
+    {
+        using (MemoryStream stream = new MemoryStream(data))
+        {
+            using (BinaryReader reader = new BinaryReader(stream))
+            {
+                int count = reader.ReadInt32();
+                for (int i = 0; i < count; i++)
+                {
+                    mup.Add(reader.ReadInt32());
+                    muq.Add(reader.ReadSingle());
+                }
+            }
+        }
+    }
+}

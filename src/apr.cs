@@ -1,0 +1,83 @@
+/*
+ * A Pit leaderboard update from the game server: who killed whom, the killer's score and kill
+ * streak, and who leads the Pit now.
+ */
+using System.IO;
+
+internal sealed class apr : SerializableData
+{
+    int killerId;
+    uint killerScore;
+    uint killerStreak;
+    int victimId;
+    int leaderId;
+
+    public apr(int killerId, uint killerScore, uint killerStreak, int victimId, int leaderId)
+    {
+        this.killerId = killerId;
+        this.killerScore = killerScore;
+        this.killerStreak = killerStreak;
+        this.victimId = victimId;
+        this.leaderId = leaderId;
+    }
+
+    public apr(byte[] data) : base(data)
+    {
+    }
+
+    public int rds()
+    {
+        return killerId;
+    }
+
+    public uint rdu()
+    {
+        return killerScore;
+    }
+
+    public uint rdw()
+    {
+        return killerStreak;
+    }
+
+    public int rdy()
+    {
+        return victimId;
+    }
+
+    public int rea()
+    {
+        return leaderId;
+    }
+
+    public override byte[] Serialize()
+    {
+        using (MemoryStream stream = new MemoryStream())
+        {
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                writer.Write(killerId);
+                writer.Write(killerScore);
+                writer.Write(killerStreak);
+                writer.Write(victimId);
+                writer.Write(leaderId);
+                return stream.ToArray();
+            }
+        }
+    }
+
+    public override void Deserialize(byte[] data)
+    {
+        using (MemoryStream stream = new MemoryStream(data))
+        {
+            using (BinaryReader reader = new BinaryReader(stream))
+            {
+                killerId = reader.ReadInt32();
+                killerScore = reader.ReadUInt32();
+                killerStreak = reader.ReadUInt32();
+                victimId = reader.ReadInt32();
+                leaderId = reader.ReadInt32();
+            }
+        }
+    }
+}

@@ -1,0 +1,82 @@
+/* Stand-in of the services of one user's garage: its owned slots (each kept as its robot's name;
+   a user has one slot from the start), which slot is selected, the price of a new slot, buying a
+   slot and renaming a slot's robot. The server keeps no ranking, class or cube counts of its own:
+   those load as none. Buying takes SlotPrice from the hard currency and is refused when the
+   wallet can't pay it. */
+using System.Collections.Generic;
+
+namespace GameServers
+{
+    internal static class GarageServices
+    {
+        internal const string SlotNames = "garageSlotNames";
+        internal const string SelectedSlot = "garageSelectedSlot";
+        const string SelectedRental = "garageSelectedRental";
+        const string RentalSelected = "garageRentalSelected";
+
+        /* The price of a new garage slot, in hard currency. */
+        public static uint SlotPrice = 0u;
+
+        internal static void Register()
+        {
+            // selected slot, selected rental, whether the rental is selected, the slot count, then
+            // each slot: name, ranking, robot class (-1: none), slot reward, cube type count
+            MessageRouter.Add("LoadGarageData", call =>
+            {
+                List<string> names = Names(call.User);
+                List<object> values = new List<object>();
+                values.Add(call.User.Get(SelectedSlot, 0u));
+                values.Add(call.User.Get(SelectedRental, 0u));
+                values.Add(call.User.Get(RentalSelected, false));
+                values.Add(names.Count);
+                foreach (string name in names)
+                {
+                    values.Add(name);
+                    values.Add(0f);
+                    values.Add(-1);
+                    values.Add(false);
+                    values.Add(0);
+                }
+                return values.ToArray();
+            });
+            MessageRouter.Add("SelectGarageSlot", call =>
+            {
+                call.User.Set(SelectedSlot, call.Request.GetUInt(0));
+                call.User.Set(SelectedRental, call.Request.GetUInt(1));
+                call.User.Set(RentalSelected, call.Request.GetBoolean(2));
+                return new object[] { call.Request.GetUInt(0), call.Request.GetUInt(1), call.Request.GetBoolean(2) };
+            });
+            MessageRouter.Add("GetGarageSlotPrice", call => new object[] { SlotPrice });
+            // the new slot's index and its robot's name
+            MessageRouter.Add("BuyGarageSlot", call =>
+            {
+                uint price = SlotPrice;
+                uint balance = call.User.Get(PlayerServices.HardCurrency, 0u);
+                if (balance < price)
+                {
+                    throw new System.InvalidOperationException("Not enough currency");
+                }
+                call.User.Set(PlayerServices.HardCurrency, balance - price);
+                List<string> names = Names(call.User);
+                names.Add(string.Empty);
+                return new object[] { (uint)(names.Count - 1), string.Empty };
+            });
+            MessageRouter.Add("SetRobotName", call =>
+            {
+                List<string> names = Names(call.User);
+                names[(int)call.Request.GetUInt(0)] = call.Request.GetString(1);
+                return new object[] { call.Request.GetString(1) };
+            });
+        }
+
+        static List<string> Names(UserStore user)
+        {
+            List<string> names = user.List<string>(SlotNames);
+            if (names.Count == 0)
+            {
+                names.Add(string.Empty);
+            }
+            return names;
+        }
+    }
+}

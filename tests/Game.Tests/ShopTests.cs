@@ -1,0 +1,738 @@
+/*
+ * The shop and economy jobs: the cube depot (J12), the tech tree (J13), the curated robot shop
+ * (J14), the community robot shop (J15), rentals (J16), uploading (J17) and rating (J18) a robot,
+ * the wallet and premium time (J19), buying GC with real money (J20) and redeeming codes (J21).
+ * Each test binds what the job needs as MainLevel binds it, gives the views the objects the
+ * mothership scene gives them, acts as the player (a click, a typed code) or as the PlayerIO server
+ * stand-in (its saved data) and runs the engine's frames. Then the rules the jobs rest on: not
+ * enough currency, an empty cart, an empty or refused code, an unpaid purchase.
+ */
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using GameServers;
+using Mothership;
+using Svelto.Context;
+using Svelto.IoC;
+using Svelto.ServiceLayer;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+    static readonly CubeTypeID Cube = CubeTypeID.StandardCubeID;
+    static readonly CubeTypeID Wheel = new CubeTypeID(2295832802);
+
+    /* A fresh engine and the logged-in player's saved data, emptied, with the server's shop
+       tables emptied too. */
+    static UserStore Start()
+    {
+        EngineHost.Reset();
+        MainThreadCaller.Init();
+        SessionState2.eei = null;
+        SessionState2.ironCubesInfo = null;
+        SessionState2.premiumData = null;
+        ShopServices.Catalogue.Clear();
+        ShopServices.PremiumProducts.Clear();
+        ShopServices.RobotShopItems.Clear();
+        ShopServices.RobotModels.Clear();
+        ShopServices.CostTiers.Clear();
+        ShopServices.PromoCodes.Clear();
+        ShopServices.CommunityRobots.Clear();
+        PlayerIOSession session = PlayerIOSession.GetInstance();
+        if (session.GetClient() == null)
+        {
+            bool loggedIn = false;
+            session.RegisterUser("shopper", "token", client => loggedIn = true, error => { throw new Exception(error.Message); });
+            RunUntil(() => loggedIn);
+        }
+        UserStore user = PlayerIOServer.User(session.GetUserId());
+        user.Clear();
+        return user;
+    }
+
+    static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            EngineHost.Frame();
+        }
+        Assert.True(done());
+    }
+
+    static void RunFrames(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            EngineHost.Frame();
+        }
+    }
+
+    /* The mothership's bindings of the shops, as MainLevel makes them (Steam is not there). */
+    static IContainer Mothership(ContextNotifier notifier)
+    {
+        IContainer container = new ContextContainer(notifier);
+        container.Bind<Svelto.Factories.IGameObjectFactory>().AsSingle<Svelto.Factories.IGameObjectFactory>(new Svelto.Factories.GameObjectFactory(null));
+        container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory2>();
+        container.Bind<ICubeCatalog>().AsSingle<CubeCatalog>();
+        container.Bind<ICubeInventory>().AsSingle<CubeHolder>();
+        container.Bind<ICubeDepotData>().AsSingle<CubeDepotData>();
+        container.Bind<IWallet>().AsSingle<Wallet>();
+        container.Bind<CubeInventoryService>().AsSingle<CubeTypeRegistry>();
+        container.Bind<IUnlockedItemsData>().AsSingle<UnlockedItemsProvider>();
+        container.Bind<IAmmoStore>().AsSingle<AmmoStore>();
+        container.Bind<IPlayerLevel>().AsSingle<PlayerLevel>();
+        container.Bind<IRealMoneyPurchaseHandler>().AsSingle<KeyboardController>();
+        container.Bind<IRobotShopView>().AsSingle<RobotShopPresenter>();
+        container.Bind<CommandFactory2>().AsSingle<Svelto.IoC.Extensions.CommandFactory>();
+        return container;
+    }
+
+    /* A view as the scene holds it: its object, and one child object for each of its objects,
+       labels, sprites, buttons and panels. */
+    static T View<T>(Transform parent = null) where T : MonoBehaviour
+    {
+        GameObject root = new GameObject(typeof(T).Name);
+        if (parent != null)
+        {
+            root.transform.parent = parent;
+        }
+        T view = root.AddComponent<T>();
+        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (field.FieldType == typeof(GameObject))
+            {
+                field.SetValue(view, Child(root, field.Name));
+            }
+            else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(Transform))
+            {
+                field.SetValue(view, Child(root, field.Name).AddComponent(field.FieldType));
+            }
+            else if (field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()) && field.GetValue(view) != null)
+            {
+                Array parts = (Array)field.GetValue(view);
+                for (int i = 0; i < parts.Length; i++)
+                {
+                    parts.SetValue(Child(root, field.Name + i).AddComponent(field.FieldType.GetElementType()), i);
+                }
+            }
+        }
+        return view;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    static Dictionary<uint, uint> Inventory(UserStore user)
+    {
+        return user.Table<uint, uint>(PlayerServices.Inventory);
+    }
+
+    /* J19: the wallet widget shows what the server holds, and a premium offer the player can
+       afford asks to be confirmed; confirming buys it. */
+    [Fact]
+    public void TheWalletShowsTheSavedCurrenciesAndAnAffordablePremiumOfferIsConfirmedAndBought()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.SoftCurrency, 1200u);
+        user.Set(PlayerServices.HardCurrency, 40u);
+        ShopServices.PremiumProducts.Add(new object[] { "week", 30u });
+        ContextNotifier notifier = new ContextNotifier();
+        IContainer container = Mothership(notifier);
+
+        WalletWidget widget = View<WalletWidget>();
+        container.Inject(widget);
+        RunUntil(() => widget.rpTotalLabel.text == "1200" && widget.gcTotalLabel.text == "40");
+
+        PremiumTimer timer = container.Build<PremiumTimer>();
+        BuyPremiumView premium = View<BuyPremiumView>();
+        container.Inject(premium);
+        timer.OnFrameworkInitialized();
+        RunUntil(() => timer.Offers != null);
+        EngineHost.Frame();
+
+        premium.Listen(0u);
+        Assert.True(premium.confirmationDialog.activeSelf);
+        Assert.Equal("week", premium.offerNameLabel.text);
+        Assert.Equal("30", premium.offerCostLabel.text);
+
+        premium.Listen(ButtonType.Confirm);
+        RunUntil(() => user.List<PlayerIOClient.Message>("transactions").Count == 1);
+        Assert.False(premium.confirmationDialog.activeSelf);
+    }
+
+    /* J19 rule: an offer dearer than the player's GC shows the not-enough-money dialog. */
+    [Fact]
+    public void APremiumOfferDearerThanTheGcShowsNotEnoughMoney()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.HardCurrency, 10u);
+        ShopServices.PremiumProducts.Add(new object[] { "month", 90u });
+        IContainer container = Mothership(new ContextNotifier());
+        PremiumTimer timer = container.Build<PremiumTimer>();
+        BuyPremiumView premium = View<BuyPremiumView>();
+        container.Inject(premium);
+        timer.OnFrameworkInitialized();
+        RunUntil(() => timer.Offers != null);
+        EngineHost.Frame();
+
+        premium.Listen(0u);
+        RunUntil(() => premium.notEnoughMoneyDialog.activeSelf);
+
+        Assert.False(premium.confirmationDialog.activeSelf);
+    }
+
+    /* A depot with the cube and the wheel on sale, the player's inventory loaded and the cart
+       built: the cart listener and layout on one object, the buy button beside them. */
+    sealed class Depot
+    {
+        public IContainer Container;
+        public CubeSaleController Sales;
+        public DepotCartListener Listener;
+        public DepotCartLayout Layout;
+        public UIProcessCartButton BuyButton;
+    }
+
+    static Depot OpenDepot(ContextNotifier notifier)
+    {
+        ShopServices.Catalogue.Add(new object[] { Cube.ID, 25u, 2u, false, false });
+        ShopServices.Catalogue.Add(new object[] { Wheel.ID, 100u, 8u, false, false });
+        Depot depot = new Depot();
+        depot.Container = Mothership(notifier);
+        depot.Sales = depot.Container.Build<CubeSaleController>();
+        depot.Container.Build<ICubeInventory>();
+        notifier.NotifyFrameworkInitialized();
+
+        GameObject panel = new GameObject("CartPanel");
+        panel.AddComponent<UISliderPanelMover>();
+        depot.Layout = View<DepotCartLayout>();
+        depot.Layout.panel = panel.transform;
+        depot.Layout.cartWidget.AddComponent<CartCubeWidget>();
+        depot.Layout.cartWidget.transform.parent = panel.transform;
+        depot.Layout.totalsWidget.AddComponent<CartTotalWidget>();
+        depot.Layout.totalsWidget.transform.parent = panel.transform;
+        depot.Listener = depot.Layout.gameObject.AddComponent<DepotCartListener>();
+        depot.Container.Inject(depot.Layout);
+        depot.Container.Inject(depot.Listener);
+        depot.BuyButton = View<UIProcessCartButton>();
+        depot.BuyButton.cartLayoutListener = depot.Layout.transform;
+        depot.Container.Inject(depot.BuyButton);
+        RunFrames(10);
+        return depot;
+    }
+
+    static void AddToCart(Depot depot, CubeTypeID cube, CurrencyType currency, int count)
+    {
+        AddCartButtonData data = new AddCartButtonData();
+        data.cubeType = cube;
+        data.currencyType = currency;
+        data.numberToAdd = count;
+        depot.Listener.Listen(data);
+        RunFrames(2);
+    }
+
+    /* J12: cubes put in the cart are bought when the buy button is clicked; they join the
+       inventory the server keeps and the cart empties. */
+    [Fact]
+    public void CubesInTheCartAreBoughtAndJoinTheInventory()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.SoftCurrency, 1000u);
+        user.Set(PlayerServices.HardCurrency, 10u);
+        Depot depot = OpenDepot(new ContextNotifier());
+
+        AddToCart(depot, Cube, CurrencyType.SC, 3);
+        AddToCart(depot, Wheel, CurrencyType.HC, 1);
+        Assert.Equal(3u, depot.Sales.GetPurchase(Cube).FirstId);
+        Assert.Equal(new Balance(75u, 8u).softCurrency, depot.Sales.GetPurchaseBalance().softCurrency);
+        Assert.Equal(8u, depot.Sales.GetPurchaseBalance().hardCurrency);
+        Assert.True(depot.Layout.buyButton.isEnabled);
+
+        depot.BuyButton.OnClick();
+        RunUntil(() => !depot.Sales.HasPurchase(Cube));
+
+        Assert.Equal(3u, Inventory(user)[Cube.ID]);
+        Assert.Equal(1u, Inventory(user)[Wheel.ID]);
+        Assert.Equal(3u, depot.Container.Build<ICubeInventory>().GetCubeCount(Cube));
+        Assert.False(depot.Sales.HasPurchase(Wheel));
+    }
+
+    /* J12: owned cubes put in the cart for sale leave the inventory. */
+    [Fact]
+    public void OwnedCubesInTheCartAreSold()
+    {
+        UserStore user = Start();
+        Inventory(user)[Cube.ID] = 5u;
+        Depot depot = OpenDepot(new ContextNotifier());
+
+        AddToCart(depot, Cube, CurrencyType.SellSC, 2);
+        Assert.True(depot.Sales.HasSale(Cube));
+
+        depot.BuyButton.OnClick();
+        RunUntil(() => !depot.Sales.HasSale(Cube));
+
+        Assert.Equal(3u, Inventory(user)[Cube.ID]);
+    }
+
+    /* J12 rule: a purchase the wallet cannot pay for is taken out of the cart again. */
+    [Fact]
+    public void APurchaseDearerThanTheWalletIsTakenBackOutOfTheCart()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.SoftCurrency, 60u);
+        Depot depot = OpenDepot(new ContextNotifier());
+
+        AddToCart(depot, Cube, CurrencyType.SC, 2);
+        AddToCart(depot, Cube, CurrencyType.SC, 1);
+
+        Assert.Equal(2u, depot.Sales.GetPurchase(Cube).FirstId);
+        Assert.Equal(50u, depot.Sales.GetPurchaseBalance().softCurrency);
+    }
+
+    /* J12 rule: more cubes than the player owns cannot be sold. */
+    [Fact]
+    public void MoreCubesThanOwnedCannotBeSold()
+    {
+        UserStore user = Start();
+        Inventory(user)[Cube.ID] = 1u;
+        Depot depot = OpenDepot(new ContextNotifier());
+
+        AddToCart(depot, Cube, CurrencyType.SellSC, 2);
+
+        Assert.False(depot.Sales.HasSale(Cube));
+    }
+
+    /* J12 rule: an empty cart cannot be bought: the buy button is off and confirming sends
+       nothing. */
+    [Fact]
+    public void AnEmptyCartSendsNoPurchase()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.SoftCurrency, 1000u);
+        Depot depot = OpenDepot(new ContextNotifier());
+
+        Assert.False(depot.Layout.buyButton.isEnabled);
+        depot.BuyButton.OnClick();
+        RunFrames(30);
+
+        Assert.Empty(Inventory(user));
+    }
+
+    /* The code screen of J21, its controller and view as the scene gives them. */
+    static CodeScreenController CodeScreen(IContainer container, out EnterCodeScreen view)
+    {
+        CodeScreenController screen = container.Build<CodeScreenController>();
+        view = View<EnterCodeScreen>();
+        container.Inject(view);
+        EngineHost.Frame();
+        screen.Open();
+        return screen;
+    }
+
+    /* J21: a promo code the server knows is redeemed: the screen shows its confirmation. */
+    [Fact]
+    public void AKnownPromoCodeIsRedeemed()
+    {
+        Start();
+        ShopServices.PromoCodes["SPRING"] = "spring bonus";
+        IContainer container = Mothership(new ContextNotifier());
+        EnterCodeScreen view;
+        CodeScreenController screen = CodeScreen(container, out view);
+        Assert.True(screen.IsOpen());
+
+        view.codeInput.value = "SPRING";
+        view.Listen(ButtonType.Confirm);
+        RunUntil(() => view.confirmation.activeSelf);
+    }
+
+    /* J21 rules: an empty code and a code the server refuses are not redeemed, and so is a serial
+       key the server does not know; the screen stays open for another code. */
+    [Theory]
+    [InlineData("")]
+    [InlineData("NOSUCHCODE")]
+    public void AnEmptyOrRefusedCodeIsNotRedeemed(string code)
+    {
+        UserStore user = Start();
+        IContainer container = Mothership(new ContextNotifier());
+        EnterCodeScreen view;
+        CodeScreenController screen = CodeScreen(container, out view);
+        bool failed = false;
+
+        container.Build<PromoCodeController>().Redeem(code, () => { }, () => failed = true);
+        RunUntil(() => failed);
+
+        Assert.False(view.confirmation.activeSelf);
+        Assert.True(screen.IsOpen());
+    }
+
+    /* J20: without Steam, GC is bought through the payment web service, which gives no order:
+       the purchase fails and the wallet stays as it was. */
+    [Fact]
+    public void BuyingGcWithoutSteamIsNotPaid()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.HardCurrency, 5u);
+        IContainer container = Mothership(new ContextNotifier());
+        IRealMoneyPurchaseHandler handler = container.Build<IRealMoneyPurchaseHandler>();
+        Assert.IsType<KeyboardController>(handler);
+        IWallet wallet = container.Build<IWallet>();
+        bool loaded = false;
+        wallet.RefreshBalance(() => loaded = true);
+        RunUntil(() => loaded);
+        bool confirmed = false;
+
+        handler.SetCurrency(RealMoneyCurrency.EUR);
+        handler.ConfirmPurchase(() => confirmed = true);
+        PlayerSession session = new PlayerSession(bdr.PC, "shopper", "token", "os");
+        session.wvo = "500";
+        session.wvr = "4.99";
+        handler.ApplyPurchase(session);
+        RunFrames(60);
+
+        Assert.False(confirmed);
+        Assert.Equal(5u, wallet.GetCurrentBalance().hardCurrency);
+    }
+
+    /* J20 rule: the Steam flow needs Steam, which never pays here: the purchase is never
+       authorized, so it is never finalised. */
+    [Fact]
+    public void TheSteamMicroTransactionIsNeverAuthorized()
+    {
+        UserStore user = Start();
+        IServiceRequestFactory factory = new ServiceRequestFactory2();
+        bool answered = false;
+        bop request = factory.Create<bop>();
+        PlayerSession session = new PlayerSession(bdr.PC, "shopper", "token", "os");
+        session.wvo = "500";
+        session.wvr = "4.99";
+        request.Inject(session);
+        request.SetAnswer(new ServiceAnswer<alg>(result => answered = true, behaviour => answered = true));
+        request.Execute();
+        RunFrames(60);
+
+        Assert.False(answered);
+        Assert.False(SteamManager.Instance().IsReady());
+    }
+
+    /* The community shop of J15: its presenter, the list and model views. */
+    static RobotShopCommunityListView CommunityShop(IContainer container, out RobotShopModelView modelView)
+    {
+        RobotShopCommunityListView list = View<RobotShopCommunityListView>();
+        list.sortFilter.gameObject.AddComponent<UIPopupList>();
+        list.movementFilter.gameObject.AddComponent<UIPopupList>();
+        list.weaponFilter.gameObject.AddComponent<UIPopupList>();
+        list.costFilter.gameObject.AddComponent<UIPopupList>();
+        RobotShopCommunityItemView item = View<RobotShopCommunityItemView>(list.transform);
+        UnityEngine.Object.Destroy(list.itemTemplate);
+        list.itemTemplate = item.gameObject;
+        modelView = View<RobotShopModelView>();
+        container.Inject(list);
+        container.Inject(modelView);
+        EngineHost.Frame();
+        return list;
+    }
+
+    /* J15: opening the shop loads the robots, the cost filter and the earnings; claiming the
+       earnings shows what was collected. */
+    [Fact]
+    public void TheCommunityShopLoadsItsListAndItsEarningsCanBeClaimed()
+    {
+        Start();
+        ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
+        IContainer container = Mothership(new ContextNotifier());
+        RobotShopModelView modelView;
+        RobotShopCommunityListView list = CommunityShop(container, out modelView);
+        PurchaseManager shop = container.Build<PurchaseManager>();
+
+        shop.tca();
+        RunUntil(() => !list.showMoreButton.activeSelf);
+
+        Assert.False(list.earningButton.isEnabled);
+        list.Listen(ButtonType.ClaimCommunityShopEarnings);
+        RunUntil(() => list.collectedEarningsPopup.activeSelf);
+        Assert.Equal("0", list.collectedEarningsLabels[0].text);
+    }
+
+    /* J16: renting a community robot the wallet can pay for asks for confirmation; confirming
+       rents it and the rental is what a later load of the rentals returns. Deleting it removes it
+       again. */
+    [Fact]
+    public void ARentedRobotIsKeptAndCanBeDeleted()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.SoftCurrency, 500u);
+        ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
+        IContainer container = Mothership(new ContextNotifier());
+        TransactionService transactions = container.Build<TransactionService>();
+        RobotShopTransactionView dialogs = View<RobotShopTransactionView>();
+        container.Inject(dialogs);
+        IAmmoStore rentals = container.Build<IAmmoStore>();
+        bool loaded = false;
+        rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
+        rentals.__na0575947d57f22235e403bd9();
+        RunUntil(() => loaded);
+        RobotRecord robot = new RobotRecord(77u, "Crab", "maker", "crab.png", 400u, 3.0, 4.0, 0u, (RobotClass)0, 5u, DateTime.UtcNow, false, true, "maker", DateTime.UtcNow, 0u, 0u, 0u);
+        robot.ResolveParent(rentals.__n099967b691801096d72e1857());
+
+        transactions.BeginTransaction(new RobotShopTransaction(RobotShopTransactionType.Rent, robot, default(DateTime)));
+        RunUntil(() => dialogs.rentTransactionDialog.gameObject.activeSelf);
+        Assert.Equal("20", dialogs.rentTransactionDialog.priceLabel.text);
+        dialogs.Listen(ButtonType.Confirm);
+        RunUntil(() => user.Table<uint, long>("rentals").ContainsKey(77u));
+
+        loaded = false;
+        rentals.__ne860b84a64fc5c94f66579c8(() => loaded = true);
+        RunUntil(() => loaded);
+        DateTime rentedUntil;
+        Assert.True(rentals.__n64bfde2b7febc403dca87d32(77u, out rentedUntil));
+
+        transactions.BeginTransaction(new RobotShopTransaction(RobotShopTransactionType.DeleteRental, robot, rentedUntil));
+        RunUntil(() => dialogs.deleteRentalDialog.gameObject.activeSelf);
+        dialogs.Listen(ButtonType.Confirm);
+        RunUntil(() => !user.Table<uint, long>("rentals").ContainsKey(77u));
+    }
+
+    /* J16 rule: a rental dearer than the player's RP shows the not-enough-RP dialog and sends
+       nothing. */
+    [Fact]
+    public void ARentalDearerThanTheRpShowsNotEnoughRp()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.SoftCurrency, 10u);
+        ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
+        IContainer container = Mothership(new ContextNotifier());
+        TransactionService transactions = container.Build<TransactionService>();
+        RobotShopTransactionView dialogs = View<RobotShopTransactionView>();
+        container.Inject(dialogs);
+        IAmmoStore rentals = container.Build<IAmmoStore>();
+        bool loaded = false;
+        rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
+        rentals.__na0575947d57f22235e403bd9();
+        RunUntil(() => loaded);
+        RobotRecord robot = new RobotRecord(78u, "Bee", "maker", "bee.png", 400u, 3.0, 4.0, 0u, (RobotClass)0, 5u, DateTime.UtcNow, false, true, "maker", DateTime.UtcNow, 0u, 0u, 0u);
+        robot.ResolveParent(rentals.__n099967b691801096d72e1857());
+
+        transactions.BeginTransaction(new RobotShopTransaction(RobotShopTransactionType.Rent, robot, default(DateTime)));
+        RunUntil(() => dialogs.notEnoughRPDialog.gameObject.activeSelf);
+
+        Assert.False(dialogs.rentTransactionDialog.gameObject.activeSelf);
+        Assert.Empty(user.Table<uint, long>("rentals"));
+    }
+
+    /* The props of the mothership as the scene gives them; injecting them hands them to the
+       garage, the robot shops and the upload. */
+    static MothershipPropActivator Props(IContainer container)
+    {
+        MothershipPropActivator props = View<MothershipPropActivator>();
+        container.Inject(props);
+        return props;
+    }
+
+    /* J13: the tech tree screen opens and closes its view, and a node shown as unlockable is
+       unlocked by its button. */
+    [Fact]
+    public void TheTechTreeOpensAndAnUnlockableNodeIsUnlockedByItsButton()
+    {
+        Start();
+        IContainer container = Mothership(new ContextNotifier());
+        TechTreeScreen screen = container.Build<TechTreeScreen>();
+        TechTree tree = View<TechTree>();
+        container.Inject(tree);
+        EngineHost.Frame();
+        Assert.False(screen.IsOpen());
+        screen.Open();
+        Assert.True(screen.IsOpen());
+        screen.Close();
+        Assert.False(screen.IsOpen());
+
+        IUnlockedItemsData unlocked = container.Build<IUnlockedItemsData>();
+        bool loaded = false;
+        unlocked.Refresh(() => loaded = true);
+        RunUntil(() => loaded);
+        uint[] unlockedNow = null;
+        unlocked.OnNodesUnlocked += nodes => unlockedNow = nodes;
+
+        TechTreeCubeButton node = View<TechTreeCubeButton>();
+        TechTreeItemState state = View<TechTreeItemState>();
+        state.gameObject.AddComponent<UIGenericButtonBroadcaster>().buttonType = ButtonType.UnlockTechTreeNode;
+        state.gameObject.SetActive(false);
+        node.unlockableState = state.gameObject;
+        node.purchasedState = state.gameObject;
+        node.type = Wheel;
+        node.cubeName = "Wheel";
+        container.Inject(node);
+        Assert.False(unlocked.IsCubeUnlocked(Wheel));
+
+        node.SetStateUnlockable();
+        node.GetComponentInChildren<UIGenericButtonBroadcaster>().OnClick();
+
+        Assert.Equal(new uint[] { Wheel.ID }, unlockedNow);
+        Assert.True(unlocked.IsCubeUnlocked(Wheel));
+    }
+
+    /* J14: the curated robot shop lists the robots on sale and shows the first; one the player
+       can afford is bought after the confirmation. */
+    [Fact]
+    public void TheCuratedShopListsItsRobotsAndAnAffordableRobotIsBought()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.HardCurrency, 500u);
+        ShopServices.RobotShopItems.Add(new object[] { 5u, 300u, "Scout", "fast", "wiki", 1u, 1u, "scout", "key", "starter", string.Empty, string.Empty, true });
+        ShopServices.RobotShopItems.Add(new object[] { 6u, 900u, "Tank", "slow", "wiki", 1u, 1u, "tank", "key", "starter", string.Empty, string.Empty, true });
+        ShopServices.RobotModels[5u] = new MachineModel().GetCompresesdRobotData();
+        IContainer container = Mothership(new ContextNotifier());
+        RobotShopController shop = container.Build<RobotShopController>();
+        RobotShopView view = View<RobotShopView>();
+        RobotShopItemView item = View<RobotShopItemView>(view.transform);
+        Assert.NotNull(item.buttonBroadcaster);
+        UnityEngine.Object.Destroy(view.itemListGameObject);
+        view.itemListGameObject = item.gameObject;
+        view.buyRobotButton.gameObject.AddComponent<UIGenericButtonBroadcaster>();
+        container.Inject(view);
+        Props(container);
+        EngineHost.Frame();
+
+        Assert.Equal(ScreenResult.Shown, shop.Enter());
+        RunUntil(() => view.robotDescriptionA.text == "fast");
+        Assert.Equal("300", view.buyRobotCostLabel.text);
+
+        view.Listen(ButtonType.BeginBuyRobot);
+        RunUntil(() => view.confirmDialog.gameObject.activeSelf);
+        Assert.Equal("300", view.robotCostLabel.text);
+        view.Listen(ButtonType.Confirm);
+        RunUntil(() => user.List<PlayerIOClient.Message>("transactions").Count == 1);
+        Assert.Equal(5u, user.List<PlayerIOClient.Message>("transactions")[0].GetUInt(0));
+    }
+
+    /* J14 rule: a robot dearer than the player's GC shows the not-enough-money dialog. */
+    [Fact]
+    public void ACuratedRobotDearerThanTheGcShowsNotEnoughMoney()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.HardCurrency, 100u);
+        ShopServices.RobotShopItems.Add(new object[] { 5u, 300u, "Scout", "fast", "wiki", 1u, 1u, "scout", "key", "starter", string.Empty, string.Empty, true });
+        IContainer container = Mothership(new ContextNotifier());
+        RobotShopController shop = container.Build<RobotShopController>();
+        RobotShopView view = View<RobotShopView>();
+        RobotShopItemView item = View<RobotShopItemView>(view.transform);
+        UnityEngine.Object.Destroy(view.itemListGameObject);
+        view.itemListGameObject = item.gameObject;
+        view.buyRobotButton.gameObject.AddComponent<UIGenericButtonBroadcaster>();
+        container.Inject(view);
+        Props(container);
+        EngineHost.Frame();
+        shop.Enter();
+        RunUntil(() => view.robotDescriptionA.text == "fast");
+
+        view.Listen(ButtonType.BeginBuyRobot);
+        RunUntil(() => view.notEnoughMoneyDialog.gameObject.activeSelf);
+
+        Assert.False(view.confirmDialog.gameObject.activeSelf);
+        Assert.Empty(user.List<PlayerIOClient.Message>("transactions"));
+    }
+
+    /* J15: a robot of the community shop is picked from the list, its model view shows it, and
+       it is reported with a reason, which is what the server keeps. */
+    [Fact]
+    public void ACommunityRobotIsPickedAndReportedWithAReason()
+    {
+        UserStore user = Start();
+        ShopServices.CommunityRobots.Add(new object[] { 9u, "Wasp", "maker", "wasp.png", 10u, 1.0, 1.0, 0u, 0, 1u, 0L, false, true, "maker", 0L, 0u, 0u, 0u });
+        ShopServices.RobotModels[9u] = new MachineModel().GetCompresesdRobotData();
+        IContainer container = Mothership(new ContextNotifier());
+        RobotShopModelView modelView;
+        RobotShopCommunityListView list = CommunityShop(container, out modelView);
+        RobotShopMainView main = View<RobotShopMainView>();
+        main.showroomView = main.gameObject.AddComponent<RobotShopShowroomView>();
+        main.modelView = modelView;
+        container.Inject(main);
+        Props(container);
+        EngineHost.Frame();
+        RobotShopScreen screen = container.Build<RobotShopScreen>();
+
+        screen.Open();
+        RunUntil(() => list.GetComponentsInChildren<RobotShopCommunityItemView>().Length == 1);
+        list.Listen(new RobotShopItemBroadcaster.Notification(RobotShopItemBroadcaster.MessageType.Preview, 0u));
+        RunUntil(() => modelView.nameLabel.text == "Wasp");
+        Assert.True(modelView.rentButton.activeSelf);
+
+        modelView.Listen(ButtonType.StartReportAbuse);
+        Assert.True(modelView.reportAbusePanel.activeSelf);
+        modelView.reportReasonInput.value = "copied";
+        modelView.Listen(ButtonType.ConfirmReportAbuse);
+        RunUntil(() => user.List<PlayerIOClient.Message>("reports").Count == 1);
+
+        Assert.Equal(9u, user.List<PlayerIOClient.Message>("reports")[0].GetUInt(0));
+        Assert.Equal("copied", user.List<PlayerIOClient.Message>("reports")[0].GetString(1));
+    }
+
+    /* J17: the upload button asks the wallet, the submission dialog shows the upload cost of the
+       robot's tier, and confirming it uploads the robot with its name and description. */
+    [Fact]
+    public void TheCurrentRobotIsUploadedWithItsNameAndDescription()
+    {
+        UserStore user = Start();
+        user.Set(PlayerServices.SoftCurrency, 500u);
+        ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
+        IContainer container = Mothership(new ContextNotifier());
+        RobotUploadController upload = container.Build<RobotUploadController>();
+        TriggerUploadView trigger = View<TriggerUploadView>();
+        RobotSubmissionView submission = View<RobotSubmissionView>();
+        container.Inject(trigger);
+        container.Inject(submission);
+        Props(container);
+        RunFrames(20);
+
+        trigger.OnClick();
+        RunUntil(() => submission.gameObject.activeSelf);
+        Assert.Equal("50", submission.costLabel.text);
+        Assert.True(submission.confirmButton.isEnabled);
+
+        submission.nameInput.value = "Crab";
+        submission.descriptionInput.value = "sideways";
+        submission.Listen(ButtonType.Confirm);
+        RunUntil(() => user.List<PlayerIOClient.Message>("uploads").Count == 1);
+
+        Assert.Equal("Crab", user.List<PlayerIOClient.Message>("uploads")[0].GetString(1));
+        Assert.Equal("sideways", user.List<PlayerIOClient.Message>("uploads")[0].GetString(2));
+    }
+
+    /* J18: the rented robot in use is rated from the pop-up, and the rating is what the server
+       keeps; the rental then counts as rated. */
+    [Fact]
+    public void TheRentedRobotInUseIsRated()
+    {
+        UserStore user = Start();
+        user.Table<uint, long>("rentals")[77u] = DateTime.UtcNow.Ticks;
+        IContainer container = Mothership(new ContextNotifier());
+        IAmmoStore rentals = container.Build<IAmmoStore>();
+        bool loaded = false;
+        rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
+        rentals.__na0575947d57f22235e403bd9();
+        RunUntil(() => loaded);
+        GarageController2 garage = container.Build<GarageController2>();
+        garage.SelectSlot(0u, false);
+        RateYourRobotController rating = container.Build<RateYourRobotController>();
+        RateYourRobotPopup popup = View<RateYourRobotPopup>();
+        container.Inject(popup);
+        EngineHost.Frame();
+
+        rating.ShowRatingPopup();
+        Assert.True(rating.IsPopupVisible());
+        popup.styleScore.value = 0.8f;
+        popup.combatScore.value = 0.6f;
+        popup.Listen(ButtonType.Confirm);
+        RunUntil(() => user.List<PlayerIOClient.Message>("ratings").Count == 1);
+
+        PlayerIOClient.Message saved = user.List<PlayerIOClient.Message>("ratings")[0];
+        Assert.Equal(77u, saved.GetUInt(0));
+        Assert.Equal(4u, saved.GetUInt(1));
+        Assert.Equal(3u, saved.GetUInt(2));
+        RunUntil(() => rentals.__na9903f598917b89df305f062(0u).abkf());
+        Assert.False(rating.IsPopupVisible());
+    }
+}
