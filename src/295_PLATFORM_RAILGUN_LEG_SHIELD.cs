@@ -215,7 +215,7 @@ internal sealed class RoomLocator : ControllerBase2
         return ModeProvider.mbq() == GameModeType.Ranked;
     }
 
-    internal void ListRoomsForSession(Client playerIoClient, RoomSession session, DateTime acceptTime, string currentRoomId, string roomType)
+    internal void ListRoomsForSession(Client playerIoClient, ConnectionWrapper session, DateTime acceptTime, string currentRoomId, string roomType)
     {
         if (playerIoClient != null && session != null)
         TaskBeginWhile(delegate
@@ -234,7 +234,7 @@ internal sealed class RoomLocator : ControllerBase2
     }
 
 
-    void CheckIfShouldDisconnect(RoomSession    leaveConfirmationPopup, DateTime acceptTime, string currentRoomId, RoomInfo[]    roomInfos)
+    void CheckIfShouldDisconnect(ConnectionWrapper    leaveConfirmationPopup, DateTime acceptTime, string currentRoomId, RoomInfo[]    roomInfos)
     {
         bool shouldDisconnect = false;
         bool foundRoom        = false;

@@ -53,7 +53,7 @@ internal sealed class AerofoilController : CubeHoverBladeBase, Svelto.ES.Legacy.
     {
         if (_rigidbody == null)
         {
-            _rigidbody = aerofoil.RB;
+            _rigidbody = aerofoil.Body;
             _baseAngularDrag = Mathf.Abs(_rigidbody.angularDrag);
         }
         _aerofoils.Add(aerofoil);

@@ -302,46 +302,46 @@ internal sealed class AimPointTracker : ITickable
 
         bool hit;
 
-        brj.brk ray;
-        ray = new brj.brk();
-        ray.abid = muzzlePosition;
-        ray.abie = muzzleDirection;
-        ray.abif = tracker.entity.GetRange();
-        brj.brm settings;
-        settings = new brj.brm();
-        settings.abip = PhysicsWorld;
-        settings.abiq = PlayerFilter;
-        settings.abir = Ballistics;
-        settings.abis = LocalPlayerService;
+        HitScan.RayInput ray;
+        ray = new HitScan.RayInput();
+        ray.origin = muzzlePosition;
+        ray.direction = muzzleDirection;
+        ray.range = tracker.entity.GetRange();
+        HitScan.Context settings;
+        settings = new HitScan.Context();
+        settings.targetingSystem = PhysicsWorld;
+        settings.targetSelector = PlayerFilter;
+        settings.audioPlayer = Ballistics;
+        settings.shotSpawner = LocalPlayerService;
         string layer;
         if (tracker.IsLocked())
         {
-            layer = brj.abhs;
+            layer = HitScan.AllyLayerName;
         }
         else
         {
-            layer = brj.abht;
+            layer = HitScan.EnemyLayerName;
         }
-        settings.abit = layer;
-        settings.abiu = PlayerFilter.GetPlayerSlot();
-        settings.abiv = false;
-        brj.brl result;
-        result = new brj.brl();
-        result.abij = UnityEngine.Vector3.up;
-        hit = brj.abhz(ref ray, ref settings, ref result);
+        settings.layerName = layer;
+        settings.targetId = PlayerFilter.GetPlayerSlot();
+        settings.isAi = false;
+        HitScan.RayResult result;
+        result = new HitScan.RayResult();
+        result.normal = UnityEngine.Vector3.up;
+        hit = HitScan.Cast(ref ray, ref settings, ref result);
 
         tracker.GetParticles().renderer.enabled = hit;
 
-        aimPoint = result.abii;
+        aimPoint = result.hitPoint;
         tracker.viewTransform.position = aimPoint;
 
-        if (UnityEngine.Vector3.Dot(UnityEngine.Vector3.up, result.abij) < 0.9f)
+        if (UnityEngine.Vector3.Dot(UnityEngine.Vector3.up, result.normal) < 0.9f)
         {
-            tracker.viewTransform.LookAt(UnityEngine.Vector3.up, result.abij);
+            tracker.viewTransform.LookAt(UnityEngine.Vector3.up, result.normal);
         }
         else
         {
-            tracker.viewTransform.LookAt(UnityEngine.Vector3.forward, result.abij);
+            tracker.viewTransform.LookAt(UnityEngine.Vector3.forward, result.normal);
         }
 
         return aimPoint;

@@ -16,7 +16,7 @@ internal sealed class ApplyRequestCommand : Svelto.Command.ICommand, Svelto.Comm
 		set { _shopStorage = value; }
     }
     public void Execute() {
-        HangarApi hangarApi = HangarService as HangarApi;
+        PitStatsTracker hangarApi = HangarService as PitStatsTracker;
         hangarApi.__ne346f92d7eefd2cbe245505a(_itemIndex, _itemId);
         ShopStorage.kjm(_itemIndex, _itemId);
     }

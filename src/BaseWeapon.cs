@@ -2,7 +2,8 @@
  * The part every weapon cube's script shares: the settings the weapon prefab carries (how far it
  * turns, its stats, accuracy, effects, how it is mounted, the transforms it turns with and the
  * prefabs it spawns on a hit) and the weapon's logic, which each kind of weapon builds once it is
- * injected and hands out under its own name (GetLogicHandler, GetController, GetBeamLogic).
+ * injected and hands out under its own name (GetLogicHandler, GetController, GetBeamLogic); the
+ * logic then gets the battle's services, its owner and its fire timing from here.
  */
 using Svelto.IoC;
 using UnityEngine;
@@ -18,8 +19,30 @@ public class BaseWeapon : MonoBehaviour, IInjectable
     public Transform VerticalTransform;
     public WeaponHitEffects hitEffects;
 
+    [Inject] internal GameObjectPool Pool { private get; set; }
+    [Inject] internal CharacterInputComponent3 InputEvents { private get; set; }
+    [Inject] internal TargetObjectProvider TargetObjects { private get; set; }
+    [Inject] internal BodyLookup Bodies { private get; set; }
+    [Inject] internal CameraProbe ChunkLookup { private get; set; }
+    [Inject] internal WeaponFireDispatcher FireDispatcher { private get; set; }
+    [Inject] internal ITargetRegistry Targets { private get; set; }
+    [Inject] internal TargetAssignments Teams { private get; set; }
+    [Inject] internal TargetIndexTable TargetIndices { private get; set; }
+    [Inject] internal TargetTransformRegistry TargetTransforms { private get; set; }
+    [Inject] internal CubeDamageDistributor DamageDistributor { private get; set; }
+    [Inject] internal CommandFactory2 CommandFactory { private get; set; }
+
+    /// <summary>
+    /// The weapon's logic, built by the weapon before this runs, gets the battle's services.
+    /// </summary>
     public virtual void OnDependenciesInjected()
     {
+        WeaponController weapon = GetWeapon();
+        if (weapon != null)
+        {
+            weapon.Initialize(Pool, InputEvents, TargetObjects, Bodies, ChunkLookup, FireDispatcher, Targets, Teams, TargetIndices,
+                TargetTransforms, DamageDistributor, CommandFactory);
+        }
     }
 
     internal virtual WeaponController GetLogicHandler()
@@ -43,6 +66,16 @@ public class BaseWeapon : MonoBehaviour, IInjectable
     }
 
     internal WeaponController __n386ab51d5451aeb3436c3bd6()
+    {
+        return GetWeapon();
+    }
+
+    internal WeaponController GetTargeting()
+    {
+        return GetWeapon();
+    }
+
+    internal WeaponController GetEntityDescriptor()
     {
         return GetWeapon();
     }

@@ -8,7 +8,7 @@ using Svelto.Factories;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 
-internal class BattleStatsPresenter : PresenterBase2, ComponentBase2, ComponentBase3, IWaitForFrameworkDestruction, IWaitForFrameworkInitialization, IComponent
+internal class BattleStatsPresenter : PresenterBase, ComponentBase2, ComponentBase3, IWaitForFrameworkDestruction, IWaitForFrameworkInitialization, IComponent
 {
 	BattleStatsPlayerLayout _layout;
 	IList<PlayerStatsEntry> _playerData = new List<PlayerStatsEntry>();

@@ -9,9 +9,9 @@ class BattleStatsPresenter2 : ComponentBase2
 		BattleEvents.AddPercentChangedListener(ChangeScoreValue);
 		TowerEvents.AddBlockPlacedListener((TargetInfo target) =>
 		{
-			if (target.targetType == TargetType.FusionTower)
+			if (target.Type == TargetType.FusionTower)
 			{
-				statsView.RefreshTowers();
+				statsView.ShowFusionTowersPanel();
 			}
 		});
 		OverlayEvents.AddListener(OnFrameworkInitialized);
@@ -37,12 +37,12 @@ class BattleStatsPresenter2 : ComponentBase2
 		rn = ((int)(r * 100)).ToString();
 		dn = ((int)(d * 100)).ToString();
 		
-		statsView.UpdateRankBar(rn, dn);
+		statsView.SetProtonivityLabels(rn, dn);
 	}
 	
 	internal void SetCountLabels(int p, int e)
 	{
-		statsView.UpdateExperienceBar(p.ToString(), e.ToString());
+		statsView.SetReduceTimeLabels(p.ToString(), e.ToString());
 	}
 
 	[Inject]
@@ -56,11 +56,11 @@ class BattleStatsPresenter2 : ComponentBase2
 	{
 		if (type == TargetType.TeamBase)
 		{
-			statsView.ChangeTeamScore(id, percent);
+			statsView.UpdateTeamBaseSlider(id, percent);
 		}
         else if (type == TargetType.FusionTower)
         {
-            statsView.ChangeTowerScore(id, percent);
+            statsView.UpdateFusionTowerSlider(id, percent);
         }
 	}
 
@@ -68,25 +68,25 @@ class BattleStatsPresenter2 : ComponentBase2
 
 	private void UpdateTargetHitpointsView(TargetInfo target, int value)
 	{
-		if (target.targetType == TargetType.TeamBase)
+		if (target.Type == TargetType.TeamBase)
 		{
-			ControlledVariable controlledVariable = ((target.isPlayerTeam) ? ControlledVariable.ByTeam1 : ControlledVariable.ByTeam2);
-			statsView.OwnerTeamBaseChanged(controlledVariable, target.id);
+			Faction controlledVariable = ((target.IsEnabled) ? Faction.Friend : Faction.Enemy);
+			statsView.SetSliderBar(controlledVariable, target.PrimaryId);
 		}
-        else if (target.targetType == TargetType.FusionTower)
+        else if (target.Type == TargetType.FusionTower)
         {
-            ControlledVariable variable = ControlledVariable.Neutral;
+            Faction variable = Faction.Neutral;
             if(target.SecondaryId != -1)
             {
-                variable = target.isPlayerTeam ? ControlledVariable.ByTeam1 : ControlledVariable.ByTeam2;
+                variable = target.IsEnabled ? Faction.Friend : Faction.Enemy;
             }
-            UpdateTowerCount(target.id, variable);
-            statsView.OwnerTowerChanged(variable, target.id);
+            UpdateTowerCount(target.PrimaryId, variable);
+            statsView.SetFusionTowerHexagon(variable, target.PrimaryId);
         }
 	}
 
-    ControlledVariable[] towersControlledVariable = { ControlledVariable.Neutral, ControlledVariable.Neutral, ControlledVariable.Neutral };
-    void UpdateTowerCount(int id, ControlledVariable variable)
+    Faction[] towersControlledVariable = { Faction.Neutral, Faction.Neutral, Faction.Neutral };
+    void UpdateTowerCount(int id, Faction variable)
     {
         towersControlledVariable[id] = variable;
 
@@ -94,16 +94,16 @@ class BattleStatsPresenter2 : ComponentBase2
         int red = 0;
         for(int i = 0; i < towersControlledVariable.Length; i++)
         {
-            if(towersControlledVariable[i] == ControlledVariable.ByTeam1)
+            if(towersControlledVariable[i] == Faction.Friend)
             {
                 blue++;
             }
-            else if (towersControlledVariable[i] == ControlledVariable.ByTeam2)
+            else if (towersControlledVariable[i] == Faction.Enemy)
             {
                 red++;
             }
         }
-        statsView.UpdateTowerCounts(blue, red);
+        statsView.UpdateUpgradeColours(blue, red);
     }
 
 	private void OnFrameworkInitialized()

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Svelto.ES.Legacy;
 
-internal sealed class CharacterInputComponent : IAuthorityComponent, ICharacterInputComponent, IInputComponent, IComponent
+internal sealed class CharacterInputComponent : IAuthorityComponent, IInputCharacterRegistrar, IInputComponent, IComponent
 {
     private Action<InputCharacterData> _onCharacterInput = delegate { };
 

@@ -13,7 +13,7 @@ internal sealed class CharacterInputComponent3 : ComponentBase2, IAuthorityCompo
 
 	private Dictionary<bqp, GameObject> avatarInputs = new Dictionary<bqp, GameObject>();
 
-	private Action<ml, float> inputChanged = delegate(ml s, float f)
+	private Action<HitFlag, float> inputChanged = delegate(HitFlag s, float f)
 	{
 	};
 
@@ -24,15 +24,15 @@ internal sealed class CharacterInputComponent3 : ComponentBase2, IAuthorityCompo
 	public AudioSettings InputDataSource { private get; set; }
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	public void AddInputHandler(Action<ml, float> handler)
+	public void AddInputHandler(Action<HitFlag, float> handler)
 	{
-		this.inputChanged = (Action<ml, float>)Delegate.Combine(this.inputChanged, handler);
+		this.inputChanged = (Action<HitFlag, float>)Delegate.Combine(this.inputChanged, handler);
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	public void RemoveInputHandler(Action<ml, float> handler)
+	public void RemoveInputHandler(Action<HitFlag, float> handler)
 	{
-		this.inputChanged = (Action<ml, float>)Delegate.Remove(this.inputChanged, handler);
+		this.inputChanged = (Action<HitFlag, float>)Delegate.Remove(this.inputChanged, handler);
 	}
 
 	public float GetActiveScale()

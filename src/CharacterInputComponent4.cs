@@ -4,7 +4,7 @@ using UnityEngine;
 
 class CharacterInputComponent4 : IAuthorityComponent, IInputListener, IInputComponent, Svelto.ES.Legacy.IComponent
 {
-    private Action<InputCharacterData> onHandleCharacterInput;
+    private Action<InputCharacterData> onHandleCharacterInput = delegate { };
 
     [MethodImpl(MethodImplOptions.Synchronized)]
     public void AddCharacterInputHandler(Action<InputCharacterData> handler)

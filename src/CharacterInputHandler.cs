@@ -9,12 +9,12 @@ internal sealed class CharacterInputHandler : IAuthorityComponent, IInputListene
     {
     }
     
-    public void AddCharacterInputListener(Action<InputCharacterData> listener)
+    public void AddCharacterInputHandler(Action<InputCharacterData> listener)
     {
         _inputEvent += listener;
     }
     
-    public void RemoveCharacterInputListener(Action<InputCharacterData> listener)
+    public void RemoveCharacterInputHandler(Action<InputCharacterData> listener)
     {
         _inputEvent -= listener;
     }
@@ -24,5 +24,5 @@ internal sealed class CharacterInputHandler : IAuthorityComponent, IInputListene
         _inputEvent(inputData);
     }
     
-    private Action<InputCharacterData> _inputEvent;
+    private Action<InputCharacterData> _inputEvent = delegate { };
 }

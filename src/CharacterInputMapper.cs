@@ -192,9 +192,9 @@ internal sealed class CharacterInputMapper : IInputPlugin, IComponent
 		{
 			(inputComponent as MapModeController).OnSwitch += _onUiMapPanelSwitch;
 		}
-		else if (inputComponent is uk)
+		else if (inputComponent is IStatsModeComponent)
 		{
-			(inputComponent as uk).OnSwitch += _onBSPanelSwitch;
+			(inputComponent as IStatsModeComponent).OnSwitch += _onBSPanelSwitch;
 		}
 	}
 
@@ -208,9 +208,9 @@ internal sealed class CharacterInputMapper : IInputPlugin, IComponent
 		{
 			(inputComponent as MapModeController).OnSwitch -= _onUiMapPanelSwitch;
 		}
-		else if (inputComponent is uk)
+		else if (inputComponent is IStatsModeComponent)
 		{
-			(inputComponent as uk).OnSwitch -= _onBSPanelSwitch;
+			(inputComponent as IStatsModeComponent).OnSwitch -= _onBSPanelSwitch;
 		}
 	}
 

@@ -78,4 +78,57 @@ internal sealed class ChunkEventRegistry
         // Fires even for an empty list, unlike Dispatch.
         _batch(a, b);
     }
+
+    // The names the health and effects code gives the events above: cubes brought back from
+    // destruction are respawned (despawned above), cubes that only regained health are healed
+    // (spawned above), and a whole machine's cubes respawned at once are repaired (batch above).
+    public void AddCubesRespawnedListener(Action<int, int, Svelto.DataStructures.FasterList<CubeData>, TargetType> val)
+    {
+        AddDespawnedListener(val);
+    }
+
+    public void RemoveCubesRespawnedListener(Action<int, int, Svelto.DataStructures.FasterList<CubeData>, TargetType> val)
+    {
+        RemoveDespawnedListener(val);
+    }
+
+    public void fzq(Action<int, int, Svelto.DataStructures.FasterList<CubeData>, TargetType> val)
+    {
+        AddDespawnedListener(val);
+    }
+
+    public void AddCubesHealedListener(Action<int, int, Svelto.DataStructures.FasterList<CubeData>, TargetType> val)
+    {
+        AddSpawnedListener(val);
+    }
+
+    public void RemoveCubesHealedListener(Action<int, int, Svelto.DataStructures.FasterList<CubeData>, TargetType> val)
+    {
+        RemoveSpawnedListener(val);
+    }
+
+    public void AddCubesDestroyedListener(Action<int, int, Svelto.DataStructures.FasterList<CubeData>, TargetType> val)
+    {
+        AddSpawnedListener(val);
+    }
+
+    public void RemoveCubesDestroyedListener(Action<int, int, Svelto.DataStructures.FasterList<CubeData>, TargetType> val)
+    {
+        RemoveSpawnedListener(val);
+    }
+
+    public void RegisterCubesRepairedListener(Action<int, Svelto.DataStructures.FasterList<CubeData>> val)
+    {
+        AddBatchListener(val);
+    }
+
+    public void NotifyCubesHealed(int a, int b, Svelto.DataStructures.FasterList<CubeData> newItems, Svelto.DataStructures.FasterList<CubeData> forsaleItems, TargetType g)
+    {
+        Dispatch(a, b, newItems, forsaleItems, g);
+    }
+
+    public void NotifyCubesRespawned(int a, Svelto.DataStructures.FasterList<CubeData> b)
+    {
+        DispatchBatch(a, b);
+    }
 }

@@ -52,14 +52,14 @@ internal sealed class ResetOnSignal : ComponentBase2, Svelto.Context.IWaitForFra
 	}
 
 	public void OnDependenciesInjected() {
-		TickerSource.AddMachineChangedListener(new Action(RefreshChat));
-		TickerSource.AddMachineLoadedListener(new Action(RefreshChat));
+		TickerSource.AddOnGarageDataFetched(new Action(RefreshChat));
+		TickerSource.AddOnCubeInventoryInitializeCallback(new Action(RefreshChat));
 		EventSource.AddSavedHandler(new Action<uint>(RefreshChat));
 	}
 
 	public void OnFrameworkDestroyed() {
-		TickerSource.RemoveMachineChangedListener(new Action(RefreshChat));
-		TickerSource.RemoveMachineLoadedListener(new Action(RefreshChat));
+		TickerSource.RemoveOnGarageDataFetched(new Action(RefreshChat));
+		TickerSource.RemoveOnCubeInventoryInitializeCallback(new Action(RefreshChat));
 		EventSource.RemoveSavedHandler(new Action<uint>(RefreshChat));
 	}
 

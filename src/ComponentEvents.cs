@@ -27,9 +27,12 @@ internal sealed class ComponentEvents
         _onCreated -= listener;
     }
 
-    public FireTimingController getFireTiming(Type weaponType, Simulation.FireTimingMonoBehaviour fireTiming)
+    public ControllerBase getFireTiming(Type weaponType, Simulation.FireTimingMonoBehaviour fireTiming)
     {
-        FireTimingController controller = Container.Inject(new FireTimingController(fireTiming));
+        // Nano beams follow the fire buttons; the other weapons take the charge-and-fire timing of rail guns.
+        ControllerBase controller = weaponType == typeof(Simulation.NanoBeam)
+            ? (ControllerBase)Container.Inject(new FireController())
+            : Container.Inject(new FireTimingController(fireTiming));
         _onCreated(controller);
         return controller;
     }
@@ -37,7 +40,7 @@ internal sealed class ComponentEvents
     /// <summary>
     /// The fire timing of a machine's secondary weapons, which starts charged.
     /// </summary>
-    public FireTimingController getFireTimingChargingOffset(Type weaponType, Simulation.FireTimingMonoBehaviour fireTiming)
+    public ControllerBase getFireTimingChargingOffset(Type weaponType, Simulation.FireTimingMonoBehaviour fireTiming)
     {
         return getFireTiming(weaponType, fireTiming);
     }

@@ -20,7 +20,7 @@ internal sealed class ConnectionInitializer : IMapView
             _handler = new WeakReference(handler);
         }
 
-        internal void AttachHandlers(RoomSession session)
+        internal void AttachHandlers(ConnectionWrapper session)
         {
             if (_handler.Target != null)
             {

@@ -34,4 +34,12 @@ sealed class ConnectionWrapper
     {
         return connection != null && connection.Connected;
     }
+
+    /// <summary>
+    /// The room is no longer the one to be in: leaves it.
+    /// </summary>
+    public void zah()
+    {
+        connection.Disconnect();
+    }
 }

@@ -1,42 +1,71 @@
 /*
- * The base of a machine's weapon controllers (fire timing, beam firing): the weapons it drives,
- * the player who owns them, and whether they are the local player's.
+ * The base of the controllers that time the firing of a machine's weapons: the weapons register
+ * with it when equipped, it is told whose machine it serves, it is ticked once a frame with the
+ * machine, and the weapons ask it whether they may fire. Rail guns charge and fire in turn
+ * (FireTimingController), nano beams fire while a button is held (FireController).
  */
-using System.Collections.Generic;
+using UnityEngine;
 
-internal class ControllerBase
+internal abstract class ControllerBase
 {
-    readonly List<WeaponController> _weapons = new List<WeaponController>();
+    public abstract void __n5c28685dddfaddf4506ac7fe(WeaponController weapon);
 
-    protected int OwnerId { get; private set; }
+    public abstract void __n62668b743f962e52650ae23b(WeaponController weapon);
 
-    protected bool IsLocalPlayer { get; private set; }
+    /// <summary>
+    /// The player whose machine the weapons are on.
+    /// </summary>
+    public abstract void __nc32be88e9851955d4ba23d67(int playerSlot);
 
-    protected IList<WeaponController> Weapons
-    {
-        get { return _weapons; }
-    }
+    /// <summary>
+    /// The local player's machine was selected: its weapons start from the beginning.
+    /// </summary>
+    public abstract void __n8cddbbf4c007b240b79f36de();
+
+    /// <summary>
+    /// One frame of the machine's firing.
+    /// </summary>
+    public abstract void __n4a35906e29d6d18c8e82ff30(GameObject machine);
+
+    public abstract bool __n3a5fcba65e2bf83a7a32b682(WeaponController weapon);
+
+    /// <summary>
+    /// Whether the weapons are firing.
+    /// </summary>
+    public abstract bool __nc4d47bdf6f33e13db3029e0b();
+
+    /// <summary>
+    /// Whether a weapon fired this frame.
+    /// </summary>
+    public abstract bool __n2d09f3c7c09020cfb500c188();
+
+    /// <summary>
+    /// How long the weapons take to charge.
+    /// </summary>
+    public abstract float __n13827e5dc25aafd97f8d8a05();
 
     public void RegisterWeapon(WeaponController weapon)
     {
-        _weapons.Add(weapon);
+        __n5c28685dddfaddf4506ac7fe(weapon);
     }
 
     public void UnregisterWeapon(WeaponController weapon)
     {
-        _weapons.Remove(weapon);
+        __n62668b743f962e52650ae23b(weapon);
     }
 
     public void SetOwner(int ownerId)
     {
-        OwnerId = ownerId;
+        __nc32be88e9851955d4ba23d67(ownerId);
     }
 
-    /// <summary>
-    /// The local player's machine was selected: these weapons are the local player's.
-    /// </summary>
-    public void __n8cddbbf4c007b240b79f36de()
+    public bool CanFire(WeaponController weapon)
     {
-        IsLocalPlayer = true;
+        return __n3a5fcba65e2bf83a7a32b682(weapon);
+    }
+
+    public float GetChargeTime()
+    {
+        return __n13827e5dc25aafd97f8d8a05();
     }
 }

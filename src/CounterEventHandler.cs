@@ -12,6 +12,6 @@ internal sealed class CounterEventHandler : EventHandlerBase<int>, IDataContaine
   protected override void HandleEvent(ExitGames.Client.Photon.EventData eventData)
   {
     int value = (int)eventData.Parameters[8];
-    NotifyListeners(value);
+    Notify(value);
   }
 }

@@ -1,6 +1,6 @@
 /*
  * The crosshairs on the HUD: each registers itself while it is shown; the range indicator shows
- * while any crosshair is up.
+ * while any crosshair is up. They all spread as the local machine's weapons stray.
  */
 using System.Collections.Generic;
 using Svelto.Ticker;
@@ -18,6 +18,17 @@ internal sealed class CrosshairRegistry : ITickable
     public void Remove(CrosshairView view)
     {
         _views.Remove(view);
+    }
+
+    /// <summary>
+    /// How far the crosshairs spread for the weapons' inaccuracy.
+    /// </summary>
+    public void SetSpread(float accuracy)
+    {
+        foreach (CrosshairView view in _views)
+        {
+            view.SetSpread(accuracy);
+        }
     }
 
     public bool ldr()

@@ -28,10 +28,10 @@ internal class CubeDamageDistributor
 
 	#region private fields
     readonly DamageEventArgs damageEvent = new DamageEventArgs();
-	readonly System.Collections.Generic.Dictionary<CubeData, int> damageCounters = new System.Collections.Generic.Dictionary<CubeData, int>();
+	System.Collections.Generic.Dictionary<CubeData, int> damageCounters = new System.Collections.Generic.Dictionary<CubeData, int>();
 
 	static readonly System.Collections.Generic.Queue<CubeData> pendingCubes = new System.Collections.Generic.Queue<CubeData>();
-	static readonly System.Collections.Generic.HashSet<CubeData> destroyedCubeSet = new System.Collections.Generic.HashSet<CubeData>();
+	static System.Collections.Generic.HashSet<CubeData> destroyedCubeSet = new System.Collections.Generic.HashSet<CubeData>();
 	static readonly System.Collections.Generic.HashSet<CubeData> visitedCubes = new System.Collections.Generic.HashSet<CubeData>();
 	static readonly Svelto.DataStructures.FasterList<int> connectionOrder = new Svelto.DataStructures.FasterList<int>(12);
 	#endregion //private fields
@@ -283,6 +283,32 @@ internal class CubeDamageDistributor
 			primaryDynamiteCounterNeeded += toCount;
             dynamiteCounterDictionary[cube] = cubeDamageRemain - toConsume;
 		}
+	}
+
+	// The names the weapons call the methods above by.
+	internal System.Collections.Generic.Dictionary<CubeData, int> gqz(CubeData targetCube, int damagePower, float barrierProtectionPercent, float resistivityPercent, float damageRatio, ChunkStorage overlappedCubeCollection, UnityEngine.Rigidbody rigidbody, TargetType targetType)
+	{
+		return CalculateDamage(targetCube, damagePower, barrierProtectionPercent, resistivityPercent, damageRatio, overlappedCubeCollection, rigidbody, targetType);
+	}
+
+	internal void gqy(CubeData targetCube, int damagePower, float barrierProtectionPercent, float resistivityPercent, float damageRatio, ChunkStorage overlappedCubeCollection, ref System.Collections.Generic.Dictionary<CubeData, int> dynamiteCounterDictionary, TargetType targetType)
+	{
+		DistributeDamage(targetCube, damagePower, barrierProtectionPercent, resistivityPercent, damageRatio, overlappedCubeCollection, ref dynamiteCounterDictionary, targetType);
+	}
+
+	internal void grc(int targetPlayerId, System.Collections.Generic.Dictionary<CubeData, int> dynamiteCounterDictionary, ref System.Collections.Generic.List<FireRequest> dynamiteDamagesToSend, TargetType targetType, ChunkStorage overlappedCubeCollection)
+	{
+		CollectHitEvents(targetPlayerId, dynamiteCounterDictionary, ref dynamiteDamagesToSend, targetType, overlappedCubeCollection);
+	}
+
+	internal void QueueDamage(int targetPlayerId, System.Collections.Generic.Dictionary<CubeData, int> dynamiteCounterDictionary, ref System.Collections.Generic.List<FireRequest> dynamiteDamagesToSend, TargetType targetType, ChunkStorage overlappedCubeCollection)
+	{
+		CollectHitEvents(targetPlayerId, dynamiteCounterDictionary, ref dynamiteDamagesToSend, targetType, overlappedCubeCollection);
+	}
+
+	internal void BuildFireRequests(int targetPlayerId, System.Collections.Generic.Dictionary<CubeData, int> dynamiteCounterDictionary, ref System.Collections.Generic.List<FireRequest> dynamiteDamagesToSend, TargetType targetType, ChunkStorage overlappedCubeCollection)
+	{
+		CollectHitEvents(targetPlayerId, dynamiteCounterDictionary, ref dynamiteDamagesToSend, targetType, overlappedCubeCollection);
 	}
 
 	bool ShouldSkip(TargetType targetType, CubeTypeID cubeTypeID)

@@ -26,12 +26,8 @@ internal sealed class CubeData
     public int healAmount;
     public int lastHealReceived;
     public int Dmg_lastHitRecieved;
-    public int Dmg_lastHitDone;
     public int lostHealth;
     public int hitCount;
-    public int lastDamage;
-    public int damage;
-    public int healing;
     public int count;
     public int markerCount;
     public int maxLives;
@@ -140,12 +136,43 @@ internal sealed class CubeData
     public int nbq
     {
         get { return pendingDamage; }
+        set { pendingDamage = value; }
     }
 
+    /// <summary>
+    /// The health the cube lost to the hits confirmed since its loss was last shown.
+    /// </summary>
     public int nbt
     {
-        get { return pendingDamage; }
-        set { pendingDamage = value; }
+        get { return lostHealth; }
+        set { lostHealth = value; }
+    }
+
+    public int damage
+    {
+        get { return lostHealth; }
+        set { lostHealth = value; }
+    }
+
+    public int lastDamage
+    {
+        get { return lostHealth; }
+        set { lostHealth = value; }
+    }
+
+    /// <summary>
+    /// The health the last heal gave the cube (all of it when the heal brought it back).
+    /// </summary>
+    public int Dmg_lastHitDone
+    {
+        get { return healAmount; }
+        set { healAmount = value; }
+    }
+
+    public int healing
+    {
+        get { return healAmount; }
+        set { healAmount = value; }
     }
 
     public int ncb

@@ -25,7 +25,7 @@ public sealed class CubeTankTrack : MonoBehaviour, ILevelUpReceiver, IDisableInM
     public int distanceToCentreLine = 1;
     public float clutchTurnScalar;
 
-    public TankTrackFriction friction;
+    public WheelFriction friction;
 
     public WheelCollider centerCollider;
     public WheelCollider[] otherColliders;

@@ -31,12 +31,12 @@ sealed class DelayedRefreshBehaviour : ComponentBase2, IDependencyReceiver, IWai
         FrameEvents.RegisterNewStageListener(OnNewStage);
     }
 
-    public void Subscribe(Action<int, bool> handler)
+    public void AddIntBoolListener(Action<int, bool> handler)
     {
         OnCountUpdated += handler;
     }
 
-    public void Unsubscribe(Action<int, bool> handler)
+    public void RemoveIntBoolListener(Action<int, bool> handler)
     {
         OnCountUpdated -= handler;
     }

@@ -25,7 +25,7 @@ internal sealed class DockBinder : CubeHoverBladeBase, IComponent, ITickable
         blades.AddRange(array);
         for (var i = 0; i < blades.Count; i++)
         {
-            blades[i].adul(this);
+            blades[i].SetHoverHeightSource(this);
         }
 
         ticker.Add(this);

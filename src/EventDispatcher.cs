@@ -1,6 +1,7 @@
 /*
  * Sends network events and binds commands to them: payloads go to one peer, listed players, one
- * client or everyone, or as raw bytes to a generic target, optionally tagged with a NetworkViewID.
+ * client or everyone, or as raw bytes to a generic target, optionally tagged with a NetworkViewID;
+ * and takes in the events that arrive from peers.
  */
 using NetworkEvents;
 using Svelto.Command;
@@ -19,4 +20,9 @@ internal interface EventDispatcher
     void SendToClient(NetworkEvent networkEvent, int clientId, SerializableData data);
     void SendData<T>(NetworkEvent networkEvent, T target, byte[] data);
     void SendData<T>(NetworkEvent networkEvent, T target, byte[] data, UnityEngine.NetworkViewID viewId);
+    /// <summary>
+    /// An event arriving from a peer, with its payload's bytes.
+    /// </summary>
+    void NetworkMessageReceived<T>(NetworkEvent networkEvent, T sender, byte[] data);
+    void NetworkMessageReceived<T>(NetworkEvent networkEvent, T sender, byte[] data, UnityEngine.NetworkViewID viewId);
 }

@@ -75,7 +75,7 @@ class EventRelay : ComponentBase2, IPlayerStatsTracker, IWaitForFrameworkDestruc
         _onNetworkGunStateReceivedTrigger(value.oqn, value.oqo);
     }
 
-    public void NotifyRangeChanged(int first, int second)
+    public void RequestRange(int first, int second)
     {
         _onRangeChangedTrigger(first, second);
     }

@@ -300,4 +300,49 @@ internal class FireController : ControllerBase
 	{
 		return true;
 	}
+
+	public override void __n5c28685dddfaddf4506ac7fe(WeaponController weapon)
+	{
+		AddItem(weapon);
+	}
+
+	public override void __n62668b743f962e52650ae23b(WeaponController weapon)
+	{
+		RemoveItem(weapon);
+	}
+
+	public override void __nc32be88e9851955d4ba23d67(int playerSlot)
+	{
+		OnSlotChanged(playerSlot);
+	}
+
+	public override void __n8cddbbf4c007b240b79f36de()
+	{
+		OnReset();
+	}
+
+	public override void __n4a35906e29d6d18c8e82ff30(GameObject machine)
+	{
+		ProcessFrame(machine);
+	}
+
+	public override bool __n3a5fcba65e2bf83a7a32b682(WeaponController weapon)
+	{
+		return CanSwitchState(weapon);
+	}
+
+	public override bool __nc4d47bdf6f33e13db3029e0b()
+	{
+		return IsFiring(primaryState) || IsFiring(secondaryState);
+	}
+
+	public override bool __n2d09f3c7c09020cfb500c188()
+	{
+		return IsReady();
+	}
+
+	public override float __n13827e5dc25aafd97f8d8a05()
+	{
+		return GetDelay();
+	}
 }

@@ -61,9 +61,7 @@ internal sealed class FireWeaponAtTowerMessage : SerializableData
                     FireRequest hit = new FireRequest();
                     hit.towerIndex = this.towerIndex;
 
-                    hit.gridLocation.x = reader.ReadByte();
-                    hit.gridLocation.y = reader.ReadByte();
-                    hit.gridLocation.z = reader.ReadByte();
+                    hit.gridLocation = new Byte3(reader.ReadByte(), reader.ReadByte(), reader.ReadByte());
 
                     ushort damage = reader.ReadUInt16();
                     hit.damage = damage;

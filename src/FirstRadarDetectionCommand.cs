@@ -23,7 +23,7 @@ internal sealed class FirstRadarDetectionCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        CommandFactory.Build<BuildRequestClientCommand>(new object[]
+        CommandFactory.Build<RegisterSpawnSlotCommand>(new object[]
         {
             new SpawnSlot(_data.GetStatusValue(), IdProvider.GetPlayerSlot(), 1u, ModifierType.BuildRequest)
         }).Execute();

@@ -198,8 +198,8 @@ internal sealed class FusionTowerCommand2 : ICommand, IInjectableCommand
         {
             ChunkStorage storage = TowerChunkProvider.GetChunkStorage(TargetType.FusionTower, towerId);
             HashSet<CubeData> cubes = storage.GetCubes();
-            meshUpdater.UpdateMesh(null, cubes);
-            meshUpdater.UpdateColliders(cubes, null);
+            meshUpdater.UpdateNodes(null, cubes);
+            meshUpdater.ResetNodeStates(cubes, null);
         }
     }
 

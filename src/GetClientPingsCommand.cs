@@ -29,6 +29,6 @@ internal sealed class GetClientPingsCommand : ICommand, IInjectableCommand
 
 	public void Execute()
 	{
-		ClientPingSender.__n593ddbbef59daed950d4fa99(NetworkEvents.NetworkEvent.GetClientPings, pingData.lbt, pingData);
+		ClientPingSender.SendToClient(NetworkEvents.NetworkEvent.GetClientPings, pingData.lbt, pingData);
 	}
 }

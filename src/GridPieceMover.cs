@@ -51,7 +51,7 @@ internal sealed class GridPieceMover : ComponentBase2
         foreach (CubeData cube in objects)
         {
             Int3 target = (Int3)cube.gridPosition + offset;
-            if (!GridMap.IsCellFree(target))
+            if (IsBlocked(target, objects))
                 blockedObjects.Add(cube);
             else
                 _objectsToMove.Add(cube);
@@ -100,7 +100,7 @@ internal sealed class GridPieceMover : ComponentBase2
         {
             Int3 position = (Int3)cube.gridPosition;
             Int3 target = position + offset;
-            if (!GridMap.IsCellFree(target))
+            if (IsBlocked(target, objects))
                 return false;
             
             IntBounds bounds = ObjectRules.GetBounds(cube);
@@ -110,6 +110,12 @@ internal sealed class GridPieceMover : ComponentBase2
                 return false;
         }
         return true;
+    }
+
+    private bool IsBlocked(Int3 target, HashSet<CubeData> moving)
+    {
+        Cube cube = GridMap.GetCube(target);
+        return !GridMap.IsCellFree(target) && (cube == null || !moving.Contains(cube.GetData()));
     }
 
     private bool IsOccupiedBySelf(Int3 position, Int3 extent)

@@ -120,7 +120,7 @@ internal sealed class HealAssistBonusHandler : ComponentBase2, IWaitForFramework
         if (points > 0 && Registry.IsPlayerSlot(targetId) && targetType == TargetType.Player && Scheduler.GetProgressRatio(targetId) >= 1f && !assistStates[healerId].Requested)
         {
             assistStates[healerId].Requested = true;
-            Factory.Build<aqa>(new SpawnSlot(healerId, Registry.GetPlayerSlot(), 1u, ModifierType.HealingAssist)).Execute();
+            Factory.Build<RegisterSpawnSlotCommand>(new SpawnSlot(healerId, Registry.GetPlayerSlot(), 1u, ModifierType.HealingAssist)).Execute();
             EventDispatcher.Handle(NetworkEvents.NetworkEvent.HeallingAssistBonusRequest, new PlayerIdMessage(healerId));
         }
     }

@@ -188,7 +188,7 @@ internal sealed class HealSpreadController : ComponentBase2, Svelto.Context.IWai
 		if (_healsByCube.Count > 0) {
 			HealSpreader.BuildHealRecords(_targetIndex, _healsByCube, _fireRequests);
 			FireWeaponAtTowerMessage message = new FireWeaponAtTowerMessage(_targetIndex, _fireRequests, TargetType.Player);
-			FireWeaponCommand command = ContextBuilder.Build<FireWeaponCommand>();
+			CastHealthUpdateDataCommand command = ContextBuilder.Build<CastHealthUpdateDataCommand>();
 			command.Inject(message);
 			command.Execute();
 		}

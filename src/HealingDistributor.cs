@@ -40,7 +40,7 @@ internal sealed class HealingDistributor : ComponentBase2, IWaitForFrameworkDest
     }
 
     void OnMechUnspawned(PairChangedEvent state) {
-        int index = Targets.GetExtra(TargetType.Player, state.TeamId);
+        int index = Targets.GetExtra(TargetType.Player, state.playerId);
         _targetToLiveCubesByProduct[TargetType.Player][index].Clear();
     }
 

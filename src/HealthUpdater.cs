@@ -49,13 +49,13 @@ internal sealed class HealthUpdater : ComponentBase2, IWaitForFrameworkDestructi
 	public void OnDependenciesInjected()
 	{
 		FrameworkEvents.mxt(OnSlotEvent);
-		FrameworkLifecycle.fyr(OnFrameworkEvent);
+		FrameworkLifecycle.AddListener(OnFrameworkEvent);
 	}
 
 	public void OnFrameworkDestroyed()
 	{
 		FrameworkEvents.mxu(OnSlotEvent);
-		FrameworkLifecycle.fys(OnFrameworkEvent);
+		FrameworkLifecycle.RemoveListener(OnFrameworkEvent);
 	}
 
 	private void OnSlotEvent(int slot, int value)

@@ -1,7 +1,7 @@
 /*
- * The charge of the local machine's alignment rectifier cubes: pulsing starts it, letting go or
- * running out of pulse time ends it. The input sender reads once per send whether a charge was
- * started and clears it.
+ * The charge of the local machine's alignment rectifier cubes: pulsing starts it and activates
+ * the cubes, letting go or running out of pulse time ends it and deactivates them. The input
+ * sender reads once per send whether a charge was started and clears it.
  */
 using System.Collections.Generic;
 using Svelto.Ticker;
@@ -26,11 +26,20 @@ internal sealed class IChargeController : ITickable
     {
         _charging = true;
         _chargeRequested = true;
+        foreach (CubeHAR rectifier in _rectifiers)
+        {
+            rectifier.StartCharge();
+            rectifier.Activate();
+        }
     }
 
     public void HAR_Off(bool released)
     {
         _charging = false;
+        foreach (CubeHAR rectifier in _rectifiers)
+        {
+            rectifier.Deactivate();
+        }
     }
 
     /// <summary>

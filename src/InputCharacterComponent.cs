@@ -1,9 +1,8 @@
 /*
  * Defines the contracts for components that take character input, and the axes that input is read
  * on. Every interface here extends IAuthorityComponent, so any implementer also takes
- * InputCharacterData directly through HandleCharacterInput. The three listener interfaces add the
- * same pair of registration methods, one for a callback on each input and one for position
- * updates, and differ only in type name.
+ * InputCharacterData directly through HandleCharacterInput. The three listener interfaces add a
+ * pair of methods to add and remove a callback that is handed each input.
  */
 using System;
 
@@ -15,20 +14,20 @@ internal interface IAuthorityComponent : IInputComponent, Svelto.ES.Legacy.IComp
 
 internal interface IInputCharacterRegistrar : IAuthorityComponent, IInputComponent, Svelto.ES.Legacy.IComponent
 {
-    void AddCharacterListener(Action<InputCharacterData> onInput);
-    void AddUpdatePositionListener(Action<InputCharacterData> onUpdatePosition);
+    void AddCharacterInputHandler(Action<InputCharacterData> onInput);
+    void RemoveCharacterInputHandler(Action<InputCharacterData> onInput);
 }
 
 internal interface IInputCharacterObserver : IAuthorityComponent, IInputComponent, Svelto.ES.Legacy.IComponent
 {
     void AddCharacterListener(Action<InputCharacterData> onInput);
-    void AddUpdatePositionListener(Action<InputCharacterData> onUpdatePosition);
+    void RemoveCharacterListener(Action<InputCharacterData> onInput);
 }
 
 internal interface IInputListener : IAuthorityComponent, IInputComponent, Svelto.ES.Legacy.IComponent
 {
-    void AddCharacterListener(Action<InputCharacterData> onInput);
-    void AddUpdatePositionListener(Action<InputCharacterData> onUpdatePosition);
+    void AddCharacterInputHandler(Action<InputCharacterData> onInput);
+    void RemoveCharacterInputHandler(Action<InputCharacterData> onInput);
 }
 #endregion
 

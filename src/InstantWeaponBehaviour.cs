@@ -99,7 +99,7 @@ internal sealed class InstantWeaponBehaviour : WeaponController
         if (TargetTypeUtility.IsDamageable(rayResult.targetType))
         {
             ChunkStorage hitStorage = GetShotSpawner().GetChunkStorage(rayResult.targetType, rayResult.targetId);
-            hitCube = BoundsUtility.FindCube(rayResult.hitInfo.cellIndex, hitStorage);
+            hitCube = BoundsUtility.FindCube(rayResult.hitInfo.hitCell, hitStorage);
         }
 
         FireProjectile(rayResult.targetType, hit, rayResult.hitSelf || rayResult.hitOwnMachine, rayResult.normal,
@@ -138,7 +138,7 @@ internal sealed class InstantWeaponBehaviour : WeaponController
 
         if (!damageApplied)
         {
-            ShotImpactCommand impactCommand = GetContainerBuilder().Build<ShotImpactCommand>(new object[]
+            NoHitEffectsCommand impactCommand = GetContainerBuilder().Build<NoHitEffectsCommand>(new object[]
             {
                 rayResult.hitPoint, hit, this, shooterId, rayResult.hitSelf || rayResult.hitOwnMachine,
                 rayResult.targetType
@@ -254,15 +254,15 @@ internal sealed class InstantWeaponBehaviour : WeaponController
 
         if (isEnemy)
         {
-            projectile = pool.Use(hitEffects.projectilePrefab_E, (Action<Component>) null, SetupProjectile);
+            projectile = pool.Use(hitEffects.projectilePrefab_E, null, SetupProjectile);
             if (effects.SecondMuzzleFlashLocation != null)
-                secondProjectile = pool.Use(hitEffects.projectilePrefab_E, (Action<Component>) null, SetupProjectile);
+                secondProjectile = pool.Use(hitEffects.projectilePrefab_E, null, SetupProjectile);
         }
         else
         {
-            projectile = pool.Use(hitEffects.projectilePrefab, (Action<Component>) null, SetupProjectile);
+            projectile = pool.Use(hitEffects.projectilePrefab, null, SetupProjectile);
             if (effects.SecondMuzzleFlashLocation != null)
-                secondProjectile = pool.Use(hitEffects.projectilePrefab, (Action<Component>) null, SetupProjectile);
+                secondProjectile = pool.Use(hitEffects.projectilePrefab, null, SetupProjectile);
         }
 
         projectile.transform.localScale = Vector3.one;
@@ -289,7 +289,7 @@ internal sealed class InstantWeaponBehaviour : WeaponController
     {
         if (prefab != null)
         {
-            GameObject effect = pool.Use(prefab, (Action<Component>) null, RecycleMuzzleFlash);
+            GameObject effect = pool.Use(prefab, null, RecycleMuzzleFlash);
             effect.SetActive(true);
             effect.transform.position = position;
             effect.transform.rotation = rotation;
@@ -324,7 +324,7 @@ internal sealed class InstantWeaponBehaviour : WeaponController
                 if (fireGate != null && fireGate.CanFire(this))
                 {
                     firePending = false;
-                    FireCommand fireCommand = GetContainerBuilder().Build<FireCommand>(new object[] {this});
+                    BuildingRequest fireCommand = GetContainerBuilder().Build<BuildingRequest>(new object[] {this});
                     fireCommand.Execute();
                 }
             }
@@ -338,7 +338,7 @@ internal sealed class InstantWeaponBehaviour : WeaponController
 
     void PlayImpactAudio(TargetType targetType, bool hitSelf, Vector3 position, CubeData cube)
     {
-        GameObject audioSource = pool.Use(StringResolver.ResolveString(85288959), 1, (Action<Component>) null,
+        GameObject audioSource = pool.Use(StringResolver.ResolveString(85288959), 1, null,
             SetupImpactAudioSource);
         audioSource.SetActive(true);
         audioSource.transform.position = position;

@@ -4,5 +4,5 @@
 internal sealed class LaserCannonWeapon : WeaponStats
 {
     public LaserCannonWeapon(float damage, int level):
-        base(damage, 0.0f, level, Entities.Enums.WeaponCategory.LaserCannon) {}
+        base(damage, 0.0f, level, WeaponCategory.LaserCannon) {}
 }

@@ -221,7 +221,7 @@ internal sealed class MachineDestructionEffects : ComponentBase2, IWaitForFramew
                  ChunkMeshUpdater chunkMeshUpdater = body.GetComponent<ChunkMeshUpdater>();
                  if (chunkMeshUpdater != null)
                  {
-                     chunkMeshUpdater.UpdateChunks(chunksToExplode, null);
+                     chunkMeshUpdater.UpdateNodes(chunksToExplode, null);
                  }
              }
 

@@ -52,7 +52,7 @@ public sealed class MachineMotorAudio : MonoBehaviour
 						{
 							// Start the event if that particular wheel level on this car has never been started before.
 							Fabric.EventManager.Instance.PostEvent(_wheelEvents[level - 1], Fabric.EventAction.PlaySound, null, gameObject);
-							Fabric.EventManager.Instance.SetParameter(_wheelEvents[level - 1], StringResolver.ResolveString(85279770), _wheels[i].aecs() * 2.0f, gameObject);
+							Fabric.EventManager.Instance.SetParameter(_wheelEvents[level - 1], StringResolver.ResolveString(85279770), _wheels[i].GetLoad() * 2.0f, gameObject);
 						}
 						mWheelCount[level - 1]++;
 					}
@@ -92,9 +92,9 @@ public sealed class MachineMotorAudio : MonoBehaviour
 					}
 					rpm *= 2.0f;
 					averageRPM += rpm;
-					totalTorquePercentage = _wheels[i].aecs() * 2.0f;
+					totalTorquePercentage = _wheels[i].GetLoad() * 2.0f;
 					averageTorqueMultiplier += totalTorquePercentage;
-					averageTraction += _wheels[i].aect();
+					averageTraction += _wheels[i].GetMaxSlip();
 					int index = _wheels[i].Level;
 					averageLevelTorque[index - 1] += rpm;
 					averageLevelTorquePercentage[index - 1] += totalTorquePercentage;
@@ -169,11 +169,11 @@ public sealed class MachineMotorAudio : MonoBehaviour
 				if (mWheelsOnGroundCount > mOldWheelsOnGroundCount)
 				{
 					float speedImpactMultiplier = 0.0f;
-					if (_wheels[0].aecp() != null && !_wheels[0].isRemotePlayer)
+					if (_wheels[0].GetBody() != null && !_wheels[0].isRemotePlayer)
 					{
 						float speedMultiplier = 0.25f * Mathf.Clamp((float)(mWheelsOnGroundCount-mOldWheelsOnGroundCount), 1, 4); 
 						float massMultiplier = 1.0f / 3000.0f;
-						speedImpactMultiplier = Mathf.Clamp(_wheels[0].aecp().mass * massMultiplier, 0.1f, 0.95f) * speedMultiplier;
+						speedImpactMultiplier = Mathf.Clamp(_wheels[0].GetBody().mass * massMultiplier, 0.1f, 0.95f) * speedMultiplier;
 						Fabric.EventManager.Instance.SetParameter(_wheelImpactEvent, StringResolver.ResolveString(85279803), Mathf.Clamp(averageRPM, 0.0f, 0.95f), gameObject);
 						Fabric.EventManager.Instance.SetParameter(_wheelImpactEvent, StringResolver.ResolveString(85279799), speedImpactMultiplier, gameObject);
 						Fabric.EventManager.Instance.PostEvent(_wheelImpactEvent, Fabric.EventAction.PlaySound, null, gameObject);

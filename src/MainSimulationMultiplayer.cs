@@ -122,6 +122,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
                     container.BindSelf<FullHealGraphicalEffects>();
                     container.BindSelf<IEffectEventBus>();
                     container.BindSelf<HealSpreadController>();
+                    container.BindSelf<PlayerStateService>();
                     container.BindSelf<PitLeaderGraphicalEffect>();
                     container.BindSelf<PitScorePresenter>();
                     container.BindSelf<PitModeHudPresenter>();

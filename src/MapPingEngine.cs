@@ -188,7 +188,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
     {
         if (component is IInputListener)
         {
-            (component as IInputListener).__n7ce365e67a91b9b3c00f17b5(OnInput);
+            (component as IInputListener).AddCharacterInputHandler(OnInput);
         }
         else if (component is Simulation.IMiniMapViewComponent)
         {
@@ -212,7 +212,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
     {
         if (component is IInputListener)
         {
-            (component as IInputListener).__n2fc7fdd2cedb193325566dd1(OnInput);
+            (component as IInputListener).RemoveCharacterInputHandler(OnInput);
         }
         else if (component is Simulation.IMiniMapViewComponent)
         {

@@ -1,5 +1,5 @@
 /*
- * Another player's nano beam started, stopped or found a target: the beam of that player's weapon
+ * Another player's nano beam started, stopped or met something: the beam of that player's weapon
  * shows it.
  */
 using Svelto.Command;
@@ -10,7 +10,7 @@ internal sealed class NanoBeamFireStateCommand : ICommand, IInjectableCommand
     NanoBeamStateData _data;
 
     [Inject]
-    internal ModelRepository Weapons { private get; set; }
+    internal WeaponFireDispatcher Weapons { private get; set; }
 
     public ICommand Inject(object dependency)
     {
@@ -20,14 +20,14 @@ internal sealed class NanoBeamFireStateCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        UnityEngine.GameObject weaponObject = Weapons.GetWeaponObject(_data.ownerId, _data.weaponId);
-        if (weaponObject != null)
-        {
-            Simulation.NanoBeam beam = weaponObject.GetComponentInChildren<Simulation.NanoBeam>();
-            if (beam != null)
-            {
-                (beam.GetWeapon() as NanoBeamWeapon).UpdateBeamWithFlags(_data.started, _data.stopped, _data.hasTarget);
-            }
-        }
+        BeamHitState hitState = new BeamHitState();
+        hitState.abqs = _data.hitSomething;
+        hitState.abqt = _data.hitSelf;
+        hitState.abqu = _data.hitTeamMate;
+        hitState.abqv = _data.hitTarget;
+        hitState.abqw = _data.started;
+        hitState.abqx = _data.stopped;
+        hitState.abqy = _data.targetType;
+        Weapons.FireNanoBeam(_data.weaponCell, _data.shooterId, hitState, _data.target);
     }
 }

@@ -63,7 +63,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         if (IsEquipped)
         {
             base.OnEquip();
-            ProjectileFactory.iuy(OnBeamHitReceived);
+            ProjectileFactory.AddImpactListener(OnBeamHitReceived);
         }
     }
 
@@ -227,7 +227,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
     void SendBeamMessage(Vector3 target, BeamHitState message)
     {
-        wh messageBuilder = new wh(abbg, abdh(), target, message.abqs,
+        NanoBeamStateData messageBuilder = new NanoBeamStateData(abbg, abdh(), target, message.abqs,
             message.abqt, message.abqu, message.abqv,
             message.abqw, message.abqx, message.abqy, GameTime.zsd());
 
@@ -253,7 +253,7 @@ internal sealed class NanoBeamWeapon : WeaponController
                     int playerIndex = GetAudioPlayer().ote(TargetType.Player, playerId);
                     if (m_TargetingModule.HasTargets(TargetType.Player, playerIndex))
                     {
-                        Transform teamMember = GetMuzzleEffects().nsk(TargetType.Player, playerIndex);
+                        Transform teamMember = GetMuzzleEffects().Get(TargetType.Player, playerIndex);
                         if (teamMember != null)
                         {
                             Vector3 memberPosition = teamMember.position;
@@ -501,18 +501,18 @@ internal sealed class NanoBeamWeapon : WeaponController
         float distance;
         Vector3 hitOffset;
 
-        brj.brk rayQuery = new brj.brk();
-        rayQuery.abid = GetMuzzlePosition();
-        rayQuery.abie = VerticalTransform.forward;
-        rayQuery.abif = m_ProjectileRange;
-        brj.brl rayResult;
-        rayResult = new brj.brl();
+        HitScan.RayInput rayQuery = new HitScan.RayInput();
+        rayQuery.origin = GetMuzzlePosition();
+        rayQuery.direction = VerticalTransform.forward;
+        rayQuery.range = m_ProjectileRange;
+        HitScan.RayResult rayResult;
+        rayResult = new HitScan.RayResult();
         PopulateRaycastInfo(rayQuery, ref rayResult, messageInfo);
-        distance = Vector3.Distance(rayResult.abii, rayQuery.abid);
+        distance = Vector3.Distance(rayResult.hitPoint, rayQuery.origin);
 
         if (!messageInfo.abqs)
         {
-            distance = Vector3.Distance(rayQuery.abid, abbo.aimPoint);
+            distance = Vector3.Distance(rayQuery.origin, abbo.aimPoint);
         }
 
         hitCube = null;
@@ -522,104 +522,104 @@ internal sealed class NanoBeamWeapon : WeaponController
 
         if (messageInfo.abqv && !messageInfo.abqt)
         {
-            targetChunks = GetShotSpawner().ulv(rayResult.abig, rayResult.abih);
-            hitCube = BoundsUtility.ona(rayResult.abin.hitCell, targetChunks);
-            rigidBody = GetMountController().rlo(rayResult.abig, rayResult.abih);
+            targetChunks = GetShotSpawner().ulv(rayResult.targetType, rayResult.targetId);
+            hitCube = BoundsUtility.ona(rayResult.hitInfo.hitCell, targetChunks);
+            rigidBody = GetMountController().rlo(rayResult.targetType, rayResult.targetId);
 
-            if (akm.ono(rayResult.abig))
+            if (TargetTypeUtility.IsDamageable(rayResult.targetType))
             {
-                hitOffset = VoxelMath.GetWorldPosition(hitCube.nbu, rigidBody, rayResult.abig);
+                hitOffset = VoxelMath.GetWorldPosition(hitCube.nbu, rigidBody, rayResult.targetType);
                 if (messageInfo.abqu)
                 {
-                    messageInfo.abqv = m_TargetingModule.HasTargets(rayResult.abig, rayResult.abih);
+                    messageInfo.abqv = m_TargetingModule.HasTargets(rayResult.targetType, rayResult.targetId);
                     messageInfo.abqs = false;
                 }
 
-                if (rayResult.abil)
+                if (rayResult.hitProtected)
                 {
                     messageInfo.abqv = false;
                     messageInfo.abqs = false;
                 }
             }
 
-            if (!m_MeltInfo.ContainsKey(rayResult.abig))
+            if (!m_MeltInfo.ContainsKey(rayResult.targetType))
             {
-                m_MeltInfo.Add(rayResult.abig, new Dictionary<int, TargetDamageRecord>());
+                m_MeltInfo.Add(rayResult.targetType, new Dictionary<int, TargetDamageRecord>());
             }
 
-            if (!m_HealInfo.ContainsKey(rayResult.abig))
+            if (!m_HealInfo.ContainsKey(rayResult.targetType))
             {
-                m_HealInfo.Add(rayResult.abig, new Dictionary<int, TargetDamageRecord>());
+                m_HealInfo.Add(rayResult.targetType, new Dictionary<int, TargetDamageRecord>());
             }
 
-            meltTargets = m_MeltInfo[rayResult.abig];
-            healTargets = m_HealInfo[rayResult.abig];
+            meltTargets = m_MeltInfo[rayResult.targetType];
+            healTargets = m_HealInfo[rayResult.targetType];
             if (messageInfo.abqv)
             {
                 if (!messageInfo.abqu)
                 {
-                    if (!meltTargets.ContainsKey(rayResult.abih))
+                    if (!meltTargets.ContainsKey(rayResult.targetId))
                     {
                         newDetectionData = new TargetDamageRecord();
                         newDetectionData.profile = targetChunks;
                         newDetectionData.body = rigidBody;
-                        meltTargets.Add(rayResult.abih, newDetectionData);
+                        meltTargets.Add(rayResult.targetId, newDetectionData);
                     }
 
                     if (!started)
                     {
-                        AggregateDetectionInfo(meltTargets[rayResult.abih], hitCube);
+                        AggregateDetectionInfo(meltTargets[rayResult.targetId], hitCube);
                     }
                 }
                 else
                 {
-                    if (!healTargets.ContainsKey(rayResult.abih))
+                    if (!healTargets.ContainsKey(rayResult.targetId))
                     {
                         newDetectionData2 = new TargetDamageRecord();
                         newDetectionData2.profile = targetChunks;
                         newDetectionData2.body = rigidBody;
-                        healTargets.Add(rayResult.abih, newDetectionData2);
+                        healTargets.Add(rayResult.targetId, newDetectionData2);
                     }
 
                     if (!started)
                     {
-                        AggregateDetectionInfo(healTargets[rayResult.abih], hitCube);
+                        AggregateDetectionInfo(healTargets[rayResult.targetId], hitCube);
                     }
                 }
             }
 
             m_ShotContext.hitTarget = hitCube;
-            m_ShotContext.hitOffset = rayResult.abii - hitOffset;
-            m_ShotContext.hitPoint = rayResult.abii;
-            m_ShotContext.origin = rayQuery.abid;
+            m_ShotContext.hitOffset = rayResult.hitPoint - hitOffset;
+            m_ShotContext.hitPoint = rayResult.hitPoint;
+            m_ShotContext.origin = rayQuery.origin;
             m_ShotContext.isReflected = messageInfo.abqu;
-            m_ShotContext.targetId = GetAudioPlayer().otc(rayResult.abig, rayResult.abih);
-            m_ShotContext.targetType = rayResult.abig;
+            m_ShotContext.targetId = GetAudioPlayer().otc(rayResult.targetType, rayResult.targetId);
+            m_ShotContext.targetType = rayResult.targetType;
             m_ShotContext.timestamp = GameTime.zsd();
         }
 
         if (started)
         {
-            SendBeamMessage(rayResult.abii, messageInfo);
+            SendBeamMessage(rayResult.hitPoint, messageInfo);
         }
         else if (stopped)
         {
             if (!SendDamageMessages(true))
             {
-                SendBeamMessage(rayResult.abii, messageInfo);
+                SendBeamMessage(rayResult.hitPoint, messageInfo);
             }
         }
         else if (m_TimeSinceLastShot > 0.1f)
         {
             if (!SendDamageMessages(false))
             {
-                SendBeamMessage(rayResult.abii, messageInfo);
+                SendBeamMessage(rayResult.hitPoint, messageInfo);
             }
 
             m_TimeSinceLastShot = 0.0f;
         }
 
-        UpdateBeamVisuals(messageInfo, rayResult.abij, distance, hitCube);
+        UpdateBeamVisuals(messageInfo, rayResult.normal, distance, hitCube);
 
         RaiseHit(TargetId);
     }
@@ -635,7 +635,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         }
         if (message.abqw)
         {
-            m_BeamGFXController.akzi(beamEnd, distance, message, targetPosition);
+            m_BeamGFXController.BeginBeam(beamEnd, distance, message, targetPosition);
         }
         else if (message.abqx)
         {
@@ -643,47 +643,47 @@ internal sealed class NanoBeamWeapon : WeaponController
         }
         else
         {
-            m_BeamGFXController.akzh(beamEnd, distance, message, targetPosition);
+            m_BeamGFXController.ApplyBeam(beamEnd, distance, message, targetPosition);
         }
     }
 
-    void PopulateRaycastInfo(brj.brk data, ref brj.brl result, BeamHitState message)
+    void PopulateRaycastInfo(HitScan.RayInput data, ref HitScan.RayResult result, BeamHitState message)
     {
         message.abqs = false;
         message.abqu = false;
         message.abqv = false;
         message.abqy = TargetType.Environment;
 
-        brj.brm services;
-        services = new brj.brm();
-        services.abip = GetTargetingSystem();
-        services.abiq = GetTargetSelector();
-        services.abir = GetAudioPlayer();
-        services.abis = GetShotSpawner();
+        HitScan.Context services;
+        services = new HitScan.Context();
+        services.targetingSystem = GetTargetingSystem();
+        services.targetSelector = GetTargetSelector();
+        services.audioPlayer = GetAudioPlayer();
+        services.shotSpawner = GetShotSpawner();
         string layerName;
         if (abbf)
         {
-            layerName = brj.abht;
+            layerName = HitScan.EnemyLayerName;
         }
         else
         {
-            layerName = brj.abhs;
+            layerName = HitScan.AllyLayerName;
         }
 
-        services.abit = layerName;
-        services.abiu = TargetId;
-        services.abiv = abbe;
-        bool hit = brj.abhz(ref data, ref services, ref result);
+        services.layerName = layerName;
+        services.targetId = TargetId;
+        services.isAi = abbe;
+        bool hit = HitScan.Cast(ref data, ref services, ref result);
         if (hit)
         {
             message.abqs = true;
-            message.abqy = result.abig;
+            message.abqy = result.targetType;
 
-            if (akm.ono(result.abig))
+            if (TargetTypeUtility.IsDamageable(result.targetType))
             {
                 message.abqv = true;
-                message.abqt = result.abik;
-                message.abqu = result.abim;
+                message.abqt = result.hitSelf;
+                message.abqu = result.hitOwnMachine;
             }
         }
     }
@@ -704,7 +704,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     {
         if (IsEquipped)
         {
-            ProjectileFactory.iuz(OnBeamHitReceived);
+            ProjectileFactory.RemoveImpactListener(OnBeamHitReceived);
 
             if (m_BeamGFXController != null)
             {

@@ -19,7 +19,7 @@ class NetworkEventDispatcher
 
     public void Dispatch(NetworkEvents.NetworkEvent networkEvent, EventArgs args)
     {
-        EdsConsole.Print(StringResolver.ResolveString(85311643) + networkEvent);
+        Utility.Console.Log(StringResolver.ResolveString(85311643) + networkEvent);
         EventHandler curHandler;
         if (handlers.TryGetValue(networkEvent, out curHandler))
         {

@@ -23,7 +23,7 @@ internal sealed class NetworkServerController : IConnectionStatusHandlerServer, 
     }
     public void OnPlayerConnected(int playerId) {
         networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnPlayerConnectedToServer);
-        roomEvents.__n593ddbbef59daed950d4fa99(NetworkEvents.NetworkEvent.OnConnectedToRoom, playerId, new EnemySpottedEvent(playerId));
+        roomEvents.SendToClient(NetworkEvents.NetworkEvent.OnConnectedToRoom, playerId, new EnemySpottedEvent(playerId));
     }
     public void OnPlayerDisconnected(int playerId) {
         networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnPlayerDisconnectedFromServer, new ValueChangedEventArgs(playerId));

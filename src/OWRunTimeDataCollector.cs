@@ -614,7 +614,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 	{
 		if (target.Type == TargetType.TeamBase)
 		{
-			if (TeamState.IsSameSlotAsPlayer(target.Type, target.Index))
+			if (TeamState.IsSameSlotAsPlayer(target.Type, target.PrimaryId))
 			{
 				_currPlayerScore = score;
 				_halfScoreToLead = score / 4;

@@ -7,12 +7,12 @@ internal sealed class OverclockLevelHandler : OverclockViewBase
     {
     }
 
-    public void DeactivateOverclockView(Simulation.OverclockLevelView aView)
+    public void AddLevelView(Simulation.OverclockLevelView aView)
     {
         aView.SwitchToNotActiveMode();
     }
 
-    public void HandleEmptyOverclockView(Simulation.OverclockLevelView aView)
+    public void RemoveLevelView(Simulation.OverclockLevelView aView)
     {
     }
 }

@@ -1,6 +1,7 @@
 /*
  * The overclock level views of the HUD in battles where the local player overclocks: every view
- * shown is active and follows the clock cycles the player is awarded.
+ * shown is active and follows the local player's clock cycle awards (how many were added and how
+ * far the bar fills toward the next level) and level-ups.
  */
 using System.Collections.Generic;
 using Simulation;
@@ -19,6 +20,7 @@ internal sealed class OverclockViewController : OverclockViewBase, ComponentBase
     public void OnDependenciesInjected()
     {
         Overclock.AddAwardListener(OnAwarded);
+        Overclock.AddLevelUpListener(OnLevelUp);
     }
 
     public void AddLevelView(OverclockLevelView levelView)
@@ -32,7 +34,19 @@ internal sealed class OverclockViewController : OverclockViewBase, ComponentBase
         _views.Remove(levelView);
     }
 
-    void OnAwarded(int playerId, float cycles, bool confirmed)
+    void OnAwarded(int playerId, float added, float progress, bool confirmed)
+    {
+        if (!Players.IsPlayerSlot(playerId) || added <= 0f)
+        {
+            return;
+        }
+        foreach (OverclockLevelView view in _views)
+        {
+            view.UpdateClockCycles((int)added, progress);
+        }
+    }
+
+    void OnLevelUp(int playerId, uint level)
     {
         if (!Players.IsPlayerSlot(playerId))
         {
@@ -40,7 +54,7 @@ internal sealed class OverclockViewController : OverclockViewBase, ComponentBase
         }
         foreach (OverclockLevelView view in _views)
         {
-            view.UpdateClockCycles((int)cycles, 0f);
+            view.LevelUp(level);
         }
     }
 }

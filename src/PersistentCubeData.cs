@@ -16,7 +16,7 @@ public class PersistentCubeData
     public float cpuModifier = 1f;
     public int health;
     public int shields;
-    public float healRate;
+    public float healRate = 1f;
     public float robotRating;
     public float barrierProtection;
     public float resistivity;

@@ -51,13 +51,13 @@ internal sealed class KillBonusHandler : ComponentBase2, IWaitForFrameworkDestru
 
     void RegisterForKillNotification(int playerEntityID)
     {
-        factory.Build<ApplyKillBonusCommand>(new object[]
+        factory.Build<RegisterSpawnSlotCommand>(new object[]
         {
             new SpawnSlot(playerEntityID, players.GetPlayerSlot(), 1u, ModifierType.KillBonus)
         }).Execute();
 
         eventSender.Handle(NetworkEvents.NetworkEvent.KillBonusRequest,
-            (SerializableData) new KillBonusRequestData(playerEntityID));
+            (SerializableData) new PlayerIdMessage(playerEntityID));
     }
 
     ButtonService _notifier;
@@ -81,7 +81,7 @@ internal sealed class ProtoniumEventReceiver : EventHandlerBase<KeyedBlob>, IDat
         var username = (string) eventData.Parameters[6];
 
         var hr = new KeyedBlob(channel, badge, username);
-        BroadcastDictionaryAdded(hr);
+        Notify(hr);
     }
 }
 

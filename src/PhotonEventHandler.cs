@@ -7,7 +7,7 @@ internal sealed class PhotonEventHandler : EventHandlerBase<string>, ICallbackLi
         return 6;
     }
 
-    protected override void OnEventReceived(EventData data)
+    protected override void HandleEvent(EventData data)
     {
         string index = string.Empty;
         this.Notify(index);

@@ -1,6 +1,7 @@
 /*
  * The player statistics of the Pit: each player's score as the Pit's leaderboard updates, and
- * ranges of the leaderboard by score.
+ * ranges of the leaderboard by score. It also tells the battle's event stream of kill streaks: a
+ * killer's streak growing and a streak ended by its holder's death.
  */
 using System;
 using System.Collections.Generic;
@@ -16,6 +17,26 @@ internal sealed class PitStatsTracker : IPlayerStatsTracker
 
     [Inject]
     internal ActionBridge Names { private get; set; }
+
+    public event Action<int> onProtonTransferBegan = delegate { };
+    public event Action<int, uint> onReductionBeamPopped = delegate { };
+    public event Action<int> onBaseCharged = delegate { };
+
+    /// <summary>
+    /// A killer's streak grew to the given count.
+    /// </summary>
+    public void __ne346f92d7eefd2cbe245505a(int killerId, uint streak)
+    {
+        onReductionBeamPopped(killerId, streak);
+    }
+
+    /// <summary>
+    /// A player on a streak was destroyed.
+    /// </summary>
+    public void __n45e47b0516112f7a49a7f081(int victimId)
+    {
+        onBaseCharged(victimId);
+    }
 
     public void AddScoreListener(Action<int> listener) { _onScore += listener; }
     public void RemoveScoreListener(Action<int> listener) { _onScore -= listener; }

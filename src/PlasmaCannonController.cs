@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using static TargetScanner;
 
 internal sealed class PlasmaCannonController : WeaponController
 {
@@ -368,7 +369,7 @@ internal sealed class PlasmaCannonController : WeaponController
 
             int fleetSlot = GetAudioPlayer().GetFleetSlot(TargetType.Player, slotId);
 
-            bool shipAlreadyDestroyed = GetTargetSelector().IsDestroyed(TargetType.Player, fleetSlot);
+            bool shipAlreadyDestroyed = GetImpactSpawner().IsDestroyed(TargetType.Player, fleetSlot);
             if (shipAlreadyDestroyed) continue;
 
 
@@ -403,7 +404,7 @@ internal sealed class PlasmaCannonController : WeaponController
         {
             int teamBaseId = teamBaseKvp.Key;
 
-            bool alreadyDestroyed = GetTargetSelector().IsTeamBaseDestroyed(teamBaseId);
+            bool alreadyDestroyed = GetImpactSpawner().IsDestroyed(TargetType.TeamBase, teamBaseId);
             if (alreadyDestroyed) continue;
 
             float falloff = 1f - (teamBaseKvp.Value.Distance / currentRadius);
@@ -438,7 +439,7 @@ internal sealed class PlasmaCannonController : WeaponController
 
             int slotId = towerKvp.Key;
 
-            bool alreadyDestroyed = GetTargetSelector().IsDestroyed(TargetType.FusionTower, slotId);
+            bool alreadyDestroyed = GetImpactSpawner().IsDestroyed(TargetType.FusionTower, slotId);
             if (alreadyDestroyed) continue;
 
             float dist = towerKvp.Value.Distance;

@@ -342,7 +342,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	private void CheckPlatoonLeader(string platoonLeader)
 	{
 		Utility.Console.Log(StringResolver.ResolveString(85276259) + platoonLeader);
-		if (LobbyNetwork.efy().ega() != platoonLeader)
+		if (LobbyNetwork.GetInstance().ega() != platoonLeader)
 		{
 			this.ConnectionState.gez();
 		}
@@ -422,7 +422,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	{
 		if (platoon.tfk() && platoon.tff() == PlatoonInvitePresenter.GetLocalUsername())
 		{
-			LobbyNetwork.efy().ege(this.InvitationState, this.GameModeService.mbq(), new Action<string>(this.OnLeaderSelected));
+			LobbyNetwork.GetInstance().ege(this.InvitationState, this.GameModeService.mbq(), new Action<string>(this.OnLeaderSelected));
 		}
 	}
 
@@ -523,7 +523,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 					return;
 				}
 			}
-			LobbyNetwork.efy().ege(this.presenter.InvitationState, this.presenter.GameModeService.mbq(), new Action<string>(this.OnInviteIdResult));
+			LobbyNetwork.GetInstance().ege(this.presenter.InvitationState, this.presenter.GameModeService.mbq(), new Action<string>(this.OnInviteIdResult));
 		}
 
 		internal void OnInviteIdResult(string target)

@@ -39,7 +39,7 @@ sealed class QuitGuard : ComponentBase2
         GameObject quitListenerGO = new GameObject(StringResolver.ResolveString(85266611));
         QuitListener listener = quitListenerGO.AddComponent<QuitListener>();
         
-        listener.Setup(this);
+        listener.SetController(this);
     }
     
     public void TryQuit()

@@ -1,6 +1,7 @@
 /*
  * The fire state of another player's rail gun as the game server passes it on: whose gun, which
- * of its weapons, whether it idles, charges or is charged, and the charge delay.
+ * of its weapons, whether it idles, charges or is charged, and the player whose charge it times
+ * (delay).
  */
 using System.IO;
 
@@ -9,9 +10,9 @@ internal sealed class RailGunFireData : SerializableData
     public int ownerId;
     public int weaponId;
     public FireTimingController.FireState fireState;
-    public float delay;
+    public int delay;
 
-    public RailGunFireData(int ownerId, int weaponId, FireTimingController.FireState fireState, float delay)
+    public RailGunFireData(int ownerId, int weaponId, FireTimingController.FireState fireState, int delay)
     {
         this.ownerId = ownerId;
         this.weaponId = weaponId;
@@ -47,7 +48,7 @@ internal sealed class RailGunFireData : SerializableData
                 ownerId = reader.ReadInt32();
                 weaponId = reader.ReadInt32();
                 fireState = (FireTimingController.FireState)reader.ReadInt32();
-                delay = reader.ReadSingle();
+                delay = reader.ReadInt32();
             }
         }
     }

@@ -109,9 +109,9 @@ internal sealed class RailGunWeapon : WeaponController
         }
     }
 
-    internal override void OnHitFlagChanged(ml hitFlag, float value)
+    internal override void OnHitFlagChanged(HitFlag hitFlag, float value)
     {
-        this.abbc = hitFlag != ml.validateNew;
+        this.abbc = hitFlag != HitFlag.None;
 
         this.UpdateMuzzleFlashParticleSystems();
     }
@@ -150,11 +150,11 @@ internal sealed class RailGunWeapon : WeaponController
         Vector3 vector = GetMuzzlePosition();
         Vector3 direction = GetSpreadDirection(VerticalTransform.forward);
 
-        brj.brl beamHitInformation = new brj.brl();
+        HitScan.RayResult beamHitInformation = new HitScan.RayResult();
         bool hasHit = BulletVector(vector, direction, ref beamHitInformation);
-        bool isHit = (beamHitInformation.abig == TargetType.Player && !beamHitInformation.abik && !beamHitInformation.abim) ||
-                     (beamHitInformation.abig == TargetType.TeamBase && !beamHitInformation.abil) ||
-                     (beamHitInformation.abig == TargetType.FusionTower && !beamHitInformation.abil);
+        bool isHit = (beamHitInformation.targetType == TargetType.Player && !beamHitInformation.hitSelf && !beamHitInformation.hitOwnMachine) ||
+                     (beamHitInformation.targetType == TargetType.TeamBase && !beamHitInformation.hitProtected) ||
+                     (beamHitInformation.targetType == TargetType.FusionTower && !beamHitInformation.hitProtected);
 
         this.TickShotCooldown(isHit);
 
@@ -162,10 +162,10 @@ internal sealed class RailGunWeapon : WeaponController
 
         if (this.HasShotCooldown())
         {
-            ChunkStorage chunkStorage = GetShotSpawner().ulv(beamHitInformation.abig, beamHitInformation.abih);
-            Rigidbody rigidbodyOfInstance = GetMountController().rlo(beamHitInformation.abig, beamHitInformation.abih);
+            ChunkStorage chunkStorage = GetShotSpawner().ulv(beamHitInformation.targetType, beamHitInformation.targetId);
+            Rigidbody rigidbodyOfInstance = GetMountController().rlo(beamHitInformation.targetType, beamHitInformation.targetId);
 
-            healthScript = BoundsUtility.ona(beamHitInformation.abin.zgu, chunkStorage);
+            healthScript = BoundsUtility.ona(beamHitInformation.hitInfo.hitCell, chunkStorage);
             Vector3 targetOffset = GetHitOffset(beamHitInformation, rigidbodyOfInstance);
 
             if (this.HasShotCooldown())
@@ -173,15 +173,15 @@ internal sealed class RailGunWeapon : WeaponController
                 SetAttachment(healthScript);
             }
 
-            Dictionary<CubeData, int> healthScriptAndDamageMap = GetDamageSystem().gqz(healthScript, damageInflicted, abba.DamageRatioPassedToChasis, abba.DamageRatioConducted, abba.ProtoniumDamageScale, chunkStorage, rigidbodyOfInstance, beamHitInformation.abig);
+            Dictionary<CubeData, int> healthScriptAndDamageMap = GetDamageSystem().gqz(healthScript, damageInflicted, abba.DamageRatioPassedToChasis, abba.DamageRatioConducted, abba.ProtoniumDamageScale, chunkStorage, rigidbodyOfInstance, beamHitInformation.targetType);
             List<FireRequest> syncTargetData = new List<FireRequest>();
-            GetDamageSystem().grc(beamHitInformation.abih, healthScriptAndDamageMap, ref syncTargetData, beamHitInformation.abig, chunkStorage);
+            GetDamageSystem().grc(beamHitInformation.targetId, healthScriptAndDamageMap, ref syncTargetData, beamHitInformation.targetType, chunkStorage);
 
             if (syncTargetData.Count > 0)
             {
                 TimedEffectSource hitData = new TimedEffectSource(
                     vector,
-                    beamHitInformation.abii,
+                    beamHitInformation.hitPoint,
                     targetOffset,
                     abbg,
                     abdh(),
@@ -189,12 +189,12 @@ internal sealed class RailGunWeapon : WeaponController
                     GameTime.zsd()
                     );
 
-                ApplyHitToTarget(beamHitInformation.abig, hitData);
+                ApplyHitToTarget(beamHitInformation.targetType, hitData);
             }
         }
         else
         {
-            fq resolveHitCommand = GetContainerBuilder().Build<fq>(new object[] { beamHitInformation.abii, hasHit, this, abbg, beamHitInformation.abik || beamHitInformation.abim, beamHitInformation.abig });
+            NoHitEffectsCommand resolveHitCommand = GetContainerBuilder().Build<NoHitEffectsCommand>(new object[] { beamHitInformation.hitPoint, hasHit, this, abbg, beamHitInformation.hitSelf || beamHitInformation.hitOwnMachine, beamHitInformation.targetType });
 
             resolveHitCommand.Execute();
         }
@@ -203,31 +203,31 @@ internal sealed class RailGunWeapon : WeaponController
         RaiseHit(TargetId);
     }
 
-    private Vector3 GetHitOffset(brj.brl beamHitInformation, Rigidbody rigidbody)
+    private Vector3 GetHitOffset(HitScan.RayResult beamHitInformation, Rigidbody rigidbody)
     {
-        Vector3 worldPosition = VoxelMath.GetWorldPosition(beamHitInformation.abin.zgu, rigidbody, beamHitInformation.abig);
-        return beamHitInformation.abii - worldPosition;
+        Vector3 worldPosition = VoxelMath.GetWorldPosition(beamHitInformation.hitInfo.hitCell, rigidbody, beamHitInformation.targetType);
+        return beamHitInformation.hitPoint - worldPosition;
     }
 
-    private bool BulletVector(Vector3 camRaycastOrigin, Vector3 camForward, ref brj.brl beamHitInformation)
+    private bool BulletVector(Vector3 camRaycastOrigin, Vector3 camForward, ref HitScan.RayResult beamHitInformation)
     {
-        brj.brk castRaycastData = new brj.brk();
-        castRaycastData.abid = camRaycastOrigin;
-        castRaycastData.abie = camForward;
-        castRaycastData.abif = abba.ProjectileRange;
+        HitScan.RayInput castRaycastData = new HitScan.RayInput();
+        castRaycastData.origin = camRaycastOrigin;
+        castRaycastData.direction = camForward;
+        castRaycastData.range = abba.ProjectileRange;
 
-        brj.brm layerInfo = new brj.brm();
-        layerInfo.abip = GetTargetingSystem();
-        layerInfo.abiq = GetTargetSelector();
-        layerInfo.abir = GetAudioPlayer();
-        layerInfo.abis = GetShotSpawner();
+        HitScan.Context layerInfo = new HitScan.Context();
+        layerInfo.targetingSystem = GetTargetingSystem();
+        layerInfo.targetSelector = GetTargetSelector();
+        layerInfo.audioPlayer = GetAudioPlayer();
+        layerInfo.shotSpawner = GetShotSpawner();
 
-        layerInfo.abit = abbf ? brj.abht : brj.abhs;
+        layerInfo.layerName = abbf ? HitScan.EnemyLayerName : HitScan.AllyLayerName;
 
-        layerInfo.abiu = TargetId;
-        layerInfo.abiv = abbe;
+        layerInfo.targetId = TargetId;
+        layerInfo.isAi = abbe;
 
-        return brj.abhz(ref castRaycastData, ref layerInfo, ref beamHitInformation);
+        return HitScan.Cast(ref castRaycastData, ref layerInfo, ref beamHitInformation);
     }
 
     private bool IsFriendly(int playerId)
@@ -255,16 +255,16 @@ internal sealed class RailGunWeapon : WeaponController
     {
         Vector3 muzzlePosition = GetMuzzlePosition();
 
-        brj.brl beamHitInformation = new brj.brl();
-        beamHitInformation.abik = isSelfHit;
-        beamHitInformation.abij = pointedDirection;
-        beamHitInformation.abii = muzzlePosition + fireVector;
-        beamHitInformation.abig = kind;
+        HitScan.RayResult beamHitInformation = new HitScan.RayResult();
+        beamHitInformation.hitSelf = isSelfHit;
+        beamHitInformation.normal = pointedDirection;
+        beamHitInformation.hitPoint = muzzlePosition + fireVector;
+        beamHitInformation.targetType = kind;
 
         FireShot(beamHitInformation, muzzlePosition, applyRecoil, hasHit, healthScript, shakeCamera);
     }
 
-    private void FireShot(brj.brl beamHitInformation, Vector3 muzzlePosition, bool applyRecoil, bool shakeCamera, CubeData healthScript, bool hasHit)
+    private void FireShot(HitScan.RayResult beamHitInformation, Vector3 muzzlePosition, bool applyRecoil, bool shakeCamera, CubeData healthScript, bool hasHit)
     {
         SpawnHitEffects(beamHitInformation, healthScript, hasHit);
         SpawnImpactFlash(beamHitInformation, healthScript, hasHit);
@@ -273,16 +273,16 @@ internal sealed class RailGunWeapon : WeaponController
 
         if (abbf)
         {
-            projectileObject = abbi.Use(abbm.projectilePrefab_E, (Action<Component>)null, SetProjectileAsPoolAutoRecycle);
+            projectileObject = abbi.Use(abbm.projectilePrefab_E, null, SetProjectileAsPoolAutoRecycle);
         }
         else
         {
-            projectileObject = abbi.Use(abbm.projectilePrefab, (Action<Component>)null, SetProjectileAsPoolAutoRecycle);
+            projectileObject = abbi.Use(abbm.projectilePrefab, null, SetProjectileAsPoolAutoRecycle);
         }
 
         projectileObject.SetActive(true);
         RailGunProjectile projectile = projectileObject.GetComponent<RailGunProjectile>();
-        projectile.Fire(muzzlePosition, beamHitInformation.abii);
+        projectile.Fire(muzzlePosition, beamHitInformation.hitPoint);
 
         if (applyRecoil)
         {
@@ -298,26 +298,26 @@ internal sealed class RailGunWeapon : WeaponController
         PlayFireSound();
     }
 
-    private void SpawnHitEffects(brj.brl beamHitInformation, CubeData healthScript, bool hasHit)
+    private void SpawnHitEffects(HitScan.RayResult beamHitInformation, CubeData healthScript, bool hasHit)
     {
-        bool isCubeTarget = akm.ono(beamHitInformation.abig);
-        Quaternion rotation = Quaternion.LookRotation(beamHitInformation.abij);
-        GameObject prefab = GetHitEffectPrefabViaType(isCubeTarget, hasHit, beamHitInformation.abik || beamHitInformation.abim, healthScript, beamHitInformation.abig);
+        bool isCubeTarget = TargetTypeUtility.IsDamageable(beamHitInformation.targetType);
+        Quaternion rotation = Quaternion.LookRotation(beamHitInformation.normal);
+        GameObject prefab = GetHitEffectPrefabViaType(isCubeTarget, hasHit, beamHitInformation.hitSelf || beamHitInformation.hitOwnMachine, healthScript, beamHitInformation.targetType);
 
         if (prefab != null)
         {
-            SpawnImpactPrefab(prefab, beamHitInformation.abii, rotation);
+            SpawnImpactPrefab(prefab, beamHitInformation.hitPoint, rotation);
         }
 
-        GameObject prefab2 = GetHitPrefab(beamHitInformation.abig, abbf);
-        SpawnMuzzleImpactPrefab(beamHitInformation.abii, rotation, prefab2);
+        GameObject prefab2 = GetHitPrefab(beamHitInformation.targetType, abbf);
+        SpawnMuzzleImpactPrefab(beamHitInformation.hitPoint, rotation, prefab2);
     }
 
     private void SpawnMuzzleImpactPrefab(Vector3 point, Quaternion rotation, GameObject muzzlePrefab)
     {
         if (muzzlePrefab != null)
         {
-            GameObject gameObject = abbi.Use(muzzlePrefab, (Action<Component>)null, this.RecycleMuzzleFlash);
+            GameObject gameObject = abbi.Use(muzzlePrefab, null, this.RecycleMuzzleFlash);
             gameObject.SetActive(true);
             gameObject.transform.position = point;
             gameObject.transform.rotation = rotation;
@@ -370,7 +370,7 @@ internal sealed class RailGunWeapon : WeaponController
 
     private void SpawnImpactPrefab(GameObject prefab, Vector3 point, Quaternion rotation)
     {
-        GameObject gameObject = abbi.Use(prefab, (Action<Component>)null, RecycleMuzzleFlash);
+        GameObject gameObject = abbi.Use(prefab, null, RecycleMuzzleFlash);
         gameObject.SetActive(true);
 
         MoveTransformParticleEffectSpawnTarget(gameObject.transform, point, rotation);
@@ -393,7 +393,7 @@ internal sealed class RailGunWeapon : WeaponController
 
     private void MuzzleFlashGrowingPrefab(GameObject chargingPrefab)
     {
-        m_muzzleFlashInstance = abbi.Use(chargingPrefab, (Action<Component>)null, RecycleMuzzleFlash);
+        m_muzzleFlashInstance = abbi.Use(chargingPrefab, null, RecycleMuzzleFlash);
         m_muzzleFlashInstance.SetActive(true);
         m_muzzleFlashInstance.transform.parent = abbl.MuzzleFlashLocation;
         m_muzzleFlashInstance.transform.localPosition = Vector3.zero;
@@ -489,17 +489,17 @@ internal sealed class RailGunWeapon : WeaponController
         Fabric.EventManager.Instance.PostEvent(abbl.AudioFire, Fabric.EventAction.PlaySound, null, abaz.gameObject);
     }
 
-    private void SpawnImpactFlash(brj.brl beamHitInformation, CubeData healthScript, bool hasHit)
+    private void SpawnImpactFlash(HitScan.RayResult beamHitInformation, CubeData healthScript, bool hasHit)
     {
-        GameObject gameObject = abbi.Use(StringResolver.ResolveString(85288959), 1, (Action<Component>)null, this.SetAsPoolAutoRecycleWillDisable);
+        GameObject gameObject = abbi.Use(StringResolver.ResolveString(85288959), 1, null, this.SetAsPoolAutoRecycleWillDisable);
         gameObject.SetActive(true);
-        gameObject.transform.position = beamHitInformation.abii;
+        gameObject.transform.position = beamHitInformation.hitPoint;
 
-        if (beamHitInformation.abik || beamHitInformation.abim)
+        if (beamHitInformation.hitSelf || beamHitInformation.hitOwnMachine)
         {
             Fabric.EventManager.Instance.PostEvent(abbl.AudioImpactSelf, Fabric.EventAction.PlaySound, null, gameObject);
         }
-        else if (akm.ono(beamHitInformation.abig))
+        else if (TargetTypeUtility.IsDamageable(beamHitInformation.targetType))
         {
             bool isTargetElectroplated = false;
 
@@ -531,7 +531,7 @@ internal sealed class RailGunWeapon : WeaponController
                 }
             }
         }
-        else if (beamHitInformation.abig == TargetType.FusionShield)
+        else if (beamHitInformation.targetType == TargetType.FusionShield)
         {
             Fabric.EventManager.Instance.PostEvent(abbl.AudioImpactFusionShield, Fabric.EventAction.PlaySound, null, gameObject);
         }

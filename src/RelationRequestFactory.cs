@@ -2,9 +2,9 @@ using Svelto.ServiceLayer;
 
 internal sealed class RelationRequestFactory : ServiceRequestFactory, IScoreTracker {
     public RelationRequestFactory() {
-        AddRelation<are, zv>();
-        AddRelation<ald, rq, bqm>();
-        AddRelation<pg, azn>();
+        AddRelation<are, RobotSelectionErrorRequest>();
+        AddRelation<IInjectableRequest, SelectRobotRequest, RobotSelectionInput>();
+        AddRelation<IRequestAnswer, SinglePlayerEndRequest>();
         AddRelation<ISinglePlayerRequest, SinglePlayerStartRequest, float>();
     }
 }

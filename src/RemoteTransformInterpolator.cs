@@ -298,7 +298,7 @@ class RemoteTransformInterpolator : IMachineUpdater
 
         if (CountValidSnapshots() < 20)
         {
-            EdsConsole.Print(StringResolver.ResolveString(85279221) + localBotID);
+            Utility.Console.Log(StringResolver.ResolveString(85279221) + localBotID);
             return;
         }
 

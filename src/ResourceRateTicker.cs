@@ -99,7 +99,7 @@ internal sealed class ResourceRateTicker : ComponentBase2, ITickable, ITickableB
 
     private void OnTargetChanged(TargetInfo info)
     {
-        if (info.targetType == TargetType.FusionTower)
+        if (info.Type == TargetType.FusionTower)
         {
             CountTowers();
             UpdateRates();

@@ -10,7 +10,7 @@ internal sealed class RobotSelectionErrorRequest : PhotonServiceRequest, are, IA
 	public RobotSelectionErrorRequest() : base(ServerOperationCode.ROBOT_SELECTION_ERROR, 0) { }
 
 	protected override bool IsEncrypted() { return true; }
-	protected override byte __n801cdac2bb952f7f5cb18769() { return 10; }
+	protected override byte GetOperationCode() { return 10; }
 
 	protected override void OnResponse(ExitGames.Client.Photon.OperationResponse response)
 	{
@@ -20,10 +20,10 @@ internal sealed class RobotSelectionErrorRequest : PhotonServiceRequest, are, IA
 		answer.succeed ();
 	}
 
-	protected override ExitGames.Client.Photon.OperationRequest __ndea4260a746937cbab216700()
+	protected override ExitGames.Client.Photon.OperationRequest CreateRequest()
 	{
 		return new ExitGames.Client.Photon.OperationRequest() {
-			OperationCode = __n801cdac2bb952f7f5cb18769()
+			OperationCode = GetOperationCode()
 		};
    	}
 

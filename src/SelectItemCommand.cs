@@ -13,7 +13,7 @@ internal sealed class SelectItemCommand : ICommand, IInjectableCommand
 
 	public void Execute()
 	{
-		HangarApi hangar = Session as HangarApi;
+		PitStatsTracker hangar = Session as PitStatsTracker;
 		hangar.__n45e47b0516112f7a49a7f081(itemId);
 		SelectionService.kjm(itemId, 0u);
 	}

@@ -1,6 +1,6 @@
 /*
  * Sends a robot selection to the server as encrypted Photon operation 11. Inject stores the robot
- * name and the custom flag, and BuildOperationRequest puts them under parameter keys 2 and 7. Any
+ * name and the custom flag, and CreateRequest puts them under parameter keys 2 and 7. Any
  * response calls succeed on the stored answer without reading the response.
  */
 using System.Collections.Generic;
@@ -43,7 +43,7 @@ sealed class SelectRobotRequest : PhotonServiceRequest, IServiceRequest<RobotSel
         answer.succeed();
     }
 
-    protected override OperationRequest BuildOperationRequest()
+    protected override OperationRequest CreateRequest()
     {
         OperationRequest request = new OperationRequest();
 

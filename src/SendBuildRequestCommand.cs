@@ -20,7 +20,7 @@ internal sealed class SendBuildRequestCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        CommandFactory.Build<BuildRequestClientCommand>(new object[]
+        CommandFactory.Build<RegisterSpawnSlotCommand>(new object[]
         {
             new SpawnSlot(_message.GetStatusValue(), IdProvider.GetPlayerSlot(), 1u, ModifierType.BuildRequest)
         }).Execute();

@@ -27,6 +27,6 @@ internal sealed class SetClientPingCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        EventBus.__n593ddbbef59daed950d4fa99(NetworkEvents.NetworkEvent.SetClientPing, _pingData.lbu, _pingData);
+        EventBus.SendToClient(NetworkEvents.NetworkEvent.SetClientPing, _pingData.lbu, _pingData);
     }
 }

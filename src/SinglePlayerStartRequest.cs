@@ -23,7 +23,7 @@ internal sealed class SinglePlayerStartRequest : PhotonServiceRequest, IServiceR
 	}
 
 	[SpecialName]
-	protected override byte __n801cdac2bb952f7f5cb18769()
+	protected override byte GetOperationCode()
 	{
 		return 13;
 	}
@@ -37,10 +37,10 @@ internal sealed class SinglePlayerStartRequest : PhotonServiceRequest, IServiceR
 		}
 	}
 
-	protected override OperationRequest __ndea4260a746937cbab216700()
+	protected override OperationRequest CreateRequest()
 	{
 		OperationRequest operationRequest = new OperationRequest();
-		operationRequest.OperationCode = this.__n801cdac2bb952f7f5cb18769();
+		operationRequest.OperationCode = this.GetOperationCode();
 		Dictionary<byte, object> dictionary = new Dictionary<byte, object>();
 		dictionary.Add(5, this.startValue);
 		operationRequest.Parameters = dictionary;

@@ -47,19 +47,19 @@ internal sealed class SpecialItemUnlockWatcher : ComponentBase2
 
     public void OnDependenciesInjected()
     {
-        ProgressService.iro(delegate
+        ProgressService.WhenLoaded(delegate
         {
             UnlockedItems.RunWhenUnlockedItemsLoaded = delegate
             {
                 uint gear = 0;
 
-                List<uint> specialIDsOfGroup = ProgressService.irm();
+                List<uint> specialIDsOfGroup = ProgressService.GetItemIds();
                 for (int i = 0; i < specialIDsOfGroup.Count; i++)
                 {
                     uint specialID = specialIDsOfGroup[i];
                     if (UnlockedItems.IsSpecialItemUnlocked(specialID))
                     {
-                        uint value = ProgressService.irq(specialID);
+                        uint value = ProgressService.GetItemValue(specialID);
                         if (value > gear)
                             gear = value;
                     }
@@ -77,7 +77,7 @@ internal sealed class SpecialItemUnlockWatcher : ComponentBase2
             {
                 if (UnlockedItems.IsSpecialItemUnlocked(itemId))
                 {
-                    uint value = ProgressService.irq(itemId);
+                    uint value = ProgressService.GetItemValue(itemId);
                     if (value > 0)
                     {
                         m_BestWeaponID = value;

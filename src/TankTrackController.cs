@@ -69,6 +69,11 @@ sealed class TankTrackController : CubeHoverBladeBase, IComponent, IPhysicallyTi
 
         _trackWheels.AddRange(tracks);
 
+        foreach (CubeTankTrack track in tracks)
+        {
+            track.side = Vector3.Dot(track.transform.position - m.worldCenterOfMass, m.transform.right) > 0f ? CubeTankTrack.MachineSide.right : CubeTankTrack.MachineSide.left;
+        }
+
         ticker.Add(this);
 
         UpdateTrackPositions();
@@ -208,7 +213,7 @@ sealed class TankTrackController : CubeHoverBladeBase, IComponent, IPhysicallyTi
 
             wheelTorque *= torqueScalar;
 
-            if (Mathf.Abs(wheel.GetRPM()) > wheel.maxRPM * acceleration)
+            if (Mathf.Abs(wheel.GetRpm()) > wheel.maxRPM * acceleration)
             {
                 wheelTorque = 0;
             }
@@ -227,7 +232,7 @@ sealed class TankTrackController : CubeHoverBladeBase, IComponent, IPhysicallyTi
         if (_steeringVelocity < 0.0f)
         {
             // This is a right side wheel
-            if (wheel.machineSide != CubeTankTrack.MachineSide.left)
+            if (wheel.side != CubeTankTrack.MachineSide.left)
                 torqueScalar = 1.0f;   // These wheels run at full power
             // The tank isn't moving forward I.E. Its Spinning
             else if (_forwardAxis == 0)  // (If we aren't driving)
@@ -240,7 +245,7 @@ sealed class TankTrackController : CubeHoverBladeBase, IComponent, IPhysicallyTi
         else if (_steeringVelocity > 0.0f)
         {
             // This is a left side wheel
-            if (wheel.machineSide != CubeTankTrack.MachineSide.right)
+            if (wheel.side != CubeTankTrack.MachineSide.right)
                 torqueScalar = 1.0f;   // These wheels run at full power
             // The tank isn't moving forward I.E. Its Spinning
             else if (_forwardAxis == 0)  // (If we aren't driving)
@@ -270,7 +275,7 @@ sealed class TankTrackController : CubeHoverBladeBase, IComponent, IPhysicallyTi
 
         for (int i = _trackWheels.Count - 1; i >= 0; i--)
         {
-            rpm += _trackWheels[i].GetCurrentRPM();
+            rpm += _trackWheels[i].GetNormalizedRpm();
         }
 
         rpm = rpm / _trackWheels.Count;
@@ -401,7 +406,7 @@ sealed class TankTrackController : CubeHoverBladeBase, IComponent, IPhysicallyTi
         // First pass: find extreme points along direction
         for (i = 0; i < _trackWheels.Count; i++)
         {
-            _trackWheelPositions[i] = (float)System.Math.Round( Vector3.Dot(_trackWheels[i].wheelTransform.position - centerOfMass, forward), 1);
+            _trackWheelPositions[i] = (float)System.Math.Round( Vector3.Dot(_trackWheels[i].trackRoot.position - centerOfMass, forward), 1);
 
             if (_trackWheelPositions[i] > maxBackwards)
                 maxBackwards = _trackWheelPositions[i];

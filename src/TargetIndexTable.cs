@@ -109,4 +109,31 @@ internal sealed class TargetIndexTable
 	{
 		return machineId == LeftChildOf(entityId);
 	}
+
+	// The names the weapons use: otc, GetHitIndex and GetFleetSlot for Get, ote for GetExtra,
+	// ota for Contains.
+	public int otc(TargetType targetType, int entityId)
+	{
+		return Get(targetType, entityId);
+	}
+
+	public int GetHitIndex(TargetType targetType, int entityId)
+	{
+		return Get(targetType, entityId);
+	}
+
+	public int GetFleetSlot(TargetType targetType, int entityId)
+	{
+		return Get(targetType, entityId);
+	}
+
+	public int ote(TargetType targetType, int entityId)
+	{
+		return GetExtra(targetType, entityId);
+	}
+
+	public bool ota(TargetType targetType, int resourceId)
+	{
+		return Contains(targetType, resourceId);
+	}
 }

@@ -111,7 +111,7 @@ internal sealed class TargetProgressTracker : ComponentBase2, IWaitForFrameworkD
 
     void onEnemyFlatTowerRebuilt(TargetInfo target)
     {
-        ProgressEntry towerHealthData = this._flatTowersHealthDict[target.Type][target.Id];
+        ProgressEntry towerHealthData = this._flatTowersHealthDict[target.Type][target.PrimaryId];
 
         towerHealthData.currentValue = towerHealthData.totalValue;
         towerHealthData.maxValue     = towerHealthData.totalValue;
@@ -165,17 +165,17 @@ internal sealed class TargetProgressTracker : ComponentBase2, IWaitForFrameworkD
         }
 
         ProgressEntry towerHealthData = new ProgressEntry();
-        int health  = target.Origin.cubes.Count * target.Route.healthPerCube;
+        int health  = target.Origin.cubes.Count * target.Route.Index;
         int current = health;
         int total   = health;
 
         if (target.Type == TargetType.FusionTower)
         {
-            total = Mathf.CeilToInt(health * target.Route.maxHealthScale);
+            total = Mathf.CeilToInt(health * target.Route.Scale);
 
             if (target.SecondaryId == -1)
             {
-                current = Mathf.CeilToInt(health * target.Route.startHealthScale);
+                current = Mathf.CeilToInt(health * target.Route.Weight);
             }
             else
             {
@@ -186,7 +186,7 @@ internal sealed class TargetProgressTracker : ComponentBase2, IWaitForFrameworkD
         towerHealthData.currentValue = current;
         towerHealthData.maxValue     = current;
         towerHealthData.totalValue   = total;
-        this._flatTowersHealthDict[target.Type][target.Id] = towerHealthData;
+        this._flatTowersHealthDict[target.Type][target.PrimaryId] = towerHealthData;
 
         this._flatTowerCreated(target, total);
     }

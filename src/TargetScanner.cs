@@ -53,8 +53,8 @@ internal static class TargetScanner
                 raydir += col_transform.rotation * (collider as BoxCollider).center;
             }
 
-            TargetType targetType = akm.onp(col_transform.gameObject.layer);
-            if (akm.ono(targetType))
+            TargetType targetType = TargetTypeUtility.FromLayer(col_transform.gameObject.layer);
+            if (TargetTypeUtility.IsDamageable(targetType))
             {
                 GameObject colGO = GameObjectUtility.GetRootObject(col_transform);
                 int id = services.targetRegistry.accf(targetType, colGO);
@@ -68,7 +68,7 @@ internal static class TargetScanner
                     ScanResult info = new ScanResult();
                     info.Cube = destroyedPositions.__n3d4effef9bfbb1368a477678(s_RaycastResult.hitCell).zsl();
 
-                    if (akm.ono(targetType))
+                    if (TargetTypeUtility.IsDamageable(targetType))
                     {
                         Vector3 finalCenterOfMass = VoxelMath.GetWorldPosition(s_RaycastResult.hitCell, services.rigidbodyRegistry.rlo(targetType, id), targetType);
                         info.Distance = (finalCenterOfMass - origin).magnitude;

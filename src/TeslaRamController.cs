@@ -385,14 +385,14 @@ sealed class TeslaRamController
     internal void HandleCollisionEnter(Collision collision)
     {
         int otherLayer = collision.contacts[0].otherCollider.gameObject.layer;
-        if (((1 << otherLayer) & brj.abhw) != 0)
+        if (((1 << otherLayer) & HitScan.EnvironmentLayerMask) != 0)
             PlayEnvironmentImpact(collision);
         else if (canDealDamage && numberOfDeployBlades > 0)
         {
             Collider otherCollider = collision.contacts[0].otherCollider;
             Vector3 contactPoint = collision.contacts[0].point;
-            TargetType targetType = akm.onp(otherLayer);
-            if (akm.ono(targetType))
+            TargetType targetType = TargetTypeUtility.FromLayer(otherLayer);
+            if (TargetTypeUtility.IsDamageable(targetType))
                 contactPoint = TryDealDamage(collision, otherCollider, contactPoint, targetType);
         }
     }
@@ -499,7 +499,7 @@ sealed class TeslaRamController
             TimedEffectSource source = new TimedEffectSource(cachedTransform.position, contactPoint, forceVector, machineIndex, gridPosition, hits, GameTime.zsd());
             if (targetType == TargetType.TeamBase)
             {
-                awy baseCommand = commandFactory.Build<awy>();
+                WeaponImpactSpawnSlave baseCommand = commandFactory.Build<WeaponImpactSpawnSlave>();
                 baseCommand.Inject(source);
                 baseCommand.Execute();
             }

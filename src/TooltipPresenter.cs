@@ -58,12 +58,12 @@ internal sealed class TooltipPresenter : ComponentBase2, IDependencyReceiver, IW
         TargetEvents.mxu(___onChangeState);
     }
 
-    public void SubscribeVisibility(Action<int, bool> a)
+    public void AddIntBoolListener(Action<int, bool> a)
     {
         _onVisibilityChanged += a;
     }
 
-    public void UnsubscribeVisibility(Action<int, bool> a)
+    public void RemoveIntBoolListener(Action<int, bool> a)
     {
         _onVisibilityChanged -= a;
     }

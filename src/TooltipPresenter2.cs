@@ -91,12 +91,12 @@ internal class TooltipPresenter2 : ComponentBase2, IDependencyReceiver, IWaitFor
         VisibilityCache.myi(DelayedPing);
     }
 
-    public void SubscribeVisibility(Action<int, bool> value)
+    public void AddIntBoolListener(Action<int, bool> value)
     {
         OnPingChange += value;
     }
 
-    public void UnsubscribeVisibility(Action<int, bool> value)
+    public void RemoveIntBoolListener(Action<int, bool> value)
     {
         OnPingChange -= value;
     }

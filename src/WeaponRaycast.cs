@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 
-internal class WeaponRaycast : MonoBehaviour
+public class WeaponRaycast : MonoBehaviour
 {
     public Vector3 aimPoint { get; set; }
     public Vector3 targetPoint { get; set; }

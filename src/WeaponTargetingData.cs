@@ -33,6 +33,11 @@ internal sealed class WeaponTargetingData
         get { return candidateTargets; }
     }
 
+    public Svelto.DataStructures.FasterList<CubeData> cubes
+    {
+        get { return candidateTargets; }
+    }
+
     public System.Collections.Generic.List<MachineInputWrapperRemoteClient> hvh
     {
         get { return remoteInputs; }

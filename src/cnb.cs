@@ -107,13 +107,13 @@ internal sealed class ApplyMachineInputCommand : Svelto.Command.ICommand, Svelto
 
     private PitModeHudPresenter machineInputRegistry;
 
-    private arr inputSink;
+    private PitLeaderService inputSink;
 
     [Svelto.IoC.Inject]
     internal PitModeHudPresenter MachineInputRegistry { get { return this.machineInputRegistry; } set { this.machineInputRegistry = value; } }
 
     [Svelto.IoC.Inject]
-    internal arr InputSink { private get { return this.inputSink; } set { this.inputSink = value; } }
+    internal PitLeaderService InputSink { private get { return this.inputSink; } set { this.inputSink = value; } }
 
     public Svelto.Command.ICommand Inject(object dependency)
     {
@@ -123,7 +123,7 @@ internal sealed class ApplyMachineInputCommand : Svelto.Command.ICommand, Svelto
 
     public void Execute()
     {
-        this.InputSink.rwf(this.data.rea());
+        this.InputSink.SetLeader(this.data.rea());
         this.MachineInputRegistry.OnPitStateChanged(this.data.rds(), this.data.rdu(), this.data.rdw(), this.data.rdy(), this.data.rea());
     }
 }

@@ -19,6 +19,11 @@ namespace Simulation
         private bool isSelected = false;
         private List<string> uiWidgetNames;
 
+        public PingType GetPingType()
+        {
+            return type;
+        }
+
         void Start()
         {
             // The lists are filled in Start, so ChangeButtonColorToGray and SelectPingType rely on

@@ -4,7 +4,7 @@ using Svelto.Ticker;
 
 namespace Simulation
 {
-	public class SkiRemoteManager : IPhysicallyTickable
+	public class SkiRemoteManager : IPhysicallyTickable, ITickable
 	{
 		public void InitialiseMachineSkis(Rigidbody container, ITicker ticker)
 		{

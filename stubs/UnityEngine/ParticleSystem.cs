@@ -51,6 +51,18 @@ namespace UnityEngine
             particles = new Particle[0];
         }
 
+        public void Clear(bool withChildren)
+        {
+            Clear();
+            if (withChildren)
+            {
+                foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>(true))
+                {
+                    child.Clear();
+                }
+            }
+        }
+
         public void Emit(int count)
         {
         }

@@ -11,6 +11,11 @@ namespace UnityEngine
         {
         }
 
+        internal TextAsset(string text)
+        {
+            content = text;
+        }
+
         public string text
         {
             get { return content; }

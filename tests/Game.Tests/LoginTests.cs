@@ -205,7 +205,7 @@ public class LoginTests
     {
         Register("j1-outdated", "secret");
         int required = LoginServices.RequiredClientVersion;
-        LoginServices.RequiredClientVersion = 1;
+        LoginServices.RequiredClientVersion = required + 1;
         try
         {
             global::Login.Login login = LoadLogin();

@@ -47,7 +47,7 @@ public class SocialTests
             field.SetValue(null, field.FieldType == typeof(List<float>) ? new List<float>() : Activator.CreateInstance(field.FieldType));
         }
         PlayerIOSession session = PlayerIOSession.GetInstance();
-        if (session.GetClient() == null)
+        if (session.GetClient() == null || session.GetUserId() != Player)
         {
             bool loggedIn = false;
             session.RegisterUser(Player, "token", client => loggedIn = true, error => { throw new Exception(error.Message); });

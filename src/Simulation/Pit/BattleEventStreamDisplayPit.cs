@@ -4,7 +4,7 @@
  * chosen by the player's team and appends the player's name and the text. It then stores the
  * message with Time.time in battleEvents and refreshes the display. The handlers are attached
  * after the base class's own listeners and detached the same way, with battleEventBroadcaster cast
- * to HangarApi.
+ * to PitStatsTracker.
  */
 using UnityEngine;
 using Svelto.IoC;
@@ -20,9 +20,9 @@ namespace Simulation.Pit
         {
             base.RegisterListeners();
 
-            // The cast uses as, so the broadcaster must be a HangarApi; otherwise the variable is
+            // The cast uses as, so the broadcaster must be a PitStatsTracker; otherwise the variable is
             // null and the subscriptions below throw.
-            HangarApi aNewBattleEventBroadcaster = battleEventBroadcaster as HangarApi;
+            PitStatsTracker aNewBattleEventBroadcaster = battleEventBroadcaster as PitStatsTracker;
 
             aNewBattleEventBroadcaster.onProtonTransferBegan += OnChargeTransferBegan;
             aNewBattleEventBroadcaster.onReductionBeamPopped += OnBeamPopped;
@@ -33,7 +33,7 @@ namespace Simulation.Pit
         {
             base.DeregisterListeners();
 
-            HangarApi aNewBattleEventBroadcaster = battleEventBroadcaster as HangarApi;
+            PitStatsTracker aNewBattleEventBroadcaster = battleEventBroadcaster as PitStatsTracker;
 
             // Removes the same three handlers that were added, so a matching register and
             // deregister pair leaves no subscriptions behind.

@@ -106,6 +106,28 @@ namespace GameServers
                 case NetworkEvent.BonusFlushRequest:
                     Send(NetworkEvent.BonusesFlushDone, new byte[1]);
                     break;
+                /* A shot's damage and a nano beam's damage and repairs are confirmed as sent. */
+                case NetworkEvent.FireWeaponAtPlayer:
+                    Send(NetworkEvent.DestroyCube, data);
+                    break;
+                case NetworkEvent.FireWeaponAtBase:
+                    Send(NetworkEvent.DestroyBaseCube, data);
+                    break;
+                case NetworkEvent.FireWeaponAtTower:
+                    Send(NetworkEvent.DestroyTowerCube, data);
+                    break;
+                case NetworkEvent.NanoBeamFire:
+                    Send(NetworkEvent.NanoBeamHits, data);
+                    break;
+                case NetworkEvent.NanoBeamFireAtTeamBase:
+                    Send(NetworkEvent.NanoBeamBaseHits, data);
+                    break;
+                case NetworkEvent.NanoBeamFireAtFusionTower:
+                    Send(NetworkEvent.NanoBeamTowerHits, data);
+                    break;
+                case NetworkEvent.HealSelf:
+                    Send(NetworkEvent.HealSelfResponse, data);
+                    break;
             }
         }
 

@@ -7,8 +7,8 @@ namespace GameServers
 {
     public static class LoginServices
     {
-        /* The oldest client build the server accepts: none is too old. */
-        public static int RequiredClientVersion = int.MinValue;
+        /* The oldest client build the server accepts: the build that ships (src/Resources). */
+        public static int RequiredClientVersion = 1;
 
         /* Whether the game is open (false: closed for maintenance, with MaintenanceText). */
         public static bool GameOpen = true;

@@ -39,6 +39,7 @@ namespace GameServers
             LoadingServices.Register();
             ProgressionServices.Register();
             GarageServices.Register();
+            FavoritesServices.Register();
         }
 
         internal static readonly string ErrorType = StringResolver.ResolveString(85315899);

@@ -28,6 +28,14 @@ namespace GameServers
         static readonly Dictionary<string, ServerRoom> rooms = new Dictionary<string, ServerRoom>();
         static readonly Dictionary<string, UserStore> users = new Dictionary<string, UserStore>();
 
+        static PlayerIOServer()
+        {
+            foreach (ServerRoom room in MatchmakingRooms.Create(relay))
+            {
+                rooms.Add(room.Id, room);
+            }
+        }
+
         /* The saved data of a user, created empty on first use. */
         public static UserStore User(string userId)
         {

@@ -1,7 +1,7 @@
 /* Stand-in of a room on the game's PlayerIO servers: its id, type, data and the connections in
    it (one RoomPeer each). What a connection sends goes to the room's behaviour: the services room
    answers the sender, every other room passes the message on to the other connections. An empty
-   room is closed. */
+   room is closed, unless it is a standing one (MatchmakingRooms). */
 using System;
 using System.Collections.Generic;
 using PlayerIOClient;
@@ -50,6 +50,9 @@ namespace GameServers
         {
             get { return roomData; }
         }
+
+        /* A room the server keeps open when it is empty. */
+        internal bool Standing;
 
         internal int OnlineUsers
         {
@@ -118,7 +121,7 @@ namespace GameServers
         internal void Leave(RoomPeer peer)
         {
             peers.Remove(peer);
-            if (peers.Count == 0)
+            if (peers.Count == 0 && !Standing)
             {
                 PlayerIOServer.RemoveRoom(this);
             }

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the framework's RunnerBehaviour (Svelto.Tasks): the hidden component whose
  * coroutines run the tasks. Its object survives scene loads, and isQuitting tells runners that
- * the application is shutting down, so that they start nothing new.
+ * the application is shutting down, so that they start nothing new; a new runner starts afresh.
  */
 using UnityEngine;
 
@@ -18,6 +18,7 @@ namespace Svelto.Tasks
 
         void Awake()
         {
+            _isQuitting = false;
             DontDestroyOnLoad(gameObject);
         }
 

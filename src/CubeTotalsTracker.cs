@@ -1,0 +1,107 @@
+/*
+ * The ranking of the robot being built: the sum of the robot ratings of its cubes, kept as cubes
+ * are added and removed, and worked out again from all the cubes in the robot when a robot has
+ * been loaded (the loading adds its cubes without events). Its division is the 1-based tier whose
+ * ranking bound (the tier data's first list) the ranking does not pass, the last tier when it
+ * passes them all, 0 until the tier data has loaded. Listeners hear both whenever either changes.
+ */
+using System;
+using System.Collections.Generic;
+using Svelto.Context;
+using Svelto.IoC;
+
+internal sealed class CubeTotalsTracker : IAdvancementController, IWaitForFrameworkInitialization
+{
+    Action<float, uint> _onRankingUpdated = delegate { };
+    List<float> _tierRankings;
+    float _ranking;
+
+    [Inject]
+    internal ChunkStorage CubePlacements { private get; set; }
+
+    [Inject]
+    internal ITierData TierData { private get; set; }
+
+    public void OnFrameworkInitialized()
+    {
+        TierData.RegisterOnTierDataLoaded(OnTierDataLoaded);
+        CubePlacements.RegisterCubeAddedListener(OnCubeAdded);
+        CubePlacements.RegisterCubeRemovedListener(OnCubeRemoved);
+    }
+
+    public void __n1cea4207b9a91cb84d15455d(Action<float, uint> listener)
+    {
+        RegisterOnRobotRankingUpdated(listener);
+    }
+
+    public void __n27d579f93743233ad49c3470(Action<float, uint> listener)
+    {
+        UnregisterOnRobotRankingUpdated(listener);
+    }
+
+    public void RegisterOnRobotRankingUpdated(Action<float, uint> listener)
+    {
+        _onRankingUpdated += listener;
+    }
+
+    public void UnregisterOnRobotRankingUpdated(Action<float, uint> listener)
+    {
+        _onRankingUpdated -= listener;
+    }
+
+    public void __n894d7f4c4b579262ec442a43()
+    {
+        float ranking = 0f;
+        foreach (CubeData cube in CubePlacements.GetAllCubes())
+        {
+            ranking += cube.GetPersistentData().robotRating;
+        }
+        _ranking = ranking;
+        NotifyRanking();
+    }
+
+    void OnTierDataLoaded(List<float> tierRankings, List<uint> cpuMin, List<uint> cpuMax, List<string> tierNames)
+    {
+        _tierRankings = tierRankings;
+        NotifyRanking();
+    }
+
+    void OnCubeAdded(Byte3 position, Cube cube)
+    {
+        if (cube != null)
+        {
+            _ranking += cube.GetCubeData().GetPersistentData().robotRating;
+            NotifyRanking();
+        }
+    }
+
+    void OnCubeRemoved(Byte3 position, Cube cube)
+    {
+        if (cube != null)
+        {
+            _ranking -= cube.GetCubeData().GetPersistentData().robotRating;
+            NotifyRanking();
+        }
+    }
+
+    uint GetDivision()
+    {
+        if (_tierRankings == null || _tierRankings.Count == 0)
+        {
+            return 0;
+        }
+        for (int i = 0; i < _tierRankings.Count; i++)
+        {
+            if (_ranking <= _tierRankings[i])
+            {
+                return (uint)(i + 1);
+            }
+        }
+        return (uint)_tierRankings.Count;
+    }
+
+    void NotifyRanking()
+    {
+        _onRankingUpdated(_ranking, GetDivision());
+    }
+}

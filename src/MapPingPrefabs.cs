@@ -1,0 +1,16 @@
+/*
+ * The world marker prefabs of the map pings, set on the HUD, one for each ping type in the
+ * order of PingType.
+ */
+using Svelto.ES.Legacy;
+using UnityEngine;
+
+public sealed class MapPingPrefabs : MonoBehaviour, sg, IComponent
+{
+    public GameObject[] pingPrefabs = new GameObject[0];
+
+    public GameObject GetPingPrefabOfType(Simulation.PingType pingType)
+    {
+        return pingPrefabs[(int)pingType];
+    }
+}

@@ -1,0 +1,164 @@
+/*
+ * The mothership scene: the mothership context and the views its code is handed.
+ */
+using Mothership;
+using UnityEngine;
+
+public static partial class SceneTable
+{
+    static partial void RegisterMothership()
+    {
+        EngineHost.RegisterScene(LoadingSequence.LevelSceneName, BuildMothership);
+        SceneTable.Starts["mothership"] = LoadingSequence.LevelSceneName;
+    }
+
+    /* The mothership context with the views the mothership's code is handed: the top bar with its
+       screen buttons, the pause menu, the welcome screen, the garage view with its slot templates,
+       the hangar props, the garage camera with its limits, the info dialogue and the prefabs the code builds by name (the loading
+       screens and the error dialogue), registered through the LoadingScreenSelector. */
+    static void BuildMothership()
+    {
+        GameObject root = new GameObject("Mothership");
+        root.AddComponent<MothershipContext>();
+
+        GameObject prefabs = Child(root, "Prefabs");
+        LoadingScreenSelector selector = prefabs.AddComponent<LoadingScreenSelector>();
+        GameObject startLoading = Child(prefabs, StringResolver.ResolveString(85315268));
+        GameObject spinner = Child(prefabs, StringResolver.ResolveString(85320435));
+        GenericLoadingScreen spinnerScreen = spinner.AddComponent<GenericLoadingScreen>();
+        spinnerScreen.label = Child(spinner, "Label").AddComponent<UILabel>();
+        spinnerScreen.slider = Child(spinner, "Slider").AddComponent<UISlider>();
+        GameObject errorDialog = Child(prefabs, StringResolver.ResolveString(85312979));
+        GenericErrorDialogue errorDialogue = errorDialog.AddComponent<GenericErrorDialogue>();
+        errorDialogue.headerLabel = Child(errorDialog, "Header").AddComponent<UILabel>();
+        errorDialogue.bodyLabel = Child(errorDialog, "Body").AddComponent<UILabel>();
+        errorDialogue.okButtonLabel = Child(Button(errorDialog, "OkButton", errorDialogue.OnOkClicked).gameObject, "Label").AddComponent<UILabel>();
+        errorDialogue.cancelButton = Button(errorDialog, "CancelButton", errorDialogue.OnCancelClicked).gameObject;
+        errorDialogue.cancelButtonLabel = Child(errorDialogue.cancelButton, "Label").AddComponent<UILabel>();
+        selector.loadingScreens = new GameObject[] { startLoading, spinner, errorDialog };
+        startLoading.SetActive(false);
+        spinner.SetActive(false);
+        errorDialog.SetActive(false);
+
+        GameObject topBarObject = Child(root, "TopBar");
+        topBarObject.AddComponent<Animation>();
+        TopBar topBar = topBarObject.AddComponent<TopBar>();
+        topBar.menuTab = Child(topBarObject, "MenuTab").AddComponent<UIPanel>();
+        topBar.buttonBar = Child(topBarObject, "ButtonBar").AddComponent<UIPanel>();
+        topBar.toggleButtonGroup = topBar.buttonBar.transform;
+        topBar.testZoneButton = ScreenButton(topBar.buttonBar.gameObject, "TestZoneButton", GuiScreens.TestMode);
+        topBar.cubeSelectorButton = ScreenButton(topBar.buttonBar.gameObject, "CubeSelectorButton", GuiScreens.CubeSelector);
+        topBar.cubeDepotButton = ScreenButton(topBar.buttonBar.gameObject, "CubeDepotButton", GuiScreens.CubeDepot);
+        topBar.techTreeButton = ScreenButton(topBar.buttonBar.gameObject, "TechTreeButton", GuiScreens.TechTree);
+        topBar.socialButton = ScreenButton(topBar.buttonBar.gameObject, "SocialButton", GuiScreens.Social);
+        topBar.premiumButton = ScreenButton(topBar.buttonBar.gameObject, "PremiumButton", GuiScreens.BuyPremium);
+        topBar.galaxyCashButton = ScreenButton(topBar.buttonBar.gameObject, "GalaxyCashButton", GuiScreens.GalaxyCash);
+        topBar.shopButton = ScreenButton(topBar.buttonBar.gameObject, "ShopButton", GuiScreens.RobotShop);
+        topBar.newShopButton = ScreenButton(topBar.buttonBar.gameObject, "NewShopButton", GuiScreens.RobotShop);
+        topBar.buildButton = ScreenButton(topBar.buttonBar.gameObject, "BuildButton", GuiScreens.BuildMode);
+        topBar.buildButton.AddComponent<UIButton>();
+        topBar.fightButton = ScreenButton(topBar.buttonBar.gameObject, "FightButton", GuiScreens.EnterPlanetDialogue);
+        topBar.driveButton = ScreenButton(topBar.buttonBar.gameObject, "DriveButton", GuiScreens.Garage);
+        topBar.playerStatsButton = ScreenButton(topBar.buttonBar.gameObject, "PlayerStatsButton", GuiScreens.PlayerStatsScreen);
+        topBar.leagueActiveButton = ScreenButton(topBar.buttonBar.gameObject, "LeagueActiveButton", GuiScreens.LeagueScreen);
+        topBar.leagueInactiveButton = Child(topBar.buttonBar.gameObject, "LeagueInactiveButton");
+        topBar.settingsButton = Child(topBarObject, "SettingsButton").AddComponent<UIPanel>();
+        ScreenButton(topBar.settingsButton.gameObject, "PauseButton", GuiScreens.PauseMenu);
+
+        GameObject pauseObject = Child(root, "PauseMenu");
+        PauseMenuWidgetMothership pauseMenu = pauseObject.AddComponent<PauseMenuWidgetMothership>();
+        pauseMenu.confirmQuitDialog = Child(pauseObject, "ConfirmQuitDialog");
+
+        Child(root, "WelcomeScreen").AddComponent<WelcomeScreen>();
+
+        GameObject garageObject = Child(root, "Garage");
+        garageObject.AddComponent<UIToggleLabelGroup>();
+        GarageView garage = garageObject.AddComponent<GarageView>();
+        garage.garageSlotRoot = Child(garageObject, "Slots");
+        garage.garageSlotObject = Slot(garage.garageSlotRoot, "GarageSlot", garageObject.transform);
+        garage.rentalSlotObject = Slot(garage.garageSlotRoot, "RentalSlot", garageObject.transform);
+        garage.buyRentalSlotObject = Child(garage.garageSlotRoot, "BuyRentalSlot");
+        RandomRentalSlot rentalOffer = garage.buyRentalSlotObject.AddComponent<RandomRentalSlot>();
+        rentalOffer.nameLabel = Child(garage.buyRentalSlotObject, "Name").AddComponent<UILabel>();
+        rentalOffer.rentalPriceLabels = new UILabel[] { Child(garage.buyRentalSlotObject, "Price").AddComponent<UILabel>() };
+        rentalOffer.thumbnail = Child(garage.buyRentalSlotObject, "Thumbnail").AddComponent<UITexture>();
+        garage.buyNewGarageSlotObject = Child(garage.garageSlotRoot, "BuyGarageSlot");
+        garage.buyNewGarageSlotObject.AddComponent<NewGarageButton>().newGaragePriceLabel = new UILabel[] { Child(garage.buyNewGarageSlotObject, "Price").AddComponent<UILabel>() };
+        garage.dismantleBtn = Child(garageObject, "DismantleButton");
+        garage.renewRobotBtn = Child(garageObject, "RenewRobotButton");
+        garage.buyRobotBtn = Child(garageObject, "BuyRobotButton");
+        garage.deleteRentalBtn = Child(garageObject, "DeleteRentalButton");
+        garage.confirmDialog = Child(garageObject, "ConfirmDialog").AddComponent<UIPanel>();
+        garage.notEnoughMoneyDialog = Child(garageObject, "NotEnoughMoneyDialog").AddComponent<UIPanel>();
+        garage.garageSlotCostLabel = Child(garage.confirmDialog.gameObject, "Cost").AddComponent<UILabel>();
+        garage.currentGarageNameLabel = Child(garageObject, "RobotName").AddComponent<UILabel>();
+        garage.currentRobotRatingLabel = Child(garageObject, "RobotRating").AddComponent<UILabel>();
+        garage.currentNumberCubesLabel = Child(garageObject, "NumberCubes").AddComponent<UILabel>();
+        garage.countdownLabel = Child(garageObject, "RentalCountdown").AddComponent<UILabel>();
+        garage.bayNumberLabel = Child(garageObject, "BayNumber").AddComponent<UILabel>();
+        GameObject nameInput = Child(garageObject, "RobotNameInput");
+        garage.robotNameInput = nameInput.AddComponent<UIInput>();
+        garage.robotNameInput.label = Child(nameInput, "Label").AddComponent<UILabel>();
+        nameInput.AddComponent<UIEventListener>();
+        nameInput.AddComponent<UIButton>();
+        EventDelegate.Add(garage.robotNameInput.onSubmit, garage.OnRobotNameChange);
+        garage._slider = Child(garageObject, "Slider").AddComponent<UISlider>();
+        garage._sliderPanel = garage._slider.gameObject.AddComponent<UISliderPanelMover>();
+        garage._sliderPanel.slider = garage._slider;
+
+        GameObject hangar = Child(root, "Hangar");
+        MothershipPropActivator props = hangar.AddComponent<MothershipPropActivator>();
+        props.garageProp = Child(hangar, "GarageProp");
+        props.ownedBayProp = Child(props.garageProp, "OwnedBay");
+        props.rentalBayProp = Child(props.garageProp, "RentalBay");
+        props.garageNameLabel = Child(props.garageProp, "NamePlate").AddComponent<UILabel>();
+        props.bayNumberLabel = Child(props.garageProp, "BayNumber").AddComponent<UILabel>();
+        props.robotShopProp = Child(hangar, "RobotShopProp");
+        props.robotShopPremiumSign = Child(props.robotShopProp, "PremiumSign");
+        props.robotShopNameLabel = Child(props.robotShopProp, "NamePlate").AddComponent<UILabel>();
+        props.robotShopProp.SetActive(false);
+
+        GameObject garageCamera = Child(root, "Main Camera");
+        garageCamera.tag = "MainCamera";
+        garageCamera.AddComponent<Camera>();
+        garageCamera.AddComponent<CameraPreviewView>();
+
+        GameObject info = Child(root, "InfoDialogue");
+        GenericInfoDialogue infoDialogue = info.AddComponent<GenericInfoDialogue>();
+        infoDialogue.headerLabel = Child(info, "Header").AddComponent<UILabel>();
+        infoDialogue.bodyLabel = Child(info, "Body").AddComponent<UILabel>();
+        infoDialogue.okButtonLabel = Child(Button(info, "OkButton", infoDialogue.OnOkClicked).gameObject, "Label").AddComponent<UILabel>();
+        infoDialogue.cancelButton = Button(info, "CancelButton", infoDialogue.OnCancelClicked).gameObject;
+        infoDialogue.cancelButtonLabel = Child(infoDialogue.cancelButton, "Label").AddComponent<UILabel>();
+    }
+
+    /* A button that opens (or toggles) a screen, as the top bar's buttons do. */
+    static GameObject ScreenButton(GameObject parent, string name, GuiScreens screen)
+    {
+        GameObject button = Child(parent, name);
+        UIDisplayScreenListener listener = button.AddComponent<UIDisplayScreenListener>();
+        listener.screenToDisplay = screen;
+        listener.inputType = GuiInputType.Toggle;
+        return button;
+    }
+
+    /* A slot template of the garage's slot bar; its button sends its place in the bar to the view. */
+    static GameObject Slot(GameObject parent, string name, Transform view)
+    {
+        GameObject slotObject = Child(parent, name);
+        GarageSlot slot = slotObject.AddComponent<GarageSlot>();
+        slot.buttonBroadcaster = slotObject.AddComponent<UIButtonBroadcasterUInt>();
+        slot.buttonBroadcaster.listener = view;
+        slot.bigLabel = Child(slotObject, "BigLabel").AddComponent<UILabel>();
+        slot.smallLabel = Child(slotObject, "SmallLabel").AddComponent<UILabel>();
+        slot.bigLabelTitle = Child(slotObject, "BigLabelTitle").AddComponent<UILabel>();
+        slot.smallLabelTitle = Child(slotObject, "SmallLabelTitle").AddComponent<UILabel>();
+        slot.robotNameLabel = Child(slotObject, "RobotName").AddComponent<UILabel>();
+        slot.bigx2Label = Child(slotObject, "BigX2").AddComponent<UILabel>();
+        slot.smallx2Label = Child(slotObject, "SmallX2").AddComponent<UILabel>();
+        slot.robotRankingLabel = Child(slotObject, "RobotRanking").AddComponent<UILabel>();
+        slot.robotRankingRolloverLabel = Child(slotObject, "RobotRankingRollover").AddComponent<UILabel>();
+        slot.thumbnail = Child(slotObject, "Thumbnail").AddComponent<UITexture>();
+        return slotObject;
+    }
+}

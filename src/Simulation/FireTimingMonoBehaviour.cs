@@ -1,0 +1,40 @@
+/*
+ * Sits on a machine with weapons and holds the controller that times their firing: it hands the
+ * controller the services it needs (the rail gun sounds, the lobby countdown, the charge ticker,
+ * the player's slot) and runs it once a frame with the machine.
+ */
+using Svelto.IoC;
+using UnityEngine;
+
+namespace Simulation
+{
+    internal sealed class FireTimingMonoBehaviour : MonoBehaviour
+    {
+        public ControllerBase fireTiming;
+
+        [Inject]
+        internal RailGunSoundPlayer arkq { get; set; }
+
+        [Inject]
+        internal LobbyStartTimer arkr { get; set; }
+
+        [Inject]
+        internal TargetAssignments arkt { get; set; }
+
+        [Inject]
+        internal DelayedEventTicker arku { get; set; }
+
+        public ControllerBase akpe
+        {
+            get { return fireTiming; }
+        }
+
+        private void Update()
+        {
+            if (fireTiming != null)
+            {
+                fireTiming.__n4a35906e29d6d18c8e82ff30(gameObject);
+            }
+        }
+    }
+}

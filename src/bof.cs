@@ -1,0 +1,9 @@
+/*
+ * The ping type the player chose on the ping selector, or UNKNOWN when none is chosen.
+ */
+using Svelto.ES.Legacy;
+
+internal interface bof : IComponent
+{
+    Simulation.PingType GetSelectedPingType();
+}
