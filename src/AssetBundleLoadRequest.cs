@@ -8,7 +8,7 @@ using Console = Utility.Console;
 /// <summary>
 /// アセットバンドルのロードタスク
 /// </summary>
-class AssetBundleLoadRequest : IServiceRequest<string>, IAnswerOnComplete<AssetBundle>, wr, IServiceRequest, IAbstractTask, ITask
+class AssetBundleLoadRequest : IServiceRequest<string>, IAnswerOnComplete<AssetBundle>, AssetBundleLoader, IServiceRequest, IAbstractTask, ITask
 {
     string url;
     IServiceAnswer<AssetBundle> answerCallback;

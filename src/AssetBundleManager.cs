@@ -115,7 +115,7 @@ public sealed class AssetBundleManager
             {
                 // The path is basePath plus a fixed folder, the bundle name and a fixed suffix.
                 var task = assetBundleLoader.Create<AssetBundleLoader, string>(basePath + StringResolver.ResolveString(85322981) + assetData.assetName + StringResolver.ResolveString(85322894)).
-                    SetAnswer<AssetBundle>(new ServiceAnswer<AssetBundle>(assetAction, callbackOnServicesCompleted)) as ITask;
+                    SetAnswer(new ServiceAnswer<AssetBundle>(assetAction, callbackOnServicesCompleted)) as ITask;
 
                 tasks.Add(task);
             }
@@ -137,7 +137,7 @@ public sealed class AssetBundleManager
                 AddAssetBundleToTask(ref tasks, level + StringResolver.ResolveString(85322937), callbackOnServicesCompleted, true);
 
             var task = assetBundleLoader.Create<AssetBundleLoader, string>(basePath + StringResolver.ResolveString(85322981) + level + StringResolver.ResolveString(85322894)).
-                SetAnswer<AssetBundle>(new ServiceAnswer<AssetBundle>(action, callbackOnServicesCompleted)) as ITask;
+                SetAnswer(new ServiceAnswer<AssetBundle>(action, callbackOnServicesCompleted)) as ITask;
 
             tasks.Add(task);
 

@@ -120,8 +120,8 @@ internal interface ShieldComponent
 
 internal struct TypeModifier
 {
-    public ModifierKind Kind;
-    public int Value;
+    public ModifierKind typeQualifier;
+    public int rank;
 }
 
 internal struct FireRequest

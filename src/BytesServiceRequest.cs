@@ -23,7 +23,7 @@ internal sealed class BytesServiceRequest :
 
     public void Execute()
     {
-        AssetCache.parseXMLpayload = hordeXML;
+        AssetCache.cachedBytesA = hordeXML;
         if (answer.succeed != null)
             answer.succeed();
     }

@@ -7,7 +7,7 @@ internal sealed class ClientDisconnectComponent : ComponentBase, IInputComponent
     [Inject]
     public IEntitySystemContext EntityContext { private get; set; }
 
-    public void OnConnectionChanged(bool enabled)
+    public void SetLocked(bool enabled)
     {
         if (enabled)
         {

@@ -18,7 +18,7 @@ internal class ConnectionStatusReporter : IConnectionStatusHandlerClient, INetwo
 		NotifyConnectedToServer();
 
 		EnemySpottedEvent msg = new EnemySpottedEvent(255);
-		eventProvider.SendToPlayer(NetworkEvents.NetworkEvent.OnConnectedToRoom, 255, msg);
+		eventProvider.SendToClient(NetworkEvents.NetworkEvent.OnConnectedToRoom, 255, msg);
 	}
 
 	public void Disconnect()

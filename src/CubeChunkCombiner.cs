@@ -6,9 +6,9 @@ using Svelto.DataStructures;
 using UnityEngine;
 
 internal sealed partial class CubeChunkCombiner {
-    private static UnityEngine.Material forgeMaterial = (UnityEngine.Material)UnityEngine.Resources.Load(StringResolver.ResolveString(85280047));
-    private static UnityEngine.Material forgeChunkMaterial = (UnityEngine.Material)UnityEngine.Resources.Load(StringResolver.ResolveString(85280214));
-    private static UnityEngine.Material defaultMaterial = (UnityEngine.Material)UnityEngine.Resources.Load(StringResolver.ResolveString(85280240));
+    private static UnityEngine.Material forgeMaterial = (UnityEngine.Material)UnityEngine.Resources.Load(StringResolver.ResolveString(85280047), typeof(UnityEngine.Material));
+    private static UnityEngine.Material forgeChunkMaterial = (UnityEngine.Material)UnityEngine.Resources.Load(StringResolver.ResolveString(85280214), typeof(UnityEngine.Material));
+    private static UnityEngine.Material defaultMaterial = (UnityEngine.Material)UnityEngine.Resources.Load(StringResolver.ResolveString(85280240), typeof(UnityEngine.Material));
     private static UnityEngine.Shader firstReplacementShader = UnityEngine.Shader.Find(StringResolver.ResolveString(85280145));
     private static UnityEngine.Shader secondReplacementShader = UnityEngine.Shader.Find(StringResolver.ResolveString(85280160));
     private static Dictionary<int, List<CombinedPart>> partsCache = new Dictionary<int, List<CombinedPart>>();

@@ -220,7 +220,7 @@ internal sealed class CubeSaleController : ComponentBase2
 
 	private void SendTransaction(System.Action onSuccess, Dictionary<uint, uint> transaction)
 	{
-		this.loadingScreen = this.GameObjectFactory.Build("spinnerLoading");
+		this.loadingScreen = this.GameObjectFactory.Build(StringResolver.ResolveString(85320435));
 		this.loadingScreen.name = StringResolver.ResolveString(85315239);
 		this.loadingScreen.SetActive(true);
 		this.loadingScreen.GetComponent<GenericLoadingScreen>().text = LocalizedStringTable<LocalizationTable>.GetInstance().Localize("LOC_SP_LOADING_01");
@@ -272,7 +272,7 @@ internal sealed class CubeSaleController : ComponentBase2
 		UnityEngine.Object.Destroy(this.loadingScreen);
 		ErrorWindow.ShowErrorWindow(new GenericErrorData(errorBehaviour.errorTitle, errorBehaviour.errorBody, dialogueTitle, errorBehaviour.alternativeText, delegate
 		{
-			this.loadingScreen = this.GameObjectFactory.Build("spinnerLoading");
+			this.loadingScreen = this.GameObjectFactory.Build(StringResolver.ResolveString(85320435));
 			this.loadingScreen.name = StringResolver.ResolveString(85315298);
 			this.loadingScreen.SetActive(true);
 			this.loadingScreen.GetComponent<GenericLoadingScreen>().text = LocalizedStringTable<LocalizationTable>.GetInstance().Localize("LOC_SP_LOADING_01");

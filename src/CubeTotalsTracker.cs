@@ -3,7 +3,8 @@
  * are added and removed, and worked out again from all the cubes in the robot when a robot has
  * been loaded (the loading adds its cubes without events). Its division is the 1-based tier whose
  * ranking bound (the tier data's first list) the ranking does not pass, the last tier when it
- * passes them all, 0 until the tier data has loaded. Listeners hear both whenever either changes.
+ * passes them all, 0 until the tier data has loaded. Listeners hear both whenever the ranking is
+ * worked out or changes (not when the tier data loads: the garage's slots may not be loaded then).
  */
 using System;
 using System.Collections.Generic;
@@ -63,7 +64,6 @@ internal sealed class CubeTotalsTracker : IAdvancementController, IWaitForFramew
     void OnTierDataLoaded(List<float> tierRankings, List<uint> cpuMin, List<uint> cpuMax, List<string> tierNames)
     {
         _tierRankings = tierRankings;
-        NotifyRanking();
     }
 
     void OnCubeAdded(Byte3 position, Cube cube)

@@ -2,7 +2,9 @@
  * The cube types the game offers, as the cube catalog reads them: id, name, sprite, category,
  * weapon category, CPU rating, health, and whether the type is a pilot seat. Every type fills one
  * cell and connects to its neighbours through all six faces. Its prefab is the placeholder of its
- * name, with the scripts every garage cube carries (its colour updater and collision check).
+ * name, with the scripts every garage cube carries (its colour updater and collision check) and
+ * the mesh that a battle's chunk combiner merges (and, but for chassis cubes, the darkener that
+ * shows a battle's damage).
  */
 using UnityEngine;
 
@@ -44,6 +46,12 @@ internal static class CubeTypeList
         {
             type.prefab.AddComponent<CubeColorUpdater>();
             type.prefab.AddComponent<Mothership.CubeCollisionCheck>();
+            type.prefab.AddComponent<MeshFilter>();
+            type.prefab.AddComponent<MeshRenderer>();
+            if (category != CubeCategory.Chassis)
+            {
+                type.prefab.AddComponent<MachinePartDarkener>();
+            }
         }
         return type;
     }

@@ -39,7 +39,7 @@ public sealed class DebugTestConnectionPoints : MonoBehaviour
       }
       else
       {
-        targetType = LayerTargetResolver.LayerToTargetType(this.ourTransform.gameObject.layer);
+        targetType = TargetTypeUtility.FromLayer(this.ourTransform.gameObject.layer);
       }
       // Converts the world position to a voxel coordinate to find the cube in the grid.
       Int3 position = VoxelMath.ToVoxelCoordinate(current, targetType);

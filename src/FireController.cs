@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-internal class FireController : ControllerBase
+internal class FireController : ControllerBase, SceneEvents
 {
 	private enum FireState
 	{
@@ -35,6 +35,11 @@ internal class FireController : ControllerBase
 	private Action onFirstAdded = delegate
 	{
 	};
+
+	public void AddOnEnded(Action listener)
+	{
+		RegisterAllRemovedCallback(listener);
+	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
 	public void RegisterAllRemovedCallback(Action callback)

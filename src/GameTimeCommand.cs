@@ -27,6 +27,6 @@ internal sealed class GameTimeCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        EventSink.Dispatch(NetworkEvents.NetworkEvent.CurrentGameTime, new GameTimeData(serverTime));
+        EventSink.Broadcast(NetworkEvents.NetworkEvent.CurrentGameTime, new GameTimeData(serverTime));
     }
 }

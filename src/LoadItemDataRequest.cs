@@ -84,6 +84,10 @@ sealed class LoadItemDataRequest : BaseService, IServiceRequest<uint>, IAnswerOn
         ItemData3 itemData = new ItemData3();
         byte[] data = message.GetByteArray(0);
         itemData.data = data;
+        if (SessionState2.ItemDataCache == null)
+        {
+            SessionState2.ItemDataCache = new System.Collections.Generic.Dictionary<uint, byte[]>();
+        }
         if (!SessionState2.ItemDataCache.ContainsKey(GetItemId()))
         {
             SessionState2.ItemDataCache.Add(GetItemId(), data);

@@ -26,7 +26,7 @@ internal sealed class LoadItemDataService : BaseService, IAnswerOnComplete<Sessi
 
     public IServiceRequest SetAnswer(IServiceAnswer<SessionHolder> answer)
     {
-        this._answer = (IServiceAnswer)answer;
+        this._answer = answer;
         return (IServiceRequest)this;
     }
 

@@ -1,7 +1,7 @@
 /*
  * The local player's machine was given its spawn point: registers the machine built for the
- * local player under the id the game server gave it, on the local player's team, and places it
- * at the spawn point.
+ * local player under the id the game server gave it, on the local player's team, tells the
+ * listeners of spawned machines, and places it at the spawn point.
  */
 using Svelto.Command;
 using Svelto.IoC;
@@ -31,6 +31,7 @@ internal sealed class MachineSpawnedCommand : MachineSpawner2, ICommand, IInject
         WeaponTargetingData secondary = Machines.FindSecondaryByName(playerName);
 
         RegisterRemoteMachine(playerId, GameTime.zrm(), primary, secondary, playerName, _parameters.health);
+        ReplicationSender.RaiseStatusChanged(new CubeViewInfo(playerId, playerName, GameTime.zrm(), true, primary));
 
         Spawner.StartSpawn(new MachineTransformMessage(_parameters.position, _parameters.rotation, playerId));
     }

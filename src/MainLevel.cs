@@ -284,6 +284,8 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         container.Bind<IShowNewShopButton>().AsSingle<RobotShopScreen>();
 
+        container.Bind<IShowPremiumButton>().AsSingle<StatsScreen>();
+
         container.BindSelf<PremiumTimer>();
 
         container.BindSelf<BattleLauncher>();

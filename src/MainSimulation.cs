@@ -125,6 +125,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
         container.BindSelf<DamageBuilder>();
         container.BindSelf<TimedEffectScheduler>();
         container.BindSelf<PremiumTimer>();
+        container.Bind<Mothership.IWallet>().AsSingle<Wallet>();
         container.BindSelf<CharacterInputComponent2>();
         container.BindSelf<MachineSpawner>();
         container.BindSelf<AppFlags>();
@@ -180,6 +181,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
         container.BindSelf<AlignmentRectifierPresenter>();
         container.BindSelf<ComponentResolver>();
         container.BindSelf<LobbySessionPresenter>();
+        container.Bind<ChatController>().AsSingle<ChatController>(new ChatController(ConfigKind.Battle));
         container.BindSelf<OverclockerLevelRepository>();
         container.BindSelf<OverclockService>();
         container.BindSelf<PlayerPowerTracker>();
@@ -360,6 +362,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
         container.Build<KillBonusHandler>();
         container.Build<MachineBuilder>();
         container.Build<MachineHealthVisualizer>();
+        container.Build<MachineDestructionEffects>();
         container.Build<DamageBuilder>();
         container.Build<ResourceWarningHandler>();
         container.Build<StatsBuilder>();

@@ -158,6 +158,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
         container.BindSelf<RemoteInputDispatcher>();
         container.BindSelf<ChatScreen>();
         container.BindSelf<ChatNetworkService>();
+        container.Bind<IInputCharacterObserver>().AsSingle<CharacterInputComponent5>();
 
         // The handler is created directly, then injected so its dependencies are filled. Only
         // after that is it registered for the framework initialization callback. The field keeps
@@ -177,6 +178,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
     {
         container.Bind<INetworkEventHandler>().AsSingle<LobbyRequestHandler>();
         container.Bind<IServerTimeClient>().AsSingle<ServerTimeClient>();
+        container.Bind<SpawnPointProvider>().AsSingle<SpawnPointSelector>();
         container.BindSelf<LobbyPlayerListPresenter>();
 
         // Pit matches resolve GameStateHolder2 to WorldSwitchBinder, and all other modes use the

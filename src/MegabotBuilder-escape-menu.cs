@@ -1,6 +1,6 @@
 /// <summary>
 /// Holds menu label strings as static fields, filled once when the class initializes; all but
-/// TextKey2 come from StringResolver by numeric ID.
+/// TextKey2 and LOGIN come from StringResolver by numeric ID.
 /// </summary>
 internal sealed class UiEvents
 {
@@ -11,4 +11,5 @@ internal sealed class UiEvents
     public static string TextKey5 = StringResolver.ResolveString(85282098);
     public static string TextKey6 = StringResolver.ResolveString(85282084);
     public static string TextKey7 = StringResolver.ResolveString(85282249);
+    public static string LOGIN = "LOGIN";
 }

@@ -318,9 +318,9 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 
 					float dist = Vector3.SqrMagnitude(c2Trans.position - Transforms.Get(TargetType.Player, player1Index).position);
 
+					HashSet<int> listOfPlayersInRange;
 					if (dist < 50f * 50f)
 					{
-						HashSet<int> listOfPlayersInRange;
 
 						if ((!_closebyPlayers.TryGetValue(player2, out listOfPlayersInRange) || listOfPlayersInRange.Count == 0))
 						{

@@ -30,6 +30,6 @@ internal sealed class RailGunStateCommand2 : ICommand, IInjectableCommand
 	public void Execute()
 	{
 		hf value = new hf(this.stateData.fby, this.stateData.fbz, this.stateData.fca, this.stateData.fcb);
-		this.NetworkSender.__nf689ef0cc8513d45b9a8a092(NetworkEvent.RailGunState, this.stateData.acnp, value);
+		this.NetworkSender.SendToPeer(NetworkEvent.RailGunState, this.stateData.SequenceId, value);
 	}
 }

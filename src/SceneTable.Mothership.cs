@@ -14,11 +14,12 @@ public static partial class SceneTable
 
     /* The mothership context with the views the mothership's code is handed: the top bar with its
        screen buttons, the pause menu, the welcome screen, the garage view with its slot templates,
-       the hangar props, the garage camera with its limits, the info dialogue and the prefabs the code builds by name (the loading
+       the hangar props, the robot upload button and dialogue, the garage camera with its limits, the info dialogue and the prefabs the code builds by name (the loading
        screens and the error dialogue), registered through the LoadingScreenSelector. */
     static void BuildMothership()
     {
         GameObject root = new GameObject("Mothership");
+        InputManager(root);
         root.AddComponent<MothershipContext>();
 
         GameObject prefabs = Child(root, "Prefabs");
@@ -118,6 +119,18 @@ public static partial class SceneTable
         props.robotShopNameLabel = Child(props.robotShopProp, "NamePlate").AddComponent<UILabel>();
         props.robotShopProp.SetActive(false);
 
+        GameObject upload = Child(root, "RobotUpload");
+        upload.AddComponent<TriggerUploadView>().button = Child(upload, "UploadButton").AddComponent<UIButton>();
+        GameObject submissionObject = Child(upload, "SubmissionDialog");
+        RobotSubmissionView submission = submissionObject.AddComponent<RobotSubmissionView>();
+        submission.nameInput = Child(submissionObject, "NameInput").AddComponent<UIInput>();
+        submission.descriptionInput = Child(submissionObject, "DescriptionInput").AddComponent<UIInput>();
+        submission.thumbnail = Child(submissionObject, "Thumbnail").AddComponent<UITexture>();
+        submission.firstTierValueLabel = Child(submissionObject, "FirstTierValue").AddComponent<UILabel>();
+        submission.secondTierValueLabel = Child(submissionObject, "SecondTierValue").AddComponent<UILabel>();
+        submission.costLabel = Child(submissionObject, "Cost").AddComponent<UILabel>();
+        submission.confirmButton = Child(submissionObject, "ConfirmButton").AddComponent<UIButton>();
+
         GameObject garageCamera = Child(root, "Main Camera");
         garageCamera.tag = "MainCamera";
         garageCamera.AddComponent<Camera>();
@@ -130,6 +143,10 @@ public static partial class SceneTable
         infoDialogue.okButtonLabel = Child(Button(info, "OkButton", infoDialogue.OnOkClicked).gameObject, "Label").AddComponent<UILabel>();
         infoDialogue.cancelButton = Button(info, "CancelButton", infoDialogue.OnCancelClicked).gameObject;
         infoDialogue.cancelButtonLabel = Child(infoDialogue.cancelButton, "Label").AddComponent<UILabel>();
+
+        BuildShops(root);
+        BuildSettings(root);
+        BuildBuildMode(root);
     }
 
     /* A button that opens (or toggles) a screen, as the top bar's buttons do. */
@@ -142,7 +159,8 @@ public static partial class SceneTable
         return button;
     }
 
-    /* A slot template of the garage's slot bar; its button sends its place in the bar to the view. */
+    /* A slot template of the garage's slot bar; its button sends its place in the bar to the view,
+       its toggle shows it selected. */
     static GameObject Slot(GameObject parent, string name, Transform view)
     {
         GameObject slotObject = Child(parent, name);
@@ -159,6 +177,9 @@ public static partial class SceneTable
         slot.robotRankingLabel = Child(slotObject, "RobotRanking").AddComponent<UILabel>();
         slot.robotRankingRolloverLabel = Child(slotObject, "RobotRankingRollover").AddComponent<UILabel>();
         slot.thumbnail = Child(slotObject, "Thumbnail").AddComponent<UITexture>();
+        UIToggleButtonBroadcaster toggle = Child(slotObject, "Toggle").AddComponent<UIToggleButtonBroadcaster>();
+        toggle.toggleObject = Child(toggle.gameObject, "Selected");
+        toggle.gameObject.AddComponent<UIButton>().tweenTarget = toggle.toggleObject;
         return slotObject;
     }
 }

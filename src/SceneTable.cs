@@ -25,6 +25,12 @@ public static partial class SceneTable
 
     static partial void RegisterBattles();
 
+    /* The input manager of the scenes that read input, with the one player the code reads. */
+    static void InputManager(GameObject root)
+    {
+        Child(root, "Rewired Input Manager").AddComponent<Rewired.InputManager>().userData.players.Add(new Rewired.Player(0, "Player0"));
+    }
+
     static GameObject Child(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);

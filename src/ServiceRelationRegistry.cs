@@ -4,7 +4,7 @@
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 
-internal sealed class ServiceRelationRegistry : BattleStatsServices
+internal sealed class ServiceRelationRegistry : BattleStatsServices, IServiceRequestFactory
 {
     [Inject]
     internal IServiceRequestFactory RequestFactory { private get; set; }

@@ -1,14 +1,21 @@
 /*
- * Builds the handler of a server event listener of the context, of the handler class asked for,
- * and gives it the subscriber's callback.
+ * Builds the handler of a server event listener of the context, of the handler class asked for
+ * (or the class behind a listener contract asked for), and gives it the subscriber's callback.
  */
 using System;
+using System.Collections.Generic;
 
 internal sealed class SettingsStore : ISettingsStore
 {
+    static readonly Dictionary<Type, Type> handlerClasses = new Dictionary<Type, Type>
+    {
+        { typeof(DevMessageKind), typeof(StringEventReceiver) },
+    };
+
     public Handler Create<Handler, CallBackArg>(Action<CallBackArg> callback) where Handler : ICallbackListener<CallBackArg>
     {
-        Handler handler = (Handler)Activator.CreateInstance(typeof(Handler), true);
+        Type handlerClass;
+        Handler handler = (Handler)Activator.CreateInstance(handlerClasses.TryGetValue(typeof(Handler), out handlerClass) ? handlerClass : typeof(Handler), true);
         handler.SetCallback(callback);
         return handler;
     }

@@ -80,7 +80,7 @@ internal sealed class SpawnPlayerCommand : ICommand
         this.PlayerState.SetExtra(TargetType.Player, this._playerId, weaponIndex);
         this.PlayerNames.Register(this._playerId, this._playerName);
         this.NameTags.SetName(this._playerId, this._playerName);
-        this.Health.Initialize(this._playerId, 0);
+        this.Health.AddCount(this._playerId, 0);
         this.Teams.AddTarget(TargetType.Player, this._playerId, this._teamId);
         this.Visibility.Register(TargetType.Player, this._playerId);
         MaterialTinting.ApplyHighlight(true, this._targetingData.weaponObject);

@@ -26,7 +26,7 @@ internal sealed class SteamPurchaseFlow
 
     public void StartPurchase()
     {
-        this.loadingScreen = GameObjectFactory.Build("spinnerLoading");
+        this.loadingScreen = GameObjectFactory.Build(StringResolver.ResolveString(85320435));
         this.loadingScreen.GetComponent<GenericLoadingScreen>().text = LocalizedStringTable<LocalizationTable>.GetInstance().Localize(StringResolver.ResolveString(85274377));
         this.loadingScreen.gameObject.SetActive(true);
         bool steamEnabled = SteamManager.Instance().IsReady();

@@ -12,11 +12,8 @@ internal sealed class TextValue : SerializableBase
         this._message = value;
     }
 
-    public override ComponentKind Kind
+    public override ComponentKind GetKind()
     {
-        get
-        {
-            return ComponentKind.Text;
-        }
+        return ComponentKind.Text;
     }
 }

@@ -12,7 +12,7 @@ internal sealed class WeaponTargetingData
     public ChunkStorage targetSelector;
     public ControllerBase ammoSource;
     public UnityEngine.Transform aimPivot;
-    public System.Action<bool, bool> stateChanged;
+    public System.Action<bool, bool> stateChanged = delegate { };
     public bool isFiring;
     public UnityEngine.Renderer[] renderers;
     public MachineSetupData hitHistory = new MachineSetupData();

@@ -5,8 +5,8 @@ using Svelto.ES.Legacy;
 
 namespace Simulation
 {
-    public interface ICamPingIndicatorSpawnerComponent : IComponent
+    internal interface ICamPingIndicatorSpawnerComponent : IComponent
     {
-        void SpawnCamPingIndicator(MapPingBehaviour targetPing, PingType mapPingType);
+        void SpawnCamPingIndicator(MapPingComponent targetPing, PingType mapPingType);
     }
 }

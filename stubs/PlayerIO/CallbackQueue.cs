@@ -2,7 +2,7 @@
    inside the call that asks for it. Results, messages and disconnects are queued and run on the
    engine's frame loop, by a hidden MonoBehaviour on a GameObject that survives scene loads. Each
    frame runs what was queued before that frame began, so every hop between client and server
-   takes one frame. */
+   takes one frame. What is still queued when the engine tears its world down goes with it. */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -56,6 +56,14 @@ namespace PlayerIOClient
                 {
                     Debug.LogException(e);
                 }
+            }
+        }
+
+        void OnDestroy()
+        {
+            lock (pending)
+            {
+                pending.Clear();
             }
         }
     }

@@ -44,6 +44,10 @@ namespace UnityEngine
         {
         }
 
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
+        {
+        }
+
         public static void DrawRay(Vector3 start, Vector3 dir)
         {
         }

@@ -1,9 +1,14 @@
 /*
- * The battle jobs. The connection to the game server (J30): the client connects to the game
- * server stand-in at the address the game's server settings give, through the engine's network
- * stand-in, and runs the commands bound to the events the server sends, as NetworkBootstrapper
- * binds them. Then the rules the jobs rest on: a lost connection, a teleport in cooldown.
+ * The battle jobs, each through its battle scene as AppFlags loads it once the mothership has put
+ * the player's saved robot in the match: the test mode (J42) and the practice battle (J41) spawn
+ * the robot built from its saved cubes (J31) without a game server; the multiplayer battle (J30)
+ * connects to the game server stand-in at the address the game's server settings give. The
+ * connection's classes are also driven as NetworkBootstrapper binds them: the client runs the
+ * commands bound to the events the server sends. Then the rules the jobs rest on: a server that is
+ * down, a lost connection, a teleport in cooldown, a respawn before its time.
  */
+using System;
+using System.Reflection;
 using GameServers;
 using NetworkEvents;
 using Svelto.IoC;
@@ -13,13 +18,117 @@ using Svelto.Context;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests
+public class BattleTests : IDisposable
 {
+    /* A battle leaves no scene, coroutine, connection to the game server or world switch (AppFlags
+       would still tell the next mothership that it comes back from a multiplayer battle) behind
+       for the tests that run after it. */
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        GameServer.Reset();
+        foreach (FieldInfo field in typeof(AppFlags).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+        }
+    }
+
     /* A fresh engine and game server stand-in. */
     static void Start()
     {
         EngineHost.Reset();
         GameServer.Reset();
+    }
+
+    /* The player logged in, and the robot just saved in the garage (a pilot seat and a cube
+       behind it) put in the match as the mothership does before a battle. */
+    static void StartWithRobot()
+    {
+        ProgressionTests.Start();
+        GameServer.Reset();
+        MachineModel model = new MachineModel();
+        model.GetCubes().Add(Cube(2295832801u, 1));
+        model.GetCubes().Add(Cube(CubeTypeID.StandardCubeID, 2));
+        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.NotAWeapon);
+        robot.ImageData = model.GetCompresesdRobotData();
+        robot.ModelData = robot.ImageData;
+        GameTime.GeneratePilotState(robot);
+    }
+
+    static CubeInfo Cube(uint type, byte z)
+    {
+        CubeInfo cube = new CubeInfo();
+        cube.typeId = type;
+        cube.gridLocation = new Byte3(1, 0, z);
+        return cube;
+    }
+
+    /* Leaves for the battle of the match as AppFlags does, and runs frames until its scene is up;
+       the composition root's container. */
+    static IContainer LoadBattle<TRoot>(GameModeType mode, string name) where TRoot : MainSimulation, new()
+    {
+        SceneTable.Register();
+        TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(name, false, mode, 0u, new GameRules())), false);
+        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == name);
+        EngineHost.Frame();
+        UnityContext<TRoot> context = UnityEngine.Object.FindObjectOfType<UnityContext<TRoot>>();
+        Assert.NotNull(context);
+        object root = typeof(UnityContext<TRoot>).GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
+        return ((MainSimulation)root).container;
+    }
+
+    /* The local player's machine once it is in play and placed (on the physics tick after): its
+       body. */
+    static Rigidbody SpawnedMachine(IContainer container, int playerId)
+    {
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, playerId));
+        RunFrames(5);
+        int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, playerId);
+        return container.Build<BodyLookup>().rlo(TargetType.Player, machine);
+    }
+
+    [Fact]
+    public void TheTestModeSpawnsTheSavedRobotAtASpawnPoint()
+    {
+        StartWithRobot();
+        IContainer container = LoadBattle<MainSimulationTestMode>(GameModeType.TestMode, SceneTable.TestModeScene);
+
+        Rigidbody body = SpawnedMachine(container, 0);
+
+        Assert.Equal(2, container.Build<MachineStore>().GetByName(PlayerIOSession.GetInstance().GetUserId()).candidateTargets.Count);
+        Assert.NotNull(body);
+        Vector3 spawn = GameObject.Find("SpawnPoint0_1").transform.position;
+        Assert.True(Vector3.Distance(new Vector3(body.position.x, 0f, body.position.z), spawn) < 5f, body.position + " " + spawn);
+        Assert.True(body.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void ThePracticeBattleSpawnsTheRobotAndShowsItOnTheMinimap()
+    {
+        StartWithRobot();
+        IContainer container = LoadBattle<MainSimulationSinglePlayerAI>(GameModeType.PraticeMode, SceneTable.PracticeScene);
+
+        Rigidbody body = SpawnedMachine(container, 0);
+        EngineHost.Frame();
+
+        Assert.NotNull(body);
+        MinimapView minimap = UnityEngine.Object.FindObjectOfType<MinimapView>();
+        Assert.True(minimap.playerArrow.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheMultiplayerBattleConnectsToTheGameServerAtTheSetAddress()
+    {
+        StartWithRobot();
+        IContainer container = LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+
+        ServerEndpointConfig settings = new ServerEndpointConfig();
+        Assert.Equal(settings.GetHostAddress(), GameServer.Host);
+        Assert.Equal(settings.GamePort, GameServer.Port);
+        Assert.Equal(NetworkPeerType.Client, Network.peerType);
     }
 
     static void RunFrames(int frames)
@@ -155,5 +264,29 @@ public class BattleTests
         Assert.False(cooldown.TeleportIsAllowed());
         cooldown.TeleportAttemptEnded();
         Assert.Equal(1, restarts);
+    }
+
+    /* The offline game server tells the local player to wait two seconds before respawning, then
+       frees a respawn point at once: the machine is placed there only once the wait is over. */
+    [Fact]
+    public void ARespawnBeforeItsTimeIsHeldBackUntilTheWaitIsOver()
+    {
+        StartWithRobot();
+        IContainer container = LoadBattle<MainSimulationTestMode>(GameModeType.TestMode, SceneTable.TestModeScene);
+        Rigidbody body = SpawnedMachine(container, 0);
+        EventDispatcher server = container.Build<EventDispatcher>();
+        RespawnTimer timer = container.Build<RespawnTimer>();
+        Vector3 respawnPoint = new Vector3(100f, 0f, 100f);
+
+        server.SendToClient(NetworkEvent.SetRespawnWaitingTime, 0, new ByteShortPayload(0, 2));
+        server.SendToClient(NetworkEvent.FreeRespawnPoint, 0, new MachineTransformMessage(respawnPoint, Quaternion.identity, 0));
+        RunFrames(30);
+
+        Assert.True(timer.IsWaiting());
+        Assert.True(Vector3.Distance(body.position, respawnPoint) > 50f);
+
+        ProgressionTests.RunUntil(() => !timer.IsWaiting());
+        RunFrames(10);
+        Assert.True(Vector3.Distance(new Vector3(body.position.x, 0f, body.position.z), respawnPoint) < 5f);
     }
 }

@@ -1,13 +1,14 @@
 /*
  * The build-mode jobs: picking a cube type in the cube selector (J9), placing, removing and moving
  * cubes with the build-mode mouse input (J10), and saving the robot and loading it back into the
- * garage (J11). Each test builds the mothership's composition root (MainLevel) as the mothership
- * context does, starts it, gives the views the objects the mothership scene gives them, answers as
- * the PlayerIO server stand-in (the player's inventory and the level table) and runs the engine's
- * frames. Then the rules the jobs rest on: a cube can't go where another stands, a cube joined to
+ * garage (J11). Each test loads the mothership scene as the login loads it, answers as the PlayerIO
+ * server stand-in (the player's inventory and the level table) and runs the engine's frames; the
+ * player acts through the scene's views and the build-mode input. Then the rules the jobs rest on: a cube can't go where another stands, a cube joined to
  * nothing, the CPU limit, a robot without a weapon.
  */
 using System.Collections.Generic;
+using System.Reflection;
+using ABTesting;
 using GameServers;
 using Svelto.IoC;
 using UnityEngine;
@@ -21,33 +22,36 @@ public class BuildModeTests
     const uint PlasmaLauncher = 2295832804u;
 
     /* The player's saved data with some cubes of each type and the level table (10 CPU at level 0),
-       and the mothership started as its context starts it. */
+       and the mothership scene loaded as the login loads it, run until its boot sequence has ended. */
     static IContainer Mothership(out UserStore user)
     {
         user = ProgressionTests.Start();
         ProgressionTests.LevelTable();
+        ABTestHelper.SetTestInfo(new TestInfo { ActiveTestName = string.Empty, TestGroup = 1 });
         Dictionary<uint, uint> inventory = user.Table<uint, uint>(PlayerServices.Inventory);
         inventory[StandardCube] = 20u;
         inventory[PilotSeat] = 2u;
         inventory[LaserCannon] = 2u;
         inventory[PlasmaLauncher] = 2u;
-        MainLevel level = new MainLevel();
-        level.OnContextInitialized();
+        SceneTable.Register();
+        EngineHost.LoadScene(LoadingSequence.LevelSceneName);
+        EngineHost.Frame();
+        MothershipContext context = Object.FindObjectOfType<MothershipContext>();
+        MainLevel level = (MainLevel)typeof(UnityContext<MainLevel>)
+            .GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
         IContainer container = level.container;
-        bool inventoryLoaded = false;
-        container.Build<ICubeInventory>().OnSaved(() => inventoryLoaded = true);
-        ProgressionTests.RunUntil(() => inventoryLoaded);
+        bool started = false;
+        container.Build<FrameworkStartup>().RegisterStartupCallback(() => started = true);
+        ProgressionTests.RunUntil(() => started);
         return container;
     }
 
     /* Build mode up, with the garage camera looking down at the grid from the front. */
     static EditModeInput EnterBuildMode(IContainer container)
     {
-        GameObject cameraObject = new GameObject("Camera");
-        cameraObject.tag = "MainCamera";
-        cameraObject.AddComponent<Camera>();
-        cameraObject.transform.position = new Vector3(1f, 3f, -4f);
-        cameraObject.transform.LookAt(new Vector3(1f, 0f, 1f));
+        Transform camera = Camera.main.transform;
+        camera.position = new Vector3(1f, 3f, -4f);
+        camera.LookAt(new Vector3(1f, 0f, 1f));
         container.Build<GuiScreenController>().aayc(GuiScreens.BuildMode, GuiInputType.Show);
         Assert.Equal(GuiScreens.BuildMode, container.Build<GuiScreenController>().GetCurrentScreen());
         EngineHost.Frame();
@@ -99,20 +103,37 @@ public class BuildModeTests
     {
         UserStore user;
         IContainer container = Mothership(out user);
-        CubeSelector selector = ProgressionTests.View<CubeSelector>();
-        container.Inject(selector);
-        EngineHost.Frame();
         PlayerPrefs.SetInt(StringResolver.ResolveString(85313750), 1);
         GuiScreenController screens = container.Build<GuiScreenController>();
-        screens.aayc(GuiScreens.CubeSelector, GuiInputType.Show);
+        MothershipContext context = Object.FindObjectOfType<MothershipContext>();
+        foreach (UIDisplayScreenListener listener in context.GetComponentsInChildren<UIDisplayScreenListener>(true))
+        {
+            if (listener.screenToDisplay == GuiScreens.CubeSelector)
+            {
+                listener.Listen(ButtonType.Confirm);
+            }
+        }
+        CubeSelector selector = context.GetComponentInChildren<CubeSelector>(true);
         Assert.True(selector.IsActive());
+        EngineHost.Frame();
 
-        GameObject button = new GameObject("LaserCannon");
-        button.transform.parent = selector.transform;
-        SetCurrentCubeTypeCommand command = button.AddComponent<SetCurrentCubeTypeCommand>();
-        container.Inject(command);
-        command.cube = new CubeTypeID(LaserCannon);
-        button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        foreach (UICubeCategoryButton category in selector.GetComponentsInChildren<UICubeCategoryButton>())
+        {
+            if (category.cubeCategory == CubeCategory.Hardware)
+            {
+                category.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            }
+        }
+        SetCurrentCubeTypeCommand laserCannon = null;
+        foreach (SetCurrentCubeTypeCommand command in selector.GetComponentsInChildren<SetCurrentCubeTypeCommand>())
+        {
+            if (command.cube == new CubeTypeID(LaserCannon))
+            {
+                laserCannon = command;
+            }
+        }
+        Assert.NotNull(laserCannon);
+        laserCannon.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 
         Assert.Equal(new CubeTypeID(LaserCannon), container.Build<ICubeHolder>().selectedCubeID);
         Assert.Equal(GuiScreens.BuildMode, screens.GetCurrentScreen());
@@ -227,14 +248,14 @@ public class BuildModeTests
         BuildRobot(container, input);
 
         // seat 1, cannon 5 and cube 1 use 7 of the 10 CPU; a plasma launcher (6) does not fit
-        Place(container, input, PlasmaLauncher, Face(1, 0, 1, Vector3.left));
+        Place(container, input, PlasmaLauncher, Face(1, 0, 1, Vector3.back));
 
         Assert.True(refused);
-        Assert.Null(grid.GetCube(new Int3(0, 0, 1)));
+        Assert.Null(grid.GetCube(new Int3(1, 0, 0)));
 
-        Place(container, input, StandardCube, Face(1, 0, 1, Vector3.left));
+        Place(container, input, StandardCube, Face(1, 0, 1, Vector3.back));
 
-        Assert.Equal(new CubeTypeID(StandardCube), TypeAt(grid, 0, 0, 1));
+        Assert.Equal(new CubeTypeID(StandardCube), TypeAt(grid, 1, 0, 0));
     }
 
     [Fact]

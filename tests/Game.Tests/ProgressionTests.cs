@@ -9,25 +9,34 @@
 using System;
 using System.Reflection;
 using GameServers;
+using Mothership;
 using Svelto.IoC;
+using Svelto.IoC.Extensions.Context;
 using Svelto.ServiceLayer;
 using UnityEngine;
 using Xunit;
 
 public class ProgressionTests
 {
-    /* A fresh engine and the logged-in player's saved data, emptied. */
+    /* A fresh engine, the session's caches of the tables and robots the tests load emptied, the
+       task runner no longer quitting, and the logged-in player's saved data, emptied. */
     internal static UserStore Start()
     {
         EngineHost.Reset();
         MainThreadCaller.Init();
+        typeof(Svelto.Tasks.RunnerBehaviour).GetField("_isQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         SessionState2.LevelTable = null;
+        SessionState2.eex = null;
+        SessionState2.GarageSlots = new System.Collections.Generic.Dictionary<uint, GarageSlotData>();
         SessionState2.leagueBattleParameter0 = null;
         SessionState2.leagueBattleParameter1 = null;
         GameDataServices.LevelTable.Clear();
         PlayerIOSession session = PlayerIOSession.GetInstance();
-        if (session.GetClient() == null)
+        if (session.GetClient() == null || session.GetUserId() != "player")
         {
+            // another test's player: a session of its own, with its own services connection
+            typeof(PlayerIOSession).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            session = PlayerIOSession.GetInstance();
             bool loggedIn = false;
             session.RegisterUser("player", "token", client => loggedIn = true, error => { throw new Exception(error.Message); });
             RunUntil(() => loggedIn);

@@ -1,76 +1,109 @@
 /*
  * The settings jobs: the settings screen (J43), rebinding the controls (J44), hints and the info
- * dialog (J45), the server's notices (J46) and telemetry (J47). Each test binds what the job needs
- * as MainLevel binds it, gives the views the objects the mothership scene gives them and runs the
- * engine's frames. Then the rules: a setting out of range, a key bound twice, a hint already seen.
+ * dialog (J45), the server's notices (J46) and telemetry (J47). The screens are reached through
+ * the mothership scene as the engine plays it after the login: the pause menu's buttons open them
+ * and the player acts on the scene's views; the server's notices come from the PlayerIO server
+ * stand-in. Then the rules: a setting out of range, a key bound twice, a hint already seen.
  */
 using System.Collections.Generic;
-using Fabric;
+using System.Reflection;
+using ABTesting;
 using GameServers;
 using Rewired;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
-using Svelto.SignalChain;
 using UnityEngine;
 using Xunit;
 
 public class SettingsTests
 {
-    /* The mothership's bindings of the settings screen and the audio, as MainLevel makes them. */
-    static IContainer Mothership()
+    /* A fresh engine, the player logged in with one robot and no A/B test. */
+    static UserStore Start()
     {
-        IContainer container = new ContextContainer(new ContextNotifier());
-        container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory2>();
-        container.Bind<FriendRequestService>().AsSingle<MapHighlighter>();
-        container.Bind<IVolumeSetter>().AsSingle<SetVolumesMothership>();
-        container.BindSelf<GuiScreenController>();
-        container.BindSelf<SettingsScreenController>();
-        container.BindSelf<VolumeSettings>();
-        container.BindSelf<AudioSettings>();
-        container.BindSelf<AudioPreferencesStore>();
-        container.BindSelf<LanguageService>();
-        container.BindSelf<ToggleSettingsService>();
-        container.Bind<Svelto.Ticker.ITicker>().AsSingle<Svelto.Ticker.ITicker>(new TickerAdapter());
+        UserStore user = ProgressionTests.Start();
+        ABTestHelper.SetTestInfo(new TestInfo { ActiveTestName = string.Empty, TestGroup = 1 });
+        user.List<string>(GarageServices.SlotNames).Add("Rover");
+        return user;
+    }
+
+    /* The mothership scene loaded as the login loads it, run until its boot sequence has ended. */
+    static IContainer LoadMothership(out MothershipContext context)
+    {
+        SceneTable.Register();
+        EngineHost.LoadScene(LoadingSequence.LevelSceneName);
+        EngineHost.Frame();
+        context = Object.FindObjectOfType<MothershipContext>();
+        Assert.NotNull(context);
+        MainLevel root = (MainLevel)typeof(UnityContext<MainLevel>)
+            .GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
+        IContainer container = root.container;
+        bool started = false;
+        container.Build<FrameworkStartup>().RegisterStartupCallback(() => started = true);
+        ProgressionTests.RunUntil(() => started);
         return container;
     }
 
-    /* The scene's audio object with its three groups, handed to the context. */
-    static AudioGroupVolumes Audio(IContainer container)
+    static T View<T>(MothershipContext context) where T : Component
     {
-        AudioGroupVolumes audio = ProgressionTests.View<AudioGroupVolumes>();
-        container.Inject(audio);
-        return audio;
+        return context.GetComponentInChildren<T>(true);
     }
 
-    static GuiScreenController SettingsScreen(IContainer container, out SettingsScreen view)
+    /* A click on the scene's button that opens a screen. */
+    static void Open(MothershipContext context, GuiScreens screen)
     {
-        GuiScreenController screens = container.Build<GuiScreenController>();
-        screens.AddScreens(new ComponentBase3[] { container.Build<SettingsScreenController>() });
-        view = ProgressionTests.View<SettingsScreen>();
-        view.qualityList.items.AddRange(new[] { "Low", "Medium", "High" });
-        container.Inject(view);
-        return screens;
+        foreach (UIDisplayScreenListener listener in context.GetComponentsInChildren<UIDisplayScreenListener>(true))
+        {
+            if (listener.screenToDisplay == screen)
+            {
+                listener.Listen(ButtonType.Confirm);
+                return;
+            }
+        }
+        Assert.Fail("no button opens " + screen);
+    }
+
+    /* A click on a view's button, found by its name. */
+    static void Press(Component view, string button)
+    {
+        foreach (Transform child in view.GetComponentsInChildren<Transform>(true))
+        {
+            if (child.name == button)
+            {
+                UICamera.Notify(child.gameObject, "OnClick", null);
+                return;
+            }
+        }
+        Assert.Fail("no button " + button);
+    }
+
+    /* The settings screen opened from the pause menu. */
+    static SettingsScreen OpenSettings(MothershipContext context, GuiScreenController screens)
+    {
+        Open(context, GuiScreens.PauseMenu);
+        Open(context, GuiScreens.SettingsScreen);
+        Assert.Equal(GuiScreens.SettingsScreen, screens.GetCurrentScreen());
+        return View<SettingsScreen>(context);
     }
 
     [Fact]
     public void SettingsAppliedOnTheSettingsScreenAreSavedAndReadBackInTheNextScene()
     {
-        ProgressionTests.Start();
+        Start();
         Localization.knownLanguages = new[] { "English", "Deutsch" };
-        IContainer container = Mothership();
-        AudioGroupVolumes audio = Audio(container);
-        SettingsScreen view;
-        GuiScreenController screens = SettingsScreen(container, out view);
+        MothershipContext context;
+        IContainer container = LoadMothership(out context);
+        GuiScreenController screens = container.Build<GuiScreenController>();
+        AudioGroupVolumes audio = View<AudioGroupVolumes>(context);
         Assert.Equal(0.5f, audio.musicGroup.Volume);
 
-        screens.RequestGuiInputChange(GuiScreens.SettingsScreen, GuiInputType.Show);
+        SettingsScreen view = OpenSettings(context, screens);
         Assert.True(view.IsActive());
         Assert.Equal(0.5f, view.musicSlider.value);
         view.musicSlider.value = 0.8f;
         view.effectsSlider.value = 0.3f;
         view.languageList.value = "Deutsch";
         view.socialToggle.value = true;
-        new SignalChain(view.transform).Send(ButtonType.SettingsOk);
+        Press(view, "OkButton");
 
         Assert.Equal(GuiScreens.None, screens.GetCurrentScreen());
         Assert.False(view.IsActive());
@@ -79,8 +112,8 @@ public class SettingsTests
         Assert.Equal("Deutsch", Localization.language);
         Assert.Equal(true, PlatoonSession.kns[StringResolver.ResolveString(85240426)]);
 
-        IContainer next = Mothership();
-        AudioGroupVolumes nextAudio = Audio(next);
+        IContainer next = LoadMothership(out context);
+        AudioGroupVolumes nextAudio = View<AudioGroupVolumes>(context);
         Assert.Equal(0.8f, nextAudio.musicGroup.Volume);
         Assert.Equal(0.3f, nextAudio.effectsGroup.Volume);
         ProgressionTests.RunUntil(next.Build<ToggleSettingsService>().IsLoaded);
@@ -90,33 +123,30 @@ public class SettingsTests
     [Fact]
     public void AVolumeAboveTheTopOfItsSliderIsSavedAsTheTop()
     {
-        ProgressionTests.Start();
-        IContainer container = Mothership();
-        Audio(container);
-        SettingsScreen view;
-        GuiScreenController screens = SettingsScreen(container, out view);
+        Start();
+        MothershipContext context;
+        IContainer container = LoadMothership(out context);
+        SettingsScreen view = OpenSettings(context, container.Build<GuiScreenController>());
 
-        screens.RequestGuiInputChange(GuiScreens.SettingsScreen, GuiInputType.Show);
         view.musicSlider.value = 1.7f;
-        new SignalChain(view.transform).Send(ButtonType.SettingsOk);
+        Press(view, "OkButton");
 
-        AudioGroupVolumes nextAudio = Audio(Mothership());
-        Assert.Equal(1f, nextAudio.musicGroup.Volume);
+        LoadMothership(out context);
+        Assert.Equal(1f, View<AudioGroupVolumes>(context).musicGroup.Volume);
     }
 
     [Fact]
     public void AQualityTheSettingsScreenCannotListKeepsTheCurrentQuality()
     {
-        ProgressionTests.Start();
+        Start();
         QualitySettings.SetQualityLevel(1);
-        IContainer container = Mothership();
-        Audio(container);
-        SettingsScreen view;
-        GuiScreenController screens = SettingsScreen(container, out view);
+        MothershipContext context;
+        IContainer container = LoadMothership(out context);
+        GuiScreenController screens = container.Build<GuiScreenController>();
+        SettingsScreen view = OpenSettings(context, screens);
 
-        screens.RequestGuiInputChange(GuiScreens.SettingsScreen, GuiInputType.Show);
         view.qualityList.value = "Ultra";
-        new SignalChain(view.transform).Send(ButtonType.SettingsOk);
+        Press(view, "OkButton");
 
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.False(view.confirmPanel.activeSelf);
@@ -126,89 +156,79 @@ public class SettingsTests
     [Fact]
     public void ANewQualityIsKeptOnlyWhenConfirmedBeforeTheCountdownEnds()
     {
-        ProgressionTests.Start();
+        Start();
         QualitySettings.SetQualityLevel(1);
-        IContainer container = Mothership();
-        Audio(container);
-        SettingsScreen view;
-        GuiScreenController screens = SettingsScreen(container, out view);
-        SettingsCountDownResetter countdown = view.confirmPanel.AddComponent<SettingsCountDownResetter>();
-        countdown.listener = view.transform;
+        MothershipContext context;
+        IContainer container = LoadMothership(out context);
+        GuiScreenController screens = container.Build<GuiScreenController>();
+        SettingsScreen view = OpenSettings(context, screens);
 
-        screens.RequestGuiInputChange(GuiScreens.SettingsScreen, GuiInputType.Show);
-        view.qualityList.value = "High";
-        new SignalChain(view.transform).Send(ButtonType.SettingsOk);
-        Assert.Equal(2, QualitySettings.GetQualityLevel());
+        view.qualityList.value = view.qualityList.items[3];
+        Press(view, "OkButton");
+        Assert.Equal(3, QualitySettings.GetQualityLevel());
+        Assert.True(view.confirmPanel.activeSelf);
+        EngineHost.RunFrames(300);
+        Assert.Equal(3, QualitySettings.GetQualityLevel());
         Assert.True(view.confirmPanel.activeSelf);
 
         ProgressionTests.RunUntil(() => !view.confirmPanel.activeSelf);
         Assert.Equal(1, QualitySettings.GetQualityLevel());
+        Assert.Equal(GuiScreens.None, screens.GetCurrentScreen());
+
+        view = OpenSettings(context, screens);
+        view.qualityList.value = view.qualityList.items[3];
+        Press(view, "OkButton");
+        EngineHost.RunFrames(300);
+        Press(view, "KeepButton");
+        EngineHost.RunFrames(600);
+        Assert.Equal(3, QualitySettings.GetQualityLevel());
         Assert.Equal(GuiScreens.None, screens.GetCurrentScreen());
     }
 
     const int MoveAction = 1;
     const int FireAction = 2;
 
-    /* The scene's input manager with one player whose keyboard moves with W and fires with Space. */
-    static KeyboardMap Controls()
+    /* The actions of the scene's input manager, as its editor data gives them, with the keyboard
+       map of its player: C moves and LeftShift fires. */
+    static KeyboardMap Controls(InputManager input)
     {
-        GameObject manager = new GameObject("Rewired");
-        manager.SetActive(false);
-        InputManager input = manager.AddComponent<InputManager>();
-        Player player = new Player(0, "Player0");
-        input.userData.players.Add(player);
         input.userData.actionCategories.Add(new InputCategory { id = 0, name = "Default", descriptiveName = "Default", userAssignable = true });
         input.userData.mapCategories.Add(new InputMapCategory { id = 0, name = "Default", descriptiveName = "Default", userAssignable = true });
         input.userData.actions.Add(new InputAction { id = MoveAction, name = "Move", descriptiveName = "Move", type = InputActionType.Button, categoryId = 0, userAssignable = true, positiveDescriptiveName = string.Empty, negativeDescriptiveName = string.Empty });
         input.userData.actions.Add(new InputAction { id = FireAction, name = "Fire", descriptiveName = "Fire", type = InputActionType.Button, categoryId = 0, userAssignable = true, positiveDescriptiveName = string.Empty, negativeDescriptiveName = string.Empty });
         KeyboardMap keyboard = new KeyboardMap(0, 0);
-        keyboard.ReplaceOrCreateElementMap(new ElementAssignment(ControllerElementType.Button, (int)KeyCode.W, AxisRange.Positive, KeyCode.W, ModifierKeyFlags.None, MoveAction, Pole.Positive, false, -1));
-        keyboard.ReplaceOrCreateElementMap(new ElementAssignment(ControllerElementType.Button, (int)KeyCode.Space, AxisRange.Positive, KeyCode.Space, ModifierKeyFlags.None, FireAction, Pole.Positive, false, -1));
-        player.controllers.maps.AddMap(ControllerType.Keyboard, 0, keyboard);
-        manager.SetActive(true);
+        keyboard.ReplaceOrCreateElementMap(new ElementAssignment(ControllerElementType.Button, (int)KeyCode.C, AxisRange.Positive, KeyCode.C, ModifierKeyFlags.None, MoveAction, Pole.Positive, false, -1));
+        keyboard.ReplaceOrCreateElementMap(new ElementAssignment(ControllerElementType.Button, (int)KeyCode.LeftShift, AxisRange.Positive, KeyCode.LeftShift, ModifierKeyFlags.None, FireAction, Pole.Positive, false, -1));
+        input.userData.players[0].controllers.maps.AddMap(ControllerType.Keyboard, 0, keyboard);
         return keyboard;
     }
 
-    static OptionsScreen Options(out ControlsScreen view, out GuiScreenController screens)
-    {
-        IContainer container = Mothership();
-        container.BindSelf<OptionsScreen>();
-        screens = container.Build<GuiScreenController>();
-        OptionsScreen options = container.Build<OptionsScreen>();
-        screens.AddScreens(new ComponentBase3[] { options });
-        view = ProgressionTests.View<ControlsScreen>();
-        InputAssignmentRow row = ProgressionTests.View<InputAssignmentRow>();
-        row.keyboard.label = row.keyboard.gameObject.AddComponent<UILabel>();
-        row.mouseAxis.list = row.mouseAxis.gameObject.AddComponent<UIPopupList>();
-        row.joypadAxis.list = row.joypadAxis.gameObject.AddComponent<UIPopupList>();
-        view.rowTemplate = row;
-        container.Inject(view);
-        return options;
-    }
-
     [Fact]
-    public void TheOptionsScreenListsEachActionWithTheKeyThatDrivesIt()
+    public void TheControlsScreenListsEachActionWithTheKeyThatDrivesIt()
     {
-        ProgressionTests.Start();
-        Controls();
-        ControlsScreen view;
-        GuiScreenController screens;
-        OptionsScreen options = Options(out view, out screens);
+        Start();
+        MothershipContext context;
+        IContainer container = LoadMothership(out context);
+        GuiScreenController screens = container.Build<GuiScreenController>();
+        Controls(View<InputManager>(context));
+        ControlsScreen view = View<ControlsScreen>(context);
 
-        screens.RequestGuiInputChange(GuiScreens.ControlsScreen, GuiInputType.Show);
+        Open(context, GuiScreens.PauseMenu);
+        Open(context, GuiScreens.ControlsScreen);
 
         Assert.Equal(GuiScreens.ControlsScreen, screens.GetCurrentScreen());
         Assert.True(view.IsActive());
         IList<InputAssignmentRow> rows = view.GetRows();
         Assert.Equal(2, rows.Count);
         Assert.Equal("Move", rows[0].actionName.text);
-        Assert.Equal(KeyCode.W.ToString(), rows[0].keyboard.label.text);
+        Assert.Equal(KeyCode.C.ToString(), rows[0].keyboard.label.text);
         Assert.Equal("Fire", rows[1].actionName.text);
-        Assert.Equal(KeyCode.Space.ToString(), rows[1].keyboard.label.text);
+        Assert.Equal(KeyCode.LeftShift.ToString(), rows[1].keyboard.label.text);
 
-        rows[1].keyboard.OnClick();
+        UICamera.Notify(rows[1].keyboard.gameObject, "OnClick", null);
+        OptionsScreen options = container.Build<OptionsScreen>();
         Assert.True(options.IsRebinding());
-        new SignalChain(view.transform).Send(ButtonType.SettingsCancel);
+        Press(view, "CancelButton");
         Assert.Equal(GuiScreens.None, screens.GetCurrentScreen());
         Assert.False(options.IsRebinding());
     }
@@ -216,79 +236,60 @@ public class SettingsTests
     [Fact]
     public void AKeyBoundToASecondActionLeavesTheFirst()
     {
-        ProgressionTests.Start();
-        KeyboardMap keyboard = Controls();
+        Start();
+        MothershipContext context;
+        LoadMothership(out context);
+        KeyboardMap keyboard = Controls(View<InputManager>(context));
         InputSaveManager saveManager = new InputSaveManager();
         ActionElementMap fire = keyboard.GetElementMapsWithAction(FireAction)[0];
 
-        saveManager.AssignKeyedElementMap(0, ControllerType.Keyboard, keyboard, fire, KeyCode.W);
+        saveManager.AssignKeyedElementMap(0, ControllerType.Keyboard, keyboard, fire, KeyCode.C);
 
         Assert.Empty(keyboard.GetElementMapsWithAction(MoveAction));
         ActionElementMap[] fireKeys = keyboard.GetElementMapsWithAction(FireAction);
         Assert.Single(fireKeys);
-        Assert.Equal(KeyCode.W, fireKeys[0].keyCode);
+        Assert.Equal(KeyCode.C, fireKeys[0].keyCode);
     }
 
     [Fact]
     public void AnErrorShownOnTheInfoScreenClosesWithItsButtonAndRunsItsAction()
     {
-        ProgressionTests.Start();
-        IContainer container = Mothership();
-        container.BindSelf<InfoScreen>();
+        Start();
+        MothershipContext context;
+        IContainer container = LoadMothership(out context);
         GuiScreenController screens = container.Build<GuiScreenController>();
-        InfoScreen info = container.Build<InfoScreen>();
-        screens.AddScreens(new ComponentBase3[] { info });
-        GenericInfoDialogue dialogue = ProgressionTests.View<GenericInfoDialogue>();
-        container.Inject(dialogue);
+        GenericInfoDialogue dialogue = View<GenericInfoDialogue>(context);
         bool answered = false;
 
-        info.ShowError(new GenericErrorData("title", "body", "ok", () => answered = true));
+        container.Build<InfoScreen>().ShowError(new GenericErrorData("title", "body", "ok", () => answered = true));
 
         Assert.Equal(GuiScreens.Info, screens.GetCurrentScreen());
         Assert.True(dialogue.isOpen);
         Assert.Equal("body", dialogue.bodyLabel.text);
         Assert.False(dialogue.cancelButton.activeSelf);
-        dialogue.OnOkClicked();
+        Press(dialogue, "OkButton");
         Assert.True(answered);
         Assert.False(dialogue.isOpen);
         Assert.Equal(GuiScreens.None, screens.GetCurrentScreen());
     }
 
-    static HintSystemWidget Hints(IContainer container, params Hint[] hints)
-    {
-        HintSystemWidget widget = ProgressionTests.View<HintSystemWidget>();
-        container.Inject(widget);
-        HintSystemData data = new GameObject("hints").AddComponent<HintSystemData>();
-        data.AllHints.AddRange(hints);
-        data.HintPeriod = 0f;
-        container.Inject(data);
-        EngineHost.Frame();
-        return widget;
-    }
-
-    static IContainer Garage()
-    {
-        IContainer container = Mothership();
-        container.Bind<IHintSystem>().AsSingle<HintSystem>();
-        container.Bind<ChunkStorage>().AsSingle<CubeGrid>();
-        container.Bind<CubeCollection>().AsSingle<CubeBuilder2>();
-        container.Bind<CubeSpawnRules>().AsSingle<LevelProgressionTracker>();
-        return container;
-    }
-
     [Fact]
-    public void AHintShowsOnceAndNotAgainOnceSeen()
+    public void AHintShowsWhenTheRobotCannotLeaveBuildModeAndNotAgainOnceSeen()
     {
-        ProgressionTests.Start();
-        Hint hint = new Hint { DisplayText = "move" };
-        HintSystemWidget widget = Hints(Garage(), hint);
+        Start();
+        MothershipContext context;
+        IContainer container = LoadMothership(out context);
+        HintSystemWidget widget = View<HintSystemWidget>(context);
+        BuildModeGuard guard = container.Build<BuildModeGuard>();
 
+        Assert.False(guard.TryActivate());
         ProgressionTests.RunUntil(() => widget.ShowingHint);
-        Assert.False(string.IsNullOrEmpty(widget.HintLabel.text));
+        Assert.Equal(HintType.ActivateWithNoPilotSeat.ToString(), widget.HintLabel.text);
         ProgressionTests.RunUntil(() => !widget.ShowingHint);
         widget.HintLabel.text = string.Empty;
-        EngineHost.RunFrames(600);
 
+        Assert.False(guard.TryActivate());
+        EngineHost.RunFrames(600);
         Assert.False(widget.ShowingHint);
         Assert.Equal(string.Empty, widget.HintLabel.text);
     }
@@ -312,6 +313,21 @@ public class SettingsTests
     }
 
     [Fact]
+    public void TheDevelopersMessageOfTheDayShowsInTheMothership()
+    {
+        Start();
+        PhotonServerHost.Register(qc.ApplicationName, new WebServicesServer { DevMessage = "servers restart at noon" });
+        MothershipContext context;
+        LoadMothership(out context);
+        DevMessageView view = View<DevMessageView>(context);
+
+        ProgressionTests.RunUntil(() => view.gameObject.activeSelf);
+        PhotonServerHost.Register(qc.ApplicationName, new WebServicesServer());
+
+        Assert.Equal("servers restart at noon", view.message.text);
+    }
+
+    [Fact]
     public void ARequestMadeAfterTheAccountLoggedInElsewhereQuitsTheGame()
     {
         UserStore user = ProgressionTests.Start();
@@ -332,8 +348,8 @@ public class SettingsTests
         ProgressionTests.RunUntil(() => failure != null);
         elsewhere.Disconnect();
 
-        Assert.Equal(ServiceReason.DATA_CORRUPTED, failure.reasonID);
-        failure.Alternative();
+        Assert.Null(failure.Alternative);
+        failure.MainBehaviour();
         EngineHost.Frame();
         Assert.True(EngineHost.QuitRequested);
     }
@@ -344,6 +360,7 @@ public class SettingsTests
         UserStore user = ProgressionTests.Start();
         user.Set(PlayerServices.TotalRp, 50u);
         ProgressionTests.LevelTable();
+        ABTestHelper.SetTestInfo(new ABTesting.TestInfo());
         AnalyticsEvents.LogEvent("build", user.UserId);
         IContainer container = ProgressionTests.Mothership();
         IPlayerLevelAdvancementController advancement = container.Build<IPlayerLevelAdvancementController>();

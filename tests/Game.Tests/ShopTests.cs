@@ -2,9 +2,9 @@
  * The shop and economy jobs: the cube depot (J12), the tech tree (J13), the curated robot shop
  * (J14), the community robot shop (J15), rentals (J16), uploading (J17) and rating (J18) a robot,
  * the wallet and premium time (J19), buying GC with real money (J20) and redeeming codes (J21).
- * Each test binds what the job needs as MainLevel binds it, gives the views the objects the
- * mothership scene gives them, acts as the player (a click, a typed code) or as the PlayerIO server
- * stand-in (its saved data) and runs the engine's frames. Then the rules the jobs rest on: not
+ * Each test loads the mothership scene as the login loads it, takes the views the scene holds and
+ * the objects its context's container built, acts as the player (a click, a typed code) or as the
+ * PlayerIO server stand-in (its saved data) and runs the engine's frames. Then the rules the jobs rest on: not
  * enough currency, an empty cart, an empty or refused code, an unpaid purchase.
  */
 using System;
@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using GameServers;
 using Mothership;
+using ABTesting;
 using Svelto.Context;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
@@ -29,9 +30,15 @@ public class ShopTests
     {
         EngineHost.Reset();
         MainThreadCaller.Init();
-        SessionState2.eei = null;
-        SessionState2.ironCubesInfo = null;
-        SessionState2.premiumData = null;
+        foreach (FieldInfo field in typeof(SessionState2).GetFields(BindingFlags.Static | BindingFlags.Public))
+        {
+            field.SetValue(null, null);
+        }
+        if (typeof(SessionState2).TypeInitializer != null)
+        {
+            typeof(SessionState2).TypeInitializer.Invoke(null, null);
+        }
+        GameDataServices.LevelTable.Clear();
         ShopServices.Catalogue.Clear();
         ShopServices.PremiumProducts.Clear();
         ShopServices.RobotShopItems.Clear();
@@ -39,15 +46,15 @@ public class ShopTests
         ShopServices.CostTiers.Clear();
         ShopServices.PromoCodes.Clear();
         ShopServices.CommunityRobots.Clear();
+        ErrorWindow.Init(null);
+        typeof(PlayerIOSession).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         PlayerIOSession session = PlayerIOSession.GetInstance();
-        if (session.GetClient() == null)
-        {
-            bool loggedIn = false;
-            session.RegisterUser("shopper", "token", client => loggedIn = true, error => { throw new Exception(error.Message); });
-            RunUntil(() => loggedIn);
-        }
+        bool loggedIn = false;
+        session.RegisterUser("shopper", "token", client => loggedIn = true, error => { throw new Exception(error.Message); });
+        RunUntil(() => loggedIn);
         UserStore user = PlayerIOServer.User(session.GetUserId());
         user.Clear();
+        ABTestHelper.SetTestInfo(new TestInfo { ActiveTestName = string.Empty, TestGroup = 1 });
         return user;
     }
 
@@ -68,63 +75,51 @@ public class ShopTests
         }
     }
 
-    /* The mothership's bindings of the shops, as MainLevel makes them (Steam is not there). */
-    static IContainer Mothership(ContextNotifier notifier)
+    /* The mothership scene loaded as the login loads it, run until its boot sequence has ended;
+       its context's container. */
+    static IContainer Mothership(out MothershipContext context)
     {
-        IContainer container = new ContextContainer(notifier);
-        container.Bind<Svelto.Factories.IGameObjectFactory>().AsSingle<Svelto.Factories.IGameObjectFactory>(new Svelto.Factories.GameObjectFactory(null));
-        container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory2>();
-        container.Bind<ICubeCatalog>().AsSingle<CubeCatalog>();
-        container.Bind<ICubeInventory>().AsSingle<CubeHolder>();
-        container.Bind<ICubeDepotData>().AsSingle<CubeDepotData>();
-        container.Bind<IWallet>().AsSingle<Wallet>();
-        container.Bind<CubeInventoryService>().AsSingle<CubeTypeRegistry>();
-        container.Bind<IUnlockedItemsData>().AsSingle<UnlockedItemsProvider>();
-        container.Bind<IAmmoStore>().AsSingle<AmmoStore>();
-        container.Bind<IPlayerLevel>().AsSingle<PlayerLevel>();
-        container.Bind<IRealMoneyPurchaseHandler>().AsSingle<KeyboardController>();
-        container.Bind<IRobotShopView>().AsSingle<RobotShopPresenter>();
-        container.Bind<CommandFactory2>().AsSingle<Svelto.IoC.Extensions.CommandFactory>();
+        SceneTable.Register();
+        EngineHost.LoadScene(LoadingSequence.LevelSceneName);
+        EngineHost.Frame();
+        context = UnityEngine.Object.FindObjectOfType<MothershipContext>();
+        Assert.NotNull(context);
+        MainLevel root = (MainLevel)typeof(UnityContext<MainLevel>)
+            .GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
+        IContainer container = root.container;
+        bool started = false;
+        container.Build<FrameworkStartup>().RegisterStartupCallback(() => started = true);
+        for (int i = 0; i < 600 && !started; i++) EngineHost.Frame();
+        if (!started)
+        {
+            GarageController2 g = container.Build<GarageController2>();
+            object store = container.Build<IAmmoStore>();
+            foreach (FieldInfo f in store.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)) System.Console.WriteLine("DBG store " + f.Name + "=" + f.GetValue(store));
+            foreach (FieldInfo f in typeof(GarageController2).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)) if (f.FieldType == typeof(bool)) System.Console.WriteLine("DBG garage " + f.Name + "=" + f.GetValue(g));
+            System.Console.WriteLine("DBG garageReady " + g.IsGarageReady() + " fetching " + g.IsFetchingData() + " rjt " + container.Build<IRewardsPresenter>().rjt() + " wcd " + container.Build<TransitionController>().wcd() + " widget " + container.Build<IRewardsPresenter>().IsWidgetActive() + " lvl " + container.Build<LevelUpPresenter>().IsReady() + " lvlw " + container.Build<LevelUpPresenter>().IsWidgetActive() + " syq " + AppFlags.syq() + " err " + container.Build<ErrorDialogPresenter>().IsReady());
+        }
+        RunUntil(() => started);
         return container;
     }
 
-    /* A view as the scene holds it: its object, and one child object for each of its objects,
-       labels, sprites, buttons and panels. */
-    static T View<T>(Transform parent = null) where T : MonoBehaviour
+    /* A click on the scene's button that opens the given screen. */
+    static void Click(MothershipContext context, GuiScreens screen)
     {
-        GameObject root = new GameObject(typeof(T).Name);
-        if (parent != null)
+        foreach (UIDisplayScreenListener listener in context.GetComponentsInChildren<UIDisplayScreenListener>(true))
         {
-            root.transform.parent = parent;
-        }
-        T view = root.AddComponent<T>();
-        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (field.FieldType == typeof(GameObject))
+            if (listener.screenToDisplay == screen)
             {
-                field.SetValue(view, Child(root, field.Name));
-            }
-            else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(Transform))
-            {
-                field.SetValue(view, Child(root, field.Name).AddComponent(field.FieldType));
-            }
-            else if (field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()) && field.GetValue(view) != null)
-            {
-                Array parts = (Array)field.GetValue(view);
-                for (int i = 0; i < parts.Length; i++)
-                {
-                    parts.SetValue(Child(root, field.Name + i).AddComponent(field.FieldType.GetElementType()), i);
-                }
+                listener.Listen(ButtonType.Confirm);
+                return;
             }
         }
-        return view;
+        Assert.Fail("no button opens " + screen);
     }
 
-    static GameObject Child(GameObject parent, string name)
+    /* A view the scene holds. */
+    static T View<T>(MothershipContext context) where T : Component
     {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
+        return context.GetComponentInChildren<T>(true);
     }
 
     static Dictionary<uint, uint> Inventory(UserStore user)
@@ -141,19 +136,15 @@ public class ShopTests
         user.Set(PlayerServices.SoftCurrency, 1200u);
         user.Set(PlayerServices.HardCurrency, 40u);
         ShopServices.PremiumProducts.Add(new object[] { "week", 30u });
-        ContextNotifier notifier = new ContextNotifier();
-        IContainer container = Mothership(notifier);
+        MothershipContext context;
+        IContainer container = Mothership(out context);
 
-        WalletWidget widget = View<WalletWidget>();
-        container.Inject(widget);
+        WalletWidget widget = View<WalletWidget>(context);
         RunUntil(() => widget.rpTotalLabel.text == "1200" && widget.gcTotalLabel.text == "40");
 
         PremiumTimer timer = container.Build<PremiumTimer>();
-        BuyPremiumView premium = View<BuyPremiumView>();
-        container.Inject(premium);
-        timer.OnFrameworkInitialized();
+        BuyPremiumView premium = View<BuyPremiumView>(context);
         RunUntil(() => timer.Offers != null);
-        EngineHost.Frame();
 
         premium.Listen(0u);
         Assert.True(premium.confirmationDialog.activeSelf);
@@ -172,13 +163,11 @@ public class ShopTests
         UserStore user = Start();
         user.Set(PlayerServices.HardCurrency, 10u);
         ShopServices.PremiumProducts.Add(new object[] { "month", 90u });
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         PremiumTimer timer = container.Build<PremiumTimer>();
-        BuyPremiumView premium = View<BuyPremiumView>();
-        container.Inject(premium);
-        timer.OnFrameworkInitialized();
+        BuyPremiumView premium = View<BuyPremiumView>(context);
         RunUntil(() => timer.Offers != null);
-        EngineHost.Frame();
 
         premium.Listen(0u);
         RunUntil(() => premium.notEnoughMoneyDialog.activeSelf);
@@ -186,8 +175,8 @@ public class ShopTests
         Assert.False(premium.confirmationDialog.activeSelf);
     }
 
-    /* A depot with the cube and the wheel on sale, the player's inventory loaded and the cart
-       built: the cart listener and layout on one object, the buy button beside them. */
+    /* The depot of the scene with the cube and the wheel on sale, the player's inventory loaded
+       and the cart built: the cart listener and layout on one object, the buy button beside them. */
     sealed class Depot
     {
         public IContainer Container;
@@ -197,30 +186,17 @@ public class ShopTests
         public UIProcessCartButton BuyButton;
     }
 
-    static Depot OpenDepot(ContextNotifier notifier)
+    static Depot OpenDepot()
     {
         ShopServices.Catalogue.Add(new object[] { Cube.ID, 25u, 2u, false, false });
         ShopServices.Catalogue.Add(new object[] { Wheel.ID, 100u, 8u, false, false });
         Depot depot = new Depot();
-        depot.Container = Mothership(notifier);
+        MothershipContext context;
+        depot.Container = Mothership(out context);
         depot.Sales = depot.Container.Build<CubeSaleController>();
-        depot.Container.Build<ICubeInventory>();
-        notifier.NotifyFrameworkInitialized();
-
-        GameObject panel = new GameObject("CartPanel");
-        panel.AddComponent<UISliderPanelMover>();
-        depot.Layout = View<DepotCartLayout>();
-        depot.Layout.panel = panel.transform;
-        depot.Layout.cartWidget.AddComponent<CartCubeWidget>();
-        depot.Layout.cartWidget.transform.parent = panel.transform;
-        depot.Layout.totalsWidget.AddComponent<CartTotalWidget>();
-        depot.Layout.totalsWidget.transform.parent = panel.transform;
-        depot.Listener = depot.Layout.gameObject.AddComponent<DepotCartListener>();
-        depot.Container.Inject(depot.Layout);
-        depot.Container.Inject(depot.Listener);
-        depot.BuyButton = View<UIProcessCartButton>();
-        depot.BuyButton.cartLayoutListener = depot.Layout.transform;
-        depot.Container.Inject(depot.BuyButton);
+        depot.Layout = View<DepotCartLayout>(context);
+        depot.Listener = View<DepotCartListener>(context);
+        depot.BuyButton = View<UIProcessCartButton>(context);
         RunFrames(10);
         return depot;
     }
@@ -243,7 +219,7 @@ public class ShopTests
         UserStore user = Start();
         user.Set(PlayerServices.SoftCurrency, 1000u);
         user.Set(PlayerServices.HardCurrency, 10u);
-        Depot depot = OpenDepot(new ContextNotifier());
+        Depot depot = OpenDepot();
 
         AddToCart(depot, Cube, CurrencyType.SC, 3);
         AddToCart(depot, Wheel, CurrencyType.HC, 1);
@@ -267,7 +243,7 @@ public class ShopTests
     {
         UserStore user = Start();
         Inventory(user)[Cube.ID] = 5u;
-        Depot depot = OpenDepot(new ContextNotifier());
+        Depot depot = OpenDepot();
 
         AddToCart(depot, Cube, CurrencyType.SellSC, 2);
         Assert.True(depot.Sales.HasSale(Cube));
@@ -284,7 +260,7 @@ public class ShopTests
     {
         UserStore user = Start();
         user.Set(PlayerServices.SoftCurrency, 60u);
-        Depot depot = OpenDepot(new ContextNotifier());
+        Depot depot = OpenDepot();
 
         AddToCart(depot, Cube, CurrencyType.SC, 2);
         AddToCart(depot, Cube, CurrencyType.SC, 1);
@@ -299,7 +275,7 @@ public class ShopTests
     {
         UserStore user = Start();
         Inventory(user)[Cube.ID] = 1u;
-        Depot depot = OpenDepot(new ContextNotifier());
+        Depot depot = OpenDepot();
 
         AddToCart(depot, Cube, CurrencyType.SellSC, 2);
 
@@ -313,7 +289,7 @@ public class ShopTests
     {
         UserStore user = Start();
         user.Set(PlayerServices.SoftCurrency, 1000u);
-        Depot depot = OpenDepot(new ContextNotifier());
+        Depot depot = OpenDepot();
 
         Assert.False(depot.Layout.buyButton.isEnabled);
         depot.BuyButton.OnClick();
@@ -322,13 +298,11 @@ public class ShopTests
         Assert.Empty(Inventory(user));
     }
 
-    /* The code screen of J21, its controller and view as the scene gives them. */
-    static CodeScreenController CodeScreen(IContainer container, out EnterCodeScreen view)
+    /* The code screen of J21, its controller and the scene's view, opened. */
+    static CodeScreenController CodeScreen(IContainer container, MothershipContext context, out EnterCodeScreen view)
     {
         CodeScreenController screen = container.Build<CodeScreenController>();
-        view = View<EnterCodeScreen>();
-        container.Inject(view);
-        EngineHost.Frame();
+        view = View<EnterCodeScreen>(context);
         screen.Open();
         return screen;
     }
@@ -339,9 +313,10 @@ public class ShopTests
     {
         Start();
         ShopServices.PromoCodes["SPRING"] = "spring bonus";
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         EnterCodeScreen view;
-        CodeScreenController screen = CodeScreen(container, out view);
+        CodeScreenController screen = CodeScreen(container, context, out view);
         Assert.True(screen.IsOpen());
 
         view.codeInput.value = "SPRING";
@@ -357,9 +332,10 @@ public class ShopTests
     public void AnEmptyOrRefusedCodeIsNotRedeemed(string code)
     {
         UserStore user = Start();
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         EnterCodeScreen view;
-        CodeScreenController screen = CodeScreen(container, out view);
+        CodeScreenController screen = CodeScreen(container, context, out view);
         bool failed = false;
 
         container.Build<PromoCodeController>().Redeem(code, () => { }, () => failed = true);
@@ -376,7 +352,8 @@ public class ShopTests
     {
         UserStore user = Start();
         user.Set(PlayerServices.HardCurrency, 5u);
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         IRealMoneyPurchaseHandler handler = container.Build<IRealMoneyPurchaseHandler>();
         Assert.IsType<KeyboardController>(handler);
         IWallet wallet = container.Build<IWallet>();
@@ -408,7 +385,10 @@ public class ShopTests
         bop request = factory.Create<bop>();
         PlayerSession session = new PlayerSession(bdr.PC, "shopper", "token", "os");
         session.wvo = "500";
+        session.wvp = "EUR";
+        session.wvq = "500 GC";
         session.wvr = "4.99";
+        session.wvs = "gc500";
         request.Inject(session);
         request.SetAnswer(new ServiceAnswer<alg>(result => answered = true, behaviour => answered = true));
         request.Execute();
@@ -418,23 +398,6 @@ public class ShopTests
         Assert.False(SteamManager.Instance().IsReady());
     }
 
-    /* The community shop of J15: its presenter, the list and model views. */
-    static RobotShopCommunityListView CommunityShop(IContainer container, out RobotShopModelView modelView)
-    {
-        RobotShopCommunityListView list = View<RobotShopCommunityListView>();
-        list.sortFilter.gameObject.AddComponent<UIPopupList>();
-        list.movementFilter.gameObject.AddComponent<UIPopupList>();
-        list.weaponFilter.gameObject.AddComponent<UIPopupList>();
-        list.costFilter.gameObject.AddComponent<UIPopupList>();
-        RobotShopCommunityItemView item = View<RobotShopCommunityItemView>(list.transform);
-        UnityEngine.Object.Destroy(list.itemTemplate);
-        list.itemTemplate = item.gameObject;
-        modelView = View<RobotShopModelView>();
-        container.Inject(list);
-        container.Inject(modelView);
-        EngineHost.Frame();
-        return list;
-    }
 
     /* J15: opening the shop loads the robots, the cost filter and the earnings; claiming the
        earnings shows what was collected. */
@@ -443,9 +406,9 @@ public class ShopTests
     {
         Start();
         ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
-        IContainer container = Mothership(new ContextNotifier());
-        RobotShopModelView modelView;
-        RobotShopCommunityListView list = CommunityShop(container, out modelView);
+        MothershipContext context;
+        IContainer container = Mothership(out context);
+        RobotShopCommunityListView list = View<RobotShopCommunityListView>(context);
         PurchaseManager shop = container.Build<PurchaseManager>();
 
         shop.tca();
@@ -458,18 +421,18 @@ public class ShopTests
     }
 
     /* J16: renting a community robot the wallet can pay for asks for confirmation; confirming
-       rents it and the rental is what a later load of the rentals returns. Deleting it removes it
-       again. */
+       rents it and the rental is what the shop's reload of the rentals then returns. Deleting it
+       removes it again. */
     [Fact]
     public void ARentedRobotIsKeptAndCanBeDeleted()
     {
         UserStore user = Start();
         user.Set(PlayerServices.SoftCurrency, 500u);
         ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         TransactionService transactions = container.Build<TransactionService>();
-        RobotShopTransactionView dialogs = View<RobotShopTransactionView>();
-        container.Inject(dialogs);
+        RobotShopTransactionView dialogs = View<RobotShopTransactionView>(context);
         IAmmoStore rentals = container.Build<IAmmoStore>();
         bool loaded = false;
         rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
@@ -484,11 +447,8 @@ public class ShopTests
         dialogs.Listen(ButtonType.Confirm);
         RunUntil(() => user.Table<uint, long>("rentals").ContainsKey(77u));
 
-        loaded = false;
-        rentals.__ne860b84a64fc5c94f66579c8(() => loaded = true);
-        RunUntil(() => loaded);
-        DateTime rentedUntil;
-        Assert.True(rentals.__n64bfde2b7febc403dca87d32(77u, out rentedUntil));
+        DateTime rentedUntil = default(DateTime);
+        RunUntil(() => rentals.__n64bfde2b7febc403dca87d32(77u, out rentedUntil));
 
         transactions.BeginTransaction(new RobotShopTransaction(RobotShopTransactionType.DeleteRental, robot, rentedUntil));
         RunUntil(() => dialogs.deleteRentalDialog.gameObject.activeSelf);
@@ -504,10 +464,10 @@ public class ShopTests
         UserStore user = Start();
         user.Set(PlayerServices.SoftCurrency, 10u);
         ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         TransactionService transactions = container.Build<TransactionService>();
-        RobotShopTransactionView dialogs = View<RobotShopTransactionView>();
-        container.Inject(dialogs);
+        RobotShopTransactionView dialogs = View<RobotShopTransactionView>(context);
         IAmmoStore rentals = container.Build<IAmmoStore>();
         bool loaded = false;
         rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
@@ -523,31 +483,18 @@ public class ShopTests
         Assert.Empty(user.Table<uint, long>("rentals"));
     }
 
-    /* The props of the mothership as the scene gives them; injecting them hands them to the
-       garage, the robot shops and the upload. */
-    static MothershipPropActivator Props(IContainer container)
-    {
-        MothershipPropActivator props = View<MothershipPropActivator>();
-        container.Inject(props);
-        return props;
-    }
-
-    /* J13: the tech tree screen opens and closes its view, and a node shown as unlockable is
-       unlocked by its button. */
+    /* J13: the top bar's button opens the tech tree screen, a node shown as unlockable is unlocked
+       by its button, and the screen closes its view again. */
     [Fact]
     public void TheTechTreeOpensAndAnUnlockableNodeIsUnlockedByItsButton()
     {
         Start();
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         TechTreeScreen screen = container.Build<TechTreeScreen>();
-        TechTree tree = View<TechTree>();
-        container.Inject(tree);
-        EngineHost.Frame();
         Assert.False(screen.IsOpen());
-        screen.Open();
+        Click(context, GuiScreens.TechTree);
         Assert.True(screen.IsOpen());
-        screen.Close();
-        Assert.False(screen.IsOpen());
 
         IUnlockedItemsData unlocked = container.Build<IUnlockedItemsData>();
         bool loaded = false;
@@ -556,15 +503,9 @@ public class ShopTests
         uint[] unlockedNow = null;
         unlocked.OnNodesUnlocked += nodes => unlockedNow = nodes;
 
-        TechTreeCubeButton node = View<TechTreeCubeButton>();
-        TechTreeItemState state = View<TechTreeItemState>();
-        state.gameObject.AddComponent<UIGenericButtonBroadcaster>().buttonType = ButtonType.UnlockTechTreeNode;
-        state.gameObject.SetActive(false);
-        node.unlockableState = state.gameObject;
-        node.purchasedState = state.gameObject;
+        TechTreeCubeButton node = View<TechTreeCubeButton>(context);
         node.type = Wheel;
         node.cubeName = "Wheel";
-        container.Inject(node);
         Assert.False(unlocked.IsCubeUnlocked(Wheel));
 
         node.SetStateUnlockable();
@@ -572,6 +513,8 @@ public class ShopTests
 
         Assert.Equal(new uint[] { Wheel.ID }, unlockedNow);
         Assert.True(unlocked.IsCubeUnlocked(Wheel));
+        screen.Close();
+        Assert.False(screen.IsOpen());
     }
 
     /* J14: the curated robot shop lists the robots on sale and shows the first; one the player
@@ -584,17 +527,10 @@ public class ShopTests
         ShopServices.RobotShopItems.Add(new object[] { 5u, 300u, "Scout", "fast", "wiki", 1u, 1u, "scout", "key", "starter", string.Empty, string.Empty, true });
         ShopServices.RobotShopItems.Add(new object[] { 6u, 900u, "Tank", "slow", "wiki", 1u, 1u, "tank", "key", "starter", string.Empty, string.Empty, true });
         ShopServices.RobotModels[5u] = new MachineModel().GetCompresesdRobotData();
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         RobotShopController shop = container.Build<RobotShopController>();
-        RobotShopView view = View<RobotShopView>();
-        RobotShopItemView item = View<RobotShopItemView>(view.transform);
-        Assert.NotNull(item.buttonBroadcaster);
-        UnityEngine.Object.Destroy(view.itemListGameObject);
-        view.itemListGameObject = item.gameObject;
-        view.buyRobotButton.gameObject.AddComponent<UIGenericButtonBroadcaster>();
-        container.Inject(view);
-        Props(container);
-        EngineHost.Frame();
+        RobotShopView view = View<RobotShopView>(context);
 
         Assert.Equal(ScreenResult.Shown, shop.Enter());
         RunUntil(() => view.robotDescriptionA.text == "fast");
@@ -615,16 +551,10 @@ public class ShopTests
         UserStore user = Start();
         user.Set(PlayerServices.HardCurrency, 100u);
         ShopServices.RobotShopItems.Add(new object[] { 5u, 300u, "Scout", "fast", "wiki", 1u, 1u, "scout", "key", "starter", string.Empty, string.Empty, true });
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         RobotShopController shop = container.Build<RobotShopController>();
-        RobotShopView view = View<RobotShopView>();
-        RobotShopItemView item = View<RobotShopItemView>(view.transform);
-        UnityEngine.Object.Destroy(view.itemListGameObject);
-        view.itemListGameObject = item.gameObject;
-        view.buyRobotButton.gameObject.AddComponent<UIGenericButtonBroadcaster>();
-        container.Inject(view);
-        Props(container);
-        EngineHost.Frame();
+        RobotShopView view = View<RobotShopView>(context);
         shop.Enter();
         RunUntil(() => view.robotDescriptionA.text == "fast");
 
@@ -643,15 +573,10 @@ public class ShopTests
         UserStore user = Start();
         ShopServices.CommunityRobots.Add(new object[] { 9u, "Wasp", "maker", "wasp.png", 10u, 1.0, 1.0, 0u, 0, 1u, 0L, false, true, "maker", 0L, 0u, 0u, 0u });
         ShopServices.RobotModels[9u] = new MachineModel().GetCompresesdRobotData();
-        IContainer container = Mothership(new ContextNotifier());
-        RobotShopModelView modelView;
-        RobotShopCommunityListView list = CommunityShop(container, out modelView);
-        RobotShopMainView main = View<RobotShopMainView>();
-        main.showroomView = main.gameObject.AddComponent<RobotShopShowroomView>();
-        main.modelView = modelView;
-        container.Inject(main);
-        Props(container);
-        EngineHost.Frame();
+        MothershipContext context;
+        IContainer container = Mothership(out context);
+        RobotShopCommunityListView list = View<RobotShopCommunityListView>(context);
+        RobotShopModelView modelView = View<RobotShopModelView>(context);
         RobotShopScreen screen = container.Build<RobotShopScreen>();
 
         screen.Open();
@@ -678,14 +603,10 @@ public class ShopTests
         UserStore user = Start();
         user.Set(PlayerServices.SoftCurrency, 500u);
         ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
-        IContainer container = Mothership(new ContextNotifier());
-        RobotUploadController upload = container.Build<RobotUploadController>();
-        TriggerUploadView trigger = View<TriggerUploadView>();
-        RobotSubmissionView submission = View<RobotSubmissionView>();
-        container.Inject(trigger);
-        container.Inject(submission);
-        Props(container);
-        RunFrames(20);
+        MothershipContext context;
+        Mothership(out context);
+        TriggerUploadView trigger = View<TriggerUploadView>(context);
+        RobotSubmissionView submission = View<RobotSubmissionView>(context);
 
         trigger.OnClick();
         RunUntil(() => submission.gameObject.activeSelf);
@@ -708,7 +629,8 @@ public class ShopTests
     {
         UserStore user = Start();
         user.Table<uint, long>("rentals")[77u] = DateTime.UtcNow.Ticks;
-        IContainer container = Mothership(new ContextNotifier());
+        MothershipContext context;
+        IContainer container = Mothership(out context);
         IAmmoStore rentals = container.Build<IAmmoStore>();
         bool loaded = false;
         rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
@@ -717,9 +639,7 @@ public class ShopTests
         GarageController2 garage = container.Build<GarageController2>();
         garage.SelectSlot(0u, false);
         RateYourRobotController rating = container.Build<RateYourRobotController>();
-        RateYourRobotPopup popup = View<RateYourRobotPopup>();
-        container.Inject(popup);
-        EngineHost.Frame();
+        RateYourRobotPopup popup = View<RateYourRobotPopup>(context);
 
         rating.ShowRatingPopup();
         Assert.True(rating.IsPopupVisible());

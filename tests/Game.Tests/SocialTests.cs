@@ -46,13 +46,11 @@ public class SocialTests
         {
             field.SetValue(null, field.FieldType == typeof(List<float>) ? new List<float>() : Activator.CreateInstance(field.FieldType));
         }
-        PlayerIOSession session = PlayerIOSession.GetInstance();
-        if (session.GetClient() == null || session.GetUserId() != Player)
-        {
-            bool loggedIn = false;
-            session.RegisterUser(Player, "token", client => loggedIn = true, error => { throw new Exception(error.Message); });
-            RunUntil(() => loggedIn);
-        }
+        typeof(PlayerIOSession).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(PlatoonInvitePresenter).GetField("cachedUsername", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        bool loggedIn = false;
+        PlayerIOSession.GetInstance().RegisterUser(Player, "token", client => loggedIn = true, error => { throw new Exception(error.Message); });
+        RunUntil(() => loggedIn);
     }
 
     static void RunUntil(Func<bool> done)

@@ -1,7 +1,8 @@
 /* Stand-in for the game's web-services Photon server, in memory: the static-data loads answer
  * with the table kept for their operation under WebServicesParameterCode.StaticData (StaticData
- * starts empty, so an empty table), and the single-player robot and game operations are
- * acknowledged. Failures answer WebServicesErrorCode.UnexpectedError. */
+ * starts empty, so an empty table), the developer message is the text kept in DevMessage (empty
+ * when there is none), and the single-player robot and game operations are acknowledged.
+ * Failures answer WebServicesErrorCode.UnexpectedError. */
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Services.Web.Photon;
@@ -13,6 +14,9 @@ namespace GameServers
         /// <summary>The static data tables, by operation code.</summary>
         public readonly Dictionary<byte, Dictionary<string, Hashtable>> StaticData = new Dictionary<byte, Dictionary<string, Hashtable>>();
 
+        /// <summary>The developer message of the day.</summary>
+        public string DevMessage = string.Empty;
+
         public WebServicesServer()
         {
             Handle((byte)WebServicesOperationCode.GetGalaxyCashPricePoints, SendStaticData);
@@ -22,6 +26,7 @@ namespace GameServers
             Handle((byte)WebServicesOperationCode.GetNextRobotSinglePlayer, Acknowledge);
             Handle((byte)WebServicesOperationCode.SinglePlayerGameEnded, Acknowledge);
             Handle((byte)WebServicesOperationCode.SinglePlayerGameStarted, Acknowledge);
+            Handle((byte)WebServicesOperationCode.GetDevMessage, (peer, request, reply) => reply.Parameters[(byte)WebServicesParameterCode.Text] = DevMessage);
         }
 
         protected override short FailureCode

@@ -106,10 +106,10 @@ namespace Services.Web.PlayerIO
 
                 switch (message.Type)
                 {
-                    case "internal_error":
+                    case string type when type == StringResolver.ResolveString(85315899):
                         OnConnectionDisconnect(new ServerException(message.GetString(0)));
                         break;
-                    case "session_conflict":
+                    case string type when type == StringResolver.ResolveString(85315886):
                         PlayerIOSession.GetInstance().isAvailable = true;
 
                         _serviceBehaviour.MainBehaviour = ApplicationQuitter.QuitApplication;

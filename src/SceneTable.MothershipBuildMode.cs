@@ -1,0 +1,45 @@
+/*
+ * The build-mode views of the mothership scene: the cube selector with its build confirmation
+ * pop-up and its layout, which clones the cube widget template under its panel for each cube of
+ * the category picked with the category buttons. The selector starts active so that its Start
+ * binds it to its screen controller and hides it.
+ */
+using UnityEngine;
+
+public static partial class SceneTable
+{
+    static void BuildBuildMode(GameObject root)
+    {
+        GameObject selectorObject = Child(root, "CubeSelector");
+        CubeSelector selector = selectorObject.AddComponent<CubeSelector>();
+        selector.buildConfirmPopup = Child(selectorObject, "BuildConfirmPopup");
+        selector.dontShowAgainCheckbox = Child(selector.buildConfirmPopup, "DontShowAgain").AddComponent<UIToggle>();
+
+        GameObject layoutObject = Child(selectorObject, "Layout");
+        CubeSelectorLayout layout = layoutObject.AddComponent<CubeSelectorLayout>();
+        layout.cubeWidgetSize = new Vector2(150f, 150f);
+        layout.spacing = 20f;
+        layout.spriteScale = Vector3.one;
+        layout.slider = Child(layoutObject, "Slider").AddComponent<UISlider>();
+        layout.panel = Child(layoutObject, "Panel");
+        layout.panel.AddComponent<UIPanel>();
+        layout.panel.AddComponent<UISliderPanelMover>();
+        layout.cubeWidget = Child(layout.panel, "CubeWidget");
+        SelectorCubeButton widget = layout.cubeWidget.AddComponent<SelectorCubeButton>();
+        widget.nameLabel = Child(layout.cubeWidget, "Name").AddComponent<UILabel>();
+        widget.numberOwnesLabel = Child(layout.cubeWidget, "Count").AddComponent<UILabel>();
+        widget.cubeSprite = Child(layout.cubeWidget, "Sprite").AddComponent<UISprite>();
+        widget.buttonRoot = layout.cubeWidget;
+
+        GameObject categories = Child(layoutObject, "Categories");
+        layout.toggleButtonGroup = categories.AddComponent<UIToggleButtonGroup>();
+        foreach (CubeCategory category in new CubeCategory[] { CubeCategory.Chassis, CubeCategory.Driving, CubeCategory.Special, CubeCategory.Hardware, CubeCategory.Cosmetic })
+        {
+            GameObject button = Child(categories, category.ToString());
+            UICubeCategoryButton categoryButton = button.AddComponent<UICubeCategoryButton>();
+            categoryButton.cubeCategory = category;
+            categoryButton.listenerParent = layoutObject.transform;
+            button.AddComponent<UIToggleButtonBroadcaster>().toggleObject = Child(button, "Selected");
+        }
+    }
+}

@@ -1,0 +1,201 @@
+/*
+ * The shop and economy views of the mothership scene: the wallet, the premium offers, the cube
+ * depot's cart, the code screen, the curated and the community robot shops with their
+ * transaction dialogs, the tech tree and the rating pop-up (the upload button and dialog stand
+ * beside the garage). Each view starts active so that its Start binds it to its controller and
+ * hides it.
+ */
+using Mothership;
+using UnityEngine;
+
+public static partial class SceneTable
+{
+    static void BuildShops(GameObject root)
+    {
+        GameObject walletObject = Child(root, "Wallet");
+        WalletWidget wallet = walletObject.AddComponent<WalletWidget>();
+        wallet.rpTotalLabel = Label(walletObject, "RpTotal");
+        wallet.gcTotalLabel = Label(walletObject, "GcTotal");
+
+        GameObject premiumObject = Child(root, "BuyPremium");
+        BuyPremiumView premium = premiumObject.AddComponent<BuyPremiumView>();
+        premium.confirmationDialog = Child(premiumObject, "ConfirmationDialog");
+        premium.offerNameLabel = Label(premium.confirmationDialog, "OfferName");
+        premium.offerCostLabel = Label(premium.confirmationDialog, "OfferCost");
+        premium.notEnoughMoneyDialog = Child(premiumObject, "NotEnoughMoneyDialog");
+
+        GameObject depot = Child(root, "CubeDepot");
+        GameObject cart = Child(depot, "Cart");
+        DepotCartLayout layout = cart.AddComponent<DepotCartLayout>();
+        cart.AddComponent<DepotCartListener>();
+        GameObject panel = Child(cart, "Panel");
+        panel.AddComponent<UISliderPanelMover>();
+        layout.panel = panel.transform;
+        layout.cartWidget = Child(panel, "CartRow");
+        CartCubeWidget row = layout.cartWidget.AddComponent<CartCubeWidget>();
+        row.cubeName = Label(layout.cartWidget, "Name");
+        row.cubeSprite = Child(layout.cartWidget, "Sprite").AddComponent<UISprite>();
+        row.cubeTotal = Label(layout.cartWidget, "Count");
+        row.currencyTotal = Label(layout.cartWidget, "Total");
+        row.currencySprite = Child(layout.cartWidget, "Currency").AddComponent<UISprite>();
+        Child(layout.cartWidget, "Remove").AddComponent<UIAddToCartButton>();
+        layout.totalsWidget = Child(panel, "TotalRow");
+        CartTotalWidget total = layout.totalsWidget.AddComponent<CartTotalWidget>();
+        total.titleLabel = Label(layout.totalsWidget, "Title");
+        total.totalLabel = Label(layout.totalsWidget, "Total");
+        total.currencySprite = Child(layout.totalsWidget, "Currency").AddComponent<UISprite>();
+        layout.buyButton = Child(cart, "BuyButton").AddComponent<UIButton>();
+        UIProcessCartButton process = layout.buyButton.gameObject.AddComponent<UIProcessCartButton>();
+        process.cartLayoutListener = cart.transform;
+        process.confirmPurchasePanel = Child(depot, "ConfirmPurchasePanel");
+
+        GameObject codeObject = Child(root, "CodeScreen");
+        EnterCodeScreen code = codeObject.AddComponent<EnterCodeScreen>();
+        code.codeInput = Child(codeObject, "CodeInput").AddComponent<UIInput>();
+        code.confirmation = Child(codeObject, "Confirmation");
+
+        GameObject shopObject = Child(root, "RobotShop");
+        RobotShopView shop = shopObject.AddComponent<RobotShopView>();
+        shop.robotDescriptionA = Label(shopObject, "DescriptionA");
+        shop.robotDescriptionB = Label(shopObject, "DescriptionB");
+        shop.robotGC = Label(shopObject, "GC");
+        shop.starterPackLabel = Label(shopObject, "StarterPack");
+        shop.spriteGC = Child(shopObject, "SpriteGC").AddComponent<UISprite>();
+        shop.confirmDialog = Child(shopObject, "ConfirmDialog").AddComponent<UIPanel>();
+        shop.robotCostLabel = Label(shop.confirmDialog.gameObject, "Cost");
+        shop.notEnoughMoneyDialog = Child(shopObject, "NotEnoughMoneyDialog").AddComponent<UIPanel>();
+        shop.confirmDialog.gameObject.SetActive(false);
+        shop.notEnoughMoneyDialog.gameObject.SetActive(false);
+        shop.buyRobotButton = Child(shopObject, "BuyButton").AddComponent<UIButton>();
+        shop.buyRobotButton.gameObject.AddComponent<UIGenericButtonBroadcaster>();
+        shop.buyRobotButtonLabel = Label(shop.buyRobotButton.gameObject, "Label");
+        shop.buyRobotCostLabel = Label(shop.buyRobotButton.gameObject, "Cost");
+        shop.featureRosetteObj = Child(shopObject, "FeatureRosette").AddComponent<BoxCollider>();
+        shop.featureRosetteLabel = Label(shop.featureRosetteObj.gameObject, "Label");
+        shop.itemListGameObject = Child(Child(shopObject, "ItemList"), "Item");
+        RobotShopItemView item = shop.itemListGameObject.AddComponent<RobotShopItemView>();
+        item.buttonBroadcaster = shop.itemListGameObject.AddComponent<UIButtonBroadcasterUInt>();
+        item.buttonBroadcaster.listener = shopObject.transform;
+        item.bigLabel = Label(shop.itemListGameObject, "BigLabel");
+        item.smallLabel = Label(shop.itemListGameObject, "SmallLabel");
+        item.bigLabelTitle = Label(shop.itemListGameObject, "BigLabelTitle");
+        item.smallLabelTitle = Label(shop.itemListGameObject, "SmallLabelTitle");
+        item.bigx2Label = Label(shop.itemListGameObject, "BigX2");
+        item.smallx2Label = Label(shop.itemListGameObject, "SmallX2");
+        item.robotNameLabel = Label(shop.itemListGameObject, "RobotName");
+        item.robotRatingLabel = Label(shop.itemListGameObject, "RobotRating");
+        item.smallThumbnail = Child(shop.itemListGameObject, "SmallThumbnail").AddComponent<UISprite>();
+        item.bigThumbnail = Child(shop.itemListGameObject, "BigThumbnail").AddComponent<UISprite>();
+
+        GameObject communityObject = Child(root, "CommunityShop");
+        RobotShopShowroomView showroom = Child(communityObject, "Showroom").AddComponent<RobotShopShowroomView>();
+        GameObject listObject = Child(communityObject, "List");
+        RobotShopCommunityListView list = listObject.AddComponent<RobotShopCommunityListView>();
+        list.sortFilter = Filter(listObject, "SortFilter");
+        list.movementFilter = Filter(listObject, "MovementFilter");
+        list.weaponFilter = Filter(listObject, "WeaponFilter");
+        list.costFilter = Filter(listObject, "CostFilter");
+        list.itemTemplate = Child(listObject, "Item");
+        RobotShopCommunityItemView entry = list.itemTemplate.AddComponent<RobotShopCommunityItemView>();
+        entry.nameLabel = Label(list.itemTemplate, "Name");
+        entry.robotRankingLabel = Label(list.itemTemplate, "Ranking");
+        entry.thumbnail = Child(list.itemTemplate, "Thumbnail").AddComponent<UITexture>();
+        entry.lockedRoot = Child(list.itemTemplate, "Locked");
+        list.itemTemplate.AddComponent<RobotShopItemBroadcaster>().messageType = RobotShopItemBroadcaster.MessageType.Preview;
+        list.showMoreButton = Child(listObject, "ShowMore");
+        list.earningButton = Child(listObject, "Earnings").AddComponent<UIButton>();
+        list.firstEarningsLabel = Label(list.earningButton.gameObject, "First");
+        list.secondEarningsLabel = Label(list.earningButton.gameObject, "Second");
+        list.collectedEarningsPopup = Child(listObject, "CollectedEarnings");
+        list.collectedEarningsPopup.SetActive(false);
+        list.collectedEarningsLabels = new UILabel[] { Label(list.collectedEarningsPopup, "First"), Label(list.collectedEarningsPopup, "Second"), Label(list.collectedEarningsPopup, "Third"), Label(list.collectedEarningsPopup, "Fourth") };
+        GameObject modelObject = Child(communityObject, "Model");
+        RobotShopModelView model = modelObject.AddComponent<RobotShopModelView>();
+        model.nameLabel = Label(modelObject, "Name");
+        model.creatorLabel = Label(modelObject, "Creator");
+        model.robotRankingLabel = Label(modelObject, "Ranking");
+        model.rentButton = Child(modelObject, "RentButton");
+        model.removeSubmissionButton = Child(modelObject, "RemoveSubmissionButton");
+        model.reportAbusePanel = Child(modelObject, "ReportAbuse");
+        model.reportReasonInput = Child(model.reportAbusePanel, "Reason").AddComponent<UIInput>();
+        // Added after the list and the model view, so that they are bound before the shop hides them.
+        RobotShopMainView main = communityObject.AddComponent<RobotShopMainView>();
+        main.showroomView = showroom;
+        main.modelView = model;
+
+        GameObject dialogs = Child(root, "RobotShopTransactions");
+        RobotShopTransactionView transactions = dialogs.AddComponent<RobotShopTransactionView>();
+        transactions.transactionDialog = Dialog<ConfirmTransactionDialog>(dialogs, "Confirm");
+        transactions.transactionDialog.priceLabel = Label(transactions.transactionDialog.gameObject, "Price");
+        transactions.rentTransactionDialog = Dialog<ConfirmRentDialog>(dialogs, "ConfirmRent");
+        transactions.rentTransactionDialog.priceLabel = Label(transactions.rentTransactionDialog.gameObject, "Price");
+        transactions.rentRenewTransactionDialog = Dialog<ConfirmRentDialog>(dialogs, "ConfirmRenew");
+        transactions.rentRenewTransactionDialog.priceLabel = Label(transactions.rentRenewTransactionDialog.gameObject, "Price");
+        transactions.notEnoughMoneyDialog = Dialog<NotEnoughMoneyDialog>(dialogs, "NotEnoughMoney");
+        transactions.notEnoughMoneyDialog.priceLabel = Label(transactions.notEnoughMoneyDialog.gameObject, "Price");
+        transactions.notEnoughRPDialog = Dialog<NotEnoughRPDialog>(dialogs, "NotEnoughRP");
+        transactions.notEnoughRPDialog.priceLabel = Label(transactions.notEnoughRPDialog.gameObject, "Price");
+        transactions.rentalExpiredDialog = Dialog<RentalExpiredDialog>(dialogs, "RentalExpired");
+        transactions.rentalExpiredDialog.renewButton = Child(transactions.rentalExpiredDialog.gameObject, "Renew");
+        transactions.rentalExpiredDialog.buyButton = Child(transactions.rentalExpiredDialog.gameObject, "Buy");
+        transactions.rentalExpiredDialog.dateLabel = Label(transactions.rentalExpiredDialog.gameObject, "Date");
+        transactions.deleteRentalDialog = Dialog<DeleteRentalDialog>(dialogs, "DeleteRental");
+        transactions.deleteRentalDialog.dateLabel = Label(transactions.deleteRentalDialog.gameObject, "Date");
+
+        GameObject treeObject = Child(root, "TechTree");
+        treeObject.AddComponent<TechTree>();
+        GameObject node = Child(treeObject, "Node");
+        TechTreeCubeButton cubeButton = node.AddComponent<TechTreeCubeButton>();
+        cubeButton.unlockableState = TechTreeState(node, "Unlockable", true);
+        cubeButton.lockedState = TechTreeState(node, "Locked", false);
+        cubeButton.nonPremiumState = TechTreeState(node, "NonPremium", false);
+        cubeButton.purchasedState = TechTreeState(node, "Purchased", false);
+        cubeButton.playerLevelLockedState = TechTreeState(node, "PlayerLevelLocked", false);
+
+        GameObject ratingObject = Child(root, "RateYourRobot");
+        RateYourRobotPopup rating = ratingObject.AddComponent<RateYourRobotPopup>();
+        rating.robotNameLabel = Label(ratingObject, "RobotName");
+        rating.thumbnail = Child(ratingObject, "Thumbnail").AddComponent<UITexture>();
+        rating.styleScore = Child(ratingObject, "Style").AddComponent<UISlider>();
+        rating.combatScore = Child(ratingObject, "Combat").AddComponent<UISlider>();
+    }
+
+    static UILabel Label(GameObject parent, string name)
+    {
+        return Child(parent, name).AddComponent<UILabel>();
+    }
+
+    static RobotShopFilterView Filter(GameObject parent, string name)
+    {
+        GameObject filter = Child(parent, name);
+        filter.AddComponent<UIPopupList>();
+        return filter.AddComponent<RobotShopFilterView>();
+    }
+
+    static T Dialog<T>(GameObject parent, string name) where T : MonoBehaviour
+    {
+        GameObject dialog = Child(parent, name);
+        dialog.SetActive(false);
+        return dialog.AddComponent<T>();
+    }
+
+    /* A state of a tech tree node: a hidden template the node copies; the unlockable one's button
+       unlocks the node. */
+    static GameObject TechTreeState(GameObject parent, string name, bool unlock)
+    {
+        GameObject state = Child(parent, name);
+        state.SetActive(false);
+        TechTreeItemState item = state.AddComponent<TechTreeItemState>();
+        item.nameLabel = Label(state, "Name");
+        item.cubeSprite = Child(state, "Sprite").AddComponent<UISprite>();
+        item.buttonLabel = Label(state, "ButtonLabel");
+        item.premiumCountdown = Label(state, "PremiumCountdown");
+        item.techPointsTierView = Label(state, "TechPoints");
+        item.playerLevelRequired = Label(state, "PlayerLevel");
+        if (unlock)
+        {
+            state.AddComponent<UIGenericButtonBroadcaster>().buttonType = ButtonType.UnlockTechTreeNode;
+        }
+        return state;
+    }
+}

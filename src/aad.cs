@@ -1,0 +1,9 @@
+/*
+ * Gives a player's machine centre offset (the local point its body turns about) by player id.
+ */
+using UnityEngine;
+
+internal interface aad
+{
+    Vector3 lzm(int playerId);
+}

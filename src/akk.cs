@@ -1,0 +1,12 @@
+/*
+ * A player target kept by PlayerBoundsChecker: the local bounding box of its cubes (minimum and
+ * maximum corners) and whether it still counts.
+ */
+using UnityEngine;
+
+internal sealed class akk
+{
+    public Vector3[] onh;
+
+    public bool oni = true;
+}

@@ -1,0 +1,53 @@
+/*
+ * The legs of one machine: each step the legs whose feet found the ground push the machine's body
+ * up towards their ideal height, damped by its upward speed.
+ */
+using System.Collections.Generic;
+using Simulation;
+using UnityEngine;
+
+internal sealed class axy
+{
+    readonly Rigidbody _body;
+    readonly List<CubeLeg> _legs = new List<CubeLeg>();
+    readonly Dictionary<CubeLeg, CubeLegMovementBlend> _blends = new Dictionary<CubeLeg, CubeLegMovementBlend>();
+
+    public axy(GameObject machine)
+    {
+        _body = machine.GetComponent<Rigidbody>();
+    }
+
+    public void uny(CubeLeg leg)
+    {
+        _legs.Add(leg);
+        _blends[leg] = new CubeLegMovementBlend(leg);
+    }
+
+    public void unz(CubeLeg leg)
+    {
+        _legs.Remove(leg);
+        _blends.Remove(leg);
+    }
+
+    public void uoa(float deltaTime)
+    {
+        if (_body == null)
+        {
+            return;
+        }
+        for (int i = 0; i < _legs.Count; i++)
+        {
+            CubeLeg leg = _legs[i];
+            if (leg.aklt() || !leg.akll().wyk)
+            {
+                continue;
+            }
+            CubeLegMovementBlend blend = _blends[leg];
+            float height = Vector3.Dot(leg.akkt() - leg.akll().wyf, leg.aklh());
+            float push = Mathf.Clamp01((blend.GetIdealHeight() - height) / Mathf.Max(blend.GetIdealHeightRange(), 0.01f));
+            float upSpeed = Vector3.Dot(_body.velocity, leg.aklh());
+            Vector3 force = leg.aklh() * (push * blend.GetMaxUpwardsForce() - upSpeed * blend.GetUpwardsDampingForce()) / _legs.Count;
+            _body.AddForceAtPosition(force, leg.akkt());
+        }
+    }
+}
