@@ -1,7 +1,8 @@
 /*
  * The premium time offers: picking one (its index, sent by the offer's button) asks PremiumTimer
  * to check the wallet, which answers with a confirmation or a not-enough-GC dialog; confirming
- * buys the offer. Start hands the view to PremiumTimer.
+ * buys the offer. Start hands the view to PremiumTimer and hides it until the premium screen
+ * opens it.
  */
 using Svelto.IoC;
 using Svelto.SignalChain;
@@ -21,6 +22,7 @@ internal sealed class BuyPremiumView : MonoBehaviour, IChainListener
     {
         Timer.PremiumView = this;
         CloseDialogs();
+        gameObject.SetActive(false);
     }
 
     public void ShowConfirmationDialog(string offerName, uint cost)

@@ -36,8 +36,10 @@ public static partial class SceneTable
        up; LobbyLoadingController injects its views and destroys it when the battle starts), the
        game server's end (NetworkMachineSyncUnityClient, ServerTimeClientTicker,
        NetworkDisconnectionOnDestroyClient, found by type by NetworkBootstrapper), the HUD, the
-       minimap, the spawn points of both teams, and SimulationContextMultiplayer added last on the
-       root, so that it is handed every component under it. */
+       minimap, the spawn points of both teams, the victory animation that the end of a won battle
+       builds by name (registered through the LoadingScreenSelector), and
+       SimulationContextMultiplayer added last on the root, so that it is handed every component
+       under it. */
     static void BuildMultiplayerBattle()
     {
         GameObject lobby = new GameObject("Lobby");
@@ -56,6 +58,12 @@ public static partial class SceneTable
         BuildBattleHud(root);
         Minimap(root);
         SpawnPoints(root, 2);
+
+        GameObject prefabs = Child(root, "Prefabs");
+        GameObject victory = Child(prefabs, StringResolver.ResolveString(85245940));
+        victory.AddComponent<Animation>();
+        victory.SetActive(false);
+        prefabs.AddComponent<LoadingScreenSelector>().loadingScreens = new GameObject[] { victory };
 
         root.AddComponent<SimulationContextMultiplayer>();
     }

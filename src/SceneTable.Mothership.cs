@@ -1,6 +1,7 @@
 /*
  * The mothership scene: the mothership context and the views its code is handed.
  */
+using System.Reflection;
 using Mothership;
 using UnityEngine;
 
@@ -14,7 +15,8 @@ public static partial class SceneTable
 
     /* The mothership context with the views the mothership's code is handed: the top bar with its
        screen buttons, the pause menu, the welcome screen, the garage view with its slot templates,
-       the hangar props, the robot upload button and dialogue, the garage camera with its limits, the info dialogue and the prefabs the code builds by name (the loading
+       the hangar props, the robot upload button and dialogue, the player's level, the level-up,
+       rewards, player stats and league panels, the garage camera with its limits, the info dialogue and the prefabs the code builds by name (the loading
        screens and the error dialogue), registered through the LoadingScreenSelector. */
     static void BuildMothership()
     {
@@ -136,6 +138,17 @@ public static partial class SceneTable
         garageCamera.AddComponent<Camera>();
         garageCamera.AddComponent<CameraPreviewView>();
 
+        Child(topBarObject, "PlayerLevel").AddComponent<HUDPlayerLevelUpdater>().playerLevelValueLabel = Child(topBarObject, "PlayerLevelValue").AddComponent<UILabel>();
+        Widgets(Child(root, "LevelUp").AddComponent<LevelUpMothershipWidget>());
+        GameObject rewards = Child(root, "LevelRewards");
+        Animation rewardsAnimation = rewards.AddComponent<Animation>();
+        LevelRewardsWidget rewardsWidget = rewards.AddComponent<LevelRewardsWidget>();
+        rewardsAnimation.AddClip(new AnimationClip(), rewardsWidget.openingAnimationName);
+        rewardsAnimation.AddClip(new AnimationClip(), rewardsWidget.closingAnimationName);
+        Widgets(rewardsWidget);
+        Widgets(Child(root, "PlayerStats").AddComponent<PlayerStatsScreen>());
+        Child(root, "League").AddComponent<LeagueScreen>();
+
         GameObject info = Child(root, "InfoDialogue");
         GenericInfoDialogue infoDialogue = info.AddComponent<GenericInfoDialogue>();
         infoDialogue.headerLabel = Child(info, "Header").AddComponent<UILabel>();
@@ -147,6 +160,22 @@ public static partial class SceneTable
         BuildShops(root);
         BuildSettings(root);
         BuildBuildMode(root);
+    }
+
+    /* Each GameObject and widget field of a view, its own child object, as the view's panel holds them. */
+    static void Widgets(MonoBehaviour view)
+    {
+        foreach (FieldInfo field in view.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (field.FieldType == typeof(GameObject))
+            {
+                field.SetValue(view, Child(view.gameObject, field.Name));
+            }
+            else if (typeof(UIWidget).IsAssignableFrom(field.FieldType))
+            {
+                field.SetValue(view, Child(view.gameObject, field.Name).AddComponent(field.FieldType));
+            }
+        }
     }
 
     /* A button that opens (or toggles) a screen, as the top bar's buttons do. */

@@ -48,6 +48,8 @@ public static partial class SceneTable
         UIProcessCartButton process = layout.buyButton.gameObject.AddComponent<UIProcessCartButton>();
         process.cartLayoutListener = cart.transform;
         process.confirmPurchasePanel = Child(depot, "ConfirmPurchasePanel");
+        // Added after the cart, so that the cart is bound before the depot hides itself.
+        depot.AddComponent<CubeDepot>();
 
         GameObject codeObject = Child(root, "CodeScreen");
         EnterCodeScreen code = codeObject.AddComponent<EnterCodeScreen>();

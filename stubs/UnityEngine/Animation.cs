@@ -1,6 +1,6 @@
 /* Stand-in for the engine's legacy animation (Animation, AnimationState, AnimationClip): an
    Animation keeps the states of its clips and which of them play; there are no clip assets, so
-   a fresh Animation has none, and nothing is sampled. */
+   a fresh Animation has none until a scene adds them (AddClip), and nothing is sampled. */
 using System.Collections;
 using System.Collections.Generic;
 
@@ -77,6 +77,11 @@ namespace UnityEngine
 
         public void Sample()
         {
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            states.Add(new AnimationState(clip, newName));
         }
 
         public AnimationClip GetClip(string name)

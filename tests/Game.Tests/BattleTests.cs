@@ -2,10 +2,12 @@
  * The battle jobs, each through its battle scene as AppFlags loads it once the mothership has put
  * the player's saved robot in the match: the test mode (J42) and the practice battle (J41) spawn
  * the robot built from its saved cubes (J31) without a game server; the multiplayer battle (J30)
- * connects to the game server stand-in at the address the game's server settings give. The
+ * connects to the game server stand-in at the address the game's server settings give and, once
+ * the server ends it, shows the scoreboard and goes back to the mothership (J39). The
  * connection's classes are also driven as NetworkBootstrapper binds them: the client runs the
  * commands bound to the events the server sends. Then the rules the jobs rest on: a server that is
- * down, a lost connection, a teleport in cooldown, a respawn before its time.
+ * down, a lost connection, a teleport in cooldown, a respawn before its time, a surrender vote
+ * that fails.
  */
 using System;
 using System.Reflection;
@@ -77,6 +79,12 @@ public class BattleTests : IDisposable
         return ((MainSimulation)root).container;
     }
 
+    /* A view of the battle scene, shown or not. */
+    static T View<T>() where T : Component
+    {
+        return GameObject.Find("SimulationContext").GetComponentInChildren<T>(true);
+    }
+
     /* The local player's machine once it is in play and placed (on the physics tick after): its
        body. */
     static Rigidbody SpawnedMachine(IContainer container, int playerId)
@@ -113,7 +121,7 @@ public class BattleTests : IDisposable
         EngineHost.Frame();
 
         Assert.NotNull(body);
-        MinimapView minimap = UnityEngine.Object.FindObjectOfType<MinimapView>();
+        MinimapView minimap = View<MinimapView>();
         Assert.True(minimap.playerArrow.gameObject.activeSelf);
     }
 
@@ -129,6 +137,53 @@ public class BattleTests : IDisposable
         Assert.Equal(settings.GetHostAddress(), GameServer.Host);
         Assert.Equal(settings.GamePort, GameServer.Port);
         Assert.Equal(NetworkPeerType.Client, Network.peerType);
+        Rigidbody body = SpawnedMachine(container, GameServer.PlayerId);
+        Assert.NotNull(body);
+        Assert.Contains(NetworkEvent.RegisterNewMachine, GameServer.Received);
+    }
+
+    /* The game server ends the battle with the player's team the winner: the result is kept, the
+       victory plays, the scoreboard shows, and its OK button takes the player back to the
+       mothership once the server has been asked to flush the battle's bonuses. */
+    [Fact]
+    public void AWonBattleShowsTheScoreboardAndItsOkButtonLeadsBackToTheMothership()
+    {
+        StartWithRobot();
+        IContainer container = LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        SpawnedMachine(container, GameServer.PlayerId);
+        BattleStatsPlayerLayout scoreboard = View<BattleStatsPlayerLayout>();
+
+        GameServer.EndBattle(true);
+        ProgressionTests.RunUntil(() => scoreboard.okButton.activeInHierarchy);
+
+        Assert.Equal(Simulation.GameStateResult.Won.ToString(), container.Build<GameStateHolder>().GetResultName());
+        UICamera.Notify(scoreboard.okButton, "OnClick", null);
+        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == LoadingSequence.LevelSceneName);
+        Assert.Contains(NetworkEvent.BonusFlushRequest, GameServer.Received);
+    }
+
+    /* The player asks for a surrender from the pause menu; the game server opens the vote with the
+       player's vote for it, then declines it: the vote closes and the battle goes on. */
+    [Fact]
+    public void ASurrenderVoteThatFailsClosesAndTheBattleGoesOn()
+    {
+        StartWithRobot();
+        IContainer container = LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        SpawnedMachine(container, GameServer.PlayerId);
+        SurrenderVoteView vote = View<SurrenderVoteView>();
+
+        View<PauseMenuWidgetSimulation>().Listen(ButtonType.Surrender);
+        RunFrames(5);
+
+        Assert.Contains(NetworkEvent.SurrenderRequest, GameServer.Received);
+        Assert.True(vote.isShown);
+        Assert.Equal(1, vote.votesFor);
+
+        GameServer.DeclineSurrender(0f);
+        ProgressionTests.RunUntil(() => !vote.isShown);
+        Assert.Equal(GameModeType.Normal.ToString(), EngineHost.LoadedScene);
     }
 
     static void RunFrames(int frames)

@@ -17,18 +17,21 @@ using Xunit;
 
 public class MothershipTests
 {
-    /* A fresh engine, the player logged in with an empty store, no A/B test, the slot price 0. */
-    static UserStore Start(params string[] robotNames)
+    /* A fresh engine, the player logged in with an empty store, the level table, no A/B test, the
+       slot price 0. */
+    internal static UserStore Start(params string[] robotNames)
     {
         UserStore user = ProgressionTests.Start();
+        ProgressionTests.LevelTable();
         ABTestHelper.SetTestInfo(new TestInfo { ActiveTestName = string.Empty, TestGroup = 1 });
         GarageServices.SlotPrice = 0u;
         user.List<string>(GarageServices.SlotNames).AddRange(robotNames);
         return user;
     }
 
-    /* The mothership scene loaded as the login loads it, run until its boot sequence has ended. */
-    static IContainer LoadMothership(out MothershipContext context)
+    /* The mothership scene loaded as the login loads it, its first frame run; its context's
+       container, and whether its boot sequence has ended. */
+    internal static IContainer LoadScene(out MothershipContext context, out System.Func<bool> started)
     {
         SceneTable.Register();
         EngineHost.LoadScene(LoadingSequence.LevelSceneName);
@@ -38,18 +41,27 @@ public class MothershipTests
         MainLevel root = (MainLevel)typeof(UnityContext<MainLevel>)
             .GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
         IContainer container = root.container;
-        bool started = false;
-        container.Build<FrameworkStartup>().RegisterStartupCallback(() => started = true);
-        ProgressionTests.RunUntil(() => started);
+        bool ended = false;
+        container.Build<FrameworkStartup>().RegisterStartupCallback(() => ended = true);
+        started = () => ended;
         return container;
     }
 
-    static T View<T>(MothershipContext context) where T : Component
+    /* The mothership scene loaded as the login loads it, run until its boot sequence has ended. */
+    internal static IContainer LoadMothership(out MothershipContext context)
+    {
+        System.Func<bool> started;
+        IContainer container = LoadScene(out context, out started);
+        ProgressionTests.RunUntil(started);
+        return container;
+    }
+
+    internal static T View<T>(MothershipContext context) where T : Component
     {
         return context.GetComponentInChildren<T>(true);
     }
 
-    static void Click(MothershipContext context, GuiScreens screen)
+    internal static void Click(MothershipContext context, GuiScreens screen)
     {
         foreach (UIDisplayScreenListener listener in context.GetComponentsInChildren<UIDisplayScreenListener>(true))
         {

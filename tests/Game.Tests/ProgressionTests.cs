@@ -1,10 +1,10 @@
 /*
- * The progression jobs: the player's level and experience with the level-up screen (J22), the
- * rewards of the last battle shown in the garage (J23), the player stats screen (J24) and the
- * league screen (J25). Each test binds what the job needs as MainLevel binds it, gives the views
- * the objects the mothership scene gives them, answers as the PlayerIO server stand-in and runs
- * the engine's frames. Then the rules the jobs rest on: a level-up across two levels, no rewards
- * to show, stats with none yet.
+ * The progression jobs, each through the mothership scene as the engine plays it after the login:
+ * the player's level and experience with the level-up screen (J22), the rewards of the last battle
+ * shown in the garage (J23), the player stats screen (J24) and the league screen (J25). The
+ * player's data is what the PlayerIO server stand-in keeps; the player acts through the scene's
+ * buttons and keys. Then the rules the jobs rest on: a level-up across two levels, no rewards to
+ * show, stats with none yet.
  */
 using System;
 using System.Reflection;
@@ -72,30 +72,6 @@ public class ProgressionTests
         return container;
     }
 
-    /* A view as the scene holds it: its object, and one child object for each of its labels,
-       sprites, lists and panels. */
-    internal static T View<T>() where T : MonoBehaviour
-    {
-        GameObject root = new GameObject(typeof(T).Name);
-        T view = root.AddComponent<T>();
-        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (field.FieldType == typeof(GameObject))
-            {
-                GameObject child = new GameObject(field.Name);
-                child.transform.parent = root.transform;
-                field.SetValue(view, child);
-            }
-            else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(Transform))
-            {
-                GameObject child = new GameObject(field.Name);
-                child.transform.parent = root.transform;
-                field.SetValue(view, child.AddComponent(field.FieldType));
-            }
-        }
-        return view;
-    }
-
     internal static void LevelTable()
     {
         GameDataServices.LevelTable.Add(new uint[] { 0u, 10u });
@@ -107,61 +83,54 @@ public class ProgressionTests
     [Fact]
     public void TheGarageShowsTheSavedLevelAndHowFarTheNextLevelIs()
     {
-        UserStore user = Start();
+        UserStore user = MothershipTests.Start("Rover");
         user.Set(PlayerServices.Level, 2u);
         user.Set(PlayerServices.TotalRp, 250u);
-        LevelTable();
-        IContainer container = Mothership();
+        MothershipContext context;
+        IContainer container = MothershipTests.LoadMothership(out context);
 
-        HUDPlayerLevelUpdater hud = View<HUDPlayerLevelUpdater>();
-        container.Inject(hud);
         float progress = -1f;
         container.Build<IPlayerLevelAdvancementController>().OnPlayerLevelProgressLoaded(value => progress = value);
-        RunUntil(() => progress >= 0f && hud.playerLevelValueLabel.text == "2");
 
+        Assert.Equal("2", MothershipTests.View<HUDPlayerLevelUpdater>(context).playerLevelValueLabel.text);
         Assert.Equal(0.25f, progress);
     }
 
     [Fact]
     public void ALevelUpTheServerReportsOpensTheLevelUpScreenWithTheNewLevelAndCpu()
     {
-        UserStore user = Start();
+        UserStore user = MothershipTests.Start("Rover");
         user.Set(PlayerServices.Level, 1u);
         user.Set(ProgressionServices.PendingLevelUp, new object[] { 2u, 250u, 30u });
-        LevelTable();
-        IContainer container = Mothership();
+        MothershipContext context;
+        Func<bool> started;
+        IContainer container = MothershipTests.LoadScene(out context, out started);
         GuiScreenController screens = container.Build<GuiScreenController>();
         LevelUpPresenter presenter = container.Build<LevelUpPresenter>();
-        screens.AddScreens(new ComponentBase3[] { presenter });
-        Mothership.LevelUpMothershipWidget widget = View<Mothership.LevelUpMothershipWidget>();
-        container.Inject(widget);
-        HUDPlayerLevelUpdater hud = View<HUDPlayerLevelUpdater>();
-        container.Inject(hud);
-        RunUntil(() => hud.playerLevelValueLabel.text == "1");
-
-        presenter.RequestLevelUpData();
-        RunUntil(presenter.IsReady);
-        presenter.ShowLevelUp();
+        Mothership.LevelUpMothershipWidget widget = MothershipTests.View<Mothership.LevelUpMothershipWidget>(context);
+        RunUntil(presenter.IsWidgetActive);
 
         Assert.Equal(GuiScreens.LevelUpScreen, screens.GetCurrentScreen());
-        Assert.True(presenter.IsWidgetActive());
         Assert.Equal("2", widget.levelLabel.text);
         Assert.Equal("30", widget.cpuLabel.text);
-        Assert.Equal("2", hud.playerLevelValueLabel.text);
+        Assert.Equal("2", MothershipTests.View<HUDPlayerLevelUpdater>(context).playerLevelValueLabel.text);
         Assert.Null(user.Get<object[]>(ProgressionServices.PendingLevelUp, null));
+
+        screens.OnKeyPressed(false);
+        RunUntil(started);
+        Assert.False(widget.IsActive());
     }
 
     [Fact]
     public void ExperienceWorthTwoLevelsRaisesTheLevelByTwoInOneStep()
     {
-        UserStore user = Start();
+        UserStore user = MothershipTests.Start("Rover");
         user.Set(PlayerServices.TotalRp, 50u);
-        LevelTable();
-        IContainer container = Mothership();
+        MothershipContext context;
+        IContainer container = MothershipTests.LoadMothership(out context);
         IPlayerLevelAdvancementController advancement = container.Build<IPlayerLevelAdvancementController>();
         float progress = -1f;
-        advancement.OnPlayerLevelProgressLoaded(value => progress = value);
-        RunUntil(() => progress >= 0f);
+        advancement.OnPlayerLevelProgressChanged(value => progress = value);
         System.Collections.Generic.List<uint> levelUps = new System.Collections.Generic.List<uint>();
         container.Build<IPlayerLevel>().OnPlayerLevelChangedAfterLoading(levelUps.Add);
 
@@ -171,96 +140,62 @@ public class ProgressionTests
         Assert.Equal(0.25f, progress);
     }
 
-    static IContainer Garage()
-    {
-        IContainer container = Mothership();
-        container.BindSelf<GuiScreenController>();
-        container.BindSelf<IRewardsPresenter>();
-        container.BindSelf<PremiumTimer>();
-        return container;
-    }
-
     [Fact]
     public void TheRewardsOfTheLastBattleOpenInTheGarage()
     {
-        UserStore user = Start();
+        UserStore user = MothershipTests.Start("Rover");
         string player = PlayerIOSession.GetInstance().GetUserId();
         user.Set(ProgressionServices.LastResults, new object[]
         {
             (int)ResultType.Win, 120u, 10u, 20u, 30u, 40u, 50u, 60u, 70u, 80u, 90u, 100u, 1.5f, false, true,
             1, player, "tier", 5u, (int)GameModeType.Normal, 100u, 150u, 10u, 15u
         });
-        IContainer container = Garage();
+        MothershipContext context;
+        Func<bool> started;
+        IContainer container = MothershipTests.LoadScene(out context, out started);
         GuiScreenController screens = container.Build<GuiScreenController>();
         IRewardsPresenter presenter = container.Build<IRewardsPresenter>();
-        screens.AddScreens(new ComponentBase3[] { presenter });
-        LevelRewardsWidget widget = View<LevelRewardsWidget>();
-        widget.gameObject.AddComponent<Animation>();
-        container.Inject(widget);
-        EngineHost.Frame();
-
-        presenter.rju();
-        RunUntil(presenter.rjt);
-        presenter.rjv();
+        LevelRewardsWidget widget = MothershipTests.View<LevelRewardsWidget>(context);
+        RunUntil(presenter.IsOpen);
 
         Assert.Equal(GuiScreens.LevelRewards, screens.GetCurrentScreen());
-        Assert.True(presenter.IsOpen());
         Assert.True(widget.VictoryLabel.gameObject.activeSelf);
         Assert.False(widget.DefeatLabel.gameObject.activeSelf);
         Assert.Equal("50", widget.KillValue.text);
         Assert.Equal("tier", widget.CurrentTierLabel1.text);
         Assert.Null(user.Get<object[]>(ProgressionServices.LastResults, null));
+
+        screens.OnKeyPressed(false);
+        RunUntil(started);
+        Assert.False(presenter.IsOpen());
     }
 
     [Fact]
     public void WithNoRewardsToShowTheGarageOpensNoRewardsScreen()
     {
-        Start();
-        IContainer container = Garage();
-        GuiScreenController screens = container.Build<GuiScreenController>();
-        IRewardsPresenter presenter = container.Build<IRewardsPresenter>();
-        screens.AddScreens(new ComponentBase3[] { presenter });
-        LevelRewardsWidget widget = View<LevelRewardsWidget>();
-        widget.gameObject.AddComponent<Animation>();
-        container.Inject(widget);
-        EngineHost.Frame();
+        MothershipTests.Start("Rover");
+        MothershipContext context;
+        IContainer container = MothershipTests.LoadMothership(out context);
 
-        presenter.rju();
-        RunUntil(presenter.rjt);
-        presenter.rjv();
-
-        Assert.Equal(GuiScreens.None, screens.GetCurrentScreen());
-        Assert.False(presenter.IsOpen());
-        Assert.False(widget.gameObject.activeSelf);
-    }
-
-    static PlayerStatsController StatsScreen(out Mothership.PlayerStatsScreen view, out GuiScreenController screens)
-    {
-        IContainer container = Mothership();
-        container.BindSelf<GuiScreenController>();
-        container.BindSelf<PlayerStatsController>();
-        screens = container.Build<GuiScreenController>();
-        PlayerStatsController controller = container.Build<PlayerStatsController>();
-        screens.AddScreens(new ComponentBase3[] { controller });
-        view = View<Mothership.PlayerStatsScreen>();
-        container.Inject(view);
-        return controller;
+        Assert.Equal(GuiScreens.None, container.Build<GuiScreenController>().GetCurrentScreen());
+        Assert.False(container.Build<IRewardsPresenter>().IsOpen());
+        Assert.False(MothershipTests.View<LevelRewardsWidget>(context).gameObject.activeSelf);
     }
 
     [Fact]
     public void ThePlayerStatsScreenShowsTheStatsTheServerKeeps()
     {
-        UserStore user = Start();
+        UserStore user = MothershipTests.Start("Rover");
         user.Table<string, string[]>(PlayerServices.PlayerStats)[StringResolver.ResolveString(85276171)] = new[] { "12", "killer" };
         user.Table<string, string[]>(PlayerServices.PlayerStats)[StringResolver.ResolveString(85276377)] = new[] { "3400", "best" };
-        Mothership.PlayerStatsScreen view;
-        GuiScreenController screens;
-        PlayerStatsController controller = StatsScreen(out view, out screens);
+        MothershipContext context;
+        IContainer container = MothershipTests.LoadMothership(out context);
+        Mothership.PlayerStatsScreen view = MothershipTests.View<Mothership.PlayerStatsScreen>(context);
 
-        screens.RequestGuiInputChange(GuiScreens.PlayerStatsScreen, GuiInputType.Show);
-        RunUntil(controller.IsDataLoaded);
+        MothershipTests.Click(context, GuiScreens.PlayerStatsScreen);
+        RunUntil(container.Build<PlayerStatsController>().IsDataLoaded);
 
-        Assert.Equal(GuiScreens.PlayerStatsScreen, screens.GetCurrentScreen());
+        Assert.Equal(GuiScreens.PlayerStatsScreen, container.Build<GuiScreenController>().GetCurrentScreen());
         Assert.True(view.IsActive());
         Assert.Equal("12", view.killCountLabel.text);
         Assert.Equal("killer", view.killSpecsLabel.text);
@@ -271,13 +206,13 @@ public class ProgressionTests
     [Fact]
     public void WithNoStatsYetTheStatsScreenOpensAndLeavesItsFiguresEmpty()
     {
-        Start();
-        Mothership.PlayerStatsScreen view;
-        GuiScreenController screens;
-        PlayerStatsController controller = StatsScreen(out view, out screens);
+        MothershipTests.Start("Rover");
+        MothershipContext context;
+        IContainer container = MothershipTests.LoadMothership(out context);
+        Mothership.PlayerStatsScreen view = MothershipTests.View<Mothership.PlayerStatsScreen>(context);
 
-        screens.RequestGuiInputChange(GuiScreens.PlayerStatsScreen, GuiInputType.Show);
-        RunUntil(controller.IsDataLoaded);
+        MothershipTests.Click(context, GuiScreens.PlayerStatsScreen);
+        RunUntil(container.Build<PlayerStatsController>().IsDataLoaded);
 
         Assert.True(view.IsActive());
         Assert.True(string.IsNullOrEmpty(view.killCountLabel.text));
@@ -287,23 +222,19 @@ public class ProgressionTests
     [Fact]
     public void TheLeagueScreenOpensWithTheLeagueBattleParameters()
     {
-        Start();
-        IContainer container = Mothership();
-        container.BindSelf<GuiScreenController>();
-        container.BindSelf<ConfigStore>();
+        MothershipTests.Start("Rover");
+        MothershipContext context;
+        IContainer container = MothershipTests.LoadMothership(out context);
         GuiScreenController screens = container.Build<GuiScreenController>();
-        ConfigStore league = container.Build<ConfigStore>();
-        screens.AddScreens(new ComponentBase3[] { league });
-        Mothership.LeagueScreen view = View<Mothership.LeagueScreen>();
-        container.Inject(view);
+        Mothership.LeagueScreen view = MothershipTests.View<Mothership.LeagueScreen>(context);
         Assert.False(view.IsActive());
 
-        screens.RequestGuiInputChange(GuiScreens.LeagueScreen, GuiInputType.Show);
+        MothershipTests.Click(context, GuiScreens.LeagueScreen);
         RunUntil(() => SessionState2.leagueBattleParameter0 != null);
 
         Assert.Equal(GuiScreens.LeagueScreen, screens.GetCurrentScreen());
         Assert.True(view.IsActive());
-        screens.RequestGuiInputChange(GuiScreens.None, GuiInputType.Hide);
+        screens.OnKeyPressed(true);
         Assert.False(view.IsActive());
     }
 }

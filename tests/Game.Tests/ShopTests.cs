@@ -4,15 +4,15 @@
  * the wallet and premium time (J19), buying GC with real money (J20) and redeeming codes (J21).
  * Each test loads the mothership scene as the login loads it, takes the views the scene holds and
  * the objects its context's container built, acts as the player (a click, a typed code) or as the
- * PlayerIO server stand-in (its saved data) and runs the engine's frames. Then the rules the jobs rest on: not
- * enough currency, an empty cart, an empty or refused code, an unpaid purchase.
+ * PlayerIO server stand-in (its saved data) and runs the engine's frames. Then the rules the jobs
+ * rest on: not enough currency, an empty cart, an empty or refused code, an unpaid purchase.
  */
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using ABTesting;
 using GameServers;
 using Mothership;
-using ABTesting;
 using Svelto.Context;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
@@ -24,20 +24,20 @@ public class ShopTests
     static readonly CubeTypeID Cube = CubeTypeID.StandardCubeID;
     static readonly CubeTypeID Wheel = new CubeTypeID(2295832802);
 
-    /* A fresh engine and the logged-in player's saved data, emptied, with the server's shop
-       tables emptied too. */
+    /* A fresh engine, the session's cached server data and the task runner reset, the shopper
+       logged in with its saved data emptied, and the server's shop tables emptied too. */
     static UserStore Start()
     {
         EngineHost.Reset();
         MainThreadCaller.Init();
-        foreach (FieldInfo field in typeof(SessionState2).GetFields(BindingFlags.Static | BindingFlags.Public))
-        {
-            field.SetValue(null, null);
-        }
-        if (typeof(SessionState2).TypeInitializer != null)
-        {
-            typeof(SessionState2).TypeInitializer.Invoke(null, null);
-        }
+        SessionState2.eei = null;
+        SessionState2.ironCubesInfo = null;
+        SessionState2.premiumData = null;
+        SessionState2.ItemDataCache = null;
+        SessionState2.GarageSlots = new Dictionary<uint, GarageSlotData>();
+        SessionState2.eed = new Dictionary<uint, GarageSlotData>();
+        SessionState2.eee = new Dictionary<uint, GarageSlotData>();
+        typeof(Svelto.Tasks.RunnerBehaviour).GetField("_isQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         GameDataServices.LevelTable.Clear();
         ShopServices.Catalogue.Clear();
         ShopServices.PremiumProducts.Clear();
@@ -89,15 +89,6 @@ public class ShopTests
         IContainer container = root.container;
         bool started = false;
         container.Build<FrameworkStartup>().RegisterStartupCallback(() => started = true);
-        for (int i = 0; i < 600 && !started; i++) EngineHost.Frame();
-        if (!started)
-        {
-            GarageController2 g = container.Build<GarageController2>();
-            object store = container.Build<IAmmoStore>();
-            foreach (FieldInfo f in store.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)) System.Console.WriteLine("DBG store " + f.Name + "=" + f.GetValue(store));
-            foreach (FieldInfo f in typeof(GarageController2).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)) if (f.FieldType == typeof(bool)) System.Console.WriteLine("DBG garage " + f.Name + "=" + f.GetValue(g));
-            System.Console.WriteLine("DBG garageReady " + g.IsGarageReady() + " fetching " + g.IsFetchingData() + " rjt " + container.Build<IRewardsPresenter>().rjt() + " wcd " + container.Build<TransitionController>().wcd() + " widget " + container.Build<IRewardsPresenter>().IsWidgetActive() + " lvl " + container.Build<LevelUpPresenter>().IsReady() + " lvlw " + container.Build<LevelUpPresenter>().IsWidgetActive() + " syq " + AppFlags.syq() + " err " + container.Build<ErrorDialogPresenter>().IsReady());
-        }
         RunUntil(() => started);
         return container;
     }
@@ -145,6 +136,8 @@ public class ShopTests
         PremiumTimer timer = container.Build<PremiumTimer>();
         BuyPremiumView premium = View<BuyPremiumView>(context);
         RunUntil(() => timer.Offers != null);
+        Click(context, GuiScreens.BuyPremium);
+        Assert.True(premium.gameObject.activeSelf);
 
         premium.Listen(0u);
         Assert.True(premium.confirmationDialog.activeSelf);
@@ -168,6 +161,8 @@ public class ShopTests
         PremiumTimer timer = container.Build<PremiumTimer>();
         BuyPremiumView premium = View<BuyPremiumView>(context);
         RunUntil(() => timer.Offers != null);
+        Click(context, GuiScreens.BuyPremium);
+        Assert.True(premium.gameObject.activeSelf);
 
         premium.Listen(0u);
         RunUntil(() => premium.notEnoughMoneyDialog.activeSelf);
@@ -194,6 +189,8 @@ public class ShopTests
         MothershipContext context;
         depot.Container = Mothership(out context);
         depot.Sales = depot.Container.Build<CubeSaleController>();
+        Click(context, GuiScreens.CubeDepot);
+        Assert.True(depot.Container.Build<ShopScreen>().IsOpen());
         depot.Layout = View<DepotCartLayout>(context);
         depot.Listener = View<DepotCartListener>(context);
         depot.BuyButton = View<UIProcessCartButton>(context);
