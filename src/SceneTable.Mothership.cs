@@ -160,6 +160,7 @@ public static partial class SceneTable
         BuildShops(root);
         BuildSettings(root);
         BuildBuildMode(root);
+        BuildSocial(root);
     }
 
     /* Each GameObject and widget field of a view, its own child object, as the view's panel holds them. */

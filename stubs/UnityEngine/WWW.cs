@@ -1,6 +1,7 @@
 /* Stand-in for the engine's WWW: there is no network, so a request is finished as soon as it is
-   made, with an error text, no response headers and no body. A coroutine that yields it goes on
-   at once. */
+   made: with the body of what the game's web server stand-in (GameServers.WebServer) serves at
+   the address, else with an error text and no body; no response headers. A coroutine that yields
+   it goes on at once. */
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,13 +13,16 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            error = "No network: " + url + " can't be reached";
+            body = GameServers.WebServer.Get(url);
+            error = body == null ? "No network: " + url + " can't be reached" : null;
             responseHeaders = new Dictionary<string, string>();
         }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url)
         {
         }
+
+        readonly byte[] body;
 
         public string url { get; private set; }
 
@@ -33,7 +37,7 @@ namespace UnityEngine
 
         public byte[] bytes
         {
-            get { return new byte[0]; }
+            get { return body ?? new byte[0]; }
         }
 
         public Texture2D texture

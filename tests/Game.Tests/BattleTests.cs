@@ -7,7 +7,7 @@
  * connection's classes are also driven as NetworkBootstrapper binds them: the client runs the
  * commands bound to the events the server sends. Then the rules the jobs rest on: a server that is
  * down, a lost connection, a teleport in cooldown, a respawn before its time, a surrender vote
- * that fails.
+ * that fails, healing capped at full health.
  */
 using System;
 using System.Reflection;
@@ -22,13 +22,22 @@ using Xunit;
 
 public class BattleTests : IDisposable
 {
-    /* A battle leaves no scene, coroutine, connection to the game server or world switch (AppFlags
-       would still tell the next mothership that it comes back from a multiplayer battle) behind
-       for the tests that run after it. */
+    /* A battle leaves behind, for the tests that run after it, no PlayerIO reply on its way (the
+       session would wait for its room forever), no scene, coroutine, connection to the game server
+       or to the web-services server (whose pump the engine's reset stops), and no world switch
+       (AppFlags would still tell the next mothership that it comes back from a battle). */
     public void Dispose()
     {
+        PlayerIOClient.CallbackQueue.Post(() => { });
+        EngineHost.RunFrames(5);
         EngineHost.Reset();
         GameServer.Reset();
+        FieldInfo webServices = typeof(GameServerConnection).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
+        if (webServices.GetValue(null) != null)
+        {
+            ((GameServerConnection)webServices.GetValue(null)).GetConnection().ShutdownClient();
+            webServices.SetValue(null, null);
+        }
         foreach (FieldInfo field in typeof(AppFlags).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
         {
             field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
@@ -301,24 +310,33 @@ public class BattleTests : IDisposable
         Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
     }
 
+    /* The pause menu's teleport (J38) takes the robot out of play and the offline game server
+       places it at the next spawn point; a second teleport before the cooldown is over leaves it
+       where it is. */
     [Fact]
-    public void ATeleportInCooldownIsRefused()
+    public void ATeleportFromThePauseMenuMovesTheRobotAndAnotherInItsCooldownIsRefused()
     {
-        Start();
-        ITeleportCooldownController cooldown = new TeleportCooldownController();
-        int restarts = 0;
-        cooldown.OnCooldownRestart += () => restarts++;
+        StartWithRobot();
+        IContainer container = LoadBattle<MainSimulationTestMode>(GameModeType.TestMode, SceneTable.TestModeScene);
+        Rigidbody body = SpawnedMachine(container, 0);
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        PauseMenuWidgetSimulation pauseMenu = View<PauseMenuWidgetSimulation>();
+        Vector3 nextPoint = GameObject.Find("SpawnPoint0_0").transform.position;
 
-        cooldown.TeleportAttemptStarted();
-        Assert.True(cooldown.TeleportIsAllowed());
-        cooldown.TeleportAttemptEnded();
+        GuiScreenController screens = container.Build<GuiScreenController>();
+        screens.OnKeyPressed(true);
+        Assert.Equal(GuiScreens.PauseMenu, screens.GetCurrentScreen());
+        pauseMenu.Listen(ButtonType.Teleport);
+        Assert.False(inPlay.IsAlive(TargetType.Player, 0));
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, 0));
+        RunFrames(5);
+        Assert.True(Vector3.Distance(new Vector3(body.position.x, 0f, body.position.z), nextPoint) < 5f);
 
-        Assert.Equal(1, restarts);
-        Assert.True(cooldown.GetCooldownTime() > 0f);
-        cooldown.TeleportAttemptStarted();
-        Assert.False(cooldown.TeleportIsAllowed());
-        cooldown.TeleportAttemptEnded();
-        Assert.Equal(1, restarts);
+        RunFrames(200);
+        Assert.True(container.Build<ITeleportCooldownController>().GetCooldownTime() > 0f);
+        screens.OnKeyPressed(true);
+        pauseMenu.Listen(ButtonType.Teleport);
+        Assert.True(inPlay.IsAlive(TargetType.Player, 0));
     }
 
     /* The offline game server tells the local player to wait two seconds before respawning, then
@@ -343,5 +361,25 @@ public class BattleTests : IDisposable
         ProgressionTests.RunUntil(() => !timer.IsWaiting());
         RunFrames(10);
         Assert.True(Vector3.Distance(new Vector3(body.position.x, 0f, body.position.z), respawnPoint) < 5f);
+    }
+
+    /* A heal of a damaged cube of the spawned robot (J34) brings it up to its full health and no
+       further; a cube at full health takes no heal. */
+    [Fact]
+    public void HealingIsCappedAtFullHealth()
+    {
+        StartWithRobot();
+        IContainer container = LoadBattle<MainSimulationTestMode>(GameModeType.TestMode, SceneTable.TestModeScene);
+        SpawnedMachine(container, 0);
+        HealingDistributor healing = container.Build<HealingDistributor>();
+        CubeData cube = container.Build<MachineStore>().GetByName(PlayerIOSession.GetInstance().GetUserId()).candidateTargets[0];
+        cube.HPremaining = cube.HPCur - 30;
+
+        Assert.NotNull(healing.HealPlayer(0, cube, 100, false, 0));
+        Assert.Equal(cube.HPCur, cube.HPremaining);
+        Assert.Equal(30, cube.Dmg_lastHitDone);
+
+        Assert.Null(healing.HealPlayer(0, cube, 100, false, 0));
+        Assert.Equal(cube.HPCur, cube.HPremaining);
     }
 }

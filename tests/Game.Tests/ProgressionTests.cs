@@ -31,6 +31,8 @@ public class ProgressionTests
         SessionState2.leagueBattleParameter0 = null;
         SessionState2.leagueBattleParameter1 = null;
         GameDataServices.LevelTable.Clear();
+        typeof(GameServiceProxy).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(GameServerConnection).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         PlayerIOSession session = PlayerIOSession.GetInstance();
         if (session.GetClient() == null || session.GetUserId() != "player")
         {

@@ -515,7 +515,9 @@ public class ShopTests
     }
 
     /* J14: the curated robot shop lists the robots on sale and shows the first; one the player
-       can afford is bought after the confirmation. */
+       can afford is bought after the confirmation. No click reaches it in this build: the top bar
+       shows only the new shop's button, and both shop buttons open the robot shop screen, which
+       MainLevel binds to the community shop; so the test enters it as its screen would. */
     [Fact]
     public void TheCuratedShopListsItsRobotsAndAnAffordableRobotIsBought()
     {

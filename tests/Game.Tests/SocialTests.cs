@@ -1,11 +1,11 @@
 /*
- * The social jobs: chat (J26), friends (J27) and the platoon (J28). Each test binds the social
- * classes as MainLevel (or, for the battle chat, MainSimulationMultiplayer) binds them, gives the
- * views the objects the scene gives them, acts as the player (typing, clicking) and as the other
- * players (a second PlayerIO client in a chat room, a second Photon client on the social server),
- * and runs the engine's frames. Then the rules the jobs rest on: a line over the throttle, a
- * listed word, an empty line, an invite to oneself, to a full platoon or to a name the sanitizer
- * refuses.
+ * The social jobs: chat (J26), friends (J27) and the platoon (J28), each through the mothership
+ * scene as the engine plays it after the login: the player types in the scene's HUD chat and clicks
+ * the buttons of its friends and platoon panels and of the invite pop-up, the other players act
+ * through a second PlayerIO client in a chat room or a second Photon client on the social server.
+ * The battle chat binds the chat classes as MainSimulationMultiplayer binds them (the battle scene
+ * holds no HUD chat yet). Then the rules the jobs rest on: a line over the throttle, a listed word,
+ * an empty line, an invite to oneself, to a full platoon or to a name the sanitizer refuses.
  */
 using System;
 using System.Collections.Generic;
@@ -29,10 +29,11 @@ public class SocialTests
 
     static SocialServer server;
 
-    /* A fresh engine, social server and session; the player logged in to PlayerIO. */
+    /* A fresh engine with the player logged in (as for the mothership), a fresh social server,
+       platoon session, chat settings and throttle. */
     static void Start()
     {
-        EngineHost.Reset();
+        MothershipTests.Start();
         PlatoonSession.knr = null;
         PlatoonSession.kns = null;
         PlatoonSession.knt = null;
@@ -46,11 +47,7 @@ public class SocialTests
         {
             field.SetValue(null, field.FieldType == typeof(List<float>) ? new List<float>() : Activator.CreateInstance(field.FieldType));
         }
-        typeof(PlayerIOSession).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         typeof(PlatoonInvitePresenter).GetField("cachedUsername", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        bool loggedIn = false;
-        PlayerIOSession.GetInstance().RegisterUser(Player, "token", client => loggedIn = true, error => { throw new Exception(error.Message); });
-        RunUntil(() => loggedIn);
     }
 
     static void RunUntil(Func<bool> done)
@@ -68,28 +65,6 @@ public class SocialTests
         {
             EngineHost.Frame();
         }
-    }
-
-    /* The social bindings of the mothership, as MainLevel makes them. */
-    static IContainer Mothership(ContextNotifier notifier)
-    {
-        IContainer container = new ContextContainer(notifier);
-        container.Bind<ChatController>().AsSingle<ChatController>(new ChatController(ConfigKind.Default));
-        container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory2>();
-        container.Bind<CommandFactory2>().AsSingle<CommandFactory>();
-        container.Bind<IMapNavigator>().AsSingle<TypeRegistry>();
-        container.Bind<FriendRequestService>().AsSingle<MapHighlighter>();
-        container.Bind<IMapModel>().AsSingle<ServiceFactoryProvider>();
-        container.BindSelf<ChatNetworkService>();
-        container.BindSelf<PlatoonInvitePresenter>();
-        container.BindSelf<PlatoonInvitePresenter2>();
-        container.BindSelf<PlatoonStatusNotifier>();
-        container.BindSelf<FriendListManager>();
-        container.BindSelf<ProfanityFilter>();
-        container.BindSelf<ChatScreen>();
-        container.BindSelf<LobbyState>();
-        container.BindSelf<ConsoleLogRelay>();
-        return container;
     }
 
     /* The scene's Rewired input manager with its player. */
@@ -146,10 +121,12 @@ public class SocialTests
         return view;
     }
 
-    /* The mothership's social part with its HUD chat, friends and platoon views, started. */
+    /* The mothership scene loaded as the login loads it, run until its boot sequence has ended,
+       the chat in the mothership room and the platoon session loaded; its social views. */
     sealed class Scene
     {
         public readonly IContainer Container;
+        public readonly MothershipContext Context;
         public readonly HUDChatWidget Chat;
         public readonly FriendLayout Friends;
         public readonly PlatoonLayout Platoon;
@@ -157,23 +134,11 @@ public class SocialTests
 
         public Scene()
         {
-            Input();
-            ContextNotifier notifier = new ContextNotifier();
-            Container = Mothership(notifier);
-            Chat = View<HUDChatWidget>();
-            Container.Inject(Chat);
-            Friends = View<FriendLayout>();
-            Container.Inject(Friends);
-            Platoon = View<PlatoonLayout>();
-            Container.Inject(Platoon);
-            Popup = View<PlatoonInvitePopup>();
-            Container.Inject(Popup);
-            Container.Build<ConsoleLogRelay>();
-            SceneTracker tracker = Container.Inject(new SceneTracker());
-            notifier.AddFrameworkInitializationListener(tracker);
-            notifier.NotifyFrameworkInitialized();
-            new TickerAdapter().Add(Container.Build<PlatoonInvitePresenter2>());
-            Container.Build<PlatoonInvitePresenter2>().MarkReady();
+            Container = MothershipTests.LoadMothership(out Context);
+            Chat = MothershipTests.View<HUDChatWidget>(Context);
+            Friends = MothershipTests.View<FriendLayout>(Context);
+            Platoon = MothershipTests.View<PlatoonLayout>(Context);
+            Popup = MothershipTests.View<PlatoonInvitePopup>(Context);
             RunUntil(() => Controller.GetChannelCount() == 1 && Controller.IsSuppressionComplete()
                 && PlatoonSession.knr != null && PlatoonSession.knt != null);
         }
@@ -193,6 +158,25 @@ public class SocialTests
             Chat.editText.value = text;
             Chat.editText.Submit();
         }
+
+        /* Types the name in the friends panel and clicks its button. */
+        public void Friend(string button, string name)
+        {
+            Friends.nameInput.value = name;
+            Click(Friends, button);
+        }
+
+        /* Types the name in the platoon panel and clicks its button. */
+        public void InPlatoon(string button, string name)
+        {
+            Platoon.nameInput.value = name;
+            Click(Platoon, button);
+        }
+    }
+
+    static void Click(Component view, string button)
+    {
+        UICamera.Notify(view.transform.Find(button).gameObject, "OnClick", null);
     }
 
     /* Another player in a PlayerIO chat room. */
@@ -351,26 +335,32 @@ public class SocialTests
     }
 
     [Fact]
-    public void TheChatScreenShowsAndHidesTheHudChat()
+    public void TheChatScreenAndTheChatInputShowAndHideTheHudChat()
     {
         Start();
         Scene scene = new Scene();
-        ChatScreen screen = scene.Container.Build<ChatScreen>();
+        GuiScreenController screens = scene.Container.Build<GuiScreenController>();
 
-        Assert.Equal(ScreenResult.Success, screen.OpenChat());
-        Assert.True(screen.IsChatOpen());
-        Assert.True(screen.CloseChat());
-        Assert.False(screen.IsChatOpen());
+        screens.ShowScreen(GuiScreens.Chat, GuiInputType.Toggle);
+        Assert.Equal(GuiScreens.Chat, screens.GetCurrentScreen());
+        Assert.True(scene.Chat.isShowing());
+        Assert.Equal(1f, scene.Chat.panel.alpha);
+        screens.OnKeyPressed(true);
+        Assert.False(scene.Chat.isShowing());
+
+        UICamera.Notify(scene.Chat.editText.gameObject, "OnSelect", true);
+        Assert.True(scene.Chat.isShowing());
     }
 
     [Fact]
-    public void ASlashCommandWhispersToAFriendsPrivateChannel()
+    public void AFriendsPrivateChannelOpensFromTheFriendsPanelAndASlashCommandWhispersToIt()
     {
         Start();
         Scene scene = new Scene();
-        scene.Controller.AddFriend("buddy", "buddyplayer", false);
+        scene.Friend("ChatButton", "buddy");
         RunUntil(() => scene.Controller.GetChannelCount() == 2 && scene.Controller.IsSuppressionComplete());
-        ChatPeer buddy = new ChatPeer("buddy", "buddyplayer", StringResolver.ResolveString(85267916));
+        Assert.Equal(SessionKind.Friend, scene.Controller.GetCurrentChannel());
+        ChatPeer buddy = new ChatPeer("buddy", SettingsDefaults.lookup["buddy"], StringResolver.ResolveString(85267916));
 
         scene.Type("/w buddy see you");
         RunUntil(() => buddy.Received.Count == 1);
@@ -378,7 +368,6 @@ public class SocialTests
         Assert.Equal("see you", buddy.Received[0].GetString(2));
         Assert.Equal((int)SessionKind.Friend, buddy.Received[0].GetInt(0));
         Assert.Contains("see you", scene.Line(0));
-        Assert.Equal(SessionKind.Mothership, scene.Controller.GetCurrentChannel());
 
         scene.Type("/w nobody hello");
         scene.Type("/dance");
@@ -386,22 +375,6 @@ public class SocialTests
         Assert.Contains("/dance", scene.Line(0));
         Assert.Contains("nobody", scene.Line(1));
         Assert.Equal(1, buddy.Received.Count);
-    }
-
-    [Fact]
-    public void TheChatChannelFollowsThePlatoon()
-    {
-        Start();
-        Scene scene = new Scene();
-
-        scene.Controller.NotifyMessageListeners(new ChatMessage("platoon-9", Player, "lobby"));
-        RunUntil(() => scene.Controller.GetChannelCount() == 2);
-        scene.Controller.CycleChatChannel(false);
-        Assert.Equal(SessionKind.Platoon, scene.Controller.GetCurrentChannel());
-
-        scene.Controller.NotifyMessageListeners(new ChatMessage());
-        Assert.Equal(1, scene.Controller.GetChannelCount());
-        Assert.Equal(SessionKind.Mothership, scene.Controller.GetCurrentChannel());
     }
 
     [Fact]
@@ -445,6 +418,20 @@ public class SocialTests
         Assert.Contains("oh  it", scene.Line(0));
     }
 
+    [Fact]
+    public void AnEmptyChatLineIsNotSentAndStaysInTheField()
+    {
+        Start();
+        Scene scene = new Scene();
+        ChatPeer other = new ChatPeer("other", MothershipRoom());
+
+        scene.Type(string.Empty);
+        RunFrames(5);
+
+        Assert.Empty(other.Received);
+        Assert.Equal(string.Empty, scene.Line(0));
+    }
+
     /* Gives the text asset at the path the text a Resources folder would hold (the engine
        stand-in has no asset files). */
     static void Asset(string path, string text)
@@ -466,9 +453,10 @@ public class SocialTests
         Start();
         Scene scene = new Scene();
         SocialPeer ann = new SocialPeer("ann");
+        MothershipTests.Click(scene.Context, GuiScreens.Social);
+        Assert.Equal(GuiScreens.Social, scene.Container.Build<GuiScreenController>().GetCurrentScreen());
 
-        scene.Friends.nameInput.value = "ann";
-        scene.Friends.OnAddClicked();
+        scene.Friend("AddButton", "ann");
         RunUntil(() => scene.Friends.friendsLabel.text.Contains("ann [InviteSent]"));
         RunUntil(() => ann.Got(SocialEventCode.FriendInviteReceived));
 
@@ -478,13 +466,11 @@ public class SocialTests
         SocialPeer bob = new SocialPeer("bob");
         bob.Send(SocialOperationCode.InviteFriend, 1, Player);
         RunUntil(() => scene.Friends.friendsLabel.text.Contains("bob [InvitePending] +"));
-        scene.Friends.nameInput.value = "bob";
-        scene.Friends.OnAcceptClicked();
+        scene.Friend("AcceptButton", "bob");
         RunUntil(() => bob.Got(SocialEventCode.FriendInviteAccepted));
         RunUntil(() => scene.Friends.friendsLabel.text.Contains("bob [Accepted]"));
 
-        scene.Friends.nameInput.value = "ann";
-        scene.Friends.OnRemoveClicked();
+        scene.Friend("RemoveButton", "ann");
         RunUntil(() => !scene.Friends.friendsLabel.text.Contains("ann"));
         RunUntil(() => ann.Got(SocialEventCode.FriendRemoved));
 
@@ -502,15 +488,13 @@ public class SocialTests
 
         cat.Send(SocialOperationCode.InviteFriend, 1, Player);
         RunUntil(() => scene.Friends.friendsLabel.text.Contains("cat [InvitePending]"));
-        scene.Friends.nameInput.value = "cat";
-        scene.Friends.OnDeclineClicked();
+        scene.Friend("DeclineButton", "cat");
         RunUntil(() => cat.Got(SocialEventCode.FriendInviteDeclined));
         RunUntil(() => !scene.Friends.friendsLabel.text.Contains("cat"));
 
-        scene.Friends.nameInput.value = "dan";
-        scene.Friends.OnAddClicked();
+        scene.Friend("AddButton", "dan");
         RunUntil(() => scene.Friends.friendsLabel.text.Contains("dan [InviteSent]"));
-        scene.Friends.OnCancelClicked();
+        scene.Friend("CancelButton", "dan");
         RunUntil(() => dan.Got(SocialEventCode.FriendInviteCancelled));
         RunUntil(() => !scene.Friends.friendsLabel.text.Contains("dan"));
 
@@ -524,29 +508,13 @@ public class SocialTests
         Start();
         Scene scene = new Scene();
 
-        scene.Friends.nameInput.value = Player;
-        scene.Friends.OnAddClicked();
+        scene.Friend("AddButton", Player);
         Assert.Equal(Reason(ServerErrorCode.USER_IS_SELF), scene.Friends.messageLabel.text);
 
-        scene.Friends.nameInput.value = "ann" + StringResolver.ResolveString(85325951);
-        scene.Friends.OnAddClicked();
+        scene.Friend("AddButton", "ann" + StringResolver.ResolveString(85325951));
         Assert.Equal(Reason(ServerErrorCode.INVALID_USERNAME), scene.Friends.messageLabel.text);
         RunFrames(10);
         Assert.Empty(PlatoonSession.knr);
-    }
-
-    [Fact]
-    public void AnEmptyChatLineIsNotSentAndStaysInTheField()
-    {
-        Start();
-        Scene scene = new Scene();
-        ChatPeer other = new ChatPeer("other", MothershipRoom());
-
-        scene.Type(string.Empty);
-        RunFrames(5);
-
-        Assert.Empty(other.Received);
-        Assert.Equal(string.Empty, scene.Line(0));
     }
 
     static string Reason(ServerErrorCode code)
@@ -557,21 +525,22 @@ public class SocialTests
     // J28: platoon.
 
     [Fact]
-    public void APlatoonIsFormedJoinedQueuedAndLeft()
+    public void APlatoonIsFormedJoinedQueuedAndLeftWithItsChatChannel()
     {
         Start();
         Scene scene = new Scene();
         SocialPeer eve = new SocialPeer("eve");
 
-        scene.Platoon.nameInput.value = "eve";
-        scene.Platoon.OnInviteClicked();
+        scene.InPlatoon("InviteButton", "eve");
         RunUntil(() => scene.Platoon.membersLabel.text.Contains("eve [Invited]"));
         Assert.Contains(Player + " [Ready] * <", scene.Platoon.membersLabel.text);
         RunUntil(() => eve.Got(SocialEventCode.PlatoonInviteReceived));
 
         eve.Send(SocialOperationCode.AcceptPlatoonInvite, 17, Player);
         RunUntil(() => scene.Platoon.membersLabel.text.Contains("eve [Ready]"));
-        Assert.Equal(2, scene.Controller.GetChannelCount());
+        RunUntil(() => scene.Controller.GetChannelCount() == 2);
+        scene.Controller.CycleChatChannel(false);
+        Assert.Equal(SessionKind.Platoon, scene.Controller.GetCurrentChannel());
 
         eve.Send(SocialOperationCode.SetPlatoonMemberStatus, 3, (int)CubeEntry.MemberRole.InQueue);
         RunUntil(() => scene.Platoon.membersLabel.text.Contains("eve [InQueue]"));
@@ -580,8 +549,10 @@ public class SocialTests
         eve.Send(SocialOperationCode.LeavePlatoon);
         RunUntil(() => !scene.Platoon.membersLabel.text.Contains("eve"));
 
-        scene.Platoon.OnLeaveClicked();
+        Click(scene.Platoon, "LeaveButton");
         RunUntil(() => scene.Platoon.membersLabel.text.Length == 0);
+        RunUntil(() => scene.Controller.GetChannelCount() == 1);
+        Assert.Equal(SessionKind.Mothership, scene.Controller.GetCurrentChannel());
     }
 
     [Fact]
@@ -594,13 +565,14 @@ public class SocialTests
 
         gus.Send(SocialOperationCode.InviteToPlatoon, 1, Player, 14, "lobby-g");
         RunUntil(() => scene.Popup.inviterLabel.text == "gus" && scene.Popup.gameObject.activeSelf);
-        scene.Popup.OnDeclineClicked();
+        Click(scene.Popup, "DeclineButton");
         RunUntil(() => gus.Got(SocialEventCode.PlatoonMemberLeft));
+        Assert.False(scene.Popup.gameObject.activeSelf);
         Assert.Empty(PlatoonSession.knu);
 
         fay.Send(SocialOperationCode.InviteToPlatoon, 1, Player, 14, "lobby-f");
         RunUntil(() => scene.Popup.inviterLabel.text == "fay" && scene.Popup.gameObject.activeSelf);
-        scene.Popup.OnAcceptClicked();
+        Click(scene.Popup, "AcceptButton");
         RunUntil(() => scene.Platoon.membersLabel.text.Contains("fay [Ready] *") && scene.Platoon.membersLabel.text.Contains(Player + " [Ready] <"));
         RunUntil(() => fay.Got(SocialEventCode.PlatoonMemberStatusChanged));
         Assert.Equal("lobby-f", PlatoonSession.knt.tfh());
@@ -625,16 +597,14 @@ public class SocialTests
         ida.Send(SocialOperationCode.AcceptPlatoonInvite, 17, Player);
         RunUntil(() => scene.Platoon.membersLabel.text.Contains("ida [Ready]") && scene.Platoon.membersLabel.text.Contains("hal [Ready]"));
 
-        scene.Platoon.nameInput.value = "hal";
-        scene.Platoon.OnKickClicked();
+        scene.InPlatoon("KickButton", "hal");
         RunUntil(() => !scene.Platoon.membersLabel.text.Contains("hal"));
         RunUntil(() => hal.Got(SocialEventCode.KickedFromPlatoon) && ida.Got(SocialEventCode.PlatoonMemberRemoved));
     }
 
     static void Invite(Scene scene, string name)
     {
-        scene.Platoon.nameInput.value = name;
-        scene.Platoon.OnInviteClicked();
+        scene.InPlatoon("InviteButton", name);
         RunUntil(() => scene.Platoon.membersLabel.text.Contains(name + " [Invited]"));
     }
 
@@ -644,19 +614,16 @@ public class SocialTests
         Start();
         Scene scene = new Scene();
 
-        scene.Platoon.nameInput.value = Player;
-        scene.Platoon.OnInviteClicked();
+        scene.InPlatoon("InviteButton", Player);
         RunFrames(5);
         Assert.Equal(Reason(ServerErrorCode.USER_IS_SELF), scene.Platoon.messageLabel.text);
 
-        scene.Platoon.nameInput.value = StringResolver.ResolveString(85325951);
-        scene.Platoon.OnInviteClicked();
+        scene.InPlatoon("InviteButton", StringResolver.ResolveString(85325951));
         Assert.Equal(Reason(ServerErrorCode.INVALID_USERNAME), scene.Platoon.messageLabel.text);
 
         Invite(scene, "jo");
         Invite(scene, "kim");
-        scene.Platoon.nameInput.value = "lee";
-        scene.Platoon.OnInviteClicked();
+        scene.InPlatoon("InviteButton", "lee");
         RunFrames(5);
         Assert.Equal(Reason(ServerErrorCode.PLATOON_IS_FULL), scene.Platoon.messageLabel.text);
         Assert.DoesNotContain("lee", scene.Platoon.membersLabel.text);

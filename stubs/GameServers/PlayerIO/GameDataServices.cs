@@ -1,7 +1,8 @@
 /* Stand-in of the services that hand out the game's tables (cube stats, item lists, tiers, level
    table, overclocker levels, requirements, ...). The server holds no game data of its own, so
    each table answers empty: a zero count, or zeros where the caller reads single values. The
-   level table answers what LevelTable holds (empty unless given). */
+   level table and the tier table answer what LevelTable and TierTable hold: by default the
+   plainest configuration, one level and one tier. */
 using System.Collections.Generic;
 
 namespace GameServers
@@ -9,7 +10,11 @@ namespace GameServers
     internal static class GameDataServices
     {
         /* The level table: for each level from 0, the points it starts at and the CPU it gives. */
-        public static readonly List<uint[]> LevelTable = new List<uint[]>();
+        public static readonly List<uint[]> LevelTable = new List<uint[]> { new uint[] { 0u, 1000u } };
+
+        /* The tier table: for each tier from 1, the highest robot ranking it holds, two CPU limits
+           (0: none), its name and its fusion shield value. */
+        public static readonly List<object[]> TierTable = new List<object[]> { new object[] { 300000f, 0u, 0u, "1", 0u } };
 
         internal static void Register()
         {
@@ -18,7 +23,6 @@ namespace GameServers
             {
                 85249545, // cube list
                 85248591, // special items
-                85248534, // tiers
                 85238523, // overclocker levels
                 85249814, // online player counts
             };
@@ -36,6 +40,17 @@ namespace GameServers
                 {
                     values.Add(level[0]);
                     values.Add(level[1]);
+                }
+                return values.ToArray();
+            });
+            // tier table: the count, then each tier's values
+            MessageRouter.Add(85248534, call =>
+            {
+                List<object> values = new List<object>();
+                values.Add(TierTable.Count);
+                foreach (object[] tier in TierTable)
+                {
+                    values.AddRange(tier);
                 }
                 return values.ToArray();
             });
