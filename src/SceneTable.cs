@@ -25,10 +25,10 @@ public static partial class SceneTable
 
     static partial void RegisterBattles();
 
-    /* The input manager of the scenes that read input, with the one player the code reads. */
+    /* The input manager of the scenes that read input, with the user data the game ships. */
     static void InputManager(GameObject root)
     {
-        Child(root, "Rewired Input Manager").AddComponent<Rewired.InputManager>().userData.players.Add(new Rewired.Player(0, "Player0"));
+        InputUserData.Load(Child(root, "Rewired Input Manager").AddComponent<Rewired.InputManager>().userData);
     }
 
     static GameObject Child(GameObject parent, string name)

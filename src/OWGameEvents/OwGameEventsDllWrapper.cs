@@ -1,7 +1,7 @@
 /*
  * Binding to the native game-events library of the overlay client: a session handle, events with a
  * name and a data text, and transactions of info keys. The native library ships with the overlay
- * client, not with these scripts, so these calls only work where it is installed.
+ * client, not with these scripts; here the calls go to its stand-in.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -10,8 +10,6 @@ namespace OWGameEvents
 {
     internal static class OwGameEventsDllWrapper
     {
-        const string Library = "owgame_events";
-
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
         internal struct OwGameEvent
         {
@@ -20,6 +18,16 @@ namespace OWGameEvents
 
             [MarshalAs(UnmanagedType.LPStr)]
             string data;
+
+            public string Name
+            {
+                get { return name; }
+            }
+
+            public string Data
+            {
+                get { return data; }
+            }
 
             public void SetName(string value)
             {
@@ -32,19 +40,29 @@ namespace OWGameEvents
             }
         }
 
-        [DllImport(Library)]
-        internal static extern void owgame_events_close(IntPtr handle);
+        internal static void owgame_events_close(IntPtr handle)
+        {
+            OwGameEventsLibrary.Close(handle);
+        }
 
-        [DllImport(Library)]
-        internal static extern void owgame_events_trigger_event(IntPtr handle, ref OwGameEvent gameEvent);
+        internal static void owgame_events_trigger_event(IntPtr handle, ref OwGameEvent gameEvent)
+        {
+            OwGameEventsLibrary.TriggerEvent(handle, gameEvent.Name, gameEvent.Data);
+        }
 
-        [DllImport(Library)]
-        internal static extern void owgame_events_begin_info_transaction(IntPtr handle);
+        internal static void owgame_events_begin_info_transaction(IntPtr handle)
+        {
+            OwGameEventsLibrary.BeginInfoTransaction(handle);
+        }
 
-        [DllImport(Library)]
-        internal static extern void owgame_events_commit_info_transaction(IntPtr handle);
+        internal static void owgame_events_commit_info_transaction(IntPtr handle)
+        {
+            OwGameEventsLibrary.CommitInfoTransaction(handle);
+        }
 
-        [DllImport(Library, CharSet = CharSet.Ansi)]
-        internal static extern void owgame_events_set_info_key(IntPtr handle, string key, string eventType, uint length, string info);
+        internal static void owgame_events_set_info_key(IntPtr handle, string key, string eventType, uint length, string info)
+        {
+            OwGameEventsLibrary.SetInfoKey(handle, key, eventType, info);
+        }
     }
 }

@@ -185,22 +185,39 @@ public class SettingsTests
         Assert.Equal(GuiScreens.None, screens.GetCurrentScreen());
     }
 
-    const int MoveAction = 1;
-    const int FireAction = 2;
+    /* The actions the robot's code reads for its jump and crouch axes, bound to Space and
+       LeftControl by the scene's user data, and the action the chat reads by name. */
+    static readonly string Jump = StringResolver.ResolveString(85318854);
+    static readonly string Crouch = StringResolver.ResolveString(85318909);
+    const string Chat = "USER_CHAT";
 
-    /* The actions of the scene's input manager, as its editor data gives them, with the keyboard
-       map of its player: C moves and LeftShift fires. */
-    static KeyboardMap Controls(InputManager input)
+    static InputAction Action(string name)
     {
-        input.userData.actionCategories.Add(new InputCategory { id = 0, name = "Default", descriptiveName = "Default", userAssignable = true });
-        input.userData.mapCategories.Add(new InputMapCategory { id = 0, name = "Default", descriptiveName = "Default", userAssignable = true });
-        input.userData.actions.Add(new InputAction { id = MoveAction, name = "Move", descriptiveName = "Move", type = InputActionType.Button, categoryId = 0, userAssignable = true, positiveDescriptiveName = string.Empty, negativeDescriptiveName = string.Empty });
-        input.userData.actions.Add(new InputAction { id = FireAction, name = "Fire", descriptiveName = "Fire", type = InputActionType.Button, categoryId = 0, userAssignable = true, positiveDescriptiveName = string.Empty, negativeDescriptiveName = string.Empty });
-        KeyboardMap keyboard = new KeyboardMap(0, 0);
-        keyboard.ReplaceOrCreateElementMap(new ElementAssignment(ControllerElementType.Button, (int)KeyCode.C, AxisRange.Positive, KeyCode.C, ModifierKeyFlags.None, MoveAction, Pole.Positive, false, -1));
-        keyboard.ReplaceOrCreateElementMap(new ElementAssignment(ControllerElementType.Button, (int)KeyCode.LeftShift, AxisRange.Positive, KeyCode.LeftShift, ModifierKeyFlags.None, FireAction, Pole.Positive, false, -1));
-        input.userData.players[0].controllers.maps.AddMap(ControllerType.Keyboard, 0, keyboard);
-        return keyboard;
+        foreach (InputCategory category in InputService.GetInstance().GetInputCategories())
+        {
+            foreach (InputAction action in InputService.GetInstance().GetActionsInCategory(category.id))
+            {
+                if (action.name == name)
+                {
+                    return action;
+                }
+            }
+        }
+        Assert.Fail("no action " + name);
+        return null;
+    }
+
+    static InputAssignmentRow Row(ControlsScreen view, string actionName)
+    {
+        foreach (InputAssignmentRow row in view.GetRows())
+        {
+            if (row.actionName.text == actionName)
+            {
+                return row;
+            }
+        }
+        Assert.Fail("no row " + actionName);
+        return null;
     }
 
     [Fact]
@@ -210,7 +227,6 @@ public class SettingsTests
         MothershipContext context;
         IContainer container = LoadMothership(out context);
         GuiScreenController screens = container.Build<GuiScreenController>();
-        Controls(View<InputManager>(context));
         ControlsScreen view = View<ControlsScreen>(context);
 
         Open(context, GuiScreens.PauseMenu);
@@ -218,14 +234,11 @@ public class SettingsTests
 
         Assert.Equal(GuiScreens.ControlsScreen, screens.GetCurrentScreen());
         Assert.True(view.IsActive());
-        IList<InputAssignmentRow> rows = view.GetRows();
-        Assert.Equal(2, rows.Count);
-        Assert.Equal("Move", rows[0].actionName.text);
-        Assert.Equal(KeyCode.C.ToString(), rows[0].keyboard.label.text);
-        Assert.Equal("Fire", rows[1].actionName.text);
-        Assert.Equal(KeyCode.LeftShift.ToString(), rows[1].keyboard.label.text);
+        Assert.Equal(32, view.GetRows().Count);
+        Assert.Equal(KeyCode.Space.ToString(), Row(view, Jump).keyboard.label.text);
+        Assert.Equal(KeyCode.Return.ToString(), Row(view, Chat).keyboard.label.text);
 
-        UICamera.Notify(rows[1].keyboard.gameObject, "OnClick", null);
+        UICamera.Notify(Row(view, Crouch).keyboard.gameObject, "OnClick", null);
         OptionsScreen options = container.Build<OptionsScreen>();
         Assert.True(options.IsRebinding());
         Press(view, "CancelButton");
@@ -239,16 +252,17 @@ public class SettingsTests
         Start();
         MothershipContext context;
         LoadMothership(out context);
-        KeyboardMap keyboard = Controls(View<InputManager>(context));
+        InputAction jump = Action(Jump);
+        InputAction crouch = Action(Crouch);
+        ControllerMap keyboard = ReInput.players.GetPlayer(0).controllers.maps.GetFirstMapInCategory(ControllerType.Keyboard, 0, crouch.categoryId);
         InputSaveManager saveManager = new InputSaveManager();
-        ActionElementMap fire = keyboard.GetElementMapsWithAction(FireAction)[0];
 
-        saveManager.AssignKeyedElementMap(0, ControllerType.Keyboard, keyboard, fire, KeyCode.C);
+        saveManager.AssignKeyedElementMap(0, ControllerType.Keyboard, keyboard, keyboard.GetElementMapsWithAction(crouch.id)[0], KeyCode.Space);
 
-        Assert.Empty(keyboard.GetElementMapsWithAction(MoveAction));
-        ActionElementMap[] fireKeys = keyboard.GetElementMapsWithAction(FireAction);
-        Assert.Single(fireKeys);
-        Assert.Equal(KeyCode.C, fireKeys[0].keyCode);
+        Assert.Empty(keyboard.GetElementMapsWithAction(jump.id));
+        ActionElementMap[] crouchKeys = keyboard.GetElementMapsWithAction(crouch.id);
+        Assert.Single(crouchKeys);
+        Assert.Equal(KeyCode.Space, crouchKeys[0].keyCode);
     }
 
     [Fact]
