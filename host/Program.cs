@@ -2,7 +2,9 @@
  * The engine's part and no more: registers the scenes that src/ holds, loads the one named on the
  * command line and runs the frame loop until the code quits or the frame count is reached. The log
  * goes to the console. The mothership and the battles are only ever entered logged in: for them the
- * host first plays the login scene as a player would, as the user "pilot".
+ * host first plays the login scene as a player would, as the user "pilot". A battle is only ever
+ * entered from the mothership, with the player's robot put in the match: for one the host waits
+ * in the mothership until its loading screen is gone and clicks the button that leads there.
  *   dotnet run --project host -- <scene> [frames]
  */
 using System;
@@ -26,7 +28,11 @@ static class Program
         }
         if (EngineHost.LoadedScene != scene)
         {
-            EngineHost.LoadScene(scene);
+            LeaveMothership(args[0]);
+            for (int frame = 0; frame < 3000 && EngineHost.LoadedScene != scene; frame++)
+            {
+                EngineHost.Frame();
+            }
         }
         int ran = EngineHost.RunFrames(frames);
         Console.WriteLine("host: " + ran + " frames, scene " + EngineHost.LoadedScene + (EngineHost.QuitRequested ? ", quit" : ""));
@@ -47,5 +53,40 @@ static class Program
         {
             EngineHost.Frame();
         }
+    }
+
+    /* Waits until the mothership's loading screen has come and gone, then clicks the way to the
+       battle: the top bar's test-zone button, or its fight button and then the planet dialogue's
+       battle-online or practice button. */
+    static void LeaveMothership(string start)
+    {
+        string loadingScreen = StringResolver.ResolveString(85289856);
+        bool shown = false;
+        for (int frame = 0; frame < 3000 && (!shown || GameObject.Find(loadingScreen) != null); frame++)
+        {
+            shown |= GameObject.Find(loadingScreen) != null;
+            EngineHost.Frame();
+        }
+        if (start == "testmode")
+        {
+            Click("TestZoneButton");
+            return;
+        }
+        Click("FightButton");
+        EngineHost.Frame();
+        if (start == "multiplayer")
+        {
+            UICamera.Notify(GameObject.Find("BattleOnlineButton"), "OnClick", null);
+        }
+        else
+        {
+            Click("PracticeButton");
+        }
+    }
+
+    /* A click on a screen button: its listener opens its screen. */
+    static void Click(string button)
+    {
+        GameObject.Find(button).GetComponent<UIDisplayScreenListener>().Listen(ButtonType.Confirm);
     }
 }

@@ -3,8 +3,10 @@
  * removed by name. A machine's destruction reaches the listeners of destroyed machines and of
  * destroyed players; destroyed cubes reach the listeners of their kind of target (the local
  * player, another player, a team base or a fusion tower) and those of every destruction, which are
- * told whether the destruction is of a team base's parts. The other events are raised by no code
- * of the game: their listeners are only kept.
+ * told whether the destruction is of a team base's parts; the cubes the hit only damaged reach the
+ * listeners of damage to that kind of target and of every damage, and a hit on a player tells the
+ * listeners of damage done who shot whom. The other events are raised by no code of the game: their
+ * listeners are only kept.
  */
 using System;
 using Svelto.DataStructures;
@@ -336,5 +338,32 @@ internal sealed class ButtonService
                 break;
         }
         _onCubesDestroyed(shooterId, targetId, destroyed, isTeamBaseParts);
+        if (targetType == TargetType.Player)
+        {
+            _onDamageDone(shooterId, targetId);
+        }
+        if (remaining != null && remaining.Count > 0)
+        {
+            RaiseCubesDamaged(shooterId, targetId, targetType, remaining);
+        }
+    }
+
+    /* The cubes a hit damaged without destroying reach the listeners of damage to their kind of
+       target and those of every damage. */
+    void RaiseCubesDamaged(int shooterId, int targetId, TargetType targetType, FasterList<CubeData> damaged)
+    {
+        switch (targetType)
+        {
+            case TargetType.Player:
+                _onPlayerDamaged(shooterId, targetId, damaged, false);
+                break;
+            case TargetType.TeamBase:
+                _onTeamBaseDamaged(shooterId, targetId, damaged, false);
+                break;
+            case TargetType.FusionTower:
+                _onFusionTowerDamaged(shooterId, targetId, damaged, false);
+                break;
+        }
+        _onCubesDamaged(shooterId, targetId, damaged);
     }
 }

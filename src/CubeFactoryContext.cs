@@ -3,8 +3,9 @@
  * model's grid (lyc) and hands it each cube object it builds (AddCube); a battle has it build
  * every cube of a model itself (BuildCubes), from one template object a type, join neighbouring
  * cubes in the connection graph, hang that graph from the pilot seat and put the cubes' boxes in
- * a bounding-volume tree for their colliders. Each cube gets its type's data from the catalog and
- * its power from the cube rules.
+ * a bounding-volume tree for their colliders. The cube objects are copied through the context's
+ * object factory, so that their scripts are injected. Each cube gets its type's data from the
+ * catalog and its power from the cube rules.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +16,7 @@ internal sealed class CubeFactoryContext
     readonly ICubeCatalog catalog;
     readonly CubePowerTable rules;
     readonly Dictionary<CubeTypeID, GameObject> templates;
+    readonly Svelto.Factories.IGameObjectFactory objects;
 
     ChunkStorage storage;
 
@@ -24,8 +26,9 @@ internal sealed class CubeFactoryContext
         this.rules = rules;
     }
 
-    public CubeFactoryContext(ISimulationCubeFactory factory, ICubeCatalog catalog, CubePowerTable rules, Dictionary<CubeTypeID, GameObject> templates)
+    public CubeFactoryContext(ISimulationCubeFactory factory, ICubeCatalog catalog, CubePowerTable rules, Dictionary<CubeTypeID, GameObject> templates, Svelto.Factories.IGameObjectFactory objects)
     {
+        this.objects = objects;
         this.factory = factory;
         this.catalog = catalog;
         this.rules = rules;
@@ -71,7 +74,9 @@ internal sealed class CubeFactoryContext
                 template.SetActive(false);
                 templates[type] = template;
             }
-            GameObject cubeObject = Object.Instantiate(template, VoxelMath.ToWorldPosition(cube.gridLocation, targetType), CubeInfo.GetRotation(cube.rotationIndex));
+            GameObject cubeObject = objects.Build(template);
+            cubeObject.transform.position = VoxelMath.ToWorldPosition(cube.gridLocation, targetType);
+            cubeObject.transform.rotation = CubeInfo.GetRotation(cube.rotationIndex);
             cubeObject.SetActive(true);
             CubeData data = AddCube(cube, cubeObject, grid);
             built.Add(data);

@@ -4,7 +4,9 @@
  * cell and connects to its neighbours through all six faces. Its prefab is the placeholder of its
  * name, with the scripts every garage cube carries (its colour updater and collision check) and
  * the mesh that a battle's chunk combiner merges (and, but for chassis cubes, the darkener that
- * shows a battle's damage).
+ * shows a battle's damage); a driving cube's prefab carries a motorized, steering wheel, the radar
+ * its enemy radar, the radar jammer its jammer and the laser cannon its instant-hit weapon with
+ * placeholder effects.
  */
 using UnityEngine;
 
@@ -19,6 +21,8 @@ internal static class CubeTypeList
             Entry(2295832802, "Wheel", "Wheel", CubeCategory.Driving, WeaponCategory.NotAWeapon, 3, 150, false),
             Entry(2295832803, "LaserCannon", "LaserCannon", CubeCategory.Hardware, WeaponCategory.LaserCannon, 5, 120, false),
             Entry(2295832804, "PlasmaLauncher", "PlasmaLauncher", CubeCategory.Hardware, WeaponCategory.PlasmaCannon, 6, 120, false),
+            Entry(2295832805, "Radar", "Radar", CubeCategory.Special, WeaponCategory.NotAWeapon, 2, 100, false),
+            Entry(2295832806, "RadarJammer", "RadarJammer", CubeCategory.Special, WeaponCategory.NotAWeapon, 2, 100, false),
         };
     }
 
@@ -52,7 +56,52 @@ internal static class CubeTypeList
             {
                 type.prefab.AddComponent<MachinePartDarkener>();
             }
+            if (category == CubeCategory.Driving)
+            {
+                type.prefab.AddComponent<WheelCollider>();
+                type.prefab.AddComponent<WheelGraphics>();
+                CubeWheel wheel = type.prefab.AddComponent<CubeWheel>();
+                wheel.motorized = true;
+                wheel.steerable = true;
+            }
+            if (name == "Radar")
+            {
+                CubeEnemyRadar radar = type.prefab.AddComponent<CubeEnemyRadar>();
+                radar.horizTrans = type.prefab.transform;
+                radar.vertTrans = type.prefab.transform;
+                radar.indicators = new GameObject[0];
+            }
+            if (name == "RadarJammer")
+            {
+                type.prefab.AddComponent<CubeRadarJammer>().top = type.prefab.transform;
+            }
+            if (weapon == WeaponCategory.LaserCannon)
+            {
+                InstantProjectileWeapon laser = type.prefab.AddComponent<InstantProjectileWeapon>();
+                laser.WeaponStats = new WeaponInfo();
+                laser.Accuracy = new WeaponAccuracy();
+                laser.MoveLimits = new WeaponMoveLimits();
+                laser.Effects = new WeaponEffects();
+                laser.Effects.MuzzleFlashLocation = type.prefab.transform;
+                laser.Effects.MuzzleFlashPrefab = Effect(name + "MuzzleFlash");
+                laser.HorizontalTransform = type.prefab.transform;
+                laser.VerticalTransform = type.prefab.transform;
+                laser.hitEffects.projectilePrefab = Resources.Load<InstantProjectile>(name + "Projectile").gameObject;
+                laser.hitEffects.projectilePrefab.AddComponent<MeshRenderer>();
+                laser.hitEffects.successfulImpactPrefab = Effect(name + "Hit");
+                laser.hitEffects.impactPrefab = Effect(name + "Impact");
+                laser.hitEffects.protoniumHitPrefab = Effect(name + "ProtoniumHit");
+                laser.hitEffects.fusionShieldHitPrefab = Effect(name + "FusionShieldHit");
+                laser._SuccessfulImpactShieldsPrefab = Effect(name + "ShieldHit");
+                laser.ImpactSelfPrefab = Effect(name + "SelfImpact");
+            }
         }
         return type;
+    }
+
+    /* A weapon's effect prefab: the placeholder of its name, with the particles it plays. */
+    static GameObject Effect(string name)
+    {
+        return Resources.Load<ParticleSystem>(name).gameObject;
     }
 }

@@ -44,11 +44,12 @@ internal static class DataCompressor
     }
 
     /// <summary>
-    /// The range of an angle in degrees, for the values packed into one byte.
+    /// The range of the values packed into one byte: the type's own range (a rotation's one also
+    /// carries a team base's capture progress, from 0 to 1).
     /// </summary>
     static float ByteRange(CompressionType type)
     {
-        return type == CompressionType.MachineRotation ? 180f : Range(type);
+        return Range(type);
     }
 
     public static short CompressFloat(float value, CompressionType type)

@@ -37,6 +37,7 @@ internal static class MachineAudioFactory
             
             foreach (BaseWeapon weapon in weapons)
             {
+                monoBehaviourFactory.Build<BaseWeapon>(() => weapon);
                 weapon.GetEntityDescriptor().weaponInputFireTiming = fireTimingMBS.fireTiming;
             }
             

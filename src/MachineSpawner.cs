@@ -26,6 +26,9 @@ internal sealed class MachineSpawner : ComponentBase2
     readonly Dictionary<CubeTypeID, GameObject> _cubeTemplates = new Dictionary<CubeTypeID, GameObject>();
 
     [Inject]
+    internal IGameObjectFactory CubeObjects { private get; set; }
+
+    [Inject]
     public ISimulationCubeFactory CubeFactory
     {
         private get { return _cubeFactory; }
@@ -145,7 +148,7 @@ internal sealed class MachineSpawner : ComponentBase2
         GameObject machineObject;
         FasterList<CubeTransform> cubeTransforms;
 
-        CubeFactoryContext factory = new CubeFactoryContext(CubeFactory, CubeCatalog, CubeTypeLookup, _cubeTemplates);
+        CubeFactoryContext factory = new CubeFactoryContext(CubeFactory, CubeCatalog, CubeTypeLookup, _cubeTemplates, CubeObjects);
         graph = factory.BuildCubes(machine.machineModel.GetCubeMap(), Grid, ref machine.isFiring, TargetType.Player);
 
         machine.targetSelector = Grid;
@@ -226,7 +229,7 @@ internal sealed class MachineSpawner : ComponentBase2
 
     public void BuildPlayerTankStatic(ref WeaponTargetingData machine, Vector3 position, Quaternion rotation, out CubeGraphWalker graph, out BodyPart body)
     {
-        CubeFactoryContext factory = new CubeFactoryContext(CubeFactory, CubeCatalog, CubeTypeLookup, _cubeTemplates);
+        CubeFactoryContext factory = new CubeFactoryContext(CubeFactory, CubeCatalog, CubeTypeLookup, _cubeTemplates, CubeObjects);
         machine.targetSelector = new CubeGrid();
         graph = factory.BuildCubes(machine.machineModel.GetCubeMap(), machine.targetSelector, ref machine.isFiring, TargetType.Player);
 
@@ -253,7 +256,7 @@ internal sealed class MachineSpawner : ComponentBase2
 
     public void BuildTeamBaseTank(ref WeaponTargetingData machine, Vector3 position, Quaternion rotation, out CubeGraphWalker graph)
     {
-        CubeFactoryContext factory = new CubeFactoryContext(CubeFactory, CubeCatalog, CubeTypeLookup, _cubeTemplates);
+        CubeFactoryContext factory = new CubeFactoryContext(CubeFactory, CubeCatalog, CubeTypeLookup, _cubeTemplates, CubeObjects);
         machine.targetSelector = new CubeGrid();
         graph = factory.BuildCubes(machine.machineModel.GetCubeMap(), machine.targetSelector, ref machine.isFiring, TargetType.TeamBase);
 
@@ -280,7 +283,7 @@ internal sealed class MachineSpawner : ComponentBase2
 
     public void BuildFusionTower(ref WeaponTargetingData machine, out CubeGraphWalker graph, out BodyPart body)
     {
-        CubeFactoryContext factory = new CubeFactoryContext(CubeFactory, CubeCatalog, CubeTypeLookup, _cubeTemplates);
+        CubeFactoryContext factory = new CubeFactoryContext(CubeFactory, CubeCatalog, CubeTypeLookup, _cubeTemplates, CubeObjects);
         machine.targetSelector = new CubeGrid();
         graph = factory.BuildCubes(machine.machineModel.GetCubeMap(), machine.targetSelector, ref machine.isFiring, TargetType.FusionTower);
 

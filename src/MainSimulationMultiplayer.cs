@@ -419,6 +419,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
                 container.Build<BattleStatsTicker>();
                 container.Build<HealAssistBonusHandler>();
                 container.Build<GameEventListener>();
+                container.Build<RadarSpottingHandler>();
                 if (_enableTelemetryTracking)
                 {
                     container.Build<OwGameEventsBridge>();
@@ -431,6 +432,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
                 container.Build<HealAssistBonusHandler>();
                 container.Build<PlayerObjectRemover>();
                 container.Build<HealthUpdater>();
+                container.Build<RadarSpottingHandler>();
                 break;
             case GameModeType.Pit:
                 container.Build<PitLeaderGraphicalEffect>();
@@ -438,7 +440,8 @@ public sealed class MainSimulationMultiplayer : MainSimulation
                 break;
         }
 
-        // These two builds and the bootstrap that follows run in every mode.
+        // These builds and the bootstrap that follows run in every mode. The radar spotting (built
+        // above) runs only where there is a minimap to show it: the Pit has none.
         container.Build<GameStateHolder2>();
         container.Build<FadeController>();
         // StartService is given a callback that creates a NetworkBootstrapper with this context,

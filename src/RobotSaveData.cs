@@ -37,6 +37,15 @@ sealed class RobotSaveData
     this.isLocalRobot = false;
   }
 
+  /// <summary>
+  /// Another owner's copy of a robot.
+  /// </summary>
+  public RobotSaveData(string ownerName, RobotSaveData robot) : this(robot.Name, robot.Weapon, robot.Slot, robot.Archetype)
+  {
+    this.ownerName = ownerName;
+    this.ImageData = robot.ImageData;
+    this.ModelData = robot.ModelData;
+  }
   public RobotSaveData(byte[] data)
   {
     this.isLocalRobot = false;

@@ -25,6 +25,9 @@ public static partial class SceneTable
         {
             EngineHost.RegisterScene(scene, BuildMultiplayerBattle);
         }
+        EngineHost.RegisterScene(GameModeType.Pit.ToString(), BuildPitBattle);
+        EngineHost.RegisterScene(GameModeType.Normal.ToString(), BuildNormalBattle);
+        EngineHost.RegisterScene(GameModeType.Ranked.ToString(), BuildNormalBattle);
         EngineHost.RegisterScene(PracticeScene, BuildPracticeBattle);
         EngineHost.RegisterScene(TestModeScene, BuildTestModeBattle);
         Starts["multiplayer"] = GameModeType.Normal.ToString();
@@ -39,8 +42,13 @@ public static partial class SceneTable
        minimap, the spawn points of both teams, the victory animation that the end of a won battle
        builds by name (registered through the LoadingScreenSelector), and
        SimulationContextMultiplayer added last on the root, so that it is handed every component
-       under it. */
+       under it. The Pit's context runs no minimap, so its battle has none. */
     static void BuildMultiplayerBattle()
+    {
+        BuildMultiplayerBattle(true);
+    }
+
+    static void BuildMultiplayerBattle(bool withMinimap)
     {
         GameObject lobby = new GameObject("Lobby");
         lobby.AddComponent<LobbyPlayerListView>();
@@ -56,7 +64,10 @@ public static partial class SceneTable
         network.AddComponent<NetworkDisconnectionOnDestroyClient>();
 
         BuildBattleHud(root);
-        Minimap(root);
+        if (withMinimap)
+        {
+            Minimap(root);
+        }
         SpawnPoints(root, 2);
 
         GameObject prefabs = Child(root, "Prefabs");
@@ -68,16 +79,52 @@ public static partial class SceneTable
         root.AddComponent<SimulationContextMultiplayer>();
     }
 
-    /* Practice against the AI: the HUD, the minimap, the spawn points of the player's team, and
-       SimulationContextSinglePlayerAI added last. */
+    /* The normal and ranked battle: the multiplayer battle with the team stats panel (base bars,
+       resource and time labels; no fusion towers on the map) under its context, as for the Pit. */
+    static void BuildNormalBattle()
+    {
+        BuildMultiplayerBattle(true);
+        GameObject panel = Child(GameObject.Find("SimulationContext"), "BattleStats");
+        Simulation.NormalModeBattleStatsView stats = panel.AddComponent<Simulation.NormalModeBattleStatsView>();
+        stats.TowerHexagons = new UISprite[0];
+        stats.TeamUpgrades = new UISprite[0];
+        stats.EnemyUpgrades = new UISprite[0];
+        Widgets(stats);
+    }
+
+    /* The Pit: the multiplayer battle with the Pit's leaderboard HUD under its context (the scene's
+       objects wake once it is built, so the context is still handed it). */
+    static void BuildPitBattle()
+    {
+        BuildMultiplayerBattle(false);
+        GameObject hud = Child(GameObject.Find("SimulationContext"), "PitHud");
+        Widgets(hud.AddComponent<Simulation.Pit.PitModeHudView>());
+    }
+
+    /* Practice against the AI: the HUD, the minimap, the spawn points of the player's team and of
+       the AI opponents' team, the path the AI opponents drive along (two nodes leading to each
+       other), and SimulationContextSinglePlayerAI added last. */
     static void BuildPracticeBattle()
     {
         GameObject root = new GameObject("SimulationContext");
         InputManager(root);
         BuildBattleHud(root);
         Minimap(root);
-        SpawnPoints(root, 1);
+        SpawnPoints(root, 2);
+        GameObject path = Child(root, "AIPath");
+        Simulation.PathNode first = PathNode(path, "Node0", new Vector3(0f, 0f, 100f));
+        Simulation.PathNode second = PathNode(path, "Node1", new Vector3(20f, 0f, 100f));
+        first.NextNode = second;
+        second.NextNode = first;
+        path.AddComponent<Simulation.PathController>().StartingNode = first;
         root.AddComponent<SimulationContextSinglePlayerAI>();
+    }
+
+    static Simulation.PathNode PathNode(GameObject path, string name, Vector3 position)
+    {
+        GameObject node = Child(path, name);
+        node.transform.position = position;
+        return node.AddComponent<Simulation.PathNode>();
     }
 
     /* The test mode: the robot alone on the map; SimulationContextTestMode added last. */
@@ -90,7 +137,10 @@ public static partial class SceneTable
         root.AddComponent<SimulationContextTestMode>();
     }
 
-    /* The minimap with its player arrow, its marker templates and its base markers. */
+    /* The minimap with its player arrow, its marker templates, its base markers and its ping
+       indicators, its pixel offset putting the screen's bottom left corner (where the stand-in's
+       mouse rests) in the small map's middle; the map's corners in the world, the ping type
+       selector and the map pings' world markers. */
     static void Minimap(GameObject root)
     {
         GameObject minimap = Child(root, "Minimap");
@@ -106,6 +156,30 @@ public static partial class SceneTable
         view.enemyMarkerTemplate.SetActive(false);
         view.allyBaseMarker = Child(minimap, "AllyBase").transform;
         view.enemyBaseMarker = Child(minimap, "EnemyBase").transform;
+        view.pingIndicatorNames = new string[] { "PingIndicatorMoveHere", "PingIndicatorGoingHere", "PingIndicatorDanger" };
+        view.pixelOffset = new Vector2(-1180f, -100f);
+
+        MinimapLevelData level = Child(minimap, "LevelData").AddComponent<MinimapLevelData>();
+        level.bottomRight = Child(minimap, "BottomRight").transform;
+        level.bottomRight.position = new Vector3(500f, 0f, -500f);
+        level.topLeft = Child(minimap, "TopLeft").transform;
+        level.topLeft.position = new Vector3(-500f, 0f, 500f);
+
+        minimap.AddComponent<Simulation.PingSelectorBehaviour>();
+        GameObject pings = Child(minimap, "PingPrefabs");
+        MapPingPrefabs prefabs = pings.AddComponent<MapPingPrefabs>();
+        prefabs.pingPrefabs = new GameObject[] { PingPrefab(pings, "PingMoveHere"), PingPrefab(pings, "PingGoingHere"), PingPrefab(pings, "PingDanger") };
+        pings.AddComponent<LoadingScreenSelector>().loadingScreens = prefabs.pingPrefabs;
+    }
+
+    /* A map ping's world marker (off), registered with the factory by its name. */
+    static GameObject PingPrefab(GameObject parent, string name)
+    {
+        GameObject ping = Child(parent, name);
+        MapPingComponent marker = ping.AddComponent<MapPingComponent>();
+        marker.label = Child(ping, "Label").AddComponent<UILabel>();
+        ping.SetActive(false);
+        return ping;
     }
 
     /* The destruction and teleport effects' prefabs (blank placeholders), handed to
@@ -123,8 +197,8 @@ public static partial class SceneTable
     }
 
     /* The destruction effects, the main camera, the spectator's team camera (off until used), and the
-       battle's HUD: respawn wait, surrender vote, team base bars, the pause menu with its quit
-       confirmation, the spectator hint and the scoreboard. */
+       battle's HUD: respawn wait, the local robot's health bar and hit indicator, surrender vote, team base bars, the pause menu with its quit
+       confirmation, the spectator hint, the scoreboard and the overclock bar. */
     static void BuildBattleHud(GameObject root)
     {
         Effects(root);
@@ -140,6 +214,13 @@ public static partial class SceneTable
         Simulation.HUDWaitTimeView waitView = wait.AddComponent<Simulation.HUDWaitTimeView>();
         waitView.timeLabel = Child(wait, "Time").AddComponent<UILabel>();
         waitView.timeBar = Child(wait, "Bar").AddComponent<UISprite>();
+
+        GameObject health = Child(hud, "Health");
+        health.AddComponent<Simulation.LocalPlayerHealthBarView>().healthBar = Child(health, "Bar").AddComponent<UISprite>();
+        GameObject hits = Child(hud, "DamageIndicator");
+        GameObject indicator = Child(hits, "Indicator");
+        Child(indicator, "Arrow").AddComponent<UISprite>();
+        hits.AddComponent<DamageIndicator>().Indicator = indicator;
 
         GameObject vote = Child(hud, "SurrenderVote");
         SurrenderVoteView voteView = vote.AddComponent<SurrenderVoteView>();
@@ -168,9 +249,20 @@ public static partial class SceneTable
         Child(layout.rowTemplate, "Background").AddComponent<UISprite>();
         layout.rowTemplate.SetActive(false);
         layout.okButton = Button(scores, "OK", layout.OnOKClicked).gameObject;
+
+        GameObject overclock = Child(hud, "Overclock");
+        overclock.AddComponent<Animation>();
+        Simulation.OverclockLevelView overclockView = overclock.AddComponent<Simulation.OverclockLevelView>();
+        overclockView.overclockerBarForeground = Child(overclock, "Foreground").AddComponent<UISprite>();
+        overclockView.overclockerBarHighlight = Child(overclock, "Highlight").AddComponent<UISprite>();
+        overclockView.overclockLevelLabel = Child(overclock, "Level").AddComponent<UILabel>();
+        overclockView.awardedclockCyclesLabel = Child(overclock, "Awarded").AddComponent<UILabel>();
+        overclockView.awardedclockCyclesLabel.gameObject.SetActive(false);
+        overclockView.classicModeGui = Child(overclock, "Classic");
+        overclockView.normalModeGui = Child(overclock, "Normal");
     }
 
-    /* Two spawn points a team (the AI's practice and the test mode use team 0 only). */
+    /* Two spawn points a team (the test mode uses team 0 only). */
     static void SpawnPoints(GameObject root, int teams)
     {
         for (int team = 0; team < teams; team++)

@@ -14,7 +14,7 @@ public static partial class SceneTable
     }
 
     /* The mothership context with the views the mothership's code is handed: the top bar with its
-       screen buttons, the pause menu, the welcome screen, the garage view with its slot templates,
+       screen buttons, the pause menu, the welcome screen, the game mode dialogue (with its practice button), the garage view with its slot templates,
        the hangar props, the robot upload button and dialogue, the player's level, the level-up,
        rewards, player stats and league panels, the garage camera with its limits, the info dialogue and the prefabs the code builds by name (the loading
        screens and the error dialogue), registered through the LoadingScreenSelector. */
@@ -73,6 +73,16 @@ public static partial class SceneTable
         pauseMenu.confirmQuitDialog = Child(pauseObject, "ConfirmQuitDialog");
 
         Child(root, "WelcomeScreen").AddComponent<WelcomeScreen>();
+
+        GameObject planetObject = Child(root, "EnterPlanetDialogue");
+        EnterPlanetDialogue planet = planetObject.AddComponent<EnterPlanetDialogue>();
+        planet.battleOnlineButton = Child(planetObject, "BattleOnlineButton").AddComponent<UIButton>();
+        planet.classicButton = Child(planetObject, "ClassicButton").AddComponent<UIButton>();
+        planet.pitButton = Child(planetObject, "PitButton").AddComponent<UIButton>();
+        planet.rankedButton = Child(planetObject, "RankedButton").AddComponent<UIButton>();
+        planet.messageLabel = Child(planetObject, "Message").AddComponent<UILabel>();
+        ScreenButton(planetObject, "PracticeButton", GuiScreens.PracticeMode);
+        planetObject.SetActive(false);
 
         GameObject garageObject = Child(root, "Garage");
         garageObject.AddComponent<UIToggleLabelGroup>();

@@ -1,6 +1,7 @@
 /*
  * The shop and economy views of the mothership scene: the wallet, the premium offers, the cube
- * depot's cart, the code screen, the curated and the community robot shops with their
+ * depot's cart, the code screen with the pause menu's button that opens it, the Galaxy Cash
+ * bundles and currency list, the curated and the community robot shops with their
  * transaction dialogs, the tech tree and the rating pop-up (the upload button and dialog stand
  * beside the garage). Each view starts active so that its Start binds it to its controller and
  * hides it.
@@ -55,6 +56,18 @@ public static partial class SceneTable
         EnterCodeScreen code = codeObject.AddComponent<EnterCodeScreen>();
         code.codeInput = Child(codeObject, "CodeInput").AddComponent<UIInput>();
         code.confirmation = Child(codeObject, "Confirmation");
+        SignalButton(codeObject, "ConfirmButton", codeObject.transform, ButtonType.Confirm);
+        ScreenButton(root.GetComponentInChildren<PauseMenuWidgetMothership>(true).gameObject, "EnterCodeButton", GuiScreens.EnterCodeScreen);
+
+        GameObject cashObject = Child(root, "GalaxyCash");
+        cashObject.AddComponent<GalaxyCashView>();
+        Child(cashObject, "BundleButton").AddComponent<UICurrencyBundleSelectionButton>().listener = cashObject.transform;
+        GameObject currencyObject = Child(cashObject, "CurrencyList");
+        UIPopupList currencyList = currencyObject.AddComponent<UIPopupList>();
+        currencyList.items.AddRange(System.Enum.GetNames(typeof(RealMoneyCurrency)));
+        UICurrencyTypeSelectionButton currencyButton = currencyObject.AddComponent<UICurrencyTypeSelectionButton>();
+        currencyButton.listener = cashObject.transform;
+        EventDelegate.Add(currencyList.onChange, currencyButton.OnValueChange);
 
         GameObject shopObject = Child(root, "RobotShop");
         RobotShopView shop = shopObject.AddComponent<RobotShopView>();

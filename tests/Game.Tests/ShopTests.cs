@@ -295,13 +295,21 @@ public class ShopTests
         Assert.Empty(Inventory(user));
     }
 
-    /* The code screen of J21, its controller and the scene's view, opened. */
+    /* The code screen of J21 opened as the player opens it, by the pause menu's button; its
+       controller and the scene's view. */
     static CodeScreenController CodeScreen(IContainer container, MothershipContext context, out EnterCodeScreen view)
     {
-        CodeScreenController screen = container.Build<CodeScreenController>();
         view = View<EnterCodeScreen>(context);
-        screen.Open();
-        return screen;
+        Click(context, GuiScreens.PauseMenu);
+        Click(context, GuiScreens.EnterCodeScreen);
+        return container.Build<CodeScreenController>();
+    }
+
+    /* The code typed into the code screen and its confirm button clicked. */
+    static void Submit(EnterCodeScreen view, string code)
+    {
+        view.codeInput.value = code;
+        view.GetComponentInChildren<UIGenericButtonBroadcaster>(true).OnClick();
     }
 
     /* J21: a promo code the server knows is redeemed: the screen shows its confirmation. */
@@ -316,8 +324,7 @@ public class ShopTests
         CodeScreenController screen = CodeScreen(container, context, out view);
         Assert.True(screen.IsOpen());
 
-        view.codeInput.value = "SPRING";
-        view.Listen(ButtonType.Confirm);
+        Submit(view, "SPRING");
         RunUntil(() => view.confirmation.activeSelf);
     }
 
@@ -333,41 +340,63 @@ public class ShopTests
         IContainer container = Mothership(out context);
         EnterCodeScreen view;
         CodeScreenController screen = CodeScreen(container, context, out view);
-        bool failed = false;
 
-        container.Build<PromoCodeController>().Redeem(code, () => { }, () => failed = true);
-        RunUntil(() => failed);
+        Submit(view, code);
+        Assert.NotNull(GameObject.Find(StringResolver.ResolveString(85313189)));
+        RunUntil(() => GameObject.Find(StringResolver.ResolveString(85313189)) == null);
 
         Assert.False(view.confirmation.activeSelf);
         Assert.True(screen.IsOpen());
     }
 
-    /* J20: without Steam, GC is bought through the payment web service, which gives no order:
-       the purchase fails and the wallet stays as it was. */
+    /* The balance table (the settings the client downloads, the payment service's address among
+       them) loaded as the login loads it. */
+    static void LoadBalanceTable()
+    {
+        System.Collections.IEnumerator load = StringTable.LoadAsync(loaded => Assert.True(loaded));
+        while (load.MoveNext())
+        {
+        }
+    }
+
+    /* J20: without Steam, a GC bundle picked on the Galaxy Cash screen is bought through the
+       payment web service, which gives no order: the purchase fails and the wallet stays as it
+       was. */
     [Fact]
     public void BuyingGcWithoutSteamIsNotPaid()
     {
         UserStore user = Start();
         user.Set(PlayerServices.HardCurrency, 5u);
+        SessionState.Begin("shopper");
+        SessionState2.GalaxyCash = null;
+        SessionState2.LevelTable = null;
+        ProgressionTests.LevelTable();
+        WebServicesServer webServices = new WebServicesServer();
+        webServices.StaticData[(byte)Services.Web.Photon.WebServicesOperationCode.GetGalaxyCashPricePoints] = new Dictionary<string, ExitGames.Client.Photon.Hashtable>
+        {
+            { "ENTRY_0", new ExitGames.Client.Photon.Hashtable { { "ID", 500 }, { "Cash", new Dictionary<string, object> { { "USD", 4.99 }, { "EUR", 4.49 } } } } },
+        };
+        PhotonServerHost.Register(qc.ApplicationName, webServices);
+        WebServer.BalanceTable[StringResolver.ResolveString(85323605)] = "payments/";
+        LoadBalanceTable();
         MothershipContext context;
         IContainer container = Mothership(out context);
-        IRealMoneyPurchaseHandler handler = container.Build<IRealMoneyPurchaseHandler>();
-        Assert.IsType<KeyboardController>(handler);
+        Assert.IsType<KeyboardController>(container.Build<IRealMoneyPurchaseHandler>());
         IWallet wallet = container.Build<IWallet>();
         bool loaded = false;
         wallet.RefreshBalance(() => loaded = true);
         RunUntil(() => loaded);
-        bool confirmed = false;
+        Click(context, GuiScreens.GalaxyCash);
 
-        handler.SetCurrency(RealMoneyCurrency.EUR);
-        handler.ConfirmPurchase(() => confirmed = true);
-        PlayerSession session = new PlayerSession(bdr.PC, "shopper", "token", "os");
-        session.wvo = "500";
-        session.wvr = "4.99";
-        handler.ApplyPurchase(session);
-        RunFrames(60);
+        View<GalaxyCashView>(context).GetComponentInChildren<UIPopupList>(true).value = "EUR";
+        View<UICurrencyBundleSelectionButton>(context).OnClick();
+        RunUntil(() => UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>() != null);
+        PhotonServerHost.Register(qc.ApplicationName, new WebServicesServer());
+        SessionState2.GalaxyCash = null;
+        WebServer.BalanceTable.Remove(StringResolver.ResolveString(85323605));
+        LoadBalanceTable();
 
-        Assert.False(confirmed);
+        Assert.Equal(ServerOperationCode.BUY_GC.ToString(), UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>().headerLabel.text);
         Assert.Equal(5u, wallet.GetCurrentBalance().hardCurrency);
     }
 

@@ -2,7 +2,8 @@
    table, overclocker levels, requirements, ...). The server holds no game data of its own, so
    each table answers empty: a zero count, or zeros where the caller reads single values. The
    level table and the tier table answer what LevelTable and TierTable hold: by default the
-   plainest configuration, one level and one tier. */
+   plainest configuration, one level and one tier; the overclocker levels what OverclockerLevels
+   holds, none by default. */
 using System.Collections.Generic;
 
 namespace GameServers
@@ -16,6 +17,10 @@ namespace GameServers
            (0: none), its name and its fusion shield value. */
         public static readonly List<object[]> TierTable = new List<object[]> { new object[] { 300000f, 0u, 0u, "1", 0u } };
 
+        /* The overclocker levels: for each level its key, the clock cycles it needs and its 29
+           multipliers. None by default. */
+        public static readonly List<object[]> OverclockerLevels = new List<object[]>();
+
         internal static void Register()
         {
             // tables read as a count followed by that many entries
@@ -23,7 +28,6 @@ namespace GameServers
             {
                 85249545, // cube list
                 85248591, // special items
-                85238523, // overclocker levels
                 85249814, // online player counts
             };
             for (int i = 0; i < emptyTables.Length; i++)
@@ -54,6 +58,17 @@ namespace GameServers
                 }
                 return values.ToArray();
             });
+            // overclocker levels: the count, then each level's values
+            MessageRouter.Add(85238523, call =>
+            {
+                List<object> values = new List<object>();
+                values.Add(OverclockerLevels.Count);
+                foreach (object[] level in OverclockerLevels)
+                {
+                    values.AddRange(level);
+                }
+                return values.ToArray();
+            });
             MessageRouter.Add(85249194, call => new object[] { 0u });             // classic mode requirement
             MessageRouter.Add(85249173, call => new object[] { 0u });             // arena requirement
             MessageRouter.Add(85248456, call => new object[] { 0u, 0u });         // league battle parameters
@@ -61,6 +76,9 @@ namespace GameServers
             MessageRouter.Add(85248489, call => new object[] { 0, 0f });          // load balancing: no groups, ratio
             MessageRouter.Add(85238272, call => new object[] { 0, 0f, 0f });      // fusion towers: no upgrades, bonus range
             MessageRouter.Add(85250040, call => new object[] { 0f, 0f });         // server time
+            // battle resource rates: the rate for each count of towers held (none), the minutes the
+            // rate multiplier starts and ends at, the highest multiplier, the bonus for each kill count
+            MessageRouter.Add("LoadRespawnTimeData", call => new object[] { 1u, 0f, 0, 0, 1f, 1u, 0f });
         }
     }
 }

@@ -36,13 +36,14 @@ namespace GameServers
             }
         }
 
-        /* The saved data of a user, created empty on first use. */
+        /* The saved data of a user, created on first use with what a new user is given. */
         public static UserStore User(string userId)
         {
             UserStore store;
             if (!users.TryGetValue(userId, out store))
             {
                 store = new UserStore(userId);
+                PlayerServices.GiveStarterRobot(store);
                 users.Add(userId, store);
             }
             return store;

@@ -1,7 +1,8 @@
 /* Stand-in of the services that load and save one user's own data: settings, level and points,
    wallet, inventory, premium time, machines, and what the user sends in (uploads, ratings,
-   reports). A new user starts from zeros and empty tables; what a request saves is kept in the
-   user's store, where a later load finds it. */
+   reports). A new user starts from zeros and empty tables but for the starter robot in the first
+   garage slot and its cubes in the inventory; what a request saves is kept in the user's store,
+   where a later load finds it. */
 using System.Collections.Generic;
 using PlayerIOClient;
 
@@ -21,6 +22,14 @@ namespace GameServers
         const string Ratings = "ratings";
         const string Reports = "reports";
         internal const string PlayerStats = "playerStats";
+
+        /* The robot a new user is given: each cube's type and its place in the garage's grid. By
+           default the plainest robot the garage lets fight: a pilot seat and a laser cannon beside it. */
+        public static readonly List<uint[]> StarterRobot = new List<uint[]>
+        {
+            new uint[] { 2295832801u, 1u, 0u, 1u },
+            new uint[] { 2295832803u, 2u, 0u, 1u },
+        };
 
         internal static void Register()
         {
@@ -104,6 +113,24 @@ namespace GameServers
                 return new object[] { known, known ? message : string.Empty };
             });
             MessageRouter.Add(85249391, call => { throw new System.InvalidOperationException("Unknown serial key"); });
+        }
+
+        /* A new user's starter robot, saved in the first garage slot, and its cubes, owned. */
+        internal static void GiveStarterRobot(UserStore user)
+        {
+            MachineModel model = new MachineModel();
+            Dictionary<uint, uint> inventory = user.Table<uint, uint>(Inventory);
+            foreach (uint[] cube in StarterRobot)
+            {
+                CubeInfo info = new CubeInfo();
+                info.typeId = cube[0];
+                info.gridLocation = new Byte3((byte)cube[1], (byte)cube[2], (byte)cube[3]);
+                model.GetCubes().Add(info);
+                uint owned;
+                inventory.TryGetValue(cube[0], out owned);
+                inventory[cube[0]] = owned + 1u;
+            }
+            user.Table<uint, byte[]>(Machines)[0u] = model.GetCompresesdRobotData();
         }
 
         /* A table as its count followed by key and value pairs. */

@@ -1,0 +1,262 @@
+/*
+ * Awareness and bonuses in a multiplayer battle (J36, J37), through its scene as AppFlags loads it
+ * once the mothership has put the player's saved robot in the match: a ping the player places on
+ * the full map shows on the minimap and goes to the game server; the clock cycles the game server
+ * awards the local player show in the HUD's overclock bar. Then the rule the radar rests on: an
+ * enemy the radar finds shows on the minimap, and a jammed one is hidden from radar unless spotted.
+ */
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using GameServers;
+using NetworkEvents;
+using Svelto.IoC;
+using UnityEngine;
+using Xunit;
+
+public class AwarenessAndBonusTests : IDisposable
+{
+    /* As BattleTests leaves a battle: no PlayerIO reply on its way, no scene, coroutine or
+       connection to the game server or the web-services server, and no world switch. */
+    public void Dispose()
+    {
+        PlayerIOClient.CallbackQueue.Post(() => { });
+        EngineHost.RunFrames(5);
+        EngineHost.Reset();
+        GameServer.Reset();
+        GameDataServices.OverclockerLevels.Clear();
+        SessionState2.overclockerLevelDataCollection = null;
+        FieldInfo webServices = typeof(GameServerConnection).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
+        if (webServices.GetValue(null) != null)
+        {
+            ((GameServerConnection)webServices.GetValue(null)).GetConnection().ShutdownClient();
+            webServices.SetValue(null, null);
+        }
+        foreach (FieldInfo field in typeof(AppFlags).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+        }
+    }
+
+    /* The player logged in, and a robot of a pilot seat and a cube put in the match. */
+    static void StartWithRobot()
+    {
+        ProgressionTests.Start();
+        GameServer.Reset();
+        MachineModel model = new MachineModel();
+        model.GetCubes().Add(Cube(2295832801u, 1));
+        model.GetCubes().Add(Cube(CubeTypeID.StandardCubeID, 2));
+        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.NotAWeapon);
+        robot.ImageData = model.GetCompresesdRobotData();
+        robot.ModelData = robot.ImageData;
+        GameTime.GeneratePilotState(robot);
+    }
+
+    static CubeInfo Cube(uint type, byte z)
+    {
+        CubeInfo cube = new CubeInfo();
+        cube.typeId = type;
+        cube.gridLocation = new Byte3(1, 0, z);
+        return cube;
+    }
+
+    /* Leaves for the battle as AppFlags does and runs frames until its scene is up; the
+       composition root's container. */
+    static IContainer LoadBattle<TRoot>(GameModeType mode, string name) where TRoot : MainSimulation, new()
+    {
+        SceneTable.Register();
+        TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(name, false, mode, 0u, new GameRules())), false);
+        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == name);
+        EngineHost.Frame();
+        UnityContext<TRoot> context = UnityEngine.Object.FindObjectOfType<UnityContext<TRoot>>();
+        Assert.NotNull(context);
+        object root = typeof(UnityContext<TRoot>).GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
+        return ((MainSimulation)root).container;
+    }
+
+    static T View<T>() where T : Component
+    {
+        return GameObject.Find("SimulationContext").GetComponentInChildren<T>(true);
+    }
+
+    /* Runs frames until the player's machine is in play, and a few more. */
+    static void Spawned(IContainer container, int playerId)
+    {
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, playerId));
+        EngineHost.RunFrames(5);
+    }
+
+    /* The player's input of a frame as the input mapper hands it to the battle's input
+       listeners: the given controls held. */
+    static void Press(IContainer container, params CharacterInputAxis[] controls)
+    {
+        InputCharacterData input = new InputCharacterData();
+        foreach (CharacterInputAxis control in controls)
+        {
+            input[control] = 1f;
+        }
+        container.Build<CharacterInputComponent4>().HandleCharacterInput(input);
+        EngineHost.Frame();
+    }
+
+    /* J36: in a normal battle the player opens the full map and places a danger ping on it, where
+       the mouse rests (the middle of the small map, off the middle of the zoomed one): the danger
+       indicator is drawn on the minimap under the mouse, and the game server is told of the ping. */
+    [Fact]
+    public void APingThePlayerPlacesOnTheMapShowsOnTheMinimapAndGoesToTheGameServer()
+    {
+        StartWithRobot();
+        IContainer container = LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        Spawned(container, GameServer.PlayerId);
+        MinimapView minimap = View<MinimapView>();
+        int markers = minimap.markerRoot.childCount;
+
+        Press(container, CharacterInputAxis.SHOW_MAP);
+        Press(container);
+        EngineHost.RunFrames(30);
+        Press(container, CharacterInputAxis.MAP_PING_DANGER);
+        Press(container);
+        EngineHost.RunFrames(2);
+
+        Assert.Contains(NetworkEvent.MapPingEvent, GameServer.Received);
+        Assert.Equal(markers + 1, minimap.markerRoot.childCount);
+        Transform indicator = minimap.markerRoot.GetChild(markers);
+        Assert.StartsWith(minimap.pingIndicatorNames[(int)Simulation.PingType.DANGER], indicator.name);
+        Assert.True(minimap.GetZoom() > 1f);
+        Vector3 drawn = indicator.localPosition * minimap.GetZoom();
+        Assert.True(Vector3.Distance(new Vector3(-minimap.halfMapSize, minimap.halfMapSize, 0f), drawn) < 1f, drawn.ToString());
+    }
+
+    /* An enemy's robot in the match (a pilot seat and the given part), as a match's robots come:
+       serialized, with its owner's name. */
+    static RobotSaveData EnemyRobot(string owner, uint part)
+    {
+        MachineModel model = new MachineModel();
+        model.GetCubes().Add(Cube(2295832801u, 1));
+        model.GetCubes().Add(Cube(part, 2));
+        byte[] image = model.GetCompresesdRobotData();
+        using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+        using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
+        {
+            writer.Write(owner);
+            writer.Write("Foe");
+            writer.Write(owner);
+            writer.Write((byte)1);
+            writer.Write((byte)0);
+            writer.Write(0f);
+            writer.Write((byte)0);
+            writer.Write((byte)1);
+            writer.Write((byte)WeaponCategory.NotAWeapon);
+            writer.Write((byte)0);
+            writer.Write(unchecked((byte)RobotClass.unknown));
+            writer.Write((byte)1);
+            writer.Write((byte)0);
+            writer.Write(image.Length);
+            writer.Write(image);
+            writer.Write(image.Length);
+            writer.Write(image);
+            return new RobotSaveData(stream.ToArray());
+        }
+    }
+
+    /* The player's robot carries a radar (a pilot seat and a radar), and the match (as it is set
+       before the battle) has an enemy on the other team whose robot carries a jammer; the game
+       server brings the enemy's machine in 30 m away, within the radar's range. */
+    static IContainer BattleWithJammedEnemy(out int enemy)
+    {
+        StartWithRobot();
+        MachineModel model = new MachineModel();
+        model.GetCubes().Add(Cube(2295832801u, 1));
+        model.GetCubes().Add(Cube(2295832805u, 2));
+        RobotSaveData robot = GameTime.zrl()[0];
+        robot.ImageData = model.GetCompresesdRobotData();
+        robot.ModelData = robot.ImageData;
+        List<RobotSaveData> robots = new List<RobotSaveData> { robot, EnemyRobot("Enemy", 2295832806u) };
+        GameTime.SetMatch(GameTime.zqz, robots, 0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
+        IContainer container = LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        Spawned(container, GameServer.PlayerId);
+        enemy = GameServer.PlayerId + 1;
+        GameServer.Send(NetworkEvent.RegisterNewMachine,
+            new CommandParameters(enemy, 1, new Vector3(0f, 0f, 30f), Quaternion.identity, "Enemy", 100, Vector3.zero).Serialize());
+        return container;
+    }
+
+    /* J36 and the jammer's rule: the player's radar finds the enemy in range, the minimap shows
+       it and the game server is asked for the first detection's bonus; the enemy's jammer then
+       hides it from the radar, and the minimap with it, for a while, until a teammate spots it
+       (the game server passes the spotting on): a spotted enemy shows however jammed. */
+    [Fact]
+    public void AJammedEnemyIsHiddenFromRadarUntilItIsSpotted()
+    {
+        int enemy;
+        IContainer container = BattleWithJammedEnemy(out enemy);
+        JammerVisibilityController jammer = container.Build<JammerVisibilityController>();
+        Transform markers = View<MinimapView>().markerRoot;
+        Func<GameObject> marker = () =>
+        {
+            foreach (Transform shown in markers)
+            {
+                if (shown.name.StartsWith("EnemyMarker"))
+                {
+                    return shown.gameObject;
+                }
+            }
+            return null;
+        };
+
+        ProgressionTests.RunUntil(() => marker() != null && marker().activeSelf);
+        int enemyMachine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, enemy);
+        Assert.False(jammer.IsTargetHidden(enemyMachine));
+        Assert.Contains(NetworkEvent.RequestFirstRadarDetection, GameServer.Received);
+
+        ProgressionTests.RunUntil(() => !marker().activeSelf);
+        Assert.True(jammer.IsTargetHidden(enemyMachine));
+
+        GameServer.Send(NetworkEvent.RemoteEnemySpotted, new EnemySpottedEvent(enemy).Serialize());
+        EngineHost.RunFrames(12);
+        Assert.True(jammer.IsTargetHidden(enemyMachine));
+        Assert.True(marker().activeSelf);
+    }
+
+    /* An overclocker level as the game data serves it: its key, the clock cycles it needs and
+       its 29 multipliers, all 1. */
+    static object[] OverclockerLevel(uint key, uint cycles)
+    {
+        object[] level = new object[31];
+        level[0] = key;
+        level[1] = cycles;
+        for (int i = 2; i < level.Length; i++)
+        {
+            level[i] = 1f;
+        }
+        return level;
+    }
+
+    /* J37: the game data has two overclock levels (200 and 1000 clock cycles); the game server
+       awards the local player 260 clock cycles (and another player 900): the normal battle's
+       overclock bar is in its active mode, shows the player's award in hundreds and the player's
+       new level 1. */
+    [Fact]
+    public void ClockCyclesTheGameServerAwardsShowInTheOverclockBarAndRaiseTheLevel()
+    {
+        StartWithRobot();
+        SessionState2.overclockerLevelDataCollection = null;
+        GameDataServices.OverclockerLevels.Add(OverclockerLevel(1u, 200u));
+        GameDataServices.OverclockerLevels.Add(OverclockerLevel(2u, 1000u));
+        IContainer container = LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        Spawned(container, GameServer.PlayerId);
+        Simulation.OverclockLevelView bar = View<Simulation.OverclockLevelView>();
+        Assert.True(bar.normalModeGui.activeSelf);
+
+        GameServer.Send(NetworkEvent.AwardedClockCyclesPerPlayerList,
+            new aea(new List<int> { GameServer.PlayerId + 1, GameServer.PlayerId }, new List<float> { 900f, 260f }).Serialize());
+        ProgressionTests.RunUntil(() => bar.overclockLevelLabel.text == "1");
+        ProgressionTests.RunUntil(() => bar.awardedclockCyclesLabel.gameObject.activeSelf);
+
+        Assert.Equal("3", bar.awardedclockCyclesLabel.text);
+    }
+}

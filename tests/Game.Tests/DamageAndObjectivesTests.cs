@@ -1,0 +1,214 @@
+/*
+ * Damage, destruction and healing (J34) and the battle objectives (J35), through the multiplayer
+ * battle scenes as AppFlags loads them, with the events the game server stand-in sends: a shot the
+ * server confirms takes health off the robot's cube and its health bar and shows a hit indicator;
+ * a team base's capture progress fills the capture bar of a Classic battle. Then the rules they
+ * rest on: a shot's damage spread over the connected cubes, a cube cut off when its neighbour dies.
+ */
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using GameServers;
+using NetworkEvents;
+using Svelto.IoC;
+using UnityEngine;
+using Xunit;
+
+public class DamageAndObjectivesTests : IDisposable
+{
+    /* As BattleTests: no reply on its way, no scene, connection or world switch is left behind. */
+    public void Dispose()
+    {
+        PlayerIOClient.CallbackQueue.Post(() => { });
+        EngineHost.RunFrames(5);
+        EngineHost.Reset();
+        GameServer.Reset();
+        FieldInfo webServices = typeof(GameServerConnection).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
+        if (webServices.GetValue(null) != null)
+        {
+            ((GameServerConnection)webServices.GetValue(null)).GetConnection().ShutdownClient();
+            webServices.SetValue(null, null);
+        }
+        foreach (FieldInfo field in typeof(AppFlags).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+        }
+    }
+
+    /* The player logged in, with the robot saved in the garage (a pilot seat, then a row of
+       cubes behind it) put in the match as the mothership does before a battle. */
+    static void StartWithRobot(int cubes)
+    {
+        ProgressionTests.Start();
+        GameServer.Reset();
+        MachineModel model = new MachineModel();
+        model.GetCubes().Add(Cube(2295832801u, 1));
+        for (int i = 0; i < cubes; i++)
+        {
+            model.GetCubes().Add(Cube(CubeTypeID.StandardCubeID, (byte)(2 + i)));
+        }
+        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.NotAWeapon);
+        robot.ImageData = model.GetCompresesdRobotData();
+        robot.ModelData = robot.ImageData;
+        GameTime.GeneratePilotState(robot);
+    }
+
+    static CubeInfo Cube(uint type, byte z)
+    {
+        CubeInfo cube = new CubeInfo();
+        cube.typeId = type;
+        cube.gridLocation = new Byte3(1, 0, z);
+        return cube;
+    }
+
+    /* The battle of a game mode, joined on the game server, with the local robot in play: the
+       container of its composition root. */
+    static IContainer JoinBattle(GameModeType mode, out int machine)
+    {
+        SceneTable.Register();
+        string scene = mode.ToString();
+        TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(scene, false, mode, 0u, new GameRules())), false);
+        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == scene);
+        EngineHost.Frame();
+        UnityContext<MainSimulationMultiplayer> context = UnityEngine.Object.FindObjectOfType<UnityContext<MainSimulationMultiplayer>>();
+        object root = typeof(UnityContext<MainSimulationMultiplayer>).GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
+        IContainer container = ((MainSimulation)root).container;
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
+        RunFrames(5);
+        machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, GameServer.PlayerId);
+        return container;
+    }
+
+    static T View<T>() where T : Component
+    {
+        return GameObject.Find("SimulationContext").GetComponentInChildren<T>(true);
+    }
+
+    static void RunFrames(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            EngineHost.Frame();
+        }
+    }
+
+    /* The local robot's cube at a cell. */
+    static CubeData CubeAt(IContainer container, int machine, Byte3 cell)
+    {
+        return container.Build<CameraProbe>().GetStorage(TargetType.Player, machine).GetCube(cell).GetData();
+    }
+
+    /* A shot on the robot's cube at a cell, as the game server confirms it to every client. */
+    static byte[] Shot(int machine, Byte3 cell, int damage, bool destroyed)
+    {
+        ActionData shot = new ActionData();
+        shot.machineId = machine;
+        FireRequest hit = new FireRequest();
+        hit.SlotId = machine;
+        hit.Location = cell;
+        hit.Amount = damage;
+        hit.IsLocked = destroyed;
+        shot.hitResults.Add(hit);
+        return shot.Serialize();
+    }
+
+    /* The game server confirms a hit on the back cube of the robot: the cube loses the damage, the
+       HUD's health bar drops by the same share of the robot's health and a hit indicator shows. */
+    [Fact]
+    public void DamageTheServerConfirmsReachesTheCubeAndTheHealthBar()
+    {
+        StartWithRobot(1);
+        int machine;
+        IContainer container = JoinBattle(GameModeType.Normal, out machine);
+        Simulation.LocalPlayerHealthBarView bar = View<Simulation.LocalPlayerHealthBarView>();
+        CubeData back = CubeAt(container, machine, new Byte3(1, 0, 2));
+        CubeData pilot = CubeAt(container, machine, new Byte3(1, 0, 1));
+        int full = back.health + pilot.health;
+        Assert.Equal(1f, bar.healthBar.fillAmount);
+
+        GameServer.Send(NetworkEvent.DestroyCube, Shot(machine, back.gridPosition, back.health / 2, false));
+        RunFrames(5);
+
+        Assert.Equal(back.maxHealth - back.maxHealth / 2, back.health);
+        Assert.Equal((full - back.maxHealth / 2) / (float)full, bar.healthBar.fillAmount, 3);
+        Assert.Contains(GameObject.Find("HUD").GetComponentsInChildren<Transform>(), shown => shown.name.StartsWith("Indicator(") && shown.gameObject.activeInHierarchy);
+    }
+
+    /* A Classic battle: the game server reports the capture progress of the player's team base,
+       and the HUD's bar of the player's team fills to it while the other team's stays. */
+    [Fact]
+    public void ATeamBaseCaptureProgressFromTheServerMovesTheCaptureBar()
+    {
+        StartWithRobot(1);
+        int machine;
+        JoinBattle(GameModeType.ClassicMode, out machine);
+        TeamBaseStatsView bars = View<TeamBaseStatsView>();
+        float other = bars.otherTeamBar.fillAmount;
+
+        GameServer.Send(NetworkEvent.TeamBaseState, new MachineRotationMessage(GameTime.zrm(), 0.4f, 0f).Serialize());
+        RunFrames(2);
+
+        Assert.Equal(0.4f, bars.ownTeamBar.fillAmount, 2);
+        Assert.Equal(other, bars.otherTeamBar.fillAmount);
+    }
+
+    /* The game server confirms the middle cube of the row behind the pilot seat destroyed: the
+       cube behind it, joined to the seat only through it, is cut off and destroyed with it, the
+       cube in front stays whole, and the health bar loses both. */
+    [Fact]
+    public void ACubeCutOffWhenItsNeighbourDiesIsDestroyedToo()
+    {
+        StartWithRobot(3);
+        int machine;
+        IContainer container = JoinBattle(GameModeType.Normal, out machine);
+        Simulation.LocalPlayerHealthBarView bar = View<Simulation.LocalPlayerHealthBarView>();
+        CubeData pilot = CubeAt(container, machine, new Byte3(1, 0, 1));
+        CubeData front = CubeAt(container, machine, new Byte3(1, 0, 2));
+        CubeData middle = CubeAt(container, machine, new Byte3(1, 0, 3));
+        CubeData back = CubeAt(container, machine, new Byte3(1, 0, 4));
+        float full = pilot.health + front.health + middle.health + back.health;
+
+        GameServer.Send(NetworkEvent.DestroyCube, Shot(machine, middle.gridPosition, middle.health, true));
+        RunFrames(5);
+
+        Assert.True(middle.IsDestroyed());
+        Assert.True(back.IsDestroyed());
+        Assert.True(back.isDetached());
+        Assert.Equal(front.maxHealth, front.health);
+        Assert.False(front.isDetached());
+        Assert.Equal((pilot.health + front.health) / full, bar.healthBar.fillAmount, 3);
+    }
+
+    /* A shot at the back cube of the row with more damage than the cube holds: the cube takes
+       all its health and the rest goes on to the cube joined to it, no further; the hits the shot
+       sends name the first destroyed and the second with the damage it took. */
+    [Fact]
+    public void DamageBeyondACubesHealthSpreadsToTheConnectedCube()
+    {
+        StartWithRobot(3);
+        int machine;
+        IContainer container = JoinBattle(GameModeType.Normal, out machine);
+        ChunkStorage cubes = container.Build<CameraProbe>().GetStorage(TargetType.Player, machine);
+        CubeData front = CubeAt(container, machine, new Byte3(1, 0, 2));
+        CubeData middle = CubeAt(container, machine, new Byte3(1, 0, 3));
+        CubeData back = CubeAt(container, machine, new Byte3(1, 0, 4));
+        CubeDamageDistributor damage = container.Build<CubeDamageDistributor>();
+
+        Dictionary<CubeData, int> left = damage.CalculateDamage(back, back.health + middle.health / 2, 0f, 0f, 1f, cubes, null, TargetType.Player);
+
+        Assert.Equal(2, left.Count);
+        Assert.Equal(0, left[back]);
+        Assert.Equal(middle.health - middle.health / 2, left[middle]);
+        Assert.False(left.ContainsKey(front));
+        List<FireRequest> hits = new List<FireRequest>();
+        damage.BuildFireRequests(machine, left, ref hits, TargetType.Player, cubes);
+        FireRequest backHit = hits.Find(hit => hit.Location.Equals(back.gridPosition));
+        FireRequest middleHit = hits.Find(hit => hit.Location.Equals(middle.gridPosition));
+        Assert.Equal(back.health, backHit.Amount);
+        Assert.True(backHit.IsLocked);
+        Assert.Equal(middle.health / 2, middleHit.Amount);
+        Assert.False(middleHit.IsLocked);
+    }
+}
