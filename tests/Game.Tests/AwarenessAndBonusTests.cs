@@ -20,63 +20,9 @@ public class AwarenessAndBonusTests : IDisposable
        connection to the game server or the web-services server, and no world switch. */
     public void Dispose()
     {
-        PlayerIOClient.CallbackQueue.Post(() => { });
-        EngineHost.RunFrames(5);
-        EngineHost.Reset();
-        GameServer.Reset();
+        BattleTests.LeaveBattle();
         GameDataServices.OverclockerLevels.Clear();
         SessionState2.overclockerLevelDataCollection = null;
-        FieldInfo webServices = typeof(GameServerConnection).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
-        if (webServices.GetValue(null) != null)
-        {
-            ((GameServerConnection)webServices.GetValue(null)).GetConnection().ShutdownClient();
-            webServices.SetValue(null, null);
-        }
-        foreach (FieldInfo field in typeof(AppFlags).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-        }
-    }
-
-    /* The player logged in, and a robot of a pilot seat and a cube put in the match. */
-    static void StartWithRobot()
-    {
-        ProgressionTests.Start();
-        GameServer.Reset();
-        MachineModel model = new MachineModel();
-        model.GetCubes().Add(Cube(2295832801u, 1));
-        model.GetCubes().Add(Cube(CubeTypeID.StandardCubeID, 2));
-        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.NotAWeapon);
-        robot.ImageData = model.GetCompresesdRobotData();
-        robot.ModelData = robot.ImageData;
-        GameTime.GeneratePilotState(robot);
-    }
-
-    static CubeInfo Cube(uint type, byte z)
-    {
-        CubeInfo cube = new CubeInfo();
-        cube.typeId = type;
-        cube.gridLocation = new Byte3(1, 0, z);
-        return cube;
-    }
-
-    /* Leaves for the battle as AppFlags does and runs frames until its scene is up; the
-       composition root's container. */
-    static IContainer LoadBattle<TRoot>(GameModeType mode, string name) where TRoot : MainSimulation, new()
-    {
-        SceneTable.Register();
-        TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(name, false, mode, 0u, new GameRules())), false);
-        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == name);
-        EngineHost.Frame();
-        UnityContext<TRoot> context = UnityEngine.Object.FindObjectOfType<UnityContext<TRoot>>();
-        Assert.NotNull(context);
-        object root = typeof(UnityContext<TRoot>).GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
-        return ((MainSimulation)root).container;
-    }
-
-    static T View<T>() where T : Component
-    {
-        return GameObject.Find("SimulationContext").GetComponentInChildren<T>(true);
     }
 
     /* Runs frames until the player's machine is in play, and a few more. */
@@ -106,11 +52,11 @@ public class AwarenessAndBonusTests : IDisposable
     [Fact]
     public void APingThePlayerPlacesOnTheMapShowsOnTheMinimapAndGoesToTheGameServer()
     {
-        StartWithRobot();
-        IContainer container = LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        BattleTests.StartWithRobot();
+        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
         ProgressionTests.RunUntil(() => GameServer.ClientConnected);
         Spawned(container, GameServer.PlayerId);
-        MinimapView minimap = View<MinimapView>();
+        MinimapView minimap = BattleTests.View<MinimapView>();
         int markers = minimap.markerRoot.childCount;
 
         Press(container, CharacterInputAxis.SHOW_MAP);
@@ -134,8 +80,8 @@ public class AwarenessAndBonusTests : IDisposable
     static RobotSaveData EnemyRobot(string owner, uint part)
     {
         MachineModel model = new MachineModel();
-        model.GetCubes().Add(Cube(2295832801u, 1));
-        model.GetCubes().Add(Cube(part, 2));
+        model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));
+        model.GetCubes().Add(BattleTests.Cube(part, 2));
         byte[] image = model.GetCompresesdRobotData();
         using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
         using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
@@ -166,16 +112,16 @@ public class AwarenessAndBonusTests : IDisposable
        server brings the enemy's machine in 30 m away, within the radar's range. */
     static IContainer BattleWithJammedEnemy(out int enemy)
     {
-        StartWithRobot();
+        BattleTests.StartWithRobot();
         MachineModel model = new MachineModel();
-        model.GetCubes().Add(Cube(2295832801u, 1));
-        model.GetCubes().Add(Cube(2295832805u, 2));
+        model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));
+        model.GetCubes().Add(BattleTests.Cube(2295832805u, 2));
         RobotSaveData robot = GameTime.zrl()[0];
         robot.ImageData = model.GetCompresesdRobotData();
         robot.ModelData = robot.ImageData;
         List<RobotSaveData> robots = new List<RobotSaveData> { robot, EnemyRobot("Enemy", 2295832806u) };
         GameTime.SetMatch(GameTime.zqz, robots, 0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
-        IContainer container = LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
         ProgressionTests.RunUntil(() => GameServer.ClientConnected);
         Spawned(container, GameServer.PlayerId);
         enemy = GameServer.PlayerId + 1;
@@ -194,7 +140,7 @@ public class AwarenessAndBonusTests : IDisposable
         int enemy;
         IContainer container = BattleWithJammedEnemy(out enemy);
         JammerVisibilityController jammer = container.Build<JammerVisibilityController>();
-        Transform markers = View<MinimapView>().markerRoot;
+        Transform markers = BattleTests.View<MinimapView>().markerRoot;
         Func<GameObject> marker = () =>
         {
             foreach (Transform shown in markers)
@@ -242,14 +188,14 @@ public class AwarenessAndBonusTests : IDisposable
     [Fact]
     public void ClockCyclesTheGameServerAwardsShowInTheOverclockBarAndRaiseTheLevel()
     {
-        StartWithRobot();
+        BattleTests.StartWithRobot();
         SessionState2.overclockerLevelDataCollection = null;
         GameDataServices.OverclockerLevels.Add(OverclockerLevel(1u, 200u));
         GameDataServices.OverclockerLevels.Add(OverclockerLevel(2u, 1000u));
-        IContainer container = LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
         ProgressionTests.RunUntil(() => GameServer.ClientConnected);
         Spawned(container, GameServer.PlayerId);
-        Simulation.OverclockLevelView bar = View<Simulation.OverclockLevelView>();
+        Simulation.OverclockLevelView bar = BattleTests.View<Simulation.OverclockLevelView>();
         Assert.True(bar.normalModeGui.activeSelf);
 
         GameServer.Send(NetworkEvent.AwardedClockCyclesPerPlayerList,

@@ -20,20 +20,7 @@ public class BattleModeTests : IDisposable
        world switch, no cached arena requirement. */
     public void Dispose()
     {
-        PlayerIOClient.CallbackQueue.Post(() => { });
-        EngineHost.RunFrames(5);
-        EngineHost.Reset();
-        GameServer.Reset();
-        FieldInfo webServices = typeof(GameServerConnection).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
-        if (webServices.GetValue(null) != null)
-        {
-            ((GameServerConnection)webServices.GetValue(null)).GetConnection().ShutdownClient();
-            webServices.SetValue(null, null);
-        }
-        foreach (FieldInfo field in typeof(AppFlags).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-        }
+        BattleTests.LeaveBattle();
         SessionState2.efs = null;
     }
 
@@ -133,14 +120,7 @@ public class BattleModeTests : IDisposable
         robot.ImageData = Robot().GetCompresesdRobotData();
         robot.ModelData = robot.ImageData;
         GameTime.GeneratePilotState(robot);
-        SceneTable.Register();
-        TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(name, false, mode, 0u, new GameRules())), false);
-        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == name);
-        EngineHost.Frame();
-        UnityContext<TRoot> context = UnityEngine.Object.FindObjectOfType<UnityContext<TRoot>>();
-        Assert.NotNull(context);
-        object root = typeof(UnityContext<TRoot>).GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
-        return ((MainSimulation)root).container;
+        return BattleTests.LoadBattle<TRoot>(mode, name);
     }
 
     /* The Pit has no team lobby: once the robots are built its start connects to the game server,

@@ -28,6 +28,11 @@ public class BattleTests : IDisposable
        (AppFlags would still tell the next mothership that it comes back from a battle). */
     public void Dispose()
     {
+        LeaveBattle();
+    }
+
+    internal static void LeaveBattle()
+    {
         PlayerIOClient.CallbackQueue.Post(() => { });
         EngineHost.RunFrames(5);
         EngineHost.Reset();
@@ -53,7 +58,7 @@ public class BattleTests : IDisposable
 
     /* The player logged in, and the robot just saved in the garage (a pilot seat and a cube
        behind it) put in the match as the mothership does before a battle. */
-    static void StartWithRobot()
+    internal static void StartWithRobot()
     {
         ProgressionTests.Start();
         GameServer.Reset();
@@ -66,7 +71,7 @@ public class BattleTests : IDisposable
         GameTime.GeneratePilotState(robot);
     }
 
-    static CubeInfo Cube(uint type, byte z)
+    internal static CubeInfo Cube(uint type, byte z)
     {
         CubeInfo cube = new CubeInfo();
         cube.typeId = type;
@@ -76,7 +81,7 @@ public class BattleTests : IDisposable
 
     /* Leaves for the battle of the match as AppFlags does, and runs frames until its scene is up;
        the composition root's container. */
-    static IContainer LoadBattle<TRoot>(GameModeType mode, string name) where TRoot : MainSimulation, new()
+    internal static IContainer LoadBattle<TRoot>(GameModeType mode, string name) where TRoot : MainSimulation, new()
     {
         SceneTable.Register();
         TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(name, false, mode, 0u, new GameRules())), false);
@@ -89,7 +94,7 @@ public class BattleTests : IDisposable
     }
 
     /* A view of the battle scene, shown or not. */
-    static T View<T>() where T : Component
+    internal static T View<T>() where T : Component
     {
         return GameObject.Find("SimulationContext").GetComponentInChildren<T>(true);
     }

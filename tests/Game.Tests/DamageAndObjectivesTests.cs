@@ -19,20 +19,7 @@ public class DamageAndObjectivesTests : IDisposable
     /* As BattleTests: no reply on its way, no scene, connection or world switch is left behind. */
     public void Dispose()
     {
-        PlayerIOClient.CallbackQueue.Post(() => { });
-        EngineHost.RunFrames(5);
-        EngineHost.Reset();
-        GameServer.Reset();
-        FieldInfo webServices = typeof(GameServerConnection).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
-        if (webServices.GetValue(null) != null)
-        {
-            ((GameServerConnection)webServices.GetValue(null)).GetConnection().ShutdownClient();
-            webServices.SetValue(null, null);
-        }
-        foreach (FieldInfo field in typeof(AppFlags).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-        }
+        BattleTests.LeaveBattle();
     }
 
     /* The player logged in, with the robot saved in the garage (a pilot seat, then a row of
@@ -81,11 +68,6 @@ public class DamageAndObjectivesTests : IDisposable
         return container;
     }
 
-    static T View<T>() where T : Component
-    {
-        return GameObject.Find("SimulationContext").GetComponentInChildren<T>(true);
-    }
-
     static void RunFrames(int frames)
     {
         for (int i = 0; i < frames; i++)
@@ -122,7 +104,7 @@ public class DamageAndObjectivesTests : IDisposable
         StartWithRobot(1);
         int machine;
         IContainer container = JoinBattle(GameModeType.Normal, out machine);
-        Simulation.LocalPlayerHealthBarView bar = View<Simulation.LocalPlayerHealthBarView>();
+        Simulation.LocalPlayerHealthBarView bar = BattleTests.View<Simulation.LocalPlayerHealthBarView>();
         CubeData back = CubeAt(container, machine, new Byte3(1, 0, 2));
         CubeData pilot = CubeAt(container, machine, new Byte3(1, 0, 1));
         int full = back.health + pilot.health;
@@ -144,7 +126,7 @@ public class DamageAndObjectivesTests : IDisposable
         StartWithRobot(1);
         int machine;
         JoinBattle(GameModeType.ClassicMode, out machine);
-        TeamBaseStatsView bars = View<TeamBaseStatsView>();
+        TeamBaseStatsView bars = BattleTests.View<TeamBaseStatsView>();
         float other = bars.otherTeamBar.fillAmount;
 
         GameServer.Send(NetworkEvent.TeamBaseState, new MachineRotationMessage(GameTime.zrm(), 0.4f, 0f).Serialize());
@@ -163,7 +145,7 @@ public class DamageAndObjectivesTests : IDisposable
         StartWithRobot(3);
         int machine;
         IContainer container = JoinBattle(GameModeType.Normal, out machine);
-        Simulation.LocalPlayerHealthBarView bar = View<Simulation.LocalPlayerHealthBarView>();
+        Simulation.LocalPlayerHealthBarView bar = BattleTests.View<Simulation.LocalPlayerHealthBarView>();
         CubeData pilot = CubeAt(container, machine, new Byte3(1, 0, 1));
         CubeData front = CubeAt(container, machine, new Byte3(1, 0, 2));
         CubeData middle = CubeAt(container, machine, new Byte3(1, 0, 3));

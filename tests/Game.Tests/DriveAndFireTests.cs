@@ -15,20 +15,7 @@ public class DriveAndFireTests : IDisposable
     /* No reply on its way, scene, connection or world switch outlives a test. */
     public void Dispose()
     {
-        PlayerIOClient.CallbackQueue.Post(() => { });
-        EngineHost.RunFrames(5);
-        EngineHost.Reset();
-        GameServer.Reset();
-        FieldInfo webServices = typeof(GameServerConnection).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
-        if (webServices.GetValue(null) != null)
-        {
-            ((GameServerConnection)webServices.GetValue(null)).GetConnection().ShutdownClient();
-            webServices.SetValue(null, null);
-        }
-        foreach (FieldInfo field in typeof(AppFlags).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-        }
+        BattleTests.LeaveBattle();
     }
 
     static CubeInfo Cube(uint type, byte x, byte z)
