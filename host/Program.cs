@@ -22,7 +22,11 @@ static class Program
             return 2;
         }
         int frames = args.Length > 1 ? int.Parse(args[1]) : int.MaxValue;
-        if (scene != SceneTable.Starts["login"])
+        if (scene == SceneTable.Starts["login"])
+        {
+            EngineHost.LoadScene(scene);
+        }
+        else
         {
             LogIn();
         }

@@ -94,6 +94,14 @@ internal static class CubeTypeList
                 laser.hitEffects.fusionShieldHitPrefab = Effect(name + "FusionShieldHit");
                 laser._SuccessfulImpactShieldsPrefab = Effect(name + "ShieldHit");
                 laser.ImpactSelfPrefab = Effect(name + "SelfImpact");
+                // the enemy's versions, which a weapon that tracks the player (an AI opponent's) uses
+                laser.Effects.MuzzleFlashPrefab_E = Effect(name + "MuzzleFlash_E");
+                laser.hitEffects.projectilePrefab_E = Resources.Load<InstantProjectile>(name + "Projectile_E").gameObject;
+                laser.hitEffects.projectilePrefab_E.AddComponent<MeshRenderer>();
+                laser.hitEffects.successfulImpactPrefab_E = Effect(name + "Hit_E");
+                laser.hitEffects.protoniumHitPrefab_E = Effect(name + "ProtoniumHit_E");
+                laser.hitEffects.fusionShieldHitPrefab_E = Effect(name + "FusionShieldHit_E");
+                laser._SuccessfulImpactShieldsPrefab_E = Effect(name + "ShieldHit_E");
             }
         }
         return type;

@@ -196,7 +196,7 @@ public static partial class SceneTable
         effects.AddComponent<MachineTeleportData>().ExplosionPrefab = Child(effects, "Explosion");
     }
 
-    /* The destruction effects, the main camera, the spectator's team camera (off until used), and the
+    /* The destruction effects, the main camera with the spectator's team camera on it (off until used), and the
        battle's HUD: respawn wait, the local robot's health bar and hit indicator, surrender vote, team base bars, the pause menu with its quit
        confirmation, the spectator hint, the scoreboard and the overclock bar. */
     static void BuildBattleHud(GameObject root)
@@ -205,9 +205,7 @@ public static partial class SceneTable
         GameObject camera = Child(root, "Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
-        GameObject spectator = Child(root, "SpectatorCamera");
-        spectator.AddComponent<Simulation.SimulationTeamCamera>();
-        spectator.SetActive(false);
+        camera.AddComponent<Simulation.SimulationTeamCamera>().enabled = false;
         GameObject hud = Child(root, "HUD");
 
         GameObject wait = Child(hud, "WaitTime");

@@ -1,7 +1,8 @@
 /*
  * Starts an offline battle once the local robot is ready: the events of the offline game server
  * are bound to the commands that take the local player in, spawn and respawn the machine and end
- * the battle, and the offline server then takes the player in; then the AI opponents spawn.
+ * the battle, and the offline server then takes the player in; then, in the practice battle (the
+ * test mode has the robot alone), the AI opponents spawn.
  */
 using NetworkEvents;
 using Svelto.IoC;
@@ -30,6 +31,9 @@ internal sealed class SinglePlayerAdventureComponentBuilder
         localEvents.Register(NetworkLocalEvent.OnMachineSpawned, commands.Build<MachineSpawnedCommand>());
 
         (_container.Build<EventDispatcher>() as OfflineEventDispatcher).AcceptLocalPlayer();
-        _container.Build<MachineSpawner3>().SpawnOpponents();
+        if (AppFlags.GetGameMode() == GameModeType.PraticeMode)
+        {
+            _container.Build<MachineSpawner3>().SpawnOpponents();
+        }
     }
 }

@@ -13,7 +13,7 @@ using UnityEngine;
 
 namespace Simulation
 {
-    public sealed class SimulationTeamCamera : SimulationCamera
+    public sealed class SimulationTeamCamera : SimulationCamera, ComponentBase2
     {
         [Inject]
         internal TargetTransformRegistry TransformLocator { private get; set; }
@@ -70,6 +70,16 @@ namespace Simulation
         /// button is held.
         /// </summary>
         bool cyclingLeftMouseDown = false, cyclingRightMouseDown = false;
+
+        /// <summary>
+        /// Off until the local player's machine is destroyed: from then it looks at the wreck and
+        /// cycles through the team until the machine is placed again.
+        /// </summary>
+        public void OnDependenciesInjected()
+        {
+            ChangeNotifier.mxv(playerId => { if (EligibilityRule.IsPlayerSlot(playerId)) { enabled = true; SetInitialTarget(playerId); } });
+            InputSource.AddItemListener(info => { if (EligibilityRule.IsPlayerSlot(info.playerId)) enabled = false; });
+        }
 
         protected override void Start()
         {
