@@ -32,7 +32,7 @@ internal sealed class CameraController : IEngine, ITickable
             return;
         }
         int playerId = Players.GetPlayerSlot();
-        if (!InPlay.IsAlive(TargetType.Player, playerId) || !Machines.Contains(TargetType.Player, playerId))
+        if (!InPlay.IsAlive(TargetType.Player, playerId))
         {
             return;
         }

@@ -5,7 +5,7 @@
  * name, with the scripts every garage cube carries (its colour updater and collision check) and
  * the mesh that a battle's chunk combiner merges (and, but for chassis cubes, the darkener that
  * shows a battle's damage); a driving cube's prefab carries a motorized, steering wheel, the radar
- * its enemy radar, the radar jammer its jammer and the laser cannon its instant-hit weapon with
+ * its enemy radar, the pilot seat the alignment rectifier that rights the robot, the radar jammer its jammer and the laser cannon its instant-hit weapon with
  * placeholder effects.
  */
 using UnityEngine;
@@ -63,6 +63,16 @@ internal static class CubeTypeList
                 CubeWheel wheel = type.prefab.AddComponent<CubeWheel>();
                 wheel.motorized = true;
                 wheel.steerable = true;
+            }
+            if (pilotSeat)
+            {
+                CubeHAR rectifier = type.prefab.AddComponent<CubeHAR>();
+                rectifier.loopSFX = new ParticleSystem[0];
+                rectifier.fireSFX = Effect(name + "RectifierFire");
+                rectifier.maxMass = 1000f;
+                rectifier.accel = 10f;
+                rectifier.torqueNoWings = 20f;
+                rectifier.torqueWithWings = 10f;
             }
             if (name == "Radar")
             {

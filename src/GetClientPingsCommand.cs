@@ -5,10 +5,10 @@ internal sealed class GetClientPingsCommand : ICommand, IInjectableCommand
 {
 	private PingCommandData pingData;
 
-	private EventDispatcher clientPingSender;
+	private INetworkEventHandler clientPingSender;
 
 	[Inject]
-	public EventDispatcher ClientPingSender
+	public INetworkEventHandler ClientPingSender
 	{
 		private get
 		{
@@ -29,6 +29,6 @@ internal sealed class GetClientPingsCommand : ICommand, IInjectableCommand
 
 	public void Execute()
 	{
-		ClientPingSender.SendToClient(NetworkEvents.NetworkEvent.GetClientPings, pingData.lbt, pingData);
+		ClientPingSender.Handle(NetworkEvents.NetworkEvent.GetClientPings, pingData);
 	}
 }

@@ -56,7 +56,8 @@ internal sealed class HeadLightController : ComponentBase2, Svelto.Ticker.ITicka
             var identity = IdMapper.GetExtra(TargetType.Player, a);
             var obj = EntityLookup.acce(TargetType.Player, identity);
 
-            MachineInputWrapper mIO = obj.GetComponentInChildren<MachineInputWrapper>();
+            // the machine is not active yet: it is placed (and shown) on the next physics tick
+            MachineInputWrapper mIO = obj.GetComponentInChildren<MachineInputWrapper>(true);
             AddLightState(a, mIO);
         });
 

@@ -196,11 +196,6 @@ internal sealed class MachineDestructionEffects : ComponentBase2, IWaitForFramew
         {
             cloned_parts_deactivated[i].lostHealth = 0;
         }
-        // A machine with none of its cubes left is destroyed: it explodes and leaves play.
-        if (type == TargetType.Player && System.Linq.Enumerable.All(parts.GetAllCubes(), cube => cube.IsDestroyed()))
-        {
-            ContextEventBus.RaiseRecordAdded(targetPID, null);
-        }
     }
     void UpdateTeamBaseParts(TargetRecord target, int playerID, int targetPID, ChunkStorage parts, Rigidbody body, Transform transform, ColliderPoolManager colliderPool, bool il, TargetType type)
     {
@@ -237,6 +232,7 @@ internal sealed class MachineDestructionEffects : ComponentBase2, IWaitForFramew
         if(type == TargetType.Player)
         {
         baseObject.gameObject.SetActive(false);
+        ContextEventBus.RaiseRecordAdded(targetPID, null);
         }
     }
     bool TryToShowTeamBase(FasterList<CubeData> parts, CubeHierarchyBinder.ClusterKey clusterKey)

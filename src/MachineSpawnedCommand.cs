@@ -1,7 +1,8 @@
 /*
  * The local player's machine was given its spawn point: registers the machine built for the
  * local player under the id the game server gave it, on the local player's team, tells the
- * listeners of spawned machines, and places it at the spawn point.
+ * listeners of spawned machines and those of the local player's id (headlights, healing), and
+ * places it at the spawn point.
  */
 using Svelto.Command;
 using Svelto.IoC;
@@ -15,6 +16,9 @@ internal sealed class MachineSpawnedCommand : MachineSpawner2, ICommand, IInject
 
     [Inject]
     internal PickupEngine Spawner { private get; set; }
+
+    [Inject]
+    internal MachineSetup LocalPlayerEvents { private get; set; }
 
     public ICommand Inject(object dependency)
     {
@@ -32,6 +36,7 @@ internal sealed class MachineSpawnedCommand : MachineSpawner2, ICommand, IInject
 
         RegisterRemoteMachine(playerId, GameTime.zrm(), primary, secondary, playerName, _parameters.health);
         ReplicationSender.RaiseStatusChanged(new CubeViewInfo(playerId, playerName, GameTime.zrm(), true, primary));
+        LocalPlayerEvents.ReportProgress(playerId);
 
         Spawner.StartSpawn(new MachineTransformMessage(_parameters.position, _parameters.rotation, playerId));
     }

@@ -1,7 +1,7 @@
 /*
  * The recent states and inputs of each remote machine, kept in ring buffers so that its motion
- * can be interpolated and replayed: the state history by machine index, the input history by
- * player id.
+ * can be interpolated and replayed: the state history by machine index (filled with the machine
+ * as it was placed until snapshots arrive), the input history by player id.
  */
 using System.Collections.Generic;
 
@@ -17,11 +17,27 @@ internal sealed class ReplayBuffers
         if (!_states.ContainsKey(machineIndex))
         {
             _states.Add(machineIndex, new PlayerHistoryBuffer<CubeList>(HistorySize));
+            _states[machineIndex].Fill(PlacedState(parts));
         }
         if (!_inputs.ContainsKey(playerId))
         {
             _inputs.Add(playerId, new PlayerHistoryBuffer<Timeline>(HistorySize));
         }
+    }
+
+    /* The machine as it was placed, which stands in the state history until the first snapshot
+       arrives: each body's centre of mass and rotation. */
+    static CubeList PlacedState(List<BodyPart> parts)
+    {
+        CubeList state = new CubeList();
+        state.entities = new CubeList.BodyState[parts.Count];
+        for (int i = 0; i < parts.Count; i++)
+        {
+            state.entities[i] = new CubeList.BodyState();
+            state.entities[i].position = parts[i].rigidBody.worldCenterOfMass;
+            state.entities[i].rotation = parts[i].rigidBody.rotation;
+        }
+        return state;
     }
 
     public PlayerHistoryBuffer<CubeList> GetCubeList(int machineIndex)

@@ -36,11 +36,12 @@ public static partial class SceneTable
     }
 
     /* The multiplayer battle: the lobby (a root of its own, awake before the context that looks it
-       up; LobbyLoadingController injects its views and destroys it when the battle starts), the
+       up; LobbyLoadingController injects its views and destroys it when the battle starts, then
+       builds by name the countdown to the start, an inactive root of its own registered below), the
        game server's end (NetworkMachineSyncUnityClient, ServerTimeClientTicker,
-       NetworkDisconnectionOnDestroyClient, found by type by NetworkBootstrapper), the HUD, the
-       minimap, the spawn points of both teams, the victory animation that the end of a won battle
-       builds by name (registered through the LoadingScreenSelector), and
+       NetworkDisconnectionOnDestroyClient, found by type by NetworkBootstrapper), the HUD, the HUD
+       chat (as in the mothership), the minimap, the spawn points of both teams, the victory
+       animation that the end of a won battle builds by name (registered through the LoadingScreenSelector), and
        SimulationContextMultiplayer added last on the root, so that it is handed every component
        under it. The Pit's context runs no minimap, so its battle has none. */
     static void BuildMultiplayerBattle()
@@ -53,7 +54,9 @@ public static partial class SceneTable
         GameObject lobby = new GameObject("Lobby");
         lobby.AddComponent<LobbyPlayerListView>();
         lobby.AddComponent<LobbyProgressBar>().bar = Child(lobby, "ProgressBar").AddComponent<UISprite>();
-        lobby.AddComponent<LobbyGameStartView>().time = Child(lobby, "StartTime").AddComponent<UILabel>();
+        GameObject countdown = new GameObject(StringResolver.ResolveString(85246103));
+        countdown.SetActive(false);
+        countdown.AddComponent<LobbyGameStartView>().time = Child(countdown, "StartTime").AddComponent<UILabel>();
 
         GameObject root = new GameObject("SimulationContext");
         InputManager(root);
@@ -64,6 +67,7 @@ public static partial class SceneTable
         network.AddComponent<NetworkDisconnectionOnDestroyClient>();
 
         BuildBattleHud(root);
+        HudChat(root);
         if (withMinimap)
         {
             Minimap(root);
@@ -74,7 +78,7 @@ public static partial class SceneTable
         GameObject victory = Child(prefabs, StringResolver.ResolveString(85245940));
         victory.AddComponent<Animation>();
         victory.SetActive(false);
-        prefabs.AddComponent<LoadingScreenSelector>().loadingScreens = new GameObject[] { victory };
+        prefabs.AddComponent<LoadingScreenSelector>().loadingScreens = new GameObject[] { victory, countdown };
 
         root.AddComponent<SimulationContextMultiplayer>();
     }
@@ -188,17 +192,25 @@ public static partial class SceneTable
     {
         GameObject effects = Child(root, "Effects");
         DeadCubeEffectData data = effects.AddComponent<DeadCubeEffectData>();
-        data.deadCubePrefabPlayer = Child(effects, "DeadCube");
-        data.debrisPrefabPlayer = Child(effects, "Debris");
-        data.protoniumDestroy = Child(effects, "ProtoniumDestroy");
-        data.protoniumDestroy_E = Child(effects, "ProtoniumDestroy_E");
-        data.protoniumDestroy_N = Child(effects, "ProtoniumDestroy_N");
-        effects.AddComponent<MachineTeleportData>().ExplosionPrefab = Child(effects, "Explosion");
+        data.deadCubePrefabPlayer = Particles(effects, "DeadCube");
+        data.debrisPrefabPlayer = Particles(effects, "Debris");
+        data.protoniumDestroy = Particles(effects, "ProtoniumDestroy");
+        data.protoniumDestroy_E = Particles(effects, "ProtoniumDestroy_E");
+        data.protoniumDestroy_N = Particles(effects, "ProtoniumDestroy_N");
+        effects.AddComponent<MachineTeleportData>().ExplosionPrefab = Particles(effects, "Explosion");
+    }
+
+    /* An effect's prefab: a blank particle system, which the effects play where they are placed. */
+    static GameObject Particles(GameObject parent, string name)
+    {
+        GameObject effect = Child(parent, name);
+        effect.AddComponent<ParticleSystem>();
+        return effect;
     }
 
     /* The destruction effects, the main camera with the spectator's team camera on it (off until used), and the
-       battle's HUD: respawn wait, the local robot's health bar and hit indicator, surrender vote, team base bars, the pause menu with its quit
-       confirmation, the spectator hint, the scoreboard and the overclock bar. */
+       battle's HUD: respawn wait, the local robot's health bar and hit indicator, surrender vote, team base bars, the pause menu with its quit,
+       teleport and surrender buttons and its quit confirmation (confirm, cancel), the spectator hint, the scoreboard, the overclock bar and the bonus line. */
     static void BuildBattleHud(GameObject root)
     {
         Effects(root);
@@ -234,6 +246,11 @@ public static partial class SceneTable
         GameObject pause = Child(hud, "PauseMenu");
         PauseMenuWidgetSimulation pauseMenu = pause.AddComponent<PauseMenuWidgetSimulation>();
         pauseMenu.confirmQuitDialog = Child(pause, "ConfirmQuit");
+        SignalButton(pause, "Quit", pause.transform, ButtonType.QuitGame);
+        SignalButton(pause, "Teleport", pause.transform, ButtonType.Teleport);
+        SignalButton(pause, "Surrender", pause.transform, ButtonType.Surrender);
+        SignalButton(pauseMenu.confirmQuitDialog, "Confirm", pause.transform, ButtonType.Confirm);
+        SignalButton(pauseMenu.confirmQuitDialog, "Cancel", pause.transform, ButtonType.Cancel);
 
         GameObject hint = Child(hud, "SpectatorHint");
         Simulation.SpectatorHintView hintView = hint.AddComponent<Simulation.SpectatorHintView>();
@@ -258,6 +275,10 @@ public static partial class SceneTable
         overclockView.awardedclockCyclesLabel.gameObject.SetActive(false);
         overclockView.classicModeGui = Child(overclock, "Classic");
         overclockView.normalModeGui = Child(overclock, "Normal");
+
+        GameObject bonus = Child(hud, "Bonus");
+        bonus.AddComponent<Simulation.BonusHudView>().bonusLabel = Child(bonus, "Label").AddComponent<UILabel>();
+        bonus.SetActive(false);
     }
 
     /* Two spawn points a team (the test mode uses team 0 only). */

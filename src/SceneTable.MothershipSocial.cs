@@ -8,7 +8,8 @@ using UnityEngine;
 
 public static partial class SceneTable
 {
-    static void BuildSocial(GameObject root)
+    /* The HUD chat, in the mothership and in the multiplayer battle. */
+    static void HudChat(GameObject root)
     {
         GameObject chatObject = Child(root, "HUDChat");
         HUDChatWidget chat = chatObject.AddComponent<HUDChatWidget>();
@@ -20,6 +21,11 @@ public static partial class SceneTable
             chat.serverText[i] = Child(chatObject, "Line" + i).AddComponent<UILabel>();
         }
         chat.editText = Child(chatObject, "Input").AddComponent<ChatInput>();
+    }
+
+    static void BuildSocial(GameObject root)
+    {
+        HudChat(root);
 
         GameObject friendsObject = Child(root, "Friends");
         FriendLayout friends = friendsObject.AddComponent<FriendLayout>();

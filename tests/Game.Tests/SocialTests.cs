@@ -304,34 +304,32 @@ public class SocialTests
     public void InBattleTheChatJoinsTheMatchTheTeamAndTheFriendsChannels()
     {
         Start();
+        BattleTests.StartWithRobot();
         SettingsDefaults.lookup["buddy"] = "buddyplayer";
-        Input();
-        ContextNotifier notifier = new ContextNotifier();
-        IContainer container = Battle(notifier);
-        HUDChatWidget chat = View<HUDChatWidget>();
-        container.Inject(chat);
-        StartupRequestHandler startup = new StartupRequestHandler();
-        container.Inject(startup);
-        notifier.AddFrameworkInitializationListener(startup);
-        SettingsInitializer settings = new SettingsInitializer();
-        container.Inject(settings);
-        notifier.AddFrameworkInitializationListener(settings);
-        notifier.NotifyFrameworkInitialized();
-        ChatController controller = container.Build<ChatController>();
-        RunUntil(() => controller.GetChannelCount() == 3 && controller.IsSuppressionComplete());
+        try
+        {
+            IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+            HUDChatWidget chat = BattleTests.View<HUDChatWidget>();
+            ChatController controller = container.Build<ChatController>();
+            RunUntil(() => controller.GetChannelCount() == 3 && controller.IsSuppressionComplete());
 
-        Assert.Equal(SessionKind.Simulation, controller.GetCurrentChannel());
-        string team = GameTime.zqz + StringResolver.ResolveString(85325951) + GameTime.zrm();
-        ChatPeer mate = new ChatPeer("mate", team, StringResolver.ResolveString(85267765));
-        mate.Connection.Send(Message.Create("ChatLine", (int)SessionKind.SimulationTeam, "mate", "cover me"));
-        RunUntil(() => chat.serverText[0].text.Contains("cover me"));
+            Assert.Equal(SessionKind.Simulation, controller.GetCurrentChannel());
+            string team = GameTime.zqz + StringResolver.ResolveString(85325951) + GameTime.zrm();
+            ChatPeer mate = new ChatPeer("mate", team, StringResolver.ResolveString(85267765));
+            mate.Connection.Send(Message.Create("ChatLine", (int)SessionKind.SimulationTeam, "mate", "cover me"));
+            RunUntil(() => chat.serverText[0].text.Contains("cover me"));
 
-        controller.CycleChatChannel(false);
-        Assert.Equal(SessionKind.SimulationTeam, controller.GetCurrentChannel());
-        chat.editText.value = "on my way";
-        chat.editText.Submit();
-        RunUntil(() => mate.Received.Count == 1);
-        Assert.Equal("on my way", mate.Received[0].GetString(2));
+            controller.CycleChatChannel(false);
+            Assert.Equal(SessionKind.SimulationTeam, controller.GetCurrentChannel());
+            chat.editText.value = "on my way";
+            chat.editText.Submit();
+            RunUntil(() => mate.Received.Count == 1);
+            Assert.Equal("on my way", mate.Received[0].GetString(2));
+        }
+        finally
+        {
+            BattleTests.LeaveBattle();
+        }
     }
 
     [Fact]

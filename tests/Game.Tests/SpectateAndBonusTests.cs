@@ -1,0 +1,167 @@
+/*
+ * Spectating (J31) in a multiplayer battle, through its scene as AppFlags loads it once the
+ * mothership has put the player's saved robot in the match: the game server destroys the player's
+ * robot, and the main camera's team camera looks at the wreck, then follows a teammate; spectating
+ * ends when the robot is placed again. The bonuses (J37) the game server grants the player show on
+ * the battle HUD's bonus line, counted by kind.
+ */
+using System;
+using System.Collections.Generic;
+using GameServers;
+using NetworkEvents;
+using Svelto.IoC;
+using UnityEngine;
+using Xunit;
+
+public class SpectateAndBonusTests : IDisposable
+{
+    /* As BattleTests leaves a battle: no reply on its way, no scene, connection or world switch. */
+    public void Dispose()
+    {
+        BattleTests.LeaveBattle();
+    }
+
+    /* A teammate's robot in the match (a pilot seat and a cube), as a match's robots come:
+       serialized, with its owner's name. */
+    static RobotSaveData TeammateRobot(string owner)
+    {
+        MachineModel model = new MachineModel();
+        model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));
+        model.GetCubes().Add(BattleTests.Cube(CubeTypeID.StandardCubeID, 2));
+        byte[] image = model.GetCompresesdRobotData();
+        using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+        using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
+        {
+            writer.Write(owner);
+            writer.Write("Mate");
+            writer.Write(owner);
+            writer.Write((byte)1);
+            writer.Write((byte)0);
+            writer.Write(0f);
+            writer.Write((byte)0);
+            writer.Write((byte)1);
+            writer.Write((byte)WeaponCategory.NotAWeapon);
+            writer.Write((byte)0);
+            writer.Write(unchecked((byte)RobotClass.unknown));
+            writer.Write((byte)1);
+            writer.Write((byte)0);
+            writer.Write(image.Length);
+            writer.Write(image);
+            writer.Write(image.Length);
+            writer.Write(image);
+            return new RobotSaveData(stream.ToArray());
+        }
+    }
+
+    /* A shot the game server confirms on the local robot's cube at a cell, destroying it. */
+    static byte[] KillingShot(int machine, Byte3 cell, int damage)
+    {
+        ActionData shot = new ActionData();
+        shot.machineId = machine;
+        FireRequest hit = new FireRequest();
+        hit.SlotId = machine;
+        hit.Location = cell;
+        hit.Amount = damage;
+        hit.IsLocked = true;
+        shot.hitResults.Add(hit);
+        return shot.Serialize();
+    }
+
+    /* A multiplayer battle whose match has a teammate, whom the game server brings in 30 m away,
+       with the player's robot and the teammate's in play: the container of its composition root. */
+    static IContainer BattleWithTeammate(out int player, out int mate)
+    {
+        BattleTests.StartWithRobot();
+        List<RobotSaveData> robots = new List<RobotSaveData> { GameTime.zrl()[0], TeammateRobot("Mate") };
+        GameTime.SetMatch(GameTime.zqz, robots, 0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
+        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        int local = player = GameServer.PlayerId;
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, local));
+        EngineHost.RunFrames(5);
+        int teammate = mate = local + 1;
+        GameServer.Send(NetworkEvent.RegisterNewMachine,
+            new CommandParameters(teammate, 0, new Vector3(0f, 0f, 30f), Quaternion.identity, "Mate", 100, Vector3.zero).Serialize());
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, teammate));
+        return container;
+    }
+
+    /* The game server confirms the player's pilot seat destroyed (and with it the robot). */
+    static void DestroyRobot(IContainer container, int player)
+    {
+        int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, player);
+        CubeData pilot = container.Build<CameraProbe>().GetStorage(TargetType.Player, machine).GetCube(new Byte3(1, 0, 1)).GetData();
+        GameServer.Send(NetworkEvent.DestroyCube, KillingShot(machine, pilot.gridPosition, pilot.health));
+        EngineHost.RunFrames(2);
+    }
+
+    /* J31: the server destroys the player's robot: the machine leaves play, the server is told,
+       and the main camera's team camera, off until then, looks at the wreck and then follows the
+       teammate. */
+    [Fact]
+    public void WhenThePlayersRobotIsDestroyedTheCameraFollowsATeammate()
+    {
+        int player, mate;
+        IContainer container = BattleWithTeammate(out player, out mate);
+        Transform mateMachine = container.Build<TargetTransformRegistry>().Get(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, mate));
+        Simulation.SimulationTeamCamera spectator = BattleTests.View<Simulation.SimulationTeamCamera>();
+        Assert.False(spectator.enabled);
+
+        DestroyRobot(container, player);
+
+        Assert.False(container.Build<ITargetRegistry>().IsAlive(TargetType.Player, player));
+        Assert.Contains(NetworkEvent.MachineDestroyed, GameServer.Received);
+        Assert.True(spectator.enabled);
+        Vector3 aim = mateMachine.position + Vector3.up * spectator.pivotHeight;
+        ProgressionTests.RunUntil(() => Mathf.Abs(Vector3.Distance(spectator.transform.position, aim) - spectator.distance) < 0.01f);
+        Assert.True(Vector3.Angle(spectator.transform.forward, aim - spectator.transform.position) < 1f);
+    }
+
+    /* Spectating ends when the robot is placed again: the server frees a respawn point for the
+       player, the machine is back in play and the team camera is off, the main camera following
+       the player's robot again. */
+    [Fact]
+    public void SpectatingEndsWhenTheRobotIsPlacedAgain()
+    {
+        int player, mate;
+        IContainer container = BattleWithTeammate(out player, out mate);
+        Simulation.SimulationTeamCamera spectator = BattleTests.View<Simulation.SimulationTeamCamera>();
+        DestroyRobot(container, player);
+        Assert.True(spectator.enabled);
+
+        GameServer.Send(NetworkEvent.FreeRespawnPoint, new MachineTransformMessage(new Vector3(-40f, 0f, 0f), Quaternion.identity, player).Serialize());
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, player));
+        EngineHost.RunFrames(5);
+
+        Assert.False(spectator.enabled);
+        Assert.True(spectator.transform.position.x < -30f, spectator.transform.position.ToString());
+    }
+
+    /* J37: in a normal battle the game server confirms the player spotted an enemy first: the
+       HUD's bonus line, hidden until then, shows the first-spotting bonus; a first radar detection
+       the server then confirms is a bonus of the same kind, and the line counts two. */
+    [Fact]
+    public void ABonusTheGameServerGrantsShowsOnTheHudCountedByKind()
+    {
+        BattleTests.StartWithRobot();
+        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
+        Simulation.BonusHudView bonus = BattleTests.View<Simulation.BonusHudView>();
+        Assert.False(bonus.gameObject.activeSelf);
+
+        GameServer.Send(NetworkEvent.ConfirmFirstSpotting, new StatusMessage2(GameServer.PlayerId + 1).Serialize());
+        EngineHost.RunFrames(2);
+
+        Assert.True(bonus.gameObject.activeSelf);
+        Assert.Equal(ModifierType.BuildRequest + " 1", bonus.bonusLabel.text);
+
+        GameServer.Send(NetworkEvent.ConfirmFirstRadarDetection, new StatusMessage2(GameServer.PlayerId + 2).Serialize());
+        EngineHost.RunFrames(2);
+
+        Assert.Equal(ModifierType.BuildRequest + " 2", bonus.bonusLabel.text);
+    }
+}
