@@ -75,9 +75,9 @@ public class AwarenessAndBonusTests : IDisposable
         Assert.True(Vector3.Distance(new Vector3(-minimap.halfMapSize, minimap.halfMapSize, 0f), drawn) < 1f, drawn.ToString());
     }
 
-    /* An enemy's robot in the match (a pilot seat and the given part), as a match's robots come:
-       serialized, with its owner's name. */
-    static RobotSaveData EnemyRobot(string owner, uint part)
+    /* Another player's robot in the match (a pilot seat and the given part), as a match's robots
+       come: serialized, with its owner's name. */
+    internal static RobotSaveData EnemyRobot(string owner, uint part)
     {
         MachineModel model = new MachineModel();
         model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));

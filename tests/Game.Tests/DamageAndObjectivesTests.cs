@@ -83,7 +83,7 @@ public class DamageAndObjectivesTests : IDisposable
     }
 
     /* A shot on the robot's cube at a cell, as the game server confirms it to every client. */
-    static byte[] Shot(int machine, Byte3 cell, int damage, bool destroyed)
+    internal static byte[] Shot(int machine, Byte3 cell, int damage, bool destroyed)
     {
         ActionData shot = new ActionData();
         shot.machineId = machine;

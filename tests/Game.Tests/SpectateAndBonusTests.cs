@@ -21,58 +21,12 @@ public class SpectateAndBonusTests : IDisposable
         BattleTests.LeaveBattle();
     }
 
-    /* A teammate's robot in the match (a pilot seat and a cube), as a match's robots come:
-       serialized, with its owner's name. */
-    static RobotSaveData TeammateRobot(string owner)
-    {
-        MachineModel model = new MachineModel();
-        model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));
-        model.GetCubes().Add(BattleTests.Cube(CubeTypeID.StandardCubeID, 2));
-        byte[] image = model.GetCompresesdRobotData();
-        using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
-        using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
-        {
-            writer.Write(owner);
-            writer.Write("Mate");
-            writer.Write(owner);
-            writer.Write((byte)1);
-            writer.Write((byte)0);
-            writer.Write(0f);
-            writer.Write((byte)0);
-            writer.Write((byte)1);
-            writer.Write((byte)WeaponCategory.NotAWeapon);
-            writer.Write((byte)0);
-            writer.Write(unchecked((byte)RobotClass.unknown));
-            writer.Write((byte)1);
-            writer.Write((byte)0);
-            writer.Write(image.Length);
-            writer.Write(image);
-            writer.Write(image.Length);
-            writer.Write(image);
-            return new RobotSaveData(stream.ToArray());
-        }
-    }
-
-    /* A shot the game server confirms on the local robot's cube at a cell, destroying it. */
-    static byte[] KillingShot(int machine, Byte3 cell, int damage)
-    {
-        ActionData shot = new ActionData();
-        shot.machineId = machine;
-        FireRequest hit = new FireRequest();
-        hit.SlotId = machine;
-        hit.Location = cell;
-        hit.Amount = damage;
-        hit.IsLocked = true;
-        shot.hitResults.Add(hit);
-        return shot.Serialize();
-    }
-
     /* A multiplayer battle whose match has a teammate, whom the game server brings in 30 m away,
        with the player's robot and the teammate's in play: the container of its composition root. */
     static IContainer BattleWithTeammate(out int player, out int mate)
     {
         BattleTests.StartWithRobot();
-        List<RobotSaveData> robots = new List<RobotSaveData> { GameTime.zrl()[0], TeammateRobot("Mate") };
+        List<RobotSaveData> robots = new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Mate", CubeTypeID.StandardCubeID) };
         GameTime.SetMatch(GameTime.zqz, robots, 0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
         IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
         ProgressionTests.RunUntil(() => GameServer.ClientConnected);
@@ -92,7 +46,7 @@ public class SpectateAndBonusTests : IDisposable
     {
         int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, player);
         CubeData pilot = container.Build<CameraProbe>().GetStorage(TargetType.Player, machine).GetCube(new Byte3(1, 0, 1)).GetData();
-        GameServer.Send(NetworkEvent.DestroyCube, KillingShot(machine, pilot.gridPosition, pilot.health));
+        GameServer.Send(NetworkEvent.DestroyCube, DamageAndObjectivesTests.Shot(machine, pilot.gridPosition, pilot.health, true));
         EngineHost.RunFrames(2);
     }
 
