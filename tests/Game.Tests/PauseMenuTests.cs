@@ -37,6 +37,9 @@ public class PauseMenuTests : IDisposable
         return container.Build<BodyLookup>().rlo(TargetType.Player, machine);
     }
 
+    /* Once the lobby's countdown is over (keys allowed), Esc opens the pause menu; its quit button
+       asks to confirm, and the confirmation flushes the battle's bonuses with the game server and
+       goes back to the mothership. */
     [Fact]
     public void LeavingFromThePauseMenuAsksToConfirmThenGoesBackToTheMothership()
     {

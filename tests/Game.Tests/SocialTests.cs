@@ -3,9 +3,9 @@
  * scene as the engine plays it after the login: the player types in the scene's HUD chat and clicks
  * the buttons of its friends and platoon panels and of the invite pop-up, the other players act
  * through a second PlayerIO client in a chat room or a second Photon client on the social server.
- * The battle chat binds the chat classes as MainSimulationMultiplayer binds them (the battle scene
- * holds no HUD chat yet). Then the rules the jobs rest on: a line over the throttle, a listed word,
- * an empty line, an invite to oneself, to a full platoon or to a name the sanitizer refuses.
+ * The battle chat goes through the multiplayer battle scene's HUD chat. Then the rules the jobs
+ * rest on: a line over the throttle, a listed word, an empty line, an invite to oneself, to a full
+ * platoon or to a name the sanitizer refuses.
  */
 using System;
 using System.Collections.Generic;
@@ -65,60 +65,6 @@ public class SocialTests
         {
             EngineHost.Frame();
         }
-    }
-
-    /* The scene's Rewired input manager with its player. */
-    static void Input()
-    {
-        GameObject rewired = new GameObject("Rewired Input Manager");
-        rewired.SetActive(false);
-        rewired.AddComponent<Rewired.InputManager>().userData.players.Add(new Rewired.Player(0, "Player0"));
-        rewired.SetActive(true);
-    }
-
-    /* The social bindings of a multiplayer battle, as MainSimulation and MainSimulationMultiplayer
-       make them. */
-    static IContainer Battle(ContextNotifier notifier)
-    {
-        IContainer container = new ContextContainer(notifier);
-        container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory2>();
-        container.Bind<IMapNavigator>().AsSingle<TypeRegistry>();
-        container.Bind<FriendRequestService>().AsSingle<MapHighlighter>();
-        container.Bind<IMapModel>().AsSingle<ServiceFactoryProvider>();
-        container.BindSelf<ProfanityFilter>();
-        container.Bind<ChatController>().AsSingle<ChatController>(new ChatController(ConfigKind.Battle));
-        container.BindSelf<ChatScreen>();
-        container.BindSelf<ChatNetworkService>();
-        return container;
-    }
-
-    /* A view as the scene holds it: its object, and one child object for each of its labels,
-       inputs and panels (five for a list of labels). */
-    static T View<T>() where T : MonoBehaviour
-    {
-        GameObject root = new GameObject(typeof(T).Name);
-        T view = root.AddComponent<T>();
-        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
-            {
-                Array children = Array.CreateInstance(field.FieldType.GetElementType(), 5);
-                for (int i = 0; i < children.Length; i++)
-                {
-                    GameObject child = new GameObject(field.Name + i);
-                    child.transform.parent = root.transform;
-                    children.SetValue(child.AddComponent(field.FieldType.GetElementType()), i);
-                }
-                field.SetValue(view, children);
-            }
-            else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(Transform))
-            {
-                GameObject child = new GameObject(field.Name);
-                child.transform.parent = root.transform;
-                field.SetValue(view, child.AddComponent(field.FieldType));
-            }
-        }
-        return view;
     }
 
     /* The mothership scene loaded as the login loads it, run until its boot sequence has ended,
