@@ -9,4 +9,12 @@ internal sealed class CubeFactory : CubeFactoryBase, ICubeFactory, ISimulationCu
     {
         return upp(cubeType, false, false, default(Byte3));
     }
+
+    protected override UnityEngine.GameObject CreateCubeObject(CubeTypeID cubeTypeID, bool forMenu, bool buildForSimulation, Byte3 standardByte3Position)
+    {
+        CubeInstance instance = CubeTypeCatalog.CubeTypeDataOf(cubeTypeID).prefab.GetComponent<CubeInstance>();
+        UnityEngine.GameObject sceneCube = CubeBuilder.Build(instance.simulationCube);
+        sceneCube.AddComponent<CubeInstance>().Init(instance);
+        return sceneCube;
+    }
 }

@@ -4,7 +4,8 @@
  * cell and connects to its neighbours through all six faces. Its prefab is the placeholder of its
  * name, with the scripts every garage cube carries (its colour updater and collision check) and
  * the mesh that a battle's chunk combiner merges (and, but for chassis cubes, the darkener that
- * shows a battle's damage); a driving cube's prefab carries a motorized, steering wheel, the radar
+ * shows a battle's damage). Its battle version (simulationCube, kept switched off like a prefab)
+ * carries the colour updater, mesh and darkener too, and the battle scripts: a driving cube's carries a motorized, steering wheel, the radar
  * its enemy radar, the pilot seat the alignment rectifier that rights the robot, the radar jammer its jammer and the laser cannon its instant-hit weapon with
  * placeholder effects.
  */
@@ -46,8 +47,14 @@ internal static class CubeTypeList
         type.spriteName = sprite;
         type.cubeData = data;
         type.prefab = Resources.Load<CubeInstance>(name).gameObject;
+        GameObject battle = Resources.Load<GameObject>(name + "Simulation");
+        type.prefab.GetComponent<CubeInstance>().simulationCube = battle;
         if (type.prefab.GetComponent<CubeColorUpdater>() == null)
         {
+            battle.SetActive(false);
+            battle.AddComponent<CubeColorUpdater>();
+            battle.AddComponent<MeshFilter>();
+            battle.AddComponent<MeshRenderer>();
             type.prefab.AddComponent<CubeColorUpdater>();
             type.prefab.AddComponent<Mothership.CubeCollisionCheck>();
             type.prefab.AddComponent<MeshFilter>();
@@ -55,18 +62,19 @@ internal static class CubeTypeList
             if (category != CubeCategory.Chassis)
             {
                 type.prefab.AddComponent<MachinePartDarkener>();
+                battle.AddComponent<MachinePartDarkener>();
             }
             if (category == CubeCategory.Driving)
             {
-                type.prefab.AddComponent<WheelCollider>();
-                type.prefab.AddComponent<WheelGraphics>();
-                CubeWheel wheel = type.prefab.AddComponent<CubeWheel>();
+                battle.AddComponent<WheelCollider>();
+                battle.AddComponent<WheelGraphics>();
+                CubeWheel wheel = battle.AddComponent<CubeWheel>();
                 wheel.motorized = true;
                 wheel.steerable = true;
             }
             if (pilotSeat)
             {
-                CubeHAR rectifier = type.prefab.AddComponent<CubeHAR>();
+                CubeHAR rectifier = battle.AddComponent<CubeHAR>();
                 rectifier.loopSFX = new ParticleSystem[0];
                 rectifier.fireSFX = Effect(name + "RectifierFire");
                 rectifier.maxMass = 1000f;
@@ -76,26 +84,26 @@ internal static class CubeTypeList
             }
             if (name == "Radar")
             {
-                CubeEnemyRadar radar = type.prefab.AddComponent<CubeEnemyRadar>();
-                radar.horizTrans = type.prefab.transform;
-                radar.vertTrans = type.prefab.transform;
+                CubeEnemyRadar radar = battle.AddComponent<CubeEnemyRadar>();
+                radar.horizTrans = battle.transform;
+                radar.vertTrans = battle.transform;
                 radar.indicators = new GameObject[0];
             }
             if (name == "RadarJammer")
             {
-                type.prefab.AddComponent<CubeRadarJammer>().top = type.prefab.transform;
+                battle.AddComponent<CubeRadarJammer>().top = battle.transform;
             }
             if (weapon == WeaponCategory.LaserCannon)
             {
-                InstantProjectileWeapon laser = type.prefab.AddComponent<InstantProjectileWeapon>();
+                InstantProjectileWeapon laser = battle.AddComponent<InstantProjectileWeapon>();
                 laser.WeaponStats = new WeaponInfo();
                 laser.Accuracy = new WeaponAccuracy();
                 laser.MoveLimits = new WeaponMoveLimits();
                 laser.Effects = new WeaponEffects();
-                laser.Effects.MuzzleFlashLocation = type.prefab.transform;
+                laser.Effects.MuzzleFlashLocation = battle.transform;
                 laser.Effects.MuzzleFlashPrefab = Effect(name + "MuzzleFlash");
-                laser.HorizontalTransform = type.prefab.transform;
-                laser.VerticalTransform = type.prefab.transform;
+                laser.HorizontalTransform = battle.transform;
+                laser.VerticalTransform = battle.transform;
                 laser.hitEffects.projectilePrefab = Resources.Load<InstantProjectile>(name + "Projectile").gameObject;
                 laser.hitEffects.projectilePrefab.AddComponent<MeshRenderer>();
                 laser.hitEffects.successfulImpactPrefab = Effect(name + "Hit");
