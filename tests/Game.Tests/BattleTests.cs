@@ -105,7 +105,7 @@ public class BattleTests : IDisposable
     {
         ITargetRegistry inPlay = container.Build<ITargetRegistry>();
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, playerId));
-        RunFrames(5);
+        EngineHost.RunFrames(5);
         int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, playerId);
         return container.Build<BodyLookup>().rlo(TargetType.Player, machine);
     }
@@ -189,7 +189,7 @@ public class BattleTests : IDisposable
         SurrenderVoteView vote = View<SurrenderVoteView>();
 
         View<PauseMenuWidgetSimulation>().Listen(ButtonType.Surrender);
-        RunFrames(5);
+        EngineHost.RunFrames(5);
 
         Assert.Contains(NetworkEvent.SurrenderRequest, GameServer.Received);
         Assert.True(vote.isShown);
@@ -198,14 +198,6 @@ public class BattleTests : IDisposable
         GameServer.DeclineSurrender(0f);
         ProgressionTests.RunUntil(() => !vote.isShown);
         Assert.Equal(GameModeType.Normal.ToString(), EngineHost.LoadedScene);
-    }
-
-    static void RunFrames(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            EngineHost.Frame();
-        }
     }
 
     /* The network classes of a multiplayer battle, as MainSimulationMultiplayer and
@@ -238,7 +230,7 @@ public class BattleTests : IDisposable
 
         ServerEndpointConfig settings = new ServerEndpointConfig();
         connection.Connect(settings.GetHostAddress(), settings.GamePort);
-        RunFrames(2);
+        EngineHost.RunFrames(2);
 
         Assert.True(GameServer.ClientConnected);
         Assert.Equal(settings.GetHostAddress(), GameServer.Host);
@@ -246,7 +238,7 @@ public class BattleTests : IDisposable
         Assert.Equal(NetworkPeerType.Client, Network.peerType);
 
         GameServer.Send(NetworkEvent.GameGuidValidated, new EnemySpottedEvent(GameServer.PlayerId).Serialize());
-        RunFrames(2);
+        EngineHost.RunFrames(2);
 
         Assert.Contains(NetworkEvent.RequestTeamBaseModel, GameServer.Received);
     }
@@ -262,7 +254,7 @@ public class BattleTests : IDisposable
 
         ServerEndpointConfig settings = new ServerEndpointConfig();
         connection.Connect(settings.GetHostAddress(), settings.GamePort);
-        RunFrames(2);
+        EngineHost.RunFrames(2);
 
         Assert.False(GameServer.ClientConnected);
         Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
@@ -303,11 +295,11 @@ public class BattleTests : IDisposable
 
         ServerEndpointConfig settings = new ServerEndpointConfig();
         connection.Connect(settings.GetHostAddress(), settings.GamePort);
-        RunFrames(2);
+        EngineHost.RunFrames(2);
         Assert.True(GameServer.ClientConnected);
 
         GameServer.DropConnection();
-        RunFrames(2);
+        EngineHost.RunFrames(2);
 
         Assert.Equal(1, status.lost);
         Assert.Equal(0, status.disconnected);
@@ -334,10 +326,10 @@ public class BattleTests : IDisposable
         pauseMenu.Listen(ButtonType.Teleport);
         Assert.False(inPlay.IsAlive(TargetType.Player, 0));
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, 0));
-        RunFrames(5);
+        EngineHost.RunFrames(5);
         Assert.True(Vector3.Distance(new Vector3(body.position.x, 0f, body.position.z), nextPoint) < 5f);
 
-        RunFrames(200);
+        EngineHost.RunFrames(200);
         Assert.True(container.Build<ITeleportCooldownController>().GetCooldownTime() > 0f);
         screens.OnKeyPressed(true);
         pauseMenu.Listen(ButtonType.Teleport);
@@ -358,13 +350,13 @@ public class BattleTests : IDisposable
 
         server.SendToClient(NetworkEvent.SetRespawnWaitingTime, 0, new ByteShortPayload(0, 2));
         server.SendToClient(NetworkEvent.FreeRespawnPoint, 0, new MachineTransformMessage(respawnPoint, Quaternion.identity, 0));
-        RunFrames(30);
+        EngineHost.RunFrames(30);
 
         Assert.True(timer.IsWaiting());
         Assert.True(Vector3.Distance(body.position, respawnPoint) > 50f);
 
         ProgressionTests.RunUntil(() => !timer.IsWaiting());
-        RunFrames(10);
+        EngineHost.RunFrames(10);
         Assert.True(Vector3.Distance(new Vector3(body.position.x, 0f, body.position.z), respawnPoint) < 5f);
     }
 

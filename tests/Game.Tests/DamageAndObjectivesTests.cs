@@ -63,17 +63,9 @@ public class DamageAndObjectivesTests : IDisposable
         ProgressionTests.RunUntil(() => GameServer.ClientConnected);
         ITargetRegistry inPlay = container.Build<ITargetRegistry>();
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
-        RunFrames(5);
+        EngineHost.RunFrames(5);
         machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, GameServer.PlayerId);
         return container;
-    }
-
-    static void RunFrames(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            EngineHost.Frame();
-        }
     }
 
     /* The local robot's cube at a cell. */
@@ -111,7 +103,7 @@ public class DamageAndObjectivesTests : IDisposable
         Assert.Equal(1f, bar.healthBar.fillAmount);
 
         GameServer.Send(NetworkEvent.DestroyCube, Shot(machine, back.gridPosition, back.health / 2, false));
-        RunFrames(5);
+        EngineHost.RunFrames(5);
 
         Assert.Equal(back.maxHealth - back.maxHealth / 2, back.health);
         Assert.Equal((full - back.maxHealth / 2) / (float)full, bar.healthBar.fillAmount, 3);
@@ -130,7 +122,7 @@ public class DamageAndObjectivesTests : IDisposable
         float other = bars.otherTeamBar.fillAmount;
 
         GameServer.Send(NetworkEvent.TeamBaseState, new MachineRotationMessage(GameTime.zrm(), 0.4f, 0f).Serialize());
-        RunFrames(2);
+        EngineHost.RunFrames(2);
 
         Assert.Equal(0.4f, bars.ownTeamBar.fillAmount, 2);
         Assert.Equal(other, bars.otherTeamBar.fillAmount);
@@ -153,7 +145,7 @@ public class DamageAndObjectivesTests : IDisposable
         float full = pilot.health + front.health + middle.health + back.health;
 
         GameServer.Send(NetworkEvent.DestroyCube, Shot(machine, middle.gridPosition, middle.health, true));
-        RunFrames(5);
+        EngineHost.RunFrames(5);
 
         Assert.True(middle.IsDestroyed());
         Assert.True(back.IsDestroyed());

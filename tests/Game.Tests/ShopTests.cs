@@ -51,28 +51,11 @@ public class ShopTests
         PlayerIOSession session = PlayerIOSession.GetInstance();
         bool loggedIn = false;
         session.RegisterUser("shopper", "token", client => loggedIn = true, error => { throw new Exception(error.Message); });
-        RunUntil(() => loggedIn);
+        ProgressionTests.RunUntil(() => loggedIn);
         UserStore user = PlayerIOServer.User(session.GetUserId());
         user.Clear();
         ABTestHelper.SetTestInfo(new TestInfo { ActiveTestName = string.Empty, TestGroup = 1 });
         return user;
-    }
-
-    static void RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            EngineHost.Frame();
-        }
-        Assert.True(done());
-    }
-
-    static void RunFrames(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            EngineHost.Frame();
-        }
     }
 
     /* The mothership scene loaded as the login loads it, run until its boot sequence has ended;
@@ -89,7 +72,7 @@ public class ShopTests
         IContainer container = root.container;
         bool started = false;
         container.Build<FrameworkStartup>().RegisterStartupCallback(() => started = true);
-        RunUntil(() => started);
+        ProgressionTests.RunUntil(() => started);
         return container;
     }
 
@@ -131,11 +114,11 @@ public class ShopTests
         IContainer container = Mothership(out context);
 
         WalletWidget widget = View<WalletWidget>(context);
-        RunUntil(() => widget.rpTotalLabel.text == "1200" && widget.gcTotalLabel.text == "40");
+        ProgressionTests.RunUntil(() => widget.rpTotalLabel.text == "1200" && widget.gcTotalLabel.text == "40");
 
         PremiumTimer timer = container.Build<PremiumTimer>();
         BuyPremiumView premium = View<BuyPremiumView>(context);
-        RunUntil(() => timer.Offers != null);
+        ProgressionTests.RunUntil(() => timer.Offers != null);
         Click(context, GuiScreens.BuyPremium);
         Assert.True(premium.gameObject.activeSelf);
 
@@ -145,7 +128,7 @@ public class ShopTests
         Assert.Equal("30", premium.offerCostLabel.text);
 
         premium.Listen(ButtonType.Confirm);
-        RunUntil(() => user.List<PlayerIOClient.Message>("transactions").Count == 1);
+        ProgressionTests.RunUntil(() => user.List<PlayerIOClient.Message>("transactions").Count == 1);
         Assert.False(premium.confirmationDialog.activeSelf);
     }
 
@@ -160,12 +143,12 @@ public class ShopTests
         IContainer container = Mothership(out context);
         PremiumTimer timer = container.Build<PremiumTimer>();
         BuyPremiumView premium = View<BuyPremiumView>(context);
-        RunUntil(() => timer.Offers != null);
+        ProgressionTests.RunUntil(() => timer.Offers != null);
         Click(context, GuiScreens.BuyPremium);
         Assert.True(premium.gameObject.activeSelf);
 
         premium.Listen(0u);
-        RunUntil(() => premium.notEnoughMoneyDialog.activeSelf);
+        ProgressionTests.RunUntil(() => premium.notEnoughMoneyDialog.activeSelf);
 
         Assert.False(premium.confirmationDialog.activeSelf);
     }
@@ -194,7 +177,7 @@ public class ShopTests
         depot.Layout = View<DepotCartLayout>(context);
         depot.Listener = View<DepotCartListener>(context);
         depot.BuyButton = View<UIProcessCartButton>(context);
-        RunFrames(10);
+        EngineHost.RunFrames(10);
         return depot;
     }
 
@@ -205,7 +188,7 @@ public class ShopTests
         data.currencyType = currency;
         data.numberToAdd = count;
         depot.Listener.Listen(data);
-        RunFrames(2);
+        EngineHost.RunFrames(2);
     }
 
     /* J12: cubes put in the cart are bought when the buy button is clicked; they join the
@@ -226,7 +209,7 @@ public class ShopTests
         Assert.True(depot.Layout.buyButton.isEnabled);
 
         depot.BuyButton.OnClick();
-        RunUntil(() => !depot.Sales.HasPurchase(Cube));
+        ProgressionTests.RunUntil(() => !depot.Sales.HasPurchase(Cube));
 
         Assert.Equal(3u, Inventory(user)[Cube.ID]);
         Assert.Equal(1u, Inventory(user)[Wheel.ID]);
@@ -246,7 +229,7 @@ public class ShopTests
         Assert.True(depot.Sales.HasSale(Cube));
 
         depot.BuyButton.OnClick();
-        RunUntil(() => !depot.Sales.HasSale(Cube));
+        ProgressionTests.RunUntil(() => !depot.Sales.HasSale(Cube));
 
         Assert.Equal(3u, Inventory(user)[Cube.ID]);
     }
@@ -290,7 +273,7 @@ public class ShopTests
 
         Assert.False(depot.Layout.buyButton.isEnabled);
         depot.BuyButton.OnClick();
-        RunFrames(30);
+        EngineHost.RunFrames(30);
 
         Assert.Empty(Inventory(user));
     }
@@ -325,7 +308,7 @@ public class ShopTests
         Assert.True(screen.IsOpen());
 
         Submit(view, "SPRING");
-        RunUntil(() => view.confirmation.activeSelf);
+        ProgressionTests.RunUntil(() => view.confirmation.activeSelf);
     }
 
     /* J21 rules: an empty code and a code the server refuses are not redeemed, and so is a serial
@@ -343,7 +326,7 @@ public class ShopTests
 
         Submit(view, code);
         Assert.NotNull(GameObject.Find(StringResolver.ResolveString(85313189)));
-        RunUntil(() => GameObject.Find(StringResolver.ResolveString(85313189)) == null);
+        ProgressionTests.RunUntil(() => GameObject.Find(StringResolver.ResolveString(85313189)) == null);
 
         Assert.False(view.confirmation.activeSelf);
         Assert.True(screen.IsOpen());
@@ -385,12 +368,12 @@ public class ShopTests
         IWallet wallet = container.Build<IWallet>();
         bool loaded = false;
         wallet.RefreshBalance(() => loaded = true);
-        RunUntil(() => loaded);
+        ProgressionTests.RunUntil(() => loaded);
         Click(context, GuiScreens.GalaxyCash);
 
         View<GalaxyCashView>(context).GetComponentInChildren<UIPopupList>(true).value = "EUR";
         View<UICurrencyBundleSelectionButton>(context).OnClick();
-        RunUntil(() => UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>() != null);
+        ProgressionTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>() != null);
         PhotonServerHost.Register(qc.ApplicationName, new WebServicesServer());
         SessionState2.GalaxyCash = null;
         WebServer.BalanceTable.Remove(StringResolver.ResolveString(85323605));
@@ -418,7 +401,7 @@ public class ShopTests
         request.Inject(session);
         request.SetAnswer(new ServiceAnswer<alg>(result => answered = true, behaviour => answered = true));
         request.Execute();
-        RunFrames(60);
+        EngineHost.RunFrames(60);
 
         Assert.False(answered);
         Assert.False(SteamManager.Instance().IsReady());
@@ -438,11 +421,11 @@ public class ShopTests
         PurchaseManager shop = container.Build<PurchaseManager>();
 
         shop.tca();
-        RunUntil(() => !list.showMoreButton.activeSelf);
+        ProgressionTests.RunUntil(() => !list.showMoreButton.activeSelf);
 
         Assert.False(list.earningButton.isEnabled);
         list.Listen(ButtonType.ClaimCommunityShopEarnings);
-        RunUntil(() => list.collectedEarningsPopup.activeSelf);
+        ProgressionTests.RunUntil(() => list.collectedEarningsPopup.activeSelf);
         Assert.Equal("0", list.collectedEarningsLabels[0].text);
     }
 
@@ -463,23 +446,23 @@ public class ShopTests
         bool loaded = false;
         rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
         rentals.__na0575947d57f22235e403bd9();
-        RunUntil(() => loaded);
+        ProgressionTests.RunUntil(() => loaded);
         RobotRecord robot = new RobotRecord(77u, "Crab", "maker", "crab.png", 400u, 3.0, 4.0, 0u, (RobotClass)0, 5u, DateTime.UtcNow, false, true, "maker", DateTime.UtcNow, 0u, 0u, 0u);
         robot.ResolveParent(rentals.__n099967b691801096d72e1857());
 
         transactions.BeginTransaction(new RobotShopTransaction(RobotShopTransactionType.Rent, robot, default(DateTime)));
-        RunUntil(() => dialogs.rentTransactionDialog.gameObject.activeSelf);
+        ProgressionTests.RunUntil(() => dialogs.rentTransactionDialog.gameObject.activeSelf);
         Assert.Equal("20", dialogs.rentTransactionDialog.priceLabel.text);
         dialogs.Listen(ButtonType.Confirm);
-        RunUntil(() => user.Table<uint, long>("rentals").ContainsKey(77u));
+        ProgressionTests.RunUntil(() => user.Table<uint, long>("rentals").ContainsKey(77u));
 
         DateTime rentedUntil = default(DateTime);
-        RunUntil(() => rentals.__n64bfde2b7febc403dca87d32(77u, out rentedUntil));
+        ProgressionTests.RunUntil(() => rentals.__n64bfde2b7febc403dca87d32(77u, out rentedUntil));
 
         transactions.BeginTransaction(new RobotShopTransaction(RobotShopTransactionType.DeleteRental, robot, rentedUntil));
-        RunUntil(() => dialogs.deleteRentalDialog.gameObject.activeSelf);
+        ProgressionTests.RunUntil(() => dialogs.deleteRentalDialog.gameObject.activeSelf);
         dialogs.Listen(ButtonType.Confirm);
-        RunUntil(() => !user.Table<uint, long>("rentals").ContainsKey(77u));
+        ProgressionTests.RunUntil(() => !user.Table<uint, long>("rentals").ContainsKey(77u));
     }
 
     /* J16 rule: a rental dearer than the player's RP shows the not-enough-RP dialog and sends
@@ -498,12 +481,12 @@ public class ShopTests
         bool loaded = false;
         rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
         rentals.__na0575947d57f22235e403bd9();
-        RunUntil(() => loaded);
+        ProgressionTests.RunUntil(() => loaded);
         RobotRecord robot = new RobotRecord(78u, "Bee", "maker", "bee.png", 400u, 3.0, 4.0, 0u, (RobotClass)0, 5u, DateTime.UtcNow, false, true, "maker", DateTime.UtcNow, 0u, 0u, 0u);
         robot.ResolveParent(rentals.__n099967b691801096d72e1857());
 
         transactions.BeginTransaction(new RobotShopTransaction(RobotShopTransactionType.Rent, robot, default(DateTime)));
-        RunUntil(() => dialogs.notEnoughRPDialog.gameObject.activeSelf);
+        ProgressionTests.RunUntil(() => dialogs.notEnoughRPDialog.gameObject.activeSelf);
 
         Assert.False(dialogs.rentTransactionDialog.gameObject.activeSelf);
         Assert.Empty(user.Table<uint, long>("rentals"));
@@ -525,7 +508,7 @@ public class ShopTests
         IUnlockedItemsData unlocked = container.Build<IUnlockedItemsData>();
         bool loaded = false;
         unlocked.Refresh(() => loaded = true);
-        RunUntil(() => loaded);
+        ProgressionTests.RunUntil(() => loaded);
         uint[] unlockedNow = null;
         unlocked.OnNodesUnlocked += nodes => unlockedNow = nodes;
 
@@ -561,14 +544,14 @@ public class ShopTests
         RobotShopView view = View<RobotShopView>(context);
 
         Assert.Equal(ScreenResult.Shown, shop.Enter());
-        RunUntil(() => view.robotDescriptionA.text == "fast");
+        ProgressionTests.RunUntil(() => view.robotDescriptionA.text == "fast");
         Assert.Equal("300", view.buyRobotCostLabel.text);
 
         view.Listen(ButtonType.BeginBuyRobot);
-        RunUntil(() => view.confirmDialog.gameObject.activeSelf);
+        ProgressionTests.RunUntil(() => view.confirmDialog.gameObject.activeSelf);
         Assert.Equal("300", view.robotCostLabel.text);
         view.Listen(ButtonType.Confirm);
-        RunUntil(() => user.List<PlayerIOClient.Message>("transactions").Count == 1);
+        ProgressionTests.RunUntil(() => user.List<PlayerIOClient.Message>("transactions").Count == 1);
         Assert.Equal(5u, user.List<PlayerIOClient.Message>("transactions")[0].GetUInt(0));
     }
 
@@ -584,10 +567,10 @@ public class ShopTests
         RobotShopController shop = container.Build<RobotShopController>();
         RobotShopView view = View<RobotShopView>(context);
         shop.Enter();
-        RunUntil(() => view.robotDescriptionA.text == "fast");
+        ProgressionTests.RunUntil(() => view.robotDescriptionA.text == "fast");
 
         view.Listen(ButtonType.BeginBuyRobot);
-        RunUntil(() => view.notEnoughMoneyDialog.gameObject.activeSelf);
+        ProgressionTests.RunUntil(() => view.notEnoughMoneyDialog.gameObject.activeSelf);
 
         Assert.False(view.confirmDialog.gameObject.activeSelf);
         Assert.Empty(user.List<PlayerIOClient.Message>("transactions"));
@@ -608,16 +591,16 @@ public class ShopTests
         RobotShopScreen screen = container.Build<RobotShopScreen>();
 
         screen.Open();
-        RunUntil(() => list.GetComponentsInChildren<RobotShopCommunityItemView>().Length == 1);
+        ProgressionTests.RunUntil(() => list.GetComponentsInChildren<RobotShopCommunityItemView>().Length == 1);
         list.Listen(new RobotShopItemBroadcaster.Notification(RobotShopItemBroadcaster.MessageType.Preview, 0u));
-        RunUntil(() => modelView.nameLabel.text == "Wasp");
+        ProgressionTests.RunUntil(() => modelView.nameLabel.text == "Wasp");
         Assert.True(modelView.rentButton.activeSelf);
 
         modelView.Listen(ButtonType.StartReportAbuse);
         Assert.True(modelView.reportAbusePanel.activeSelf);
         modelView.reportReasonInput.value = "copied";
         modelView.Listen(ButtonType.ConfirmReportAbuse);
-        RunUntil(() => user.List<PlayerIOClient.Message>("reports").Count == 1);
+        ProgressionTests.RunUntil(() => user.List<PlayerIOClient.Message>("reports").Count == 1);
 
         Assert.Equal(9u, user.List<PlayerIOClient.Message>("reports")[0].GetUInt(0));
         Assert.Equal("copied", user.List<PlayerIOClient.Message>("reports")[0].GetString(1));
@@ -637,14 +620,14 @@ public class ShopTests
         RobotSubmissionView submission = View<RobotSubmissionView>(context);
 
         trigger.OnClick();
-        RunUntil(() => submission.gameObject.activeSelf);
+        ProgressionTests.RunUntil(() => submission.gameObject.activeSelf);
         Assert.Equal("50", submission.costLabel.text);
         Assert.True(submission.confirmButton.isEnabled);
 
         submission.nameInput.value = "Crab";
         submission.descriptionInput.value = "sideways";
         submission.Listen(ButtonType.Confirm);
-        RunUntil(() => user.List<PlayerIOClient.Message>("uploads").Count == 1);
+        ProgressionTests.RunUntil(() => user.List<PlayerIOClient.Message>("uploads").Count == 1);
 
         Assert.Equal("Crab", user.List<PlayerIOClient.Message>("uploads")[0].GetString(1));
         Assert.Equal("sideways", user.List<PlayerIOClient.Message>("uploads")[0].GetString(2));
@@ -663,7 +646,7 @@ public class ShopTests
         bool loaded = false;
         rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
         rentals.__na0575947d57f22235e403bd9();
-        RunUntil(() => loaded);
+        ProgressionTests.RunUntil(() => loaded);
         GarageController2 garage = container.Build<GarageController2>();
         garage.SelectSlot(0u, false);
         RateYourRobotController rating = container.Build<RateYourRobotController>();
@@ -674,13 +657,13 @@ public class ShopTests
         popup.styleScore.value = 0.8f;
         popup.combatScore.value = 0.6f;
         popup.Listen(ButtonType.Confirm);
-        RunUntil(() => user.List<PlayerIOClient.Message>("ratings").Count == 1);
+        ProgressionTests.RunUntil(() => user.List<PlayerIOClient.Message>("ratings").Count == 1);
 
         PlayerIOClient.Message saved = user.List<PlayerIOClient.Message>("ratings")[0];
         Assert.Equal(77u, saved.GetUInt(0));
         Assert.Equal(4u, saved.GetUInt(1));
         Assert.Equal(3u, saved.GetUInt(2));
-        RunUntil(() => rentals.__na9903f598917b89df305f062(0u).abkf());
+        ProgressionTests.RunUntil(() => rentals.__na9903f598917b89df305f062(0u).abkf());
         Assert.False(rating.IsPopupVisible());
     }
 }

@@ -59,14 +59,6 @@ public class SocialTests
         Assert.True(done());
     }
 
-    static void RunFrames(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            EngineHost.Frame();
-        }
-    }
-
     /* The mothership scene loaded as the login loads it, run until its boot sequence has ended,
        the chat in the mothership room and the platoon session loaded; its social views. */
     sealed class Scene
@@ -315,7 +307,7 @@ public class SocialTests
 
         scene.Type("/w nobody hello");
         scene.Type("/dance");
-        RunFrames(5);
+        EngineHost.RunFrames(5);
         Assert.Contains("/dance", scene.Line(0));
         Assert.Contains("nobody", scene.Line(1));
         Assert.Equal(1, buddy.Received.Count);
@@ -332,13 +324,13 @@ public class SocialTests
         scene.Type("two");
         scene.Type("three");
         scene.Type("four");
-        RunFrames(5);
+        EngineHost.RunFrames(5);
 
         Assert.Equal(3, other.Received.Count);
         Assert.Equal(scene.Chat.chatInputText, StripTags(scene.Line(0)));
         Assert.Equal(string.Empty, scene.Chat.editText.value);
 
-        RunFrames(60 * 11);
+        EngineHost.RunFrames(60 * 11);
         scene.Type("five");
         RunUntil(() => other.Received.Count == 4);
     }
@@ -370,7 +362,7 @@ public class SocialTests
         ChatPeer other = new ChatPeer("other", MothershipRoom());
 
         scene.Type(string.Empty);
-        RunFrames(5);
+        EngineHost.RunFrames(5);
 
         Assert.Empty(other.Received);
         Assert.Equal(string.Empty, scene.Line(0));
@@ -457,7 +449,7 @@ public class SocialTests
 
         scene.Friend("AddButton", "ann" + StringResolver.ResolveString(85325951));
         Assert.Equal(Reason(ServerErrorCode.INVALID_USERNAME), scene.Friends.messageLabel.text);
-        RunFrames(10);
+        EngineHost.RunFrames(10);
         Assert.Empty(PlatoonSession.knr);
     }
 
@@ -559,7 +551,7 @@ public class SocialTests
         Scene scene = new Scene();
 
         scene.InPlatoon("InviteButton", Player);
-        RunFrames(5);
+        EngineHost.RunFrames(5);
         Assert.Equal(Reason(ServerErrorCode.USER_IS_SELF), scene.Platoon.messageLabel.text);
 
         scene.InPlatoon("InviteButton", StringResolver.ResolveString(85325951));
@@ -568,7 +560,7 @@ public class SocialTests
         Invite(scene, "jo");
         Invite(scene, "kim");
         scene.InPlatoon("InviteButton", "lee");
-        RunFrames(5);
+        EngineHost.RunFrames(5);
         Assert.Equal(Reason(ServerErrorCode.PLATOON_IS_FULL), scene.Platoon.messageLabel.text);
         Assert.DoesNotContain("lee", scene.Platoon.membersLabel.text);
     }
