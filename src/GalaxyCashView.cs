@@ -20,6 +20,15 @@ internal sealed class GalaxyCashView : MonoBehaviour, IChainListener
     [Inject]
     internal IServiceRequestFactory RequestFactory { private get; set; }
 
+    [Inject]
+    internal InventoryScreen Screen { private get; set; }
+
+    void Start()
+    {
+        Screen.View = gameObject;
+        gameObject.SetActive(false);
+    }
+
     public void Listen(object message)
     {
         if (message is RealMoneyCurrency)

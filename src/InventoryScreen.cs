@@ -1,13 +1,13 @@
 /*
- * The Galaxy Cash screen, where the player buys GC with real money: opening it tells the
- * listeners (the top bar lights its button).
+ * The Galaxy Cash screen, where the player buys GC with real money: it shows the view that
+ * registered itself, and opening it tells the listeners (the top bar lights its button).
  */
 using System;
 using System.Runtime.CompilerServices;
 
 internal sealed class InventoryScreen : ComponentBase3, IShowGalaxyCashButton
 {
-    bool _isOpen;
+    internal UnityEngine.GameObject View;
     Action _onShow = delegate { };
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -33,19 +33,19 @@ internal sealed class InventoryScreen : ComponentBase3, IShowGalaxyCashButton
 
     public ScreenResult Open()
     {
-        _isOpen = true;
+        View.SetActive(true);
         _onShow();
         return ScreenResult.Shown;
     }
 
     public bool Close()
     {
-        _isOpen = false;
+        View.SetActive(false);
         return true;
     }
 
     public bool IsOpen()
     {
-        return _isOpen;
+        return View != null && View.activeSelf;
     }
 }

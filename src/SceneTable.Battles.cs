@@ -43,20 +43,23 @@ public static partial class SceneTable
        chat (as in the mothership), the minimap, the spawn points of both teams, the victory
        animation that the end of a won battle builds by name (registered through the LoadingScreenSelector), and
        SimulationContextMultiplayer added last on the root, so that it is handed every component
-       under it. The Pit's context runs no minimap, so its battle has none. */
+       under it. The Pit's context runs no minimap, so its battle has none, and
+       its countdown is the Pit's own, with the animations it plays as it falls. */
     static void BuildMultiplayerBattle()
     {
-        BuildMultiplayerBattle(true);
+        BuildMultiplayerBattle(false);
     }
 
-    static void BuildMultiplayerBattle(bool withMinimap)
+    static void BuildMultiplayerBattle(bool pit)
     {
         GameObject lobby = new GameObject("Lobby");
         lobby.AddComponent<LobbyPlayerListView>();
         lobby.AddComponent<LobbyProgressBar>().bar = Child(lobby, "ProgressBar").AddComponent<UISprite>();
         GameObject countdown = new GameObject(StringResolver.ResolveString(85246103));
         countdown.SetActive(false);
-        countdown.AddComponent<LobbyGameStartView>().time = Child(countdown, "StartTime").AddComponent<UILabel>();
+        LobbyGameStartView start = pit ? countdown.AddComponent<Simulation.LobbyGameStartViewPit>() : countdown.AddComponent<LobbyGameStartView>();
+        start.time = Child(countdown, "StartTime").AddComponent<UILabel>();
+        countdown.AddComponent<Animation>();
 
         GameObject root = new GameObject("SimulationContext");
         InputManager(root);
@@ -68,7 +71,7 @@ public static partial class SceneTable
 
         BuildBattleHud(root);
         HudChat(root);
-        if (withMinimap)
+        if (!pit)
         {
             Minimap(root);
         }
@@ -87,7 +90,7 @@ public static partial class SceneTable
        resource and time labels; no fusion towers on the map) under its context, as for the Pit. */
     static void BuildNormalBattle()
     {
-        BuildMultiplayerBattle(true);
+        BuildMultiplayerBattle(false);
         GameObject panel = Child(GameObject.Find("SimulationContext"), "BattleStats");
         Simulation.NormalModeBattleStatsView stats = panel.AddComponent<Simulation.NormalModeBattleStatsView>();
         stats.TowerHexagons = new UISprite[0];
@@ -100,7 +103,7 @@ public static partial class SceneTable
        objects wake once it is built, so the context is still handed it). */
     static void BuildPitBattle()
     {
-        BuildMultiplayerBattle(false);
+        BuildMultiplayerBattle(true);
         GameObject hud = Child(GameObject.Find("SimulationContext"), "PitHud");
         Widgets(hud.AddComponent<Simulation.Pit.PitModeHudView>());
     }

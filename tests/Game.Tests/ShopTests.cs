@@ -370,6 +370,7 @@ public class ShopTests
         wallet.RefreshBalance(() => loaded = true);
         ProgressionTests.RunUntil(() => loaded);
         Click(context, GuiScreens.GalaxyCash);
+        Assert.True(View<GalaxyCashView>(context).gameObject.activeSelf);
 
         View<GalaxyCashView>(context).GetComponentInChildren<UIPopupList>(true).value = "EUR";
         View<UICurrencyBundleSelectionButton>(context).OnClick();
