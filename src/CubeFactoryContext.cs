@@ -5,7 +5,8 @@
  * cubes in the connection graph, hang that graph from the pilot seat and put the cubes' boxes in
  * a bounding-volume tree for their colliders. The cube objects are copied through the context's
  * object factory, so that their scripts are injected. Each cube gets its type's data from the
- * catalog and its power from the cube rules.
+ * catalog and its power from the cube rules, and a weapon cube its type's cooldown from the
+ * server's cube list.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -78,6 +79,12 @@ internal sealed class CubeFactoryContext
             cubeObject.transform.position = VoxelMath.ToWorldPosition(cube.gridLocation, targetType);
             cubeObject.transform.rotation = CubeInfo.GetRotation(cube.rotationIndex);
             cubeObject.SetActive(true);
+            BaseWeapon weapon = cubeObject.GetComponent<BaseWeapon>();
+            WeaponStats2 stats;
+            if (weapon != null && SessionState2.CachedCubeList != null && SessionState2.CachedCubeList.TryGetValue(type, out stats))
+            {
+                weapon.WeaponStats.Cooldown = stats.GetCooldownMs() / 1000f;
+            }
             CubeData data = AddCube(cube, cubeObject, grid);
             built.Add(data);
             isFiring |= rules.IsWeapon(type);

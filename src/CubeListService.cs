@@ -103,7 +103,7 @@ internal sealed class CubeListService : BaseService, IAnswerOnComplete<Dictionar
             uint           cpu             = message.GetUInt(index++);
 
             cubes.Add((CubeTypeID) cubeId, new WeaponStats2(damage, range, spread, fireRate, ammoCount, projectileCount, category, cost,
-                isAutomatic, canCharge, isSplash, isHoming, isHitscan, cooldown, minAccuracy, maxAccuracy, recoil, isProtected, isHealing, cpu, null, null));
+                isAutomatic, canCharge, isSplash, isHoming, isHitscan, cpu, minAccuracy, maxAccuracy, recoil, isProtected, isHealing, cooldown, null, null));
         }
 
         SessionState2.CachedCubeList = cubes;

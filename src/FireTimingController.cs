@@ -387,7 +387,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         }
     }
     public override bool __n3a5fcba65e2bf83a7a32b682(WeaponController weapon) {
-        return true;
+        return Time.time - weapon.GetLastFireTime() >= weapon.weaponStats.Cooldown;
     }
     public RailGunWeapon GetFiringShot() {
         if (firingQueue != null) {

@@ -1,6 +1,7 @@
 /*
  * Serializable per-weapon stats: level, damage and the ratios in which it is passed on, projectile
- * force, speed and range, shoot-through, recoil, and aim speed.
+ * force, speed and range, shoot-through, recoil, aim speed, and the cooldown between shots in
+ * seconds (its cube type's, from the server's cube list).
  */
 using System;
 using UnityEngine;
@@ -19,4 +20,5 @@ public sealed class WeaponInfo
    public bool ShootThrough;
    public float RecoilForce;
    public float AimSpeed = 360;
+   public float Cooldown;
 }

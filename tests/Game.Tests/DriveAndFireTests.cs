@@ -1,9 +1,11 @@
 /*
  * Driving (J32) and firing (J33) the robot a battle spawns from the player's saved cubes: in the
  * test mode the drive input turns the robot's wheels; in a multiplayer battle its laser cannon
- * fires and the shot goes to the game server.
+ * fires, held fire only once per the cannon's cooldown, and the shot goes to the game server, as
+ * does the local input once the lobby has closed.
  */
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using GameServers;
 using Svelto.IoC;
@@ -26,13 +28,18 @@ public class DriveAndFireTests : IDisposable
         return cube;
     }
 
-    /* The player's saved robot (a pilot seat, a chassis cube with a wheel beside it and a laser
-       cannon in front) put in the match, the battle loaded as AppFlags does and run until the
-       robot is in play and placed; the robot's body. */
-    static Rigidbody BattleWithRobot<TRoot>(GameModeType mode, string scene) where TRoot : MainSimulation, new()
+    /* The cube list loaded from the server as after login, the player's saved robot (a pilot
+       seat, a chassis cube with a wheel beside it and a laser cannon in front) put in the match,
+       the battle loaded as AppFlags does and run until the robot is in play and placed; the
+       robot's body and the battle's container. */
+    static Rigidbody BattleWithRobot<TRoot>(GameModeType mode, string scene, out IContainer container) where TRoot : MainSimulation, new()
     {
         ProgressionTests.Start();
         GameServer.Reset();
+        SessionState2.CachedCubeList = null;
+        CubeTypeRequest cubeList = new ServiceRequestFactory2().Create<CubeTypeRequest>();
+        cubeList.Execute();
+        ProgressionTests.RunUntil(() => cubeList.isDone);
         MachineModel model = new MachineModel();
         model.GetCubes().Add(Cube(2295832801u, 1, 1));
         model.GetCubes().Add(Cube(CubeTypeID.StandardCubeID, 1, 2));
@@ -49,7 +56,7 @@ public class DriveAndFireTests : IDisposable
         EngineHost.Frame();
         UnityContext<TRoot> context = UnityEngine.Object.FindObjectOfType<UnityContext<TRoot>>();
         object root = typeof(UnityContext<TRoot>).GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
-        IContainer container = ((MainSimulation)root).container;
+        container = ((MainSimulation)root).container;
 
         int playerId = 0;
         if (mode != GameModeType.TestMode)
@@ -71,7 +78,7 @@ public class DriveAndFireTests : IDisposable
     [Fact]
     public void TheDriveInputTurnsTheRobotsWheels()
     {
-        Rigidbody body = BattleWithRobot<MainSimulationTestMode>(GameModeType.TestMode, SceneTable.TestModeScene);
+        Rigidbody body = BattleWithRobot<MainSimulationTestMode>(GameModeType.TestMode, SceneTable.TestModeScene, out _);
         MachineInputWrapper controls = body.GetComponent<MachineInputWrapper>();
         CubeWheel wheel = body.GetComponentInChildren<CubeWheel>();
         WheelCollider collider = body.GetComponentInChildren<WheelCollider>();
@@ -99,7 +106,7 @@ public class DriveAndFireTests : IDisposable
     [Fact]
     public void FiringTheLaserCannonShootsAndTellsTheGameServer()
     {
-        Rigidbody body = BattleWithRobot<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        Rigidbody body = BattleWithRobot<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString(), out _);
         InstantProjectileWeapon laser = body.GetComponentInChildren<InstantProjectileWeapon>();
         WeaponController weapon = laser.GetWeapon();
         Assert.Null(laser.GetComponentInChildren<ParticleSystem>());
@@ -114,5 +121,48 @@ public class DriveAndFireTests : IDisposable
         Assert.NotNull(muzzleFlash);
         Assert.True(muzzleFlash.gameObject.activeInHierarchy);
         Assert.Contains(NetworkEvents.NetworkEvent.FireMiss, GameServer.Received);
+    }
+
+    /* Fire held (the press queued again every frame): the laser cannon shoots at once, then
+       again each time the cooldown the server's cube list gives it has passed, not every frame. */
+    [Fact]
+    public void HeldFireShootsOncePerTheLaserCannonsCooldown()
+    {
+        Rigidbody body = BattleWithRobot<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString(), out _);
+        WeaponController weapon = body.GetComponentInChildren<InstantProjectileWeapon>().GetWeapon();
+        float cooldown = (uint)GameDataServices.CubeList[0][14] / 1000f;
+        List<float> shots = new List<float>();
+        for (int frame = 0; frame < 40; frame++)
+        {
+            int sent = GameServer.Received.Count;
+            weapon.firePending = true;
+            EngineHost.Frame();
+            if (GameServer.Received.GetRange(sent, GameServer.Received.Count - sent).Contains(NetworkEvents.NetworkEvent.FireMiss))
+            {
+                shots.Add(Time.time);
+            }
+        }
+
+        Assert.Equal(3, shots.Count);
+        Assert.InRange(shots[1] - shots[0], cooldown, cooldown + Time.deltaTime);
+        Assert.InRange(shots[2] - shots[1], cooldown, cooldown + Time.deltaTime);
+    }
+
+    /* The input engine hands the local player's input to the network input sender every frame,
+       which sends it to the game server when it changed (the robot starts with its headlight on),
+       but only once the lobby's countdown has closed. */
+    [Fact]
+    public void TheLocalInputGoesToTheGameServerOnceTheLobbyHasClosed()
+    {
+        IContainer container;
+        BattleWithRobot<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString(), out container);
+        LobbyStartTimer lobby = container.Build<LobbyStartTimer>();
+        Assert.False(lobby.IsClosed());
+        Assert.DoesNotContain(NetworkEvents.NetworkEvent.OnPlayerInputChanged, GameServer.Received);
+
+        ProgressionTests.RunUntil(lobby.IsClosed);
+        EngineHost.Frame();
+
+        Assert.Contains(NetworkEvents.NetworkEvent.OnPlayerInputChanged, GameServer.Received);
     }
 }

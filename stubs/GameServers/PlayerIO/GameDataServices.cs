@@ -1,6 +1,7 @@
 /* Stand-in of the services that hand out the game's tables (cube stats, item lists, tiers, level
    table, overclocker levels, requirements, ...). The server holds no game data of its own, so
    each table answers empty: a zero count, or zeros where the caller reads single values. The
+   cube list answers what CubeList holds: by default the starter laser cannon's stats. The
    level table and the tier table answer what LevelTable and TierTable hold: by default the
    plainest configuration, one level and one tier; the overclocker levels what OverclockerLevels
    holds, none by default. */
@@ -10,6 +11,15 @@ namespace GameServers
 {
     internal static class GameDataServices
     {
+        /* The cube list: for each weapon cube type its id, damage, range, fire rate, ammo, whether
+           automatic, projectile count, spread, whether it charges, splashes, homes and hits at
+           once, weapon category, cost, cooldown (ms), lowest and highest accuracy, recoil, whether
+           protected and healing, and CPU. By default the laser cannon, with a cooldown of 250 ms. */
+        public static readonly List<object[]> CubeList = new List<object[]>
+        {
+            new object[] { 2295832803u, 0f, 0u, 0f, 0, false, 1, 0f, false, false, false, true, 1u, 0u, 250u, 0f, 0f, 0f, false, false, 5u }
+        };
+
         /* The level table: for each level from 0, the points it starts at and the CPU it gives. */
         public static readonly List<uint[]> LevelTable = new List<uint[]> { new uint[] { 0u, 1000u } };
 
@@ -26,7 +36,6 @@ namespace GameServers
             // tables read as a count followed by that many entries
             int[] emptyTables =
             {
-                85249545, // cube list
                 85248591, // special items
                 85249814, // online player counts
             };
@@ -35,6 +44,17 @@ namespace GameServers
                 MessageRouter.Add(emptyTables[i], call => new object[] { 0 });
             }
 
+            // cube list: the count, then each cube type's values
+            MessageRouter.Add(85249545, call =>
+            {
+                List<object> values = new List<object>();
+                values.Add(CubeList.Count);
+                foreach (object[] cube in CubeList)
+                {
+                    values.AddRange(cube);
+                }
+                return values.ToArray();
+            });
             // level table: the count, then each level's starting points and CPU
             MessageRouter.Add(85248431, call =>
             {
