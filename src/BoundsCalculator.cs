@@ -23,7 +23,7 @@ internal sealed class BoundsCalculator
         }
 
         Vector3 bboxSize = VoxelMath.ToWorldPosition(Max, t) - VoxelMath.ToWorldPosition(Min, t);
-        ucMassCenter = VoxelMath.ToWorldPosition(Min, t) + VoxelMath.ToWorldPosition(Max, t) * 0.5f;
+        ucMassCenter = (VoxelMath.ToWorldPosition(Min, t) + VoxelMath.ToWorldPosition(Max, t)) * 0.5f;
         footprint = Mathf.Max(bboxSize.x, bboxSize.z);
         height = bboxSize.y;
     }

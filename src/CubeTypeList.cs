@@ -5,9 +5,11 @@
  * name, with the scripts every garage cube carries (its colour updater and collision check) and
  * the mesh that a battle's chunk combiner merges (and, but for chassis cubes, the darkener that
  * shows a battle's damage). Its battle version (simulationCube, kept switched off like a prefab)
- * carries the colour updater, mesh and darkener too, and the battle scripts: a driving cube's carries a motorized, steering wheel, the radar
- * its enemy radar, the pilot seat the alignment rectifier that rights the robot, the radar jammer its jammer and the laser cannon its instant-hit weapon with
- * placeholder effects.
+ * carries the colour updater, mesh and darkener too, and the battle scripts: the wheel's carries a motorized, steering wheel, the tank track
+ * its track on a wheel collider, the hover blade, thruster and aerofoil (with a placeholder flap)
+ * theirs, the ski its ski on a wheel collider, the radar
+ * its enemy radar, the pilot seat the alignment rectifier that rights the robot and the robot's headlight, the radar jammer its jammer and the laser cannon its instant-hit weapon with
+ * placeholder effects and a turret (a child, which turns to the aim within the cube's frame).
  */
 using UnityEngine;
 
@@ -24,6 +26,13 @@ internal static class CubeTypeList
             Entry(2295832804, "PlasmaLauncher", "PlasmaLauncher", CubeCategory.Hardware, WeaponCategory.PlasmaCannon, 6, 120, false),
             Entry(2295832805, "Radar", "Radar", CubeCategory.Special, WeaponCategory.NotAWeapon, 2, 100, false),
             Entry(2295832806, "RadarJammer", "RadarJammer", CubeCategory.Special, WeaponCategory.NotAWeapon, 2, 100, false),
+            Entry(2295832830, "RailGun", "RailGun", CubeCategory.Hardware, WeaponCategory.RailGun, 6, 120, false),
+            Entry(2295832831, "NanoBeam", "NanoBeam", CubeCategory.Hardware, WeaponCategory.NanoBeam, 5, 120, false),
+            Entry(2295832810, "TankTrack", "TankTrack", CubeCategory.Driving, WeaponCategory.NotAWeapon, 4, 200, false),
+            Entry(2295832811, "HoverBlade", "HoverBlade", CubeCategory.Driving, WeaponCategory.NotAWeapon, 3, 100, false),
+            Entry(2295832812, "Thruster", "Thruster", CubeCategory.Driving, WeaponCategory.NotAWeapon, 3, 100, false),
+            Entry(2295832813, "Aerofoil", "Aerofoil", CubeCategory.Driving, WeaponCategory.NotAWeapon, 3, 100, false),
+            Entry(2295832814, "Ski", "Ski", CubeCategory.Driving, WeaponCategory.NotAWeapon, 3, 150, false),
         };
     }
 
@@ -64,13 +73,57 @@ internal static class CubeTypeList
                 type.prefab.AddComponent<MachinePartDarkener>();
                 battle.AddComponent<MachinePartDarkener>();
             }
-            if (category == CubeCategory.Driving)
+            if (name == "Wheel")
             {
                 battle.AddComponent<WheelCollider>();
                 battle.AddComponent<WheelGraphics>();
                 CubeWheel wheel = battle.AddComponent<CubeWheel>();
                 wheel.motorized = true;
                 wheel.steerable = true;
+            }
+            if (name == "TankTrack")
+            {
+                CubeTankTrack track = battle.AddComponent<CubeTankTrack>();
+                track.centerCollider = battle.AddComponent<WheelCollider>();
+                track.otherColliders = new WheelCollider[0];
+                track.friction = new WheelFriction();
+                battle.AddComponent<TankTrackGraphics>();
+            }
+            if (name == "HoverBlade")
+            {
+                battle.AddComponent<CubeHoverBlade>().thrustTransform = battle.transform;
+            }
+            if (name == "Thruster")
+            {
+                CubeJet jet = battle.AddComponent<CubeJet>();
+                jet.ForceMagnitude = 50f;
+                jet.MaxVelocity = 20f;
+                jet.diminishingReturns = new DiminishingReturnsScalar();
+                jet.jetParticleSystems = new ParticleSystem[0];
+            }
+            if (name == "Aerofoil")
+            {
+                CubeAerofoil aerofoil = battle.AddComponent<CubeAerofoil>();
+                aerofoil.AerofoilTransform = battle.transform;
+                aerofoil.flap = new GameObject(name + "Flap").transform;
+                aerofoil.flap.parent = battle.transform;
+                aerofoil.flapForceScalar = 1f;
+                aerofoil.lateralForceScalar = 1f;
+                aerofoil.liftAccel = 20f;
+                aerofoil.maxLiftVelocity = 10f;
+                aerofoil.optimumVelocity = 20f;
+                aerofoil.bankingForce = 1f;
+                aerofoil.angularDragMax = 1f;
+                aerofoil.maxCarryingMass = 100f;
+                aerofoil.flapSpeed = 3f;
+                aerofoil.verticalDiminishingReturns = new DiminishingReturnsScalar();
+                aerofoil.horizontalDiminishingReturns = new DiminishingReturnsScalar();
+            }
+            if (name == "Ski")
+            {
+                battle.AddComponent<WheelCollider>();
+                battle.AddComponent<Simulation.SkiGraphics>();
+                battle.AddComponent<Simulation.CubeSki>();
             }
             if (pilotSeat)
             {
@@ -81,6 +134,7 @@ internal static class CubeTypeList
                 rectifier.accel = 10f;
                 rectifier.torqueNoWings = 20f;
                 rectifier.torqueWithWings = 10f;
+                battle.AddComponent<Simulation.HeadLightSwitch>().light = battle.AddComponent<Light>();
             }
             if (name == "Radar")
             {
@@ -102,8 +156,9 @@ internal static class CubeTypeList
                 laser.Effects = new WeaponEffects();
                 laser.Effects.MuzzleFlashLocation = battle.transform;
                 laser.Effects.MuzzleFlashPrefab = Effect(name + "MuzzleFlash");
-                laser.HorizontalTransform = battle.transform;
-                laser.VerticalTransform = battle.transform;
+                laser.HorizontalTransform = new GameObject(name + "Turret").transform;
+                laser.HorizontalTransform.parent = battle.transform;
+                laser.VerticalTransform = laser.HorizontalTransform;
                 laser.hitEffects.projectilePrefab = Resources.Load<InstantProjectile>(name + "Projectile").gameObject;
                 laser.hitEffects.projectilePrefab.AddComponent<MeshRenderer>();
                 laser.hitEffects.successfulImpactPrefab = Effect(name + "Hit");
@@ -121,6 +176,51 @@ internal static class CubeTypeList
                 laser.hitEffects.fusionShieldHitPrefab_E = Effect(name + "FusionShieldHit_E");
                 laser._SuccessfulImpactShieldsPrefab_E = Effect(name + "ShieldHit_E");
             }
+            if (weapon == WeaponCategory.PlasmaCannon)
+            {
+                PlasmaCannon plasma = Weapon<PlasmaCannon>(battle, name, Effect(name + "Projectile"), Effect(name + "Projectile_E"));
+                plasma.HitSelfPrefab = Effect(name + "SelfHit");
+                plasma.SecondaryImpactPrefab = Effect(name + "Blast");
+                plasma.SecondaryImpactPrefab_E = Effect(name + "Blast_E");
+                plasma.SecondaryImpactElectroplatePrefab = Effect(name + "ElectroplateBlast");
+                plasma.SecondaryImpactElectroplatePrefab_E = Effect(name + "ElectroplateBlast_E");
+                plasma.explosionRadius = 3f;
+                plasma.maxTime = 3f;
+            }
+            if (weapon == WeaponCategory.RailGun)
+            {
+                RailGun rail = Weapon<RailGun>(battle, name, Shot(name + "Projectile"), Shot(name + "Projectile_E"));
+                rail.SuccessfulImpactElectroplatePrefab = Effect(name + "ElectroplateHit");
+                rail.SuccessfulImpactElectroplatePrefab_E = Effect(name + "ElectroplateHit_E");
+                rail.ImpactSelfPrefab = Effect(name + "SelfImpact");
+                rail.chargingPrefab = Effect(name + "Charging");
+                rail.chargedPrefab = Effect(name + "Charged");
+                battle.AddComponent<RailGunAudioSettings>();
+                // the rail guns' fire timing: how long each gun in turn charges, recharges after a shot, and the delay between shots
+                FireTimingController.SetChargeTimes(new float[] { 1f, 0.5f, 0.5f, 0.5f });
+                FireTimingController.SetRechargeTimes(new float[] { 1f, 1f, 1f, 1f });
+                FireTimingController.SetFireDelay(0.25f);
+            }
+            if (weapon == WeaponCategory.NanoBeam)
+            {
+                Simulation.NanoBeam beam = Weapon<Simulation.NanoBeam>(battle, name, Effect(name + "Projectile"), Effect(name + "Projectile_E"));
+                beam.beamStats = new BeamStats();
+                beam.beamStats.damagePerSecond = 50;
+                beam.beamStats.healPerSecond = 50;
+                beam.beamEffects = new BeamEffects();
+                beam.beamEffects.BeamPrefab = Beam(name + "Beam");
+                beam.beamEffects.BeamPrefab_E = Beam(name + "Beam_E");
+                beam.beamEffects.SuccessfulImpactPrefab = Effect(name + "Hit");
+                beam.beamEffects.SuccessfulImpactPrefab_E = Effect(name + "Hit_E");
+                beam.beamEffects.SuccessfulHealPrefab = Effect(name + "Heal");
+                beam.beamEffects.SuccessfulHealPrefab_E = Effect(name + "Heal_E");
+                beam.beamEffects.HitSelf = Effect(name + "SelfHit");
+                beam.beamEffects.ImpactDust = Effect(name + "Dust");
+                beam.beamEffects.MuzzleFlashPrefab = Effect(name + "MuzzleFlash");
+                beam.beamEffects.MuzzleFlashPrefab_E = Effect(name + "MuzzleFlash_E");
+                beam.beamEffects.MuzzleFlashAttackPrefab = Effect(name + "AttackFlash");
+                beam.beamEffects.MuzzleFlashAttackPrefab_E = Effect(name + "AttackFlash_E");
+            }
         }
         return type;
     }
@@ -129,5 +229,66 @@ internal static class CubeTypeList
     static GameObject Effect(string name)
     {
         return Resources.Load<ParticleSystem>(name).gameObject;
+    }
+
+    /* A weapon's battle script of the given kind, turning and firing from the cube itself, with
+       its stats, its shot and its placeholder effects (and the enemy's versions). */
+    static T Weapon<T>(GameObject battle, string name, GameObject projectile, GameObject projectile_E) where T : BaseWeapon
+    {
+        T weapon = battle.AddComponent<T>();
+        weapon.WeaponStats = new WeaponInfo();
+        weapon.Accuracy = new WeaponAccuracy();
+        weapon.MoveLimits = new WeaponMoveLimits();
+        weapon.Effects = new WeaponEffects();
+        weapon.Effects.MuzzleFlashLocation = battle.transform;
+        weapon.Effects.MuzzleFlashPrefab = Effect(name + "MuzzleFlash");
+        weapon.Effects.MuzzleFlashPrefab_E = Effect(name + "MuzzleFlash_E");
+        weapon.HorizontalTransform = battle.transform;
+        weapon.VerticalTransform = battle.transform;
+        weapon.hitEffects.projectilePrefab = projectile;
+        weapon.hitEffects.projectilePrefab_E = projectile_E;
+        weapon.hitEffects.successfulImpactPrefab = Effect(name + "Hit");
+        weapon.hitEffects.successfulImpactPrefab_E = Effect(name + "Hit_E");
+        weapon.hitEffects.impactPrefab = Effect(name + "Impact");
+        weapon.hitEffects.protoniumHitPrefab = Effect(name + "ProtoniumHit");
+        weapon.hitEffects.protoniumHitPrefab_E = Effect(name + "ProtoniumHit_E");
+        weapon.hitEffects.fusionShieldHitPrefab = Effect(name + "FusionShieldHit");
+        weapon.hitEffects.fusionShieldHitPrefab_E = Effect(name + "FusionShieldHit_E");
+        return weapon;
+    }
+
+    /* A rail gun's shot: its smoke and its beam, which fade within a second. */
+    static GameObject Shot(string name)
+    {
+        RailGunProjectile shot = Resources.Load<RailGunProjectile>(name);
+        shot.smoke = Mesh(shot.transform, name + "Smoke");
+        shot.beam = Mesh(shot.transform, name + "Beam");
+        shot.lifeTime = 1f;
+        shot.beamLifeTime = 0.5f;
+        return shot.gameObject;
+    }
+
+    /* A nano beam's beam: its laser, shown while it hits nothing, and its attacking beam with
+       smoke. */
+    static GameObject Beam(string name)
+    {
+        Simulation.NanoBeamGfxController gfx = Resources.Load<Simulation.NanoBeamGfxController>(name);
+        gfx.NormalBeam = Resources.Load<Simulation.NanoBeamLaserGfx>(name + "Laser");
+        gfx.NormalBeam.beam = gfx.NormalBeam.transform;
+        gfx.NormalBeam.transform.parent = gfx.transform;
+        gfx.AttackingBeam = Resources.Load<Simulation.NanoBeamGfx>(name + "Attack");
+        gfx.AttackingBeam.smoke = Mesh(gfx.AttackingBeam.transform, name + "Smoke");
+        gfx.AttackingBeam.beam = Mesh(gfx.AttackingBeam.transform, name + "AttackBeam");
+        gfx.AttackingBeam.transform.parent = gfx.transform;
+        return gfx.gameObject;
+    }
+
+    /* A mesh with its material under the given parent. */
+    static Transform Mesh(Transform parent, string name)
+    {
+        MeshRenderer mesh = Resources.Load<MeshRenderer>(name);
+        mesh.material = Resources.Load<Material>(name);
+        mesh.transform.parent = parent;
+        return mesh.transform;
     }
 }

@@ -2,9 +2,10 @@
  * The AI opponents of the practice battle. Made with the battle's composition root, before the
  * robots of the match are built, it puts in the match a copy of the local robot (when the match
  * has one) for each AI opponent, so that the machine store builds their machines as it builds
- * another player's. Once the local player has been taken in, each opponent is registered on the
- * other team, spawned at that team's spawn points as the local machine is, and handed to an AI
- * mind that drives it along the level's paths and fights the player.
+ * another player's. Once the local player has been taken in, each opponent is handed to an AI
+ * mind that drives it along the level's paths and fights the player (its weapons aim by the
+ * mind's aim, not another player's, and know the mind once they learn their owner), then is
+ * registered on the other team and spawned at that team's spawn points as the local machine is.
  */
 using System.Collections.Generic;
 using Simulation;
@@ -54,11 +55,7 @@ internal sealed class MachineSpawner3 : MachineSpawner2, ComponentBase2
             int playerId = i + 1;
             string playerName = _opponents[i];
             WeaponTargetingData machine = Machines.GetByName(playerName);
-            RegisterRemoteMachine(playerId, OpponentTeam, machine, null, playerName, 0);
-            ReplicationSender.RaiseStatusChanged(new CubeViewInfo(playerId, playerName, OpponentTeam, false, machine));
-            Transform point = SpawnPoints.GetSpawningPoint(OpponentTeam, false).transform;
-            Spawner.StartSpawn(new MachineTransformMessage(point.position, point.rotation, playerId));
-
+            Object.Destroy(machine.raycaster);
             AIMind mind = GameObjectBuilder.Build<AIMind>(() => machine.weaponObject.AddComponent<AIMind>());
             mind.aiIndex = playerId;
             mind.maxSpeed = MaxSpeed;
@@ -69,6 +66,11 @@ internal sealed class MachineSpawner3 : MachineSpawner2, ComponentBase2
             {
                 mind.nextPathNode = paths[i % paths.Count].StartingNode;
             }
+
+            RegisterRemoteMachine(playerId, OpponentTeam, machine, null, playerName, 0);
+            ReplicationSender.RaiseStatusChanged(new CubeViewInfo(playerId, playerName, OpponentTeam, false, machine));
+            Transform point = SpawnPoints.GetSpawningPoint(OpponentTeam, false).transform;
+            Spawner.StartSpawn(new MachineTransformMessage(point.position, point.rotation, playerId));
         }
     }
 }

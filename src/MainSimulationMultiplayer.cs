@@ -325,6 +325,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
         enginesRoot.AddComponent(container.Build<CharacterInputComponent3>());
         LifeEventSource lifeEventSource = container.Build<LifeEventSource>();
         enginesRoot.AddComponent(lifeEventSource);
+        enginesRoot.AddComponent(container.Build<ClientDisconnectComponent>());
 
         // All three audio handlers follow the same pattern: inject, register for both
         // initialization and destruction callbacks, and keep the instance in a field.

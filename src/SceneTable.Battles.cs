@@ -2,6 +2,7 @@
  * The battle scenes: the multiplayer battle (by the game mode's name), practice against the AI and
  * the test mode, each with the HUD, the spawn points and its simulation context.
  */
+using System.Reflection;
 using UnityEngine;
 
 public static partial class SceneTable
@@ -41,10 +42,12 @@ public static partial class SceneTable
        game server's end (NetworkMachineSyncUnityClient, ServerTimeClientTicker,
        NetworkDisconnectionOnDestroyClient, found by type by NetworkBootstrapper), the HUD, the HUD
        chat (as in the mothership), the minimap, the spawn points of both teams, the victory
-       animation that the end of a won battle builds by name (registered through the LoadingScreenSelector), and
-       SimulationContextMultiplayer added last on the root, so that it is handed every component
+       animation that the end of a won battle builds by name (registered through the LoadingScreenSelector),
+       the map's own sounds (the start of the game's, played when the countdown ends), the effect
+       that other players' alignment rectifiers play as the game server tells (off, a mesh giving
+       its size), and SimulationContextMultiplayer added last on the root, so that it is handed every component
        under it. The Pit's context runs no minimap, so its battle has none, and
-       its countdown is the Pit's own, with the animations it plays as it falls. */
+       its lobby list and countdown are the Pit's own, the countdown with the animations it plays as it falls. */
     static void BuildMultiplayerBattle()
     {
         BuildMultiplayerBattle(false);
@@ -53,7 +56,14 @@ public static partial class SceneTable
     static void BuildMultiplayerBattle(bool pit)
     {
         GameObject lobby = new GameObject("Lobby");
-        lobby.AddComponent<LobbyPlayerListView>();
+        if (pit)
+        {
+            lobby.AddComponent<Simulation.LobbyPlayerListViewSimulationPit>();
+        }
+        else
+        {
+            lobby.AddComponent<LobbyPlayerListView>();
+        }
         lobby.AddComponent<LobbyProgressBar>().bar = Child(lobby, "ProgressBar").AddComponent<UISprite>();
         GameObject countdown = new GameObject(StringResolver.ResolveString(85246103));
         countdown.SetActive(false);
@@ -76,6 +86,12 @@ public static partial class SceneTable
             Minimap(root);
         }
         SpawnPoints(root, 2);
+        Serialized(Child(root, "Map").AddComponent<Simulation.MapBasedAudioEvents>(), "gameStart", "Play_game_start");
+        AlignmentRectifierData rectifier = Child(root, "AlignmentRectifier").AddComponent<AlignmentRectifierData>();
+        rectifier.particleEffectTemplate = Particles(rectifier.gameObject, "Effect");
+        rectifier.particleEffectTemplate.AddComponent<Simulation.AlignmentRectifierEffectView>();
+        Child(rectifier.particleEffectTemplate, "Mesh").AddComponent<MeshRenderer>();
+        rectifier.particleEffectTemplate.SetActive(false);
 
         GameObject prefabs = Child(root, "Prefabs");
         GameObject victory = Child(prefabs, StringResolver.ResolveString(85245940));
@@ -108,7 +124,7 @@ public static partial class SceneTable
         Widgets(hud.AddComponent<Simulation.Pit.PitModeHudView>());
     }
 
-    /* Practice against the AI: the HUD, the minimap, the spawn points of the player's team and of
+    /* Practice against the AI: the HUD with the practice's kill count and best kill streak, the minimap, the spawn points of the player's team and of
        the AI opponents' team, the path the AI opponents drive along (two nodes leading to each
        other), and SimulationContextSinglePlayerAI added last. */
     static void BuildPracticeBattle()
@@ -116,6 +132,10 @@ public static partial class SceneTable
         GameObject root = new GameObject("SimulationContext");
         InputManager(root);
         BuildBattleHud(root);
+        GameObject kills = Child(root, "PracticeKills");
+        kills.AddComponent<HUDPracticeKillsUpdater>().killsValueLabel = Child(kills, "Value").AddComponent<UILabel>();
+        GameObject best = Child(root, "PracticeHighScore");
+        best.AddComponent<HUDPracticeHighScoreUpdater>().highScoreValueLabel = Child(best, "Value").AddComponent<UILabel>();
         Minimap(root);
         SpawnPoints(root, 2);
         GameObject path = Child(root, "AIPath");
@@ -145,9 +165,9 @@ public static partial class SceneTable
     }
 
     /* The minimap with its player arrow, its marker templates, its base markers and its ping
-       indicators, its pixel offset putting the screen's bottom left corner (where the stand-in's
+       indicators' names, its pixel offset putting the screen's bottom left corner (where the stand-in's
        mouse rests) in the small map's middle; the map's corners in the world, the ping type
-       selector and the map pings' world markers. */
+       selector with a button a ping type, the map pings' world markers and the ping indicators (off), each gone after the minimap's five seconds. */
     static void Minimap(GameObject root)
     {
         GameObject minimap = Child(root, "Minimap");
@@ -176,7 +196,25 @@ public static partial class SceneTable
         GameObject pings = Child(minimap, "PingPrefabs");
         MapPingPrefabs prefabs = pings.AddComponent<MapPingPrefabs>();
         prefabs.pingPrefabs = new GameObject[] { PingPrefab(pings, "PingMoveHere"), PingPrefab(pings, "PingGoingHere"), PingPrefab(pings, "PingDanger") };
+        GameObject[] indicators = new GameObject[view.pingIndicatorNames.Length];
+        for (int i = 0; i < indicators.Length; i++)
+        {
+            GameObject button = Child(minimap, "PingType" + i);
+            button.AddComponent<UIButton>();
+            button.AddComponent<Simulation.ButtonScaling>();
+            Serialized(button.AddComponent<Simulation.PingTypeButtonBehaviour>(), "type", (Simulation.PingType)i);
+            indicators[i] = Child(pings, view.pingIndicatorNames[i]);
+            indicators[i].AddComponent<PingIndicatorBehaviour>().life = 5f;
+            indicators[i].SetActive(false);
+        }
         pings.AddComponent<LoadingScreenSelector>().loadingScreens = prefabs.pingPrefabs;
+        pings.AddComponent<LoadingScreenSelector>().loadingScreens = indicators;
+    }
+
+    /* A field a view keeps private, set as the scene saves it. */
+    static void Serialized(MonoBehaviour view, string field, object value)
+    {
+        view.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, value);
     }
 
     /* A map ping's world marker (off), registered with the factory by its name. */
@@ -190,7 +228,9 @@ public static partial class SceneTable
     }
 
     /* The destruction and teleport effects' prefabs (blank placeholders), handed to
-       MachineDestructionEffects and MachineTeleportView. */
+       MachineDestructionEffects and MachineTeleportView; the overclock level-up effect (off, as it
+       plays only once started), the spawn effect, and the nano beam's hit effect,
+       with their sounds, handed on by their data objects. */
     static void Effects(GameObject root)
     {
         GameObject effects = Child(root, "Effects");
@@ -201,6 +241,20 @@ public static partial class SceneTable
         data.protoniumDestroy_E = Particles(effects, "ProtoniumDestroy_E");
         data.protoniumDestroy_N = Particles(effects, "ProtoniumDestroy_N");
         effects.AddComponent<MachineTeleportData>().ExplosionPrefab = Particles(effects, "Explosion");
+
+        Simulation.OverclockLevelUpEffectData overclock = effects.AddComponent<Simulation.OverclockLevelUpEffectData>();
+        overclock.overclockEffectPrefab = Particles(effects, "OverclockLevelUp");
+        overclock.audioEffectName = "Play_overclock_level_up";
+        LevelUpEffect levelUp = overclock.overclockEffectPrefab.AddComponent<LevelUpEffect>();
+        levelUp.levelUpParticle = overclock.overclockEffectPrefab.GetComponent<ParticleSystem>();
+        levelUp.levelUpEffects = new ParticleSystem[] { levelUp.levelUpParticle };
+        overclock.overclockEffectPrefab.SetActive(false);
+
+        Simulation.SpawnEffectData spawn = effects.AddComponent<Simulation.SpawnEffectData>();
+        spawn.spawnEffectPrefab = Particles(effects, "SpawnEffect");
+        spawn.spawnEffectPrefab.AddComponent<Simulation.SpawnEffectController>();
+        spawn.spawnAudioEffect = "Play_spawn";
+        effects.AddComponent<Simulation.NanoBeamData>().RespawnEffectPrefab = Particles(effects, "NanoBeamHit");
     }
 
     /* An effect's prefab: a blank particle system, which the effects play where they are placed. */
@@ -213,7 +267,8 @@ public static partial class SceneTable
 
     /* The destruction effects, the main camera with the spectator's team camera on it (off until used), and the
        battle's HUD: respawn wait, the local robot's health bar and hit indicator, surrender vote, team base bars, the pause menu with its quit,
-       teleport and surrender buttons and its quit confirmation (confirm, cancel), the spectator hint, the scoreboard, the overclock bar and the bonus line. */
+       teleport and surrender buttons and its quit confirmation (confirm, cancel), the spectator hint, the scoreboard, the overclock bar, the bonus line,
+       the victory label of the end screen and the alignment rectifier's cooldown. */
     static void BuildBattleHud(GameObject root)
     {
         Effects(root);
@@ -282,6 +337,15 @@ public static partial class SceneTable
         GameObject bonus = Child(hud, "Bonus");
         bonus.AddComponent<Simulation.BonusHudView>().bonusLabel = Child(bonus, "Label").AddComponent<UILabel>();
         bonus.SetActive(false);
+
+        GameObject victory = Child(hud, "Victory");
+        Serialized(victory.AddComponent<VictoryLabelSetter>(), "victoryLabel", Child(victory, "Label").AddComponent<UILabel>());
+
+        GameObject cooldown = Child(hud, "RectifierCooldown");
+        cooldown.AddComponent<Animation>();
+        Simulation.AlignmentRectifierCooldownView cooldownView = cooldown.AddComponent<Simulation.AlignmentRectifierCooldownView>();
+        cooldownView.timerLabel = Child(cooldown, "Timer").AddComponent<UILabel>();
+        cooldownView.coolDownAnimationClip = new AnimationClip();
     }
 
     /* Two spawn points a team (the test mode uses team 0 only). */

@@ -1,6 +1,6 @@
 /*
  * The hint shown while the local player spectates after the machine was destroyed: it shows
- * while the local machine is out of play.
+ * while the local machine is out of play, looked at again whenever a machine is destroyed or placed.
  */
 using Simulation;
 using Svelto.IoC;
@@ -15,9 +15,17 @@ internal sealed class SpectatorHintPresenter
     [Inject]
     internal TargetAssignments Players { private get; set; }
 
+    [Inject]
+    internal ButtonService Destructions { private get; set; }
+
+    [Inject]
+    internal EventBus Placements { private get; set; }
+
     public void InitMediator(SpectatorHintView view)
     {
         _view = view;
+        Destructions.mxv(playerId => RefreshHint());
+        Placements.AddItemListener(info => RefreshHint());
     }
 
     public void RefreshHint()

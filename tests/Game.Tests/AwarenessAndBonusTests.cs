@@ -184,7 +184,7 @@ public class AwarenessAndBonusTests : IDisposable
     /* J37: the game data has two overclock levels (200 and 1000 clock cycles); the game server
        awards the local player 260 clock cycles (and another player 900): the normal battle's
        overclock bar is in its active mode, shows the player's award in hundreds and the player's
-       new level 1. */
+       new level 1, and the level-up effect plays. */
     [Fact]
     public void ClockCyclesTheGameServerAwardsShowInTheOverclockBarAndRaiseTheLevel()
     {
@@ -204,5 +204,6 @@ public class AwarenessAndBonusTests : IDisposable
         ProgressionTests.RunUntil(() => bar.awardedclockCyclesLabel.gameObject.activeSelf);
 
         Assert.Equal("3", bar.awardedclockCyclesLabel.text);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<LevelUpEffect>());
     }
 }

@@ -137,6 +137,7 @@ public class BattleTests : IDisposable
         Assert.NotNull(body);
         MinimapView minimap = View<MinimapView>();
         Assert.True(minimap.playerArrow.gameObject.activeSelf);
+        Assert.Equal("0", View<HUDPracticeKillsUpdater>().killsValueLabel.text);
     }
 
     [Fact]

@@ -77,6 +77,7 @@ public class PauseMenuTests : IDisposable
         controls.HandleCharacterInput(lightKey);
         EngineHost.Frame();
         Assert.False(headlights.IsLightOn(0));
+        Assert.False(controls.GetComponentInChildren<Light>(true).enabled);
 
         EngineHost.Frame();
         controls.HandleCharacterInput(lightKey);

@@ -51,7 +51,7 @@ public class SpectateAndBonusTests : IDisposable
     }
 
     /* J31: the server destroys the player's robot: the machine leaves play, the server is told,
-       and the main camera's team camera, off until then, looks at the wreck and then follows the
+       the spectator hint shows, and the main camera's team camera, off until then, looks at the wreck and then follows the
        teammate. */
     [Fact]
     public void WhenThePlayersRobotIsDestroyedTheCameraFollowsATeammate()
@@ -67,13 +67,14 @@ public class SpectateAndBonusTests : IDisposable
         Assert.False(container.Build<ITargetRegistry>().IsAlive(TargetType.Player, player));
         Assert.Contains(NetworkEvent.MachineDestroyed, GameServer.Received);
         Assert.True(spectator.enabled);
+        Assert.True(BattleTests.View<Simulation.SpectatorHintView>().gameObject.activeSelf);
         Vector3 aim = mateMachine.position + Vector3.up * spectator.pivotHeight;
         ProgressionTests.RunUntil(() => Mathf.Abs(Vector3.Distance(spectator.transform.position, aim) - spectator.distance) < 0.01f);
         Assert.True(Vector3.Angle(spectator.transform.forward, aim - spectator.transform.position) < 1f);
     }
 
     /* Spectating ends when the robot is placed again: the server frees a respawn point for the
-       player, the machine is back in play and the team camera is off, the main camera following
+       player, the machine is back in play and the team camera and the hint are off, the main camera following
        the player's robot again. */
     [Fact]
     public void SpectatingEndsWhenTheRobotIsPlacedAgain()
@@ -90,6 +91,7 @@ public class SpectateAndBonusTests : IDisposable
         EngineHost.RunFrames(5);
 
         Assert.False(spectator.enabled);
+        Assert.False(BattleTests.View<Simulation.SpectatorHintView>().gameObject.activeSelf);
         Assert.True(spectator.transform.position.x < -30f, spectator.transform.position.ToString());
     }
 

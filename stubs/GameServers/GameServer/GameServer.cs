@@ -138,6 +138,24 @@ namespace GameServers
                 new object[] { (int)networkEvent, Convert.ToBase64String(data) });
         }
 
+        /* Passes on another player's snapshot as its client sends it (its body's position and
+           rotation, still, centred on its origin, aiming nowhere, taken at the given time). */
+        public static void SendSnapshot(int playerId, Vector3 position, Quaternion rotation, float time)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                foreach (float value in new float[] { position.x, position.y, position.z, rotation.x, rotation.y, rotation.z, rotation.w })
+                {
+                    writer.Write(value);
+                }
+                writer.Write(new byte[48]);
+                writer.Write(time);
+                NetworkTransport.CallOnClient(default(NetworkViewID), "ReceiveRemoteSnapshot",
+                    new object[] { playerId, Convert.ToBase64String(stream.ToArray()) });
+            }
+        }
+
         /* The battle is over: the client's team won or lost, and the game ends. */
         public static void EndBattle(bool won)
         {

@@ -1,0 +1,55 @@
+/*
+ * Network sync of the other players' machines (J32) in a multiplayer battle, through its scene as
+ * AppFlags loads it once the mothership has put the match's robots in: the game server brings
+ * another player's machine in and then passes on the snapshots its client sends, and the machine
+ * moves toward the sent positions.
+ */
+using System;
+using System.Collections.Generic;
+using GameServers;
+using NetworkEvents;
+using Svelto.IoC;
+using UnityEngine;
+using Xunit;
+
+public class NetworkSyncTests : IDisposable
+{
+    public void Dispose()
+    {
+        BattleTests.LeaveBattle();
+    }
+
+    /* The match has another player on the player's team; the game server brings that player's
+       machine in 30 m ahead, then passes on three snapshots of it driving sideways, 10 to 12 m
+       along x: the machine, held until its first snapshots, leaves its spawn point toward them. */
+    [Fact]
+    public void AnotherPlayersMachineMovesTowardItsSnapshots()
+    {
+        BattleTests.StartWithRobot();
+        List<RobotSaveData> robots = new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Mate", CubeTypeID.StandardCubeID) };
+        GameTime.SetMatch(GameTime.zqz, robots, 0, new HashSet<int> { 0 }, false, new Dictionary<string, int>());
+        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
+        int other = GameServer.PlayerId + 1;
+        GameServer.Send(NetworkEvent.RegisterNewMachine,
+            new CommandParameters(other, 0, new Vector3(0f, 0f, 30f), Quaternion.identity, "Mate", 100, Vector3.zero).Serialize());
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, other));
+        Transform machine = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, other)).transform;
+        EngineHost.RunFrames(5);
+        float placed = machine.position.x;
+        Assert.True(placed < 1f, placed.ToString());
+
+        for (int i = 0; i < 3; i++)
+        {
+            GameServer.SendSnapshot(other, new Vector3(10f + i, 0f, 30f), Quaternion.identity, 1f + 0.1f * i);
+        }
+        EngineHost.RunFrames(2);
+        float first = machine.position.x;
+        EngineHost.RunFrames(30);
+
+        Assert.True(first > placed && machine.position.x > first && machine.position.x > 9f, first + " " + machine.position);
+        Assert.InRange(machine.position.z, 29f, 31f);
+    }
+}
