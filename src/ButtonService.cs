@@ -5,8 +5,8 @@
  * player, another player, a team base or a fusion tower) and those of every destruction, which are
  * told whether the destruction is of a team base's parts; the cubes the hit only damaged reach the
  * listeners of damage to that kind of target and of every damage, and a hit on a player tells the
- * listeners of damage done who shot whom. The other events are raised by no code of the game: their
- * listeners are only kept.
+ * listeners of damage done who shot whom; a kill the game server confirms asks for its killer's heal.
+ * The other events are raised by no code of the game: their listeners are only kept.
  */
 using System;
 using Svelto.DataStructures;
@@ -206,6 +206,11 @@ internal sealed class ButtonService
     public void RemoveHealRequestedListener(Action<int, int> listener)
     {
         _onHealRequested -= listener;
+    }
+
+    public void RaiseHealRequested(int playerId, int targetId)
+    {
+        _onHealRequested(playerId, targetId);
     }
 
     public void AddTargetRemovedListener(Action<int> listener)

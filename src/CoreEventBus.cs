@@ -22,9 +22,6 @@ internal sealed class CoreEventBus
     Action _onDespawned = delegate { };
 
     [Inject]
-    internal TargetAssignments Teams { private get; set; }
-
-    [Inject]
     internal TargetIndexTable Machines { private get; set; }
 
     [Inject]
@@ -62,12 +59,13 @@ internal sealed class CoreEventBus
     }
 
     /// <summary>
-    /// A core spawned at that place.
+    /// A core spawned at that place, where it lies on the ground until it is picked up.
     /// </summary>
     public void lhm(Vector3 position)
     {
         _onCoreAppeared(position);
         _onCoreSpawned(position);
+        _onDropped(position);
     }
 
     /// <summary>
@@ -76,7 +74,7 @@ internal sealed class CoreEventBus
     public void ApplyRobo(int playerId)
     {
         _onCoreTaken(playerId);
-        _onPickedUp(Teams.GetTargetSlot(TargetType.Player, playerId));
+        _onPickedUp(playerId);
     }
 
     /// <summary>

@@ -30,7 +30,6 @@ internal sealed class CubeData
     public int hitCount;
     public int count;
     public int markerCount;
-    public int maxLives;
     public int electroplateLevel;
     public uint power;
     public uint maxPower;
@@ -124,6 +123,11 @@ internal sealed class CubeData
     }
 
     public int HPCur
+    {
+        get { return maxHealth; }
+    }
+
+    public int maxLives
     {
         get { return maxHealth; }
     }

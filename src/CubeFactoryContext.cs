@@ -81,7 +81,7 @@ internal sealed class CubeFactoryContext
             cubeObject.SetActive(true);
             BaseWeapon weapon = cubeObject.GetComponent<BaseWeapon>();
             WeaponStats2 stats;
-            if (weapon != null && SessionState2.CachedCubeList != null && SessionState2.CachedCubeList.TryGetValue(type, out stats))
+            if (weapon != null && SessionState2.CachedCubeList.TryGetValue(type, out stats))
             {
                 weapon.WeaponStats.Cooldown = stats.GetCooldownMs() / 1000f;
             }

@@ -9,7 +9,9 @@
  * its track on a wheel collider, the hover blade, thruster and aerofoil (with a placeholder flap)
  * theirs, the ski its ski on a wheel collider, the radar
  * its enemy radar, the pilot seat the alignment rectifier that rights the robot and the robot's headlight, the radar jammer its jammer and the laser cannon its instant-hit weapon with
- * placeholder effects and a turret (a child, which turns to the aim within the cube's frame).
+ * placeholder effects and a turret (a child, which turns to the aim within the cube's frame); the
+ * plasma launcher, rail gun (with its sound settings and the rail guns' charge timing) and nano beam
+ * (with its beam) carry their weapons, each with such a turret.
  */
 using UnityEngine;
 
@@ -231,8 +233,8 @@ internal static class CubeTypeList
         return Resources.Load<ParticleSystem>(name).gameObject;
     }
 
-    /* A weapon's battle script of the given kind, turning and firing from the cube itself, with
-       its stats, its shot and its placeholder effects (and the enemy's versions). */
+    /* A weapon's battle script of the given kind, with its stats, a turret like the laser
+       cannon's, its shot and its placeholder effects (and the enemy's versions). */
     static T Weapon<T>(GameObject battle, string name, GameObject projectile, GameObject projectile_E) where T : BaseWeapon
     {
         T weapon = battle.AddComponent<T>();
@@ -243,8 +245,9 @@ internal static class CubeTypeList
         weapon.Effects.MuzzleFlashLocation = battle.transform;
         weapon.Effects.MuzzleFlashPrefab = Effect(name + "MuzzleFlash");
         weapon.Effects.MuzzleFlashPrefab_E = Effect(name + "MuzzleFlash_E");
-        weapon.HorizontalTransform = battle.transform;
-        weapon.VerticalTransform = battle.transform;
+        weapon.HorizontalTransform = new GameObject(name + "Turret").transform;
+        weapon.HorizontalTransform.parent = battle.transform;
+        weapon.VerticalTransform = weapon.HorizontalTransform;
         weapon.hitEffects.projectilePrefab = projectile;
         weapon.hitEffects.projectilePrefab_E = projectile_E;
         weapon.hitEffects.successfulImpactPrefab = Effect(name + "Hit");

@@ -23,12 +23,11 @@ internal sealed class GetClientPingsCommand : ICommand, IInjectableCommand
 	public ICommand Inject(object data)
 	{
 		pingData = data as PingCommandData;
-		pingData.lbu = pingData.SequenceId;
 		return this;
 	}
 
 	public void Execute()
 	{
-		ClientPingSender.Handle(NetworkEvents.NetworkEvent.GetClientPings, pingData);
+		ClientPingSender.Handle(NetworkEvents.NetworkEvent.SetClientPing, pingData);
 	}
 }

@@ -1,5 +1,6 @@
 /*
- * The game server accepted the local machine's self heal: the healed cubes get their health back.
+ * The game server accepted the local machine's self heal: the healed cubes get their health back,
+ * and the machine's health (HUD bar, the heal still to spread) learns of it.
  */
 using Svelto.Command;
 using Svelto.IoC;
@@ -9,10 +10,10 @@ internal sealed class HealSelfResponseCommand : ICommand, IInjectableCommand
     FireWeaponAtTowerMessage _data;
 
     [Inject]
-    internal HealingDistributor Healing { private get; set; }
+    internal ItemCalculator Heals { private get; set; }
 
     [Inject]
-    internal CameraProbe Grids { private get; set; }
+    internal MachineCubeSystem Cubes { private get; set; }
 
     [Inject]
     internal TargetAssignments Players { private get; set; }
@@ -26,14 +27,6 @@ internal sealed class HealSelfResponseCommand : ICommand, IInjectableCommand
     public void Execute()
     {
         int playerId = Players.GetPlayerSlot();
-        ChunkStorage grid = Grids.ulv(TargetType.Player, _data.towerIndex);
-        foreach (FireRequest heal in _data.hits)
-        {
-            Cube cube = grid.GetCube(heal.Location);
-            if (cube != null)
-            {
-                Healing.ApplyHealTick(playerId, cube.GetData(), heal.Amount, false, 0);
-            }
-        }
+        Cubes.UpdateTargetGroups(Heals.mdg(playerId, _data.hits), playerId, TargetType.Player);
     }
 }

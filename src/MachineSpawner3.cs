@@ -6,6 +6,8 @@
  * mind that drives it along the level's paths and fights the player (its weapons aim by the
  * mind's aim, not another player's, and know the mind once they learn their owner), then is
  * registered on the other team and spawned at that team's spawn points as the local machine is.
+ * The machine is switched on before the mind is added, so the mind's body finds its rigidbody and
+ * colliders, and the mind's raycast is the one registered for the machine.
  */
 using System.Collections.Generic;
 using Simulation;
@@ -56,7 +58,9 @@ internal sealed class MachineSpawner3 : MachineSpawner2, ComponentBase2
             string playerName = _opponents[i];
             WeaponTargetingData machine = Machines.GetByName(playerName);
             Object.Destroy(machine.raycaster);
+            machine.weaponObject.SetActive(true);
             AIMind mind = GameObjectBuilder.Build<AIMind>(() => machine.weaponObject.AddComponent<AIMind>());
+            machine.raycaster = mind.GetComponent<AIWeaponRaycast>();
             mind.aiIndex = playerId;
             mind.maxSpeed = MaxSpeed;
             mind.maxTurningSpeed = MaxTurningSpeed;

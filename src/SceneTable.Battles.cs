@@ -103,16 +103,28 @@ public static partial class SceneTable
     }
 
     /* The normal and ranked battle: the multiplayer battle with the team stats panel (base bars,
-       resource and time labels; no fusion towers on the map) under its context, as for the Pit. */
+       the hexagons and upgrade pips of the three fusion towers, resource and time labels) and the
+       protonium core (hidden until the game server spawns it; the context hands it to the
+       CoreShieldEngine) under its context, as for the Pit. */
     static void BuildNormalBattle()
     {
         BuildMultiplayerBattle(false);
-        GameObject panel = Child(GameObject.Find("SimulationContext"), "BattleStats");
+        GameObject root = GameObject.Find("SimulationContext");
+        GameObject panel = Child(root, "BattleStats");
         Simulation.NormalModeBattleStatsView stats = panel.AddComponent<Simulation.NormalModeBattleStatsView>();
-        stats.TowerHexagons = new UISprite[0];
-        stats.TeamUpgrades = new UISprite[0];
-        stats.EnemyUpgrades = new UISprite[0];
+        stats.TowerHexagons = new UISprite[3];
+        stats.TeamUpgrades = new UISprite[3];
+        stats.EnemyUpgrades = new UISprite[3];
+        for (int i = 0; i < 3; i++)
+        {
+            stats.TowerHexagons[i] = Child(panel, "TowerHexagon" + i).AddComponent<UISprite>();
+            stats.TeamUpgrades[i] = Child(panel, "TeamUpgrade" + i).AddComponent<UISprite>();
+            stats.EnemyUpgrades[i] = Child(panel, "EnemyUpgrade" + i).AddComponent<UISprite>();
+        }
         Widgets(stats);
+        GameObject core = Child(root, "ProtoniumCore");
+        core.AddComponent<ProtoniumCoreController>().coreSphere = Child(core, "Sphere").transform;
+        core.SetActive(false);
     }
 
     /* The Pit: the multiplayer battle with the Pit's leaderboard HUD under its context (the scene's
@@ -126,7 +138,8 @@ public static partial class SceneTable
 
     /* Practice against the AI: the HUD with the practice's kill count and best kill streak, the minimap, the spawn points of the player's team and of
        the AI opponents' team, the path the AI opponents drive along (two nodes leading to each
-       other), and SimulationContextSinglePlayerAI added last. */
+       other), the map's terrain (a paused opponent follows its height along the path), and
+       SimulationContextSinglePlayerAI added last. */
     static void BuildPracticeBattle()
     {
         GameObject root = new GameObject("SimulationContext");
@@ -144,6 +157,7 @@ public static partial class SceneTable
         first.NextNode = second;
         second.NextNode = first;
         path.AddComponent<Simulation.PathController>().StartingNode = first;
+        Child(root, "Terrain").AddComponent<Terrain>();
         root.AddComponent<SimulationContextSinglePlayerAI>();
     }
 
@@ -229,8 +243,8 @@ public static partial class SceneTable
 
     /* The destruction and teleport effects' prefabs (blank placeholders), handed to
        MachineDestructionEffects and MachineTeleportView; the overclock level-up effect (off, as it
-       plays only once started), the spawn effect, and the nano beam's hit effect,
-       with their sounds, handed on by their data objects. */
+       plays only once started), the spawn effect, the nano beam's hit effect and the rail guns'
+       aim markers, with their sounds, handed on by their data objects. */
     static void Effects(GameObject root)
     {
         GameObject effects = Child(root, "Effects");
@@ -255,6 +269,10 @@ public static partial class SceneTable
         spawn.spawnEffectPrefab.AddComponent<Simulation.SpawnEffectController>();
         spawn.spawnAudioEffect = "Play_spawn";
         effects.AddComponent<Simulation.NanoBeamData>().RespawnEffectPrefab = Particles(effects, "NanoBeamHit");
+        RailGunMarkerData markers = effects.AddComponent<RailGunMarkerData>();
+        markers.visibleMarker = Particles(effects, "RailGunVisibleMarker");
+        markers.lockedMarker = Particles(effects, "RailGunLockedMarker");
+        markers.defaultMarker = Particles(effects, "RailGunMarker");
     }
 
     /* An effect's prefab: a blank particle system, which the effects play where they are placed. */

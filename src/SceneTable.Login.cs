@@ -1,6 +1,6 @@
 /*
  * The login scene, where the program starts: Login.Login with the form, the Steam panel, the error
- * dialogue and the loading screen it is handed, as the scene holds them.
+ * dialogue and the loading screen it is handed, as the scene holds them, and the Esc menu.
  */
 using UnityEngine;
 
@@ -26,8 +26,8 @@ public static partial class SceneTable
         login.Panel = panel.AddComponent<UIPanel>();
         login.PanelDark = Child(panel, "PanelDark").AddComponent<UISprite>();
         login.PanelShadow = Child(panel, "PanelShadow").AddComponent<UISprite>();
-        login.username = Field(panel, "Username", login.OnSubmitUsername);
-        login.password = Field(panel, "Password", login.OnSubmitPassword);
+        login.username = LoginField(panel, "Username", login.OnSubmitUsername);
+        login.password = LoginField(panel, "Password", login.OnSubmitPassword);
         login.rememberMe = Child(panel, "RememberMe").AddComponent<UIToggle>();
         EventDelegate.Add(login.rememberMe.onChange, login.OnValueChangeRememberMe);
         Button(panel, "LoginButton", login.OnClickLoginButton);
@@ -58,5 +58,22 @@ public static partial class SceneTable
         loading.SetActive(false);
 
         new GameObject("CheckGameVersion").AddComponent<CheckGameVersion>().errorDialog = errorDialog;
+
+        GameObject pauseObject = Child(root, "PauseMenu");
+        SetupSplashScreenPauseMenu pauseMenu = pauseObject.AddComponent<SetupSplashScreenPauseMenu>();
+        pauseMenu.pauseMenuObject = Child(pauseObject, "Menu");
+        SignalButton(pauseMenu.pauseMenuObject, "QuitButton", pauseObject.transform, ButtonType.Confirm);
+        SignalButton(pauseMenu.pauseMenuObject, "CancelButton", pauseObject.transform, ButtonType.Cancel);
+        pauseMenu.pauseMenuObject.SetActive(false);
+    }
+
+    /* A field of the login form: a LoginInput, which takes only the characters a name may hold. */
+    static LoginInput LoginField(GameObject parent, string name, EventDelegate.Callback onSubmit)
+    {
+        GameObject field = Child(parent, name);
+        LoginInput input = field.AddComponent<LoginInput>();
+        input.label = Child(field, "Label").AddComponent<UILabel>();
+        EventDelegate.Add(input.onSubmit, onSubmit);
+        return input;
     }
 }

@@ -14,9 +14,9 @@ public static partial class SceneTable
     }
 
     /* The mothership context with the views the mothership's code is handed: the top bar with its
-       screen buttons, the pause menu, the welcome screen, the game mode dialogue (with its practice button), the garage view with its slot templates,
+       screen buttons, the pause menu, the welcome screen, the game mode dialogue (with its practice button), the garage view with its slot templates and slot name label,
        the hangar props, the robot upload button and dialogue, the player's level, the level-up,
-       rewards, player stats and league panels, the garage camera with its limits, the info dialogue and the prefabs the code builds by name (the loading
+       rewards (with the hero bonuses and the range pop-up), player stats and league panels, the garage camera with its limits and image-effect quality, the info dialogue and the prefabs the code builds by name (the loading
        screens and the error dialogue), registered through the LoadingScreenSelector. */
     static void BuildMothership()
     {
@@ -109,6 +109,9 @@ public static partial class SceneTable
         garage.currentNumberCubesLabel = Child(garageObject, "NumberCubes").AddComponent<UILabel>();
         garage.countdownLabel = Child(garageObject, "RentalCountdown").AddComponent<UILabel>();
         garage.bayNumberLabel = Child(garageObject, "BayNumber").AddComponent<UILabel>();
+        GameObject slotName = Child(garageObject, "SlotName");
+        slotName.AddComponent<UILabel>();
+        slotName.AddComponent<CurrentGarageSlotNameWidget>();
         GameObject nameInput = Child(garageObject, "RobotNameInput");
         garage.robotNameInput = nameInput.AddComponent<UIInput>();
         garage.robotNameInput.label = Child(nameInput, "Label").AddComponent<UILabel>();
@@ -147,6 +150,8 @@ public static partial class SceneTable
         garageCamera.tag = "MainCamera";
         garageCamera.AddComponent<Camera>();
         garageCamera.AddComponent<CameraPreviewView>();
+        // One image-effect setting for each quality level of the settings screen's list.
+        garageCamera.AddComponent<ImageEffectsQualitySetter>().qualityLevelSettings = new ImageFXQSetting[] { new ImageFXQSetting(), new ImageFXQSetting(), new ImageFXQSetting(), new ImageFXQSetting(), new ImageFXQSetting(), new ImageFXQSetting() };
 
         Child(topBarObject, "PlayerLevel").AddComponent<HUDPlayerLevelUpdater>().playerLevelValueLabel = Child(topBarObject, "PlayerLevelValue").AddComponent<UILabel>();
         Widgets(Child(root, "LevelUp").AddComponent<LevelUpMothershipWidget>());
@@ -156,6 +161,18 @@ public static partial class SceneTable
         rewardsAnimation.AddClip(new AnimationClip(), rewardsWidget.openingAnimationName);
         rewardsAnimation.AddClip(new AnimationClip(), rewardsWidget.closingAnimationName);
         Widgets(rewardsWidget);
+        GameObject heroBonuses = Child(root, "HeroBonusesRewards");
+        Animation heroAnimation = heroBonuses.AddComponent<Animation>();
+        HeroBonusesRewardsWidget heroWidget = heroBonuses.AddComponent<HeroBonusesRewardsWidget>();
+        heroAnimation.AddClip(new AnimationClip(), heroWidget.openingAnimationName);
+        heroAnimation.AddClip(new AnimationClip(), heroWidget.closingAnimationName);
+        Widgets(heroWidget);
+        heroBonuses.SetActive(false);
+        GameObject rangeUp = Child(root, "RangeUp");
+        RangeUpWidget rangeWidget = rangeUp.AddComponent<RangeUpWidget>();
+        Animation rangeAnimation = rangeUp.AddComponent<Animation>();
+        rangeAnimation.AddClip(new AnimationClip(), rangeWidget.openingAnimationName);
+        rangeAnimation.AddClip(new AnimationClip(), rangeWidget.closingAnimationName);
         Widgets(Child(root, "PlayerStats").AddComponent<PlayerStatsScreen>());
         Child(root, "League").AddComponent<LeagueScreen>();
 

@@ -2,8 +2,10 @@
  * The build-mode views of the mothership scene: the cube selector with its build confirmation
  * pop-up and its layout, which clones the cube widget template under its panel for each cube of
  * the category picked with the category buttons. The selector starts active so that its Start
- * binds it to its screen controller and hides it.
+ * binds it to its screen controller and hides it. Beside it the build HUD: the grid size, the CPU
+ * gauge, the CPU-limit warning and the robot ranking sliders.
  */
+using Mothership;
 using UnityEngine;
 
 public static partial class SceneTable
@@ -41,5 +43,24 @@ public static partial class SceneTable
             categoryButton.listenerParent = layoutObject.transform;
             button.AddComponent<UIToggleButtonBroadcaster>().toggleObject = Child(button, "Selected");
         }
+
+        GameObject hud = Child(root, "BuildHUD");
+        hud.AddComponent<GridSizeData>();
+        GameObject gaugeObject = Child(hud, "CPUPowerGauge");
+        HUDCPUPowerGauge gauge = gaugeObject.AddComponent<HUDCPUPowerGauge>();
+        gauge.cpuPowerLabel = Child(gaugeObject, "Label").AddComponent<UILabel>();
+        gauge.cpuPowerSlider = Child(gaugeObject, "Slider").AddComponent<UISlider>();
+        gauge.cpuMinSlider = Child(gaugeObject, "MinSlider").AddComponent<UISlider>();
+        GameObject exceedObject = Child(hud, "ExceedCPULimit");
+        exceedObject.AddComponent<Animation>().AddClip(new AnimationClip(), "CPU Limit Exceeded");
+        exceedObject.AddComponent<HUDExceedCPULimit>();
+        GameObject rankingObject = Child(hud, "RobotRanking");
+        Animation rankingAnimation = rankingObject.AddComponent<Animation>();
+        HUDRobotRankingUpdater ranking = rankingObject.AddComponent<HUDRobotRankingUpdater>();
+        rankingAnimation.AddClip(new AnimationClip(), ranking.robotRankingChangedAnim);
+        rankingAnimation.AddClip(new AnimationClip(), ranking.megaRankingChangedAnim);
+        ranking.currentRRSlider = Child(rankingObject, "Slider").AddComponent<UISlider>();
+        ranking.megaRRSlider = Child(rankingObject, "MegaSlider").AddComponent<UISlider>();
+        Widgets(ranking);
     }
 }

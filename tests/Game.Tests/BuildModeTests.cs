@@ -154,6 +154,7 @@ public class BuildModeTests
         Assert.Equal(new CubeTypeID(PilotSeat), TypeAt(grid, 1, 0, 1));
         Assert.Equal(new CubeTypeID(StandardCube), TypeAt(grid, 1, 1, 1));
         Assert.Equal(2, grid.GetAllCubes().Count);
+        Assert.Equal(33, grid.GetDimensions().y);
         Assert.Equal(19u, inventory.GetCubeCount(new CubeTypeID(StandardCube)));
 
         Click(input, MouseButton.RIGHT, Face(1, 1, 1, Vector3.up));

@@ -2,7 +2,8 @@
  * Damage, destruction and healing (J34) and the battle objectives (J35), through the multiplayer
  * battle scenes as AppFlags loads them, with the events the game server stand-in sends: a shot the
  * server confirms takes health off the robot's cube and its health bar and shows a hit indicator;
- * a team base's capture progress fills the capture bar of a Classic battle. Then the rules they
+ * a team base's capture progress fills the capture bar of a Classic battle; the protonium core of a
+ * Normal battle lies where the server spawns it and rides on the player who picks it up. Then the rules they
  * rest on: a shot's damage spread over the connected cubes, a cube cut off when its neighbour dies.
  */
 using System;
@@ -184,5 +185,30 @@ public class DamageAndObjectivesTests : IDisposable
         Assert.True(backHit.IsLocked);
         Assert.Equal(middle.health / 2, middleHit.Amount);
         Assert.False(middleHit.IsLocked);
+    }
+
+    /* A Normal battle: the game server spawns the protonium core, which shows on the ground where
+       the server put it; the local player picks it up and the core rides on the robot, and while
+       the player carries it the client keeps telling the server it brings the core to the shield. */
+    [Fact]
+    public void TheServersCoreLiesWhereItSpawnsAndRidesOnThePlayerWhoPicksItUp()
+    {
+        StartWithRobot(1);
+        int machine;
+        IContainer container = JoinBattle(GameModeType.Normal, out machine);
+        ProtoniumCoreController core = BattleTests.View<ProtoniumCoreController>();
+        Assert.False(core.gameObject.activeSelf);
+
+        GameServer.Send(NetworkEvent.SpawnCore, new MachinePositionMessage(new Vector3(10f, 0f, 50f)).Serialize());
+        EngineHost.RunFrames(2);
+
+        Assert.True(core.gameObject.activeSelf);
+        Assert.True(Vector3.Distance(new Vector3(10f, 0f, 50f), core.transform.position) < 0.1f, core.transform.position.ToString());
+
+        GameServer.Send(NetworkEvent.PickupCore, new IndexStateSerializer(GameServer.PlayerId).Serialize());
+        EngineHost.RunFrames(2);
+
+        Assert.Same(container.Build<BodyLookup>().GetRigidbody(TargetType.Player, machine).transform, core.transform.parent);
+        ProgressionTests.RunUntil(() => GameServer.Received.Contains(NetworkEvent.EnterShieldWithCore));
     }
 }

@@ -28,18 +28,13 @@ public class DriveAndFireTests : IDisposable
         return cube;
     }
 
-    /* The cube list loaded from the server as after login, the player's saved robot (a pilot
-       seat, a chassis cube with a wheel beside it and a laser cannon in front) put in the match,
-       the battle loaded as AppFlags does and run until the robot is in play and placed; the
+    /* The player logged in, with the saved robot (a pilot seat, a chassis cube with a wheel
+       beside it and a laser cannon in front) put in the match, the battle loaded as AppFlags does and run until the robot is in play and placed; the
        robot's body and the battle's container. */
     static Rigidbody BattleWithRobot<TRoot>(GameModeType mode, string scene, out IContainer container) where TRoot : MainSimulation, new()
     {
         ProgressionTests.Start();
         GameServer.Reset();
-        SessionState2.CachedCubeList = null;
-        CubeTypeRequest cubeList = new ServiceRequestFactory2().Create<CubeTypeRequest>();
-        cubeList.Execute();
-        ProgressionTests.RunUntil(() => cubeList.isDone);
         MachineModel model = new MachineModel();
         model.GetCubes().Add(Cube(2295832801u, 1, 1));
         model.GetCubes().Add(Cube(CubeTypeID.StandardCubeID, 1, 2));

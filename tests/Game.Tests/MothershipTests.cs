@@ -89,6 +89,7 @@ public class MothershipTests
         Assert.True(container.Build<GarageController2>().IsGarageReady());
         Assert.Equal("Rover", View<GarageView>(context).currentGarageNameLabel.text);
         Assert.Equal("Rover", View<MothershipPropActivator>(context).garageNameLabel.text);
+        Assert.Equal("Rover", View<CurrentGarageSlotNameWidget>(context).GetComponent<UILabel>().text);
     }
 
     [Fact]

@@ -2,7 +2,8 @@
  * Network sync of the other players' machines (J32) in a multiplayer battle, through its scene as
  * AppFlags loads it once the mothership has put the match's robots in: the game server brings
  * another player's machine in and then passes on the snapshots its client sends, and the machine
- * moves toward the sent positions.
+ * moves toward the sent positions. Then the rule the client predictors' pings rest on: a ping
+ * the server passes on from another player is answered with the ping to set for that player.
  */
 using System;
 using System.Collections.Generic;
@@ -51,5 +52,24 @@ public class NetworkSyncTests : IDisposable
 
         Assert.True(first > placed && machine.position.x > first && machine.position.x > 9f, first + " " + machine.position);
         Assert.InRange(machine.position.z, 29f, 31f);
+    }
+
+    /* Another player's client pings this player's machine: the server passes the ping on (its
+       time, the machine pinged and the player who asks), and the client answers with the ping the
+       server sets back on the asker's side, not with another ping to pass on. */
+    [Fact]
+    public void APingPassedOnFromAnotherPlayerIsAnsweredWithThePingToSet()
+    {
+        BattleTests.StartWithRobot();
+        BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        PingCommandData ping = new PingCommandData(1f, GameServer.PlayerId);
+        ping.lbu = GameServer.PlayerId + 1;
+
+        GameServer.Send(NetworkEvent.GetClientPings, ping.Serialize());
+        EngineHost.RunFrames(2);
+
+        Assert.Contains(NetworkEvent.SetClientPing, GameServer.Received);
+        Assert.DoesNotContain(NetworkEvent.GetClientPings, GameServer.Received);
     }
 }

@@ -19,7 +19,8 @@ using Xunit;
 public class ProgressionTests
 {
     /* A fresh engine, the session's caches of the tables and robots the tests load emptied, the
-       task runner no longer quitting, and the logged-in player's saved data, emptied. */
+       task runner no longer quitting, the cube list loaded as the loading sequence does, and the
+       logged-in player's saved data, emptied. */
     internal static UserStore Start()
     {
         EngineHost.Reset();
@@ -43,6 +44,10 @@ public class ProgressionTests
             session.RegisterUser("player", "token", client => loggedIn = true, error => { throw new Exception(error.Message); });
             RunUntil(() => loggedIn);
         }
+        SessionState2.CachedCubeList = null;
+        CubeTypeRequest cubeList = new ServiceRequestFactory2().Create<CubeTypeRequest>();
+        cubeList.Execute();
+        RunUntil(() => cubeList.isDone);
         UserStore user = PlayerIOServer.User(session.GetUserId());
         user.Clear();
         return user;

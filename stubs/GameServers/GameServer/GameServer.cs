@@ -2,7 +2,8 @@
    the engine's legacy networking (UnityEngine.NetworkTransport) reaches it. It accepts a
    connection at whatever address the client's settings name (the address and port are kept),
    answers each network event the client sends with the events the client's handlers read, and
-   sends the end of a battle, a surrender's outcome or a lost connection when it is told to. It
+   sends the end of a battle, a surrender's outcome, another player's snapshot or a lost
+   connection when it is told to. It
    holds no rules of the game: the few numbers its replies carry (lobby countdown, battle time,
    respawn wait, spawn point, number of players) are settings. */
 using System;
