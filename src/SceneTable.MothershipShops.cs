@@ -1,6 +1,6 @@
 /*
  * The shop and economy views of the mothership scene: the wallet, the premium offers, the cube
- * depot's cart, the code screen with the pause menu's button that opens it, the Galaxy Cash
+ * depot's cart, cube layout and hover hint, the code screen with the pause menu's button that opens it, the Galaxy Cash
  * bundles and currency list, the curated and the community robot shops with their
  * transaction dialogs, the tech tree and the rating pop-up (the upload button and dialog stand
  * beside the garage). Each view starts active so that its Start binds it to its controller and
@@ -49,7 +49,43 @@ public static partial class SceneTable
         UIProcessCartButton process = layout.buyButton.gameObject.AddComponent<UIProcessCartButton>();
         process.cartLayoutListener = cart.transform;
         process.confirmPurchasePanel = Child(depot, "ConfirmPurchasePanel");
-        // Added after the cart, so that the cart is bound before the depot hides itself.
+        GameObject depotLayoutObject = Child(depot, "Layout");
+        CubeDepotLayout depotLayout = depotLayoutObject.AddComponent<CubeDepotLayout>();
+        depotLayout.cubeWidgetSize = new Vector2(150f, 150f);
+        depotLayout.spacing = 20f;
+        depotLayout.slider = Child(depotLayoutObject, "Slider").AddComponent<UISlider>();
+        depotLayout.panel = Child(depotLayoutObject, "Panel");
+        depotLayout.panel.AddComponent<UIPanel>();
+        depotLayout.panel.AddComponent<UISliderPanelMover>();
+        depotLayout.cubeWidget = Child(depotLayout.panel, "CubeWidget");
+        DepotCubeButton depotCube = depotLayout.cubeWidget.AddComponent<DepotCubeButton>();
+        depotCube.nameLabel = Label(depotLayout.cubeWidget, "Name");
+        depotCube.softCurrencyLabel = Label(depotLayout.cubeWidget, "SoftCurrency");
+        depotCube.hardCurrencyLabel = Label(depotLayout.cubeWidget, "HardCurrency");
+        depotCube.numberOwnesLabel = Label(depotLayout.cubeWidget, "Count");
+        depotCube.cubeSprite = Child(depotLayout.cubeWidget, "Sprite").AddComponent<UISprite>();
+        depotCube.rpButton = CartButton(depotLayout.cubeWidget, "RpButton", cart.transform, CurrencyType.SC);
+        depotCube.gcButton = CartButton(depotLayout.cubeWidget, "GcButton", cart.transform, CurrencyType.HC);
+        depotCube.sellButton = CartButton(depotLayout.cubeWidget, "SellButton", cart.transform, CurrencyType.SellSC);
+        depotCube.newCubeSpriteGobj = Child(depotLayout.cubeWidget, "New");
+        depotCube.newCubeSpriteGobj.SetActive(false);
+        GameObject depotCategories = Child(depotLayoutObject, "Categories");
+        depotLayout.toggleButtonGroup = depotCategories.AddComponent<UIToggleButtonGroup>();
+        foreach (CubeCategory category in new CubeCategory[] { CubeCategory.Chassis, CubeCategory.Driving, CubeCategory.Special, CubeCategory.Hardware, CubeCategory.Cosmetic })
+        {
+            GameObject button = Child(depotCategories, category.ToString());
+            UICubeCategoryButton categoryButton = button.AddComponent<UICubeCategoryButton>();
+            categoryButton.cubeCategory = category;
+            categoryButton.listenerParent = depotLayoutObject.transform;
+            button.AddComponent<UIToggleButtonBroadcaster>().toggleObject = Child(button, "Selected");
+        }
+        GameObject hintObject = Child(depot, "HintPopup");
+        hintObject.AddComponent<UIAnchor>().uiCamera = Child(hintObject, "UICamera").AddComponent<Camera>();
+        UIDepotHintPopup hint = hintObject.AddComponent<UIDepotHintPopup>();
+        hint.panel = Child(hintObject, "Panel").AddComponent<UIPanel>();
+        hint.arrowPanel = Child(hintObject, "Arrow").AddComponent<UIPanel>();
+        Widgets(hint);
+        // Added after the cart and the layout, so that they are bound before the depot hides itself.
         depot.AddComponent<CubeDepot>();
 
         GameObject codeObject = Child(root, "CodeScreen");
@@ -178,6 +214,15 @@ public static partial class SceneTable
     static UILabel Label(GameObject parent, string name)
     {
         return Child(parent, name).AddComponent<UILabel>();
+    }
+
+    /* A depot entry's button that puts its cube in the cart, bought or sold in the given currency. */
+    static GameObject CartButton(GameObject parent, string name, Transform cart, CurrencyType currency)
+    {
+        UIAddToCartButton button = Child(parent, name).AddComponent<UIAddToCartButton>();
+        button.listener = cart;
+        button.currencyType = currency;
+        return button.gameObject;
     }
 
     static RobotShopFilterView Filter(GameObject parent, string name)
