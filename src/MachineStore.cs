@@ -192,7 +192,7 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
         {
             // Only other players' machines get a WeaponRaycast, on the transform of
             // pendingHits[0].aazp, with hitSomething set to true. The local machine's raycaster
-            // stays null.
+            // is the PlayerWeaponRaycast MachineSetup put on its weapon object.
             machineHolders.raycaster =
                 AddRaycast(machineHolders.pendingHits[0].aazp.transform);
             machineHolders.raycaster.hitSomething = true;
@@ -201,7 +201,7 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
         }
         else
         {
-            machineHolders.raycaster = null;
+            machineHolders.raycaster = machineHolders.weaponObject.GetComponent<WeaponRaycast>();
         }
     }
 

@@ -2,6 +2,7 @@
    particles handed to SetParticles; nothing is simulated. */
 namespace UnityEngine
 {
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public sealed class ParticleSystem : Component
     {
         Particle[] particles = new Particle[0];

@@ -2,7 +2,8 @@
  * Network sync of the other players' machines (J32) in a multiplayer battle, through its scene as
  * AppFlags loads it once the mothership has put the match's robots in: the game server brings
  * another player's machine in and then passes on the snapshots its client sends, and the machine
- * moves toward the sent positions. Then the rule the client predictors' pings rest on: a ping
+ * moves toward the sent positions, while the player's own machine is sent to the game server as
+ * snapshots. Then the rule the client predictors' pings rest on: a ping
  * the server passes on from another player is answered with the ping to set for that player.
  */
 using System;
@@ -52,6 +53,23 @@ public class NetworkSyncTests : IDisposable
 
         Assert.True(first > placed && machine.position.x > first && machine.position.x > 9f, first + " " + machine.position);
         Assert.InRange(machine.position.z, 29f, 31f);
+    }
+
+    /* The player's own machine, placed by the game server 20 m along x, is sent to the game server
+       as snapshots of its body, about every 1/15 s, once the battle runs. */
+    [Fact]
+    public void ThePlayersOwnMachineIsSentAsSnapshots()
+    {
+        BattleTests.StartWithRobot();
+        GameServer.SpawnPoint = new Vector3(20f, 0f, 0f);
+        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected && inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
+        int sent = GameServer.Snapshots.Count;
+        EngineHost.RunFrames(30);
+
+        Assert.InRange(GameServer.Snapshots.Count - sent, 6, 8);
+        Assert.InRange(BitConverter.ToSingle(GameServer.Snapshots[GameServer.Snapshots.Count - 1], 0), 19f, 21f);
     }
 
     /* Another player's client pings this player's machine: the server passes the ping on (its

@@ -57,7 +57,8 @@ public class WeaponKindsTests : IDisposable
 
     /* Once the lobby has closed the rail gun charges (the game server told of each of its
        charge states) without shooting; the shot its charged fire timing then queues (fire pressed)
-       flies, and, having damaged nothing, goes to the game server as a miss. */
+       flies, and, having damaged nothing, goes to the game server as a miss; its aim marker, placed
+       by the local robot's weapon raycast, hides its particles as the aim meets nothing. */
     [Fact]
     public void TheRailGunChargesThenShoots()
     {
@@ -70,6 +71,7 @@ public class WeaponKindsTests : IDisposable
         rail.firePending = true;
         EngineHost.Frame();
 
+        Assert.False(GameObject.Find("RailGunVisibleMarker(Clone)").GetComponent<ParticleSystem>().renderer.enabled);
         Assert.False(rail.firePending);
         Assert.Contains(NetworkEvent.FireMiss, GameServer.Received);
         Assert.True(UnityEngine.Object.FindObjectOfType<RailGunProjectile>().gameObject.activeInHierarchy);

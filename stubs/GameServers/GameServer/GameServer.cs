@@ -31,6 +31,9 @@ namespace GameServers
         /* The events the client sent, in order. */
         public static readonly List<NetworkEvent> Received = new List<NetworkEvent>();
 
+        /* The snapshots of its own machine the client sent, as sent. */
+        public static readonly List<byte[]> Snapshots = new List<byte[]>();
+
         static int nextPlayerId = 1;
         static readonly List<bool> surrenderVotes = new List<bool>();
 
@@ -48,6 +51,7 @@ namespace GameServers
             PlayerId = 0;
             nextPlayerId = 1;
             Received.Clear();
+            Snapshots.Clear();
             surrenderVotes.Clear();
             NetworkTransport.Reset();
         }
@@ -73,6 +77,10 @@ namespace GameServers
 
         internal static void Receive(NetworkViewID viewId, string name, object[] args)
         {
+            if (name == "ReceiveDataFromClient")
+            {
+                Snapshots.Add(Convert.FromBase64String((string)args[0]));
+            }
             if (name != "ReceiveRemoteEvent" && name != "ReceiveRemoteViewEvent")
             {
                 return;
