@@ -29,10 +29,10 @@ internal sealed class ComponentEvents
 
     public ControllerBase getFireTiming(Type weaponType, Simulation.FireTimingMonoBehaviour fireTiming)
     {
-        // Nano beams follow the fire buttons; the other weapons take the charge-and-fire timing of rail guns.
-        ControllerBase controller = weaponType == typeof(Simulation.NanoBeam)
-            ? (ControllerBase)Container.Inject(new FireController())
-            : Container.Inject(new FireTimingController(fireTiming));
+        // Rail guns charge and fire in turn; the other weapons follow the fire buttons.
+        ControllerBase controller = weaponType == typeof(RailGun)
+            ? (ControllerBase)Container.Inject(new FireTimingController(fireTiming))
+            : Container.Inject(new FireController());
         _onCreated(controller);
         return controller;
     }

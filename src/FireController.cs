@@ -333,7 +333,7 @@ internal class FireController : ControllerBase, SceneEvents
 
 	public override bool __n3a5fcba65e2bf83a7a32b682(WeaponController weapon)
 	{
-		return CanSwitchState(weapon);
+		return CanSwitchState(weapon) && Time.time - weapon.GetLastFireTime() >= weapon.weaponStats.Cooldown;
 	}
 
 	public override bool __nc4d47bdf6f33e13db3029e0b()

@@ -19,7 +19,7 @@ public class HealingTests : IDisposable
     }
 
     /* The Pit joined on the game server with the robot saved in the garage (a pilot seat, a cube
-       behind it and a rail gun behind that) in play; the container and the robot's machine. */
+       behind it and a laser cannon behind that) in play; the container and the robot's machine. */
     static IContainer JoinPit(out int machine)
     {
         ProgressionTests.Start();
@@ -27,8 +27,8 @@ public class HealingTests : IDisposable
         MachineModel model = new MachineModel();
         model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));
         model.GetCubes().Add(BattleTests.Cube(CubeTypeID.StandardCubeID, 2));
-        model.GetCubes().Add(BattleTests.Cube(2295832830u, 3));
-        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.RailGun);
+        model.GetCubes().Add(BattleTests.Cube(2295832803u, 3));
+        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.LaserCannon);
         robot.ImageData = model.GetCompresesdRobotData();
         robot.ModelData = robot.ImageData;
         GameTime.GeneratePilotState(robot);
@@ -42,7 +42,8 @@ public class HealingTests : IDisposable
     }
 
     /* The robot's back cube is damaged by a shot the server confirms; then the server confirms a
-       kill by the player: the cube and the health bar get their health back in full. */
+       kill by the player: the cube and the health bar get their health back in full, and the
+       laser, started again with the healed robot, still fires. */
     [Fact]
     public void AKillTheServerConfirmsHealsTheDamagedRobot()
     {
@@ -61,6 +62,9 @@ public class HealingTests : IDisposable
         Assert.Equal(back.maxHealth, back.health);
         Assert.Equal(1f, bar.healthBar.fillAmount);
         Assert.Contains(NetworkEvent.PostFullHeal, GameServer.Received);
+        UnityEngine.Object.FindObjectOfType<InstantProjectileWeapon>().GetWeapon().firePending = true;
+        EngineHost.RunFrames(2);
+        Assert.Contains(NetworkEvent.FireMiss, GameServer.Received);
     }
 
     /* The game server answers a self heal of more than the back cube lost: the cube comes back to
