@@ -81,7 +81,11 @@ internal class FireController : ControllerBase, SceneEvents
 		{
 			onFirstAdded();
 		}
-		weapons.Add(participant as NanoBeamWeapon);
+		// the beams fire from here; the other weapons ask only whether they may fire
+		if (participant is NanoBeamWeapon)
+		{
+			weapons.Add((NanoBeamWeapon)participant);
+		}
 		weaponsDirty = true;
 	}
 
