@@ -27,6 +27,7 @@ public static partial class SceneTable
         GameObject prefabs = Child(root, "Prefabs");
         LoadingScreenSelector selector = prefabs.AddComponent<LoadingScreenSelector>();
         GameObject startLoading = Child(prefabs, StringResolver.ResolveString(85315268));
+        startLoading.AddComponent<GenericLoadingScreen>().label = Child(startLoading, "Label").AddComponent<UILabel>();
         GameObject spinner = Child(prefabs, StringResolver.ResolveString(85320435));
         GenericLoadingScreen spinnerScreen = spinner.AddComponent<GenericLoadingScreen>();
         spinnerScreen.label = Child(spinner, "Label").AddComponent<UILabel>();

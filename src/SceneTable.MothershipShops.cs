@@ -195,7 +195,17 @@ public static partial class SceneTable
 
         GameObject treeObject = Child(root, "TechTree");
         treeObject.AddComponent<TechTree>();
-        GameObject node = Child(treeObject, "Node");
+        GameObject layoutObject = Child(treeObject, "Layout");
+        layoutObject.AddComponent<UIPanel>();
+        layoutObject.AddComponent<UIScrollView>();
+        TechTreeLayout treeLayout = layoutObject.AddComponent<TechTreeLayout>();
+        treeLayout.panel = layoutObject;
+        treeLayout.hexagonRadiusSprite = Child(layoutObject, "HexagonRadius").AddComponent<UISprite>();
+        treeLayout.hexagonSensibleAreaSprite = Child(layoutObject, "HexagonSensibleArea").AddComponent<UISprite>();
+        treeLayout.startHexTemplate = Child(layoutObject, "StartHex");
+        treeLayout.deadHexTemplate = Child(layoutObject, "DeadHex");
+        GameObject node = Child(layoutObject, "Node");
+        treeLayout.cubeWidget = node;
         TechTreeCubeButton cubeButton = node.AddComponent<TechTreeCubeButton>();
         cubeButton.unlockableState = TechTreeState(node, "Unlockable", true);
         cubeButton.lockedState = TechTreeState(node, "Locked", false);

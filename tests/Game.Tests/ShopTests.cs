@@ -46,6 +46,7 @@ public class ShopTests
         ShopServices.CostTiers.Clear();
         ShopServices.PromoCodes.Clear();
         ShopServices.CommunityRobots.Clear();
+        ShopServices.TechTree.Clear();
         ErrorWindow.Init(null);
         typeof(PlayerIOSession).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         PlayerIOSession session = PlayerIOSession.GetInstance();
@@ -493,12 +494,14 @@ public class ShopTests
         Assert.Empty(user.Table<uint, long>("rentals"));
     }
 
-    /* J13: the top bar's button opens the tech tree screen, a node shown as unlockable is unlocked
-       by its button, and the screen closes its view again. */
+    /* J13: the top bar's button opens the tech tree screen, whose layout builds a node for the
+       server's tree; the node shown as unlockable is unlocked by its button, and the screen closes
+       its view again. */
     [Fact]
     public void TheTechTreeOpensAndAnUnlockableNodeIsUnlockedByItsButton()
     {
         Start();
+        ShopServices.TechTree.Add(new object[] { Wheel.ID, 0, 0, 0, 1u, 0u, 0u, 0u, 0 });
         MothershipContext context;
         IContainer container = Mothership(out context);
         TechTreeScreen screen = container.Build<TechTreeScreen>();
@@ -507,15 +510,10 @@ public class ShopTests
         Assert.True(screen.IsOpen());
 
         IUnlockedItemsData unlocked = container.Build<IUnlockedItemsData>();
-        bool loaded = false;
-        unlocked.Refresh(() => loaded = true);
-        ProgressionTests.RunUntil(() => loaded);
         uint[] unlockedNow = null;
         unlocked.OnNodesUnlocked += nodes => unlockedNow = nodes;
-
-        TechTreeCubeButton node = View<TechTreeCubeButton>(context);
-        node.type = Wheel;
-        node.cubeName = "Wheel";
+        TechTreeCubeButton node = null;
+        ProgressionTests.RunUntil(() => (node = Array.Find(View<TechTreeLayout>(context).GetComponentsInChildren<TechTreeCubeButton>(), b => b.type == Wheel)) != null);
         Assert.False(unlocked.IsCubeUnlocked(Wheel));
 
         node.SetStateUnlockable();

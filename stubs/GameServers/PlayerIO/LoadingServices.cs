@@ -1,9 +1,9 @@
 /* Stand-in of the services the loading after login asks for beyond the game tables: the cube
    catalogue, the tech tree, the premium products, the remote data pair, the garage slot cost,
    the overclocker advancement values and the player's unlocked items. The server holds no game
-   data, so tables answer empty and values zero (the catalogue and the premium offers answer what
-   ShopServices holds, empty unless given); the unlocked items are the ones kept in the user's
-   store. */
+   data, so tables answer empty and values zero (the catalogue, the tech tree and the premium
+   offers answer what ShopServices holds, empty unless given); the unlocked items are the ones
+   kept in the user's store. */
 using System.Collections.Generic;
 
 namespace GameServers
@@ -18,7 +18,8 @@ namespace GameServers
             // the cube catalogue (ShopServices.Catalogue): the count, then each cube's id, soft and
             // hard price, hidden flag and not-for-GC flag
             MessageRouter.Add("LoadCatalogue", call => ShopServices.Table(ShopServices.Catalogue));
-            MessageRouter.Add("LoadTechTree", call => new object[] { 0 });
+            // the tech tree (ShopServices.TechTree)
+            MessageRouter.Add("LoadTechTree", call => ShopServices.Table(ShopServices.TechTree));
             // the premium time offers (ShopServices.PremiumProducts): the count, then each name and price
             MessageRouter.Add("LoadPremiumProducts", call => ShopServices.Table(ShopServices.PremiumProducts));
             MessageRouter.Add("FetchData", call => new object[] { 0u, 0u });

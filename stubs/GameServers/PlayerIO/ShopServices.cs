@@ -29,6 +29,10 @@ namespace GameServers
            and whether it cannot be bought with GC. Empty unless given. */
         public static readonly List<object[]> Catalogue = new List<object[]>();
 
+        /* The tech tree: each node's cube id, hex cell (x, y, z), tier, player level, level-up,
+           unlocks, the count of its links and their cube ids. Empty unless given. */
+        public static readonly List<object[]> TechTree = new List<object[]>();
+
         /* The premium time offers: each name and price (GC). Empty unless given. */
         public static readonly List<object[]> PremiumProducts = new List<object[]>();
 
