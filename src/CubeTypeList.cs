@@ -151,32 +151,14 @@ internal static class CubeTypeList
             }
             if (weapon == WeaponCategory.LaserCannon)
             {
-                InstantProjectileWeapon laser = battle.AddComponent<InstantProjectileWeapon>();
-                laser.WeaponStats = new WeaponInfo();
-                laser.Accuracy = new WeaponAccuracy();
-                laser.MoveLimits = new WeaponMoveLimits();
-                laser.Effects = new WeaponEffects();
-                laser.Effects.MuzzleFlashLocation = battle.transform;
-                laser.Effects.MuzzleFlashPrefab = Effect(name + "MuzzleFlash");
-                laser.HorizontalTransform = new GameObject(name + "Turret").transform;
-                laser.HorizontalTransform.parent = battle.transform;
-                laser.VerticalTransform = laser.HorizontalTransform;
-                laser.hitEffects.projectilePrefab = Resources.Load<InstantProjectile>(name + "Projectile").gameObject;
-                laser.hitEffects.projectilePrefab.AddComponent<MeshRenderer>();
-                laser.hitEffects.successfulImpactPrefab = Effect(name + "Hit");
-                laser.hitEffects.impactPrefab = Effect(name + "Impact");
-                laser.hitEffects.protoniumHitPrefab = Effect(name + "ProtoniumHit");
-                laser.hitEffects.fusionShieldHitPrefab = Effect(name + "FusionShieldHit");
+                GameObject projectile = Resources.Load<InstantProjectile>(name + "Projectile").gameObject;
+                projectile.AddComponent<MeshRenderer>();
+                GameObject projectile_E = Resources.Load<InstantProjectile>(name + "Projectile_E").gameObject;
+                projectile_E.AddComponent<MeshRenderer>();
+                InstantProjectileWeapon laser = Weapon<InstantProjectileWeapon>(battle, name, projectile, projectile_E);
                 laser._SuccessfulImpactShieldsPrefab = Effect(name + "ShieldHit");
-                laser.ImpactSelfPrefab = Effect(name + "SelfImpact");
-                // the enemy's versions, which a weapon that tracks the player (an AI opponent's) uses
-                laser.Effects.MuzzleFlashPrefab_E = Effect(name + "MuzzleFlash_E");
-                laser.hitEffects.projectilePrefab_E = Resources.Load<InstantProjectile>(name + "Projectile_E").gameObject;
-                laser.hitEffects.projectilePrefab_E.AddComponent<MeshRenderer>();
-                laser.hitEffects.successfulImpactPrefab_E = Effect(name + "Hit_E");
-                laser.hitEffects.protoniumHitPrefab_E = Effect(name + "ProtoniumHit_E");
-                laser.hitEffects.fusionShieldHitPrefab_E = Effect(name + "FusionShieldHit_E");
                 laser._SuccessfulImpactShieldsPrefab_E = Effect(name + "ShieldHit_E");
+                laser.ImpactSelfPrefab = Effect(name + "SelfImpact");
             }
             if (weapon == WeaponCategory.PlasmaCannon)
             {

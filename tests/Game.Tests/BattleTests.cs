@@ -60,12 +60,22 @@ public class BattleTests : IDisposable
        behind it) put in the match as the mothership does before a battle. */
     internal static void StartWithRobot()
     {
+        StartWithRobot(WeaponCategory.NotAWeapon, CubeTypeID.StandardCubeID);
+    }
+
+    /* As above, with the given cubes in a row behind the pilot seat and the given weapon
+       category. */
+    internal static void StartWithRobot(WeaponCategory weapon, params uint[] behindPilot)
+    {
         ProgressionTests.Start();
         GameServer.Reset();
         MachineModel model = new MachineModel();
         model.GetCubes().Add(Cube(2295832801u, 1));
-        model.GetCubes().Add(Cube(CubeTypeID.StandardCubeID, 2));
-        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.NotAWeapon);
+        for (int i = 0; i < behindPilot.Length; i++)
+        {
+            model.GetCubes().Add(Cube(behindPilot[i], (byte)(2 + i)));
+        }
+        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, weapon);
         robot.ImageData = model.GetCompresesdRobotData();
         robot.ModelData = robot.ImageData;
         GameTime.GeneratePilotState(robot);
@@ -91,6 +101,19 @@ public class BattleTests : IDisposable
         Assert.NotNull(context);
         object root = typeof(UnityContext<TRoot>).GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
         return ((MainSimulation)root).container;
+    }
+
+    /* The multiplayer battle of a game mode, joined on the game server, with the local robot in
+       play: the container of its composition root, and the robot's machine. */
+    internal static IContainer JoinBattle(GameModeType mode, out int machine)
+    {
+        IContainer container = LoadBattle<MainSimulationMultiplayer>(mode, mode.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
+        EngineHost.RunFrames(5);
+        machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, GameServer.PlayerId);
+        return container;
     }
 
     /* A view of the battle scene, shown or not. */

@@ -8,7 +8,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using GameServers;
 using NetworkEvents;
 using Svelto.IoC;
@@ -27,46 +26,12 @@ public class DamageAndObjectivesTests : IDisposable
        cubes behind it) put in the match as the mothership does before a battle. */
     static void StartWithRobot(int cubes)
     {
-        ProgressionTests.Start();
-        GameServer.Reset();
-        MachineModel model = new MachineModel();
-        model.GetCubes().Add(Cube(2295832801u, 1));
+        uint[] row = new uint[cubes];
         for (int i = 0; i < cubes; i++)
         {
-            model.GetCubes().Add(Cube(CubeTypeID.StandardCubeID, (byte)(2 + i)));
+            row[i] = CubeTypeID.StandardCubeID;
         }
-        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.NotAWeapon);
-        robot.ImageData = model.GetCompresesdRobotData();
-        robot.ModelData = robot.ImageData;
-        GameTime.GeneratePilotState(robot);
-    }
-
-    static CubeInfo Cube(uint type, byte z)
-    {
-        CubeInfo cube = new CubeInfo();
-        cube.typeId = type;
-        cube.gridLocation = new Byte3(1, 0, z);
-        return cube;
-    }
-
-    /* The battle of a game mode, joined on the game server, with the local robot in play: the
-       container of its composition root. */
-    static IContainer JoinBattle(GameModeType mode, out int machine)
-    {
-        SceneTable.Register();
-        string scene = mode.ToString();
-        TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(scene, false, mode, 0u, new GameRules())), false);
-        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == scene);
-        EngineHost.Frame();
-        UnityContext<MainSimulationMultiplayer> context = UnityEngine.Object.FindObjectOfType<UnityContext<MainSimulationMultiplayer>>();
-        object root = typeof(UnityContext<MainSimulationMultiplayer>).GetField("compositionRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(context);
-        IContainer container = ((MainSimulation)root).container;
-        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
-        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
-        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
-        EngineHost.RunFrames(5);
-        machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, GameServer.PlayerId);
-        return container;
+        BattleTests.StartWithRobot(WeaponCategory.NotAWeapon, row);
     }
 
     /* The local robot's cube at a cell. */
@@ -96,7 +61,7 @@ public class DamageAndObjectivesTests : IDisposable
     {
         StartWithRobot(1);
         int machine;
-        IContainer container = JoinBattle(GameModeType.Normal, out machine);
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
         Simulation.LocalPlayerHealthBarView bar = BattleTests.View<Simulation.LocalPlayerHealthBarView>();
         CubeData back = CubeAt(container, machine, new Byte3(1, 0, 2));
         CubeData pilot = CubeAt(container, machine, new Byte3(1, 0, 1));
@@ -118,7 +83,7 @@ public class DamageAndObjectivesTests : IDisposable
     {
         StartWithRobot(1);
         int machine;
-        JoinBattle(GameModeType.ClassicMode, out machine);
+        BattleTests.JoinBattle(GameModeType.ClassicMode, out machine);
         TeamBaseStatsView bars = BattleTests.View<TeamBaseStatsView>();
         float other = bars.otherTeamBar.fillAmount;
 
@@ -137,7 +102,7 @@ public class DamageAndObjectivesTests : IDisposable
     {
         StartWithRobot(3);
         int machine;
-        IContainer container = JoinBattle(GameModeType.Normal, out machine);
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
         Simulation.LocalPlayerHealthBarView bar = BattleTests.View<Simulation.LocalPlayerHealthBarView>();
         CubeData pilot = CubeAt(container, machine, new Byte3(1, 0, 1));
         CubeData front = CubeAt(container, machine, new Byte3(1, 0, 2));
@@ -164,7 +129,7 @@ public class DamageAndObjectivesTests : IDisposable
     {
         StartWithRobot(3);
         int machine;
-        IContainer container = JoinBattle(GameModeType.Normal, out machine);
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
         ChunkStorage cubes = container.Build<CameraProbe>().GetStorage(TargetType.Player, machine);
         CubeData front = CubeAt(container, machine, new Byte3(1, 0, 2));
         CubeData middle = CubeAt(container, machine, new Byte3(1, 0, 3));
@@ -195,7 +160,7 @@ public class DamageAndObjectivesTests : IDisposable
     {
         StartWithRobot(1);
         int machine;
-        IContainer container = JoinBattle(GameModeType.Normal, out machine);
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
         ProtoniumCoreController core = BattleTests.View<ProtoniumCoreController>();
         Assert.False(core.gameObject.activeSelf);
 

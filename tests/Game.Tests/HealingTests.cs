@@ -22,23 +22,8 @@ public class HealingTests : IDisposable
        behind it and a laser cannon behind that) in play; the container and the robot's machine. */
     static IContainer JoinPit(out int machine)
     {
-        ProgressionTests.Start();
-        GameServer.Reset();
-        MachineModel model = new MachineModel();
-        model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));
-        model.GetCubes().Add(BattleTests.Cube(CubeTypeID.StandardCubeID, 2));
-        model.GetCubes().Add(BattleTests.Cube(2295832803u, 3));
-        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.LaserCannon);
-        robot.ImageData = model.GetCompresesdRobotData();
-        robot.ModelData = robot.ImageData;
-        GameTime.GeneratePilotState(robot);
-        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Pit, GameModeType.Pit.ToString());
-        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
-        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
-        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
-        EngineHost.RunFrames(5);
-        machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, GameServer.PlayerId);
-        return container;
+        BattleTests.StartWithRobot(WeaponCategory.LaserCannon, CubeTypeID.StandardCubeID, 2295832803u);
+        return BattleTests.JoinBattle(GameModeType.Pit, out machine);
     }
 
     /* The robot's back cube is damaged by a shot the server confirms; then the server confirms a

@@ -21,21 +21,9 @@ public class WeaponKindsTests : IDisposable
        battle, run until the robot is in play and placed; its body. */
     static Rigidbody ArmedRobot(uint weaponType)
     {
-        ProgressionTests.Start();
-        GameServer.Reset();
-        MachineModel model = new MachineModel();
-        model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));
-        model.GetCubes().Add(BattleTests.Cube(weaponType, 2));
-        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.NotAWeapon);
-        robot.ImageData = model.GetCompresesdRobotData();
-        robot.ModelData = robot.ImageData;
-        GameTime.GeneratePilotState(robot);
-        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
-        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
-        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
-        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
-        EngineHost.RunFrames(5);
-        int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, GameServer.PlayerId);
+        BattleTests.StartWithRobot(WeaponCategory.NotAWeapon, weaponType);
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
         return container.Build<BodyLookup>().rlo(TargetType.Player, machine);
     }
 
