@@ -44,17 +44,7 @@ namespace GameServers
                 MessageRouter.Add(emptyTables[i], call => new object[] { 0 });
             }
 
-            // cube list: the count, then each cube type's values
-            MessageRouter.Add(85249545, call =>
-            {
-                List<object> values = new List<object>();
-                values.Add(CubeList.Count);
-                foreach (object[] cube in CubeList)
-                {
-                    values.AddRange(cube);
-                }
-                return values.ToArray();
-            });
+            MessageRouter.Add(85249545, call => Rows(CubeList));                  // cube list
             // level table: the count, then each level's starting points and CPU
             MessageRouter.Add(85248431, call =>
             {
@@ -67,28 +57,8 @@ namespace GameServers
                 }
                 return values.ToArray();
             });
-            // tier table: the count, then each tier's values
-            MessageRouter.Add(85248534, call =>
-            {
-                List<object> values = new List<object>();
-                values.Add(TierTable.Count);
-                foreach (object[] tier in TierTable)
-                {
-                    values.AddRange(tier);
-                }
-                return values.ToArray();
-            });
-            // overclocker levels: the count, then each level's values
-            MessageRouter.Add(85238523, call =>
-            {
-                List<object> values = new List<object>();
-                values.Add(OverclockerLevels.Count);
-                foreach (object[] level in OverclockerLevels)
-                {
-                    values.AddRange(level);
-                }
-                return values.ToArray();
-            });
+            MessageRouter.Add(85248534, call => Rows(TierTable));                 // tier table
+            MessageRouter.Add(85238523, call => Rows(OverclockerLevels));         // overclocker levels
             MessageRouter.Add(85249194, call => new object[] { 0u });             // classic mode requirement
             MessageRouter.Add(85249173, call => new object[] { 0u });             // arena requirement
             MessageRouter.Add(85248456, call => new object[] { 0u, 0u });         // league battle parameters
@@ -99,6 +69,18 @@ namespace GameServers
             // battle resource rates: the rate for each count of towers held (none), the minutes the
             // rate multiplier starts and ends at, the highest multiplier, the bonus for each kill count
             MessageRouter.Add("LoadRespawnTimeData", call => new object[] { 1u, 0f, 0, 0, 1f, 1u, 0f });
+        }
+
+        /* A table as its reply reads it: the count of rows, then each row's values in turn. */
+        static object[] Rows(List<object[]> rows)
+        {
+            List<object> values = new List<object>();
+            values.Add(rows.Count);
+            foreach (object[] row in rows)
+            {
+                values.AddRange(row);
+            }
+            return values.ToArray();
         }
     }
 }
