@@ -1,14 +1,18 @@
 /*
  * The hub of a battle's destruction and damage events: the listeners of each event, added and
  * removed by name. A machine's destruction reaches the listeners of destroyed machines and of
- * destroyed players; destroyed cubes reach the listeners of their kind of target (the local
- * player, another player, a team base or a fusion tower) and those of every destruction, which are
- * told whether the destruction is of a team base's parts; the cubes the hit only damaged reach the
- * listeners of damage to that kind of target and of every damage, and a hit on a player tells the
- * listeners of damage done who shot whom; a kill the game server confirms asks for its killer's heal.
+ * destroyed players, and is a kill by the player who last destroyed its cubes: the listeners of
+ * kills are told the destroyed player and its killer, the destroyed player's kill streak ends, and
+ * the killer's grows by the kill of the destroyed player. Destroyed cubes reach the listeners of
+ * their kind of target (the local player, another player, a team base or a fusion tower) and those
+ * of every destruction, which are told whether the destruction is of a team base's parts; the
+ * cubes the hit only damaged reach the listeners of damage to that kind of target and of every
+ * damage, and a hit on a player tells the listeners of damage done who shot whom; a kill the game
+ * server confirms asks for its killer's heal.
  * The other events are raised by no code of the game: their listeners are only kept.
  */
 using System;
+using System.Collections.Generic;
 using Svelto.DataStructures;
 using UnityEngine;
 
@@ -42,6 +46,8 @@ internal sealed class ButtonService
     Action<int, int> _onSlotChanged = delegate { };
     Action _onPing = delegate { };
     Action<int> _onSpawnRequestComplete = delegate { };
+    Dictionary<int, int> _lastShooters = new Dictionary<int, int>();
+    Dictionary<int, int> _killStreaks = new Dictionary<int, int>();
 
     public void AddOnCubesDestroyed(Action<int, int, FasterList<CubeData>, bool> listener)
     {
@@ -317,6 +323,14 @@ internal sealed class ButtonService
     {
         _onMachineDestroyed(entityId);
         _onPlayerDestroyed(entityId);
+        int killer, streak;
+        _lastShooters.TryGetValue(entityId, out killer);
+        _onStateChanged(entityId, killer);
+        _killStreaks[entityId] = 0;
+        _onKillStreakReset(entityId);
+        _killStreaks.TryGetValue(killer, out streak);
+        _killStreaks[killer] = ++streak;
+        _onKillStreakIncremented(entityId, streak);
     }
 
     public void RaiseCubesDestroyed(bool isTeamBaseParts, int shooterId, int targetId, TargetType targetType, Transform parent, FasterList<CubeData> destroyed, FasterList<CubeData> remaining, bool isLocalPlayer, ChunkStorage parts)
@@ -324,6 +338,7 @@ internal sealed class ButtonService
         switch (targetType)
         {
             case TargetType.Player:
+                _lastShooters[targetId] = shooterId;
                 if (isLocalPlayer)
                 {
                     _onLocalPlayerCubesDestroyed(shooterId, destroyed);

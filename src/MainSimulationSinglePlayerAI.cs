@@ -150,6 +150,7 @@ public sealed class MainSimulationSinglePlayerAI : MainSimulation
         container.Build<PlayerObjectRemover>();
         container.Build<PracticeTargetPresenter>();
         container.Build<MachineSpawner3>();
+        container.Build<IDependencyReceiver>();
         container.Build<ICallbackSource>().StartService(() =>
         {
             new SinglePlayerAdventureComponentBuilder(container).Start();

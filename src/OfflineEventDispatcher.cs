@@ -2,7 +2,8 @@
  * The game server of the offline battles (practice against the AI, test mode), played by the
  * client itself. The events the client sends arrive here and the server's answers go back to the
  * client's network event handler: the player is taken into the battle, the game guid is accepted,
- * spawn and respawn points come from the map's spawn points, and bonuses are flushed at once.
+ * spawn and respawn points come from the map's spawn points, bonuses are flushed at once, and each
+ * shot at a player is confirmed as sent.
  */
 using NetworkEvents;
 using Svelto.Command;
@@ -43,6 +44,9 @@ internal sealed class OfflineEventDispatcher : EventDispatcher
                 break;
             case NetworkEvent.BonusFlushRequest:
                 Answer(NetworkEvent.BonusesFlushDone, new SerializableData());
+                break;
+            case NetworkEvent.FireWeaponAtPlayer:
+                Client.Dispatch(NetworkEvent.DestroyCube, LocalPlayerId, data);
                 break;
         }
     }

@@ -1,8 +1,8 @@
 /*
  * Starts an offline battle once the local robot is ready: the events of the offline game server
- * are bound to the commands that take the local player in, spawn and respawn the machine and end
- * the battle, and the offline server then takes the player in; then, in the practice battle (the
- * test mode has the robot alone), the AI opponents spawn.
+ * are bound to the commands that take the local player in, spawn and respawn the machine, apply
+ * the confirmed shots and end the battle, and the offline server then takes the player in; then,
+ * in the practice battle (the test mode has the robot alone), the AI opponents spawn.
  */
 using NetworkEvents;
 using Svelto.IoC;
@@ -28,6 +28,7 @@ internal sealed class SinglePlayerAdventureComponentBuilder
         events.Dispatch<MachineTransformMessage>(NetworkEvent.FreeRespawnPoint, commands.Build<FreeRespawnPointCommand>());
         events.Dispatch<ByteShortPayload>(NetworkEvent.SetRespawnWaitingTime, commands.Build<RequestForwardCommand>());
         events.Dispatch<SerializableData>(NetworkEvent.BonusesFlushDone, commands.Build<CoordinatorCommand>());
+        events.Dispatch<ActionData>(NetworkEvent.DestroyCube, commands.Build<PerformActionCommand>());
         localEvents.Register(NetworkLocalEvent.OnMachineSpawned, commands.Build<MachineSpawnedCommand>());
 
         (_container.Build<EventDispatcher>() as OfflineEventDispatcher).AcceptLocalPlayer();

@@ -56,6 +56,46 @@ public class PracticeAITests : IDisposable
         ProgressionTests.RunUntil(() => !mind.isPaused && Vector3.Dot(body.velocity, (node - body.position).normalized) > 2f);
     }
 
+    /* J41: the player's shot destroys the first opponent's pilot seat (the offline server confirms
+       it as sent): the opponent is out and the kills HUD counts it. An opponent's shot then
+       destroys the player's pilot seat: the count clears, and three seconds later the robot is
+       back in play. */
+    [Fact]
+    public void APracticeKillCountsOnTheHudAndThePlayersRobotComesBackAfterItsDeath()
+    {
+        IContainer container = StartPractice();
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        UILabel kills = BattleTests.View<HUDPracticeKillsUpdater>().killsValueLabel;
+        EngineHost.RunFrames(5);
+
+        ShootPilotSeat(container, 0, 1);
+        Assert.False(inPlay.IsAlive(TargetType.Player, 1));
+        Assert.Equal("1", kills.text);
+
+        float shot = Time.time;
+        ShootPilotSeat(container, 2, 0);
+        Assert.False(inPlay.IsAlive(TargetType.Player, 0));
+        Assert.Equal("0", kills.text);
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, 0));
+        Assert.True(Time.time - shot >= 3f);
+    }
+
+    /* A shot from one player's weapon that takes all the health of the other player's pilot seat. */
+    static void ShootPilotSeat(IContainer container, int shooter, int target)
+    {
+        TargetIndexTable machines = container.Build<TargetIndexTable>();
+        int machine = machines.GetExtra(TargetType.Player, target);
+        CubeData pilot = container.Build<CameraProbe>().GetStorage(TargetType.Player, machine).GetCube(new Byte3(1, 0, 1)).GetData();
+        FireRequest hit = new FireRequest();
+        hit.SlotId = machine;
+        hit.Location = pilot.gridPosition;
+        hit.Amount = pilot.health;
+        hit.IsLocked = true;
+        container.Build<FireWeaponAtPlayerCommand>().Inject(new TimedEffectSource(Vector3.zero, Vector3.zero, Vector3.zero,
+            machines.GetExtra(TargetType.Player, shooter), new Byte3(1, 0, 2), new System.Collections.Generic.List<FireRequest> { hit }, Time.time)).Execute();
+        EngineHost.RunFrames(2);
+    }
+
     /* The practice battle with the player's robot (a pilot seat and a laser cannon), copied to the
        AI opponents, once the first opponent has its mind. */
     static IContainer StartPractice()
