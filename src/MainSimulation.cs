@@ -275,6 +275,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
         enginesRoot = engineRoot;
 
         container.Bind<IEnginesRoot>().AsSingle<IEnginesRoot>(enginesRoot);
+        container.Build<MachineDestructionEffects>();
 
         PlayerEngine playerEngine;
 
@@ -362,7 +363,6 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
         container.Build<KillBonusHandler>();
         container.Build<MachineBuilder>();
         container.Build<MachineHealthVisualizer>();
-        container.Build<MachineDestructionEffects>();
         container.Build<DamageBuilder>();
         container.Build<ResourceWarningHandler>();
         container.Build<StatsBuilder>();

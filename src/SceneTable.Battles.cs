@@ -231,13 +231,12 @@ public static partial class SceneTable
         view.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, value);
     }
 
-    /* A map ping's world marker (off), registered with the factory by its name. */
+    /* A map ping's world marker, registered with the factory by its name. */
     static GameObject PingPrefab(GameObject parent, string name)
     {
         GameObject ping = Child(parent, name);
         MapPingComponent marker = ping.AddComponent<MapPingComponent>();
         marker.label = Child(ping, "Label").AddComponent<UILabel>();
-        ping.SetActive(false);
         return ping;
     }
 

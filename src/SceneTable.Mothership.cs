@@ -16,7 +16,7 @@ public static partial class SceneTable
     /* The mothership context with the views the mothership's code is handed: the top bar with its
        screen buttons, the pause menu, the welcome screen, the game mode dialogue (with its practice button), the garage view with its slot templates and slot name label,
        the hangar props, the robot upload button and dialogue, the player's level, the level-up,
-       rewards (with the hero bonuses and the range pop-up), player stats and league panels, the garage camera with its limits and image-effect quality, the info dialogue and the prefabs the code builds by name (the loading
+       rewards (with the hero bonuses and the range pop-up), player stats and league panels, the UI camera, the garage camera with its limits and image-effect quality, the info dialogue and the prefabs the code builds by name (the loading
        screens and the error dialogue), registered through the LoadingScreenSelector. */
     static void BuildMothership()
     {
@@ -147,6 +147,7 @@ public static partial class SceneTable
         submission.costLabel = Child(submissionObject, "Cost").AddComponent<UILabel>();
         submission.confirmButton = Child(submissionObject, "ConfirmButton").AddComponent<UIButton>();
 
+        Child(root, "UI Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
         GameObject garageCamera = Child(root, "Main Camera");
         garageCamera.tag = "MainCamera";
         garageCamera.AddComponent<Camera>();

@@ -1,9 +1,10 @@
 /*
- * The build-mode views of the mothership scene: the cube selector with its build confirmation
- * pop-up and its layout, which clones the cube widget template under its panel for each cube of
- * the category picked with the category buttons. The selector starts active so that its Start
- * binds it to its screen controller and hides it. Beside it the build HUD: the grid size, the CPU
- * gauge, the CPU-limit warning and the robot ranking sliders.
+ * The build-mode views of the mothership scene: the cube selector with its initial cube, its build
+ * confirmation pop-up and its layout, which clones the cube widget template under its panel for
+ * each cube of the category picked with the category buttons (a hover slides the shared category
+ * indicator to the button, a click plays the panel's animation). The selector starts active so
+ * that its Start binds it to its screen controller and hides it. Beside it the build HUD: the grid
+ * size, the CPU gauge, the CPU-limit warning and the robot ranking sliders.
  */
 using Mothership;
 using UnityEngine;
@@ -14,6 +15,7 @@ public static partial class SceneTable
     {
         GameObject selectorObject = Child(root, "CubeSelector");
         CubeSelector selector = selectorObject.AddComponent<CubeSelector>();
+        selectorObject.AddComponent<InitialSelectedCube>();
         selector.buildConfirmPopup = Child(selectorObject, "BuildConfirmPopup");
         selector.dontShowAgainCheckbox = Child(selector.buildConfirmPopup, "DontShowAgain").AddComponent<UIToggle>();
 
@@ -35,6 +37,8 @@ public static partial class SceneTable
 
         GameObject categories = Child(layoutObject, "Categories");
         layout.toggleButtonGroup = categories.AddComponent<UIToggleButtonGroup>();
+        GameObject indicator = Child(categories, "CategoryIndicator");
+        layout.panel.AddComponent<Animation>().AddClip(new AnimationClip(), StringResolver.ResolveString(85313766));
         foreach (CubeCategory category in new CubeCategory[] { CubeCategory.Chassis, CubeCategory.Driving, CubeCategory.Special, CubeCategory.Hardware, CubeCategory.Cosmetic })
         {
             GameObject button = Child(categories, category.ToString());
@@ -42,6 +46,11 @@ public static partial class SceneTable
             categoryButton.cubeCategory = category;
             categoryButton.listenerParent = layoutObject.transform;
             button.AddComponent<UIToggleButtonBroadcaster>().toggleObject = Child(button, "Selected");
+            CubeSelectorCategoryButton hover = button.AddComponent<CubeSelectorCategoryButton>();
+            hover.categoryType = category;
+            hover.cubeSelectorLayout = layout;
+            hover.categoryIndicator = indicator;
+            button.AddComponent<CubeTypeSelectorButton>().AnimationContainer = layout.panel;
         }
 
         GameObject hud = Child(root, "BuildHUD");

@@ -1,7 +1,7 @@
 /*
  * The shop and economy views of the mothership scene: the wallet, the premium offers, the cube
  * depot's cart, cube layout and hover hint, the code screen with the pause menu's button that opens it, the Galaxy Cash
- * bundles and currency list, the curated and the community robot shops with their
+ * bundles and currency list, the curated and the community robot shops with their hover pop-ups and
  * transaction dialogs, the tech tree and the rating pop-up (the upload button and dialog stand
  * beside the garage). Each view starts active so that its Start binds it to its controller and
  * hides it.
@@ -173,6 +173,22 @@ public static partial class SceneTable
         RobotShopMainView main = communityObject.AddComponent<RobotShopMainView>();
         main.showroomView = showroom;
         main.modelView = model;
+        // The hover pop-ups of the curated and the community lists, which show the hovered robot.
+        GameObject popUps = Child(root, "RobotShopPopUps");
+        RobotShopPopUpTrigger trigger = popUps.AddComponent<RobotShopPopUpTrigger>();
+        Widgets(trigger);
+        trigger.fastTrackContainer = shop.itemListGameObject.transform.parent.gameObject.AddComponent<UIPanel>();
+        trigger.communityContainer = listObject.AddComponent<UIPanel>();
+        trigger.fastTrackContentPanel = Child(popUps, "FastTrack").AddComponent<UIPanel>();
+        trigger.fastTrackArrowPanel = Child(popUps, "FastTrackArrow").AddComponent<UIPanel>();
+        trigger.communityContentPanel = Child(popUps, "Community").AddComponent<UIPanel>();
+        trigger.communityArrowPanel = Child(popUps, "CommunityArrow").AddComponent<UIPanel>();
+        trigger.fastTrackItemView = trigger.fastTrackContentPanel.gameObject.AddComponent<RobotShopPopUpFastTrackItemView>();
+        Widgets(trigger.fastTrackItemView);
+        trigger.communityItemView = trigger.communityContentPanel.gameObject.AddComponent<RobotShopPopUpCommunityItemView>();
+        Widgets(trigger.communityItemView);
+        trigger.communityItemView.styleRating = Rating(trigger.communityContentPanel.gameObject, "StyleRating");
+        trigger.communityItemView.combatRating = Rating(trigger.communityContentPanel.gameObject, "CombatRating");
 
         GameObject dialogs = Child(root, "RobotShopTransactions");
         RobotShopTransactionView transactions = dialogs.AddComponent<RobotShopTransactionView>();
@@ -233,6 +249,18 @@ public static partial class SceneTable
         button.listener = cart;
         button.currencyType = currency;
         return button.gameObject;
+    }
+
+    /* A rating's row of stars, one for each point of the rating pop-up's top score. */
+    static RobotShopRating Rating(GameObject parent, string name)
+    {
+        RobotShopRating rating = Child(parent, name).AddComponent<RobotShopRating>();
+        rating.Stars = new System.Collections.Generic.List<UISprite>();
+        for (int i = 0; i < 5; i++)
+        {
+            rating.Stars.Add(Child(rating.gameObject, "Star").AddComponent<UISprite>());
+        }
+        return rating;
     }
 
     static RobotShopFilterView Filter(GameObject parent, string name)

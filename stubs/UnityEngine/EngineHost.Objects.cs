@@ -205,10 +205,15 @@ namespace UnityEngine
             }
         }
 
-        static void DestroyGameObject(GameObject root)
+        /* Destroys objects with all under them: OnDisable on every script of them all first, then
+           OnDestroy, as the engine does when it unloads a scene. */
+        static void DestroyGameObject(params GameObject[] roots)
         {
             List<GameObject> tree = new List<GameObject>();
-            CollectTree(root, tree);
+            foreach (GameObject root in roots)
+            {
+                CollectTree(root, tree);
+            }
             foreach (GameObject go in tree)
             {
                 go.destroying = true;
@@ -250,10 +255,13 @@ namespace UnityEngine
                 }
                 go.destroyed = true;
             }
-            Transform parent = root.transform.parentTransform;
-            if (parent != null)
+            foreach (GameObject root in roots)
             {
-                parent.children.Remove(root.transform);
+                Transform parent = root.transform.parentTransform;
+                if (parent != null)
+                {
+                    parent.children.Remove(root.transform);
+                }
             }
         }
 

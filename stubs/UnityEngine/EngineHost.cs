@@ -37,13 +37,7 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered.");
                 return;
             }
-            foreach (GameObject go in SceneObjects())
-            {
-                if (!go.destroyed && go.transform.parentTransform == null && !go.dontDestroyOnLoad)
-                {
-                    DestroyNow(go);
-                }
-            }
+            DestroyGameObject(SceneObjects().FindAll(go => go.transform.parentTransform == null && !go.dontDestroyOnLoad).ToArray());
             loadedScene = name;
             List<GameObject> created = new List<GameObject>();
             List<GameObject> outerCreated = deferredObjects;
@@ -154,13 +148,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject go in SceneObjects())
-            {
-                if (!go.destroyed && go.transform.parentTransform == null)
-                {
-                    DestroyNow(go);
-                }
-            }
+            DestroyGameObject(SceneObjects().FindAll(go => go.transform.parentTransform == null).ToArray());
             objects.Clear();
             behaviours.Clear();
             destroyQueue.Clear();

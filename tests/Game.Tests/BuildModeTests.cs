@@ -122,6 +122,7 @@ public class BuildModeTests
             if (category.cubeCategory == CubeCategory.Hardware)
             {
                 category.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                Assert.True(category.GetComponent<CubeTypeSelectorButton>().AnimationContainer.animation.isPlaying);
             }
         }
         SetCurrentCubeTypeCommand laserCannon = null;

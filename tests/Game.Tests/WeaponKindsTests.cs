@@ -46,7 +46,8 @@ public class WeaponKindsTests : IDisposable
     /* Once the lobby has closed the rail gun charges (the game server told of each of its
        charge states) without shooting; the shot its charged fire timing then queues (fire pressed)
        flies, and, having damaged nothing, goes to the game server as a miss; its aim marker, placed
-       by the local robot's weapon raycast, hides its particles as the aim meets nothing. */
+       by the local robot's weapon raycast, hides its particles as the aim meets nothing. The battle
+       then left, the rail gun is taken down without an error. */
     [Fact]
     public void TheRailGunChargesThenShoots()
     {
@@ -63,6 +64,11 @@ public class WeaponKindsTests : IDisposable
         Assert.False(rail.firePending);
         Assert.Contains(NetworkEvent.FireMiss, GameServer.Received);
         Assert.True(UnityEngine.Object.FindObjectOfType<RailGunProjectile>().gameObject.activeInHierarchy);
+
+        string thrown = null;
+        Application.RegisterLogCallback((text, trace, type) => thrown = type == LogType.Exception ? text : thrown);
+        BattleTests.LeaveBattle();
+        Assert.Null(thrown);
     }
 
     /* The nano beam, timed by a fire controller of its own, fired as that controller fires it on

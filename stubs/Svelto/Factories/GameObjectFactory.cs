@@ -3,7 +3,8 @@
  * and tells the context about every component and object in it, so that they are injected and
  * handed to the engines. A prefab registered by name is copied under the parent it was
  * registered with; any other name is loaded from the resources, and a name that loads nothing
- * gives a new empty object of that name.
+ * gives a new empty object of that name. When a built object is destroyed, the context is told
+ * of the components under it, so that the engines let them go.
  */
 using System.Collections.Generic;
 using Svelto.Context;
@@ -79,7 +80,22 @@ namespace Svelto.Factories
                 }
             }
 
+            built.AddComponent<NotifyComponentsRemoved>().root = _root;
             return built;
+        }
+
+        /* Tells the context, as the built object is destroyed, of the components under it. */
+        sealed class NotifyComponentsRemoved : MonoBehaviour
+        {
+            public IUnityContextHierarchyChangedListener root;
+
+            void OnDestroy()
+            {
+                foreach (MonoBehaviour component in GetComponentsInChildren<MonoBehaviour>(true))
+                {
+                    root.OnMonobehaviourRemoved(component);
+                }
+            }
         }
 
         sealed class RegisteredPrefab
