@@ -18,7 +18,12 @@ internal class DelayedDestroyComponent : Svelto.ES.Legacy.IComponent
     public float FadeDuration = 1f;
     public int MaxImageCount = 3;
     public int FadingCount;
-    public float TimeToRemoveFadingImagePool;
+    public float TimeToRemoveFadingImagePool = 5f;
+
+    /* The fade time broadcast when the local player has pinged too often: the wait before the
+       next ping. */
+    [Svelto.IoC.Inject]
+    internal FloatBroadcaster FadeTimes { set { value.AddListener(delayToRemoveInSeconds); } }
 
     public float delayToRemoveInSeconds()
     {
@@ -58,7 +63,7 @@ internal class DelayedDestroyComponent : Svelto.ES.Legacy.IComponent
     /// </summary>
     public float __n1623c35981dbff9524fbf308()
     {
-        return TimeToRemoveFadingImagePool;
+        return _delayToRemove;
     }
 
     public void AddNewComponent(GameObject ping, float time)

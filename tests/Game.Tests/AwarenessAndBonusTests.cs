@@ -48,7 +48,8 @@ public class AwarenessAndBonusTests : IDisposable
 
     /* J36: in a normal battle the player opens the full map and places a danger ping on it, where
        the mouse rests (the middle of the small map, off the middle of the zoomed one): the danger
-       indicator is drawn on the minimap under the mouse, and the game server is told of the ping. */
+       indicator is drawn on the minimap under the mouse, the game server is told of the ping, and
+       the ping's marker stands in the world until it fades five seconds later. */
     [Fact]
     public void APingThePlayerPlacesOnTheMapShowsOnTheMinimapAndGoesToTheGameServer()
     {
@@ -58,6 +59,7 @@ public class AwarenessAndBonusTests : IDisposable
         Spawned(container, GameServer.PlayerId);
         MinimapView minimap = BattleTests.View<MinimapView>();
         int markers = minimap.markerRoot.childCount;
+        int pings = UnityEngine.Object.FindObjectsOfType<MapPingComponent>().Length;
 
         Press(container, CharacterInputAxis.SHOW_MAP);
         Press(container);
@@ -73,6 +75,33 @@ public class AwarenessAndBonusTests : IDisposable
         Assert.True(minimap.GetZoom() > 1f);
         Vector3 drawn = indicator.localPosition * minimap.GetZoom();
         Assert.True(Vector3.Distance(new Vector3(-minimap.halfMapSize, minimap.halfMapSize, 0f), drawn) < 1f, drawn.ToString());
+        Assert.Equal(pings + 1, UnityEngine.Object.FindObjectsOfType<MapPingComponent>().Length);
+        float placed = Time.time;
+        ProgressionTests.RunUntil(() => UnityEngine.Object.FindObjectsOfType<MapPingComponent>().Length == pings);
+        Assert.True(Time.time - placed >= 4.9f);
+    }
+
+    /* Three pings in a row, on the full map, are the most the player may place: a fourth, made
+       while the three fade out, is dropped; once their fade time is over the player may ping
+       again. */
+    [Fact]
+    public void AFourthPingInARowWaitsUntilTheFadeTimeIsOver()
+    {
+        BattleTests.StartWithRobot();
+        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        Spawned(container, GameServer.PlayerId);
+        Press(container, CharacterInputAxis.SHOW_MAP);
+        Press(container);
+        EngineHost.RunFrames(30);
+        int[] sentAfter = { 1, 2, 3, 3, 4 };
+        for (int ping = 0; ping < sentAfter.Length; ping++)
+        {
+            EngineHost.RunFrames(ping == 4 ? 60 : 2);
+            Press(container, CharacterInputAxis.MAP_PING_DANGER);
+            Press(container);
+            Assert.Equal(sentAfter[ping], GameServer.Received.FindAll(sent => sent == NetworkEvent.MapPingEvent).Count);
+        }
     }
 
     /* Another player's robot in the match (a pilot seat and the given part), as a match's robots
