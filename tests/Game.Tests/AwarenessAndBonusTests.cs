@@ -53,17 +53,10 @@ public class AwarenessAndBonusTests : IDisposable
     [Fact]
     public void APingThePlayerPlacesOnTheMapShowsOnTheMinimapAndGoesToTheGameServer()
     {
-        BattleTests.StartWithRobot();
-        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
-        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
-        Spawned(container, GameServer.PlayerId);
+        IContainer container = FullMap();
         MinimapView minimap = BattleTests.View<MinimapView>();
         int markers = minimap.markerRoot.childCount;
         int pings = UnityEngine.Object.FindObjectsOfType<MapPingComponent>().Length;
-
-        Press(container, CharacterInputAxis.SHOW_MAP);
-        Press(container);
-        EngineHost.RunFrames(30);
         Press(container, CharacterInputAxis.MAP_PING_DANGER);
         Press(container);
         EngineHost.RunFrames(2);
@@ -81,11 +74,8 @@ public class AwarenessAndBonusTests : IDisposable
         Assert.True(Time.time - placed >= 4.9f);
     }
 
-    /* Three pings in a row, on the full map, are the most the player may place: a fourth, made
-       while the three fade out, is dropped; once their fade time is over the player may ping
-       again. */
-    [Fact]
-    public void AFourthPingInARowWaitsUntilTheFadeTimeIsOver()
+    /* A normal battle with the player's robot in play and the full map open. */
+    static IContainer FullMap()
     {
         BattleTests.StartWithRobot();
         IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
@@ -94,6 +84,16 @@ public class AwarenessAndBonusTests : IDisposable
         Press(container, CharacterInputAxis.SHOW_MAP);
         Press(container);
         EngineHost.RunFrames(30);
+        return container;
+    }
+
+    /* Three pings in a row, on the full map, are the most the player may place: a fourth, made
+       while the three fade out, is dropped; once their fade time is over the player may ping
+       again. */
+    [Fact]
+    public void AFourthPingInARowWaitsUntilTheFadeTimeIsOver()
+    {
+        IContainer container = FullMap();
         int[] sentAfter = { 1, 2, 3, 3, 4 };
         for (int ping = 0; ping < sentAfter.Length; ping++)
         {
