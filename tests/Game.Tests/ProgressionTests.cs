@@ -31,7 +31,7 @@ public class ProgressionTests
         SessionState2.GarageSlots = new System.Collections.Generic.Dictionary<uint, GarageSlotData>();
         SessionState2.leagueBattleParameter0 = null;
         SessionState2.leagueBattleParameter1 = null;
-        GameDataServices.LevelTable.Clear();
+        LevelTable(new uint[] { 0u, 1000u });
         typeof(GameServiceProxy).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         typeof(GameServerConnection).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         PlayerIOSession session = PlayerIOSession.GetInstance();
@@ -79,12 +79,11 @@ public class ProgressionTests
         return container;
     }
 
-    internal static void LevelTable()
+    /* The levels the game data serves (the RP each starts at and its CPU power): by default four. */
+    internal static void LevelTable(params uint[][] levels)
     {
-        GameDataServices.LevelTable.Add(new uint[] { 0u, 10u });
-        GameDataServices.LevelTable.Add(new uint[] { 100u, 20u });
-        GameDataServices.LevelTable.Add(new uint[] { 200u, 30u });
-        GameDataServices.LevelTable.Add(new uint[] { 400u, 40u });
+        GameDataServices.LevelTable.Clear();
+        GameDataServices.LevelTable.AddRange(levels.Length > 0 ? levels : new uint[][] { new uint[] { 0u, 10u }, new uint[] { 100u, 20u }, new uint[] { 200u, 30u }, new uint[] { 400u, 40u } });
     }
 
     [Fact]

@@ -38,7 +38,7 @@ public class ShopTests
         SessionState2.eed = new Dictionary<uint, GarageSlotData>();
         SessionState2.eee = new Dictionary<uint, GarageSlotData>();
         typeof(Svelto.Tasks.RunnerBehaviour).GetField("_isQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-        GameDataServices.LevelTable.Clear();
+        ProgressionTests.LevelTable(new uint[] { 0u, 1000u });
         ShopServices.Catalogue.Clear();
         ShopServices.PremiumProducts.Clear();
         ShopServices.RobotShopItems.Clear();
