@@ -26,8 +26,8 @@ public static partial class SceneTable
         login.Panel = panel.AddComponent<UIPanel>();
         login.PanelDark = Child(panel, "PanelDark").AddComponent<UISprite>();
         login.PanelShadow = Child(panel, "PanelShadow").AddComponent<UISprite>();
-        login.username = LoginField(panel, "Username", login.OnSubmitUsername);
-        login.password = LoginField(panel, "Password", login.OnSubmitPassword);
+        login.username = Field<LoginInput>(panel, "Username", login.OnSubmitUsername);
+        login.password = Field<LoginInput>(panel, "Password", login.OnSubmitPassword);
         login.rememberMe = Child(panel, "RememberMe").AddComponent<UIToggle>();
         EventDelegate.Add(login.rememberMe.onChange, login.OnValueChangeRememberMe);
         Button(panel, "LoginButton", login.OnClickLoginButton);
@@ -65,15 +65,5 @@ public static partial class SceneTable
         SignalButton(pauseMenu.pauseMenuObject, "QuitButton", pauseObject.transform, ButtonType.Confirm);
         SignalButton(pauseMenu.pauseMenuObject, "CancelButton", pauseObject.transform, ButtonType.Cancel);
         pauseMenu.pauseMenuObject.SetActive(false);
-    }
-
-    /* A field of the login form: a LoginInput, which takes only the characters a name may hold. */
-    static LoginInput LoginField(GameObject parent, string name, EventDelegate.Callback onSubmit)
-    {
-        GameObject field = Child(parent, name);
-        LoginInput input = field.AddComponent<LoginInput>();
-        input.label = Child(field, "Label").AddComponent<UILabel>();
-        EventDelegate.Add(input.onSubmit, onSubmit);
-        return input;
     }
 }

@@ -39,18 +39,13 @@ public static partial class SceneTable
         layout.toggleButtonGroup = categories.AddComponent<UIToggleButtonGroup>();
         GameObject indicator = Child(categories, "CategoryIndicator");
         layout.panel.AddComponent<Animation>().AddClip(new AnimationClip(), StringResolver.ResolveString(85313766));
-        foreach (CubeCategory category in new CubeCategory[] { CubeCategory.Chassis, CubeCategory.Driving, CubeCategory.Special, CubeCategory.Hardware, CubeCategory.Cosmetic })
+        foreach (UICubeCategoryButton categoryButton in CategoryButtons(categories, layoutObject.transform))
         {
-            GameObject button = Child(categories, category.ToString());
-            UICubeCategoryButton categoryButton = button.AddComponent<UICubeCategoryButton>();
-            categoryButton.cubeCategory = category;
-            categoryButton.listenerParent = layoutObject.transform;
-            button.AddComponent<UIToggleButtonBroadcaster>().toggleObject = Child(button, "Selected");
-            CubeSelectorCategoryButton hover = button.AddComponent<CubeSelectorCategoryButton>();
-            hover.categoryType = category;
+            CubeSelectorCategoryButton hover = categoryButton.gameObject.AddComponent<CubeSelectorCategoryButton>();
+            hover.categoryType = categoryButton.cubeCategory;
             hover.cubeSelectorLayout = layout;
             hover.categoryIndicator = indicator;
-            button.AddComponent<CubeTypeSelectorButton>().AnimationContainer = layout.panel;
+            categoryButton.gameObject.AddComponent<CubeTypeSelectorButton>().AnimationContainer = layout.panel;
         }
 
         GameObject hud = Child(root, "BuildHUD");
@@ -71,5 +66,22 @@ public static partial class SceneTable
         ranking.currentRRSlider = Child(rankingObject, "Slider").AddComponent<UISlider>();
         ranking.megaRRSlider = Child(rankingObject, "MegaSlider").AddComponent<UISlider>();
         Widgets(ranking);
+    }
+
+    /* A cube layout's category buttons, one a category, each telling the layout of its click and
+       showing its "Selected" mark while chosen. */
+    static UICubeCategoryButton[] CategoryButtons(GameObject categories, Transform listenerParent)
+    {
+        CubeCategory[] kinds = { CubeCategory.Chassis, CubeCategory.Driving, CubeCategory.Special, CubeCategory.Hardware, CubeCategory.Cosmetic };
+        UICubeCategoryButton[] buttons = new UICubeCategoryButton[kinds.Length];
+        for (int i = 0; i < kinds.Length; i++)
+        {
+            GameObject button = Child(categories, kinds[i].ToString());
+            buttons[i] = button.AddComponent<UICubeCategoryButton>();
+            buttons[i].cubeCategory = kinds[i];
+            buttons[i].listenerParent = listenerParent;
+            button.AddComponent<UIToggleButtonBroadcaster>().toggleObject = Child(button, "Selected");
+        }
+        return buttons;
     }
 }

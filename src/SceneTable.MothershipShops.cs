@@ -71,14 +71,7 @@ public static partial class SceneTable
         depotCube.newCubeSpriteGobj.SetActive(false);
         GameObject depotCategories = Child(depotLayoutObject, "Categories");
         depotLayout.toggleButtonGroup = depotCategories.AddComponent<UIToggleButtonGroup>();
-        foreach (CubeCategory category in new CubeCategory[] { CubeCategory.Chassis, CubeCategory.Driving, CubeCategory.Special, CubeCategory.Hardware, CubeCategory.Cosmetic })
-        {
-            GameObject button = Child(depotCategories, category.ToString());
-            UICubeCategoryButton categoryButton = button.AddComponent<UICubeCategoryButton>();
-            categoryButton.cubeCategory = category;
-            categoryButton.listenerParent = depotLayoutObject.transform;
-            button.AddComponent<UIToggleButtonBroadcaster>().toggleObject = Child(button, "Selected");
-        }
+        CategoryButtons(depotCategories, depotLayoutObject.transform);
         GameObject hintObject = Child(depot, "HintPopup");
         hintObject.AddComponent<UIAnchor>().uiCamera = Child(hintObject, "UICamera").AddComponent<Camera>();
         UIDepotHintPopup hint = hintObject.AddComponent<UIDepotHintPopup>();

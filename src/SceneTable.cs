@@ -45,10 +45,11 @@ public static partial class SceneTable
         return button;
     }
 
-    static UIInput Field(GameObject parent, string name, EventDelegate.Callback onSubmit)
+    /* An input field of the given kind, with its label, that calls back on submit. */
+    static T Field<T>(GameObject parent, string name, EventDelegate.Callback onSubmit) where T : UIInput
     {
         GameObject field = Child(parent, name);
-        UIInput input = field.AddComponent<UIInput>();
+        T input = field.AddComponent<T>();
         input.label = Child(field, "Label").AddComponent<UILabel>();
         EventDelegate.Add(input.onSubmit, onSubmit);
         return input;
