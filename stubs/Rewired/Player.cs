@@ -1,10 +1,12 @@
 /*
  * Stand-in for Rewired's Player: a named player with the controllers it uses and its controller
  * maps. Working map store: maps are kept per controller type and id, can be added, found by
- * category, cleared, loaded from XML, and handed out as save data.
+ * category, cleared, loaded from XML, and handed out as save data. Its actions read the engine's
+ * keys and mouse through those maps.
  */
 using System.Collections.Generic;
 using Rewired.Utils;
+using UnityEngine;
 
 namespace Rewired
 {
@@ -27,20 +29,81 @@ namespace Rewired
             get { return _controllers; }
         }
 
-        /* No device is connected, so no action's button goes down or up and every axis reads 0. */
+        /* The actions read the engine's keys and mouse through the player's enabled keyboard and
+           mouse maps. A mouse map's axis elements 0, 1 and 2 are the engine's "Mouse X", "Mouse Y"
+           and "Mouse ScrollWheel" axes, its button elements from 3 on the mouse buttons from 0 on. */
         public bool GetButtonDown(string actionName)
         {
-            return false;
+            return AnyElement(actionName, Input.GetKeyDown, Input.GetMouseButtonDown);
         }
 
         public bool GetButtonUp(string actionName)
         {
+            return AnyElement(actionName, Input.GetKeyUp, Input.GetMouseButtonUp);
+        }
+
+        /* The sum of the bound elements: a held key or button gives its pole, a mouse axis its value. */
+        public float GetAxis(string actionName)
+        {
+            float value = 0f;
+            foreach (ActionElementMap element in ElementsOf(actionName))
+            {
+                if (element.elementType == ControllerElementType.Axis && element.controllerMap.controllerType == ControllerType.Mouse)
+                {
+                    value += Input.GetAxis(MouseAxes[element.elementIdentifierId]) * (element.invert ? -1f : 1f);
+                }
+                else if (IsHeld(element, Input.GetKey, Input.GetMouseButton))
+                {
+                    value += element.axisContribution == Pole.Negative ? -1f : 1f;
+                }
+            }
+            return value;
+        }
+
+        private static readonly string[] MouseAxes = { "Mouse X", "Mouse Y", "Mouse ScrollWheel" };
+
+        private bool AnyElement(string actionName, System.Func<KeyCode, bool> key, System.Func<int, bool> mouseButton)
+        {
+            foreach (ActionElementMap element in ElementsOf(actionName))
+            {
+                if (IsHeld(element, key, mouseButton))
+                {
+                    return true;
+                }
+            }
             return false;
         }
 
-        public float GetAxis(string actionName)
+        private static bool IsHeld(ActionElementMap element, System.Func<KeyCode, bool> key, System.Func<int, bool> mouseButton)
         {
-            return 0f;
+            switch (element.controllerMap.controllerType)
+            {
+                case ControllerType.Keyboard:
+                    return element.keyCode != KeyCode.None && key(element.keyCode);
+                case ControllerType.Mouse:
+                    return element.elementType == ControllerElementType.Button && element.elementIdentifierId >= 3 && mouseButton(element.elementIdentifierId - 3);
+                default:
+                    return false;
+            }
+        }
+
+        private IEnumerable<ActionElementMap> ElementsOf(string actionName)
+        {
+            InputAction action = ReInput.mapping.GetAction(actionName);
+            if (action == null)
+            {
+                yield break;
+            }
+            foreach (ControllerHelper.MapHelper.Entry entry in _controllers.maps.entries)
+            {
+                if (entry.map.enabled)
+                {
+                    foreach (ActionElementMap element in entry.map.GetElementMapsWithAction(action.id))
+                    {
+                        yield return element;
+                    }
+                }
+            }
         }
 
         /* The player's maps for saving; with userAssignableMapsOnly, maps of categories the user may not reassign are left out. */

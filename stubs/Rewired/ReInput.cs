@@ -212,6 +212,11 @@ namespace Rewired
                 return layouts.AsReadOnly();
             }
 
+            internal InputAction GetAction(string actionName)
+            {
+                return _userData.actions.Find(a => a.name == actionName);
+            }
+
             internal InputMapCategory GetMapCategory(string name)
             {
                 return _userData.mapCategories.Find(c => c.name == name);

@@ -97,6 +97,7 @@ namespace UnityEngine
         {
             Compact();
             Time.AdvanceFrame();
+            Input.AdvanceFrame();
             while (Time.NextFixedStep())
             {
                 Time.inFixedStep = true;
@@ -158,6 +159,7 @@ namespace UnityEngine
             Application.Reset();
             Resources.Reset();
             Random.Reset();
+            Input.Reset();
             quitRequested = false;
             pendingLoad = null;
             pendingOperations.Clear();
