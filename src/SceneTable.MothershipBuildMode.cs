@@ -4,7 +4,8 @@
  * each cube of the category picked with the category buttons (a hover slides the shared category
  * indicator to the button, a click plays the panel's animation). The selector starts active so
  * that its Start binds it to its screen controller and hides it. Beside it the build HUD: the grid
- * size, the CPU gauge, the CPU-limit warning and the robot ranking sliders.
+ * size, the CPU gauge, the CPU-limit warning and the robot ranking sliders. The confirmation
+ * pop-up holds its don't-show-again toggle and its Confirm and Cancel buttons.
  */
 using Mothership;
 using UnityEngine;
@@ -18,6 +19,8 @@ public static partial class SceneTable
         selectorObject.AddComponent<InitialSelectedCube>();
         selector.buildConfirmPopup = Child(selectorObject, "BuildConfirmPopup");
         selector.dontShowAgainCheckbox = Child(selector.buildConfirmPopup, "DontShowAgain").AddComponent<UIToggle>();
+        SignalButton(selector.buildConfirmPopup, "ConfirmButton", selectorObject.transform, ButtonType.Confirm);
+        SignalButton(selector.buildConfirmPopup, "CancelButton", selectorObject.transform, ButtonType.Cancel);
 
         GameObject layoutObject = Child(selectorObject, "Layout");
         CubeSelectorLayout layout = layoutObject.AddComponent<CubeSelectorLayout>();

@@ -16,14 +16,14 @@ using Xunit;
 
 public class BuildModeTests
 {
-    const uint StandardCube = 2295832800u;
+    internal const uint StandardCube = 2295832800u;
     const uint PilotSeat = 2295832801u;
     const uint LaserCannon = 2295832803u;
     const uint PlasmaLauncher = 2295832804u;
 
     /* The player's saved data with some cubes of each type and the level table (10 CPU at level 0),
        and the mothership scene loaded as the login loads it, run until its boot sequence has ended. */
-    static IContainer Mothership(out UserStore user)
+    internal static IContainer Mothership(out UserStore user)
     {
         user = ProgressionTests.Start();
         ProgressionTests.LevelTable();

@@ -18,7 +18,7 @@ using Xunit;
 public class SettingsTests
 {
     /* A fresh engine, the player logged in with one robot and no A/B test. */
-    static UserStore Start()
+    internal static UserStore Start()
     {
         UserStore user = ProgressionTests.Start();
         ABTestHelper.SetTestInfo(new TestInfo { ActiveTestName = string.Empty, TestGroup = 1 });
@@ -27,7 +27,7 @@ public class SettingsTests
     }
 
     /* The mothership scene loaded as the login loads it, run until its boot sequence has ended. */
-    static IContainer LoadMothership(out MothershipContext context)
+    internal static IContainer LoadMothership(out MothershipContext context)
     {
         SceneTable.Register();
         EngineHost.LoadScene(LoadingSequence.LevelSceneName);
@@ -49,7 +49,7 @@ public class SettingsTests
     }
 
     /* A click on the scene's button that opens a screen. */
-    static void Open(MothershipContext context, GuiScreens screen)
+    internal static void Open(MothershipContext context, GuiScreens screen)
     {
         foreach (UIDisplayScreenListener listener in context.GetComponentsInChildren<UIDisplayScreenListener>(true))
         {
@@ -63,7 +63,7 @@ public class SettingsTests
     }
 
     /* A click on a view's button, found by its name. */
-    static void Press(Component view, string button)
+    internal static void Press(Component view, string button)
     {
         foreach (Transform child in view.GetComponentsInChildren<Transform>(true))
         {
@@ -77,7 +77,7 @@ public class SettingsTests
     }
 
     /* The settings screen opened from the pause menu. */
-    static SettingsScreen OpenSettings(MothershipContext context, GuiScreenController screens)
+    internal static SettingsScreen OpenSettings(MothershipContext context, GuiScreenController screens)
     {
         Open(context, GuiScreens.PauseMenu);
         Open(context, GuiScreens.SettingsScreen);

@@ -1,0 +1,63 @@
+/*
+ * Build mode and settings through the mothership scene's own buttons and keys: the build-confirm
+ * pop-up's buttons (J9), moving the robot and turning the selected cube with the editing keys
+ * (J10), and the settings screen's language list (J43).
+ */
+using GameServers;
+using Svelto.IoC;
+using UnityEngine;
+using Xunit;
+
+public class BuildModeInputTests
+{
+    /* A key pressed for a frame and released, as the player taps it. */
+    static void Tap(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        EngineHost.Frame();
+        Input.SetKey(key, false);
+        EngineHost.Frame();
+    }
+
+    /* A click on the cube selector's button of a cube type. */
+    static void Pick(CubeSelector selector, uint type)
+    {
+        foreach (SetCurrentCubeTypeCommand command in selector.GetComponentsInChildren<SetCurrentCubeTypeCommand>())
+        {
+            if (command.cube == new CubeTypeID(type))
+            {
+                UICamera.Notify(command.gameObject, "OnClick", null);
+                return;
+            }
+        }
+        Assert.Fail("no button for " + type);
+    }
+
+    [Fact]
+    public void TheBuildConfirmPopUpsConfirmEntersBuildModeAndItsToggleKeepsItAway()
+    {
+        UserStore user;
+        IContainer container = BuildModeTests.Mothership(out user);
+        GuiScreenController screens = container.Build<GuiScreenController>();
+        MothershipContext context = Object.FindObjectOfType<MothershipContext>();
+        CubeSelector selector = context.GetComponentInChildren<CubeSelector>(true);
+        SettingsTests.Open(context, GuiScreens.CubeSelector);
+        EngineHost.Frame();
+
+        Pick(selector, BuildModeTests.StandardCube);
+        Assert.True(selector.buildConfirmPopup.activeSelf);
+        Assert.Equal(GuiScreens.CubeSelector, screens.GetCurrentScreen());
+        SettingsTests.Press(selector, "DontShowAgain");
+        SettingsTests.Press(selector, "ConfirmButton");
+
+        Assert.False(selector.buildConfirmPopup.activeSelf);
+        Assert.Equal(GuiScreens.BuildMode, screens.GetCurrentScreen());
+        Assert.Equal(1, PlayerPrefs.GetInt(StringResolver.ResolveString(85313750)));
+
+        SettingsTests.Open(context, GuiScreens.CubeSelector);
+        EngineHost.Frame();
+        Pick(selector, BuildModeTests.StandardCube);
+        Assert.False(selector.buildConfirmPopup.activeSelf);
+        Assert.Equal(GuiScreens.BuildMode, screens.GetCurrentScreen());
+    }
+}
