@@ -481,6 +481,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         InputEngine inputEngine = new InputEngine(container.Build<EnabledFlag>(), new IInputPlugin[] {
                     new CharacterInputMapper(cursorMode),
+                    new EditingInputMapper(),
                     new MouseInputPlugin(),
                     new InputPluginHandler(),
                     new GamepadPlugin()

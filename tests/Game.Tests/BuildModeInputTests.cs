@@ -60,4 +60,24 @@ public class BuildModeInputTests
         Assert.False(selector.buildConfirmPopup.activeSelf);
         Assert.Equal(GuiScreens.BuildMode, screens.GetCurrentScreen());
     }
+
+    [Fact]
+    public void TheEditingKeysMoveTheRobotACellAndTurnTheCubeAQuarter()
+    {
+        UserStore user;
+        IContainer container = BuildModeTests.Mothership(out user);
+        EditModeInput input = BuildModeTests.EnterBuildMode(container);
+        ChunkStorage grid = container.Build<ChunkStorage>();
+        BuildModeTests.Place(container, input, BuildModeTests.PilotSeat, BuildModeTests.Face(1, -1, 1, Vector3.up));
+
+        Input.SetKey(KeyCode.RightArrow, true);
+        EngineHost.RunFrames(3);
+        Input.SetKey(KeyCode.RightArrow, false);
+        Tap(KeyCode.UpArrow);
+        Tap(KeyCode.T);
+
+        Assert.Equal(new CubeTypeID(BuildModeTests.PilotSeat), BuildModeTests.TypeAt(grid, 2, 0, 2));
+        Assert.Single(grid.GetAllCubes());
+        Assert.Equal(90, container.Build<ICubeHolder>().currentRotation);
+    }
 }

@@ -17,7 +17,7 @@ using Xunit;
 public class BuildModeTests
 {
     internal const uint StandardCube = 2295832800u;
-    const uint PilotSeat = 2295832801u;
+    internal const uint PilotSeat = 2295832801u;
     const uint LaserCannon = 2295832803u;
     const uint PlasmaLauncher = 2295832804u;
 
@@ -47,7 +47,7 @@ public class BuildModeTests
     }
 
     /* Build mode up, with the garage camera looking down at the grid from the front. */
-    static EditModeInput EnterBuildMode(IContainer container)
+    internal static EditModeInput EnterBuildMode(IContainer container)
     {
         Transform camera = Camera.main.transform;
         camera.position = new Vector3(1f, 3f, -4f);
@@ -66,7 +66,7 @@ public class BuildModeTests
     }
 
     /* The centre of a cube's face, in the world. */
-    static Vector3 Face(int x, int y, int z, Vector3 side)
+    internal static Vector3 Face(int x, int y, int z, Vector3 side)
     {
         float size = TargetRadiiTable.RadiiByTarget[TargetType.Player].unitSizeInVector3Space;
         return VoxelMath.ToWorldPosition(new Int3(x, y, z), TargetType.Player) + side * (size * 0.5f);
@@ -78,13 +78,13 @@ public class BuildModeTests
     }
 
     /* Selects a cube type as a click on its cube selector button does, and clicks a point. */
-    static void Place(IContainer container, EditModeInput input, uint type, Vector3 world)
+    internal static void Place(IContainer container, EditModeInput input, uint type, Vector3 world)
     {
         container.Build<ICubeHolder>().selectedCubeID = type;
         Click(input, MouseButton.LEFT, world);
     }
 
-    static CubeTypeID TypeAt(ChunkStorage grid, int x, int y, int z)
+    internal static CubeTypeID TypeAt(ChunkStorage grid, int x, int y, int z)
     {
         Cube cube = grid.GetCube(new Int3(x, y, z));
         return cube == null ? new CubeTypeID(0u) : cube.GetData().ncg().cubeType;
@@ -163,12 +163,6 @@ public class BuildModeTests
         Assert.Null(grid.GetCube(new Int3(1, 1, 1)));
         Assert.Single(grid.GetAllCubes());
         Assert.Equal(20u, inventory.GetCubeCount(new CubeTypeID(StandardCube)));
-
-        InputEditingData nudge = new InputEditingData();
-        nudge[EditingInputAxis.NUDGE_ROBOT_X] = 1f;
-        input.HandleEditingInput(nudge);
-
-        Assert.Equal(new CubeTypeID(PilotSeat), TypeAt(grid, 2, 0, 1));
     }
 
     [Fact]

@@ -234,7 +234,7 @@ public class SettingsTests
 
         Assert.Equal(GuiScreens.ControlsScreen, screens.GetCurrentScreen());
         Assert.True(view.IsActive());
-        Assert.Equal(32, view.GetRows().Count);
+        Assert.Equal(36, view.GetRows().Count);
         Assert.Equal(KeyCode.Space.ToString(), Row(view, Jump).keyboard.label.text);
         Assert.Equal(KeyCode.Return.ToString(), Row(view, Chat).keyboard.label.text);
 
