@@ -1,5 +1,6 @@
-/* Stand-in for NGUI's Localization: there are no text tables, so Get returns the key it is given.
-   The selected language and the list of known languages are kept; the language is remembered in
+/* Stand-in for NGUI's Localization: the known languages are read, as the library reads them, from
+   the header row ("KEY" and one column a language) of the Localization text asset in Resources;
+   there are no texts, so Get returns the key it is given. The selected language is remembered in
    PlayerPrefs under "Language" as the library does. */
 using UnityEngine;
 
@@ -9,12 +10,28 @@ public static class Localization
     const string DefaultLanguage = "English";
 
     static string mLanguage;
-    static string[] mKnownLanguages = new string[0];
+    static string[] mKnownLanguages;
 
     public static string[] knownLanguages
     {
-        get { return mKnownLanguages; }
-        set { mKnownLanguages = value ?? new string[0]; }
+        get
+        {
+            if (mKnownLanguages == null)
+            {
+                mKnownLanguages = LoadLanguages(Resources.Load<TextAsset>("Localization"));
+            }
+            return mKnownLanguages;
+        }
+    }
+
+    static string[] LoadLanguages(TextAsset asset)
+    {
+        string[] header = asset.text.Split('\n')[0].Trim().Split(',');
+        if (header[0] != "KEY")
+        {
+            return new string[0];
+        }
+        return System.Array.ConvertAll(header[1..], column => column.Trim());
     }
 
     public static string language
@@ -23,7 +40,7 @@ public static class Localization
         {
             if (string.IsNullOrEmpty(mLanguage))
             {
-                string fallback = mKnownLanguages.Length > 0 ? mKnownLanguages[0] : DefaultLanguage;
+                string fallback = knownLanguages.Length > 0 ? knownLanguages[0] : DefaultLanguage;
                 mLanguage = PlayerPrefs.GetString(LanguagePrefsKey, fallback);
             }
             return mLanguage;

@@ -80,4 +80,24 @@ public class BuildModeInputTests
         Assert.Single(grid.GetAllCubes());
         Assert.Equal(90, container.Build<ICubeHolder>().currentRotation);
     }
+
+    [Fact]
+    public void TheSettingsScreenListsTheShippedLanguagesAndKeepsTheOneChosen()
+    {
+        SettingsTests.Start();
+        MothershipContext context;
+        IContainer container = SettingsTests.LoadMothership(out context);
+        GuiScreenController screens = container.Build<GuiScreenController>();
+        SettingsScreen view = SettingsTests.OpenSettings(context, screens);
+
+        Assert.Equal(new[] { "English", "Deutsch", "Français", "Русский" }, view.languageList.items);
+        view.languageList.value = view.languageList.items[2];
+        SettingsTests.Press(view, "OkButton");
+
+        Assert.Equal("Français", Localization.language);
+        Assert.Equal("Français", PlayerPrefs.GetString("Language"));
+        container = SettingsTests.LoadMothership(out context);
+        view = SettingsTests.OpenSettings(context, container.Build<GuiScreenController>());
+        Assert.Equal("Français", view.languageList.value);
+    }
 }

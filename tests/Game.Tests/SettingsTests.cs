@@ -89,7 +89,6 @@ public class SettingsTests
     public void SettingsAppliedOnTheSettingsScreenAreSavedAndReadBackInTheNextScene()
     {
         Start();
-        Localization.knownLanguages = new[] { "English", "Deutsch" };
         MothershipContext context;
         IContainer container = LoadMothership(out context);
         GuiScreenController screens = container.Build<GuiScreenController>();
