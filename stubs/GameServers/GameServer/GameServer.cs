@@ -53,6 +53,7 @@ namespace GameServers
             Received.Clear();
             Snapshots.Clear();
             surrenderVotes.Clear();
+            BattleAwards.Reset();
             NetworkTransport.Reset();
         }
 
@@ -88,6 +89,7 @@ namespace GameServers
             NetworkEvent networkEvent = (NetworkEvent)(int)args[0];
             byte[] data = Convert.FromBase64String((string)args[1]);
             Received.Add(networkEvent);
+            BattleAwards.Received(networkEvent, data);
             switch (networkEvent)
             {
                 case NetworkEvent.ValidateGameGuid:
@@ -143,6 +145,7 @@ namespace GameServers
         /* Sends an event to the client as the server would. */
         public static void Send(NetworkEvent networkEvent, byte[] data)
         {
+            BattleAwards.Sent(networkEvent, data);
             NetworkTransport.CallOnClient(default(NetworkViewID), "ReceiveRemoteEvent",
                 new object[] { (int)networkEvent, Convert.ToBase64String(data) });
         }

@@ -39,7 +39,7 @@ namespace GameServers
             MessageRouter.Add(85248517, call => new object[] { call.User.Get(TotalRp, 0u) });
             MessageRouter.Add(85249964, call => new object[] { 0u });               // cpu bonus
             MessageRouter.Add(85249726, call => new object[] { string.Empty });     // moderator rights: none
-            MessageRouter.Add(85249903, call => new object[] { true });             // first battle still ahead
+            MessageRouter.Add(85249903, call => new object[] { call.User.Get(ProgressionServices.BattlesPlayed, 0) == 0 }); // first battle still ahead
             MessageRouter.Add(85247409, call => new object[] { true });             // robot valid
             // player stats: each kept stat as its name, the count and the specs of the robot it was made with
             MessageRouter.Add(85250028, call =>
