@@ -1,6 +1,8 @@
 /* Stand-in for the engine's legacy animation (Animation, AnimationState, AnimationClip): an
-   Animation keeps the states of its clips and which of them play; there are no clip assets, so
-   a fresh Animation has none until a scene adds them (AddClip), and nothing is sampled. */
+   Animation keeps the states of its clips and which of them play; a clip plays on the game's clock
+   for its length, and once a frame has passed past its end it stops, its time back at the start.
+   There are no clip assets, so a fresh Animation has none until a scene adds them (AddClip), and
+   nothing is sampled. */
 using System.Collections;
 using System.Collections.Generic;
 
@@ -108,13 +110,45 @@ namespace UnityEngine
 
         public string name { get; set; }
 
-        public bool enabled { get; set; }
+        bool playing;
+        float timeAtStart;
+        float startedAt;
+
+        public bool enabled
+        {
+            get
+            {
+                if (playing && Time.time > startedAt && time >= length)
+                {
+                    playing = false;
+                    timeAtStart = 0f;
+                }
+                return playing;
+            }
+            set
+            {
+                if (value != enabled)
+                {
+                    time = time;
+                    playing = value;
+                }
+            }
+        }
 
         public float weight { get; set; }
 
         public float speed { get; set; } = 1f;
 
-        public float time { get; set; }
+        /* Set, the clip goes on from there. */
+        public float time
+        {
+            get { return playing ? timeAtStart + Mathf.Max(0f, Time.time - startedAt) * speed : timeAtStart; }
+            set
+            {
+                timeAtStart = value;
+                startedAt = Time.time;
+            }
+        }
 
         public float length
         {
