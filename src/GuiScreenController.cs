@@ -3,7 +3,8 @@
  * answer for and keeps which one is current (None when no screen is up). A request shows, hides
  * or toggles a screen; a toggle of None is the Esc key: it closes the current screen, or opens the
  * pause menu when none is up. A screen that answers PassKeyboardInput to Open does not become
- * current, and one whose Close answers false stays up. The current screen sets the shortcut mode
+ * current, and one whose Close answers false stays up; a screen that opens over another takes its
+ * place in one change, with no change to None in between. The current screen sets the shortcut mode
  * and the top bar style; callers may set the shortcut mode themselves in between. Listeners hear
  * of every change of the current screen, of every screen shown, of shortcut keys and of the top
  * bar being refreshed.
@@ -327,20 +328,21 @@ internal sealed class GuiScreenController
             return;
         }
 
-        if (_currentScreen != GuiScreens.None && _currentScreen != screen)
+        GuiScreens previous = _currentScreen;
+        bool closed = false;
+        if (previous != GuiScreens.None && previous != screen)
         {
             ComponentBase3 current;
-            if (_screens.TryGetValue(_currentScreen, out current))
-            {
-                current.Close();
-            }
-
-            SetCurrent(GuiScreens.None);
+            closed = _screens.TryGetValue(previous, out current) == false || current.Close();
         }
 
         if (next.Open() == ScreenResult.TakeOverKeyboardInput)
         {
             SetCurrent(screen);
+        }
+        else if (closed && _currentScreen == previous)
+        {
+            SetCurrent(GuiScreens.None);
         }
     }
 

@@ -73,7 +73,10 @@ public static partial class SceneTable
         PauseMenuWidgetMothership pauseMenu = pauseObject.AddComponent<PauseMenuWidgetMothership>();
         pauseMenu.confirmQuitDialog = Child(pauseObject, "ConfirmQuitDialog");
 
-        Child(root, "WelcomeScreen").AddComponent<WelcomeScreen>();
+        GameObject welcome = Child(root, "WelcomeScreen");
+        welcome.AddComponent<WelcomeScreen>();
+        SignalButton(welcome, "PlayButton", welcome.transform, ButtonType.EnteBattle);
+        SignalButton(welcome, "CloseButton", welcome.transform, ButtonType.Close);
 
         GameObject planetObject = Child(root, "EnterPlanetDialogue");
         EnterPlanetDialogue planet = planetObject.AddComponent<EnterPlanetDialogue>();
