@@ -1,6 +1,7 @@
 /*
  * The league screen (GuiScreens.LeagueScreen): the league view registers with it, and opening the
- * screen shows the view and loads the league battle parameters, which the session then keeps.
+ * screen shows the view and loads the league battle parameters. The request keeps them in the
+ * session (SessionState2), where a later load finds them; the screen's own answer uses none.
  */
 using Svelto.IoC;
 using Svelto.ServiceLayer;
