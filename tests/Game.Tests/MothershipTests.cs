@@ -35,6 +35,12 @@ public class MothershipTests
     {
         SceneTable.Register();
         EngineHost.LoadScene(LoadingSequence.LevelSceneName);
+        return Loaded(out context, out started);
+    }
+
+    /* As above, for the mothership scene just loaded. */
+    internal static IContainer Loaded(out MothershipContext context, out System.Func<bool> started)
+    {
         EngineHost.Frame();
         context = Object.FindObjectOfType<MothershipContext>();
         Assert.NotNull(context);
