@@ -1,13 +1,18 @@
 /*
- * Loads the wallet, the soft and hard currency the server holds for the player, for Wallet.
+ * Loads the wallet, the soft and hard currency the server holds for the player, for Wallet; the
+ * requests the server answers with the wallet derive from it.
  */
 using PlayerIOClient;
 using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 
-internal sealed class LoadWalletService : BaseService, IAnswerOnComplete<Balance>, IServiceRequest
+internal class LoadWalletService : BaseService, IAnswerOnComplete<Balance>, IServiceRequest
 {
-    public LoadWalletService() : base(ServerOperationCode.LOAD_WALLET)
+    public LoadWalletService() : this(ServerOperationCode.LOAD_WALLET)
+    {
+    }
+
+    protected LoadWalletService(ServerOperationCode failedReason) : base(failedReason)
     {
     }
 

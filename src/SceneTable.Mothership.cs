@@ -72,8 +72,14 @@ public static partial class SceneTable
         GameObject pauseObject = Child(root, "PauseMenu");
         PauseMenuWidgetMothership pauseMenu = pauseObject.AddComponent<PauseMenuWidgetMothership>();
         pauseMenu.confirmQuitDialog = Child(pauseObject, "ConfirmQuitDialog");
+        SignalButton(pauseObject, "QuitButton", pauseObject.transform, ButtonType.QuitGame);
+        SignalButton(pauseMenu.confirmQuitDialog, "ConfirmButton", pauseObject.transform, ButtonType.Confirm);
+        SignalButton(pauseMenu.confirmQuitDialog, "CancelButton", pauseObject.transform, ButtonType.Cancel);
 
-        Child(root, "WelcomeScreen").AddComponent<WelcomeScreen>();
+        GameObject welcomeObject = Child(root, "WelcomeScreen");
+        welcomeObject.AddComponent<WelcomeScreen>();
+        SignalButton(welcomeObject, "CloseButton", welcomeObject.transform, ButtonType.Close);
+        SignalButton(welcomeObject, "EnterBattleButton", welcomeObject.transform, ButtonType.EnteBattle);
 
         GameObject planetObject = Child(root, "EnterPlanetDialogue");
         EnterPlanetDialogue planet = planetObject.AddComponent<EnterPlanetDialogue>();
@@ -98,12 +104,19 @@ public static partial class SceneTable
         rentalOffer.thumbnail = Child(garage.buyRentalSlotObject, "Thumbnail").AddComponent<UITexture>();
         garage.buyNewGarageSlotObject = Child(garage.garageSlotRoot, "BuyGarageSlot");
         garage.buyNewGarageSlotObject.AddComponent<NewGarageButton>().newGaragePriceLabel = new UILabel[] { Child(garage.buyNewGarageSlotObject, "Price").AddComponent<UILabel>() };
+        Signal(garage.buyNewGarageSlotObject, garageObject.transform, ButtonType.Purchase);
         garage.dismantleBtn = Child(garageObject, "DismantleButton");
         garage.renewRobotBtn = Child(garageObject, "RenewRobotButton");
         garage.buyRobotBtn = Child(garageObject, "BuyRobotButton");
         garage.deleteRentalBtn = Child(garageObject, "DeleteRentalButton");
+        Signal(garage.renewRobotBtn, garageObject.transform, ButtonType.BeginRenewRental);
+        Signal(garage.buyRobotBtn, garageObject.transform, ButtonType.BeginBuyCommunityItem);
+        Signal(garage.deleteRentalBtn, garageObject.transform, ButtonType.DeleteRentalItem);
         garage.confirmDialog = Child(garageObject, "ConfirmDialog").AddComponent<UIPanel>();
         garage.notEnoughMoneyDialog = Child(garageObject, "NotEnoughMoneyDialog").AddComponent<UIPanel>();
+        SignalButton(garage.confirmDialog.gameObject, "ConfirmButton", garageObject.transform, ButtonType.Confirm);
+        SignalButton(garage.confirmDialog.gameObject, "CancelButton", garageObject.transform, ButtonType.Cancel);
+        SignalButton(garage.notEnoughMoneyDialog.gameObject, "CloseButton", garageObject.transform, ButtonType.Cancel);
         garage.garageSlotCostLabel = Child(garage.confirmDialog.gameObject, "Cost").AddComponent<UILabel>();
         garage.currentGarageNameLabel = Child(garageObject, "RobotName").AddComponent<UILabel>();
         garage.currentRobotRatingLabel = Child(garageObject, "RobotRating").AddComponent<UILabel>();
@@ -136,7 +149,8 @@ public static partial class SceneTable
         props.robotShopProp.SetActive(false);
 
         GameObject upload = Child(root, "RobotUpload");
-        upload.AddComponent<TriggerUploadView>().button = Child(upload, "UploadButton").AddComponent<UIButton>();
+        TriggerUploadView trigger = upload.AddComponent<TriggerUploadView>();
+        trigger.button = Button(upload, "UploadButton", trigger.OnClick);
         GameObject submissionObject = Child(upload, "SubmissionDialog");
         RobotSubmissionView submission = submissionObject.AddComponent<RobotSubmissionView>();
         submission.nameInput = Child(submissionObject, "NameInput").AddComponent<UIInput>();
@@ -146,6 +160,7 @@ public static partial class SceneTable
         submission.secondTierValueLabel = Child(submissionObject, "SecondTierValue").AddComponent<UILabel>();
         submission.costLabel = Child(submissionObject, "Cost").AddComponent<UILabel>();
         submission.confirmButton = Child(submissionObject, "ConfirmButton").AddComponent<UIButton>();
+        Signal(submission.confirmButton.gameObject, submissionObject.transform, ButtonType.Confirm);
 
         Child(root, "UI Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
         GameObject garageCamera = Child(root, "Main Camera");

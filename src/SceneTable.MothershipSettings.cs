@@ -72,9 +72,15 @@ public static partial class SceneTable
     /* A button that sends its ButtonType to the chain listeners of a view. */
     static void SignalButton(GameObject parent, string name, Transform listener, ButtonType type)
     {
-        UIGenericButtonBroadcaster button = Child(parent, name).AddComponent<UIGenericButtonBroadcaster>();
-        button.listener = listener;
-        button.buttonType = type;
+        Signal(Child(parent, name), listener, type);
+    }
+
+    /* The button component a click on the object reaches: it sends the ButtonType to the listener. */
+    static void Signal(GameObject button, Transform listener, ButtonType type)
+    {
+        UIGenericButtonBroadcaster broadcaster = button.AddComponent<UIGenericButtonBroadcaster>();
+        broadcaster.listener = listener;
+        broadcaster.buttonType = type;
     }
 
     /* A hint shown once, as soon as the build mode guard reports its event. */

@@ -24,6 +24,10 @@ public static partial class SceneTable
         premium.offerNameLabel = Label(premium.confirmationDialog, "OfferName");
         premium.offerCostLabel = Label(premium.confirmationDialog, "OfferCost");
         premium.notEnoughMoneyDialog = Child(premiumObject, "NotEnoughMoneyDialog");
+        SignalButton(premium.confirmationDialog, "ConfirmButton", premiumObject.transform, ButtonType.Confirm);
+        // the first offer's button, which sends its index
+        UIButtonBroadcasterUInt offer = Child(premiumObject, "OfferButton").AddComponent<UIButtonBroadcasterUInt>();
+        offer.listener = premiumObject.transform;
 
         GameObject depot = Child(root, "CubeDepot");
         GameObject cart = Child(depot, "Cart");
@@ -148,6 +152,7 @@ public static partial class SceneTable
         list.itemTemplate.AddComponent<RobotShopItemBroadcaster>().messageType = RobotShopItemBroadcaster.MessageType.Preview;
         list.showMoreButton = Child(listObject, "ShowMore");
         list.earningButton = Child(listObject, "Earnings").AddComponent<UIButton>();
+        Signal(list.earningButton.gameObject, listObject.transform, ButtonType.ClaimCommunityShopEarnings);
         list.firstEarningsLabel = Label(list.earningButton.gameObject, "First");
         list.secondEarningsLabel = Label(list.earningButton.gameObject, "Second");
         list.collectedEarningsPopup = Child(listObject, "CollectedEarnings");
@@ -162,6 +167,10 @@ public static partial class SceneTable
         model.removeSubmissionButton = Child(modelObject, "RemoveSubmissionButton");
         model.reportAbusePanel = Child(modelObject, "ReportAbuse");
         model.reportReasonInput = Child(model.reportAbusePanel, "Reason").AddComponent<UIInput>();
+        Signal(model.rentButton, modelObject.transform, ButtonType.BeginRentRobot);
+        Signal(model.removeSubmissionButton, modelObject.transform, ButtonType.RemovePlayerShopSubmission);
+        SignalButton(modelObject, "ReportButton", modelObject.transform, ButtonType.StartReportAbuse);
+        SignalButton(model.reportAbusePanel, "ConfirmButton", modelObject.transform, ButtonType.ConfirmReportAbuse);
         // Added after the list and the model view, so that they are bound before the shop hides them.
         RobotShopMainView main = communityObject.AddComponent<RobotShopMainView>();
         main.showroomView = showroom;
@@ -201,6 +210,12 @@ public static partial class SceneTable
         transactions.rentalExpiredDialog.dateLabel = Label(transactions.rentalExpiredDialog.gameObject, "Date");
         transactions.deleteRentalDialog = Dialog<DeleteRentalDialog>(dialogs, "DeleteRental");
         transactions.deleteRentalDialog.dateLabel = Label(transactions.deleteRentalDialog.gameObject, "Date");
+        Signal(transactions.rentalExpiredDialog.renewButton, dialogs.transform, ButtonType.BeginRenewRental);
+        Signal(transactions.rentalExpiredDialog.buyButton, dialogs.transform, ButtonType.BeginBuyCommunityItem);
+        foreach (MonoBehaviour dialog in new MonoBehaviour[] { transactions.transactionDialog, transactions.rentTransactionDialog, transactions.rentRenewTransactionDialog, transactions.deleteRentalDialog })
+        {
+            SignalButton(dialog.gameObject, "ConfirmButton", dialogs.transform, ButtonType.Confirm);
+        }
 
         GameObject treeObject = Child(root, "TechTree");
         treeObject.AddComponent<TechTree>();

@@ -4,7 +4,8 @@
  * confirmation dialog and a not-enough-funds dialog. The view's confirm event then sends the
  * matching server request, while its renew, purchase and close events replace the pending
  * transaction and start again. Replies clear the pending inventory flag, call the registered
- * listeners and end the loading state, and failures show an error window. Every handler reads the
+ * listeners (a rental's reply then reloads the wallet it was paid from) and end the loading
+ * state, and failures show an error window. Every handler reads the
  * single pendingTransaction field, so a new BeginTransaction replaces whatever was in progress.
  */
 using Mothership;
@@ -319,6 +320,7 @@ internal sealed class TransactionService
 			{
 				onRentSuccessAction(pendingTransaction.Answer(), result);
 			}
+			Wallet.RefreshBalance();
 		}
 		else
 		{

@@ -73,12 +73,16 @@ namespace Mothership
             }
         }
 
+        // What the player can afford to unlock follows the wallet.
+        [Inject] internal IWallet Wallet { private get; set; }
+
         public void OnDependenciesInjected()
         {
             PlayerLevel.OnPlayerLevelChangedAfterLoading(OnPlayerLevelChanged);
 
             PlayerLevel.OnPlayerLevelChanged(OnPlayerLevelChanged);
             hexTechMap = new Dictionary<Int3, GameObject>();
+            Wallet.AddWalletChangedListener((softCurrency, hardCurrency) => ReviseState());
 
             ParallelTaskCollection taskCollection = new ParallelTaskCollection();
             taskCollection.Add(TechTree.CreateLoadDataServiceRequest() as ITask);
@@ -335,6 +339,7 @@ namespace Mothership
 
                 yield return null;
             }
+            ReviseState();
             ReviseTechTreePosition();
             treeBuilt = true;
         }
@@ -452,12 +457,19 @@ namespace Mothership
         {
             foreach (CubeInstance2 preReq in data.linkedItems)
             {
-                CubeTypeID type = preReq.cubeID;
-                if (CubeCatalog.IsCubeValid(type) && UnlockedItems.IsCubeUnlocked(type))
-                    return true;
-                else if (SpecialItems.ContainsItem(type.ID) && UnlockedItems.IsSpecialItemUnlocked(type.ID))
+                if (IsItemUnlocked(preReq.cubeID))
                     return true;
             }
+
+            return false;
+        }
+
+        private bool IsItemUnlocked(CubeTypeID type)
+        {
+            if (CubeCatalog.IsCubeValid(type) && UnlockedItems.IsCubeUnlocked(type))
+                return true;
+            else if (SpecialItems.ContainsItem(type.ID) && UnlockedItems.IsSpecialItemUnlocked(type.ID))
+                return true;
 
             return false;
         }
@@ -537,13 +549,23 @@ namespace Mothership
         private void TryToEnableTechTreeCubenButton(CubeInstance2 itemData, GameObject techTreeCubeButton)
         {
             TechTreeCubeButton button = techTreeCubeButton.GetComponent<TechTreeCubeButton>();
-            if (currentPlayerLevel >= itemData.playerLevel)
+            if (IsItemUnlocked(itemData.cubeID))
             {
                 button.SetStateUnlocked();
             }
-            else
+            else if (currentPlayerLevel < itemData.playerLevel)
             {
                 button.SetStatePlayerLevelLocked();
+            }
+            // a node the tree reaches (it needs no other node, or one it needs is unlocked) and
+            // whose price the RP pays can be unlocked
+            else if ((itemData.linkedItems.Count == 0 || IsTechTreeNodeUnlocked(itemData)) && Wallet.GetCurrentBalance().softCurrency >= itemData.unlocks)
+            {
+                button.SetStateUnlockable();
+            }
+            else
+            {
+                button.SetStateLocked();
             }
         }
 

@@ -21,12 +21,13 @@ using Xunit;
 
 public class ShopTests
 {
-    static readonly CubeTypeID Cube = CubeTypeID.StandardCubeID;
-    static readonly CubeTypeID Wheel = new CubeTypeID(2295832802);
+    internal static readonly CubeTypeID Cube = CubeTypeID.StandardCubeID;
+    internal static readonly CubeTypeID Wheel = new CubeTypeID(2295832802);
 
     /* A fresh engine, the session's cached server data and the task runner reset, the shopper
-       logged in with its saved data emptied, and the server's shop tables emptied too. */
-    static UserStore Start()
+       logged in with its saved data emptied, and the server's shop tables emptied (its sell scale
+       back to the whole price) too. */
+    internal static UserStore Start()
     {
         EngineHost.Reset();
         MainThreadCaller.Init();
@@ -47,6 +48,11 @@ public class ShopTests
         ShopServices.PromoCodes.Clear();
         ShopServices.CommunityRobots.Clear();
         ShopServices.TechTree.Clear();
+        ShopServices.PremiumTimes.Clear();
+        ShopServices.SellScale = 1f;
+        SessionState2._cachedIncomeScaleSell = null;
+        SessionState2._cachedIncomeScaleFactor = null;
+        new LoadUnlockedItemsService().ClearCache();
         ErrorWindow.Init(null);
         typeof(PlayerIOSession).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         PlayerIOSession session = PlayerIOSession.GetInstance();
@@ -156,7 +162,7 @@ public class ShopTests
 
     /* The depot of the scene with the cube and the wheel on sale, the player's inventory loaded
        and the cart built: the cart listener and layout on one object, the buy button beside them. */
-    sealed class Depot
+    internal sealed class Depot
     {
         public IContainer Container;
         public CubeSaleController Sales;
@@ -165,7 +171,7 @@ public class ShopTests
         public UIProcessCartButton BuyButton;
     }
 
-    static Depot OpenDepot()
+    internal static Depot OpenDepot()
     {
         ShopServices.Catalogue.Add(new object[] { Cube.ID, 25u, 2u, false, false });
         ShopServices.Catalogue.Add(new object[] { Wheel.ID, 100u, 8u, false, false });
@@ -440,6 +446,7 @@ public class ShopTests
         UserStore user = Start();
         user.Set(PlayerServices.SoftCurrency, 500u);
         ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
+        ShopServices.CommunityRobots.Add(new object[] { 77u, "Crab", "maker", "crab.png", 400u, 3.0, 4.0, 0u, 0, 5u, 0L, false, true, "maker", 0L, 0u, 0u, 0u });
         MothershipContext context;
         IContainer container = Mothership(out context);
         TransactionService transactions = container.Build<TransactionService>();
@@ -516,9 +523,9 @@ public class ShopTests
         ProgressionTests.RunUntil(() => (node = Array.Find(View<TechTreeLayout>(context).GetComponentsInChildren<TechTreeCubeButton>(), b => b.type == Wheel)) != null);
         Assert.False(unlocked.IsCubeUnlocked(Wheel));
 
-        node.SetStateUnlockable();
         node.GetComponentInChildren<UIGenericButtonBroadcaster>().OnClick();
 
+        ProgressionTests.RunUntil(() => unlockedNow != null);
         Assert.Equal(new uint[] { Wheel.ID }, unlockedNow);
         Assert.True(unlocked.IsCubeUnlocked(Wheel));
         screen.Close();

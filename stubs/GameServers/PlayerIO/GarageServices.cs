@@ -50,13 +50,7 @@ namespace GameServers
             // the new slot's index and its robot's name
             MessageRouter.Add("BuyGarageSlot", call =>
             {
-                uint price = SlotPrice;
-                uint balance = call.User.Get(PlayerServices.HardCurrency, 0u);
-                if (balance < price)
-                {
-                    throw new System.InvalidOperationException("Not enough currency");
-                }
-                call.User.Set(PlayerServices.HardCurrency, balance - price);
+                ShopServices.Charge(call.User, 0u, SlotPrice, 0u);
                 List<string> names = Names(call.User);
                 names.Add(string.Empty);
                 return new object[] { (uint)(names.Count - 1), string.Empty };
@@ -69,7 +63,7 @@ namespace GameServers
             });
         }
 
-        static List<string> Names(UserStore user)
+        internal static List<string> Names(UserStore user)
         {
             List<string> names = user.List<string>(SlotNames);
             if (names.Count == 0)

@@ -17,7 +17,7 @@ namespace GameServers
         const string IronCubes = "ironCubes";
         const string IronCubesCap = "ironCubesCap";
         internal const string Inventory = "inventory";
-        const string Machines = "machines";
+        internal const string Machines = "machines";
         const string Uploads = "uploads";
         const string Ratings = "ratings";
         const string Reports = "reports";
@@ -54,7 +54,7 @@ namespace GameServers
                 return values.ToArray();
             });
             MessageRouter.Add(85248030, call => ShopServices.RentalRecords(call.User)); // rentals
-            MessageRouter.Add(85248061, call => new object[] { 0, 0, 0, 0 });       // premium time left: days, hours, minutes, seconds
+            MessageRouter.Add(85248061, call => ShopServices.PremiumTimeLeft(call.User)); // premium time left: days, hours, minutes, seconds
             MessageRouter.Add("OpenEasterEgg", call => new object[] { call.User.Get(IronCubes, 0u), call.User.Get(IronCubesCap, 0) });
             // daily bonus: bonus index, then the wallet
             MessageRouter.Add(85249245, call => new object[] { 0u, call.User.Get(SoftCurrency, 0u), call.User.Get(HardCurrency, 0u) });
@@ -83,11 +83,12 @@ namespace GameServers
                 return new object[] { gameType, call.Request.GetBoolean(1), Machine(call.User, gameType), 0u, 0u, 0u, 0u, 0 };
             });
 
-            // upload: id, name, description, icon, build; the reply's second value is the state (0: success)
+            // upload: id, name, description, icon, build; the reply's second value is the state
+            // (ShopServices.Submit)
             MessageRouter.Add(85247363, call =>
             {
                 call.User.List<Message>(Uploads).Add(call.Request);
-                return new object[] { call.Request[0], 0 };
+                return new object[] { call.Request[0], ShopServices.Submit(call.User, call.Request) };
             });
             MessageRouter.Add(85247386, call =>
             {
@@ -146,7 +147,7 @@ namespace GameServers
             return values.ToArray();
         }
 
-        static byte[] Machine(UserStore user, uint slot)
+        internal static byte[] Machine(UserStore user, uint slot)
         {
             byte[] model;
             return user.Table<uint, byte[]>(Machines).TryGetValue(slot, out model) ? model : new byte[0];
