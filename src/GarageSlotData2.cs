@@ -1,7 +1,7 @@
 /*
- * One robot the player rents from the community shop: the robot's record, the two dates of the
- * rental, its position among the rentals and three flags, the last of which says whether the
- * player has rated the robot yet.
+ * One robot the player rents from the community shop: the robot's record, the start and the end
+ * of the rental (abjv: the end, when it expires), its position among the rentals and three flags,
+ * the last of which says whether the player has rated the robot yet.
  */
 using System;
 
@@ -33,7 +33,7 @@ internal sealed class GarageSlotData2
 
     public DateTime abjv()
     {
-        return _firstDate;
+        return _secondDate;
     }
 
     public uint abkb()

@@ -59,6 +59,109 @@ public class ShopServerTests
         ProgressionTests.RunUntil(() => wallet.rpTotalLabel.text == "958" && wallet.gcTotalLabel.text == "8");
     }
 
+    /* The community robots the server lists: a cheap and a dear one, sent in by another player. */
+    static void ListRobots()
+    {
+        ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
+        ShopServices.CostTiers.Add(new uint[] { 5000u, 40u, 600u, 80u, 20u, 10u });
+        ShopServices.CommunityRobots.Add(new object[] { 9u, "Wasp", "maker", "wasp.png", 10u, 1.0, 1.0, 0u, 0, 0u, 0L, false, true, "maker", 0L, 0u, 0u, 4u });
+        ShopServices.CommunityRobots.Add(new object[] { 10u, "Ogre", "maker", "ogre.png", 3000u, 1.0, 1.0, 0u, 0, 0u, 0L, false, true, "maker", 0L, 0u, 0u, 0u });
+        ShopServices.RobotModels[9u] = new MachineModel().GetCompresesdRobotData();
+    }
+
+    /* The robots the community shop's list shows. */
+    static RobotShopCommunityItemView[] Listed(MothershipContext context)
+    {
+        return MothershipTests.View<RobotShopCommunityListView>(context).GetComponentsInChildren<RobotShopCommunityItemView>();
+    }
+
+    /* J17, J15: the uploaded robot is paid for and joins the community shop as the player's own;
+       the shop shows and pays out the earnings the server kept, its cost filter lists only the
+       robots of the picked tier, and the player's own robot is taken out by its remove button. */
+    [Fact]
+    public void TheCommunityShopAnswersFromWhatTheServerKeeps()
+    {
+        UserStore user = ShopTests.Start();
+        user.Set(PlayerServices.SoftCurrency, 500u);
+        user.Set("shopEarnings", new uint[] { 10u, 5u, 1u, 1u });
+        PlayerServices.GiveStarterRobot(user);
+        ListRobots();
+        MothershipContext context;
+        MothershipTests.LoadMothership(out context);
+        RobotSubmissionView submission = MothershipTests.View<RobotSubmissionView>(context);
+        Click(MothershipTests.View<TriggerUploadView>(context).button.gameObject);
+        ProgressionTests.RunUntil(() => submission.gameObject.activeSelf);
+        submission.nameInput.value = "Crab";
+        Click(submission.confirmButton.gameObject);
+        ProgressionTests.RunUntil(() => ShopServices.CommunityRobots.Count == 3);
+        Assert.Equal(450u, user.Get(PlayerServices.SoftCurrency, 0u));
+
+        MothershipTests.Click(context, GuiScreens.RobotShop);
+        RobotShopCommunityListView list = MothershipTests.View<RobotShopCommunityListView>(context);
+        ProgressionTests.RunUntil(() => Listed(context).Length == 3 && list.firstEarningsLabel.text == "10");
+        Click(list.earningButton.gameObject);
+        ProgressionTests.RunUntil(() => list.collectedEarningsPopup.activeSelf);
+        Assert.Equal(new uint[] { 460u, 5u }, new uint[] { user.Get(PlayerServices.SoftCurrency, 0u), user.Get(PlayerServices.HardCurrency, 0u) });
+
+        UIPopupList costs = list.costFilter.GetComponent<UIPopupList>();
+        costs.value = costs.items[1];
+        ProgressionTests.RunUntil(() => Listed(context).Length == 2);
+        RobotShopModelView model = MothershipTests.View<RobotShopModelView>(context);
+        Click(Array.Find(Listed(context), item => item.nameLabel.text == "Crab").gameObject);
+        ProgressionTests.RunUntil(() => model.nameLabel.text == "Crab" && model.removeSubmissionButton.activeSelf);
+        Click(model.removeSubmissionButton);
+        ProgressionTests.RunUntil(() => Listed(context).Length == 1);
+
+        Assert.Equal("Wasp", Listed(context)[0].nameLabel.text);
+        Assert.Equal(2, ShopServices.CommunityRobots.Count);
+    }
+
+    /* J16: a robot rented through the shop's buttons is paid in RP and rented for the server's
+       rental time, so selecting it in the garage of the next session shows no expiry; its sender
+       earns by its tier. The garage's buy button then buys it for GC, and it becomes a garage slot
+       of the player's. */
+    [Fact]
+    public void ARentalLastsAndTheRentedRobotIsBoughtIntoTheGarage()
+    {
+        UserStore user = ShopTests.Start();
+        user.Set(PlayerServices.SoftCurrency, 100u);
+        user.Set(PlayerServices.HardCurrency, 400u);
+        ListRobots();
+        MothershipContext context;
+        MothershipTests.LoadMothership(out context);
+        MothershipTests.Click(context, GuiScreens.RobotShop);
+        ProgressionTests.RunUntil(() => Listed(context).Length == 2);
+        RobotShopModelView model = MothershipTests.View<RobotShopModelView>(context);
+        RobotShopTransactionView dialogs = MothershipTests.View<RobotShopTransactionView>(context);
+        Click(Listed(context)[0].gameObject);
+        ProgressionTests.RunUntil(() => model.nameLabel.text == "Wasp" && model.rentButton.activeSelf);
+        Click(model.rentButton);
+        ProgressionTests.RunUntil(() => dialogs.rentTransactionDialog.gameObject.activeSelf);
+        Click(dialogs.rentTransactionDialog.transform.Find("ConfirmButton").gameObject);
+        ProgressionTests.RunUntil(() => user.Table<uint, long>("rentals").ContainsKey(9u));
+
+        Assert.True(new DateTime(user.Table<uint, long>("rentals")[9u]) > DateTime.UtcNow.Add(ShopServices.RentalTime).AddMinutes(-1));
+        Assert.Equal(80u, user.Get(PlayerServices.SoftCurrency, 0u));
+        Assert.Equal(10u, PlayerIOServer.User("maker").Get<uint[]>("shopEarnings", null)[0]);
+
+        MothershipTests.LoadMothership(out context);
+        dialogs = MothershipTests.View<RobotShopTransactionView>(context);
+        GarageView garage = MothershipTests.View<GarageView>(context);
+        MothershipTests.Click(context, GuiScreens.Garage);
+        Predicate<GarageSlot> rental = slot => !slot.isOwned && slot.robotNameLabel.text == "Wasp";
+        ProgressionTests.RunUntil(() => Array.Exists(garage.garageSlotRoot.GetComponentsInChildren<GarageSlot>(), rental));
+        Click(Array.Find(garage.garageSlotRoot.GetComponentsInChildren<GarageSlot>(), rental).gameObject);
+        ProgressionTests.RunUntil(() => garage.countdownLabel.text.EndsWith("rented"));
+        Assert.False(dialogs.rentalExpiredDialog.gameObject.activeSelf);
+        Click(garage.buyRobotBtn);
+        ProgressionTests.RunUntil(() => dialogs.transactionDialog.gameObject.activeSelf);
+        Click(dialogs.transactionDialog.transform.Find("ConfirmButton").gameObject);
+        ProgressionTests.RunUntil(() => user.List<string>(GarageServices.SlotNames).Contains("Wasp"));
+
+        Assert.Empty(user.Table<uint, long>("rentals"));
+        Assert.Equal(400u - 304u, user.Get(PlayerServices.HardCurrency, 0u));
+    }
+
     /* J13: the tree shows the node the player's RP pays for as unlockable and the dearer one
        locked; the unlockable node's button unlocks it on the server, which takes its price, and
        the node then shows unlocked. */

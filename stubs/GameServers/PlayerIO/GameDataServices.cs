@@ -4,7 +4,7 @@
    cube list answers what CubeList holds: by default the starter laser cannon's stats. The
    level table and the tier table answer what LevelTable and TierTable hold: by default the
    plainest configuration, one level and one tier; the overclocker levels what OverclockerLevels
-   holds, none by default. */
+   holds, none by default; the upload limits what the community shop (ShopServices) holds. */
 using System.Collections.Generic;
 
 namespace GameServers
@@ -62,7 +62,8 @@ namespace GameServers
             MessageRouter.Add(85249194, call => new object[] { 0u });             // classic mode requirement
             MessageRouter.Add(85249173, call => new object[] { 0u });             // arena requirement
             MessageRouter.Add(85248456, call => new object[] { 0u, 0u });         // league battle parameters
-            MessageRouter.Add("GetPerformanceLevels", call => new object[] { 0u, 0u });
+            // the upload limits: how many robots the player has in the community shop, and how many it may
+            MessageRouter.Add("GetPerformanceLevels", call => new object[] { ShopServices.Submissions(call.User), ShopServices.MaxSubmissions });
             MessageRouter.Add(85248489, call => new object[] { 0, 0f });          // load balancing: no groups, ratio
             MessageRouter.Add(85238272, call => new object[] { 0, 0f, 0f });      // fusion towers: no upgrades, bonus range
             MessageRouter.Add(85250040, call => new object[] { 0f, 0f });         // server time

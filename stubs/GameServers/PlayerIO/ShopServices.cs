@@ -23,6 +23,9 @@ namespace GameServers
         /* How long a rental lasts from the moment it is rented or renewed. */
         public static TimeSpan RentalTime = TimeSpan.FromDays(1);
 
+        /* How many robots one player may have in the community shop. By default five. */
+        public static uint MaxSubmissions = 5u;
+
         /* The premium time each premium offer gives, by the offer's name. None unless given. */
         public static readonly Dictionary<string, TimeSpan> PremiumTimes = new Dictionary<string, TimeSpan>();
 
@@ -364,10 +367,15 @@ namespace GameServers
         /* A robot uploaded from one of the user's garage slots (the request: slot, name,
            description, icon, build): the upload price of its cost tier (the server keeps no
            ranking, so the first tier's) is taken from the RP, and the slot's robot joins the
-           community shop under the user. The state (0: success, 5: not enough RP). */
+           community shop under the user. The state (0: success, 4: the user has MaxSubmissions
+           robots there already, 5: not enough RP). */
         internal static int Submit(UserStore user, Message upload)
         {
             uint[] tier = Tier(0u);
+            if (Submissions(user) >= MaxSubmissions)
+            {
+                return 4;
+            }
             if (user.Get(PlayerServices.SoftCurrency, 0u) < tier[3])
             {
                 return 5;
@@ -382,6 +390,12 @@ namespace GameServers
             long now = DateTime.UtcNow.Ticks;
             CommunityRobots.Add(new object[] { id, upload.GetString(1), user.UserId, upload.GetString(2), 0u, 0.0, 0.0, 0u, 0, 0u, now, false, false, user.UserId, now, 0u, 0u, 0u });
             return 0;
+        }
+
+        /* How many robots the user has in the community shop. */
+        internal static uint Submissions(UserStore user)
+        {
+            return (uint)CommunityRobots.FindAll(robot => (string)robot[13] == user.UserId).Count;
         }
 
         static byte[] Model(uint robotId)
