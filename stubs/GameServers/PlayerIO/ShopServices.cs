@@ -342,9 +342,14 @@ namespace GameServers
         }
 
         /* Whether a robot's creator (field 1), name (2), description (3) or, for field 0, any of
-           them holds the text as the mode asks (0: contains, 1: starts, 2: ends, 3: exact). */
+           them holds the text as the mode asks (0: contains, 1: starts, 2: ends, 3: exact); any
+           robot does when there is no text. */
         static bool Matches(object[] robot, string text, int field, int mode)
         {
+            if (text.Length == 0)
+            {
+                return true;
+            }
             for (int i = 1; i <= 3; i++)
             {
                 string value = (string)robot[new int[] { 0, 2, 1, 3 }[i]];
@@ -388,7 +393,7 @@ namespace GameServers
             }
             RobotModels[id] = PlayerServices.Machine(user, upload.GetUInt(0));
             long now = DateTime.UtcNow.Ticks;
-            CommunityRobots.Add(new object[] { id, upload.GetString(1), user.UserId, upload.GetString(2), 0u, 0.0, 0.0, 0u, 0, 0u, now, false, false, user.UserId, now, 0u, 0u, 0u });
+            CommunityRobots.Add(new object[] { id, upload.GetString(1), user.UserId, upload.GetString(2), 0u, 0.0, 0.0, 0u, 0, 0u, now, false, true, user.UserId, now, 0u, 0u, 0u });
             return 0;
         }
 
