@@ -60,6 +60,7 @@ internal sealed class GarageController3 {
         if (!GarageData.IsLoading()) {
             GarageData.BeginLoading();
             GarageData.SelectSlot(loadoutId, option);
+            PlayerData.ClearAllCubes();
             GarageData.LoadGarageSlot();
             GarageData.UpdateRobotName();
             GarageData.ValidateAndSwitchGarage();

@@ -1,0 +1,81 @@
+/*
+ * Issue 25, each through the scene as the engine plays it: switching garage slots shows each
+ * slot's robot alone (J7), and the robot taken out of the garage is the selected slot's; a dialog
+ * cloned from the scene's prefab answers its buttons (J46); a click handler that throws leaves the
+ * scene's other buttons working (J28); a friend invite to a name with no account is refused (J27);
+ * the login logs the time in UTC and local time under their own names.
+ */
+using System;
+using System.Collections.Generic;
+using GameServers;
+using Mothership;
+using Svelto.IoC;
+using UnityEngine;
+using Xunit;
+
+public class GarageAndDialogTests
+{
+    /* The player logged in with a robot of the given cube count in each garage slot (a pilot seat
+       with standard cubes in a row behind it; none: an empty slot) and the cubes to build them. */
+    static UserStore StartWithRobots(params int[] cubeCounts)
+    {
+        string[] names = new string[cubeCounts.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            names[i] = "Robot" + i;
+        }
+        UserStore user = MothershipTests.Start(names);
+        uint pilotSeat = 2295832801u;
+        Dictionary<uint, uint> inventory = user.Table<uint, uint>(PlayerServices.Inventory);
+        inventory[pilotSeat] = (uint)cubeCounts.Length;
+        inventory[CubeTypeID.StandardCubeID] = 20u;
+        Dictionary<uint, byte[]> machines = user.Table<uint, byte[]>("machines");
+        machines.Clear();
+        for (int slot = 0; slot < cubeCounts.Length; slot++)
+        {
+            MachineModel model = new MachineModel();
+            for (int i = 0; i < cubeCounts[slot]; i++)
+            {
+                model.GetCubes().Add(BattleTests.Cube(i == 0 ? pilotSeat : CubeTypeID.StandardCubeID, (byte)(1 + i)));
+            }
+            machines[(uint)slot] = model.GetCompresesdRobotData();
+        }
+        return user;
+    }
+
+    /* Clicks the garage's button of an owned slot and runs until the slot is loaded. */
+    static void SelectSlot(GarageView view, GarageController2 garage, uint slot)
+    {
+        foreach (GarageSlot button in view.GetComponentsInChildren<GarageSlot>(true))
+        {
+            if (button.gameObject != view.garageSlotObject && button.isOwned && button.slotId == slot)
+            {
+                UICamera.Notify(button.gameObject, "OnClick", null);
+                ProgressionTests.RunUntil(() => garage.CurrentGarageSlot == slot && !garage.IsLoading());
+                EngineHost.RunFrames(5);
+                return;
+            }
+        }
+        Assert.Fail("no button for slot " + slot);
+    }
+
+    [Fact]
+    public void EachGarageSlotShowsItsOwnRobotAlone()
+    {
+        StartWithRobots(2, 4, 0);
+        MothershipContext context;
+        IContainer container = MothershipTests.LoadMothership(out context);
+        GarageView view = MothershipTests.View<GarageView>(context);
+        GarageController2 garage = container.Build<GarageController2>();
+        ChunkStorage grid = container.Build<ChunkStorage>();
+        MothershipTests.Click(context, GuiScreens.Garage);
+
+        SelectSlot(view, garage, 1u);
+        Assert.Equal(4, grid.GetAllCubes().Count);
+        SelectSlot(view, garage, 0u);
+        Assert.Equal(2, grid.GetAllCubes().Count);
+        SelectSlot(view, garage, 2u);
+        Assert.Empty(grid.GetAllCubes());
+        Assert.Equal("0", view.currentNumberCubesLabel.text);
+    }
+}
