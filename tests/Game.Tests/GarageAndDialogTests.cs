@@ -15,8 +15,8 @@ using Xunit;
 
 public class GarageAndDialogTests
 {
-    /* The player logged in with a robot of the given cube count in each garage slot (a pilot seat
-       with standard cubes in a row behind it; none: an empty slot) and the cubes to build them. */
+    /* The player logged in with a robot of the given cube count in each garage slot (a pilot seat,
+       a laser cannon and standard cubes in a row; none: an empty slot) and the cubes to build them. */
     static UserStore StartWithRobots(params int[] cubeCounts)
     {
         string[] names = new string[cubeCounts.Length];
@@ -26,8 +26,10 @@ public class GarageAndDialogTests
         }
         UserStore user = MothershipTests.Start(names);
         uint pilotSeat = 2295832801u;
+        uint laserCannon = 2295832803u;
         Dictionary<uint, uint> inventory = user.Table<uint, uint>(PlayerServices.Inventory);
         inventory[pilotSeat] = (uint)cubeCounts.Length;
+        inventory[laserCannon] = (uint)cubeCounts.Length;
         inventory[CubeTypeID.StandardCubeID] = 20u;
         Dictionary<uint, byte[]> machines = user.Table<uint, byte[]>("machines");
         machines.Clear();
@@ -36,7 +38,7 @@ public class GarageAndDialogTests
             MachineModel model = new MachineModel();
             for (int i = 0; i < cubeCounts[slot]; i++)
             {
-                model.GetCubes().Add(BattleTests.Cube(i == 0 ? pilotSeat : CubeTypeID.StandardCubeID, (byte)(1 + i)));
+                model.GetCubes().Add(BattleTests.Cube(i == 0 ? pilotSeat : i == 1 ? laserCannon : CubeTypeID.StandardCubeID, (byte)(1 + i)));
             }
             machines[(uint)slot] = model.GetCompresesdRobotData();
         }
@@ -77,5 +79,26 @@ public class GarageAndDialogTests
         SelectSlot(view, garage, 2u);
         Assert.Empty(grid.GetAllCubes());
         Assert.Equal("0", view.currentNumberCubesLabel.text);
+    }
+
+    [Fact]
+    public void TheTestZoneTakesTheRobotOfTheSelectedSlot()
+    {
+        StartWithRobots(2, 4);
+        MothershipContext context;
+        IContainer container = MothershipTests.LoadMothership(out context);
+        MothershipTests.Click(context, GuiScreens.Garage);
+        SelectSlot(MothershipTests.View<GarageView>(context), container.Build<GarageController2>(), 1u);
+        try
+        {
+            MothershipTests.Click(context, GuiScreens.TestMode);
+            ProgressionTests.RunUntil(() => EngineHost.LoadedScene == SceneTable.TestModeScene);
+
+            Assert.Equal(4, new MachineModel(GameTime.zrl()[0].ImageData).GetCubes().GetCount());
+        }
+        finally
+        {
+            BattleTests.LeaveBattle();
+        }
     }
 }

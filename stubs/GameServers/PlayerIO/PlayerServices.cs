@@ -74,13 +74,18 @@ namespace GameServers
                 call.User.Table<uint, byte[]>(Machines)[slot] = call.Request.GetByteArray(0);
                 return new object[] { 0, slot };
             });
-            // robot id, whether it is the user's own, model, tier, cube count, armour tier, weapon category, robot class
-            MessageRouter.Add(85249744, call => new object[] { 0u, true, Machine(call.User, 0u), 0u, 0u, 0u, 0u, 0 });
-            // game type, easy flag, model, tier, cube count, armour tier, weapon category, robot class
-            MessageRouter.Add("GetMachineModel", call =>
+            // the user's own robot, the selected slot's: robot id, whether it is the user's own, model,
+            // tier, cube count, armour tier, weapon category, robot class
+            MessageRouter.Add(85249744, call =>
             {
-                uint gameType = call.Request.GetUInt(0);
-                return new object[] { gameType, call.Request.GetBoolean(1), Machine(call.User, gameType), 0u, 0u, 0u, 0u, 0 };
+                uint slot = call.User.Get(GarageServices.SelectedSlot, 0u);
+                return new object[] { slot, true, Machine(call.User, slot), 0u, 0u, 0u, 0u, 0 };
+            });
+            // the robot for a game type, the selected slot's: game type, easy flag, model, tier, cube
+            // count, armour tier, weapon category, robot class
+            MessageRouter.Add("GetMachineModel", call => new object[]
+            {
+                call.Request.GetUInt(0), call.Request.GetBoolean(1), Machine(call.User, call.User.Get(GarageServices.SelectedSlot, 0u)), 0u, 0u, 0u, 0u, 0
             });
 
             // upload: id, name, description, icon, build; the reply's second value is the state (0: success)
