@@ -1,18 +1,24 @@
 /* Stand-in for NGUI's EventDelegate: a callback held either as a delegate or as a target
-   MonoBehaviour plus the name of a parameterless method on it (as the editor wires them). The
-   static helpers add to, test and run the lists that buttons, toggles, inputs and tweens keep. */
+   MonoBehaviour plus the name of a parameterless method on it (as the editor wires them, and as a
+   delegate on a MonoBehaviour's method is kept). It is serialized with its target, so a copy made
+   by Instantiate calls the copy's target. The static helpers add to, test and run the lists that
+   buttons, toggles, inputs and tweens keep. */
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
     public bool oneShot;
 
+    [SerializeField]
     MonoBehaviour mTarget;
+    [SerializeField]
     string mMethodName;
+    [System.NonSerialized]
     Callback mCachedCallback;
 
     public EventDelegate()
@@ -21,7 +27,15 @@ public class EventDelegate
 
     public EventDelegate(Callback call)
     {
-        mCachedCallback = call;
+        mTarget = call.Target as MonoBehaviour;
+        if (mTarget != null)
+        {
+            mMethodName = call.Method.Name;
+        }
+        else
+        {
+            mCachedCallback = call;
+        }
     }
 
     public EventDelegate(MonoBehaviour target, string methodName)
@@ -94,7 +108,11 @@ public class EventDelegate
 
     bool Matches(Callback call)
     {
-        return mCachedCallback != null && mCachedCallback.Equals(call);
+        if (mCachedCallback != null)
+        {
+            return mCachedCallback.Equals(call);
+        }
+        return mTarget != null && ReferenceEquals(mTarget, call.Target) && mMethodName == call.Method.Name;
     }
 
     /// <summary>

@@ -101,4 +101,22 @@ public class GarageAndDialogTests
             BattleTests.LeaveBattle();
         }
     }
+
+    [Fact]
+    public void TheMaintenanceNoticeInTheMothershipQuitsTheGameOnItsButton()
+    {
+        MothershipTests.Start("Rover");
+        MothershipContext context;
+        MothershipTests.LoadMothership(out context);
+        MaintenanceDialogController.GetInstance().SetCallback(false, null);
+
+        PlayerIOServer.SendToAll(new PlayerIOClient.Message(StringResolver.ResolveString(85279634), "back soon"));
+        GenericErrorDialogue dialog = null;
+        ProgressionTests.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>()) != null);
+        Assert.Equal("back soon", dialog.bodyLabel.text);
+        UICamera.Notify(dialog.transform.Find("OkButton").gameObject, "OnClick", null);
+        EngineHost.Frame();
+
+        Assert.True(EngineHost.QuitRequested);
+    }
 }
