@@ -119,4 +119,16 @@ public class GarageAndDialogTests
 
         Assert.True(EngineHost.QuitRequested);
     }
+
+    [Fact]
+    public void AKickThatThrowsLeavesThePlatoonPanelsButtonsWorking()
+    {
+        SocialTests.Start();
+        SocialTests.Scene scene = new SocialTests.Scene();
+
+        scene.InPlatoon("KickButton", "nobody");
+        scene.InPlatoon("InviteButton", "eve");
+
+        SocialTests.RunUntil(() => scene.Platoon.membersLabel.text.Contains("eve [Invited]"));
+    }
 }

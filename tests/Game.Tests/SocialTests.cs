@@ -31,7 +31,7 @@ public class SocialTests
 
     /* A fresh engine with the player logged in (as for the mothership), a fresh social server,
        platoon session, chat settings and throttle. */
-    static void Start()
+    internal static void Start()
     {
         MothershipTests.Start();
         PlatoonSession.knr = null;
@@ -50,7 +50,7 @@ public class SocialTests
         typeof(PlatoonInvitePresenter).GetField("cachedUsername", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
-    static void RunUntil(Func<bool> done)
+    internal static void RunUntil(Func<bool> done)
     {
         for (int i = 0; i < 900 && !done(); i++)
         {
@@ -61,7 +61,7 @@ public class SocialTests
 
     /* The mothership scene loaded as the login loads it, run until its boot sequence has ended,
        the chat in the mothership room and the platoon session loaded; its social views. */
-    sealed class Scene
+    internal sealed class Scene
     {
         public readonly IContainer Container;
         public readonly MothershipContext Context;
@@ -453,7 +453,7 @@ public class SocialTests
         Assert.Empty(PlatoonSession.knr);
     }
 
-    static string Reason(ServerErrorCode code)
+    internal static string Reason(ServerErrorCode code)
     {
         return LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(code);
     }
