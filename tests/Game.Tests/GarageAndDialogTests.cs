@@ -109,15 +109,22 @@ public class GarageAndDialogTests
         MothershipContext context;
         MothershipTests.LoadMothership(out context);
         MaintenanceDialogController.GetInstance().SetCallback(false, null);
+        try
+        {
+            PlayerIOServer.SendToAll(new PlayerIOClient.Message(StringResolver.ResolveString(85279634), "back soon"));
+            GenericErrorDialogue dialog = null;
+            ProgressionTests.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>()) != null);
+            Assert.Equal("back soon", dialog.bodyLabel.text);
+            UICamera.Notify(dialog.transform.Find("OkButton").gameObject, "OnClick", null);
+            EngineHost.Frame();
 
-        PlayerIOServer.SendToAll(new PlayerIOClient.Message(StringResolver.ResolveString(85279634), "back soon"));
-        GenericErrorDialogue dialog = null;
-        ProgressionTests.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>()) != null);
-        Assert.Equal("back soon", dialog.bodyLabel.text);
-        UICamera.Notify(dialog.transform.Find("OkButton").gameObject, "OnClick", null);
-        EngineHost.Frame();
-
-        Assert.True(EngineHost.QuitRequested);
+            Assert.True(EngineHost.QuitRequested);
+        }
+        finally
+        {
+            // the notice handled no longer keeps the next test's session from its rooms
+            MaintenanceDialogController.GetInstance().SetCallback(false, null);
+        }
     }
 
     [Fact]
