@@ -138,4 +138,16 @@ public class GarageAndDialogTests
 
         SocialTests.RunUntil(() => scene.Platoon.membersLabel.text.Contains("eve [Invited]"));
     }
+
+    [Fact]
+    public void AFriendInviteToANameWithNoAccountIsRefused()
+    {
+        SocialTests.Start();
+        SocialTests.Scene scene = new SocialTests.Scene();
+
+        scene.Friend("AddButton", "ghost");
+
+        SocialTests.RunUntil(() => scene.Friends.messageLabel.text == SocialTests.Reason(ServerErrorCode.INVALID_USERNAME));
+        Assert.DoesNotContain("ghost", scene.Friends.friendsLabel.text);
+    }
 }

@@ -141,7 +141,8 @@ public class SocialTests
         }
     }
 
-    /* Another player on the social server: a Photon client of its own, serviced every frame. */
+    /* Another player, with an account, on the social server: a Photon client of its own, serviced
+       every frame. */
     sealed class SocialPeer : LoadBalancingClient
     {
         public readonly string User;
@@ -151,6 +152,7 @@ public class SocialTests
         public SocialPeer(string user)
         {
             User = user;
+            PlayerIOServer.User(user);
             AutoJoinLobby = false;
             OnStateChangeAction = state =>
             {

@@ -47,7 +47,9 @@ namespace GameServers
         public const byte InvitePending = 1;
         public const byte Accepted = 2;
 
-        // The return code of a failed operation (ServerErrorCode.UNEXPECTED_ERROR).
+        // The return code of a failed operation (ServerErrorCode.UNEXPECTED_ERROR), and of one
+        // naming a user with no account (ServerErrorCode.INVALID_USERNAME).
         public const short UnexpectedError = 1;
+        public const short InvalidUsername = 2;
     }
 }

@@ -3,8 +3,9 @@
  * user's friends with their FriendStatus, settings, pending platoon invites and platoons (members
  * in joining order with their role, the first being the leader, and the lobby the platoon wants),
  * answers what a user asks about them, and raises to the users concerned the events the other
- * side causes. A failed operation answers SocialProtocol.UnexpectedError. Wire values:
- * SocialOperationCode and SocialProtocol. */
+ * side causes. A friend invite to a name with no account (no data kept by the PlayerIO server)
+ * answers SocialProtocol.InvalidUsername; another failed operation answers
+ * SocialProtocol.UnexpectedError. Wire values: SocialOperationCode and SocialProtocol. */
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -61,6 +62,11 @@ namespace GameServers
         private void InviteFriend(PhotonConnection peer, Dictionary<byte, object> request, OperationResponse reply)
         {
             string other = (string)request[P.User];
+            if (!PlayerIOServer.HasUser(other))
+            {
+                reply.ReturnCode = P.InvalidUsername;
+                return;
+            }
             FriendsOf(peer.UserId)[other] = P.InviteSent;
             FriendsOf(other)[peer.UserId] = P.InvitePending;
             Raise(other, P.FriendInviteReceived, new Dictionary<byte, object> { { P.User, peer.UserId }, { P.Online, true } });

@@ -49,6 +49,12 @@ namespace GameServers
             return store;
         }
 
+        /* Whether the user has an account: saved data, kept since the user's first login. */
+        internal static bool HasUser(string userId)
+        {
+            return users.ContainsKey(userId);
+        }
+
         /* The user a lobby token (LoginServices) was given to, or null. */
         public static string UserOfToken(string token)
         {
