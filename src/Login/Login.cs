@@ -65,8 +65,8 @@ namespace Login
             ClampScreenResolution();
             Bootstrapper.GetAllResources();
             MainThreadCaller.Init();
-            Utility.Console.Log("UTCTime:" + DateTime.Now);
-            Utility.Console.Log("LocalTime:" + DateTime.UtcNow);
+            Utility.Console.Log("UTCTime:" + DateTime.UtcNow);
+            Utility.Console.Log("LocalTime:" + DateTime.Now);
             Utility.Console.Log("Memory:" + SystemInfo.systemMemorySize);
             Utility.Console.Log("Processor:" + SystemInfo.processorType);
             Utility.Console.Log("OS:" + SystemInfo.operatingSystem);

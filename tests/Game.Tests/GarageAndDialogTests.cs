@@ -150,4 +150,42 @@ public class GarageAndDialogTests
         SocialTests.RunUntil(() => scene.Friends.messageLabel.text == SocialTests.Reason(ServerErrorCode.INVALID_USERNAME));
         Assert.DoesNotContain("ghost", scene.Friends.friendsLabel.text);
     }
+
+    /* The login's log, read in a time zone nine hours ahead of UTC. */
+    [Fact]
+    public void TheLoginLogsTheTimeInUtcAndInLocalTime()
+    {
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            Console.SetOut(log);
+            LoginTests.LoadLogin();
+        }
+        finally
+        {
+            Console.SetOut(console);
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
+
+        Assert.InRange((Logged(log, "UTCTime:") - DateTime.UtcNow).TotalMinutes, -5.0, 5.0);
+        Assert.InRange((Logged(log, "LocalTime:") - DateTime.UtcNow.AddHours(9)).TotalMinutes, -5.0, 5.0);
+    }
+
+    static DateTime Logged(System.IO.StringWriter log, string name)
+    {
+        foreach (string line in log.ToString().Split('\n'))
+        {
+            int at = line.IndexOf(" Log: " + name, StringComparison.Ordinal);
+            if (at >= 0)
+            {
+                return DateTime.Parse(line.Substring(at + 6 + name.Length).Trim());
+            }
+        }
+        throw new Xunit.Sdk.XunitException("no " + name + " in the log");
+    }
 }

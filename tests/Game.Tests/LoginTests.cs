@@ -11,7 +11,7 @@ public class LoginTests
     /* Each login starts as a fresh run of the program: the replies still on their way from the
        last run are delivered first, then the engine and the session's cache of server data start
        empty. */
-    static global::Login.Login LoadLogin()
+    internal static global::Login.Login LoadLogin()
     {
         EngineHost.Reset();
         PlayerIOClient.CallbackQueue.Post(() => { });
