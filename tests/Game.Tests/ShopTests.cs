@@ -361,7 +361,6 @@ public class ShopTests
             { "ENTRY_0", new ExitGames.Client.Photon.Hashtable { { "ID", 500 }, { "Cash", new Dictionary<string, object> { { "USD", 4.99 }, { "EUR", 4.49 } } } } },
         };
         PhotonServerHost.Register(qc.ApplicationName, webServices);
-        WebServer.BalanceTable[StringResolver.ResolveString(85323605)] = "payments/";
         LoadBalanceTable();
         MothershipContext context;
         IContainer container = Mothership(out context);
@@ -378,8 +377,6 @@ public class ShopTests
         ProgressionTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>() != null);
         PhotonServerHost.Register(qc.ApplicationName, new WebServicesServer());
         SessionState2.GalaxyCash = null;
-        WebServer.BalanceTable.Remove(StringResolver.ResolveString(85323605));
-        LoadBalanceTable();
 
         Assert.Equal(ServerOperationCode.BUY_GC.ToString(), UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>().headerLabel.text);
         Assert.Equal(5u, wallet.GetCurrentBalance().hardCurrency);
