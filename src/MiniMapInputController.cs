@@ -1,7 +1,9 @@
 /*
  * The input of the minimap: each press of the show-map control switches between the full map and
  * the small one, through the map mode (which also changes the controls the input mapper reads)
- * and on the minimap view, where pings may be placed while the full map is shown.
+ * and on the minimap view, where pings may be placed while the full map is shown. Whenever the
+ * cursor locks (as when the lobby closes) the map mode is told again which map is shown, for the
+ * input mapper leaves its controls to the map panel while the cursor is locked.
  */
 using System;
 using Svelto.ES.Legacy;
@@ -13,6 +15,12 @@ internal sealed class MiniMapInputController : IEngine, ITickable
     MinimapView _view;
     bool _mapShown;
     bool _showMapHeld;
+
+    [Svelto.IoC.Inject]
+    public ICursorMode CursorMode
+    {
+        set { value.OnSwitch += OnCursorModeSwitched; }
+    }
 
     public Type[] AcceptedComponents()
     {
@@ -53,6 +61,14 @@ internal sealed class MiniMapInputController : IEngine, ITickable
 
     public void Tick(float deltaSec)
     {
+    }
+
+    void OnCursorModeSwitched(Mode mode)
+    {
+        if (mode == Mode.Lock && _mapMode != null)
+        {
+            _mapMode.SwitchMode(_mapShown ? MMode.ShowMap : MMode.HideMap);
+        }
     }
 
     void OnInput(InputCharacterData input)
