@@ -1,9 +1,11 @@
 /*
  * A multiplayer battle past its lobby (J31-J33, J36), through its scene as the host enters it once
  * the mothership has put the player's saved robot in the match, the player's keys given through
- * the engine's input: the held keys drive the robot once the lobby has closed.
+ * the engine's input: the held keys drive the robot once the lobby has closed; another player the
+ * game server puts in the match shows and moves by its snapshots.
  */
 using System;
+using System.Collections.Generic;
 using GameServers;
 using NetworkEvents;
 using Svelto.IoC;
@@ -36,5 +38,35 @@ public class MultiplayerBattleTests : IDisposable
 
         Assert.Equal(1f, controls.forwardAxis);
         Assert.Contains(NetworkEvent.OnPlayerInputChanged, GameServer.Received);
+    }
+
+    /* The match has an enemy (as the lobby gives the match's robots before the battle), and the
+       game server puts that player in the match: once the player's machine is registered the
+       enemy's machine is in play, on the other team, and moves toward the snapshots its client
+       sends. */
+    [Fact]
+    public void AnotherPlayerTheServerPutsInTheMatchShowsAndMovesByItsSnapshots()
+    {
+        BattleTests.StartWithRobot();
+        GameTime.SetMatch(GameTime.zqz, new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Foe", CubeTypeID.StandardCubeID) },
+            0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
+        GameServer.Players["Foe"] = 1;
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        int enemy = GameServer.PlayerId + 1;
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, enemy));
+        Assert.NotEqual(container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, GameServer.PlayerId),
+            container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, enemy));
+        Transform body = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, enemy)).transform;
+
+        for (int i = 0; i < 3; i++)
+        {
+            GameServer.SendSnapshot(enemy, new Vector3(10f + i, 0f, 30f), Quaternion.identity, 1f + 0.1f * i);
+        }
+        EngineHost.RunFrames(30);
+
+        Assert.True(body.gameObject.activeInHierarchy);
+        Assert.True(body.position.x > 9f, body.position.ToString());
     }
 }

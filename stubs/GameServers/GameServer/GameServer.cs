@@ -3,7 +3,8 @@
    connection at whatever address the client's settings name (the address and port are kept),
    answers each network event the client sends with the events the client's handlers read, and
    sends the end of a battle, a surrender's outcome, another player's snapshot or a lost
-   connection when it is told to. It
+   connection when it is told to. The other players it puts in the match (Players) are already in
+   the battle when the client registers its machine, and their machines are sent to it then. It
    holds no rules of the game: the few numbers its replies carry (lobby countdown, battle time,
    respawn wait, spawn point, number of players) are settings. */
 using System;
@@ -22,6 +23,10 @@ namespace GameServers
         public static int RespawnWaitSeconds = 5;
         public static int PlayerCount = 1;
         public static Vector3 SpawnPoint = Vector3.zero;
+
+        /* The other players in the match, by name, with their teams: they take the player ids after
+           the client's, and their machines stand 30 m apart ahead of the spawn point. */
+        public static readonly Dictionary<string, int> Players = new Dictionary<string, int>();
 
         public static string Host { get; private set; }
         public static int Port { get; private set; }
@@ -45,6 +50,7 @@ namespace GameServers
             RespawnWaitSeconds = 5;
             PlayerCount = 1;
             SpawnPoint = Vector3.zero;
+            Players.Clear();
             Host = null;
             Port = 0;
             ClientConnected = false;
@@ -102,6 +108,14 @@ namespace GameServers
                 case NetworkEvent.RequestRespawnPoint:
                     Send(NetworkEvent.SetRespawnWaitingTime, ByteShort(PlayerId, RespawnWaitSeconds));
                     Send(NetworkEvent.FreeRespawnPoint, MachineTransform(SpawnPoint, Quaternion.identity, PlayerId));
+                    break;
+                case NetworkEvent.RegisterNewMachine:
+                    int other = PlayerId;
+                    foreach (KeyValuePair<string, int> player in Players)
+                    {
+                        other++;
+                        Send(NetworkEvent.RegisterExistingMachine, ExistingMachine(other, player.Value, SpawnPoint + new Vector3(0f, 0f, 30f * (other - PlayerId)), player.Key));
+                    }
                     break;
                 case NetworkEvent.SurrenderRequest:
                     surrenderVotes.Clear();
@@ -228,6 +242,26 @@ namespace GameServers
                 {
                     writer.Write(vote);
                 }
+                return stream.ToArray();
+            }
+        }
+
+        /* A machine already in the battle as the client reads it: the player's id and team, no
+           cube damaged, where it stands (unturned), its owner's name and no kills yet. */
+        static byte[] ExistingMachine(int playerId, int team, Vector3 position, string playerName)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                writer.Write(playerId);
+                writer.Write(team);
+                writer.Write(0);
+                foreach (float value in new float[] { position.x, position.y, position.z, 0f, 0f, 0f, 1f })
+                {
+                    writer.Write(value);
+                }
+                writer.Write(playerName);
+                writer.Write(0);
                 return stream.ToArray();
             }
         }
