@@ -2,7 +2,8 @@
  * A multiplayer battle past its lobby (J31-J33, J36), through its scene as the host enters it once
  * the mothership has put the player's saved robot in the match, the player's keys given through
  * the engine's input: the held keys drive the robot once the lobby has closed; another player the
- * game server puts in the match shows and moves by its snapshots.
+ * game server puts in the match shows and moves by its snapshots; a destroyed robot comes back
+ * where the game server says once its wait is over.
  */
 using System;
 using System.Collections.Generic;
@@ -68,5 +69,28 @@ public class MultiplayerBattleTests : IDisposable
 
         Assert.True(body.gameObject.activeInHierarchy);
         Assert.True(body.position.x > 9f, body.position.ToString());
+    }
+
+    /* The game server destroys the player's robot: told of it, the server sets a two-second wait
+       and frees a point 40 m off; the robot stays out of play for the wait, then stands there. */
+    [Fact]
+    public void ADestroyedRobotComesBackAtTheServersPointAfterTheWait()
+    {
+        BattleTests.StartWithRobot();
+        GameServer.RespawnWaitSeconds = 2;
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        GameServer.SpawnPoint = new Vector3(40f, 0f, 0f);
+
+        SpectateAndBonusTests.DestroyRobot(container, GameServer.PlayerId);
+        float destroyed = Time.time;
+        Assert.False(inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
+        EngineHost.RunFrames(5);
+
+        Assert.True(Time.time - destroyed >= 2f);
+        Vector3 position = container.Build<BodyLookup>().rlo(TargetType.Player, machine).position;
+        Assert.True(Vector3.Distance(new Vector3(position.x, 0f, position.z), GameServer.SpawnPoint) < 5f, position.ToString());
     }
 }

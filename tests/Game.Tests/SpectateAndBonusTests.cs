@@ -42,7 +42,7 @@ public class SpectateAndBonusTests : IDisposable
     }
 
     /* The game server confirms the player's pilot seat destroyed (and with it the robot). */
-    static void DestroyRobot(IContainer container, int player)
+    internal static void DestroyRobot(IContainer container, int player)
     {
         int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, player);
         CubeData pilot = container.Build<CameraProbe>().GetStorage(TargetType.Player, machine).GetCube(new Byte3(1, 0, 1)).GetData();

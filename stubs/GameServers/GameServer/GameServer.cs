@@ -105,6 +105,8 @@ namespace GameServers
                 case NetworkEvent.RequestPitSpawnPoint:
                     Send(NetworkEvent.FreeSpawnPoint, MachineTransform(SpawnPoint, Quaternion.identity, PlayerId));
                     break;
+                /* A destroyed machine, like a teleport, waits out the respawn wait at a freed point. */
+                case NetworkEvent.MachineDestroyed:
                 case NetworkEvent.RequestRespawnPoint:
                     Send(NetworkEvent.SetRespawnWaitingTime, ByteShort(PlayerId, RespawnWaitSeconds));
                     Send(NetworkEvent.FreeRespawnPoint, MachineTransform(SpawnPoint, Quaternion.identity, PlayerId));
