@@ -1,7 +1,7 @@
 /*
  * The weapons of the machines in a battle: a weapon cube's object by its machine and cell, and
- * the stats of a machine's weapons by cell. The weapon stats are built by the weapons (issue 13)
- * from data the cube catalog does not hold yet, so a machine starts with none.
+ * the stats of a machine's weapons by cell: each of its cubes that the cube list makes a weapon,
+ * with that weapon's category, damage and ammo.
  */
 using System.Collections.Generic;
 using Svelto.IoC;
@@ -17,7 +17,23 @@ internal sealed class ModelRepository
 
     public Dictionary<uint, WeaponStats> GetWeaponStats(MachineModel model)
     {
-        return new Dictionary<uint, WeaponStats>();
+        Dictionary<uint, WeaponStats> weapons = new Dictionary<uint, WeaponStats>();
+        foreach (CubeInfo cube in model.GetCubes().GetItems())
+        {
+            WeaponStats2 listed;
+            if (SessionState2.CachedCubeList.TryGetValue(new CubeTypeID(cube.typeId), out listed) && listed.GetCategory() != WeaponCategory.NotAWeapon)
+            {
+                weapons[cube.gridLocation.GridKey()] = new CubeWeaponStats(listed);
+            }
+        }
+        return weapons;
+    }
+
+    sealed class CubeWeaponStats : WeaponStats
+    {
+        public CubeWeaponStats(WeaponStats2 listed) : base(listed.GetDamage(), 0f, (int)listed.GetAmmoCount(), listed.GetCategory())
+        {
+        }
     }
 
     public Dictionary<uint, WeaponStats> zwy(MachineModel model)
@@ -26,23 +42,24 @@ internal sealed class ModelRepository
     }
 
     /// <summary>
-    /// The object of the weapon cube at that cell of a player's machine.
+    /// The object of the weapon cube at that cell of a machine, by the machine's index (as a shot
+    /// names its shooter).
     /// </summary>
-    public GameObject zxa(Byte3 cell, int playerId)
+    public GameObject zxa(Byte3 cell, int machine)
     {
-        if (!Machines.Contains(TargetType.Player, playerId))
+        if (!Machines.Contains(TargetType.Player, machine))
         {
             return null;
         }
-        ChunkStorage grid = Grids.ulv(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));
+        ChunkStorage grid = Grids.ulv(TargetType.Player, machine);
         return grid != null ? grid.GetCubeObject(cell) : null;
     }
 
     /// <summary>
-    /// The weapon of a player's machine named by its cell's key.
+    /// The weapon of a machine named by its cell's key.
     /// </summary>
-    public GameObject GetWeaponObject(int playerId, int weaponId)
+    public GameObject GetWeaponObject(int machine, int weaponId)
     {
-        return zxa(Byte3.KeyGrid(weaponId), playerId);
+        return zxa(Byte3.KeyGrid(weaponId), machine);
     }
 }

@@ -3,7 +3,8 @@
  * the mothership has put the player's saved robot in the match, the player's keys given through
  * the engine's input: the held keys drive the robot once the lobby has closed; another player the
  * game server puts in the match shows and moves by its snapshots; a destroyed robot comes back
- * where the game server says once its wait is over.
+ * where the game server says once its wait is over; another player's shot the server passes on
+ * plays on that player's weapon.
  */
 using System;
 using System.Collections.Generic;
@@ -92,5 +93,28 @@ public class MultiplayerBattleTests : IDisposable
         Assert.True(Time.time - destroyed >= 2f);
         Vector3 position = container.Build<BodyLookup>().rlo(TargetType.Player, machine).position;
         Assert.True(Vector3.Distance(new Vector3(position.x, 0f, position.z), GameServer.SpawnPoint) < 5f, position.ToString());
+    }
+
+    /* An enemy whose robot carries a laser cannon is put in the match; the game server passes on
+       a shot of that cannon that hit nothing: the enemy's cannon shows its muzzle flash. */
+    [Fact]
+    public void AnotherPlayersMissedShotPlaysOnItsLaserCannon()
+    {
+        BattleTests.StartWithRobot();
+        GameTime.SetMatch(GameTime.zqz, new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Foe", 2295832803u) },
+            0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
+        GameServer.Players["Foe"] = 1;
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        int enemy = GameServer.PlayerId + 1;
+        ProgressionTests.RunUntil(() => container.Build<ITargetRegistry>().IsAlive(TargetType.Player, enemy));
+        int enemyMachine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, enemy);
+        InstantProjectileWeapon laser = container.Build<BodyLookup>().rlo(TargetType.Player, enemyMachine).GetComponentInChildren<InstantProjectileWeapon>();
+        Assert.Null(laser.GetComponentInChildren<ParticleSystem>());
+
+        GameServer.Send(NetworkEvent.FireMiss, new TargetPacket(enemyMachine, new Byte3(1, 0, 2), new Vector3(0f, 0f, -20f), false, false, 100f, TargetType.Player).Serialize());
+        EngineHost.RunFrames(2);
+
+        Assert.NotNull(laser.GetComponentInChildren<ParticleSystem>());
     }
 }
