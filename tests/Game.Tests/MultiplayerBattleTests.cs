@@ -1,0 +1,120 @@
+/*
+ * A multiplayer battle past its lobby (J31-J33, J36), through its scene as the host enters it once
+ * the mothership has put the player's saved robot in the match, the player's keys given through
+ * the engine's input: the held keys drive the robot once the lobby has closed; another player the
+ * game server puts in the match shows and moves by its snapshots; a destroyed robot comes back
+ * where the game server says once its wait is over; another player's shot the server passes on
+ * plays on that player's weapon.
+ */
+using System;
+using System.Collections.Generic;
+using GameServers;
+using NetworkEvents;
+using Svelto.IoC;
+using UnityEngine;
+using Xunit;
+
+public class MultiplayerBattleTests : IDisposable
+{
+    public void Dispose()
+    {
+        BattleTests.LeaveBattle();
+    }
+
+    /* The forward key, held through the lobby's countdown, drives nothing until the lobby closes;
+       then the robot's controls read it and the input goes to the game server. */
+    [Fact]
+    public void TheHeldForwardKeyDrivesTheRobotOnceTheLobbyHasClosed()
+    {
+        BattleTests.StartWithRobot();
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        MachineInputWrapper controls = container.Build<BodyLookup>().rlo(TargetType.Player, machine).GetComponent<MachineInputWrapper>();
+        LobbyStartTimer lobby = container.Build<LobbyStartTimer>();
+        Input.SetKey(KeyCode.W, true);
+        EngineHost.RunFrames(2);
+        Assert.Equal(0f, controls.forwardAxis);
+
+        ProgressionTests.RunUntil(lobby.IsClosed);
+        EngineHost.RunFrames(2);
+
+        Assert.Equal(1f, controls.forwardAxis);
+        Assert.Contains(NetworkEvent.OnPlayerInputChanged, GameServer.Received);
+    }
+
+    /* The match has an enemy (as the lobby gives the match's robots before the battle), and the
+       game server puts that player in the match: once the player's machine is registered the
+       enemy's machine is in play, on the other team, and moves toward the snapshots its client
+       sends. */
+    [Fact]
+    public void AnotherPlayerTheServerPutsInTheMatchShowsAndMovesByItsSnapshots()
+    {
+        BattleTests.StartWithRobot();
+        GameTime.SetMatch(GameTime.zqz, new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Foe", CubeTypeID.StandardCubeID) },
+            0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
+        GameServer.Players["Foe"] = 1;
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        int enemy = GameServer.PlayerId + 1;
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, enemy));
+        Assert.NotEqual(container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, GameServer.PlayerId),
+            container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, enemy));
+        Transform body = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, enemy)).transform;
+
+        for (int i = 0; i < 3; i++)
+        {
+            GameServer.SendSnapshot(enemy, new Vector3(10f + i, 0f, 30f), Quaternion.identity, 1f + 0.1f * i);
+        }
+        EngineHost.RunFrames(30);
+
+        Assert.True(body.gameObject.activeInHierarchy);
+        Assert.True(body.position.x > 9f, body.position.ToString());
+    }
+
+    /* The game server destroys the player's robot: told of it, the server sets a two-second wait
+       and frees a point 40 m off; the robot stays out of play for the wait, then stands there. */
+    [Fact]
+    public void ADestroyedRobotComesBackAtTheServersPointAfterTheWait()
+    {
+        BattleTests.StartWithRobot();
+        GameServer.RespawnWaitSeconds = 2;
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
+        GameServer.SpawnPoint = new Vector3(40f, 0f, 0f);
+
+        SpectateAndBonusTests.DestroyRobot(container, GameServer.PlayerId);
+        float destroyed = Time.time;
+        Assert.False(inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
+        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
+        EngineHost.RunFrames(5);
+
+        Assert.True(Time.time - destroyed >= 2f);
+        Vector3 position = container.Build<BodyLookup>().rlo(TargetType.Player, machine).position;
+        Assert.True(Vector3.Distance(new Vector3(position.x, 0f, position.z), GameServer.SpawnPoint) < 5f, position.ToString());
+    }
+
+    /* An enemy whose robot carries a laser cannon is put in the match; the game server passes on
+       a shot of that cannon that hit nothing: the enemy's cannon shows its muzzle flash. */
+    [Fact]
+    public void AnotherPlayersMissedShotPlaysOnItsLaserCannon()
+    {
+        BattleTests.StartWithRobot();
+        GameTime.SetMatch(GameTime.zqz, new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Foe", 2295832803u) },
+            0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
+        GameServer.Players["Foe"] = 1;
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        int enemy = GameServer.PlayerId + 1;
+        ProgressionTests.RunUntil(() => container.Build<ITargetRegistry>().IsAlive(TargetType.Player, enemy));
+        int enemyMachine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, enemy);
+        InstantProjectileWeapon laser = container.Build<BodyLookup>().rlo(TargetType.Player, enemyMachine).GetComponentInChildren<InstantProjectileWeapon>();
+        Assert.Null(laser.GetComponentInChildren<ParticleSystem>());
+
+        GameServer.Send(NetworkEvent.FireMiss, new TargetPacket(enemyMachine, new Byte3(1, 0, 2), new Vector3(0f, 0f, -20f), false, false, 100f, TargetType.Player).Serialize());
+        EngineHost.RunFrames(2);
+
+        Assert.NotNull(laser.GetComponentInChildren<ParticleSystem>());
+    }
+}
