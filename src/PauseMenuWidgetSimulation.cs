@@ -2,7 +2,8 @@
  * The pause menu of a battle: it hands itself to the battle's pause menu controller once its
  * dependencies are in and starts hidden. It opens in the kind of the battle (the buttons each kind
  * offers: leave, teleport, surrender) and its buttons (ButtonType through the signal chain) go to
- * the controller; QuitGame asks to confirm first.
+ * the controller; QuitGame asks to confirm first in every kind, and the question's Confirm and
+ * Cancel go to the controller (its way out of the battle, and back to it).
  */
 using Svelto.IoC;
 using Svelto.SignalChain;
@@ -65,6 +66,10 @@ internal sealed class PauseMenuWidgetSimulation : MonoBehaviour, ComponentBase2,
     {
         if (message is ButtonType)
         {
+            if ((ButtonType)message == ButtonType.QuitGame)
+            {
+                ShowConfirmQuitDialog(true);
+            }
             Controller.Clicked((ButtonType)message);
         }
     }

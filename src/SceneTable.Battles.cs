@@ -42,7 +42,9 @@ public static partial class SceneTable
        game server's end (NetworkMachineSyncUnityClient, ServerTimeClientTicker,
        NetworkDisconnectionOnDestroyClient, found by type by NetworkBootstrapper), the HUD, the HUD
        chat (as in the mothership), the minimap, the spawn points of both teams, the victory
-       animation that the end of a won battle builds by name (registered through the LoadingScreenSelector),
+       and defeat animations that the end of a battle builds by name and the error dialogue that a
+       refused or lost connection builds (under both names the code builds it by), registered
+       through the LoadingScreenSelector,
        the map's own sounds (the start of the game's, played when the countdown ends), the effect
        that other players' alignment rectifiers play as the game server tells (off, a mesh giving
        its size), and SimulationContextMultiplayer added last on the root, so that it is handed every component
@@ -97,7 +99,13 @@ public static partial class SceneTable
         GameObject victory = Child(prefabs, StringResolver.ResolveString(85245940));
         victory.AddComponent<Animation>();
         victory.SetActive(false);
-        prefabs.AddComponent<LoadingScreenSelector>().loadingScreens = new GameObject[] { victory, countdown };
+        GameObject defeat = Child(prefabs, StringResolver.ResolveString(85245895));
+        defeat.AddComponent<Animation>();
+        defeat.SetActive(false);
+        prefabs.AddComponent<LoadingScreenSelector>().loadingScreens = new GameObject[]
+        {
+            victory, defeat, countdown, ErrorDialogue(prefabs, StringResolver.ResolveString(85312979)), ErrorDialogue(prefabs, "GenericDialogue")
+        };
 
         root.AddComponent<SimulationContextMultiplayer>();
     }

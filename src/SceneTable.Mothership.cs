@@ -32,17 +32,10 @@ public static partial class SceneTable
         GenericLoadingScreen spinnerScreen = spinner.AddComponent<GenericLoadingScreen>();
         spinnerScreen.label = Child(spinner, "Label").AddComponent<UILabel>();
         spinnerScreen.slider = Child(spinner, "Slider").AddComponent<UISlider>();
-        GameObject errorDialog = Child(prefabs, StringResolver.ResolveString(85312979));
-        GenericErrorDialogue errorDialogue = errorDialog.AddComponent<GenericErrorDialogue>();
-        errorDialogue.headerLabel = Child(errorDialog, "Header").AddComponent<UILabel>();
-        errorDialogue.bodyLabel = Child(errorDialog, "Body").AddComponent<UILabel>();
-        errorDialogue.okButtonLabel = Child(Button(errorDialog, "OkButton", errorDialogue.OnOkClicked).gameObject, "Label").AddComponent<UILabel>();
-        errorDialogue.cancelButton = Button(errorDialog, "CancelButton", errorDialogue.OnCancelClicked).gameObject;
-        errorDialogue.cancelButtonLabel = Child(errorDialogue.cancelButton, "Label").AddComponent<UILabel>();
+        GameObject errorDialog = ErrorDialogue(prefabs, StringResolver.ResolveString(85312979));
         selector.loadingScreens = new GameObject[] { startLoading, spinner, errorDialog };
         startLoading.SetActive(false);
         spinner.SetActive(false);
-        errorDialog.SetActive(false);
 
         GameObject topBarObject = Child(root, "TopBar");
         topBarObject.AddComponent<Animation>();

@@ -45,6 +45,30 @@ public static partial class SceneTable
         return button;
     }
 
+    /* A button of a prefab, wired to the method of the given view by its name (as the editor
+       wires it), so that each copy built from the prefab calls its own view. */
+    static GameObject PrefabButton(GameObject parent, string name, MonoBehaviour view, string method)
+    {
+        GameObject button = Child(parent, name);
+        button.AddComponent<UIButton>().onClick.Add(new EventDelegate(view, method));
+        return button;
+    }
+
+    /* The error dialogue that the code builds by the given name (off until opened), with its
+       header, body, OK and cancel buttons. */
+    static GameObject ErrorDialogue(GameObject prefabs, string name)
+    {
+        GameObject errorDialog = Child(prefabs, name);
+        GenericErrorDialogue errorDialogue = errorDialog.AddComponent<GenericErrorDialogue>();
+        errorDialogue.headerLabel = Child(errorDialog, "Header").AddComponent<UILabel>();
+        errorDialogue.bodyLabel = Child(errorDialog, "Body").AddComponent<UILabel>();
+        errorDialogue.okButtonLabel = Child(PrefabButton(errorDialog, "OkButton", errorDialogue, "OnOkClicked"), "Label").AddComponent<UILabel>();
+        errorDialogue.cancelButton = PrefabButton(errorDialog, "CancelButton", errorDialogue, "OnCancelClicked");
+        errorDialogue.cancelButtonLabel = Child(errorDialogue.cancelButton, "Label").AddComponent<UILabel>();
+        errorDialog.SetActive(false);
+        return errorDialog;
+    }
+
     /* An input field of the given kind, with its label, that calls back on submit. */
     static T Field<T>(GameObject parent, string name, EventDelegate.Callback onSubmit) where T : UIInput
     {

@@ -1,6 +1,7 @@
 /*
  * The start of a Pit match: there is no team lobby to wait for, so the connection to the game
- * server is started as soon as the players' machines are built.
+ * server is started as soon as the players' machines are built, with the countdown to the start
+ * built first (as the lobby builds it), which the lobby timer counts down and closes.
  */
 using System;
 using Svelto.IoC;
@@ -12,6 +13,9 @@ internal sealed class ScreenBuildCommand : ICallbackSource, ComponentBase2
 
     [Inject]
     internal MachineStore Machines { private get; set; }
+
+    [Inject]
+    internal Svelto.Factories.IGameObjectFactory ObjectFactory { private get; set; }
 
     public void OnDependenciesInjected()
     {
@@ -41,6 +45,7 @@ internal sealed class ScreenBuildCommand : ICallbackSource, ComponentBase2
     {
         Action ready = _onReady;
         _onReady = null;
+        ObjectFactory.Build(StringResolver.ResolveString(85246103));
         ready();
     }
 }

@@ -1,18 +1,20 @@
 /* Stand-in for NGUI's EventDelegate: a callback held either as a delegate or as a target
    MonoBehaviour plus the name of a parameterless method on it (as the editor wires them). The
-   static helpers add to, test and run the lists that buttons, toggles, inputs and tweens keep. */
+   static helpers add to, test and run the lists that buttons, toggles, inputs and tweens keep. As in
+   NGUI the target and the method's name are serialized, so a copy of a prefab runs its own. */
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
     public bool oneShot;
 
-    MonoBehaviour mTarget;
-    string mMethodName;
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
     Callback mCachedCallback;
 
     public EventDelegate()

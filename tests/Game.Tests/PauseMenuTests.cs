@@ -20,13 +20,13 @@ public class PauseMenuTests : IDisposable
         BattleTests.LeaveBattle();
     }
 
-    static void Click(string button)
+    internal static void Click(string button)
     {
         UICamera.Notify(BattleTests.View<PauseMenuWidgetSimulation>().transform.Find(button).gameObject, "OnClick", null);
     }
 
     /* The test mode's robot in play and placed: its body. */
-    static Rigidbody TestModeRobot(out IContainer container)
+    internal static Rigidbody TestModeRobot(out IContainer container)
     {
         BattleTests.StartWithRobot();
         container = BattleTests.LoadBattle<MainSimulationTestMode>(GameModeType.TestMode, SceneTable.TestModeScene);

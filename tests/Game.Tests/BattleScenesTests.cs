@@ -1,0 +1,130 @@
+/*
+ * The battle scenes' ways out, each through its battle scene as AppFlags loads it: a lost battle
+ * plays its defeat and shows the scoreboard (J39); a connection the game server refuses or drops
+ * shows its error dialogue (J30); the Pit's pause menu opens on Esc once its countdown is over
+ * (J40), and test mode's pause menu (J42) leaves for the mothership once the quit is confirmed.
+ */
+using System;
+using GameServers;
+using NetworkEvents;
+using Svelto.IoC;
+using UnityEngine;
+using Xunit;
+
+public class BattleScenesTests : IDisposable
+{
+    public void Dispose()
+    {
+        BattleTests.LeaveBattle();
+    }
+
+    /* The open error dialogue's OK button, clicked: back to the mothership. */
+    static void ClickErrorDialogueOk()
+    {
+        ProgressionTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>() != null);
+        GenericErrorDialogue dialogue = UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>();
+        Assert.True(dialogue.isOpen);
+        UICamera.Notify(dialogue.transform.Find("OkButton").gameObject, "OnClick", null);
+        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == LoadingSequence.LevelSceneName);
+    }
+
+    /* The battle of a game mode joined with the saved robot in play: its container. */
+    static IContainer Join(GameModeType mode)
+    {
+        BattleTests.StartWithRobot();
+        int machine;
+        return BattleTests.JoinBattle(mode, out machine);
+    }
+
+    static void PressEscape()
+    {
+        Input.SetKey(KeyCode.Escape, true);
+        EngineHost.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+        EngineHost.Frame();
+    }
+
+    /* The pause menu's quit, confirmed: back to the mothership. */
+    static void QuitFromThePauseMenu(PauseMenuWidgetSimulation pauseMenu)
+    {
+        PauseMenuTests.Click("Quit");
+        Assert.True(pauseMenu.confirmQuitDialog.activeSelf);
+        PauseMenuTests.Click("ConfirmQuit/Confirm");
+        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == LoadingSequence.LevelSceneName);
+    }
+
+    /* The game server ends the battle with the player's team the loser: the defeat plays, the
+       scoreboard shows, and its OK button leads back to the mothership. */
+    [Fact]
+    public void ALostBattleShowsTheScoreboardAndItsOkLeadsBackToTheMothership()
+    {
+        IContainer container = Join(GameModeType.Normal);
+        BattleStatsPlayerLayout scoreboard = BattleTests.View<BattleStatsPlayerLayout>();
+
+        GameServer.EndBattle(false);
+        ProgressionTests.RunUntil(() => scoreboard.okButton.activeInHierarchy);
+
+        Assert.Equal(Simulation.GameStateResult.Lost.ToString(), container.Build<GameStateHolder>().GetResultName());
+        UICamera.Notify(scoreboard.okButton, "OnClick", null);
+        ProgressionTests.RunUntil(() => EngineHost.LoadedScene == LoadingSequence.LevelSceneName);
+    }
+
+    /* The game server is down: once the ping to it times out, the connection's error dialogue
+       shows, and its OK leads back to the mothership. */
+    [Fact]
+    public void ARefusedConnectionShowsItsDialogueWhoseOkLeadsBackToTheMothership()
+    {
+        BattleTests.StartWithRobot();
+        GameServer.Accepting = false;
+        BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+
+        ClickErrorDialogueOk();
+        Assert.False(GameServer.ClientConnected);
+    }
+
+    /* The connection breaks in the battle: the disconnection dialogue shows, with the keys held
+       back, and its OK leads back to the mothership. */
+    [Fact]
+    public void ADroppedConnectionShowsItsDialogueWhoseOkLeadsBackToTheMothership()
+    {
+        IContainer container = Join(GameModeType.Normal);
+
+        GameServer.DropConnection();
+        EngineHost.RunFrames(2);
+
+        Assert.Equal(ShortCutMode.NoKeyboardInputAllowed, container.Build<GuiScreenController>().aaya());
+        ClickErrorDialogueOk();
+    }
+
+    /* The Pit's countdown to the start runs out; then Esc opens the Pit's pause menu, whose quit,
+       once confirmed, flushes the battle's bonuses and leads back to the mothership. */
+    [Fact]
+    public void ThePitsPauseMenuOpensOnEscOnceItsCountdownIsOverAndLeavesTheBattle()
+    {
+        IContainer container = Join(GameModeType.Pit);
+        PauseMenuWidgetSimulation pauseMenu = BattleTests.View<PauseMenuWidgetSimulation>();
+        ProgressionTests.RunUntil(container.Build<LobbyStartTimer>().IsClosed);
+
+        PressEscape();
+
+        Assert.True(pauseMenu.IsActive());
+        Assert.Equal(PauseMenuWidgetSimulation.MenuType.PitMode, pauseMenu.menuType);
+        QuitFromThePauseMenu(pauseMenu);
+        Assert.Contains(NetworkEvent.BonusFlushRequest, GameServer.Received);
+    }
+
+    /* In test mode Esc opens its pause menu, whose quit, once confirmed, leads back to the
+       mothership. */
+    [Fact]
+    public void TestModesPauseMenuLeavesForTheMothershipOnceTheQuitIsConfirmed()
+    {
+        IContainer container;
+        PauseMenuTests.TestModeRobot(out container);
+        PauseMenuWidgetSimulation pauseMenu = BattleTests.View<PauseMenuWidgetSimulation>();
+
+        PressEscape();
+
+        Assert.Equal(PauseMenuWidgetSimulation.MenuType.TestMode, pauseMenu.menuType);
+        QuitFromThePauseMenu(pauseMenu);
+    }
+}
