@@ -175,11 +175,12 @@ internal static class GameTime
     }
 
     /// <summary>
-    /// An offline match: the local robot alone, on team 0.
+    /// The match of the robot just saved: the local robot, on team 0, and both teams of a battle
+    /// (the other one the opponents', the AI's in practice).
     /// </summary>
     public static void GeneratePilotState(RobotSaveData robot)
     {
-        SetMatch(Guid.NewGuid().ToString(), new List<RobotSaveData> { robot }, 0, new HashSet<int> { 0 }, false, new Dictionary<string, int>());
+        SetMatch(Guid.NewGuid().ToString(), new List<RobotSaveData> { robot }, 0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
     }
 
     /// <summary>

@@ -2,7 +2,8 @@
  * The battle scenes' ways out, each through its battle scene as AppFlags loads it: a lost battle
  * plays its defeat and shows the scoreboard (J39); a connection the game server refuses or drops
  * shows its error dialogue (J30); the Pit's pause menu opens on Esc once its countdown is over
- * (J40), and test mode's pause menu (J42) leaves for the mothership once the quit is confirmed.
+ * (J40), and test mode's pause menu (J42) leaves for the mothership once the quit is confirmed;
+ * both teams' bases and their capture show in a Normal battle (J35).
  */
 using System;
 using GameServers;
@@ -126,5 +127,26 @@ public class BattleScenesTests : IDisposable
 
         Assert.Equal(PauseMenuWidgetSimulation.MenuType.TestMode, pauseMenu.menuType);
         QuitFromThePauseMenu(pauseMenu);
+    }
+
+    /* A Normal battle: the game server answers the request for the team bases with both teams'
+       bases, which stand where it placed them; the enemy base's capture fills the other team's
+       bar. */
+    [Fact]
+    public void BothTeamsBasesStandWhereTheServerPutsThemAndTheirCaptureShows()
+    {
+        Join(GameModeType.Normal);
+        TeamBaseStatsView bars = BattleTests.View<TeamBaseStatsView>();
+
+        Rigidbody[] bases = Array.FindAll(UnityEngine.Object.FindObjectsOfType<Rigidbody>(), body => body.name == TargetType.TeamBase.ToString());
+        Assert.Equal(2, bases.Length);
+        for (int team = 0; team < 2; team++)
+        {
+            Assert.Contains(bases, body => Vector3.Distance(body.position, GameServer.TeamBases[team]) < 1f);
+        }
+        GameServer.Send(NetworkEvent.TeamBaseState, new MachineRotationMessage(1, 0.7f, 0f).Serialize());
+        EngineHost.RunFrames(2);
+
+        Assert.Equal(0.7f, bars.otherTeamBar.fillAmount, 2);
     }
 }

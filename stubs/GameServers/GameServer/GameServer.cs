@@ -5,7 +5,8 @@
    sends the end of a battle, a surrender's outcome, another player's snapshot or a lost
    connection when it is told to. It
    holds no rules of the game: the few numbers its replies carry (lobby countdown, battle time,
-   respawn wait, spawn point, number of players) are settings. */
+   respawn wait, spawn point, number of players, where each team's base stands and the cube it is
+   built of) are settings. */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +23,8 @@ namespace GameServers
         public static int RespawnWaitSeconds = 5;
         public static int PlayerCount = 1;
         public static Vector3 SpawnPoint = Vector3.zero;
+        public static Vector3[] TeamBases = { new Vector3(0f, 0f, -50f), new Vector3(0f, 0f, 250f) };
+        public static uint TeamBaseCube = 2295832801u;
 
         public static string Host { get; private set; }
         public static int Port { get; private set; }
@@ -45,6 +48,8 @@ namespace GameServers
             RespawnWaitSeconds = 5;
             PlayerCount = 1;
             SpawnPoint = Vector3.zero;
+            TeamBases = new Vector3[] { new Vector3(0f, 0f, -50f), new Vector3(0f, 0f, 250f) };
+            TeamBaseCube = 2295832801u;
             Host = null;
             Port = 0;
             ClientConnected = false;
@@ -98,6 +103,12 @@ namespace GameServers
                 case NetworkEvent.RequestSpawnPoint:
                 case NetworkEvent.RequestPitSpawnPoint:
                     Send(NetworkEvent.FreeSpawnPoint, MachineTransform(SpawnPoint, Quaternion.identity, PlayerId));
+                    break;
+                case NetworkEvent.RequestTeamBaseModel:
+                    for (int team = 0; team < TeamBases.Length; team++)
+                    {
+                        Send(NetworkEvent.TeamBase, new MachineSnapshot(team, TeamBases[team], Quaternion.identity, TeamBaseModel()).Serialize());
+                    }
                     break;
                 case NetworkEvent.RequestRespawnPoint:
                     Send(NetworkEvent.SetRespawnWaitingTime, ByteShort(PlayerId, RespawnWaitSeconds));
@@ -183,6 +194,16 @@ namespace GameServers
         {
             ClientConnected = false;
             NetworkTransport.LoseConnection();
+        }
+
+        /* A team base's cubes: the base's cube (the pilot seat by default, the root a machine is built from) at the grid's origin. */
+        static byte[] TeamBaseModel()
+        {
+            MachineModel model = new MachineModel();
+            CubeInfo cube = new CubeInfo();
+            cube.typeId = TeamBaseCube;
+            model.GetCubes().Add(cube);
+            return model.GetCompresesdRobotData();
         }
 
         static byte[] Int(int value)
