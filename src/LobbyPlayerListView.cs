@@ -1,8 +1,8 @@
 /*
  * The lobby's list of the players in the match, the local player's team on one side and the
  * enemies on the other. Its object is the lobby's root. Once the players' machines are loaded
- * each player is put in a slot, coloured by whether the player has joined yet, and the list is
- * open; players joining and leaving update their slot.
+ * each player is put in a slot under the player's name, coloured by whether the player has joined
+ * yet, and the list is open; players joining and leaving update their slot.
  */
 using System.Collections.Generic;
 using Svelto.IoC;
@@ -106,7 +106,7 @@ public class LobbyPlayerListView : MonoBehaviour, ComponentBase2
         Color colour = isMe ? (present ? mePresentColour : meAbsentColour)
             : team == myTeam ? (present ? teamPresentColour : teamAbsentColour)
             : (present ? enemyPresentColour : enemyAbsentColour);
-        team.AddItem(player, player.Name, readyCount, notReadyCount);
+        team.AddItem(player, player.GetDisplayName(), readyCount, notReadyCount);
         team.SetPlayerColour(player.GetDisplayName(), colour, player.GetLocked(), isMe);
     }
 

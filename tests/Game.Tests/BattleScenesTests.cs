@@ -3,7 +3,8 @@
  * plays its defeat and shows the scoreboard (J39); a connection the game server refuses or drops
  * shows its error dialogue (J30); the Pit's pause menu opens on Esc once its countdown is over
  * (J40), and test mode's pause menu (J42) leaves for the mothership once the quit is confirmed;
- * both teams' bases and their capture show in a Normal battle (J35).
+ * both teams' bases and their capture show in a Normal battle (J35), and its lobby names the
+ * player (J30).
  */
 using System;
 using GameServers;
@@ -148,5 +149,19 @@ public class BattleScenesTests : IDisposable
         EngineHost.RunFrames(2);
 
         Assert.Equal(0.7f, bars.otherTeamBar.fillAmount, 2);
+    }
+
+    /* The lobby of a Normal battle puts the player in a slot of the player's team under the
+       player's name. */
+    [Fact]
+    public void TheLobbyShowsThePlayerInASlotUnderThePlayersName()
+    {
+        BattleTests.StartWithRobot();
+        BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
+        LobbyPlayerListView lobby = UnityEngine.Object.FindObjectOfType<LobbyPlayerListView>();
+
+        ProgressionTests.RunUntil(lobby.IsOpen);
+
+        Assert.Equal(PlayerIOSession.GetInstance().GetUserId(), Assert.Single(lobby.myTeam.slots).shownName);
     }
 }

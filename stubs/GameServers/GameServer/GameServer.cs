@@ -196,7 +196,8 @@ namespace GameServers
             NetworkTransport.LoseConnection();
         }
 
-        /* A team base's cubes: the base's cube (the pilot seat by default, the root a machine is built from) at the grid's origin. */
+        /* A team base's cubes: the base's cube (by default the pilot seat, the root cube a machine
+           is built from) at the grid's origin. */
         static byte[] TeamBaseModel()
         {
             MachineModel model = new MachineModel();
