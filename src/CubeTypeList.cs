@@ -1,6 +1,7 @@
 /*
  * The cube types the game offers, as the cube catalog reads them: id, name, sprite, category,
- * weapon category, CPU rating, health, and whether the type is a pilot seat. Every type fills one
+ * weapon category, CPU rating, health, and whether the type is a pilot seat (the root a machine is
+ * built from: the robot's seat, and the team base's core, which no player is offered). Every type fills one
  * cell and connects to its neighbours through all six faces. Its prefab is the placeholder of its
  * name, with the scripts every garage cube carries (its colour updater and collision check) and
  * the mesh that a battle's chunk combiner merges (and, but for chassis cubes, the darkener that
@@ -35,7 +36,15 @@ internal static class CubeTypeList
             Entry(2295832812, "Thruster", "Thruster", CubeCategory.Driving, WeaponCategory.NotAWeapon, 3, 100, false),
             Entry(2295832813, "Aerofoil", "Aerofoil", CubeCategory.Driving, WeaponCategory.NotAWeapon, 3, 100, false),
             Entry(2295832814, "Ski", "Ski", CubeCategory.Driving, WeaponCategory.NotAWeapon, 3, 150, false),
+            Inactive(Entry(2295832820, "TeamBase", "TeamBase", CubeCategory.Special, WeaponCategory.NotAWeapon, 0, 1000, true)),
         };
+    }
+
+    /* A type that no player is offered (the depot and the cube selector show only active ones). */
+    static CubeTypeData Inactive(CubeTypeData type)
+    {
+        type.active = false;
+        return type;
     }
 
     static CubeTypeData Entry(uint id, string name, string sprite, CubeCategory category, WeaponCategory weapon, uint cpu, int health, bool pilotSeat)
@@ -127,7 +136,7 @@ internal static class CubeTypeList
                 battle.AddComponent<Simulation.SkiGraphics>();
                 battle.AddComponent<Simulation.CubeSki>();
             }
-            if (pilotSeat)
+            if (name == "PilotSeat")
             {
                 CubeHAR rectifier = battle.AddComponent<CubeHAR>();
                 rectifier.loopSFX = new ParticleSystem[0];

@@ -24,7 +24,7 @@ namespace GameServers
         public static int PlayerCount = 1;
         public static Vector3 SpawnPoint = Vector3.zero;
         public static Vector3[] TeamBases = { new Vector3(0f, 0f, -50f), new Vector3(0f, 0f, 250f) };
-        public static uint TeamBaseCube = 2295832801u;
+        public static uint TeamBaseCube = 2295832820u;
 
         public static string Host { get; private set; }
         public static int Port { get; private set; }
@@ -49,7 +49,7 @@ namespace GameServers
             PlayerCount = 1;
             SpawnPoint = Vector3.zero;
             TeamBases = new Vector3[] { new Vector3(0f, 0f, -50f), new Vector3(0f, 0f, 250f) };
-            TeamBaseCube = 2295832801u;
+            TeamBaseCube = 2295832820u;
             Host = null;
             Port = 0;
             ClientConnected = false;
@@ -196,8 +196,8 @@ namespace GameServers
             NetworkTransport.LoseConnection();
         }
 
-        /* A team base's cubes: the base's cube (by default the pilot seat, the root cube a machine
-           is built from) at the grid's origin. */
+        /* A team base's cubes: the base's cube (by default the catalog's team base core, the root
+           it is built from) at the grid's origin. */
         static byte[] TeamBaseModel()
         {
             MachineModel model = new MachineModel();
