@@ -6,7 +6,8 @@
    connection when it is told to. The other players it puts in the match (Players) are already in
    the battle when the client registers its machine, and their machines are sent to it then. It
    holds no rules of the game: the few numbers its replies carry (lobby countdown, battle time,
-   respawn wait, spawn point, number of players) are settings. */
+   respawn wait, spawn point, number of players, where each team's base stands and the cube it is
+   built of) are settings. */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +24,8 @@ namespace GameServers
         public static int RespawnWaitSeconds = 5;
         public static int PlayerCount = 1;
         public static Vector3 SpawnPoint = Vector3.zero;
+        public static Vector3[] TeamBases = { new Vector3(0f, 0f, -50f), new Vector3(0f, 0f, 250f) };
+        public static uint TeamBaseCube = 2295832820u;
 
         /* The other players in the match, by name, with their teams: they take the player ids after
            the client's, and their machines stand 30 m apart ahead of the spawn point. */
@@ -51,6 +54,8 @@ namespace GameServers
             PlayerCount = 1;
             SpawnPoint = Vector3.zero;
             Players.Clear();
+            TeamBases = new Vector3[] { new Vector3(0f, 0f, -50f), new Vector3(0f, 0f, 250f) };
+            TeamBaseCube = 2295832820u;
             Host = null;
             Port = 0;
             ClientConnected = false;
@@ -106,6 +111,12 @@ namespace GameServers
                 case NetworkEvent.RequestSpawnPoint:
                 case NetworkEvent.RequestPitSpawnPoint:
                     Send(NetworkEvent.FreeSpawnPoint, MachineTransform(SpawnPoint, Quaternion.identity, PlayerId));
+                    break;
+                case NetworkEvent.RequestTeamBaseModel:
+                    for (int team = 0; team < TeamBases.Length; team++)
+                    {
+                        Send(NetworkEvent.TeamBase, new MachineSnapshot(team, TeamBases[team], Quaternion.identity, TeamBaseModel()).Serialize());
+                    }
                     break;
                 /* A destroyed machine, like a teleport, waits out the respawn wait at a freed point. */
                 case NetworkEvent.MachineDestroyed:
@@ -202,6 +213,17 @@ namespace GameServers
         {
             ClientConnected = false;
             NetworkTransport.LoseConnection();
+        }
+
+        /* A team base's cubes: the base's cube (by default the catalog's team base core, the root
+           it is built from) at the grid's origin. */
+        static byte[] TeamBaseModel()
+        {
+            MachineModel model = new MachineModel();
+            CubeInfo cube = new CubeInfo();
+            cube.typeId = TeamBaseCube;
+            model.GetCubes().Add(cube);
+            return model.GetCompresesdRobotData();
         }
 
         static byte[] Int(int value)
