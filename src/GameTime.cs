@@ -2,8 +2,9 @@
  * The match this client plays. It holds the game server's address and port (read from the game's
  * server settings unless the lobby names another), the game's guid, the local player's team and
  * platoon, the teams, the robots taking part with their owners, and the clock that battle events
- * are stamped with. The mothership fills it before the battle scene loads; the offline modes put
- * the local robot in it (GeneratePilotState).
+ * are stamped with. The mothership fills it before the battle scene loads, putting the local robot
+ * in it (GeneratePilotState); in a multiplayer battle the game's services then give the robots of
+ * all the match's players (SetRobots).
  */
 using System;
 using System.Collections.Generic;
@@ -84,6 +85,19 @@ internal static class GameTime
         _teams = teams;
         _isBoss = isBoss;
         _platoons = platoons;
+    }
+
+    /// <summary>
+    /// The robots of the match as the game's services give them; in a match a robot's rank is the
+    /// team of its player.
+    /// </summary>
+    public static void SetRobots(List<RobotSaveData> robots)
+    {
+        _robots = robots;
+        foreach (RobotSaveData robot in robots)
+        {
+            _teams.Add(robot.Rank);
+        }
     }
 
     /// <summary>

@@ -111,7 +111,10 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
 
     public void OnFrameworkInitialized()
     {
-        TaskRunner.Instance.Run(LoadMachinesToUseInGameAndPreview(), true);
+        // The match's robots are asked for first: in a multiplayer battle the game's services put
+        // every player's robot in the match.
+        RequestFactory.Create<InventoryRequest>().SetAnswer(new ServiceAnswer<ReadOnlyDictionary<string, RobotSaveData>>(
+            robots => TaskRunner.Instance.Run(LoadMachinesToUseInGameAndPreview(), true))).Execute();
     }
 
     IEnumerator LoadMachinesToUseInGameAndPreview()

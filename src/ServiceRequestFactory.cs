@@ -4,11 +4,13 @@
  * request of that class. The relations are the request classes of this assembly: each concrete
  * request class with a public parameterless constructor serves every contract of the code it
  * implements. A contract served by several classes goes to the one of the preferred kind: for
- * the single-player context, a request to the web-services Photon server (PhotonServiceRequest).
+ * the single-player context, a request to the web-services Photon server (PhotonServiceRequest);
+ * short of one, to a class that is no request to the online services room (BaseService).
  */
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 
 internal class ServiceRequestFactory : Svelto.ServiceLayer.ServiceRequestFactory
@@ -51,7 +53,7 @@ internal class ServiceRequestFactory : Svelto.ServiceLayer.ServiceRequestFactory
                     continue;
                 }
                 Type served;
-                if (!relations.TryGetValue(contract, out served) || (!preferredKind.IsAssignableFrom(served) && preferredKind.IsAssignableFrom(type)))
+                if (!relations.TryGetValue(contract, out served) || Preference(type, preferredKind) > Preference(served, preferredKind))
                 {
                     relations[contract] = type;
                 }
@@ -59,6 +61,11 @@ internal class ServiceRequestFactory : Svelto.ServiceLayer.ServiceRequestFactory
         }
         RelationsByPreference.Add(preferredKind, relations);
         return relations;
+    }
+
+    private static int Preference(Type type, Type preferredKind)
+    {
+        return preferredKind.IsAssignableFrom(type) ? 2 : typeof(BaseService).IsAssignableFrom(type) ? 0 : 1;
     }
 
     private static MethodInfo FindAddRelation()

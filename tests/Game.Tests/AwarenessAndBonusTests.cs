@@ -104,58 +104,27 @@ public class AwarenessAndBonusTests : IDisposable
         }
     }
 
-    /* Another player's robot in the match (a pilot seat and the given part), as a match's robots
-       come: serialized, with its owner's name. */
-    internal static RobotSaveData EnemyRobot(string owner, uint part)
+    /* Another player the game server puts in the match, on the given team, whose account's robot
+       (a pilot seat and the given part) stands in the selected garage slot. */
+    internal static void OtherPlayer(string name, int team, uint part)
     {
         MachineModel model = new MachineModel();
         model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));
         model.GetCubes().Add(BattleTests.Cube(part, 2));
-        byte[] image = model.GetCompresesdRobotData();
-        using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
-        using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream))
-        {
-            writer.Write(owner);
-            writer.Write("Foe");
-            writer.Write(owner);
-            writer.Write((byte)1);
-            writer.Write((byte)0);
-            writer.Write(0f);
-            writer.Write((byte)0);
-            writer.Write((byte)1);
-            writer.Write((byte)WeaponCategory.NotAWeapon);
-            writer.Write((byte)0);
-            writer.Write(unchecked((byte)RobotClass.unknown));
-            writer.Write((byte)1);
-            writer.Write((byte)0);
-            writer.Write(image.Length);
-            writer.Write(image);
-            writer.Write(image.Length);
-            writer.Write(image);
-            return new RobotSaveData(stream.ToArray());
-        }
+        PlayerIOServer.User(name).Table<uint, byte[]>(PlayerServices.Machines)[0u] = model.GetCompresesdRobotData();
+        GameServer.Players[name] = team;
     }
 
-    /* The player's robot carries a radar (a pilot seat and a radar), and the match (as it is set
-       before the battle) has an enemy on the other team whose robot carries a jammer; the game
-       server brings the enemy's machine in 30 m away, within the radar's range. */
+    /* The player's robot carries a radar (a pilot seat and a radar), and the game server puts an
+       enemy on the other team in the match, whose robot carries a jammer, and brings the enemy's
+       machine in 30 m away, within the radar's range. */
     static IContainer BattleWithJammedEnemy(out int enemy)
     {
-        BattleTests.StartWithRobot();
-        MachineModel model = new MachineModel();
-        model.GetCubes().Add(BattleTests.Cube(2295832801u, 1));
-        model.GetCubes().Add(BattleTests.Cube(2295832805u, 2));
-        RobotSaveData robot = GameTime.zrl()[0];
-        robot.ImageData = model.GetCompresesdRobotData();
-        robot.ModelData = robot.ImageData;
-        List<RobotSaveData> robots = new List<RobotSaveData> { robot, EnemyRobot("Enemy", 2295832806u) };
-        GameTime.SetMatch(GameTime.zqz, robots, 0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
-        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
-        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
-        Spawned(container, GameServer.PlayerId);
+        BattleTests.StartWithRobot(WeaponCategory.NotAWeapon, 2295832805u);
+        OtherPlayer("Enemy", 1, 2295832806u);
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
         enemy = GameServer.PlayerId + 1;
-        GameServer.Send(NetworkEvent.RegisterNewMachine,
-            new CommandParameters(enemy, 1, new Vector3(0f, 0f, 30f), Quaternion.identity, "Enemy", 100, Vector3.zero).Serialize());
         return container;
     }
 

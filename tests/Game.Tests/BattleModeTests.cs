@@ -113,13 +113,8 @@ public class BattleModeTests : IDisposable
        of that mode loaded as AppFlags loads it; its composition root's container. */
     static IContainer LoadBattle<TRoot>(GameModeType mode, string name) where TRoot : MainSimulation, new()
     {
-        ProgressionTests.Start();
+        BattleTests.StartWithRobot(WeaponCategory.NotAWeapon, Robot());
         SessionState2.efs = null;
-        GameServer.Reset();
-        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.NotAWeapon);
-        robot.ImageData = Robot().GetCompresesdRobotData();
-        robot.ModelData = robot.ImageData;
-        GameTime.GeneratePilotState(robot);
         return BattleTests.LoadBattle<TRoot>(mode, name);
     }
 

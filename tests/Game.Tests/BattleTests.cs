@@ -10,6 +10,7 @@
  * that fails, healing capped at full health.
  */
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using GameServers;
 using NetworkEvents;
@@ -56,8 +57,8 @@ public class BattleTests : IDisposable
         GameServer.Reset();
     }
 
-    /* The player logged in, and the robot just saved in the garage (a pilot seat and a cube
-       behind it) put in the match as the mothership does before a battle. */
+    /* The player logged in, and the robot just saved in the garage's slot (a pilot seat and a
+       cube behind it, its cubes owned) put in the match as the mothership does before a battle. */
     internal static void StartWithRobot()
     {
         StartWithRobot(WeaponCategory.NotAWeapon, CubeTypeID.StandardCubeID);
@@ -67,17 +68,29 @@ public class BattleTests : IDisposable
        category. */
     internal static void StartWithRobot(WeaponCategory weapon, params uint[] behindPilot)
     {
-        ProgressionTests.Start();
-        GameServer.Reset();
         MachineModel model = new MachineModel();
         model.GetCubes().Add(Cube(2295832801u, 1));
         for (int i = 0; i < behindPilot.Length; i++)
         {
             model.GetCubes().Add(Cube(behindPilot[i], (byte)(2 + i)));
         }
+        StartWithRobot(weapon, model);
+    }
+
+    /* As above, with the given robot. */
+    internal static void StartWithRobot(WeaponCategory weapon, MachineModel model)
+    {
+        UserStore user = ProgressionTests.Start();
+        GameServer.Reset();
+        Dictionary<uint, uint> owned = user.Table<uint, uint>(PlayerServices.Inventory);
+        foreach (CubeInfo cube in model.GetCubes().GetItems())
+        {
+            owned[cube.typeId] = owned.GetValueOrDefault(cube.typeId) + 1u;
+        }
         RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, weapon);
         robot.ImageData = model.GetCompresesdRobotData();
         robot.ModelData = robot.ImageData;
+        user.Table<uint, byte[]>(PlayerServices.Machines)[0u] = robot.ImageData;
         GameTime.GeneratePilotState(robot);
     }
 

@@ -33,17 +33,12 @@ public class DriveAndFireTests : IDisposable
        robot's body and the battle's container. */
     static Rigidbody BattleWithRobot<TRoot>(GameModeType mode, string scene, out IContainer container) where TRoot : MainSimulation, new()
     {
-        ProgressionTests.Start();
-        GameServer.Reset();
         MachineModel model = new MachineModel();
         model.GetCubes().Add(Cube(2295832801u, 1, 1));
         model.GetCubes().Add(Cube(CubeTypeID.StandardCubeID, 1, 2));
         model.GetCubes().Add(Cube(2295832802u, 2, 2));
         model.GetCubes().Add(Cube(2295832803u, 1, 3));
-        RobotSaveData robot = new RobotSaveData("Rover", "0", 1u, 0f, WeaponCategory.LaserCannon);
-        robot.ImageData = model.GetCompresesdRobotData();
-        robot.ModelData = robot.ImageData;
-        GameTime.GeneratePilotState(robot);
+        BattleTests.StartWithRobot(WeaponCategory.LaserCannon, model);
 
         SceneTable.Register();
         TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(scene, false, mode, 0u, new GameRules())), false);

@@ -7,7 +7,6 @@
  * plays on that player's weapon.
  */
 using System;
-using System.Collections.Generic;
 using GameServers;
 using NetworkEvents;
 using Svelto.IoC;
@@ -42,17 +41,15 @@ public class MultiplayerBattleTests : IDisposable
         Assert.Contains(NetworkEvent.OnPlayerInputChanged, GameServer.Received);
     }
 
-    /* The match has an enemy (as the lobby gives the match's robots before the battle), and the
-       game server puts that player in the match: once the player's machine is registered the
-       enemy's machine is in play, on the other team, and moves toward the snapshots its client
-       sends. */
+    /* The game server puts an enemy in the match, whose robot the game's services give the
+       battle with the player's before its machines are loaded: once the player's machine is
+       registered the enemy's machine is in play, on the other team, and moves toward the
+       snapshots its client sends. */
     [Fact]
     public void AnotherPlayerTheServerPutsInTheMatchShowsAndMovesByItsSnapshots()
     {
         BattleTests.StartWithRobot();
-        GameTime.SetMatch(GameTime.zqz, new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Foe", CubeTypeID.StandardCubeID) },
-            0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
-        GameServer.Players["Foe"] = 1;
+        AwarenessAndBonusTests.OtherPlayer("Foe", 1, CubeTypeID.StandardCubeID);
         int machine;
         IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
         int enemy = GameServer.PlayerId + 1;
@@ -101,9 +98,7 @@ public class MultiplayerBattleTests : IDisposable
     public void AnotherPlayersMissedShotPlaysOnItsLaserCannon()
     {
         BattleTests.StartWithRobot();
-        GameTime.SetMatch(GameTime.zqz, new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Foe", 2295832803u) },
-            0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
-        GameServer.Players["Foe"] = 1;
+        AwarenessAndBonusTests.OtherPlayer("Foe", 1, 2295832803u);
         int machine;
         IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
         int enemy = GameServer.PlayerId + 1;

@@ -1,13 +1,12 @@
 /*
  * Network sync of the other players' machines (J32) in a multiplayer battle, through its scene as
- * AppFlags loads it once the mothership has put the match's robots in: the game server brings
- * another player's machine in and then passes on the snapshots its client sends, and the machine
- * moves toward the sent positions, while the player's own machine is sent to the game server as
- * snapshots. Then the rule the client predictors' pings rest on: a ping
+ * AppFlags loads it once the mothership has put the player's robot in the match: the game server
+ * brings another player's machine in and then passes on the snapshots its client sends, and the
+ * machine moves toward the sent positions, while the player's own machine is sent to the game
+ * server as snapshots. Then the rule the client predictors' pings rest on: a ping
  * the server passes on from another player is answered with the ping to set for that player.
  */
 using System;
-using System.Collections.Generic;
 using GameServers;
 using NetworkEvents;
 using Svelto.IoC;
@@ -21,22 +20,19 @@ public class NetworkSyncTests : IDisposable
         BattleTests.LeaveBattle();
     }
 
-    /* The match has another player on the player's team; the game server brings that player's
-       machine in 30 m ahead, then passes on three snapshots of it driving sideways, 10 to 12 m
-       along x: the machine, held until its first snapshots, leaves its spawn point toward them. */
+    /* The game server puts another player on the player's team in the match and brings that
+       player's machine in 30 m ahead, then passes on three snapshots of it driving sideways, 10 to
+       12 m along x: the machine, held until its first snapshots, leaves its spawn point toward
+       them. */
     [Fact]
     public void AnotherPlayersMachineMovesTowardItsSnapshots()
     {
         BattleTests.StartWithRobot();
-        List<RobotSaveData> robots = new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Mate", CubeTypeID.StandardCubeID) };
-        GameTime.SetMatch(GameTime.zqz, robots, 0, new HashSet<int> { 0 }, false, new Dictionary<string, int>());
-        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
-        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        AwarenessAndBonusTests.OtherPlayer("Mate", 0, CubeTypeID.StandardCubeID);
+        int own;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out own);
         ITargetRegistry inPlay = container.Build<ITargetRegistry>();
-        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
         int other = GameServer.PlayerId + 1;
-        GameServer.Send(NetworkEvent.RegisterNewMachine,
-            new CommandParameters(other, 0, new Vector3(0f, 0f, 30f), Quaternion.identity, "Mate", 100, Vector3.zero).Serialize());
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, other));
         Transform machine = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, other)).transform;
         EngineHost.RunFrames(5);

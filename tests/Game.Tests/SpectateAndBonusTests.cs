@@ -6,7 +6,6 @@
  * the battle HUD's bonus line, counted by kind.
  */
 using System;
-using System.Collections.Generic;
 using GameServers;
 using NetworkEvents;
 using Svelto.IoC;
@@ -21,22 +20,17 @@ public class SpectateAndBonusTests : IDisposable
         BattleTests.LeaveBattle();
     }
 
-    /* A multiplayer battle whose match has a teammate, whom the game server brings in 30 m away,
-       with the player's robot and the teammate's in play: the container of its composition root. */
+    /* A multiplayer battle in whose match the game server puts a teammate and brings the
+       teammate in 30 m away, with the player's robot and the teammate's in play: the container of
+       its composition root. */
     static IContainer BattleWithTeammate(out int player, out int mate)
     {
         BattleTests.StartWithRobot();
-        List<RobotSaveData> robots = new List<RobotSaveData> { GameTime.zrl()[0], AwarenessAndBonusTests.EnemyRobot("Mate", CubeTypeID.StandardCubeID) };
-        GameTime.SetMatch(GameTime.zqz, robots, 0, new HashSet<int> { 0, 1 }, false, new Dictionary<string, int>());
-        IContainer container = BattleTests.LoadBattle<MainSimulationMultiplayer>(GameModeType.Normal, GameModeType.Normal.ToString());
-        ProgressionTests.RunUntil(() => GameServer.ClientConnected);
+        AwarenessAndBonusTests.OtherPlayer("Mate", 0, CubeTypeID.StandardCubeID);
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
         ITargetRegistry inPlay = container.Build<ITargetRegistry>();
-        int local = player = GameServer.PlayerId;
-        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, local));
-        EngineHost.RunFrames(5);
-        int teammate = mate = local + 1;
-        GameServer.Send(NetworkEvent.RegisterNewMachine,
-            new CommandParameters(teammate, 0, new Vector3(0f, 0f, 30f), Quaternion.identity, "Mate", 100, Vector3.zero).Serialize());
+        int teammate = mate = (player = GameServer.PlayerId) + 1;
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, teammate));
         return container;
     }

@@ -28,7 +28,8 @@ namespace GameServers
         public static uint TeamBaseCube = 2295832820u;
 
         /* The other players in the match, by name, with their teams: they take the player ids after
-           the client's, and their machines stand 30 m apart ahead of the spawn point. */
+           the client's, and their machines stand 30 m apart ahead of the spawn point. Their robots
+           reach the client from the PlayerIO stand-in (MatchServices), from their accounts. */
         public static readonly Dictionary<string, int> Players = new Dictionary<string, int>();
 
         public static string Host { get; private set; }

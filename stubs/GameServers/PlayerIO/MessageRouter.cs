@@ -40,6 +40,7 @@ namespace GameServers
             ProgressionServices.Register();
             GarageServices.Register();
             FavoritesServices.Register();
+            MatchServices.Register();
         }
 
         internal static readonly string ErrorType = StringResolver.ResolveString(85315899);
