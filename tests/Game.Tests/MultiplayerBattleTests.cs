@@ -41,34 +41,6 @@ public class MultiplayerBattleTests : IDisposable
         Assert.Contains(NetworkEvent.OnPlayerInputChanged, GameServer.Received);
     }
 
-    /* The game server puts an enemy in the match, whose robot the game's services give the
-       battle with the player's before its machines are loaded: once the player's machine is
-       registered the enemy's machine is in play, on the other team, and moves toward the
-       snapshots its client sends. */
-    [Fact]
-    public void AnotherPlayerTheServerPutsInTheMatchShowsAndMovesByItsSnapshots()
-    {
-        BattleTests.StartWithRobot();
-        AwarenessAndBonusTests.OtherPlayer("Foe", 1, CubeTypeID.StandardCubeID);
-        int machine;
-        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
-        int enemy = GameServer.PlayerId + 1;
-        ITargetRegistry inPlay = container.Build<ITargetRegistry>();
-        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, enemy));
-        Assert.NotEqual(container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, GameServer.PlayerId),
-            container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, enemy));
-        Transform body = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, enemy)).transform;
-
-        for (int i = 0; i < 3; i++)
-        {
-            GameServer.SendSnapshot(enemy, new Vector3(10f + i, 0f, 30f), Quaternion.identity, 1f + 0.1f * i);
-        }
-        EngineHost.RunFrames(30);
-
-        Assert.True(body.gameObject.activeInHierarchy);
-        Assert.True(body.position.x > 9f, body.position.ToString());
-    }
-
     /* The game server destroys the player's robot: told of it, the server sets a two-second wait
        and frees a point 40 m off; the robot stays out of play for the wait, then stands there. */
     [Fact]

@@ -20,20 +20,22 @@ public class NetworkSyncTests : IDisposable
         BattleTests.LeaveBattle();
     }
 
-    /* The game server puts another player on the player's team in the match and brings that
-       player's machine in 30 m ahead, then passes on three snapshots of it driving sideways, 10 to
-       12 m along x: the machine, held until its first snapshots, leaves its spawn point toward
-       them. */
+    /* The game server puts an enemy in the match, whose robot the game's services give the battle
+       with the player's before its machines are loaded, and brings that player's machine in 30 m
+       ahead on the other team, then passes on three snapshots of it driving sideways, 10 to 12 m
+       along x: the machine, held until its first snapshots, leaves its spawn point toward them. */
     [Fact]
     public void AnotherPlayersMachineMovesTowardItsSnapshots()
     {
         BattleTests.StartWithRobot();
-        AwarenessAndBonusTests.OtherPlayer("Mate", 0, CubeTypeID.StandardCubeID);
+        AwarenessAndBonusTests.OtherPlayer("Foe", 1, CubeTypeID.StandardCubeID);
         int own;
         IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out own);
         ITargetRegistry inPlay = container.Build<ITargetRegistry>();
         int other = GameServer.PlayerId + 1;
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, other));
+        Assert.NotEqual(container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, GameServer.PlayerId),
+            container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, other));
         Transform machine = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, other)).transform;
         EngineHost.RunFrames(5);
         float placed = machine.position.x;
