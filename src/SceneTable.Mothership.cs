@@ -166,23 +166,17 @@ public static partial class SceneTable
         Child(topBarObject, "PlayerLevel").AddComponent<HUDPlayerLevelUpdater>().playerLevelValueLabel = Child(topBarObject, "PlayerLevelValue").AddComponent<UILabel>();
         Widgets(Child(root, "LevelUp").AddComponent<LevelUpMothershipWidget>());
         GameObject rewards = Child(root, "LevelRewards");
-        Animation rewardsAnimation = rewards.AddComponent<Animation>();
         LevelRewardsWidget rewardsWidget = rewards.AddComponent<LevelRewardsWidget>();
-        rewardsAnimation.AddClip(new AnimationClip(), rewardsWidget.openingAnimationName);
-        rewardsAnimation.AddClip(new AnimationClip(), rewardsWidget.closingAnimationName);
+        Clips(rewards, rewardsWidget.openingAnimationName, rewardsWidget.closingAnimationName);
         Widgets(rewardsWidget);
         GameObject heroBonuses = Child(root, "HeroBonusesRewards");
-        Animation heroAnimation = heroBonuses.AddComponent<Animation>();
         HeroBonusesRewardsWidget heroWidget = heroBonuses.AddComponent<HeroBonusesRewardsWidget>();
-        heroAnimation.AddClip(new AnimationClip(), heroWidget.openingAnimationName);
-        heroAnimation.AddClip(new AnimationClip(), heroWidget.closingAnimationName);
+        Clips(heroBonuses, heroWidget.openingAnimationName, heroWidget.closingAnimationName);
         Widgets(heroWidget);
         heroBonuses.SetActive(false);
         GameObject rangeUp = Child(root, "RangeUp");
         RangeUpWidget rangeWidget = rangeUp.AddComponent<RangeUpWidget>();
-        Animation rangeAnimation = rangeUp.AddComponent<Animation>();
-        rangeAnimation.AddClip(new AnimationClip(), rangeWidget.openingAnimationName);
-        rangeAnimation.AddClip(new AnimationClip(), rangeWidget.closingAnimationName);
+        Clips(rangeUp, rangeWidget.openingAnimationName, rangeWidget.closingAnimationName);
         Widgets(Child(root, "PlayerStats").AddComponent<PlayerStatsScreen>());
         Child(root, "League").AddComponent<LeagueScreen>();
 

@@ -41,7 +41,7 @@ public static partial class SceneTable
         GameObject categories = Child(layoutObject, "Categories");
         layout.toggleButtonGroup = categories.AddComponent<UIToggleButtonGroup>();
         GameObject indicator = Child(categories, "CategoryIndicator");
-        layout.panel.AddComponent<Animation>().AddClip(new AnimationClip(), StringResolver.ResolveString(85313766));
+        Clips(layout.panel, StringResolver.ResolveString(85313766));
         foreach (UICubeCategoryButton categoryButton in CategoryButtons(categories, layoutObject.transform))
         {
             CubeSelectorCategoryButton hover = categoryButton.gameObject.AddComponent<CubeSelectorCategoryButton>();
@@ -59,13 +59,11 @@ public static partial class SceneTable
         gauge.cpuPowerSlider = Child(gaugeObject, "Slider").AddComponent<UISlider>();
         gauge.cpuMinSlider = Child(gaugeObject, "MinSlider").AddComponent<UISlider>();
         GameObject exceedObject = Child(hud, "ExceedCPULimit");
-        exceedObject.AddComponent<Animation>().AddClip(new AnimationClip(), "CPU Limit Exceeded");
+        Clips(exceedObject, "CPU Limit Exceeded");
         exceedObject.AddComponent<HUDExceedCPULimit>();
         GameObject rankingObject = Child(hud, "RobotRanking");
-        Animation rankingAnimation = rankingObject.AddComponent<Animation>();
         HUDRobotRankingUpdater ranking = rankingObject.AddComponent<HUDRobotRankingUpdater>();
-        rankingAnimation.AddClip(new AnimationClip(), ranking.robotRankingChangedAnim);
-        rankingAnimation.AddClip(new AnimationClip(), ranking.megaRankingChangedAnim);
+        Clips(rankingObject, ranking.robotRankingChangedAnim, ranking.megaRankingChangedAnim);
         ranking.currentRRSlider = Child(rankingObject, "Slider").AddComponent<UISlider>();
         ranking.megaRRSlider = Child(rankingObject, "MegaSlider").AddComponent<UISlider>();
         Widgets(ranking);

@@ -31,6 +31,16 @@ public static partial class SceneTable
         InputUserData.Load(Child(root, "Rewired Input Manager").AddComponent<Rewired.InputManager>().userData);
     }
 
+    /* An Animation on the object with a blank clip under each of the names its script plays. */
+    static void Clips(GameObject target, params string[] names)
+    {
+        Animation animation = target.AddComponent<Animation>();
+        foreach (string name in names)
+        {
+            animation.AddClip(new AnimationClip(), name);
+        }
+    }
+
     static GameObject Child(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);
