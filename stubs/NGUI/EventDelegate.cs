@@ -154,6 +154,23 @@ public class EventDelegate
         }
     }
 
+    /// <summary>
+    /// Runs the list as the sender's event: the sender is current while it runs, and no longer
+    /// once it has run, even when a delegate throws (the engine logs the exception and goes on).
+    /// </summary>
+    internal static void Execute<T>(List<EventDelegate> list, T sender, ref T current) where T : class
+    {
+        current = sender;
+        try
+        {
+            Execute(list);
+        }
+        finally
+        {
+            current = null;
+        }
+    }
+
     public static bool IsValid(List<EventDelegate> list)
     {
         if (list == null)

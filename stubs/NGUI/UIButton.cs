@@ -1,7 +1,7 @@
 /* Stand-in for NGUI's UIButton: a UIButtonColor whose click runs its onClick delegates while it
    is enabled. A button with a collider is enabled through the collider, as in NGUI; without one
    through the component itself. Clicks arrive as the "OnClick" message (UICamera.Notify or
-   SendMessage); a delegate that throws ends the click, and the engine logs the exception. */
+   SendMessage). */
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -54,15 +54,7 @@ public class UIButton : UIButtonColor
     {
         if (current == null && isEnabled)
         {
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onClick);
-            }
-            finally
-            {
-                current = null;
-            }
+            EventDelegate.Execute(onClick, this, ref current);
         }
     }
 }

@@ -138,9 +138,7 @@ public class UIInput : MonoBehaviour
     {
         if (NGUITools.GetActive(this) && current == null)
         {
-            current = this;
-            EventDelegate.Execute(onSubmit);
-            current = null;
+            EventDelegate.Execute(onSubmit, this, ref current);
         }
     }
 
@@ -156,9 +154,7 @@ public class UIInput : MonoBehaviour
     {
         if (current == null && EventDelegate.IsValid(onChange))
         {
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = null;
+            EventDelegate.Execute(onChange, this, ref current);
         }
     }
 }

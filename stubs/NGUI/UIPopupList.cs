@@ -27,9 +27,7 @@ public class UIPopupList : MonoBehaviour
             mSelectedItem = value;
             if (mSelectedItem != null && current == null)
             {
-                current = this;
-                EventDelegate.Execute(onChange);
-                current = null;
+                EventDelegate.Execute(onChange, this, ref current);
             }
         }
     }

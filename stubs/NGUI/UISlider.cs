@@ -29,9 +29,7 @@ public class UISlider : MonoBehaviour
             ForceUpdate();
             if (current == null)
             {
-                current = this;
-                EventDelegate.Execute(onChange);
-                current = null;
+                EventDelegate.Execute(onChange, this, ref current);
             }
         }
     }

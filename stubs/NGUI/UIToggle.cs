@@ -26,9 +26,7 @@ public class UIToggle : MonoBehaviour
             mIsActive = value;
             if (current == null)
             {
-                current = this;
-                EventDelegate.Execute(onChange);
-                current = null;
+                EventDelegate.Execute(onChange, this, ref current);
             }
         }
     }

@@ -30,9 +30,7 @@ public abstract class UITweener : MonoBehaviour
 
             if (current == null)
             {
-                current = this;
-                EventDelegate.Execute(onFinished);
-                current = null;
+                EventDelegate.Execute(onFinished, this, ref current);
             }
         }
         else
