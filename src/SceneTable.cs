@@ -55,15 +55,6 @@ public static partial class SceneTable
         return button;
     }
 
-    /* A button of a prefab, wired to the method of the given view by its name (as the editor
-       wires it), so that each copy built from the prefab calls its own view. */
-    static GameObject PrefabButton(GameObject parent, string name, MonoBehaviour view, string method)
-    {
-        GameObject button = Child(parent, name);
-        button.AddComponent<UIButton>().onClick.Add(new EventDelegate(view, method));
-        return button;
-    }
-
     /* The error dialogue that the code builds by the given name (off until opened), with its
        header, body, OK and cancel buttons. */
     static GameObject ErrorDialogue(GameObject prefabs, string name)
@@ -72,8 +63,8 @@ public static partial class SceneTable
         GenericErrorDialogue errorDialogue = errorDialog.AddComponent<GenericErrorDialogue>();
         errorDialogue.headerLabel = Child(errorDialog, "Header").AddComponent<UILabel>();
         errorDialogue.bodyLabel = Child(errorDialog, "Body").AddComponent<UILabel>();
-        errorDialogue.okButtonLabel = Child(PrefabButton(errorDialog, "OkButton", errorDialogue, "OnOkClicked"), "Label").AddComponent<UILabel>();
-        errorDialogue.cancelButton = PrefabButton(errorDialog, "CancelButton", errorDialogue, "OnCancelClicked");
+        errorDialogue.okButtonLabel = Child(Button(errorDialog, "OkButton", errorDialogue.OnOkClicked).gameObject, "Label").AddComponent<UILabel>();
+        errorDialogue.cancelButton = Button(errorDialog, "CancelButton", errorDialogue.OnCancelClicked).gameObject;
         errorDialogue.cancelButtonLabel = Child(errorDialogue.cancelButton, "Label").AddComponent<UILabel>();
         errorDialog.SetActive(false);
         return errorDialog;
