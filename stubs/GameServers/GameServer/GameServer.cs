@@ -130,7 +130,8 @@ namespace GameServers
                     foreach (KeyValuePair<string, int> player in Players)
                     {
                         other++;
-                        Send(NetworkEvent.RegisterExistingMachine, ExistingMachine(other, player.Value, SpawnPoint + new Vector3(0f, 0f, 30f * (other - PlayerId)), player.Key));
+                        // a machine already in the battle: no cube damaged, unturned, no kills yet
+                        Send(NetworkEvent.RegisterExistingMachine, new MachineSaveData(other, player.Value, new Dictionary<uint, int>(), SpawnPoint + new Vector3(0f, 0f, 30f * (other - PlayerId)), Quaternion.identity, player.Key, 0).Serialize());
                     }
                     break;
                 case NetworkEvent.SurrenderRequest:
@@ -270,26 +271,6 @@ namespace GameServers
                 {
                     writer.Write(vote);
                 }
-                return stream.ToArray();
-            }
-        }
-
-        /* A machine already in the battle as the client reads it: the player's id and team, no
-           cube damaged, where it stands (unturned), its owner's name and no kills yet. */
-        static byte[] ExistingMachine(int playerId, int team, Vector3 position, string playerName)
-        {
-            using (MemoryStream stream = new MemoryStream())
-            using (BinaryWriter writer = new BinaryWriter(stream))
-            {
-                writer.Write(playerId);
-                writer.Write(team);
-                writer.Write(0);
-                foreach (float value in new float[] { position.x, position.y, position.z, 0f, 0f, 0f, 1f })
-                {
-                    writer.Write(value);
-                }
-                writer.Write(playerName);
-                writer.Write(0);
                 return stream.ToArray();
             }
         }
