@@ -63,13 +63,13 @@ namespace Rewired
         {
         }
 
-        /* One successful polling result for every key the engine reports held. */
+        /* One successful polling result for every keyboard key the engine reports held. */
         public ControllerPollingInfo[] PollForAllKeys()
         {
             List<ControllerPollingInfo> pressed = new List<ControllerPollingInfo>();
             foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)))
             {
-                if (key != KeyCode.None && Input.GetKey(key))
+                if (key != KeyCode.None && key < KeyCode.Mouse0 && Input.GetKey(key))
                 {
                     pressed.Add(new ControllerPollingInfo(true, ControllerType.Keyboard, id, (int)key, ControllerElementType.Button, key));
                 }

@@ -34,12 +34,12 @@ namespace Rewired
            and "Mouse ScrollWheel" axes, its button elements from 3 on the mouse buttons from 0 on. */
         public bool GetButtonDown(string actionName)
         {
-            return AnyElement(actionName, Input.GetKeyDown, Input.GetMouseButtonDown);
+            return AnyElement(actionName, Input.GetKeyDown);
         }
 
         public bool GetButtonUp(string actionName)
         {
-            return AnyElement(actionName, Input.GetKeyUp, Input.GetMouseButtonUp);
+            return AnyElement(actionName, Input.GetKeyUp);
         }
 
         /* The sum of the bound elements: a held key or button gives its pole, a mouse axis its value. */
@@ -52,7 +52,7 @@ namespace Rewired
                 {
                     value += Input.GetAxis(MouseAxes[element.elementIdentifierId]) * (element.invert ? -1f : 1f);
                 }
-                else if (IsHeld(element, Input.GetKey, Input.GetMouseButton))
+                else if (Input.GetKey(KeyOf(element)))
                 {
                     value += element.axisContribution == Pole.Negative ? -1f : 1f;
                 }
@@ -62,11 +62,11 @@ namespace Rewired
 
         private static readonly string[] MouseAxes = { "Mouse X", "Mouse Y", "Mouse ScrollWheel" };
 
-        private bool AnyElement(string actionName, System.Func<KeyCode, bool> key, System.Func<int, bool> mouseButton)
+        private bool AnyElement(string actionName, System.Func<KeyCode, bool> key)
         {
             foreach (ActionElementMap element in ElementsOf(actionName))
             {
-                if (IsHeld(element, key, mouseButton))
+                if (key(KeyOf(element)))
                 {
                     return true;
                 }
@@ -74,16 +74,17 @@ namespace Rewired
             return false;
         }
 
-        private static bool IsHeld(ActionElementMap element, System.Func<KeyCode, bool> key, System.Func<int, bool> mouseButton)
+        /* The engine's key of a keyboard element or a mouse button element; None, which is never held, for the others. */
+        private static KeyCode KeyOf(ActionElementMap element)
         {
             switch (element.controllerMap.controllerType)
             {
                 case ControllerType.Keyboard:
-                    return element.keyCode != KeyCode.None && key(element.keyCode);
+                    return element.keyCode;
                 case ControllerType.Mouse:
-                    return element.elementType == ControllerElementType.Button && element.elementIdentifierId >= 3 && mouseButton(element.elementIdentifierId - 3);
+                    return element.elementType == ControllerElementType.Button && element.elementIdentifierId >= 3 ? KeyCode.Mouse0 + (element.elementIdentifierId - 3) : KeyCode.None;
                 default:
-                    return false;
+                    return KeyCode.None;
             }
         }
 

@@ -11,9 +11,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> heldKeys = new HashSet<KeyCode>();
         private static HashSet<KeyCode> downKeys = new HashSet<KeyCode>(), upKeys = new HashSet<KeyCode>();
         private static HashSet<KeyCode> pendingDownKeys = new HashSet<KeyCode>(), pendingUpKeys = new HashSet<KeyCode>();
-        private static readonly bool[] heldButtons = new bool[3];
-        private static bool[] downButtons = new bool[3], upButtons = new bool[3];
-        private static bool[] pendingDownButtons = new bool[3], pendingUpButtons = new bool[3];
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
@@ -31,13 +28,10 @@ namespace UnityEngine
             }
         }
 
+        /* A mouse button is held as its key, KeyCode.Mouse0 on. */
         public static void SetMouseButton(int button, bool pressed)
         {
-            if (heldButtons[button] != pressed)
-            {
-                heldButtons[button] = pressed;
-                (pressed ? pendingDownButtons : pendingUpButtons)[button] = true;
-            }
+            SetKey(KeyCode.Mouse0 + button, pressed);
         }
 
         public static void SetAxis(string axisName, float value)
@@ -62,22 +56,22 @@ namespace UnityEngine
 
         public static bool anyKeyDown
         {
-            get { return downKeys.Count > 0 || System.Array.IndexOf(downButtons, true) >= 0; }
+            get { return downKeys.Count > 0; }
         }
 
         public static bool GetMouseButton(int button)
         {
-            return heldButtons[button];
+            return GetKey(KeyCode.Mouse0 + button);
         }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return downButtons[button];
+            return GetKeyDown(KeyCode.Mouse0 + button);
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return upButtons[button];
+            return GetKeyUp(KeyCode.Mouse0 + button);
         }
 
         public static float GetAxis(string axisName)
@@ -93,16 +87,11 @@ namespace UnityEngine
             upKeys = pendingUpKeys;
             pendingDownKeys = new HashSet<KeyCode>();
             pendingUpKeys = new HashSet<KeyCode>();
-            downButtons = pendingDownButtons;
-            upButtons = pendingUpButtons;
-            pendingDownButtons = new bool[3];
-            pendingUpButtons = new bool[3];
         }
 
         internal static void Reset()
         {
             heldKeys.Clear();
-            System.Array.Clear(heldButtons, 0, heldButtons.Length);
             axes.Clear();
             mousePosition = Vector3.zero;
             AdvanceFrame();

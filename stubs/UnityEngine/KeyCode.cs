@@ -43,6 +43,9 @@ namespace UnityEngine
         RightShift = 303,
         LeftShift = 304,
         LeftControl = 306,
-        LeftAlt = 308
+        LeftAlt = 308,
+        Mouse0 = 323,
+        Mouse1 = 324,
+        Mouse2 = 325
     }
 }
