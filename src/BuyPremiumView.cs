@@ -1,8 +1,8 @@
 /*
- * The premium time offers: picking one (its index, sent by the offer's button) asks PremiumTimer
- * to check the wallet, which answers with a confirmation or a not-enough-GC dialog; confirming
- * buys the offer. Start hands the view to PremiumTimer and hides it until the premium screen
- * opens it.
+ * The premium time offers: picking one (its index, sent by its copy of the offer button) asks
+ * PremiumTimer to check the wallet, which answers with a confirmation or a not-enough-GC dialog;
+ * confirming buys the offer. Start hands the view to PremiumTimer, lays out a button for each offer
+ * served once they are loaded, and hides the view until the premium screen opens it.
  */
 using Svelto.IoC;
 using Svelto.SignalChain;
@@ -14,6 +14,7 @@ internal sealed class BuyPremiumView : MonoBehaviour, IChainListener
     public UILabel offerNameLabel;
     public UILabel offerCostLabel;
     public GameObject notEnoughMoneyDialog;
+    public UIButtonBroadcasterUInt offerButton;
 
     [Inject]
     internal PremiumTimer Timer { private get; set; }
@@ -21,6 +22,11 @@ internal sealed class BuyPremiumView : MonoBehaviour, IChainListener
     void Start()
     {
         Timer.PremiumView = this;
+        Timer.AddOffersLoadedListener(ShowOffers);
+        if (Timer.Offers != null)
+        {
+            ShowOffers(Timer.Offers);
+        }
         CloseDialogs();
         gameObject.SetActive(false);
     }
@@ -57,6 +63,18 @@ internal sealed class BuyPremiumView : MonoBehaviour, IChainListener
                     break;
             }
         }
+    }
+
+    /* One copy of the offer button for each offer, sending the offer's index; the template hides. */
+    void ShowOffers(PremiumOffer[] offers)
+    {
+        for (int i = 0; i < offers.Length; i++)
+        {
+            UIButtonBroadcasterUInt offer = Instantiate(offerButton);
+            offer.transform.parent = offerButton.transform.parent;
+            offer.sendValue = (uint)i;
+        }
+        offerButton.gameObject.SetActive(false);
     }
 
     void CloseDialogs()

@@ -25,9 +25,11 @@ public static partial class SceneTable
         premium.offerCostLabel = Label(premium.confirmationDialog, "OfferCost");
         premium.notEnoughMoneyDialog = Child(premiumObject, "NotEnoughMoneyDialog");
         SignalButton(premium.confirmationDialog, "ConfirmButton", premiumObject.transform, ButtonType.Confirm);
-        // the first offer's button, which sends its index
-        UIButtonBroadcasterUInt offer = Child(premiumObject, "OfferButton").AddComponent<UIButtonBroadcasterUInt>();
-        offer.listener = premiumObject.transform;
+        SignalButton(premium.confirmationDialog, "CancelButton", premiumObject.transform, ButtonType.Cancel);
+        SignalButton(premium.notEnoughMoneyDialog, "CloseButton", premiumObject.transform, ButtonType.Close);
+        // the offer button the view copies for each offer served
+        premium.offerButton = Child(premiumObject, "OfferButton").AddComponent<UIButtonBroadcasterUInt>();
+        premium.offerButton.listener = premiumObject.transform;
 
         GameObject depot = Child(root, "CubeDepot");
         GameObject cart = Child(depot, "Cart");
@@ -112,6 +114,9 @@ public static partial class SceneTable
         shop.confirmDialog = Child(shopObject, "ConfirmDialog").AddComponent<UIPanel>();
         shop.robotCostLabel = Label(shop.confirmDialog.gameObject, "Cost");
         shop.notEnoughMoneyDialog = Child(shopObject, "NotEnoughMoneyDialog").AddComponent<UIPanel>();
+        SignalButton(shop.confirmDialog.gameObject, "ConfirmButton", shopObject.transform, ButtonType.Confirm);
+        SignalButton(shop.confirmDialog.gameObject, "CancelButton", shopObject.transform, ButtonType.Cancel);
+        SignalButton(shop.notEnoughMoneyDialog.gameObject, "CancelButton", shopObject.transform, ButtonType.Cancel);
         shop.confirmDialog.gameObject.SetActive(false);
         shop.notEnoughMoneyDialog.gameObject.SetActive(false);
         shop.buyRobotButton = Child(shopObject, "BuyButton").AddComponent<UIButton>();
@@ -215,6 +220,11 @@ public static partial class SceneTable
         foreach (MonoBehaviour dialog in new MonoBehaviour[] { transactions.transactionDialog, transactions.rentTransactionDialog, transactions.rentRenewTransactionDialog, transactions.deleteRentalDialog })
         {
             SignalButton(dialog.gameObject, "ConfirmButton", dialogs.transform, ButtonType.Confirm);
+            SignalButton(dialog.gameObject, "CancelButton", dialogs.transform, ButtonType.Cancel);
+        }
+        foreach (MonoBehaviour dialog in new MonoBehaviour[] { transactions.notEnoughMoneyDialog, transactions.notEnoughRPDialog, transactions.rentalExpiredDialog })
+        {
+            SignalButton(dialog.gameObject, "CloseButton", dialogs.transform, ButtonType.Close);
         }
 
         GameObject treeObject = Child(root, "TechTree");

@@ -1,5 +1,6 @@
 /* Stand-in for NGUI's UIPopupList: keeps its list of items and the selected one, and runs its
-   onChange delegates when the selection changes. The list itself is never drawn. */
+   onChange delegates each time an item is selected, the one already selected too, as NGUI does.
+   The list itself is never drawn. */
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,10 +21,6 @@ public class UIPopupList : MonoBehaviour
         get { return mSelectedItem; }
         set
         {
-            if (mSelectedItem == value)
-            {
-                return;
-            }
             mSelectedItem = value;
             if (mSelectedItem != null && current == null)
             {

@@ -77,7 +77,8 @@ public class ShopServerTests
 
     /* J17, J15: the uploaded robot is paid for and joins the community shop as the player's own;
        the shop shows and pays out the earnings the server kept, its cost filter lists only the
-       robots of the picked tier, and the player's own robot is taken out by its remove button. */
+       robots of the picked tier, and the player's own robot is taken out by its remove button (the
+       list's reload puts the cost filter back on any cost). */
     [Fact]
     public void TheCommunityShopAnswersFromWhatTheServerKeeps()
     {
@@ -110,9 +111,8 @@ public class ShopServerTests
         Click(Array.Find(Listed(context), item => item.nameLabel.text == "Crab").gameObject);
         ProgressionTests.RunUntil(() => model.nameLabel.text == "Crab" && model.removeSubmissionButton.activeSelf);
         Click(model.removeSubmissionButton);
-        ProgressionTests.RunUntil(() => Listed(context).Length == 1);
+        ProgressionTests.RunUntil(() => Listed(context).Length == 2 && !Array.Exists(Listed(context), item => item.nameLabel.text == "Crab"));
 
-        Assert.Equal("Wasp", Listed(context)[0].nameLabel.text);
         Assert.Equal(2, ShopServices.CommunityRobots.Count);
     }
 
