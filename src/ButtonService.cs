@@ -8,7 +8,8 @@
  * of every destruction, which are told whether the destruction is of a team base's parts; the
  * cubes the hit only damaged reach the listeners of damage to that kind of target and of every
  * damage, and a hit on a player tells the listeners of damage done who shot whom; a kill the game
- * server confirms asks for its killer's heal.
+ * server confirms asks for its killer's heal. A machine built for a player in the battle reaches
+ * the listeners of built machines, told that player's id as both ids.
  * The other events are raised by no code of the game: their listeners are only kept.
  */
 using System;
@@ -272,6 +273,11 @@ internal sealed class ButtonService
     public void UnregisterListener(Action<int, int> listener)
     {
         _onEntityViewBuilt -= listener;
+    }
+
+    public void RaiseEntityViewBuilt(int id, int playerEntityId)
+    {
+        _onEntityViewBuilt(id, playerEntityId);
     }
 
     public void RegisterOnKillStreakHasIncremented(Action<int, int> listener)

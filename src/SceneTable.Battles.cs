@@ -42,7 +42,7 @@ public static partial class SceneTable
        game server's end (NetworkMachineSyncUnityClient, ServerTimeClientTicker,
        NetworkDisconnectionOnDestroyClient, found by type by NetworkBootstrapper), the HUD, the HUD
        chat (as in the mothership), the minimap, the spawn points of both teams, the victory
-       and defeat animations that the end of a battle builds by name and the error dialogue that a
+       and defeat animations that the end of a battle builds by name (Result) and the error dialogue that a
        refused or lost connection builds (under both names the code builds it by), registered
        through the LoadingScreenSelector,
        the map's own sounds (the start of the game's, played when the countdown ends), the effect
@@ -96,12 +96,10 @@ public static partial class SceneTable
         rectifier.particleEffectTemplate.SetActive(false);
 
         GameObject prefabs = Child(root, "Prefabs");
-        GameObject victory = Child(prefabs, StringResolver.ResolveString(85245940));
-        victory.AddComponent<Animation>();
-        victory.SetActive(false);
-        GameObject defeat = Child(prefabs, StringResolver.ResolveString(85245895));
-        defeat.AddComponent<Animation>();
-        defeat.SetActive(false);
+        GameObject results = Child(prefabs, "Results");
+        results.SetActive(false);
+        GameObject victory = Result(results, StringResolver.ResolveString(85245940));
+        GameObject defeat = Result(results, StringResolver.ResolveString(85245895));
         prefabs.AddComponent<LoadingScreenSelector>().loadingScreens = new GameObject[]
         {
             victory, defeat, countdown, ErrorDialogue(prefabs, StringResolver.ResolveString(85312979)), ErrorDialogue(prefabs, "GenericDialogue")
@@ -231,6 +229,20 @@ public static partial class SceneTable
         }
         pings.AddComponent<LoadingScreenSelector>().loadingScreens = prefabs.pingPrefabs;
         pings.AddComponent<LoadingScreenSelector>().loadingScreens = indicators;
+    }
+
+    /* The victory or the defeat that the end of a battle builds by name, under an inactive holder
+       as an engine's prefab stands outside the scene: the copy shows, and its default clip plays
+       for three seconds. */
+    static GameObject Result(GameObject parent, string name)
+    {
+        GameObject result = Child(parent, name);
+        Clips(result, name);
+        Animation animation = result.GetComponent<Animation>();
+        animation.clip = animation.GetClip(name);
+        animation.clip.name = name;
+        animation.clip.length = 3f;
+        return result;
     }
 
     /* A field a view keeps private, set as the scene saves it. */

@@ -223,6 +223,8 @@ internal class MachineSpawner2
 
     private EventBusService machineSnapshotRegistry;
 
+    private ButtonService buildEvents;
+
     [Svelto.IoC.Inject]
     public TargetIndexTable MachineStateRegistry { private get { return this.machineStateRegistry; } set { this.machineStateRegistry = value; } }
 
@@ -300,6 +302,9 @@ internal class MachineSpawner2
 
     [Svelto.IoC.Inject]
     public EventBusService MachineSnapshotRegistry { get { return this.machineSnapshotRegistry; } set { this.machineSnapshotRegistry = value; } }
+
+    [Svelto.IoC.Inject]
+    public ButtonService BuildEvents { private get { return this.buildEvents; } set { this.buildEvents = value; } }
 
     protected virtual void SpawnRemoteMachine(int playerId, int teamId, System.Collections.Generic.Dictionary<uint, int> machineData, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation, string playerName, int health)
     {
@@ -436,6 +441,7 @@ internal class MachineSpawner2
         this.ObjectLifecycle.AddCount(playerId, health);
         this.PlayerOwnership.AddTarget(TargetType.Player, playerId, teamId);
         this.PlayerRegistry.liu(TargetType.Player, playerId);
+        this.BuildEvents.RaiseEntityViewBuilt(playerId, playerId);
     }
 
     private void RegisterTarget(int playerId, int targetIndex, WeaponTargetingData data)

@@ -1,8 +1,8 @@
 /* Part of the engine stand-in: Instantiate. A GameObject (or a component's GameObject) is copied
    with its children and components; scripts get their serialized fields (public or
-   [SerializeField]) copied, engine components all their state, and references to objects inside
-   the copied hierarchy point at the copies. Other objects (materials, meshes) are copied field
-   by field. */
+   [SerializeField]) copied, engine components all their state (an Animation its clips, each with a
+   state of its own), and references to objects inside the copied hierarchy point at the copies.
+   Other objects (materials, meshes) are copied field by field. */
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -106,6 +106,14 @@ namespace UnityEngine
             if (behaviour != null)
             {
                 ((Behaviour)to).SetEnabledQuietly(behaviour.enabled);
+            }
+            Animation animation = from as Animation;
+            if (animation != null)
+            {
+                foreach (AnimationState state in animation)
+                {
+                    ((Animation)to).AddClip(state.clip, state.name);
+                }
             }
             for (Type type = from.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
             {

@@ -53,7 +53,8 @@ namespace UnityEngine
         }
 
         /* Brings a script in line with its object's state: Awake once the object is active,
-           then OnEnable or OnDisable as it becomes active and enabled or stops being so. */
+           then OnEnable or OnDisable as it becomes active and enabled or stops being so (an
+           Animation that plays automatically then plays its default clip). */
         internal static void SyncBehaviour(Behaviour behaviour)
         {
             GameObject go = behaviour.gameObject;
@@ -81,6 +82,11 @@ namespace UnityEngine
                 if (script != null)
                 {
                     MessageTable.Send(script, "OnEnable");
+                }
+                Animation animation = behaviour as Animation;
+                if (animation != null && animation.playAutomatically)
+                {
+                    animation.Play();
                 }
             }
             else if (!wanted && behaviour.enableCalled)
