@@ -1,8 +1,8 @@
 /* Stand-in of the services of one user's garage: its owned slots (each kept as its robot's name;
    a user has one slot from the start), which slot is selected, the price of a new slot, buying a
-   slot and renaming a slot's robot. The server keeps no ranking, class or cube counts of its own:
-   those load as none. Buying takes SlotPrice from the hard currency and is refused when the
-   wallet can't pay it. */
+   slot and renaming a slot's robot. The server keeps no ranking or class of its own: those load as
+   none; a slot's cubes are counted from its saved robot. Buying takes SlotPrice from the hard
+   currency and is refused when the wallet can't pay it. */
 using System.Collections.Generic;
 
 namespace GameServers
@@ -20,7 +20,8 @@ namespace GameServers
         internal static void Register()
         {
             // selected slot, selected rental, whether the rental is selected, the slot count, then
-            // each slot: name, ranking, robot class (-1: none), slot reward, cube type count
+            // each slot: name, ranking, robot class (-1: none), slot reward, then the cube types of
+            // the slot's saved robot as a count and each type with its cube count
             MessageRouter.Add("LoadGarageData", call =>
             {
                 List<string> names = Names(call.User);
@@ -29,13 +30,20 @@ namespace GameServers
                 values.Add(call.User.Get(SelectedRental, 0u));
                 values.Add(call.User.Get(RentalSelected, false));
                 values.Add(names.Count);
-                foreach (string name in names)
+                for (int slot = 0; slot < names.Count; slot++)
                 {
-                    values.Add(name);
+                    values.Add(names[slot]);
                     values.Add(0f);
                     values.Add(-1);
                     values.Add(false);
-                    values.Add(0);
+                    Dictionary<uint, uint> cubes = new Dictionary<uint, uint>();
+                    foreach (CubeInfo cube in new MachineModel(PlayerServices.Machine(call.User, (uint)slot)).GetCubes().GetItems())
+                    {
+                        uint count;
+                        cubes.TryGetValue(cube.typeId, out count);
+                        cubes[cube.typeId] = count + 1u;
+                    }
+                    values.AddRange(PlayerServices.CountTable(cubes));
                 }
                 return values.ToArray();
             });

@@ -140,7 +140,7 @@ namespace GameServers
         }
 
         /* A table as its count followed by key and value pairs. */
-        static object[] CountTable(Dictionary<uint, uint> table)
+        internal static object[] CountTable(Dictionary<uint, uint> table)
         {
             List<object> values = new List<object>();
             values.Add(table.Count);

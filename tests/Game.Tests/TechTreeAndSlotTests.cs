@@ -1,0 +1,79 @@
+/*
+ * The tech tree's linked nodes and the garage slots' cubes, through the mothership scene's own
+ * buttons: a node that needs another grows in the tree beside it and opens when that one is
+ * unlocked (J13); the cubes of every garage slot's saved robot count in the cube selector from
+ * the start (J7).
+ */
+using System;
+using System.Collections.Generic;
+using GameServers;
+using Mothership;
+using UnityEngine;
+using Xunit;
+
+public class TechTreeAndSlotTests
+{
+    static readonly CubeTypeID Wheel = ShopTests.Wheel;
+    static readonly CubeTypeID Laser = new CubeTypeID(2295832803);
+
+    static T Find<T>(MothershipContext context, Predicate<T> match) where T : Component
+    {
+        return Array.Find(context.GetComponentsInChildren<T>(true), match);
+    }
+
+    /* J13: the node linked from a starting node shows locked beside it, and unlockable once the
+       starting node is unlocked through its button. */
+    [Fact]
+    public void ANodeThatNeedsAnotherIsPlacedAndOpensWhenThatOneIsUnlocked()
+    {
+        UserStore user = ShopTests.Start();
+        user.Set(PlayerServices.SoftCurrency, 100u);
+        ShopServices.TechTree.Add(new object[] { Wheel.ID, 0, 1, 0, 1u, 0u, 0u, 40u, 0 });
+        ShopServices.TechTree.Add(new object[] { Laser.ID, 0, 2, 0, 1u, 0u, 0u, 30u, 1, Wheel.ID });
+        MothershipContext context;
+        MothershipTests.LoadMothership(out context);
+        MothershipTests.Click(context, GuiScreens.TechTree);
+        Func<CubeTypeID, string> state = type =>
+        {
+            TechTreeCubeButton node = Find<TechTreeCubeButton>(context, button => button.type == type);
+            TechTreeItemState shown = node == null ? null : node.GetComponentInChildren<TechTreeItemState>();
+            return shown == null ? null : shown.name;
+        };
+        ProgressionTests.RunUntil(() => state(Wheel) == "Unlockable(Clone)" && state(Laser) == "Locked(Clone)");
+
+        UICamera.Notify(Find<TechTreeCubeButton>(context, button => button.type == Wheel).GetComponentInChildren<UIGenericButtonBroadcaster>().gameObject, "OnClick", null);
+
+        ProgressionTests.RunUntil(() => state(Wheel) == "Purchased(Clone)" && state(Laser) == "Unlockable(Clone)");
+    }
+
+    /* J7: slots holding 2, 4 and 6 cubes (2 and 4 of them standard cubes in the second and third)
+       give the cube selector their standard cubes while the first slot's robot is the one loaded. */
+    [Fact]
+    public void TheCubesOfEverySlotsSavedRobotCountInTheCubeSelector()
+    {
+        UserStore user = MothershipTests.Start("Robot0", "Robot1", "Robot2");
+        Dictionary<uint, uint> inventory = user.Table<uint, uint>(PlayerServices.Inventory);
+        inventory.Clear();
+        inventory[2295832801u] = 0u;
+        inventory[Laser.ID] = 0u;
+        inventory[CubeTypeID.StandardCubeID] = 0u;
+        int[] cubeCounts = { 2, 4, 6 };
+        for (int slot = 0; slot < cubeCounts.Length; slot++)
+        {
+            MachineModel model = new MachineModel();
+            for (int i = 0; i < cubeCounts[slot]; i++)
+            {
+                model.GetCubes().Add(BattleTests.Cube(i == 0 ? 2295832801u : i == 1 ? Laser.ID : CubeTypeID.StandardCubeID, (byte)(1 + i)));
+            }
+            user.Table<uint, byte[]>(PlayerServices.Machines)[(uint)slot] = model.GetCompresesdRobotData();
+        }
+        MothershipContext context;
+        MothershipTests.LoadMothership(out context);
+
+        MothershipTests.Click(context, GuiScreens.CubeSelector);
+        EngineHost.RunFrames(2);
+
+        SelectorCubeButton standard = Find<SelectorCubeButton>(context, button => button.type == CubeTypeID.StandardCubeID);
+        Assert.Equal("6", standard.numberOwnesLabel.text);
+    }
+}
