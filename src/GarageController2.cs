@@ -675,6 +675,9 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		LoadCubeList();
 		RobotSaveController.AddSavedHandler(new Action<uint>(OnRobotSaved));
 		ScreenController.aaxp(new Action<GuiScreens>(OnScreenShown));
+		ShopTransactions.AddPurchaseCompletedListener(delegate { OnShopTransactionCompleted(); });
+		ShopTransactions.AddRentCompletedListener(delegate { OnShopTransactionCompleted(); });
+		ShopTransactions.AddDeleteRentalCompletedListener(OnShopTransactionCompleted);
 	}
 	
 	public void LoadGarageData()
@@ -1161,6 +1164,16 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		isFetchingData = false;
 		onGarageDataFetched();
 		onCubeDataForCurrentGarageSlot(garageSlots[(int)CurrentGarageSlot]);
+	}
+	
+	private void OnShopTransactionCompleted()
+	{
+		BeginLoading();
+		RentalStore.__ne860b84a64fc5c94f66579c8(delegate()
+		{
+			RefreshGarageData(RebuildSlots);
+		}
+		);
 	}
 	
 	private void OnGarageSlotLoaded()

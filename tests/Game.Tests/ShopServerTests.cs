@@ -60,7 +60,7 @@ public class ShopServerTests
     }
 
     /* The community robots the server lists: a cheap and a dear one, sent in by another player. */
-    static void ListRobots()
+    internal static void ListRobots()
     {
         ShopServices.CostTiers.Add(new uint[] { 1000u, 20u, 300u, 50u, 10u, 5u });
         ShopServices.CostTiers.Add(new uint[] { 5000u, 40u, 600u, 80u, 20u, 10u });
@@ -70,7 +70,7 @@ public class ShopServerTests
     }
 
     /* The robots the community shop's list shows. */
-    static RobotShopCommunityItemView[] Listed(MothershipContext context)
+    internal static RobotShopCommunityItemView[] Listed(MothershipContext context)
     {
         return MothershipTests.View<RobotShopCommunityListView>(context).GetComponentsInChildren<RobotShopCommunityItemView>();
     }

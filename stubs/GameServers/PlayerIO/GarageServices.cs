@@ -12,7 +12,7 @@ namespace GameServers
         internal const string SlotNames = "garageSlotNames";
         internal const string SelectedSlot = "garageSelectedSlot";
         const string SelectedRental = "garageSelectedRental";
-        const string RentalSelected = "garageRentalSelected";
+        internal const string RentalSelected = "garageRentalSelected";
 
         /* The price of a new garage slot, in hard currency. */
         public static uint SlotPrice = 0u;

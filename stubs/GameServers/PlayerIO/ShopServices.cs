@@ -105,8 +105,8 @@ namespace GameServers
             // 2: buy), build. Renting and renewing take the rent price of the robot's cost tier in
             // RP and keep the rental until RentalTime after now (or after its end, when that is
             // later); buying takes the buy price plus the robot's capacity in GC and puts the robot
-            // in a new garage slot of the player's, in place of its rental. The robot's sender
-            // earns by its tier. The reply is the type, the time of the transaction and the
+            // in a new garage slot of the player's, selected in place of its rental. The robot's
+            // sender earns by its tier. The reply is the type, the time of the transaction and the
             // currency paid in (0: RP, 1: GC)
             MessageRouter.Add(85248748, call =>
             {
@@ -121,6 +121,8 @@ namespace GameServers
                     rentals.Remove(robotId);
                     List<string> names = GarageServices.Names(call.User);
                     call.User.Table<uint, byte[]>(PlayerServices.Machines)[(uint)names.Count] = Model(robotId);
+                    call.User.Set(GarageServices.SelectedSlot, (uint)names.Count);
+                    call.User.Set(GarageServices.RentalSelected, false);
                     names.Add((string)robot[1]);
                 }
                 else
@@ -134,9 +136,11 @@ namespace GameServers
                 call.User.List<Message>(Transactions).Add(call.Request);
                 return new object[] { type, DateTime.UtcNow.Ticks, type == 2 ? 1 : 0 };
             });
-            // delete a rental by the robot's id; the reply is the id
+            // delete a rental by the robot's id, the garage's selection back on its owned slot; the
+            // reply is the id
             MessageRouter.Add("DeleteRental", call =>
             {
+                call.User.Set(GarageServices.RentalSelected, false);
                 call.User.Table<uint, long>(Rentals).Remove(call.Request.GetUInt(0));
                 return new object[] { call.Request.GetUInt(0) };
             });

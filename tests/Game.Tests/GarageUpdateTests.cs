@@ -1,0 +1,96 @@
+/*
+ * The garage after a robot shop transaction, through the mothership scene's own buttons (J16): a
+ * robot rented in the shop shows in the garage at once; bought from its rental slot it becomes a
+ * selectable owned slot at once, and a deleted rental leaves the garage at once, its owned slot
+ * still selectable; no error shows and the loading screen goes.
+ */
+using System;
+using GameServers;
+using Mothership;
+using UnityEngine;
+using Xunit;
+
+public class GarageUpdateTests : IDisposable
+{
+    /* The robot's sender keeps no earnings from these rentals for the tests that follow. */
+    public void Dispose()
+    {
+        PlayerIOServer.User("maker").Clear();
+    }
+
+    static void Click(GameObject button)
+    {
+        UICamera.Notify(button, "OnClick", null);
+    }
+
+    static GarageSlot Slot(GarageView garage, bool owned, string name)
+    {
+        return Array.Find(garage.garageSlotRoot.GetComponentsInChildren<GarageSlot>(), slot => slot.isOwned == owned && slot.robotNameLabel.text == name);
+    }
+
+    /* The player rents the cheap community robot through the shop's buttons, then opens the
+       garage of the same session and selects the robot's rental slot. */
+    static GarageView RentAndSelect(out RobotShopTransactionView dialogs)
+    {
+        UserStore user = ShopTests.Start();
+        user.Set(PlayerServices.SoftCurrency, 100u);
+        user.Set(PlayerServices.HardCurrency, 400u);
+        ShopServerTests.ListRobots();
+        MothershipContext context;
+        MothershipTests.LoadMothership(out context);
+        MothershipTests.Click(context, GuiScreens.RobotShop);
+        ProgressionTests.RunUntil(() => ShopServerTests.Listed(context).Length == 2);
+        RobotShopModelView model = MothershipTests.View<RobotShopModelView>(context);
+        RobotShopTransactionView transactions = dialogs = MothershipTests.View<RobotShopTransactionView>(context);
+        Click(ShopServerTests.Listed(context)[0].gameObject);
+        ProgressionTests.RunUntil(() => model.nameLabel.text == "Wasp" && model.rentButton.activeSelf);
+        Click(model.rentButton);
+        ProgressionTests.RunUntil(() => transactions.rentTransactionDialog.gameObject.activeSelf);
+        Click(transactions.rentTransactionDialog.transform.Find("ConfirmButton").gameObject);
+        ProgressionTests.RunUntil(() => user.Table<uint, long>("rentals").ContainsKey(9u));
+
+        GarageView garage = MothershipTests.View<GarageView>(context);
+        MothershipTests.Click(context, GuiScreens.Garage);
+        ProgressionTests.RunUntil(() => Slot(garage, false, "Wasp") != null);
+        Click(Slot(garage, false, "Wasp").gameObject);
+        ProgressionTests.RunUntil(() => garage.countdownLabel.text.EndsWith("rented"));
+        return garage;
+    }
+
+    /* The owned slot of that name clicked and shown, with no error and no loading screen left. */
+    static void SelectOwned(GarageView garage, string name, string bay)
+    {
+        Click(Slot(garage, true, name).gameObject);
+        ProgressionTests.RunUntil(() => garage.bayNumberLabel.text == bay && garage.dismantleBtn.activeSelf && UnityEngine.Object.FindObjectOfType<GenericLoadingScreen>() == null);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>());
+    }
+
+    [Fact]
+    public void ARobotRentedThenBoughtReachesTheGarageAtOnce()
+    {
+        RobotShopTransactionView dialogs;
+        GarageView garage = RentAndSelect(out dialogs);
+
+        Click(garage.buyRobotBtn);
+        ProgressionTests.RunUntil(() => dialogs.transactionDialog.gameObject.activeSelf);
+        Click(dialogs.transactionDialog.transform.Find("ConfirmButton").gameObject);
+        ProgressionTests.RunUntil(() => Slot(garage, true, "Wasp") != null);
+
+        Assert.Null(Slot(garage, false, "Wasp"));
+        SelectOwned(garage, "Wasp", "2");
+    }
+
+    [Fact]
+    public void ADeletedRentalLeavesTheGarageAtOnce()
+    {
+        RobotShopTransactionView dialogs;
+        GarageView garage = RentAndSelect(out dialogs);
+
+        Click(garage.deleteRentalBtn);
+        ProgressionTests.RunUntil(() => dialogs.deleteRentalDialog.gameObject.activeSelf);
+        Click(dialogs.deleteRentalDialog.transform.Find("ConfirmButton").gameObject);
+        ProgressionTests.RunUntil(() => Slot(garage, false, "Wasp") == null);
+
+        SelectOwned(garage, string.Empty, "1");
+    }
+}
