@@ -76,4 +76,22 @@ public class TechTreeAndSlotTests
         SelectorCubeButton standard = Find<SelectorCubeButton>(context, button => button.type == CubeTypeID.StandardCubeID);
         Assert.Equal("6", standard.numberOwnesLabel.text);
     }
+
+    /* J7: the starter robot's cubes lie in its slot alone, not in the spare inventory too, so the
+       cube selector offers no spare laser beside the one the loaded robot holds. */
+    [Fact]
+    public void TheStarterRobotsCubesAreNotCountedTwice()
+    {
+        UserStore user = MothershipTests.Start("Robot0");
+        PlayerServices.GiveStarterRobot(user);
+        MothershipContext context;
+        MothershipTests.LoadMothership(out context);
+
+        MothershipTests.Click(context, GuiScreens.CubeSelector);
+        EngineHost.RunFrames(2);
+        UICamera.Notify(Find<UICubeCategoryButton>(context, button => button.cubeCategory == CubeCategory.Hardware && button.gameObject.activeInHierarchy).gameObject, "OnClick", null);
+        EngineHost.RunFrames(2);
+
+        Assert.Equal("0", Find<SelectorCubeButton>(context, button => button.type == Laser).numberOwnesLabel.text);
+    }
 }

@@ -36,14 +36,7 @@ namespace GameServers
                     values.Add(0f);
                     values.Add(-1);
                     values.Add(false);
-                    Dictionary<uint, uint> cubes = new Dictionary<uint, uint>();
-                    foreach (CubeInfo cube in new MachineModel(PlayerServices.Machine(call.User, (uint)slot)).GetCubes().GetItems())
-                    {
-                        uint count;
-                        cubes.TryGetValue(cube.typeId, out count);
-                        cubes[cube.typeId] = count + 1u;
-                    }
-                    values.AddRange(PlayerServices.CountTable(cubes));
+                    values.AddRange(PlayerServices.CountTable(PlayerServices.CubeCounts(PlayerServices.Machine(call.User, (uint)slot))));
                 }
                 return values.ToArray();
             });

@@ -1,8 +1,8 @@
 /* Stand-in of the services that load and save one user's own data: settings, level and points,
    wallet, inventory, premium time, machines, and what the user sends in (uploads, ratings,
    reports). A new user starts from zeros and empty tables but for the starter robot in the first
-   garage slot and its cubes in the inventory; what a request saves is kept in the user's store,
-   where a later load finds it. */
+   garage slot and its cube types in the inventory, which counts the spare cubes (those in no
+   slot's robot); what a request saves is kept in the user's store, where a later load finds it. */
 using System.Collections.Generic;
 using PlayerIOClient;
 
@@ -66,11 +66,26 @@ namespace GameServers
                 uint slot = call.Request.GetUInt(0);
                 return new object[] { slot, Machine(call.User, slot), 0 };
             });
-            // save: the model goes to the selected garage slot, where the loads above read it; the
+            // save: the model goes to the selected garage slot, where the loads above read it, and
+            // the cubes it places leave the spare inventory (those it no longer holds return); the
             // reply is the result (0: saved) and the slot
             MessageRouter.Add("SaveMachine", call =>
             {
                 uint slot = call.User.Get(GarageServices.SelectedSlot, 0u);
+                Dictionary<uint, uint> inventory = call.User.Table<uint, uint>(Inventory);
+                Dictionary<uint, uint> before = CubeCounts(Machine(call.User, slot));
+                foreach (KeyValuePair<uint, uint> cube in CubeCounts(call.Request.GetByteArray(0)))
+                {
+                    uint spare, placed;
+                    inventory.TryGetValue(cube.Key, out spare);
+                    before.TryGetValue(cube.Key, out placed);
+                    before.Remove(cube.Key);
+                    inventory[cube.Key] = spare + placed - cube.Value;
+                }
+                foreach (KeyValuePair<uint, uint> cube in before)
+                {
+                    inventory[cube.Key] += cube.Value;
+                }
                 call.User.Table<uint, byte[]>(Machines)[slot] = call.Request.GetByteArray(0);
                 return new object[] { 0, slot };
             });
@@ -121,7 +136,8 @@ namespace GameServers
             MessageRouter.Add(85249391, call => { throw new System.InvalidOperationException("Unknown serial key"); });
         }
 
-        /* A new user's starter robot, saved in the first garage slot, and its cubes, owned. */
+        /* A new user's starter robot, saved in the first garage slot; its cube types are unlocked in the
+           inventory, which counts spare cubes only. */
         internal static void GiveStarterRobot(UserStore user)
         {
             MachineModel model = new MachineModel();
@@ -134,9 +150,22 @@ namespace GameServers
                 model.GetCubes().Add(info);
                 uint owned;
                 inventory.TryGetValue(cube[0], out owned);
-                inventory[cube[0]] = owned + 1u;
+                inventory[cube[0]] = owned;
             }
             user.Table<uint, byte[]>(Machines)[0u] = model.GetCompresesdRobotData();
+        }
+
+        /* A saved robot's cubes, counted by type. */
+        internal static Dictionary<uint, uint> CubeCounts(byte[] machine)
+        {
+            Dictionary<uint, uint> cubes = new Dictionary<uint, uint>();
+            foreach (CubeInfo cube in new MachineModel(machine).GetCubes().GetItems())
+            {
+                uint count;
+                cubes.TryGetValue(cube.typeId, out count);
+                cubes[cube.typeId] = count + 1u;
+            }
+            return cubes;
         }
 
         /* A table as its count followed by key and value pairs. */
