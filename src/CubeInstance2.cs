@@ -1,8 +1,7 @@
 /*
  * One item of the tech tree: the cube type (or special item) it unlocks, its cell on the tree's
- * hex grid, the items linked to it (the ones it leads from and the ones it leads to), how many of
- * them it locks (the ones it leads to), the tier and player level it needs, the level-up it comes
- * with and what it unlocks.
+ * hex grid, the items linked to it (the ones it leads from), how many items it locks, the tier
+ * and player level it needs, the level-up it comes with and what it unlocks.
  */
 using System.Collections.Generic;
 

@@ -68,7 +68,7 @@ sealed class CubeTypeRegistry : CubeInventoryService
         List<CubeInstance2> startingNodes = new List<CubeInstance2>();
         foreach (CubeInstance2 item in _currentRobotList.Values)
         {
-            if (item.linkedItems.Count == item.locksCount)
+            if (item.linkedItems.Count == 0)
             {
                 startingNodes.Add(item);
             }

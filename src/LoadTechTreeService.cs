@@ -2,8 +2,8 @@
  * Loads the tech tree: for each item the cube type it unlocks, its cell on the hex grid, its tier,
  * the player level it needs, the level-up it comes with, what it unlocks and the items it is
  * linked from. The reply is the count, then for each item those values, the count of its links
- * and the cube types of the linked items. A link joins both items, and the item linked from
- * counts it as one of the items it locks.
+ * and the cube types of the linked items. Each link is one of the item's prerequisites, and
+ * the item linked from counts it as one of the items it locks.
  */
 using System;
 using System.Collections.Generic;
@@ -75,7 +75,6 @@ internal sealed class LoadTechTreeService : BaseService, CubeMaterialRequest
             foreach (CubeTypeID linked in item.Value)
             {
                 item.Key.linkedItems.Add(items[linked]);
-                items[linked].linkedItems.Add(item.Key);
                 items[linked].locksCount++;
             }
         }

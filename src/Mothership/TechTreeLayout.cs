@@ -559,7 +559,7 @@ namespace Mothership
             }
             // a node the tree reaches (it needs no other node, or one it needs is unlocked) and
             // whose price the RP pays can be unlocked
-            else if ((itemData.linkedItems.Count == itemData.locksCount || IsTechTreeNodeUnlocked(itemData)) && Wallet.GetCurrentBalance().softCurrency >= itemData.unlocks)
+            else if ((itemData.linkedItems.Count == 0 || IsTechTreeNodeUnlocked(itemData)) && Wallet.GetCurrentBalance().softCurrency >= itemData.unlocks)
             {
                 button.SetStateUnlockable();
             }
