@@ -2,8 +2,8 @@
    Animation keeps the states of its clips and which of them play; a clip plays on the game's clock
    for its length, and once a frame has passed past its end it stops, its time back at the start.
    There are no clip assets, so a fresh Animation has none until a scene adds them (AddClip), and
-   nothing is sampled. As in the engine, an Animation that plays automatically (the default) plays
-   its default clip, if it has one, when it becomes active and enabled. */
+   nothing is sampled. As in the engine, an Animation plays its default clip, if it has one, when
+   it becomes active and enabled. */
 using System.Collections;
 using System.Collections.Generic;
 
@@ -14,8 +14,6 @@ namespace UnityEngine
         readonly List<AnimationState> states = new List<AnimationState>();
 
         public AnimationClip clip { get; set; }
-
-        public bool playAutomatically { get; set; } = true;
 
         public AnimationState this[string name]
         {

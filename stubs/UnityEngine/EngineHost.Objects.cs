@@ -54,7 +54,7 @@ namespace UnityEngine
 
         /* Brings a script in line with its object's state: Awake once the object is active,
            then OnEnable or OnDisable as it becomes active and enabled or stops being so (an
-           Animation that plays automatically then plays its default clip). */
+           Animation then plays its default clip). */
         internal static void SyncBehaviour(Behaviour behaviour)
         {
             GameObject go = behaviour.gameObject;
@@ -84,7 +84,7 @@ namespace UnityEngine
                     MessageTable.Send(script, "OnEnable");
                 }
                 Animation animation = behaviour as Animation;
-                if (animation != null && animation.playAutomatically)
+                if (animation != null)
                 {
                     animation.Play();
                 }
