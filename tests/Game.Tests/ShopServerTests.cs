@@ -29,6 +29,14 @@ public class ShopServerTests
         return Array.Find(context.GetComponentsInChildren<T>(), match);
     }
 
+    /* The state a tech tree node shows (its state template's copy), or null while it is not placed. */
+    internal static string NodeState(MothershipContext context, CubeTypeID type)
+    {
+        TechTreeCubeButton node = Find<TechTreeCubeButton>(context, button => button.type == type);
+        TechTreeItemState shown = node == null ? null : node.GetComponentInChildren<TechTreeItemState>();
+        return shown == null ? null : shown.name;
+    }
+
     /* J12: cubes bought in the depot are paid at their catalogue prices, a sold one pays its RP
        price by the server's sell scale, and the wallet widget shows what the server then holds. */
     [Fact]
@@ -175,20 +183,14 @@ public class ShopServerTests
         MothershipContext context;
         MothershipTests.LoadMothership(out context);
         MothershipTests.Click(context, GuiScreens.TechTree);
-        Func<CubeTypeID, string> state = type =>
-        {
-            TechTreeCubeButton node = Find<TechTreeCubeButton>(context, button => button.type == type);
-            TechTreeItemState shown = node == null ? null : node.GetComponentInChildren<TechTreeItemState>();
-            return shown == null ? null : shown.name;
-        };
-        ProgressionTests.RunUntil(() => state(Wheel) == "Unlockable(Clone)" && state(Laser) == "Locked(Clone)");
+        ProgressionTests.RunUntil(() => NodeState(context, Wheel) == "Unlockable(Clone)" && NodeState(context, Laser) == "Locked(Clone)");
 
         Click(Find<TechTreeCubeButton>(context, button => button.type == Wheel).GetComponentInChildren<UIGenericButtonBroadcaster>().gameObject);
-        ProgressionTests.RunUntil(() => state(Wheel) == "Purchased(Clone)");
+        ProgressionTests.RunUntil(() => NodeState(context, Wheel) == "Purchased(Clone)");
 
         Assert.Equal(new List<uint> { Wheel.ID }, user.List<uint>(LoadingServices.UnlockedItems));
         Assert.Equal(20u, user.Get(PlayerServices.SoftCurrency, 0u));
-        Assert.Equal("Locked(Clone)", state(Laser));
+        Assert.Equal("Locked(Clone)", NodeState(context, Laser));
     }
 
     /* J8: the garage's new-slot offer opens its confirmation dialog, whose confirm button buys the

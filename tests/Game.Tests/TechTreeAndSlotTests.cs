@@ -33,17 +33,11 @@ public class TechTreeAndSlotTests
         MothershipContext context;
         MothershipTests.LoadMothership(out context);
         MothershipTests.Click(context, GuiScreens.TechTree);
-        Func<CubeTypeID, string> state = type =>
-        {
-            TechTreeCubeButton node = Find<TechTreeCubeButton>(context, button => button.type == type);
-            TechTreeItemState shown = node == null ? null : node.GetComponentInChildren<TechTreeItemState>();
-            return shown == null ? null : shown.name;
-        };
-        ProgressionTests.RunUntil(() => state(Wheel) == "Unlockable(Clone)" && state(Laser) == "Locked(Clone)");
+        ProgressionTests.RunUntil(() => ShopServerTests.NodeState(context, Wheel) == "Unlockable(Clone)" && ShopServerTests.NodeState(context, Laser) == "Locked(Clone)");
 
         UICamera.Notify(Find<TechTreeCubeButton>(context, button => button.type == Wheel).GetComponentInChildren<UIGenericButtonBroadcaster>().gameObject, "OnClick", null);
 
-        ProgressionTests.RunUntil(() => state(Wheel) == "Purchased(Clone)" && state(Laser) == "Unlockable(Clone)");
+        ProgressionTests.RunUntil(() => ShopServerTests.NodeState(context, Wheel) == "Purchased(Clone)" && ShopServerTests.NodeState(context, Laser) == "Unlockable(Clone)");
     }
 
     /* J7: slots holding 2, 4 and 6 cubes (2 and 4 of them standard cubes in the second and third)
