@@ -40,14 +40,7 @@ public static partial class SceneTable
         login.gameAnalytics = Child(root, "GameAnalytics");
         login.gameAnalytics.SetActive(false);
 
-        GameObject dialog = Child(root, "ErrorDialog");
-        GenericErrorDialogue errorDialog = dialog.AddComponent<GenericErrorDialogue>();
-        errorDialog.headerLabel = Child(dialog, "Header").AddComponent<UILabel>();
-        errorDialog.bodyLabel = Child(dialog, "Body").AddComponent<UILabel>();
-        errorDialog.okButtonLabel = Child(Button(dialog, "OkButton", errorDialog.OnOkClicked).gameObject, "Label").AddComponent<UILabel>();
-        errorDialog.cancelButton = Button(dialog, "CancelButton", errorDialog.OnCancelClicked).gameObject;
-        errorDialog.cancelButtonLabel = Child(errorDialog.cancelButton, "Label").AddComponent<UILabel>();
-        dialog.SetActive(false);
+        GenericErrorDialogue errorDialog = ErrorDialogue(root, "ErrorDialog").GetComponent<GenericErrorDialogue>();
         login.errorDialog = errorDialog;
 
         GameObject loading = Child(root, "LoadingScreen");
