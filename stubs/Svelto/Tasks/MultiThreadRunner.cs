@@ -39,21 +39,10 @@ namespace Svelto.Tasks
             {
                 while (stack.Count > 0 && Volatile.Read(ref _run) == run)
                 {
-                    IEnumerator current = stack.Peek();
-                    if (current.MoveNext() == false)
+                    if (TaskRoutine.Step(stack))
                     {
-                        stack.Pop();
-                        continue;
+                        Thread.Yield();
                     }
-
-                    IEnumerator nested = current.Current as IEnumerator;
-                    if (nested != null)
-                    {
-                        stack.Push(nested);
-                        continue;
-                    }
-
-                    Thread.Yield();
                 }
             }
             catch (Exception e)

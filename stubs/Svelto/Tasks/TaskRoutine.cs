@@ -71,22 +71,33 @@ namespace Svelto.Tasks
                     continue;
                 }
 
-                IEnumerator current = stack.Peek();
-                if (current.MoveNext() == false)
+                if (Step(stack))
                 {
-                    stack.Pop();
-                    continue;
+                    yield return stack.Peek().Current;
                 }
-
-                IEnumerator nested = current.Current as IEnumerator;
-                if (nested != null)
-                {
-                    stack.Push(nested);
-                    continue;
-                }
-
-                yield return current.Current;
             }
+        }
+
+        /* One step of a stack of nested enumerators: the top one moves on, and is popped when it
+           ends; a nested enumerator it yields is pushed. True when it yielded anything else, which
+           is then the top's Current. */
+        internal static bool Step(Stack<IEnumerator> stack)
+        {
+            IEnumerator current = stack.Peek();
+            if (current.MoveNext() == false)
+            {
+                stack.Pop();
+                return false;
+            }
+
+            IEnumerator nested = current.Current as IEnumerator;
+            if (nested != null)
+            {
+                stack.Push(nested);
+                return false;
+            }
+
+            return true;
         }
     }
 }
