@@ -739,6 +739,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		RefreshCurrentSlot();
 		if (GetGarageView().gameObject.activeSelf && GetGarageView().enabled)
 		{
+			GarageCubes.ClearAllCubes();
 			LoadGarageSlot();
 			LoadCommunityItem();
 		}

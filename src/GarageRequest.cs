@@ -1,7 +1,7 @@
 /*
  * Loads the player's garage: the selected garage slot, the selected rental slot and whether the
  * rental is the one selected, then each owned slot with its robot's name, ranking and class,
- * whether it can earn the slot reward and the cubes sunk into it (by type).
+ * whether it can earn the slot reward and the cubes sunk into it (by type, and in all).
  */
 using System.Collections.Generic;
 using PlayerIOClient;
@@ -47,6 +47,7 @@ internal sealed class GarageRequest : BaseService, IGarageRequest
             {
                 uint cubeType = message.GetUInt(index++);
                 slot.sunkCubes[cubeType] = message.GetUInt(index++);
+                slot.numberCubes += slot.sunkCubes[cubeType];
             }
             data.Slots.Add(slot);
         }

@@ -1,7 +1,7 @@
 /*
  * Garage slots, dialogs and buttons, each through the scene as the engine plays it after the
  * login, the player clicking the scene's buttons: switching garage slots shows each
- * slot's robot alone (J7), and the robot taken out of the garage is the selected slot's; a dialog
+ * slot's robot alone and its cube count (J7), and the robot taken out of the garage is the selected slot's; a dialog
  * cloned from the scene's prefab answers its buttons (J46); a click handler that throws leaves the
  * scene's other buttons working (J28); a friend invite to a name with no account is refused (J27);
  * the login logs the time in UTC and local time under their own names.
@@ -75,6 +75,7 @@ public class GarageAndDialogTests
 
         SelectSlot(view, garage, 1u);
         Assert.Equal(4, grid.GetAllCubes().Count);
+        Assert.Equal("4", view.currentNumberCubesLabel.text);
         SelectSlot(view, garage, 0u);
         Assert.Equal(2, grid.GetAllCubes().Count);
         SelectSlot(view, garage, 2u);

@@ -2,7 +2,8 @@
  * The garage after a robot shop transaction, through the mothership scene's own buttons (J16): a
  * robot rented in the shop shows in the garage at once; bought from its rental slot it becomes a
  * selectable owned slot at once, and a deleted rental leaves the garage at once, its owned slot
- * still selectable; no error shows and the loading screen goes.
+ * still selectable; no error shows, the loading screen goes and the grid holds the newly selected
+ * slot's robot alone (J7).
  */
 using System;
 using GameServers;
@@ -28,16 +29,21 @@ public class GarageUpdateTests : IDisposable
         return Array.Find(garage.garageSlotRoot.GetComponentsInChildren<GarageSlot>(), slot => slot.isOwned == owned && slot.robotNameLabel.text == name);
     }
 
-    /* The player rents the cheap community robot through the shop's buttons, then opens the
-       garage of the same session and selects the robot's rental slot. */
-    static GarageView RentAndSelect(out RobotShopTransactionView dialogs)
+    /* The player rents the cheap community robot, of two cubes, through the shop's buttons, then
+       opens the garage of the same session and selects the robot's rental slot. */
+    static GarageView RentAndSelect(out RobotShopTransactionView dialogs, out ChunkStorage grid)
     {
         UserStore user = ShopTests.Start();
         user.Set(PlayerServices.SoftCurrency, 100u);
         user.Set(PlayerServices.HardCurrency, 400u);
+        user.Table<uint, uint>(PlayerServices.Inventory)[CubeTypeID.StandardCubeID] = 0u;
         ShopServerTests.ListRobots();
+        MachineModel wasp = new MachineModel();
+        wasp.GetCubes().Add(BattleTests.Cube(CubeTypeID.StandardCubeID, 1));
+        wasp.GetCubes().Add(BattleTests.Cube(CubeTypeID.StandardCubeID, 2));
+        ShopServices.RobotModels[9u] = wasp.GetCompresesdRobotData();
         MothershipContext context;
-        MothershipTests.LoadMothership(out context);
+        grid = MothershipTests.LoadMothership(out context).Build<ChunkStorage>();
         MothershipTests.Click(context, GuiScreens.RobotShop);
         ProgressionTests.RunUntil(() => ShopServerTests.Listed(context).Length == 2);
         RobotShopModelView model = MothershipTests.View<RobotShopModelView>(context);
@@ -54,6 +60,7 @@ public class GarageUpdateTests : IDisposable
         ProgressionTests.RunUntil(() => Slot(garage, false, "Wasp") != null);
         Click(Slot(garage, false, "Wasp").gameObject);
         ProgressionTests.RunUntil(() => garage.countdownLabel.text.EndsWith("rented"));
+        Assert.Equal(2, grid.GetAllCubes().Count);
         return garage;
     }
 
@@ -69,28 +76,35 @@ public class GarageUpdateTests : IDisposable
     public void ARobotRentedThenBoughtReachesTheGarageAtOnce()
     {
         RobotShopTransactionView dialogs;
-        GarageView garage = RentAndSelect(out dialogs);
+        ChunkStorage grid;
+        GarageView garage = RentAndSelect(out dialogs, out grid);
 
         Click(garage.buyRobotBtn);
         ProgressionTests.RunUntil(() => dialogs.transactionDialog.gameObject.activeSelf);
         Click(dialogs.transactionDialog.transform.Find("ConfirmButton").gameObject);
-        ProgressionTests.RunUntil(() => Slot(garage, true, "Wasp") != null);
+        ProgressionTests.RunUntil(() => Slot(garage, true, "Wasp") != null && UnityEngine.Object.FindObjectOfType<GenericLoadingScreen>() == null);
 
         Assert.Null(Slot(garage, false, "Wasp"));
+        Assert.Equal(2, grid.GetAllCubes().Count);
+        SelectOwned(garage, string.Empty, "1");
+        Assert.Empty(grid.GetAllCubes());
         SelectOwned(garage, "Wasp", "2");
+        Assert.Equal(2, grid.GetAllCubes().Count);
     }
 
     [Fact]
     public void ADeletedRentalLeavesTheGarageAtOnce()
     {
         RobotShopTransactionView dialogs;
-        GarageView garage = RentAndSelect(out dialogs);
+        ChunkStorage grid;
+        GarageView garage = RentAndSelect(out dialogs, out grid);
 
         Click(garage.deleteRentalBtn);
         ProgressionTests.RunUntil(() => dialogs.deleteRentalDialog.gameObject.activeSelf);
         Click(dialogs.deleteRentalDialog.transform.Find("ConfirmButton").gameObject);
-        ProgressionTests.RunUntil(() => Slot(garage, false, "Wasp") == null);
+        ProgressionTests.RunUntil(() => Slot(garage, false, "Wasp") == null && UnityEngine.Object.FindObjectOfType<GenericLoadingScreen>() == null);
 
+        Assert.Empty(grid.GetAllCubes());
         SelectOwned(garage, string.Empty, "1");
     }
 }
