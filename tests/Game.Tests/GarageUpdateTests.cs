@@ -50,9 +50,7 @@ public class GarageUpdateTests : IDisposable
         RobotShopTransactionView transactions = dialogs = MothershipTests.View<RobotShopTransactionView>(context);
         Click(ShopServerTests.Listed(context)[0].gameObject);
         ProgressionTests.RunUntil(() => model.nameLabel.text == "Wasp" && model.rentButton.activeSelf);
-        Click(model.rentButton);
-        ProgressionTests.RunUntil(() => transactions.rentTransactionDialog.gameObject.activeSelf);
-        Click(transactions.rentTransactionDialog.transform.Find("ConfirmButton").gameObject);
+        ShopServerTests.ClickAndConfirm(model.rentButton, transactions.rentTransactionDialog.gameObject);
         ProgressionTests.RunUntil(() => user.Table<uint, long>("rentals").ContainsKey(9u));
 
         GarageView garage = MothershipTests.View<GarageView>(context);
@@ -79,9 +77,7 @@ public class GarageUpdateTests : IDisposable
         ChunkStorage grid;
         GarageView garage = RentAndSelect(out dialogs, out grid);
 
-        Click(garage.buyRobotBtn);
-        ProgressionTests.RunUntil(() => dialogs.transactionDialog.gameObject.activeSelf);
-        Click(dialogs.transactionDialog.transform.Find("ConfirmButton").gameObject);
+        ShopServerTests.ClickAndConfirm(garage.buyRobotBtn, dialogs.transactionDialog.gameObject);
         ProgressionTests.RunUntil(() => Slot(garage, true, "Wasp") != null && UnityEngine.Object.FindObjectOfType<GenericLoadingScreen>() == null);
 
         Assert.Null(Slot(garage, false, "Wasp"));
@@ -99,9 +95,7 @@ public class GarageUpdateTests : IDisposable
         ChunkStorage grid;
         GarageView garage = RentAndSelect(out dialogs, out grid);
 
-        Click(garage.deleteRentalBtn);
-        ProgressionTests.RunUntil(() => dialogs.deleteRentalDialog.gameObject.activeSelf);
-        Click(dialogs.deleteRentalDialog.transform.Find("ConfirmButton").gameObject);
+        ShopServerTests.ClickAndConfirm(garage.deleteRentalBtn, dialogs.deleteRentalDialog.gameObject);
         ProgressionTests.RunUntil(() => Slot(garage, false, "Wasp") == null && UnityEngine.Object.FindObjectOfType<GenericLoadingScreen>() == null);
 
         Assert.Empty(grid.GetAllCubes());

@@ -77,6 +77,14 @@ public class ShopServerTests
         ShopServices.RobotModels[9u] = new MachineModel().GetCompresesdRobotData();
     }
 
+    /* Clicks the button, then, once its dialog shows, the dialog's confirm button. */
+    internal static void ClickAndConfirm(GameObject button, GameObject dialog)
+    {
+        Click(button);
+        ProgressionTests.RunUntil(() => dialog.activeSelf);
+        Click(dialog.transform.Find("ConfirmButton").gameObject);
+    }
+
     /* The robots the community shop's list shows. */
     internal static RobotShopCommunityItemView[] Listed(MothershipContext context)
     {
@@ -143,9 +151,7 @@ public class ShopServerTests
         RobotShopTransactionView dialogs = MothershipTests.View<RobotShopTransactionView>(context);
         Click(Listed(context)[0].gameObject);
         ProgressionTests.RunUntil(() => model.nameLabel.text == "Wasp" && model.rentButton.activeSelf);
-        Click(model.rentButton);
-        ProgressionTests.RunUntil(() => dialogs.rentTransactionDialog.gameObject.activeSelf);
-        Click(dialogs.rentTransactionDialog.transform.Find("ConfirmButton").gameObject);
+        ClickAndConfirm(model.rentButton, dialogs.rentTransactionDialog.gameObject);
         ProgressionTests.RunUntil(() => user.Table<uint, long>("rentals").ContainsKey(9u));
 
         Assert.True(new DateTime(user.Table<uint, long>("rentals")[9u]) > DateTime.UtcNow.Add(ShopServices.RentalTime).AddMinutes(-1));
@@ -161,9 +167,7 @@ public class ShopServerTests
         Click(Array.Find(garage.garageSlotRoot.GetComponentsInChildren<GarageSlot>(), rental).gameObject);
         ProgressionTests.RunUntil(() => garage.countdownLabel.text.EndsWith("rented"));
         Assert.False(dialogs.rentalExpiredDialog.gameObject.activeSelf);
-        Click(garage.buyRobotBtn);
-        ProgressionTests.RunUntil(() => dialogs.transactionDialog.gameObject.activeSelf);
-        Click(dialogs.transactionDialog.transform.Find("ConfirmButton").gameObject);
+        ClickAndConfirm(garage.buyRobotBtn, dialogs.transactionDialog.gameObject);
         ProgressionTests.RunUntil(() => user.List<string>(GarageServices.SlotNames).Contains("Wasp"));
 
         Assert.Empty(user.Table<uint, long>("rentals"));
