@@ -1172,7 +1172,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		BeginLoading();
 		RentalStore.__ne860b84a64fc5c94f66579c8(delegate()
 		{
-			RefreshGarageData(RebuildSlots);
+			CubeInventory.OnLoaded(delegate { RefreshGarageData(RebuildSlots); });
 		}
 		);
 	}

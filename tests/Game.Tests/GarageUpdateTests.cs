@@ -29,14 +29,14 @@ public class GarageUpdateTests : IDisposable
         return Array.Find(garage.garageSlotRoot.GetComponentsInChildren<GarageSlot>(), slot => slot.isOwned == owned && slot.robotNameLabel.text == name);
     }
 
-    /* The player rents the cheap community robot, of two cubes, through the shop's buttons, then
-       opens the garage of the same session and selects the robot's rental slot. */
+    /* The player rents the cheap community robot, of two cubes of a type the player has not
+       unlocked, through the shop's buttons, then opens the garage of the same session and selects
+       the robot's rental slot. */
     static GarageView RentAndSelect(out RobotShopTransactionView dialogs, out ChunkStorage grid)
     {
         UserStore user = ShopTests.Start();
         user.Set(PlayerServices.SoftCurrency, 100u);
         user.Set(PlayerServices.HardCurrency, 400u);
-        user.Table<uint, uint>(PlayerServices.Inventory)[CubeTypeID.StandardCubeID] = 0u;
         ShopServerTests.ListRobots();
         MachineModel wasp = new MachineModel();
         wasp.GetCubes().Add(BattleTests.Cube(CubeTypeID.StandardCubeID, 1));

@@ -141,18 +141,28 @@ namespace GameServers
         internal static void GiveStarterRobot(UserStore user)
         {
             MachineModel model = new MachineModel();
-            Dictionary<uint, uint> inventory = user.Table<uint, uint>(Inventory);
             foreach (uint[] cube in StarterRobot)
             {
                 CubeInfo info = new CubeInfo();
                 info.typeId = cube[0];
                 info.gridLocation = new Byte3((byte)cube[1], (byte)cube[2], (byte)cube[3]);
                 model.GetCubes().Add(info);
-                uint owned;
-                inventory.TryGetValue(cube[0], out owned);
-                inventory[cube[0]] = owned;
             }
+            UnlockCubeTypes(user, model.GetCompresesdRobotData());
             user.Table<uint, byte[]>(Machines)[0u] = model.GetCompresesdRobotData();
+        }
+
+        /* A saved robot's cube types unlocked in the user's inventory, each keeping its count of spare
+           cubes (none when newly unlocked). */
+        internal static void UnlockCubeTypes(UserStore user, byte[] machine)
+        {
+            Dictionary<uint, uint> inventory = user.Table<uint, uint>(Inventory);
+            foreach (uint cubeType in CubeCounts(machine).Keys)
+            {
+                uint owned;
+                inventory.TryGetValue(cubeType, out owned);
+                inventory[cubeType] = owned;
+            }
         }
 
         /* A saved robot's cubes, counted by type. */

@@ -105,9 +105,9 @@ namespace GameServers
             // 2: buy), build. Renting and renewing take the rent price of the robot's cost tier in
             // RP and keep the rental until RentalTime after now (or after its end, when that is
             // later); buying takes the buy price plus the robot's capacity in GC and puts the robot
-            // in a new garage slot of the player's, selected in place of its rental. The robot's
-            // sender earns by its tier. The reply is the type, the time of the transaction and the
-            // currency paid in (0: RP, 1: GC)
+            // in a new garage slot of the player's, selected in place of its rental, with its cube
+            // types unlocked in the player's inventory. The robot's sender earns by its tier. The
+            // reply is the type, the time of the transaction and the currency paid in (0: RP, 1: GC)
             MessageRouter.Add(85248748, call =>
             {
                 uint robotId = (uint)call.Request.GetLong(0);
@@ -121,6 +121,7 @@ namespace GameServers
                     rentals.Remove(robotId);
                     List<string> names = GarageServices.Names(call.User);
                     call.User.Table<uint, byte[]>(PlayerServices.Machines)[(uint)names.Count] = Model(robotId);
+                    PlayerServices.UnlockCubeTypes(call.User, Model(robotId));
                     call.User.Set(GarageServices.SelectedSlot, (uint)names.Count);
                     call.User.Set(GarageServices.RentalSelected, false);
                     names.Add((string)robot[1]);
