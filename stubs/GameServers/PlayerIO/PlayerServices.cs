@@ -148,8 +148,9 @@ namespace GameServers
                 info.gridLocation = new Byte3((byte)cube[1], (byte)cube[2], (byte)cube[3]);
                 model.GetCubes().Add(info);
             }
-            UnlockCubeTypes(user, model.GetCompresesdRobotData());
-            user.Table<uint, byte[]>(Machines)[0u] = model.GetCompresesdRobotData();
+            byte[] machine = model.GetCompresesdRobotData();
+            UnlockCubeTypes(user, machine);
+            user.Table<uint, byte[]>(Machines)[0u] = machine;
         }
 
         /* A saved robot's cube types unlocked in the user's inventory, each keeping its count of spare
