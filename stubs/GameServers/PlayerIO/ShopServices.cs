@@ -120,8 +120,9 @@ namespace GameServers
                     Charge(call.User, 0u, tier[2] + (uint)robot[17], 0u);
                     rentals.Remove(robotId);
                     List<string> names = GarageServices.Names(call.User);
-                    call.User.Table<uint, byte[]>(PlayerServices.Machines)[(uint)names.Count] = Model(robotId);
-                    PlayerServices.UnlockCubeTypes(call.User, Model(robotId));
+                    byte[] model = Model(robotId);
+                    call.User.Table<uint, byte[]>(PlayerServices.Machines)[(uint)names.Count] = model;
+                    PlayerServices.UnlockCubeTypes(call.User, model);
                     call.User.Set(GarageServices.SelectedSlot, (uint)names.Count);
                     call.User.Set(GarageServices.RentalSelected, false);
                     names.Add((string)robot[1]);
