@@ -36,7 +36,8 @@ internal sealed class RoomLocator : ControllerBase2
                 {
                     playerIoClient.Multiplayer.ListRooms(roomType, null, 0, 0, delegate (RoomInfo[] roomInfos)
                     {
-                        onResult(answer.tfh(), GetGameMode(GetTeamDeathmatchRoom(roomInfos, ModeProvider.mbq())));
+                        RoomInfo assignedModeRoom = GetTeamDeathmatchRoom(roomInfos, ModeProvider.mbq());
+                        onResult(answer.tfh(), assignedModeRoom != null ? GetGameMode(assignedModeRoom) : ModeProvider.mbq());
                     });
                 });
 
@@ -51,8 +52,8 @@ internal sealed class RoomLocator : ControllerBase2
                     RoomInfo teamDeathmatchRoom
                         = GetTeamDeathmatchRoom(roomInfos, currentGameMode);
 
-                    GameModeType gameMode = GetGameMode(teamDeathmatchRoom);
-                    onResult(teamDeathmatchRoom.Id, gameMode);
+                    GameModeType gameMode = teamDeathmatchRoom != null ? GetGameMode(teamDeathmatchRoom) : currentGameMode;
+                    onResult(teamDeathmatchRoom != null ? teamDeathmatchRoom.Id : null, gameMode);
                 }, delegate (PlayerIOError error)
                 {
                 });
@@ -81,7 +82,7 @@ internal sealed class RoomLocator : ControllerBase2
             playerIoClient.Multiplayer.ListRooms(roomType, null, 0, 0, delegate(RoomInfo[] roomInfos)
             {
                 var room = GetTeamDeathmatchRoom(roomInfos, gameMode);
-                onRoomJoined(room.Id);
+                onRoomJoined(room != null ? room.Id : null);
             }, delegate(PlayerIOError error)
             {
             });
@@ -193,7 +194,11 @@ internal sealed class RoomLocator : ControllerBase2
             _isDownloading = false;
             onInfoReceived(guardianBreachMatchmakingInfo);
 
-        }, ErrorWindow.ShowStandardErrorWindow)).Execute();
+        }, delegate(ServiceBehaviour s)
+        {
+            _isDownloading = false;
+            ErrorWindow.ShowStandardErrorWindow(s);
+        })).Execute();
     }
 
 
