@@ -140,7 +140,7 @@ internal sealed class AerofoilController : CubeHoverBladeBase, Svelto.ES.Legacy.
 
         foreach (CubeAerofoil caerofoil in _aerofoils)
         {
-            caerofoil.invCOMRatio *= invTotalInvCOMRatio;
+            caerofoil.invCOMRatio = totalInvCOMRatio > 0f ? caerofoil.invCOMRatio * invTotalInvCOMRatio : 1f / _aerofoils.Count;
         }
 
         if (_aerofoils.Count > 0)
