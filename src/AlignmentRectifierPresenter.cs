@@ -105,7 +105,8 @@ sealed class AlignmentRectifierPresenter : ComponentBase2, IWaitForFrameworkDest
 
          SetPlaying(true);
 
-         TaskRunner.Instance.Run(new TimingOutTask(10f, () => SetPlaying(false)).GetEnumerator(), true);
+         int playId = ++_playId;
+         TaskRunner.Instance.Run(new TimingOutTask(10f, () => { if (playId == _playId) SetPlaying(false); }).GetEnumerator(), true);
       }
 
       public void Stop()
@@ -158,6 +159,7 @@ sealed class AlignmentRectifierPresenter : ComponentBase2, IWaitForFrameworkDest
       float _mainColliderParticleSize = 0;
 
       bool _active;
+      int _playId;
    }
 
    const int kMaxParticleEffectPoolItems = 3;
