@@ -280,7 +280,7 @@ internal static class AnalyticsEvents
     {
         if (value < 0f)
         {
-            value = 10f;
+            value = 0f;
         }
         if (value > 59f)
         {
