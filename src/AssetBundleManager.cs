@@ -8,6 +8,7 @@
  * bundle.
  */
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Serialization;
 using Svelto.ServiceLayer;
@@ -149,9 +150,21 @@ public sealed class AssetBundleManager
             tasks.Add(new LoadLevelTask(level));
         }
         else
+        {
+            // The bundle is already loaded, so the callback runs first in the chain.
+            if (callbackOnLevelCompleted != null)
+                tasks.Add(InvokeLevelCompleted(callbackOnLevelCompleted));
+
             tasks.Add(new LoadLevelTask(level));
+        }
 
         return tasks;
+    }
+
+    private static IEnumerator InvokeLevelCompleted(Action callbackOnLevelCompleted)
+    {
+        callbackOnLevelCompleted();
+        yield break;
     }
 
     HashSet<string> levelLoaded;
