@@ -373,9 +373,9 @@ public class ChatWidget : MonoBehaviour, ComponentBase2
     private static string ColorToHex(Color color)
     {
         StringBuilder hex = new StringBuilder();
-        hex.Append(Mathf.RoundToInt(color.r * 255f).ToString("D2"));
-        hex.Append(Mathf.RoundToInt(color.g * 255f).ToString("D2"));
-        hex.Append(Mathf.RoundToInt(color.b * 255f).ToString("D2"));
+        hex.Append(Mathf.RoundToInt(color.r * 255f).ToString("X2"));
+        hex.Append(Mathf.RoundToInt(color.g * 255f).ToString("X2"));
+        hex.Append(Mathf.RoundToInt(color.b * 255f).ToString("X2"));
         return hex.ToString();
     }
 
