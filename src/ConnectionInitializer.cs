@@ -22,10 +22,11 @@ internal sealed class ConnectionInitializer : IMapView
 
         internal void AttachHandlers(ConnectionWrapper session)
         {
-            if (_handler.Target != null)
+            StubMessageHandler target = _handler.Target as StubMessageHandler;
+            if (target != null)
             {
-                session.AddMessageHandler(new MessageReceivedEventHandler((_handler.Target as StubMessageHandler).HandleMessage));
-                session.AddDisconnectHandler(new DisconnectEventHandler((_handler.Target as StubMessageHandler).HandleMessage));
+                session.AddMessageHandler(new MessageReceivedEventHandler(target.HandleMessage));
+                session.AddDisconnectHandler(new DisconnectEventHandler(target.HandleMessage));
             }
             else
             {
