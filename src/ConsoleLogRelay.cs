@@ -56,10 +56,7 @@ internal sealed class ConsoleLogRelay : ComponentBase2, IWaitForFrameworkDestruc
 
     public void OnDependenciesInjected()
     {
-        GameLogService.AddInviteReceivedHandler(delegate(string message)
-        {
-            this._onError(message);
-        });
+        GameLogService.AddInviteReceivedHandler(this.onError);
         GameLogService.AddInviteListHandler(this.onDebug);
         StatusService.AddFriendUpdatedListener(this.onInfo);
         StatusService.AddUserRemovedListener(this.onWarning);
@@ -69,14 +66,14 @@ internal sealed class ConsoleLogRelay : ComponentBase2, IWaitForFrameworkDestruc
     {
         if (GameLogService != null)
         {
-            GameLogService.RemoveInviteReceivedHandler(this._onError);
-            GameLogService.RemoveInviteListHandler(this._onDebug);
+            GameLogService.RemoveInviteReceivedHandler(this.onError);
+            GameLogService.RemoveInviteListHandler(this.onDebug);
         }
 
         if (StatusService != null)
         {
-            StatusService.RemoveFriendUpdatedListener(this._onInfo);
-            StatusService.RemoveUserRemovedListener(this._onWarning);
+            StatusService.RemoveFriendUpdatedListener(this.onInfo);
+            StatusService.RemoveUserRemovedListener(this.onWarning);
         }
     }
 
@@ -93,5 +90,10 @@ internal sealed class ConsoleLogRelay : ComponentBase2, IWaitForFrameworkDestruc
     void onDebug(string message)
     {
         this._onDebug(message);
+    }
+
+    void onError(string message)
+    {
+        this._onError(message);
     }
 }
