@@ -81,6 +81,9 @@ internal sealed class CoreShieldEngine : IWaitForFrameworkInitialization, IWaitF
 
     private void OnProtoniumCoreDropped(Vector3 pos)
     {
+        _teamCarryingCore = -1;
+        _isLocalTeamCarryingCore = false;
+
         if (_placeCoreOnGround != null)
             _placeCoreOnGround(pos);
     }
