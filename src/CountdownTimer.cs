@@ -60,12 +60,15 @@ internal sealed class CountdownTimer : IWaitForFrameworkDestruction
         while (true)
         {
             float remainingSeconds = (float)(endTime - DateTime.UtcNow).TotalSeconds;
-            int secondsRemaining = Mathf.FloorToInt(remainingSeconds);
+            int secondsRemaining = Mathf.Max(0, Mathf.FloorToInt(remainingSeconds));
             if (secondsRemaining != _lastSecond || _lastSecond == 0)
             {
                 _onSecond(secondsRemaining);
                 _lastSecond = secondsRemaining;
             }
+
+            if (secondsRemaining <= 0)
+                yield break;
 
             yield return null;
         }
