@@ -154,7 +154,7 @@ internal sealed class CubeBuilder2 : ComponentBase2, CubeCollection
     }
     public bool CheckCanPickUpCube(RaycastHit raycast, CubeTypeID cubeTypeID)
     {
-        var gridPosition = WorldGrid.PositionOfHitCube(raycast, 1);
+        var gridPosition = WorldGrid.PositionOfHitCube(raycast, -1);
         return WorldGrid.IsInBounds(gridPosition);
     }
     public GameObject PlaceCube(Int3 gridPosition, Int3 normal, Vector3 rayHitPosition, CubeTypeID cubeType, int rotation, CubePlacementSource placementSource)
