@@ -547,7 +547,7 @@ internal sealed partial class CubeChunkCombiner {
             for (int counter = 0; counter < materials.Count; counter++)
             {
                 Material material = materials[counter];
-                if (material.shader.name == StringResolver.ResolveString(85281383))
+                if (material.shader.name == StringResolver.ResolveString(85281383) && num + 3 <= array2.Length)
                 {
                     indexMap.Add(material, num);
                     array2[num++] = material.GetColor(StringResolver.ResolveString(85315126));
@@ -557,7 +557,7 @@ internal sealed partial class CubeChunkCombiner {
                     array2[num++] = material.GetColor(StringResolver.ResolveString(85281488));
                     continue;
                 }
-                if (material.shader.name == StringResolver.ResolveString(85281476))
+                if (material.shader.name == StringResolver.ResolveString(85281476) && num + 2 <= array2.Length)
                 {
                     indexMap.Add(material, num);
                     array2[num++] = material.GetColor(StringResolver.ResolveString(85315126));
@@ -579,7 +579,7 @@ internal sealed partial class CubeChunkCombiner {
             for (int counter = 0; counter < materials.Count; counter++)
             {
                 material = materials[counter];
-                if (material.shader.name == StringResolver.ResolveString(85281383))
+                if (material.shader.name == StringResolver.ResolveString(85281383) && num + 3 <= array2.Length)
                 {
                     indexMap.Add(material, num);
                     array2[num++] = material.GetColor(StringResolver.ResolveString(85315126));
@@ -589,7 +589,7 @@ internal sealed partial class CubeChunkCombiner {
                     array2[num++] = material.GetColor(StringResolver.ResolveString(85281488));
                     continue;
                 }
-                if (material.shader.name == StringResolver.ResolveString(85281476))
+                if (material.shader.name == StringResolver.ResolveString(85281476) && num + 2 <= array2.Length)
                 {
                     indexMap.Add(material, num);
                     array2[num++] = material.GetColor(StringResolver.ResolveString(85315126));
