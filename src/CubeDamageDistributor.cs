@@ -163,6 +163,7 @@ internal class CubeDamageDistributor
 			if (targetType == TargetType.Player)
 			{
 				targetCube = PickRandomCube(destroyedCubeSet, overlappingCubes);
+				if (targetCube == null) return true;
 			}
 			else
 				return true;
