@@ -12,6 +12,7 @@ internal sealed class CubeDepotData : ComponentBase2, ICubeDepotData
 
     Dictionary<CubeTypeID, Balance> m_catalogue = null;
     bool m_wasComplete = false;
+    bool m_catalogueReceived = false;
 
     Action m_onComplete = () => { };
 
@@ -33,6 +34,7 @@ internal sealed class CubeDepotData : ComponentBase2, ICubeDepotData
             SetAnswer(new ServiceAnswer<ProfileData>((ProfileData msg) =>
             {
                 m_catalogue = msg.catalogue;
+                m_catalogueReceived = true;
                 if (cataloguePriceScale.HasValue)//pricing has already loaded
                     OnCatalogueLoaded();
             }, OnServiceFailed)).Execute();
@@ -40,7 +42,7 @@ internal sealed class CubeDepotData : ComponentBase2, ICubeDepotData
             SetAnswer(new ServiceAnswer<ResearchData>((ResearchData msg) =>
             {
                 cataloguePriceScale = msg.scaleSell;
-                if (m_catalogue != null)
+                if (m_catalogueReceived)
                     OnCatalogueLoaded();
             }, OnServiceFailed)).Execute();
     }
