@@ -106,7 +106,11 @@ internal sealed class CubeGrid : ChunkStorage
 	private void RemoveCube(Byte3 coords)
 	{
 		uint key = Byte3.GridKey(coords.x, coords.y, coords.z);
-		Cube cube = this.cubesByKey[key];
+		Cube cube;
+		if (!this.cubesByKey.TryGetValue(key, out cube))
+		{
+			return;
+		}
 		if (cube.zsn())
 		{
 			this.cubeRemoved(coords, cube);
@@ -298,6 +302,10 @@ internal sealed class CubeGrid : ChunkStorage
 			if (recursive)
 			{
 				this.CollectNeighbourCubes(cubeCoords, ref list, includeStartCube);
+			}
+			if (!includeStartCube)
+			{
+				list.Remove(cubeAtCoords);
 			}
 		}
 		return list;
