@@ -52,7 +52,7 @@ public sealed class CubeLaunchTween : MonoBehaviour
 		Vector3 vector = this.GetStartPosition() - this.GetEndPosition();
 		// Start-minus-end offset turned into the parent's local directions.
 		Vector3 vector2 = base.transform.parent.InverseTransformDirection(vector);
-		base.transform.localPosition = this.initialPosition + vector2;
+		base.transform.localPosition = this.initialPosition + vector2 / this.parentScale;
 		base.transform.localScale = this.initialScale * 0.3f;
 	}
 
@@ -90,6 +90,10 @@ public sealed class CubeLaunchTween : MonoBehaviour
 		base.transform.localRotation = this.initialRotation;
 		// A new delegate for the same method equals the one added in Launch, so removal succeeds.
 		this.growObject.RemoveChangeListener(new Action(this.OnDisable));
+		if (base.isActiveAndEnabled)
+		{
+			UnityEngine.Object.Destroy(this);
+		}
 	}
 
 	private Quaternion initialRotation;
