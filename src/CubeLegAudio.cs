@@ -88,6 +88,7 @@ internal sealed class CubeLegAudio {
         bool isClose = false;
 
         float tmpAverageTier = 0;
+        int tierCount = 0;
         float averageHeight = 0;
         Vector3 camPos = _cam.position;
         float distToCub;
@@ -101,6 +102,7 @@ internal sealed class CubeLegAudio {
             isClose |= !leg.GetInterpolator().w_isFar || leg.GetLandingState().isLanding && !leg.GetLandingState().isLanded;
             averageHeight += leg.GetInterpolator().w_heightPercentage;
             tmpAverageTier += leg.tier;
+            tierCount++;
             //calculate squared distance
             distToCub = (leg.targetCrater.position - camPos).sqrMagnitude;
             if (distToCub < minSqrDistance)
@@ -109,6 +111,8 @@ internal sealed class CubeLegAudio {
                 closestLeg = leg;
             }
         }
+
+        _closestBaseType = Mathf.RoundToInt(tmpAverageTier / tierCount);
 
         if (_isClose != isClose)
         {
@@ -120,8 +124,6 @@ internal sealed class CubeLegAudio {
         {
             _balancer.position = closestLeg.GetLandingPosition();
         }
-
-        _closestBaseType = Mathf.RoundToInt(tmpAverageTier / legs.Count);
         
     }
 }
