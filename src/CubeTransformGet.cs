@@ -15,11 +15,11 @@ public sealed class CubeTransformGet
         // original position.
         if ( transformCube.GetComponent<Joint>() != null )
         {
-            WrongApproachGetCube( transformCube, positionEnabled );
+            transformCube = WrongApproachGetCube( transformCube, positionEnabled );
         }
-        if ( transformCube.GetComponent<Joint>() != null )
+        if ( transformEnbled.GetComponent<Joint>() != null )
         {
-            WrongApproachGetCube( transformEnbled, positionCube );
+            transformEnbled = WrongApproachGetCube( transformEnbled, positionCube );
         }
     }
 
