@@ -83,7 +83,7 @@ sealed class CubeTypeRegistry : CubeInventoryService
         {
             CubeTypeData itemConfig = CubeCatalog.CubeTypeDataOf(item.Key);
 
-            if (itemConfig.cubeData.category == category)
+            if (itemConfig != null && itemConfig.cubeData.category == category)
             {
                 resulFilter.Add(_currentRobotList[item.Key]);
             }   
