@@ -76,6 +76,11 @@ public class DamageIndicator : MonoBehaviour
 
   private void OnDamageDone(int damagee, int damager)
   {
+    // A destroyed widget compares equal to null; it ignores hits reported after teardown.
+    if (this == null)
+    {
+      return;
+    }
     if (this.PlayerRegistry.IsPlayerSlot(damager) && !this.DamagedDic.ContainsKey(damagee))
     {
       // Both ids are mapped through GetExtra before the body lookup. The bodies are captured once,
