@@ -37,7 +37,7 @@ public sealed class DebugDamageDisplay : MonoBehaviour
     // record expires six seconds after the current time.
     if (DebugDamageDisplay.visible && receiver == playerId)
     {
-      DebugDamageDisplay.sourcesHit.Add(new DebugDamageDisplay.DamageRecord(damage, Time.time + 6f, damager));
+      DebugDamageDisplay.sourcesHit.Add(new DebugDamageDisplay.DamageRecord(damage, Time.time + 6f, receiver));
     }
   }
 
