@@ -23,6 +23,7 @@ public class DevMessageView : MonoBehaviour, ComponentBase2
         this.message.text = newMessage;
         this.gameObject.SetActive(true);
         // Started after activation, because Unity cannot start a coroutine on an inactive object.
+        StopAllCoroutines();
         StartCoroutine( this.HideAfterDelay() );
     }
 
