@@ -54,6 +54,7 @@ internal sealed class EventDispatcher3 {
     }
     public void RemoveProgressListener(int id, EventDispatcher3.ProgressCallback callback) {
         progressListeners[id] = (EventDispatcher3.ProgressCallback) Delegate.Remove((Delegate) progressListeners[id], (Delegate) callback);
+        if (progressListeners[id] == null) progressListeners.Remove(id);
     }
     public void AddActivateListener(int id, EventDispatcher3.ActivateCallback callback) {
         if (!activateListeners.ContainsKey(id)) {
@@ -64,6 +65,7 @@ internal sealed class EventDispatcher3 {
     }
     public void RemoveActivateListener(int id, EventDispatcher3.ActivateCallback callback) {
         activateListeners[id] = (EventDispatcher3.ActivateCallback) Delegate.Remove((Delegate) activateListeners[id], (Delegate) callback);
+        if (activateListeners[id] == null) activateListeners.Remove(id);
     }
     public void AddDeactivateListener(int id, EventDispatcher3.DeactivateCallback callback) {
         if (!deactivateListeners.ContainsKey(id)) {
@@ -74,6 +76,7 @@ internal sealed class EventDispatcher3 {
     }
     public void RemoveDeactivateListener(int id, EventDispatcher3.DeactivateCallback callback) {
         deactivateListeners[id] = (EventDispatcher3.DeactivateCallback) Delegate.Remove((Delegate) deactivateListeners[id], (Delegate) callback);
+        if (deactivateListeners[id] == null) deactivateListeners.Remove(id);
     }
     public void AddResumeListener(int id, EventDispatcher3.ResumeCallback callback) {
         if (!resumeListeners.ContainsKey(id)) {
@@ -84,6 +87,7 @@ internal sealed class EventDispatcher3 {
     }
     public void RemoveResumeListener(int id, EventDispatcher3.ResumeCallback callback) {
         resumeListeners[id] = (EventDispatcher3.ResumeCallback) Delegate.Remove((Delegate) resumeListeners[id], (Delegate) callback);
+        if (resumeListeners[id] == null) resumeListeners.Remove(id);
     }
     public void AddPauseListener(int id, EventDispatcher3.PauseCallback callback) {
         if (!pauseListeners.ContainsKey(id)) {
@@ -94,6 +98,7 @@ internal sealed class EventDispatcher3 {
     }
     public void RemovePauseListener(int id, EventDispatcher3.PauseCallback callback) {
         pauseListeners[id] = (EventDispatcher3.PauseCallback) Delegate.Remove((Delegate) pauseListeners[id], (Delegate) callback);
+        if (pauseListeners[id] == null) pauseListeners.Remove(id);
     }
     public void AddResetListener(int id, EventDispatcher3.ResetCallback callback) {
         if (!resetListeners.ContainsKey(id)) {
@@ -104,5 +109,6 @@ internal sealed class EventDispatcher3 {
     }
     public void RemoveResetListener(int id, EventDispatcher3.ResetCallback callback) {
         resetListeners[id] = (EventDispatcher3.ResetCallback) Delegate.Remove((Delegate) resetListeners[id], (Delegate) callback);
+        if (resetListeners[id] == null) resetListeners.Remove(id);
     }
 }
