@@ -184,6 +184,9 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         firingQueue.Remove(weapon);
         RefreshWeapons();
         if (__n0aeaf79b625e478d894283c1() <= 0) {
+            if (weapon != null) {
+                soundPlayer.StopCharging(weapon.abaz.gameObject);
+            }
             _onUnitEnded();
         }
     }
@@ -296,8 +299,8 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
                     for (int i = 0; i < numChargeable; i++) {
                         firingQueue.Add(weapons[i]);
                     }
-                    soundPlayer.StartCharging(weapons[0].abaz.gameObject);
-                    weapons[0].BeginCharging();
+                    soundPlayer.StartCharging(weapons[numCharged].abaz.gameObject);
+                    weapons[numCharged].BeginCharging();
                 }
             }
         }
@@ -390,7 +393,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         return Time.time - weapon.GetLastFireTime() >= weapon.weaponStats.Cooldown;
     }
     public RailGunWeapon GetFiringShot() {
-        if (firingQueue != null) {
+        if (firingQueue.Count > 0) {
             return firingQueue[0];
         }
         return null;
