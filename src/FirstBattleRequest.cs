@@ -23,7 +23,8 @@ internal class FirstBattleRequest : Services.Web.PlayerIO.BaseService, Svelto.Se
             var answer = (_answer as Svelto.ServiceLayer.IServiceAnswer<FlagBox>);
 			var result = new FlagBox();
 			result.SetFlag(SessionState2.efn.Value);
-			answer.succeed(result);
+			if (answer != null && answer.succeed != null)
+				answer.succeed(result);
 		}
 	}
 
