@@ -248,7 +248,7 @@ internal static class GameObjectUtility
     {
         for (int i = list.Count - 1; i >= 1; --i)
         {
-            int j = UnityEngine.Random.Range(0, i);
+            int j = UnityEngine.Random.Range(0, i + 1);
             var tmp = list[j];
             list[j] = list[i];
             list[i] = tmp;
