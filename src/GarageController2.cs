@@ -839,13 +839,13 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 			if (b)
 			{
 				CurrentGarageSlot = a;
-				onGarageScreenSwitch(CurrentGarageSlot, true);
+				onGarageScreenSwitch(CurrentGarageSlot, false);
 			}
 			else
 			{
 				rentalExpired = false;
 				CurrentRentalSlot = a;
-				onGarageScreenSwitch(CurrentRentalSlot, false);
+				onGarageScreenSwitch(CurrentRentalSlot, true);
 			}
 		}
 	}
