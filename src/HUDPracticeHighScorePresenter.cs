@@ -96,7 +96,8 @@ public sealed class HUDPracticeHighScorePresenter : ComponentBase2, IWaitForFram
             {
                 this._highScore.SetValue(this._currentKillStreak);
                 this._highScore.Save();
-                this._hudPracticeHighScoreUpdater.UpdateHighScore(this._currentKillStreak);
+                if (this._hudPracticeHighScoreUpdater != null)
+                    this._hudPracticeHighScoreUpdater.UpdateHighScore(this._currentKillStreak);
             }
         }
     }
