@@ -32,7 +32,10 @@ public sealed class HUDPracticeHighScoreUpdater : MonoBehaviour
     }
     public void OnDestroy()
     {
-        this.HighScorePresenter.UnregisterView();
+        if (this.HighScorePresenter != null)
+        {
+            this.HighScorePresenter.UnregisterView();
+        }
     }
     public void Show()
     {
