@@ -77,7 +77,10 @@ public sealed class HUDPracticeKillsPresenter : ComponentBase2, IWaitForFramewor
         if (this.LocalPlayerProvider.IsPlayerSlot(playerId))
         {
             this._killCount = 0;
-            this._hudPracticeKillsUpdater.UpdateKillsValue(this._killCount);
+            if (this._hudPracticeKillsUpdater != null)
+            {
+                this._hudPracticeKillsUpdater.UpdateKillsValue(this._killCount);
+            }
         }
     }
     private void OnKillStreakHasIncremented(int playerId, int newKillStreak)
@@ -88,12 +91,18 @@ public sealed class HUDPracticeKillsPresenter : ComponentBase2, IWaitForFramewor
         if (!this.LocalPlayerProvider.IsPlayerSlot(playerId))
         {
             this._killCount++;
-            this._hudPracticeKillsUpdater.UpdateKillsValue(this._killCount);
+            if (this._hudPracticeKillsUpdater != null)
+            {
+                this._hudPracticeKillsUpdater.UpdateKillsValue(this._killCount);
+            }
         }
         else
         {
             this._killCount = 0;
-            this._hudPracticeKillsUpdater.UpdateKillsValue(this._killCount);
+            if (this._hudPracticeKillsUpdater != null)
+            {
+                this._hudPracticeKillsUpdater.UpdateKillsValue(this._killCount);
+            }
         }
     }
 }
