@@ -32,7 +32,10 @@ public sealed class HUDPracticeKillsUpdater : MonoBehaviour
     }
     public void OnDestroy()
     {
-        this.KillsPresenter.UnregisterView();
+        if (this.KillsPresenter != null)
+        {
+            this.KillsPresenter.UnregisterView();
+        }
     }
     public void Show()
     {
