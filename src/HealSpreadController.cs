@@ -191,6 +191,8 @@ internal sealed class HealSpreadController : ComponentBase2, Svelto.Context.IWai
 			CastHealthUpdateDataCommand command = ContextBuilder.Build<CastHealthUpdateDataCommand>();
 			command.Inject(message);
 			command.Execute();
+		} else {
+			_isSpreading = false;
 		}
 	}
 
@@ -201,8 +203,8 @@ internal sealed class HealSpreadController : ComponentBase2, Svelto.Context.IWai
 				SpreadHeal();
 			} else {
 				_isSpreading = false;
-				StatusEffectRemover.Raise(playerId);
-				ByteSerializable message = new ByteSerializable(playerId);
+				StatusEffectRemover.Raise(targetId);
+				ByteSerializable message = new ByteSerializable(targetId);
 				NetworkEventSender.Handle(NetworkEvents.NetworkEvent.PostFullHeal, (SerializableData)message);
 			}
 		}
