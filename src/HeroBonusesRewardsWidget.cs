@@ -101,6 +101,7 @@ public class HeroBonusesRewardsWidget : MonoBehaviour, ComponentBase2
     }
     public void Show()
     {
+        this._onceReset = false;
         this.gameObject.SetActive(true);
         // The Animation component is fetched here, so Hide and ShowNextValues need Show to have
         // run first.
