@@ -80,6 +80,7 @@ public sealed class IndependentWheelGraphics : MonoBehaviour, IDisableOffScreen
 		steeringNode = wheelCrashDetector.steeringNode;
 		baseRotation = wheelCrashDetector.baseRotation;
 		this.rigRoot = rigRoot;
+		lastPosition = base.transform.position;
 		// Only the x component of the lossy scale is applied; e.g. radius 0.5 and
 		// suspensionDistance 0.2 at scale 2 give wheelRadius 1 and maxSuspensionLength 1.4.
 		float x = wheelCol.transform.lossyScale.x;
