@@ -67,7 +67,10 @@ public sealed class InstantProjectileWeapon : BaseWeapon, ComponentBase2
 
 	private void OnDisable()
 	{
-		weaponBehaviour.OnUnequip();
+		if (weaponBehaviour != null)
+		{
+			weaponBehaviour.OnUnequip();
+		}
 	}
 
 	private void Update()
