@@ -152,7 +152,7 @@ internal sealed class InstantWeaponBehaviour : WeaponController
     int CalculateDamage(Vector3 hitPosition, CubeData cube)
     {
         Rigidbody ownerBody = GetMountController().GetRigidbody(TargetType.Player, ownerId);
-        Vector3 referencePosition = VoxelMath.GetWorldPosition(cube.gridPosition, ownerBody, TargetType.Player);
+        Vector3 referencePosition = ownerBody.position;
         float sqrDistance = (hitPosition - referencePosition).sqrMagnitude;
 
         if (sqrDistance < _maxDamageDistance * _maxDamageDistance)
