@@ -114,7 +114,10 @@ internal sealed class JammerVisibilityController : ComponentBase2, Svelto.Contex
 
 	private void OnMachineBuilt(GameObject machine, MachineSetupData setupData, bool isLocal)
 	{
-		visibilityTask = TaskRunner.Instance.CreateTask().Start(VisibilityLoop(), runNow: true);
+		if (visibilityTask == null)
+		{
+			visibilityTask = TaskRunner.Instance.CreateTask().Start(VisibilityLoop(), runNow: true);
+		}
 	}
 
 	public void AddJammer(int playerId, int targetId, CubeRadarJammer jammer)
