@@ -22,6 +22,8 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
 
     bool finishedRequest;
 
+    bool requestFailed;
+
     [Inject]
     public IServiceRequestFactory ServiceRequests { private get; set; }
 
@@ -99,6 +101,7 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
     public void RequestLevelUpData()
     {
         SetReady(false);
+        requestFailed = false;
         LevelUpRequest2 answer = ServiceRequests.Create<LevelUpRequest2>();
         answer.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<LevelUpResponse>(delegate(LevelUpResponse response)
         {
@@ -141,6 +144,7 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
             }
         }, delegate(Svelto.ServiceLayer.ServiceBehaviour behaviour)
         {
+            requestFailed = true;
             SetReady(true);
             ErrorWindow.ShowStandardErrorWindow(behaviour);
         }));
@@ -149,7 +153,7 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
 
     public void ShowLevelUp()
     {
-        if (level_up_cosmetics_and_cpu_request_data.haveData)
+        if (!requestFailed && level_up_cosmetics_and_cpu_request_data.haveData)
         {
             levelUpMothershipWidget.SetLevelNumber(level_up_cosmetics_and_cpu_request_data.level);
             levelUpMothershipWidget.SetCpuIncrement(level_up_cosmetics_and_cpu_request_data.cpu);
