@@ -22,7 +22,7 @@ public sealed class LevelUpWidget : MonoBehaviour, ComponentBase2
 
     public void OnDependenciesInjected()
     {
-        playerLevel.OnPlayerLevelChangedAfterLoading(OnPlayerLevelUp);
+        playerLevel.UnregisterOnPlayerLevelChangedAfterLoading(OnPlayerLevelUp);
 
         anim = gameObject.GetComponentInChildren<Animation>();
         if (anim.GetClip(levelUpAnimName) == null)
@@ -79,8 +79,14 @@ public sealed class LevelUpWidget : MonoBehaviour, ComponentBase2
             if (!anim.IsPlaying(state.name))
                 continue;
 
-            var timeFactor = Mathf.Abs(state.normalizedTime);
+            var timeFactor = Mathf.Clamp01(1f - Mathf.Abs(state.normalizedTime));
             yield return new WaitForSeconds(timeFactor * state.length);
+        }
+        yield return new WaitForSeconds(RemainOpenTime);
+        if (!string.IsNullOrEmpty(closeAnimName))
+        {
+            anim.Play(closeAnimName);
+            yield return new WaitForSeconds(anim[closeAnimName].length);
         }
         foreach (AnimationState state in anim)
         {
@@ -89,5 +95,7 @@ public sealed class LevelUpWidget : MonoBehaviour, ComponentBase2
                 anim[state.name].normalizedTime = 0f;
             }
         }
+        anim.gameObject.SetActive(false);
+        animatorStarted = false;
     }
 }
