@@ -328,7 +328,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
             }
 
             RaycastHit raycastHit;
-            if (num5 >= sqrMagnitude * 1.414f * num6 || !(num5 < num) || !Physics.Linecast(position, tankRigidbody.worldCenterOfMass, out raycastHit, Layers.CollisionMask11))
+            if (num4 < 0f || num5 >= sqrMagnitude * 1.414f * num6 || !(num5 < num) || !Physics.Linecast(position, tankRigidbody.worldCenterOfMass, out raycastHit, Layers.CollisionMask11))
             {
                 continue;
             }
