@@ -65,17 +65,17 @@ sealed class LoadItemDataRequest : BaseService, IServiceRequest<uint>, IAnswerOn
 
     void AnswerFromCache(IServiceAnswer<ItemData3> answer)
     {
+        ItemData3 itemData = new ItemData3();
+        itemData.data = SessionState2.ItemDataCache[GetItemId()];
+        isDone = true;
+        progress = 1f;
         if (answer != null && answer.succeed != null)
         {
-            ItemData3 itemData = new ItemData3();
-            itemData.data = SessionState2.ItemDataCache[GetItemId()];
-            isDone = true;
-            progress = 1f;
             answer.succeed(itemData);
-            if (onComplete != null)
-            {
-                onComplete(true);
-            }
+        }
+        if (onComplete != null)
+        {
+            onComplete(true);
         }
     }
 
