@@ -64,7 +64,10 @@ internal sealed class LoadTierDataService : BaseService, IAnswerOnComplete<Sampl
             return;
         }
         IServiceAnswer<SampleBuffers> serviceAnswer = base._answer as IServiceAnswer<SampleBuffers>;
-        serviceAnswer.succeed(new SampleBuffers(SessionState2.eex, SessionState2.eey, SessionState2.eez, SessionState2.efa, SessionState2.efb));
+        if (serviceAnswer != null && serviceAnswer.succeed != null)
+        {
+            serviceAnswer.succeed(new SampleBuffers(SessionState2.eex, SessionState2.eey, SessionState2.eez, SessionState2.efa, SessionState2.efb));
+        }
         this.NotifyComplete();
     }
 
