@@ -18,7 +18,9 @@ internal sealed class LoadingSequence {
             loadingScreen.text = LocalizedStringTable<LocalizationTable>.GetInstance().GetBody(ServerOperationCode.LOGIN_STEP_TEXT_1);
         }
         firstBatch = new ParallelTaskCollection();
-        firstBatch.Add(requestFactory.Create<ProfileRequest>().SetAnswer(new ServiceAnswer<ProfileData>(null, onServiceFailed)) as ITask);
+        if (loadProfile) {
+            firstBatch.Add(requestFactory.Create<ProfileRequest>().SetAnswer(new ServiceAnswer<ProfileData>(null, onServiceFailed)) as ITask);
+        }
         firstBatch.Add(requestFactory.Create<CubeTypeRequest>().SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>>(null, onServiceFailed)) as ITask);
         firstBatch.Add(requestFactory.Create<ItemDataRequest>().SetAnswer(new ServiceAnswer<Dictionary<uint, ItemData>>(null, onServiceFailed)) as ITask);
         firstBatch.Add(requestFactory.Create<CubeMaterialRequest>().SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, CubeInstance2>>(null, onServiceFailed)) as ITask);
