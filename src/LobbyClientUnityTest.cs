@@ -24,6 +24,7 @@ public sealed class LobbyClientUnityTest : MonoBehaviour, ComponentBase2
 
     private void initializeServices()
     {
+        initTime = Time.realtimeSinceStartup;
     }
 
     private void Update()
