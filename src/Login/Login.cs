@@ -45,6 +45,7 @@ namespace Login
 
         private string errorMessage = string.Empty;
         private string errorStack = string.Empty;
+        private readonly object _errorLock = new object();
         private PlayerIoMessageRouter playerIoClient;
 
         private TaskRoutine sendHeartBeatsTask;
@@ -74,8 +75,10 @@ namespace Login
 
         void LogCallback(string condition, string stackTrace, LogType type) {
 	        if (type == LogType.Exception || type == LogType.Assert) {
+		        lock (_errorLock) {
 		        errorMessage = condition;
 		        errorStack = stackTrace;
+		        }
 	        }
         }
         
@@ -527,6 +530,7 @@ namespace Login
 		
         
         private void Update() {
+        	lock (_errorLock) {
         	if (errorMessage == string.Empty) {
         		return;
         	}
@@ -572,6 +576,7 @@ namespace Login
         	} catch ( Exception e ) {
 	        	Utility.Console.LogError("Exception inside Update of Login:" + e.Message);
 	        	SendHeartBeatEvent("Exception inside Update of Login:", e.Message, e.StackTrace);
+        	}
         	}
         }
 
