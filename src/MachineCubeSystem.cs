@@ -55,11 +55,12 @@ internal sealed class MachineCubeSystem
             index = TargetValueProvider.Get(TargetType.Player, targetId);
             record = entry.Value;
             colliderPool = TargetLookup.Lookup(TargetType.Player, targetId);
-            if (!anyPlayerSlot && MassQuery.IsPlayerSlot(index))
+            bool isPlayerSlot = MassQuery.IsPlayerSlot(index);
+            if (isPlayerSlot)
             {
                 anyPlayerSlot = true;
             }
-            ApplyHealing(record, sender, index, targetId, anyPlayerSlot, false, colliderPool, TargetType.Player, sourceType);
+            ApplyHealing(record, sender, index, targetId, isPlayerSlot, false, colliderPool, TargetType.Player, sourceType);
         }
         return anyPlayerSlot;
     }
