@@ -68,6 +68,6 @@ internal sealed class MachineHealthVisualizer : ComponentBase2, IWaitForFramewor
         Events.RemoveCubesHealedListener(OnLocalCubesChanged);
         ChunkEvents.RemoveCubesDestroyedListener(OnChunkCubesChanged);
         ChunkEvents.RemoveCubesRespawnedListener(OnChunkCubesChanged);
-        ChunkEvents.RegisterCubesRepairedListener(OnPlayerCubesChanged);
+        ChunkEvents.RemoveBatchListener(OnPlayerCubesChanged);
     }
 }
