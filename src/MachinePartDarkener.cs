@@ -104,7 +104,7 @@ public class MachinePartDarkener : MonoBehaviour
 		}
 		if (usesHealthData)
 		{
-			cubeData.nbm = cubeData.nbn;
+			cubeData.nbm = startHealth;
 			chunkMeshManager.QueueRemoval(cubeData);
 		}
 		else
