@@ -296,6 +296,7 @@ internal sealed class MachineSpawner : ComponentBase2
         SetFusionTowerLayers(machine.muzzleTransforms, machine.aimPivot);
 
         Transform[] colliders = graph.model.BuildColliders(Layers.LayerIndex21, 3f, Pool);
+        machine.pendingHits = new List<BodyPart>();
         body = CreateMachine(machine, machine.muzzleTransforms, machine.candidateTargets, colliders, Vector3.zero, Quaternion.identity, machine.targetSelector, TargetType.FusionTower);
         machine.pendingHits.Add(body);
 
