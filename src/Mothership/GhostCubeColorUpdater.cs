@@ -62,6 +62,14 @@ namespace Mothership
 		{
 		}
 
+		void OnDestroy()
+		{
+			foreach (Material aMaterial in AlphaMaterials.Keys)
+			{
+				Destroy(aMaterial);
+			}
+		}
+
 		void StoreOriginalColors()
 		{
 			colors = new List<Color>();
