@@ -97,7 +97,7 @@ public sealed class HUDCPUPowerGauge : MonoBehaviour
 	void OnTierDataLoaded ( List<float> boardGridSizesList, List<uint> cpuMinList, List<uint> cpuMaxList, List<string> tierNameList )
 	{
 		// Only stores the list; the next tier or maximum update applies it.
-		cpuAllocationsList = cpuMaxList;
+		cpuAllocationsList = cpuMinList;
 	}	
 
     void DisplayPowerGauge()
