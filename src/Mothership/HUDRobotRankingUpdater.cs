@@ -175,6 +175,8 @@ public sealed class HUDRobotRankingUpdater : MonoBehaviour {
 		float maxRankingTemp = Mathf.Pow( currentMax - currentMin, 1f / rootScale );
 		float robotRankingTemp = Mathf.Pow( Mathf.Clamp( currentRobotRanking - currentMin, 0f, currentMax - currentMin ), 1f / rootScale );
 		
+		if( maxRankingTemp <= 0f )
+			return currentRobotRanking >= currentMin ? 1f : 0f;
 		return robotRankingTemp / maxRankingTemp;
 	}
 }
