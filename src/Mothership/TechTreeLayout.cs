@@ -342,6 +342,11 @@ namespace Mothership
             ReviseState();
             ReviseTechTreePosition();
             treeBuilt = true;
+
+            if (loadingScreen)
+            {
+                loadingScreen.SetActive(false);
+            }
         }
 
         // Gets the 6 neighbours of a hexagon coordinate
