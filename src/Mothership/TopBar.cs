@@ -328,6 +328,8 @@ namespace Mothership
 
             AnalyticsEvents.LogBattleStart();
             PlayerPrefs.SetInt(StringResolver.ResolveString(85275309), 1);
+
+            Show();
         }
 
         IEnumerator DisplayFullScreenInterfaceStyle()
