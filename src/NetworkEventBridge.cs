@@ -18,6 +18,10 @@ internal class NetworkEventBridge : EventDispatcher
 	public void BindCommand(NetworkEvents.NetworkEvent networkEvent, Svelto.Command.ICommand command)
 	{
 		commandDispatcher.__nb3f71b07902569e0a42a7603(networkEvent, command);
+		if (!messageTypes.ContainsKey(networkEvent))
+		{
+			messageTypes.Add(networkEvent, typeof(object));
+		}
 	}
 	
 	public void BindCommand<T>(NetworkEvents.NetworkEvent networkEvent, Svelto.Command.ICommand command)
