@@ -35,9 +35,14 @@ sealed class OperationCallbackManager
 
     public void RaiseFlush()
     {
-        if(_actions != null)
-            _actions();
-        _actions = null;
+        Action actions;
+        lock (this)
+        {
+            actions = _actions;
+            _actions = null;
+        }
+        if(actions != null)
+            actions();
     }
 
     public void SendOperation(OperationRequest request, Action<OperationResponse> response, Action<Exception> failure, bool retry, byte channelID)
