@@ -81,7 +81,14 @@ internal sealed class PathFollower
 	{
 		if (CurrentNode() == null || _transform == null)
 		{
-			SetCurrentNode(null);
+			if (_transform != null)
+			{
+				SetCurrentNode(null);
+			}
+			else
+			{
+				_currentNode = null;
+			}
 			return false;
 		}
 		if ((CurrentNode().position - _transform.position).sqrMagnitude < CurrentNode().DestinationRadius * CurrentNode().DestinationRadius)
