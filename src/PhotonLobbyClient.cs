@@ -163,7 +163,7 @@ internal abstract class PhotonLobbyClient : LoadBalancingClient
     public void SendOperation(OperationRequest operationRequest, Action<Exception> ErrorCallback, bool messageAck, byte channelId)
     {
         if (IsJoined())
-            SendFailiure(operationRequest, ErrorCallback, messageAck, 0);
+            SendFailiure(operationRequest, ErrorCallback, messageAck, channelId);
         else
             ErrorCallback(new Exception(StringResolver.ResolveString(85270254) + GetGameVersion()));
     }
@@ -290,12 +290,21 @@ internal abstract class PhotonLobbyClient : LoadBalancingClient
                 router.SendWithCallback(request, (Exception ex) =>
                 {
                     Utility.Console.LogWarning(StringResolver.ResolveString(85270045));
+                    m_isConnecting = false;
+                    if (m_RoomFinishedCallback != null)
+                        m_RoomFinishedCallback();
+                    m_RoomFinishedCallback = null;
+                    m_RoomConnectedCallback = null;
                 });
             },
             (Exception ex, bool handled) =>
             {
                 Utility.Console.LogWarning(StringResolver.ResolveString(85270108));
                 m_isConnecting = false;
+                if (m_RoomFinishedCallback != null)
+                    m_RoomFinishedCallback();
+                m_RoomFinishedCallback = null;
+                m_RoomConnectedCallback = null;
             });
     }
 
@@ -326,6 +335,7 @@ internal abstract class PhotonLobbyClient : LoadBalancingClient
         {
             Utility.Console.Log(StringResolver.ResolveString(85268790));
             TryCreateMonobehavior();
+            m_monobehavior.StopAllCoroutines();
             m_monobehavior.StartCoroutine(PumpQueue());
             if (m_physicalRunner == null)
             {
