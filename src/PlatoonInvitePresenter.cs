@@ -214,7 +214,10 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	private void OnPlatoonLookupResult(ItemEntry data)
 	{
 		ChatMessage platoon = data.Item;
-		this.inviteListChanged(platoon.tff());
+		if (this.inviteListChanged != null)
+		{
+			this.inviteListChanged(platoon.tff());
+		}
 		this.ApplyPlatoon(platoon);
 		this.platoonLayout.SetInvites(data.Names);
 		this.CheckPlatoonLeader(data.Item.tfh());
@@ -363,7 +366,10 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	private void OnInvitesReceived(PlayerNameInfo data)
 	{
-		this.inviteListChanged(data.name);
+		if (this.inviteListChanged != null)
+		{
+			this.inviteListChanged(data.name);
+		}
 		this.platoonLayout.SetInvites(data.tags);
 	}
 
