@@ -206,6 +206,7 @@ sealed class PlayerIOSession
         Console.Log(StringResolver.ResolveString(85268356));
         if (MaintenanceDialogController.GetInstance().IsHandled())
         {
+            isConnecting = false;
             return;
         }
 
