@@ -100,6 +100,7 @@ sealed class PlayerLevelProgressController : ComponentBase2, IPlayerLevelAdvance
 	{
 		CalculateLevelProgress();
 		playerLevelProgressLoadedCallbacks(currentLevelProgress);
+		playerLevelProgressLoadedCallbacks = levelProgress => { };
 		playerLevelProgressChangedCallbacks(currentLevelProgress);
 	}
 
