@@ -60,6 +60,8 @@ internal sealed class PlayerLevelReporter : ComponentBase2
         var victoryMachineGuardianClassificationDictionary = new Dictionary<string, string>();
         var machineGuardianClassificationDictionary        = new Dictionary<string, int>();
         iterator = 0;
+        int victoryCount = 0;
+        int defeatCount  = 0;
 
         int maxGuardianPhase = _machineCatalog[PlayerIOSession.GetInstance().GetUserId().ToUpper()].Rank;
         foreach (var machine in _machineCatalog.Values)
@@ -135,7 +137,7 @@ internal sealed class PlayerLevelReporter : ComponentBase2
                 victoryMachineMovementCategoryStringBuilder   .Append(movementCategory                 .ToString());
                 victoryMachineClassificationStringBuilder     .Append(machine.Weight.ToString());
 
-                if (iterator != ReportKeys.ItemSlotsA - 1u)
+                if (victoryCount++ != ReportKeys.ItemSlotsA - 1u)
                 {
                     victoryMachineIdStringBuilder              .Append(StringResolver.ResolveString(85319102));
                     victoryMachineRealNameStringBuilder        .Append(StringResolver.ResolveString(85319102));
@@ -152,7 +154,7 @@ internal sealed class PlayerLevelReporter : ComponentBase2
                 defeatMachineMovementCategoryStringBuilder   .Append(movementCategory                 .ToString());
                 defeatMachineClassificationStringBuilder     .Append(machine.Weight.ToString());
 
-                if (iterator != ReportKeys.ItemSlotsF - 1u)
+                if (defeatCount++ != ReportKeys.ItemSlotsF - 1u)
                 {
                     defeatMachineIdStringBuilder              .Append(StringResolver.ResolveString(85319102));
                     defeatMachineRealNameStringBuilder        .Append(StringResolver.ResolveString(85319102));
@@ -210,7 +212,8 @@ internal sealed class PlayerLevelReporter : ComponentBase2
             iterator = 0;
             for (; iterator < ReportKeys.ConfigLines.Length; ++iterator)
             {
-                SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText17,                                     ReportKeys.ConfigLines[iterator]                   ,  victoryMachineGuardianClassificationDictionary[ReportKeys.ConfigLines[iterator]]  );
+                if (victoryMachineGuardianClassificationDictionary.ContainsKey(ReportKeys.ConfigLines[iterator]))
+                    SetInfoKeyAndPairAsEventType(ReportKeys.ConfigText17,                                     ReportKeys.ConfigLines[iterator]                   ,  victoryMachineGuardianClassificationDictionary[ReportKeys.ConfigLines[iterator]]  );
             }
         }
 
