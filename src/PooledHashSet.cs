@@ -507,8 +507,8 @@ internal sealed class PooledHashSet<T> : IEnumerable<T>, IDeserializationCallbac
             {
                 for (int i = 0; i < buckets.Length; ++i)
                 {
-                    if (!buckets[i].IsEmpty())
-                        buckets[i].Value = converter(buckets[i].Value);
+                    if (!ret.buckets[i].IsEmpty())
+                        ret.buckets[i].Value = converter(ret.buckets[i].Value);
                 }
             }
         }
