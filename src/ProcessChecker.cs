@@ -8,14 +8,24 @@ internal sealed class ProcessChecker
         try
         {
             Process[] processes = Process.GetProcesses();
-            foreach (Process p in processes)
+            try
             {
-                if (p.HasExited == false && p.ProcessName == processName)
+                foreach (Process p in processes)
                 {
-                    return true;
+                    if (p.ProcessName == processName && p.HasExited == false)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+            finally
+            {
+                foreach (Process p in processes)
+                {
+                    p.Dispose();
                 }
             }
-            return false;
         }
         catch (Exception e)
         {
