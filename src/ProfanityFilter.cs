@@ -341,7 +341,7 @@ internal sealed class ProfanityFilter
             string replace;
             if(aReplaceWith == '\0')
             {
-                replace = new string('~', length);
+                replace = new string('\0', length);
             }
             else
             {
@@ -352,7 +352,7 @@ internal sealed class ProfanityFilter
 
         if(aReplaceWith == '\0')
         {
-            outString = outString.Replace("~", string.Empty);
+            outString = outString.Replace("\0", string.Empty);
         }
         return outString;
     }
