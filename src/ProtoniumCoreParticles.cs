@@ -432,7 +432,7 @@ public class ProtoniumCoreParticles : MonoBehaviour
 				if (progress < fadeInOut.x) {
 					particleArray [startIndex].color = Color.Lerp (color, particleColor, progress * 4f);
 				} else if (progress > fadeInOut.y) {
-					particleArray [startIndex].color = Color.Lerp (particleColor, color, (progress - 0.25f) * 4f);
+					particleArray [startIndex].color = Color.Lerp (particleColor, color, Mathf.InverseLerp (fadeInOut.y, 1f, progress));
 				}
 			}
 
