@@ -88,7 +88,7 @@ public class ProtoniumCoreSpawnEffect : MonoBehaviour
 		int totalDetail = Random.Range (3, detail);
 		electricity.SetVertexCount (totalDetail);
 		
-		Vector3 startVertex = crystalTransforms [Random.Range (0, crystalTransforms.Count - 1)].position;
+		Vector3 startVertex = crystalTransforms [Random.Range (0, crystalTransforms.Count)].position;
 		
 		for (int j = 0; j < totalDetail; j++) {
 			if (j == 0) {
@@ -120,7 +120,7 @@ public class ProtoniumCoreSpawnEffect : MonoBehaviour
 			int totalDetail = Random.Range (3, detail);
 			electricity.renderer.enabled = true;
 			electricity.SetVertexCount (totalDetail);
-			int randomIndex = Random.Range (0, crystalTransforms.Count - 1);
+			int randomIndex = Random.Range (0, crystalTransforms.Count);
 			List<int> skipIndex = new List<int> ();
 
 			// skipIndex holds every crystal except the start, so an arc never ends where it began;
