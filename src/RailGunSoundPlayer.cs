@@ -26,7 +26,7 @@ internal sealed class RailGunSoundPlayer
     public void UpdateChargePitch(float normalizedTime, GameObject weaponBarrel)
     {
         float pitchParameter = 1 + normalizedTime*_pitchChange;
-        EventManager.Instance.PostEvent(_chargeSound, EventAction.SetVolume, pitchParameter, weaponBarrel);
+        EventManager.Instance.PostEvent(_chargeSound, EventAction.SetPitch, pitchParameter, weaponBarrel);
     }
 
     public void PlayChargeComplete(GameObject weaponBarrel)
