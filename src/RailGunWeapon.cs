@@ -405,10 +405,11 @@ internal sealed class RailGunWeapon : WeaponController
         if (muzzleFlashParticleSystemInitialEnables == null || muzzleFlashParticleSystemInitialEnables.Length < muzzleFlashParticleRenderers.Length)
         {
             muzzleFlashParticleSystemInitialEnables = new bool[muzzleFlashParticleRenderers.Length];
-            for (int i = 0; i < muzzleFlashParticleRenderers.Length; i++)
-            {
-                muzzleFlashParticleSystemInitialEnables[i] = muzzleFlashParticleRenderers[i].enabled;
-            }
+        }
+
+        for (int i = 0; i < muzzleFlashParticleRenderers.Length; i++)
+        {
+            muzzleFlashParticleSystemInitialEnables[i] = muzzleFlashParticleRenderers[i].enabled;
         }
 
         UpdateMuzzleFlashParticleSystems();
@@ -419,6 +420,10 @@ internal sealed class RailGunWeapon : WeaponController
         if (m_muzzleFlashInstance != null)
         {
             m_muzzleFlashInstance.particleSystem.Stop();
+            for (int i = 0; muzzleFlashParticleRenderers != null && i < muzzleFlashParticleRenderers.Length && i < muzzleFlashParticleSystemInitialEnables.Length; i++)
+            {
+                muzzleFlashParticleRenderers[i].enabled = muzzleFlashParticleSystemInitialEnables[i];
+            }
             m_muzzleFlashInstance.SetActive(false);
             m_muzzleFlashInstance.transform.parent = null;
             m_muzzleFlashInstance = null;
