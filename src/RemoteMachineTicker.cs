@@ -23,7 +23,7 @@ public sealed class RemoteMachineTicker : MonoBehaviour
         updaterPrivate().FixedTick(Time.fixedDeltaTime);
     }
 
-    void OnDrawGizmos()
+    void OnDisable()
     {
         if (updaterPrivate() is ClientPredictor)
         {
