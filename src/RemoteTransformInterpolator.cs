@@ -316,6 +316,7 @@ class RemoteTransformInterpolator : IMachineUpdater
         {
             if (ev._transform == null)
             {
+                index++;
                 continue;
             }
 
