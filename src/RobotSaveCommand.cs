@@ -115,6 +115,10 @@ internal class RobotSaveCommand : Svelto.Command.ICommand
     }
     private void OnDonwloadExternalCompleted()
     {
+        if (this.m_externalPilotState == null || this.m_workshopPilotState == null)
+        {
+            return;
+        }
         uint currentGarageSlot = this.RobotDataAccess.GetCurrentGarageSlot();
         string robotName;
         this.RobotDataAccess.GetLastRobotName(out robotName);
