@@ -112,6 +112,7 @@ sealed class RobotSelectionController : ComponentBase2, ICallbackSource, IWaitFo
     {
         // Also swaps both delegates for no-ops, so nothing queued fires after destruction.
         ViewFactoryDependency.RemoveCompletedListener(HandleMachinesLoaded);
+        EventDispatcherDependency.RemoveStatusListener(HandleItemChanged);
 
         _onLoaded = () => { };
         _onceListeners = () => { };
