@@ -48,6 +48,8 @@ internal sealed class RotorAudioEmitter : ITickable
     {
         if (cubeRotors.Count == 0)
         {
+            EventManager.Instance.PostEvent(fabricGuidLastPlayed, EventAction.StopSound, null, emitterObject);
+            fabricGuidLastPlayed = string.Empty;
             return;
         }
         var num = 0f;
