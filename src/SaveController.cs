@@ -244,6 +244,11 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
     private void OnSaveFailed(ServiceBehaviour failedService)
     {
         _isSaving = false;
+        Action cancel = failedService.Alternative;
+        if (cancel != null)
+        {
+            failedService.SetAlternativeBehaviourAsCancel(() => { AllSavesComplete = () => { }; cancel(); }, failedService.alternativeText);
+        }
         ErrorWindow.ShowStandardErrorWindow(failedService);
     }
 
