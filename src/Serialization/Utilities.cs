@@ -166,7 +166,10 @@ namespace Serialization {
         {
             if (File.Exists(fileName))
             {
-                return ReadObjectFromStream<T>(File.OpenRead(fileName), serializationType, compressionType);
+                using (var fileStream = File.OpenRead(fileName))
+                {
+                    return ReadObjectFromStream<T>(fileStream, serializationType, compressionType);
+                }
             }
             else
             {
