@@ -43,7 +43,7 @@ internal sealed class ServerInfoData : SerializableData
                 ASCIIEncoding ascii = new ASCIIEncoding();
                 int count = (int)binaryReader.ReadByte();
                 this.Name = ascii.GetString(binaryReader.ReadBytes(count));
-                this.Port = (int)binaryReader.ReadInt16();
+                this.Port = (int)binaryReader.ReadUInt16();
             }
         }
     }
