@@ -59,7 +59,8 @@ namespace Simulation
 
         private void OnDisable()
         {
-            _selfBridge.OnUnequip();
+            if (_selfBridge != null)
+                _selfBridge.OnUnequip();
         }
     }
 }
