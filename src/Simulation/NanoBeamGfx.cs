@@ -109,6 +109,8 @@ namespace Simulation
             else
             {
                 // Without animation, the callback runs synchronously, before StartBeam returns.
+                if (_scaleSequence != null) _scaleSequence.Kill();
+                _scaleSequence = null;
                 var tf = transform;
                 var s = tf.localScale;
                 s.z = length * beamScaleFactor;
@@ -136,6 +138,7 @@ namespace Simulation
             }
             else
             {
+                if (_scaleSequence != null) _scaleSequence.Kill();
                 _scaleSequence = null;
                 gameObject.SetActive(false);
             }
@@ -249,6 +252,7 @@ namespace Simulation
             // Stops a running tween when the object is deactivated, so no sequence keeps changing
             // the scale of a hidden beam.
             if (_scaleSequence != null) _scaleSequence.Kill();
+            _scaleSequence = null;
         }
     }
 }
