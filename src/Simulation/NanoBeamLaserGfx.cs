@@ -91,6 +91,11 @@ namespace Simulation
             {
                 // Without a tween the length is set immediately, and the callback runs
                 // synchronously before StartBeam returns.
+                if (_sequence != null)
+                {
+                    _sequence.Kill();
+                    _sequence = null;
+                }
                 var transform = this.transform;
                 var localScale = transform.localScale;
                 var ls = scale * beamScaleFactor;
@@ -121,6 +126,10 @@ namespace Simulation
             }
             else
             {
+                if (_sequence != null)
+                {
+                    _sequence.Kill();
+                }
                 _sequence = null;
                 gameObject.SetActive(false);
             }
@@ -179,6 +188,7 @@ namespace Simulation
             {
                 _sequence.Kill();
             }
+            _sequence = null;
         }
     }
 }
