@@ -10,7 +10,7 @@ internal sealed class SpawnPointRotator : SpawnPointProvider
 
   public SpawningPoint GetSpawningPoint(int team, bool isRespawn)
   {
-    SpawningPoint point = this.spawnPoints[team][this.nextIndex];
+    SpawningPoint point = this.spawnPoints[team][this.nextIndex % this.spawnPoints[team].Length];
     this.nextIndex = (this.nextIndex + 1) % this.spawnPoints[team].Length;
     return point;
   }
