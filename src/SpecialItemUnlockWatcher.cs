@@ -78,7 +78,7 @@ internal sealed class SpecialItemUnlockWatcher : ComponentBase2
                 if (UnlockedItems.IsSpecialItemUnlocked(itemId))
                 {
                     uint value = ProgressService.GetItemValue(itemId);
-                    if (value > 0)
+                    if (value > m_BestWeaponID)
                     {
                         m_BestWeaponID = value;
                         m_Listeners(m_BestWeaponID);
