@@ -181,15 +181,15 @@ sealed class TankTrackController : CubeHoverBladeBase, IComponent, IPhysicallyTi
         if (_control.forwardAxis != 0 && _control.forwardAxis != _lastForwardAxis)
             _throttle = 0;
 
-        _lastForwardAxis = _control.forwardAxis;
         _speed = ComputeCurrentAverageRPM();
-        _lastForwardAxis = _forwardAxis;
-        _lastHorizontalAxis = _steeringVelocity;
     }
 
     private void UpdateWheels(float ds)
     {
         var acceleration = Throttle(ds);
+
+        _lastForwardAxis = _forwardAxis;
+        _lastHorizontalAxis = _steeringVelocity;
 
         var currentTorque = ComputeCurrentTorque();
 
