@@ -153,7 +153,7 @@ internal sealed class TargetAssignments
 	public int GetSlotBalance(TargetType type, int playerID)
 	{
 		int count = this.occupants[type][playerID].Count;
-		int count2 = this.initialOccupants[type][playerID].Count;
+		int count2 = this.initialOccupants[type].ContainsKey(playerID) ? this.initialOccupants[type][playerID].Count : 0;
 		return count2 - count;
 	}
 
