@@ -65,7 +65,12 @@ internal sealed class TargetIndexTable
 		{
 			ErrorReporter.Report(StringResolver.ResolveString(85268013), entityId.ToString(), StackTraceUtility.ExtractStackTrace(), null);
 		}
-		return _entityToResource[targetType][entityId];
+		int value = 0;
+		if (_entityToResource[targetType].TryGetValue(entityId, out value))
+		{
+			return value;
+		}
+		return _transientEntityToResource[targetType][entityId];
 	}
 
 	public void SetExtra(TargetType targetType, int entityId, int type)
