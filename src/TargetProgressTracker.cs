@@ -91,14 +91,7 @@ internal sealed class TargetProgressTracker : ComponentBase2, IWaitForFrameworkD
         TeamEvents.AddCubesRespawnedListener(this.onPlayerFlatTowerHealthIncreased);
 
         EventBus.AddStatusListener(this.onPlayerSpawned);
-        EventBus.AddItemListener(delegate(CubeViewInfo info)
-        {
-            ProgressEntry towerHealthData = this._towerhealthDict[info.playerId];
-            towerHealthData.currentValue = towerHealthData.totalValue;
-            towerHealthData.maxValue     = towerHealthData.totalValue;
-            this._flatEntityHealthInit(info.playerId, towerHealthData.totalValue);
-            this.towerIsAlreadyBeingRebuildable = false;
-        });
+        EventBus.AddItemListener(this.onPlayerTowerRebuilt);
 
         EventBus.AddBlockPlacedListener(this.onFlatTowerCreated);
         EventBus.AddBlockRemovedListener(this.onEnemyFlatTowerRebuilt);
@@ -107,6 +100,15 @@ internal sealed class TargetProgressTracker : ComponentBase2, IWaitForFrameworkD
         ResourceEvents.AddTeamBaseDamagedListener(this.onStopDecreasingTeamBaseHealth);
         ResourceEvents.AddFusionTowerCubesDestroyedListener(this.onFusionTowerHealthDecreased);
         ResourceEvents.AddFusionTowerDamagedListener(this.onStopDecreasingFusionTowerHealth);
+    }
+
+    void onPlayerTowerRebuilt(CubeViewInfo info)
+    {
+        ProgressEntry towerHealthData = this._towerhealthDict[info.playerId];
+        towerHealthData.currentValue = towerHealthData.totalValue;
+        towerHealthData.maxValue     = towerHealthData.totalValue;
+        this._flatEntityHealthInit(info.playerId, towerHealthData.totalValue);
+        this.towerIsAlreadyBeingRebuildable = false;
     }
 
     void onEnemyFlatTowerRebuilt(TargetInfo target)
@@ -300,6 +302,7 @@ internal sealed class TargetProgressTracker : ComponentBase2, IWaitForFrameworkD
         TeamEvents.RemoveCubesRespawnedListener(this.onPlayerFlatTowerHealthIncreased);
 
         EventBus.RemoveStatusListener(this.onPlayerSpawned);
+        EventBus.RemoveItemListener(this.onPlayerTowerRebuilt);
         EventBus.RemoveBlockPlacedListener(this.onFlatTowerCreated);
         EventBus.RemoveBlockRemovedListener(this.onEnemyFlatTowerRebuilt);
 
