@@ -75,11 +75,19 @@ internal static class TargetScanner
 
                         if (targetType == TargetType.TeamBase)
                         {
-                            results.teamBases[id] = info;
+                            ScanResult existingBase;
+                            if (!results.teamBases.TryGetValue(id, out existingBase) || info.Distance < existingBase.Distance)
+                            {
+                                results.teamBases[id] = info;
+                            }
                         }
                         else if (targetType == TargetType.FusionTower)
                         {
-                            results.fusionTowers[id] = info;
+                            ScanResult existingTower;
+                            if (!results.fusionTowers.TryGetValue(id, out existingTower) || info.Distance < existingTower.Distance)
+                            {
+                                results.fusionTowers[id] = info;
+                            }
                         }
                         else if (targetType == TargetType.Player)
                         {
