@@ -47,7 +47,7 @@ internal sealed class UnlockedItemsProvider : IUnlockedItemsData
 
     public void Refresh(Action onLoaded)
     {
-        _onItemsLoaded = onLoaded;
+        _onItemsLoaded += onLoaded;
         LoadItemsRequest request = RequestFactory.Create<LoadItemsRequest>();
         request.SetAnswer(new ServiceAnswer<List<uint>>(OnItemsLoaded, OnLoadFailed));
         request.ClearCache();
