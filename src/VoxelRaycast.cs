@@ -72,11 +72,11 @@ internal sealed class VoxelRaycast
             num9 = 1;
         }
         int posZ = num9;
-        if (ax > ay && ax > az)
+        if (ax >= ay && ax >= az)
         {
             num = a3 - ax;
             num2 = a4 - ax;
-            for (num6 = 0; num6 < ax && num6 < storage.GetDimensions().x; num6++)
+            for (num6 = 0; num6 <= ax && num6 < storage.GetDimensions().x; num6++)
             {
                 Cube cube = storage.GetCube(int2);
                 if (cube != null && cube.GetData() != null)
@@ -99,11 +99,11 @@ internal sealed class VoxelRaycast
                 int2.x += posX;
             }
         }
-        else if (ay > ax && ay > az)
+        else if (ay >= ax && ay >= az)
         {
             num3 = a2 - ay;
             num4 = a4 - ay;
-            for (num6 = 0; num6 < ay && num6 < storage.GetDimensions().y; num6++)
+            for (num6 = 0; num6 <= ay && num6 < storage.GetDimensions().y; num6++)
             {
                 Cube cube = storage.GetCube(int2);
                 if (cube != null && cube.GetData() != null)
@@ -130,7 +130,7 @@ internal sealed class VoxelRaycast
         {
             num5 = a2 - az;
             int num10 = a3 - az;
-            for (num6 = 0; num6 < az && num6 < storage.GetDimensions().z; num6++)
+            for (num6 = 0; num6 <= az && num6 < storage.GetDimensions().z; num6++)
             {
                 Cube cube = storage.GetCube(int2);
                 if (cube != null && cube.GetData() != null)
@@ -202,12 +202,12 @@ internal sealed class VoxelRaycast
             num3 = 1;
         }
         int posZ = num3;
-        if (ax > ay && ax > az)
+        if (ax >= ay && ax >= az)
         {
             float errorY = a3 - ax;
             float errorZ = a4 - ax;
             int limit = storage.GetDimensions().x;
-            for (int i = 0; i < ax && i < limit; i++)
+            for (int i = 0; i <= ax && i < limit; i++)
             {
                 Cube cube = storage.GetCube(int2);
                 if (cube != null && cube.GetData() != null && !map.ContainsKey(cube.GetData()))
@@ -233,12 +233,12 @@ internal sealed class VoxelRaycast
                 int2.x += posX;
             }
         }
-        else if (ay > ax && ay > az)
+        else if (ay >= ax && ay >= az)
         {
             float errorX = a2 - ay;
             float errorZ = a4 - ay;
             int limit = storage.GetDimensions().y;
-            for (int i = 0; i < ay && i < limit; i++)
+            for (int i = 0; i <= ay && i < limit; i++)
             {
                 Cube cube = storage.GetCube(int2);
                 if (cube != null && cube.GetData() != null && !map.ContainsKey(cube.GetData()))
@@ -269,7 +269,7 @@ internal sealed class VoxelRaycast
             float errorX = a2 - az;
             float errorY = a3 - az;
             int limit = storage.GetDimensions().z;
-            for (int i = 0; i < az && i < limit; i++)
+            for (int i = 0; i <= az && i < limit; i++)
             {
                 Cube cube = storage.GetCube(int2);
                 if (cube != null && cube.GetData() != null && !map.ContainsKey(cube.GetData()))
