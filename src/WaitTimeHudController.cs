@@ -48,7 +48,11 @@ sealed class WaitTimeHudController : ComponentBase2, IWaitForFrameworkDestructio
 	void OnCountdownStarted(int slot, int seconds)
 	{
 		if (Teams.IsPlayerSlot(slot))
+		{
+			if (countdownTask != null)
+				countdownTask.Stop();
 			countdownTask = TaskRunner.Instance.CreateTask().Start(Countdown(seconds), true);
+		}
 	}
 
 	IEnumerator Countdown(int totalSeconds)
