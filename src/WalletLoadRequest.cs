@@ -55,14 +55,18 @@ class WalletLoadRequest : BaseService, IAnswerOnComplete<uint[]>, IServiceReques
     public override void Execute()
     {
         if (SessionState2.ironCubesInfo != null && !forceExecution)
-            CompleteResponse();
+            NotifyLoaded();
         else
             base.Execute();
     }
 
     void CompleteResponse()
     {
-        _onSuccessCallback = delegate
+        _onSuccessCallback = delegate { NotifyLoaded(); };
+    }
+
+    void NotifyLoaded()
+    {
         {
             isDone = true;
             progress = 1;
@@ -74,6 +78,6 @@ class WalletLoadRequest : BaseService, IAnswerOnComplete<uint[]>, IServiceReques
 
             if (this.complete != null)
                 this.complete(true);
-        };
+        }
     }
 }
