@@ -168,6 +168,14 @@ public sealed class WalletWidget : MonoBehaviour, IChainListener
       if (time <= 0f)
       {
          label.text = inTotal.ToString();
+         if (rp)
+         {
+            currentRp = inTotal;
+         }
+         else
+         {
+            currentGc = inTotal;
+         }
          yield break;
       }
 
