@@ -63,7 +63,7 @@ internal sealed class Wanderer
     {
         Vector3 pos = new Vector3(0, 0, UnityEngine.Random.Range(0, _maxDistWhatToCatch));
         Quaternion pitchYawRoll = UnityEngine.Random.rotation;
-        pos = pitchYawRoll * pos;
+        pos = _machineBaseT.position + pitchYawRoll * pos;
         SetTargetPosition(pos);
         timeZero = _maxDegreeRotation;
     }
