@@ -389,7 +389,7 @@ internal abstract class WeaponController
         float num;
         float num2;
         Vector3 zero = Vector3.zero;
-        Vector3 vector = worldPosition - this.VerticalTransform.position;
+        Vector3 vector = worldPosition - (this.VerticalTransform != null ? this.VerticalTransform : this.HorizontalTransform).position;
         Quaternion quaternion = Quaternion.Inverse(this.origin.rotation);
         zero = quaternion * vector;
         float num3 = this.weaponStats.AimSpeed * Time.deltaTime * 0.0174532924f;
@@ -436,7 +436,7 @@ internal abstract class WeaponController
         float num;
         float num2;
         Vector3 zero = Vector3.zero;
-        Vector3 vector = worldPosition - this.VerticalTransform.position;
+        Vector3 vector = worldPosition - (this.VerticalTransform != null ? this.VerticalTransform : this.HorizontalTransform).position;
         Quaternion quaternion = Quaternion.Inverse(this.origin.rotation);
         zero = quaternion * vector;
         float num3 = this.weaponStats.AimSpeed * Time.deltaTime * 0.0174532924f;
