@@ -48,8 +48,15 @@ internal sealed class ShowDisconnectionDialog : Svelto.Command.ICommand
 
         ErrorReporter.aanm(StringResolver.ResolveString(85245709), StringResolver.ResolveString(85245737), null, null);
         GenericErrorDialogue dialog = this.gameObjectFactory.Build(StringResolver.ResolveString(85312979)).GetComponent<GenericErrorDialogue>();
+        bool dialogClosed = false;
         this.errorData.onOkClicked += () =>
         {
+            if (dialogClosed)
+            {
+                return;
+            }
+
+            dialogClosed = true;
             dialog.Close();
             this.ScreenController.aayc(GuiScreens.None, GuiInputType.Toggle);
             UnityEngine.Object.Destroy(dialog.gameObject);
