@@ -148,12 +148,12 @@ internal sealed class WeaponFireDispatcher {
             switch (stats.GetCategory()) {
                 case WeaponCategory.LaserCannon: {
                     Vector3 laserDirection = hitPosition - weapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
-                    FireInstant((object)weapon.__n386ab51d5451aeb3436c3bd6() as InstantWeaponBehaviour, targetType, null, laserDirection, hitPosition, applyForce, cubeData);
+                    FireInstant((object)weapon.__n386ab51d5451aeb3436c3bd6() as InstantWeaponBehaviour, targetType, body, laserDirection, hitPosition, applyForce, cubeData);
                     break;
                 }
                 case WeaponCategory.RailGun: {
                     Vector3 railDirection = hitPosition - weapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
-                    FireRailGun((object)weapon.__n386ab51d5451aeb3436c3bd6() as RailGunWeapon, null, railDirection, hitPosition, applyForce, cubeData, targetType);
+                    FireRailGun((object)weapon.__n386ab51d5451aeb3436c3bd6() as RailGunWeapon, body, railDirection, hitPosition, applyForce, cubeData, targetType);
                     break;
                 }
                 case WeaponCategory.PlasmaCannon: {
