@@ -154,7 +154,8 @@ public class DamageAndObjectivesTests : IDisposable
 
     /* A Normal battle: the game server spawns the protonium core, which shows on the ground where
        the server put it; the local player picks it up and the core rides on the robot, and while
-       the player carries it the client keeps telling the server it brings the core to the shield. */
+       the player carries it the client keeps telling the server it brings the core to the shield,
+       and stops once the player drops it. */
     [Fact]
     public void TheServersCoreLiesWhereItSpawnsAndRidesOnThePlayerWhoPicksItUp()
     {
@@ -175,5 +176,11 @@ public class DamageAndObjectivesTests : IDisposable
 
         Assert.Same(container.Build<BodyLookup>().GetRigidbody(TargetType.Player, machine).transform, core.transform.parent);
         ProgressionTests.RunUntil(() => GameServer.Received.Contains(NetworkEvent.EnterShieldWithCore));
+
+        GameServer.Send(NetworkEvent.DropCore, new ItemRequestData(GameServer.PlayerId).Serialize());
+        EngineHost.RunFrames(2);
+        int told = GameServer.Received.FindAll(sent => sent == NetworkEvent.EnterShieldWithCore).Count;
+        EngineHost.RunFrames(180);
+        Assert.Equal(told, GameServer.Received.FindAll(sent => sent == NetworkEvent.EnterShieldWithCore).Count);
     }
 }
