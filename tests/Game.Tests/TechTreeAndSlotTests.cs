@@ -40,6 +40,26 @@ public class TechTreeAndSlotTests
         ProgressionTests.RunUntil(() => ShopServerTests.NodeState(context, Wheel) == "Purchased(Clone)" && ShopServerTests.NodeState(context, Laser) == "Unlockable(Clone)");
     }
 
+    /* J13: the tech tree opened while it is still being built shows its loading screen until the
+       tree stands, and then the tree alone. */
+    [Fact]
+    public void TheTechTreeOpenedWhileItIsBuiltDropsItsLoadingScreenOnceBuilt()
+    {
+        UserStore user = ShopTests.Start();
+        user.Set(PlayerServices.SoftCurrency, 100u);
+        ShopServices.TechTree.Add(new object[] { Wheel.ID, 0, 1, 0, 1u, 0u, 0u, 40u, 0 });
+        ShopServices.TechTree.Add(new object[] { Laser.ID, 0, 2, 0, 1u, 0u, 0u, 30u, 1, Wheel.ID });
+        MothershipContext context;
+        Func<bool> started;
+        MothershipTests.LoadScene(out context, out started);
+        MothershipTests.Click(context, GuiScreens.TechTree);
+        Assert.NotNull(GameObject.Find("TechTreeLoading"));
+
+        ProgressionTests.RunUntil(() => ShopServerTests.NodeState(context, Wheel) == "Unlockable(Clone)" && ShopServerTests.NodeState(context, Laser) == "Locked(Clone)");
+
+        Assert.Null(GameObject.Find("TechTreeLoading"));
+    }
+
     /* J7: slots holding 2, 4 and 6 cubes (2 and 4 of them standard cubes in the second and third)
        give the cube selector their standard cubes while the first slot's robot is the one loaded. */
     [Fact]
