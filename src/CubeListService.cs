@@ -62,7 +62,10 @@ internal sealed class CubeListService : BaseService, IAnswerOnComplete<Dictionar
         else
         {
             IServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>> answer = this._answer as IServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>>;
-            answer.succeed(SessionState2.CachedCubeList);
+            if (answer != null && answer.succeed != null)
+            {
+                answer.succeed(SessionState2.CachedCubeList);
+            }
             Done();
         }
     }
