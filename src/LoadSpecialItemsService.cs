@@ -48,7 +48,10 @@ internal sealed class LoadSpecialItemsService : BaseService, IAnswerOnComplete<D
 		else
 		{
 			IServiceAnswer<Dictionary<uint, ItemData>> answer = _answer as IServiceAnswer<Dictionary<uint, ItemData>>;
-			answer.succeed(SessionState2.eeo);
+			if (answer != null && answer.succeed != null)
+			{
+				answer.succeed(SessionState2.eeo);
+			}
 			Complete();
 		}
 	}
