@@ -56,7 +56,10 @@ sealed class ClassicModeRequirementsService : BaseService, IAnswerOnComplete<Flo
       else
       {
          var answer = this._answer as IServiceAnswer<FloatValue>;
-         answer.succeed(SessionState2.classicModeRequirement);
+         if (answer != null && answer.succeed != null)
+         {
+            answer.succeed(SessionState2.classicModeRequirement);
+         }
          Complete();
       }
    }
