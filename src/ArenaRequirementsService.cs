@@ -37,7 +37,10 @@ internal sealed class ArenaRequirementsService : BaseService, IAnswerOnComplete<
 		else
 		{
 			IServiceAnswer<FloatWrapper> serviceAnswer = this._answer as IServiceAnswer<FloatWrapper>;
-			serviceAnswer.succeed(SessionState2.efs);
+			if (serviceAnswer != null && serviceAnswer.succeed != null)
+			{
+				serviceAnswer.succeed(SessionState2.efs);
+			}
 			this.Complete();
 		}
 	}
