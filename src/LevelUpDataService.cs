@@ -92,7 +92,10 @@ internal sealed class LevelUpDataService : BaseService, IAnswerOnComplete<List<L
         if (SessionState2.LevelTable != null)
         {
             IServiceAnswer<List<LevelUpData>> answer = _answer as IServiceAnswer<List<LevelUpData>>;
-            answer.succeed(SessionState2.LevelTable);
+            if (answer != null && answer.succeed != null)
+            {
+                answer.succeed(SessionState2.LevelTable);
+            }
             OnSucceedTask();
         }
         else
