@@ -92,6 +92,10 @@ internal sealed class PremiumDataRequest : BaseService, IAnswerOnComplete<TimeSp
                     serviceAnswer.succeed(SessionState2.premiumData.premiumRemainingTime - delta);
                 }
             }
+            SetIsDone(true);
+            SetProgress(1f);
+            if (_onComplete != null)
+                _onComplete(true);
         }
     } 
 
