@@ -125,6 +125,33 @@ public class LoginTests
         Assert.True(RunUntil(() => EngineHost.LoadedScene == LoadingSequence.LevelSceneName));
     }
 
+    /* J3: a login whose game data failed to load (the server fails the level table once), tried
+       again, takes the data the first try left in the session from there and the rest from the
+       server, then loads the mothership. */
+    [Fact]
+    public void J3_ALoginTriedAgainAfterALoadingErrorLoadsTheGameData()
+    {
+        Register("j3-again", "secret");
+        global::Login.Login login = LoadLogin();
+        GameDataServices.LevelTable.Add(new uint[] { 0u });
+        try
+        {
+            LogIn(login, "j3-again", "secret");
+            Assert.True(RunUntil(() => login.errorDialog.isOpen));
+        }
+        finally
+        {
+            GameDataServices.LevelTable.RemoveAt(GameDataServices.LevelTable.Count - 1);
+        }
+        UICamera.Notify(GameObject.Find("OkButton"), "OnClick", null);
+
+        LogIn(login, "j3-again", "secret");
+
+        Assert.True(RunUntil(() => GameDataLoaded(login) || login.errorDialog.isOpen));
+        Assert.False(login.errorDialog.isOpen, login.errorDialog.bodyLabel.text);
+        Assert.True(RunUntil(() => EngineHost.LoadedScene == LoadingSequence.LevelSceneName));
+    }
+
     [Theory]
     [InlineData("", "secret", (int)ServerOperationCode.LOGIN_FAIL_USERNAME)]
     [InlineData("j1-empty", "", (int)ServerOperationCode.LOGIN_FAIL_PASSWORD)]
