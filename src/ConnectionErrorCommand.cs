@@ -116,8 +116,15 @@ internal sealed class ConnectionErrorCommand : ICommand, IInjectableCommand
         errorData.body = errorData.body.Replace("[SERVER_PORT]", GameTime.PortNumber.ToString());
         errorData.body = errorData.body.Replace("[CONNECTION_TYPE]", connectionType);
         GenericErrorDialogue genericErrorDialogue = gameObjectFactory.Build("GenericDialogue").GetComponent<GenericErrorDialogue>();
+        bool dialogClosed = false;
         errorData.onOkClicked += () =>
             {
+                if (dialogClosed)
+                {
+                    return;
+                }
+
+                dialogClosed = true;
                 genericErrorDialogue.Close();
                 InputBlocker.SwitchScreenImmediately(GuiScreens.None, GuiInputType.Toggle);
                 UnityEngine.Object.Destroy(genericErrorDialogue.gameObject);
