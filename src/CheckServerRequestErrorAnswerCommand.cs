@@ -46,8 +46,15 @@ internal sealed class CheckServerRequestErrorAnswerCommand : ICommand, IInjectab
         errorData.header = LocalizedStringTable<LocalizationTable>.GetInstance().GetTitle(data.Mode);
         errorData.body = LocalizedStringTable<LocalizationTable>.GetInstance().GetBody(data.Mode);
         var genericErrorDialogue = gameObjectFactory.Build(StringResolver.ResolveString(85312979)).GetComponent<GenericErrorDialogue>();
+        bool dialogClosed = false;
         errorData.onOkClicked += delegate()
         {
+            if (dialogClosed)
+            {
+                return;
+            }
+
+            dialogClosed = true;
             genericErrorDialogue.Close();
             GuiService.aayc(GuiScreens.None, GuiInputType.Toggle);
             UnityEngine.Object.Destroy(genericErrorDialogue.gameObject);
