@@ -184,7 +184,7 @@ internal sealed class FusionTowerCommand2 : ICommand, IInjectableCommand
         HashSet<CubeData> chunks = ChunkIndex.GetTargets(TargetType.FusionTower, towerIndex);
         while (chunks.Count > 0)
         {
-            ChunkLoader.RebuildCubeLinks(chunks, TargetType.FusionTower, towerId);
+            ChunkLoader.RebuildCubeLinks(chunks, TargetType.FusionTower, towerIndex);
         }
         ValidateTowerCubes();
     }
@@ -196,7 +196,7 @@ internal sealed class FusionTowerCommand2 : ICommand, IInjectableCommand
         ChunkMeshUpdater meshUpdater = tower.GetComponentInChildren<ChunkMeshUpdater>();
         if (meshUpdater != null)
         {
-            ChunkStorage storage = TowerChunkProvider.GetChunkStorage(TargetType.FusionTower, towerId);
+            ChunkStorage storage = TowerChunkProvider.GetChunkStorage(TargetType.FusionTower, towerIndex);
             HashSet<CubeData> cubes = storage.GetCubes();
             meshUpdater.UpdateNodes(null, cubes);
             meshUpdater.ResetNodeStates(cubes, null);
