@@ -6,12 +6,12 @@ internal sealed class PlayerBoundsChecker
 {
 	private Dictionary<int, akk> targets = new Dictionary<int, akk>();
 
-	private aad positionProvider;
+	private IMachineCenterProvider positionProvider;
 
 	private aec transformProvider;
 
 	[Svelto.IoC.Inject]
-	public aad PositionProvider
+	public IMachineCenterProvider PositionProvider
 	{
 		private get
 		{

@@ -3,7 +3,7 @@
  */
 using UnityEngine;
 
-internal interface aad
+internal interface IMachineCenterProvider
 {
     Vector3 lzm(int playerId);
 }
