@@ -8,7 +8,7 @@ internal sealed class PlayerBoundsChecker
 
 	private IMachineCenterProvider positionProvider;
 
-	private aec transformProvider;
+	private ITargetTransformProvider transformProvider;
 
 	[Svelto.IoC.Inject]
 	public IMachineCenterProvider PositionProvider
@@ -24,7 +24,7 @@ internal sealed class PlayerBoundsChecker
 	}
 
 	[Svelto.IoC.Inject]
-	public aec TransformProvider
+	public ITargetTransformProvider TransformProvider
 	{
 		private get
 		{

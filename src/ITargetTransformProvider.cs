@@ -3,7 +3,7 @@
  */
 using UnityEngine;
 
-internal interface aec
+internal interface ITargetTransformProvider
 {
     Vector3 muv(TargetType type, int playerId);
 
