@@ -4,7 +4,7 @@ using UnityEngine;
 
 internal sealed class PlayerBoundsChecker
 {
-	private Dictionary<int, akk> targets = new Dictionary<int, akk>();
+	private Dictionary<int, PlayerBoundsTarget> targets = new Dictionary<int, PlayerBoundsTarget>();
 
 	private IMachineCenterProvider positionProvider;
 
@@ -38,7 +38,7 @@ internal sealed class PlayerBoundsChecker
 
 	public void AddTarget(int playerId, IEnumerable<CubeInfo> cubes)
 	{
-		akk target = new akk();
+		PlayerBoundsTarget target = new PlayerBoundsTarget();
 		target.onh = VoxelMath.GetBoundingBox(cubes, TargetType.Player);
 		targets.Add(playerId, target);
 	}

@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 
-internal sealed class akk
+internal sealed class PlayerBoundsTarget
 {
     public Vector3[] onh;
 
