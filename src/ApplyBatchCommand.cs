@@ -6,7 +6,7 @@ using Svelto.Command;
 
 sealed class ApplyBatchCommand : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
 {
-    private aea _hitData;
+    private AwardedClockCyclesData _hitData;
     private OverclockService _overclockService;
 
     [Svelto.IoC.Inject]
@@ -24,7 +24,7 @@ sealed class ApplyBatchCommand : Svelto.Command.ICommand, Svelto.Command.IInject
 
 	public Svelto.Command.ICommand Inject(System.Object value)
 	{
-		_hitData = value as aea;
+		_hitData = value as AwardedClockCyclesData;
 		
 		return this;
 	}

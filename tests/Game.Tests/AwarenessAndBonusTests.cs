@@ -197,7 +197,7 @@ public class AwarenessAndBonusTests : IDisposable
         Assert.True(bar.normalModeGui.activeSelf);
 
         GameServer.Send(NetworkEvent.AwardedClockCyclesPerPlayerList,
-            new aea(new List<int> { GameServer.PlayerId + 1, GameServer.PlayerId }, new List<float> { 900f, 260f }).Serialize());
+            new AwardedClockCyclesData(new List<int> { GameServer.PlayerId + 1, GameServer.PlayerId }, new List<float> { 900f, 260f }).Serialize());
         ProgressionTests.RunUntil(() => bar.overclockLevelLabel.text == "1");
         ProgressionTests.RunUntil(() => bar.awardedclockCyclesLabel.gameObject.activeSelf);
 

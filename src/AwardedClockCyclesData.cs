@@ -5,18 +5,18 @@
 using System.Collections.Generic;
 using System.IO;
 
-internal sealed class aea : SerializableData
+internal sealed class AwardedClockCyclesData : SerializableData
 {
     public List<int> mup = new List<int>();
     public List<float> muq = new List<float>();
 
-    public aea(List<int> playerIds, List<float> awarded)
+    public AwardedClockCyclesData(List<int> playerIds, List<float> awarded)
     {
         mup = playerIds;
         muq = awarded;
     }
 
-    public aea(byte[] data) : base(data)
+    public AwardedClockCyclesData(byte[] data) : base(data)
     {
     }
 
