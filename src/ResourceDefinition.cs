@@ -1,13 +1,13 @@
 /*
  * One definition of the ResourceCatalog: the resource's hashed id and its kind.
  */
-internal sealed class bii
+internal sealed class ResourceDefinition
 {
     public readonly int id;
 
-    public readonly afq kind;
+    public readonly ResourceKind kind;
 
-    public bii(int id, afq kind)
+    public ResourceDefinition(int id, ResourceKind kind)
     {
         this.id = id;
         this.kind = kind;

@@ -1,7 +1,7 @@
 /*
  * The kinds of resource a ResourceCatalog definition names.
  */
-internal enum afq
+internal enum ResourceKind
 {
     Kind0,
     Kind1,
