@@ -119,7 +119,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, (Svelto.Command.ICommand) this.commandFactory.Build<RequestPitSpawnCommand>());
         this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, (Svelto.Command.ICommand) this.commandFactory.Build<ClearRobotDataCommand>());
         this.networkEventHandler.Dispatch<MachineTransformMessage>(NetworkEvents.NetworkEvent.FreeRespawnPoint, (Svelto.Command.ICommand) this.commandFactory.Build<FreeRespawnPointCommand>());
-        this.networkEventHandler.Dispatch<apr>(NetworkEvents.NetworkEvent.PitLeaderBoardUpdate, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyMachineInputCommand>());
+        this.networkEventHandler.Dispatch<PitLeaderBoardData>(NetworkEvents.NetworkEvent.PitLeaderBoardUpdate, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyMachineInputCommand>());
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWon, (Svelto.Command.ICommand) this.commandFactory.Build<PitGameWonCommand>());
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLost, (Svelto.Command.ICommand) this.commandFactory.Build<PitGameLostCommand>());
         this.networkEventHandler.Dispatch<ByteShortPayload>(NetworkEvents.NetworkEvent.SetRespawnWaitingTime, (Svelto.Command.ICommand) this.commandFactory.Build<RequestForwardCommand>());

@@ -110,7 +110,7 @@ internal sealed class MachineInputBuffer
 
 internal sealed class ApplyMachineInputCommand : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
 {
-    private apr data;
+    private PitLeaderBoardData data;
 
     private PitModeHudPresenter machineInputRegistry;
 
@@ -124,7 +124,7 @@ internal sealed class ApplyMachineInputCommand : Svelto.Command.ICommand, Svelto
 
     public Svelto.Command.ICommand Inject(object dependency)
     {
-        this.data = dependency as apr;
+        this.data = dependency as PitLeaderBoardData;
         return this;
     }
 

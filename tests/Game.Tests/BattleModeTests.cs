@@ -137,7 +137,7 @@ public class BattleModeTests : IDisposable
         Assert.Contains(NetworkEvent.RequestPitSpawnPoint, GameServer.Received);
         Assert.DoesNotContain(NetworkEvent.RequestSpawnPoint, GameServer.Received);
 
-        GameServer.Send(NetworkEvent.PitLeaderBoardUpdate, new apr(GameServer.PlayerId, 1u, 1u, GameServer.PlayerId + 1, GameServer.PlayerId).Serialize());
+        GameServer.Send(NetworkEvent.PitLeaderBoardUpdate, new PitLeaderBoardData(GameServer.PlayerId, 1u, 1u, GameServer.PlayerId + 1, GameServer.PlayerId).Serialize());
         EngineHost.RunFrames(2);
         Simulation.Pit.PitModeHudView hud = UnityEngine.Object.FindObjectOfType<Simulation.Pit.PitModeHudView>();
         Assert.Equal("1", hud.localPositionLabel.text);

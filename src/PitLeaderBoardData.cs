@@ -4,7 +4,7 @@
  */
 using System.IO;
 
-internal sealed class apr : SerializableData
+internal sealed class PitLeaderBoardData : SerializableData
 {
     int killerId;
     uint killerScore;
@@ -12,7 +12,7 @@ internal sealed class apr : SerializableData
     int victimId;
     int leaderId;
 
-    public apr(int killerId, uint killerScore, uint killerStreak, int victimId, int leaderId)
+    public PitLeaderBoardData(int killerId, uint killerScore, uint killerStreak, int victimId, int leaderId)
     {
         this.killerId = killerId;
         this.killerScore = killerScore;
@@ -21,7 +21,7 @@ internal sealed class apr : SerializableData
         this.leaderId = leaderId;
     }
 
-    public apr(byte[] data) : base(data)
+    public PitLeaderBoardData(byte[] data) : base(data)
     {
     }
 
