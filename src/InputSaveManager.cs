@@ -5,7 +5,7 @@ using System.Xml;
 using Rewired;
 using UnityEngine;
 
-internal sealed class InputSaveManager : aso {
+internal sealed class InputSaveManager : IInputSaveManager {
     private uint storageVersion;
     private ShortcutRouter shortcutRouter;
 

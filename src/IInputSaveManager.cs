@@ -1,6 +1,6 @@
 /*
  * What the controls screen saves and loads the player's bindings through (InputSaveManager).
  */
-internal interface aso
+internal interface IInputSaveManager
 {
 }
