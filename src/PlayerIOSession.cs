@@ -312,7 +312,7 @@ sealed class PlayerIOSession
         }
         else
         {
-            Debug.LogException(new art(StringResolver.ResolveString(85267697)));
+            Debug.LogException(new SessionTimeoutException(StringResolver.ResolveString(85267697)));
         }
     }
 

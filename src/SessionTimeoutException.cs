@@ -3,9 +3,9 @@
  */
 using System;
 
-internal sealed class art : Exception
+internal sealed class SessionTimeoutException : Exception
 {
-    public art(string message) : base(message)
+    public SessionTimeoutException(string message) : base(message)
     {
     }
 }
