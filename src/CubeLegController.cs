@@ -4,7 +4,7 @@ using UnityEngine;
 
 internal abstract class CubeLegController
 {
-	protected axy cubeRegistry;
+	protected MachineLegGroup cubeRegistry;
 	protected bool legsDisabled;
 	protected List<CubeLeg> attachedLegs = new List<CubeLeg>();
 	protected float legDistance = float.MaxValue;

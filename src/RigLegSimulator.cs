@@ -1,6 +1,6 @@
 /*
  * Advances a rig's legs each frame. The constructor wraps the first child Rigidbody's object in an
- * axy. Step advances that object by deltaTime, and LateStep runs akly plus velocity and foot
+ * MachineLegGroup. Step advances that object by deltaTime, and LateStep runs akly plus velocity and foot
  * updates for each leg with akjw set and aklt() false. Both return early when no legs are
  * attached.
  */
@@ -11,7 +11,7 @@ internal sealed class RigLegSimulator:CubeLegController
 	public RigLegSimulator(GameObject root)
 	{
 		var body = root.GetComponentInChildren<Rigidbody>();
-		cubeRegistry = new axy(((Component)body).gameObject);
+		cubeRegistry = new MachineLegGroup(((Component)body).gameObject);
 	}
 	
 	public override void Step(float deltaTime)

@@ -6,13 +6,13 @@ using System.Collections.Generic;
 using Simulation;
 using UnityEngine;
 
-internal sealed class axy
+internal sealed class MachineLegGroup
 {
     readonly Rigidbody _body;
     readonly List<CubeLeg> _legs = new List<CubeLeg>();
     readonly Dictionary<CubeLeg, CubeLegMovementBlend> _blends = new Dictionary<CubeLeg, CubeLegMovementBlend>();
 
-    public axy(GameObject machine)
+    public MachineLegGroup(GameObject machine)
     {
         _body = machine.GetComponent<Rigidbody>();
     }
