@@ -15,7 +15,7 @@ internal sealed class CommandPayload : SerializableData
     public bool light;
     public bool charge;
 
-    public CommandPayload(int playerId, TuningData axes, ayf rectifier)
+    public CommandPayload(int playerId, TuningData axes, AlignmentRectifierInput rectifier)
     {
         this.playerId = playerId;
         horizontal = axes.Min;

@@ -92,7 +92,7 @@ internal sealed class NetworkInputSender : IAuthorityComponent, IInputComponent,
 			inputChanged = false;
 			hasContinuousInput = false;
 			lastSendTime = Time.time;
-			CommandPayload payload = new CommandPayload(LocalPlayer.GetPlayerSlot(), new TuningData(horizontal, vertical, primary, secondary, lightOn), new ayf(chargeRequested));
+			CommandPayload payload = new CommandPayload(LocalPlayer.GetPlayerSlot(), new TuningData(horizontal, vertical, primary, secondary, lightOn), new AlignmentRectifierInput(chargeRequested));
 			Network.Handle(NetworkEvents.NetworkEvent.OnPlayerInputChanged, (SerializableData)payload);
 			wasPrimaryPressed = primary;
 			wasSecondaryPressed = secondary;

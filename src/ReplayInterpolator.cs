@@ -89,7 +89,7 @@ sealed class ReplayInterpolator : IMachineUpdater
         foreach (Timeline input in inputs)
         {
             Utility.Console.Log(StringResolver.ResolveString(85279123) + input.horizontalAxis + StringResolver.ResolveString(85318533) + input.forwardAxis);
-            _machineManager.SendToClient(NetworkEvents.NetworkEvent.OnPlayerInputChanged, _clientId, new CommandPayload(_clientId, new TuningData(input.horizontalAxis, input.forwardAxis, input.moveUpwards, input.moveDown, input.toggleLight), new ayf(input.pulseAR)));
+            _machineManager.SendToClient(NetworkEvents.NetworkEvent.OnPlayerInputChanged, _clientId, new CommandPayload(_clientId, new TuningData(input.horizontalAxis, input.forwardAxis, input.moveUpwards, input.moveDown, input.toggleLight), new AlignmentRectifierInput(input.pulseAR)));
         }
 
         _currentTimeSinceLastTick += delta;

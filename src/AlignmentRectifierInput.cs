@@ -1,11 +1,11 @@
 /*
  * The alignment rectifier part of a player's input message: whether a charge was started.
  */
-internal sealed class ayf
+internal sealed class AlignmentRectifierInput
 {
     public bool charge;
 
-    public ayf(bool charge)
+    public AlignmentRectifierInput(bool charge)
     {
         this.charge = charge;
     }
