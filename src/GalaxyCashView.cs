@@ -49,7 +49,7 @@ internal sealed class GalaxyCashView : MonoBehaviour, IChainListener
     {
         string amount = new List<string>(cashPoints.table.Keys)[bundle];
         string name = SessionState.GetInstance().GetName();
-        PlayerSession session = new PlayerSession(bdr.PC, name, name, SystemInfo.operatingSystem);
+        PlayerSession session = new PlayerSession(SessionPlatform.PC, name, name, SystemInfo.operatingSystem);
         session.wvo = amount;
         session.wvr = cashPoints.table[amount][_currency.ToString()];
         session.wvs = amount;

@@ -8,15 +8,15 @@ internal sealed partial class PlayerSession
 	public string Token;
 	public string OsVersion;
 	public CSteamID SteamId;
-	public bdr Platform;
+	public SessionPlatform Platform;
 	
-	public PlayerSession(bdr platform, string name, string token, string osVersion)
+	public PlayerSession(SessionPlatform platform, string name, string token, string osVersion)
 	{
 		Name = name;
 		Token = token;
 		Platform = platform;
 		OsVersion = osVersion;
-		if (Platform == bdr.PC)
+		if (Platform == SessionPlatform.PC)
 		{
 			SteamId = SteamUser.GetSteamID();
 		}

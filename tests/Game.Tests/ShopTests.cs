@@ -397,7 +397,7 @@ public class ShopTests
         IServiceRequestFactory factory = new ServiceRequestFactory2();
         bool answered = false;
         bop request = factory.Create<bop>();
-        PlayerSession session = new PlayerSession(bdr.PC, "shopper", "token", "os");
+        PlayerSession session = new PlayerSession(SessionPlatform.PC, "shopper", "token", "os");
         session.wvo = "500";
         session.wvp = "EUR";
         session.wvq = "500 GC";

@@ -1,7 +1,7 @@
 /*
  * The platform a player session runs on; on PC the session carries the Steam id.
  */
-internal enum bdr
+internal enum SessionPlatform
 {
     PC,
 }
