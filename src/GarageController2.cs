@@ -958,24 +958,24 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	public void FetchGarageData()
 	{
 		isFetchingData = true;
-		bew fetcher = new bew();
-		Container.Inject<bew>(fetcher);
+		GarageMachineLoader fetcher = new GarageMachineLoader();
+		Container.Inject<GarageMachineLoader>(fetcher);
 		fetcher.xfs(OnGarageDataFetched);
 	}
 	
 	public void LoadGarageSlot()
 	{
 		BeginLoading();
-		bew loader = new bew();
-		Container.Inject<bew>(loader);
+		GarageMachineLoader loader = new GarageMachineLoader();
+		Container.Inject<GarageMachineLoader>(loader);
 		loader.xft(SelectedSlot, !IsRentalSelected, OnGarageSlotLoaded);
 	}
 	
 	public void ReloadCurrentSlot(Action onDone)
 	{
 		BeginLoading();
-		bew loader = new bew();
-		Container.Inject<bew>(loader);
+		GarageMachineLoader loader = new GarageMachineLoader();
+		Container.Inject<GarageMachineLoader>(loader);
 		loader.xft(SelectedSlot, !IsRentalSelected, delegate()
 		{
 			onCubeInventoryInitialize();

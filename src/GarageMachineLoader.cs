@@ -8,7 +8,7 @@ using System;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 
-internal sealed class bew
+internal sealed class GarageMachineLoader
 {
     [Inject]
     internal IServiceRequestFactory RequestFactory { private get; set; }
