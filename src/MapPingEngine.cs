@@ -20,7 +20,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
 
     private Simulation.IMiniMapViewComponent miniMapView;
 
-    private bof pingSelector;
+    private IPingSelectorComponent pingSelector;
 
     private sg pingPrefabs;
 
@@ -178,7 +178,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
         {
             typeof(Simulation.IMiniMapViewComponent),
             typeof(IInputListener),
-            typeof(bof),
+            typeof(IPingSelectorComponent),
             typeof(sg),
             typeof(DelayedDestroyComponent)
         };
@@ -194,9 +194,9 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
         {
             miniMapView = component as Simulation.IMiniMapViewComponent;
         }
-        else if (component is bof)
+        else if (component is IPingSelectorComponent)
         {
-            pingSelector = component as bof;
+            pingSelector = component as IPingSelectorComponent;
         }
         else if (component is sg)
         {
@@ -218,7 +218,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
         {
             miniMapView = null;
         }
-        else if (component is bof)
+        else if (component is IPingSelectorComponent)
         {
             pingSelector = null;
         }

@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Simulation
 {
-    public sealed class PingSelectorBehaviour : MonoBehaviour, bof, IComponent
+    public sealed class PingSelectorBehaviour : MonoBehaviour, IPingSelectorComponent, IComponent
     {
         PingType _selected = PingType.UNKNOWN;
         bool _hoveredThisFrame;

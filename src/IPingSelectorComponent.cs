@@ -3,7 +3,7 @@
  */
 using Svelto.ES.Legacy;
 
-internal interface bof : IComponent
+internal interface IPingSelectorComponent : IComponent
 {
     Simulation.PingType GetSelectedPingType();
 }
