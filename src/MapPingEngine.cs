@@ -22,7 +22,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
 
     private IPingSelectorComponent pingSelector;
 
-    private sg pingPrefabs;
+    private IPingPrefabsComponent pingPrefabs;
 
     private DelayedDestroyComponent pingCooldown;
 
@@ -179,7 +179,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
             typeof(Simulation.IMiniMapViewComponent),
             typeof(IInputListener),
             typeof(IPingSelectorComponent),
-            typeof(sg),
+            typeof(IPingPrefabsComponent),
             typeof(DelayedDestroyComponent)
         };
     }
@@ -198,9 +198,9 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
         {
             pingSelector = component as IPingSelectorComponent;
         }
-        else if (component is sg)
+        else if (component is IPingPrefabsComponent)
         {
-            pingPrefabs = component as sg;
+            pingPrefabs = component as IPingPrefabsComponent;
         }
         else if (component is DelayedDestroyComponent)
         {
@@ -222,7 +222,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
         {
             pingSelector = null;
         }
-        else if (component is sg)
+        else if (component is IPingPrefabsComponent)
         {
             pingPrefabs = null;
         }

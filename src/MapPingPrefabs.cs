@@ -5,7 +5,7 @@
 using Svelto.ES.Legacy;
 using UnityEngine;
 
-public sealed class MapPingPrefabs : MonoBehaviour, sg, IComponent
+public sealed class MapPingPrefabs : MonoBehaviour, IPingPrefabsComponent, IComponent
 {
     public GameObject[] pingPrefabs = new GameObject[0];
 

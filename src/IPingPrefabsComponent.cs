@@ -4,7 +4,7 @@
 using Svelto.ES.Legacy;
 using UnityEngine;
 
-internal interface sg : IComponent
+internal interface IPingPrefabsComponent : IComponent
 {
     GameObject GetPingPrefabOfType(Simulation.PingType pingType);
 }
