@@ -1,7 +1,7 @@
 /*
  * The messages of the exceptions PooledHashSet throws.
  */
-internal static class btw
+internal static class PooledHashSetErrors
 {
     public static readonly string acgf = "The set was changed during enumeration.";
 
