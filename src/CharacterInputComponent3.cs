@@ -9,9 +9,9 @@ using UnityEngine;
 
 internal sealed class CharacterInputComponent3 : ComponentBase2, IAuthorityComponent, IInputComponent, IWaitForFrameworkDestruction, IComponent, ITickable, ITickableBase
 {
-	private bqp activeInput;
+	private DriverZoomView activeInput;
 
-	private Dictionary<bqp, GameObject> avatarInputs = new Dictionary<bqp, GameObject>();
+	private Dictionary<DriverZoomView, GameObject> avatarInputs = new Dictionary<DriverZoomView, GameObject>();
 
 	private Action<HitFlag, float> inputChanged = delegate(HitFlag s, float f)
 	{
@@ -55,7 +55,7 @@ internal sealed class CharacterInputComponent3 : ComponentBase2, IAuthorityCompo
 		{
 			this.WorldEvents.RemoveBuiltListener(new Action<GameObject, MachineSetupData, bool>(this.OnAvatarBuilt));
 		}
-		foreach (KeyValuePair<bqp, GameObject> current in this.avatarInputs)
+		foreach (KeyValuePair<DriverZoomView, GameObject> current in this.avatarInputs)
 		{
 			current.Key.aawl();
 		}
@@ -79,7 +79,7 @@ internal sealed class CharacterInputComponent3 : ComponentBase2, IAuthorityCompo
 		}
 		if (flag)
 		{
-			foreach (KeyValuePair<bqp, GameObject> current in this.avatarInputs)
+			foreach (KeyValuePair<DriverZoomView, GameObject> current in this.avatarInputs)
 			{
 				if (current.Value.activeInHierarchy)
 				{
@@ -92,7 +92,7 @@ internal sealed class CharacterInputComponent3 : ComponentBase2, IAuthorityCompo
 
 	private void OnAvatarBuilt(GameObject avatarGameObject, MachineSetupData behaviours, bool isLocalAvatar)
 	{
-		bqp input = new bqp(avatarGameObject, this.inputChanged, this.InputDataSource.IsVibrationEnabled());
+		DriverZoomView input = new DriverZoomView(avatarGameObject, this.inputChanged, this.InputDataSource.IsVibrationEnabled());
 		if (isLocalAvatar)
 		{
 			this.activeInput = input;

@@ -7,7 +7,7 @@
 using System;
 using UnityEngine;
 
-internal sealed class bqp
+internal sealed class DriverZoomView
 {
     const float ZoomScale = 0.5f;
 
@@ -15,7 +15,7 @@ internal sealed class bqp
     float _scale = 1f;
     bool _zoomed;
 
-    public bqp(GameObject avatar, Action<HitFlag, float> viewChanged, bool vibrationEnabled)
+    public DriverZoomView(GameObject avatar, Action<HitFlag, float> viewChanged, bool vibrationEnabled)
     {
         _viewChanged = viewChanged;
     }
