@@ -73,7 +73,7 @@ internal sealed class ArrayElementRef : SerializableValue
 		ArrayElementRef otherRef = (ArrayElementRef)other;
 		if (GetArray() == otherRef.GetArray())
 		{
-			return bui.achr(GetIndices(), otherRef.GetIndices());
+			return IndexArrayUtil.achr(GetIndices(), otherRef.GetIndices());
 		}
 		return false;
 	}

@@ -2,7 +2,7 @@
  * Array helpers of the typed-value family: achr tells whether two index arrays hold the same
  * indices in the same order (two nulls match).
  */
-internal static class bui
+internal static class IndexArrayUtil
 {
     public static bool achr(int[] a, int[] b)
     {
