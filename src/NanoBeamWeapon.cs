@@ -231,7 +231,7 @@ internal sealed class NanoBeamWeapon : WeaponController
             message.abqt, message.abqu, message.abqv,
             message.abqw, message.abqx, message.abqy, GameTime.zsd());
 
-        dy beamMessage = GetContainerBuilder().Build<dy>();
+        SendNanoBeamStateCommand beamMessage = GetContainerBuilder().Build<SendNanoBeamStateCommand>();
         beamMessage.Inject(messageBuilder);
         beamMessage.Execute();
     }

@@ -5,7 +5,7 @@
 using Svelto.Command;
 using Svelto.IoC;
 
-internal sealed class dy : ICommand, IInjectableCommand
+internal sealed class SendNanoBeamStateCommand : ICommand, IInjectableCommand
 {
     NanoBeamStateData _state;
 
