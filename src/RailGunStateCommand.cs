@@ -3,7 +3,7 @@ using System;
 
 internal sealed class RailGunStateCommand : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
 {
-    private hf _commandData;
+    private RailGunStateData _commandData;
     private INetworkEventHandler _eCommandInvoker;
 
     [Svelto.IoC.Inject]
@@ -21,7 +21,7 @@ internal sealed class RailGunStateCommand : Svelto.Command.ICommand, Svelto.Comm
 
 	public Svelto.Command.ICommand Inject(System.Object value)
 	{
-		_commandData = value as hf;
+		_commandData = value as RailGunStateData;
 
 		return this;
 	}

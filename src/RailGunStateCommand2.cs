@@ -4,7 +4,7 @@ using Svelto.IoC;
 
 internal sealed class RailGunStateCommand2 : ICommand, IInjectableCommand
 {
-	private hf stateData;
+	private RailGunStateData stateData;
 
 	private EventDispatcher networkSender;
 
@@ -23,13 +23,13 @@ internal sealed class RailGunStateCommand2 : ICommand, IInjectableCommand
 
 	public ICommand Inject(object value)
 	{
-		this.stateData = (value as hf);
+		this.stateData = (value as RailGunStateData);
 		return this;
 	}
 
 	public void Execute()
 	{
-		hf value = new hf(this.stateData.fby, this.stateData.fbz, this.stateData.fca, this.stateData.fcb);
+		RailGunStateData value = new RailGunStateData(this.stateData.fby, this.stateData.fbz, this.stateData.fca, this.stateData.fcb);
 		this.NetworkSender.SendToPeer(NetworkEvent.RailGunState, this.stateData.SequenceId, value);
 	}
 }

@@ -553,7 +553,7 @@ internal sealed class RailGunWeapon : WeaponController
     {
         if (GetTargetSelector().eum(TargetId))
         {
-            hf stateData = new hf(abbg, TargetId, abdh(), chargingState);
+            RailGunStateData stateData = new RailGunStateData(abbg, TargetId, abdh(), chargingState);
             RailGunStateCommand stateCommand = GetContainerBuilder().Build<RailGunStateCommand>();
             stateCommand.Inject(stateData);
             stateCommand.Execute();

@@ -5,14 +5,14 @@
  */
 using System.IO;
 
-internal sealed class hf : SerializableData
+internal sealed class RailGunStateData : SerializableData
 {
     public int fby;
     public int fbz;
     public Byte3 fca;
     public FireTimingController.FireState fcb;
 
-    public hf(int shooterId, int playerId, Byte3 weaponCell, FireTimingController.FireState state)
+    public RailGunStateData(int shooterId, int playerId, Byte3 weaponCell, FireTimingController.FireState state)
     {
         fby = shooterId;
         fbz = playerId;
@@ -20,7 +20,7 @@ internal sealed class hf : SerializableData
         fcb = state;
     }
 
-    public hf(byte[] data) : base(data)
+    public RailGunStateData(byte[] data) : base(data)
     {
     }
 
