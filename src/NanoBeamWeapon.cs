@@ -327,7 +327,7 @@ internal sealed class NanoBeamWeapon : WeaponController
             NanoBeamData teamBaseDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
                                       m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, abbg, abdh(), m_RayCastTargetMap[TargetType.TeamBase], healRequests,
                                       m_ShotContext.timestamp);
-            iy teamBaseHitMessage = GetContainerBuilder().Build<iy>();
+            NanoBeamTeamBaseHitCommand teamBaseHitMessage = GetContainerBuilder().Build<NanoBeamTeamBaseHitCommand>();
             teamBaseHitMessage.Inject(teamBaseDataMessageBuilder);
             teamBaseHitMessage.Execute();
 

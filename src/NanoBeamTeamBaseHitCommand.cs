@@ -5,7 +5,7 @@
 using Svelto.Command;
 using Svelto.IoC;
 
-internal sealed class iy : ICommand, IInjectableCommand
+internal sealed class NanoBeamTeamBaseHitCommand : ICommand, IInjectableCommand
 {
     NanoBeamData _beamData;
 
