@@ -55,7 +55,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	internal RoomLocator InvitationState { private get; set; }
 
 	[Inject]
-	internal kd ConnectionState { private get; set; }
+	internal BattleQueueState ConnectionState { private get; set; }
 
 	[Inject]
 	internal CommandFactory2 CommandBuilder { private get; set; }

@@ -36,7 +36,7 @@ public class PlatoonLayout : MonoBehaviour, IInjectable
         }
     }
 
-    private void ShowStatus(lg status)
+    private void ShowStatus(PlatoonStatus status)
     {
         statusLabel.text = status.ToString();
     }

@@ -5,9 +5,9 @@ using Svelto.IoC;
 
 internal sealed class PlatoonStatusNotifier : IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
 {
-	public Action<lg> PlatoonStatusChanged;
+	public Action<PlatoonStatus> PlatoonStatusChanged;
 
-	private lg currentStatus;
+	private PlatoonStatus currentStatus;
 
 	private bool isSolo;
 
@@ -18,11 +18,11 @@ internal sealed class PlatoonStatusNotifier : IWaitForFrameworkDestruction, IWai
 	private bool allInQueue;
 
 	[Inject]
-	public kd ConnectionSource { private get; set; }
+	public BattleQueueState ConnectionSource { private get; set; }
 
 	public PlatoonStatusNotifier()
 	{
-		this.PlatoonStatusChanged = new Action<lg>(PlatoonStatusNotifier.IgnoreStatus);
+		this.PlatoonStatusChanged = new Action<PlatoonStatus>(PlatoonStatusNotifier.IgnoreStatus);
 		this.isSolo = true;
 	}
 
@@ -67,25 +67,25 @@ internal sealed class PlatoonStatusNotifier : IWaitForFrameworkDestruction, IWai
 
 	private void UpdateStatus()
 	{
-		lg switchMode = lg.Max;
+		PlatoonStatus switchMode = PlatoonStatus.Max;
 		if (this.isSolo)
 		{
-			switchMode = lg.Max;
+			switchMode = PlatoonStatus.Max;
 		}
 		else if (!this.isAvailable)
 		{
 			if (this.anyInQueue)
 			{
-				switchMode = lg.OfflinePlatoon;
+				switchMode = PlatoonStatus.OfflinePlatoon;
 			}
 		}
 		else if (this.allInQueue)
 		{
-			switchMode = lg.PlatoonQueued;
+			switchMode = PlatoonStatus.PlatoonQueued;
 		}
 		else
 		{
-			switchMode = lg.PlatoonOnline;
+			switchMode = PlatoonStatus.PlatoonOnline;
 		}
 		if (this.currentStatus != switchMode)
 		{
@@ -94,7 +94,7 @@ internal sealed class PlatoonStatusNotifier : IWaitForFrameworkDestruction, IWai
 		}
 	}
 
-	private static void IgnoreStatus(lg status)
+	private static void IgnoreStatus(PlatoonStatus status)
 	{
 	}
 }

@@ -482,7 +482,7 @@ public class SocialTests
 
         eve.Send(SocialOperationCode.SetPlatoonMemberStatus, 3, (int)CubeEntry.MemberRole.InQueue);
         RunUntil(() => scene.Platoon.membersLabel.text.Contains("eve [InQueue]"));
-        Assert.Equal(lg.OfflinePlatoon.ToString(), scene.Platoon.statusLabel.text);
+        Assert.Equal(PlatoonStatus.OfflinePlatoon.ToString(), scene.Platoon.statusLabel.text);
 
         eve.Send(SocialOperationCode.LeavePlatoon);
         RunUntil(() => !scene.Platoon.membersLabel.text.Contains("eve"));

@@ -1,11 +1,11 @@
 /*
  * The player's place in the battle queue as the platoon sees it: gbo tells when the player is
- * queued (true) or no longer (false), and gez takes the player out of the queue. lg is the
+ * queued (true) or no longer (false), and gez takes the player out of the queue. PlatoonStatus is the
  * platoon's resulting status, as PlatoonStatusNotifier reports it.
  */
 using System;
 
-internal sealed class kd
+internal sealed class BattleQueueState
 {
     public Action<bool> gbo;
 
@@ -18,7 +18,7 @@ internal sealed class kd
     }
 }
 
-internal enum lg
+internal enum PlatoonStatus
 {
     PlatoonOnline,
     PlatoonQueued,
