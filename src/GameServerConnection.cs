@@ -22,7 +22,7 @@ internal sealed class GameServerConnection : PresenterBase
     {
         if (context == null)
         {
-            context = new qc(PlayerIOSession.GetInstance().GetUserId());
+            context = new WebServicesLobbyClient(PlayerIOSession.GetInstance().GetUserId());
         }
         context.JoinLobby(a, b);
     }
@@ -31,10 +31,10 @@ internal sealed class GameServerConnection : PresenterBase
     {
         if (context == null)
         {
-            context = new qc(PlayerIOSession.GetInstance().GetUserId());
+            context = new WebServicesLobbyClient(PlayerIOSession.GetInstance().GetUserId());
         }
-        qc result;
-        if ((result = (context as qc)) != null)
+        WebServicesLobbyClient result;
+        if ((result = (context as WebServicesLobbyClient)) != null)
         {
             return result;
         }

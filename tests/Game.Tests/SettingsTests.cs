@@ -329,13 +329,13 @@ public class SettingsTests
     public void TheDevelopersMessageOfTheDayShowsInTheMothership()
     {
         Start();
-        PhotonServerHost.Register(qc.ApplicationName, new WebServicesServer { DevMessage = "servers restart at noon" });
+        PhotonServerHost.Register(WebServicesLobbyClient.ApplicationName, new WebServicesServer { DevMessage = "servers restart at noon" });
         MothershipContext context;
         LoadMothership(out context);
         DevMessageView view = View<DevMessageView>(context);
 
         ProgressionTests.RunUntil(() => view.gameObject.activeSelf);
-        PhotonServerHost.Register(qc.ApplicationName, new WebServicesServer());
+        PhotonServerHost.Register(WebServicesLobbyClient.ApplicationName, new WebServicesServer());
 
         Assert.Equal("servers restart at noon", view.message.text);
     }

@@ -366,7 +366,7 @@ public class ShopTests
         {
             { "ENTRY_0", new ExitGames.Client.Photon.Hashtable { { "ID", 500 }, { "Cash", new Dictionary<string, object> { { "USD", 4.99 }, { "EUR", 4.49 } } } } },
         };
-        PhotonServerHost.Register(qc.ApplicationName, webServices);
+        PhotonServerHost.Register(WebServicesLobbyClient.ApplicationName, webServices);
         LoadBalanceTable();
         MothershipContext context;
         IContainer container = Mothership(out context);
@@ -381,7 +381,7 @@ public class ShopTests
         View<GalaxyCashView>(context).GetComponentInChildren<UIPopupList>(true).value = "EUR";
         View<UICurrencyBundleSelectionButton>(context).OnClick();
         ProgressionTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>() != null);
-        PhotonServerHost.Register(qc.ApplicationName, new WebServicesServer());
+        PhotonServerHost.Register(WebServicesLobbyClient.ApplicationName, new WebServicesServer());
         SessionState2.GalaxyCash = null;
 
         Assert.Equal(ServerOperationCode.BUY_GC.ToString(), UnityEngine.Object.FindObjectOfType<GenericErrorDialogue>().headerLabel.text);

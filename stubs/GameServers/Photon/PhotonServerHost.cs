@@ -2,7 +2,7 @@
  * sockets. An application is reached by the name the client connects with (the server address
  * is not looked at); a name nobody registered refuses the connection. The social server and the
  * web-services server run from the start under the names their clients connect with
- * (PhotonLobbyConnection, qc). */
+ * (PhotonLobbyConnection, WebServicesLobbyClient). */
 using System;
 using System.Collections.Generic;
 

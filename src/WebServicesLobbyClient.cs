@@ -4,13 +4,13 @@
  * timings. Once connected to the master it joins the web-services room, which makes it ready for
  * requests.
  */
-internal sealed class qc : PhotonLobbyClient
+internal sealed class WebServicesLobbyClient : PhotonLobbyClient
 {
     public const string ApplicationName = "WebServicesServer";
 
     private const string RoomName = "WebServices";
 
-    public qc(string userId) : base(userId)
+    public WebServicesLobbyClient(string userId) : base(userId)
     {
     }
 
