@@ -37,7 +37,7 @@ internal sealed class CubeList : PlayerHistoryFrame
         get { return weaponData; }
     }
 
-    /* A machine's state from the snapshot its owner sends (xm's bytes): its body's centre of mass
+    /* A machine's state from the snapshot its owner sends (MachineBodySnapshot's bytes): its body's centre of mass
        in the world, its rotation and spin, its aim point and the time it was taken. */
     public static CubeList Read(byte[] data)
     {

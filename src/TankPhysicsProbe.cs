@@ -35,7 +35,7 @@ internal sealed class TankPhysicsProbe
 		{
 			return null;
 		}
-		xm snapshot = new xm(_body, _body.centerOfMass, Weapon.aimPoint, Time.time);
+		MachineBodySnapshot snapshot = new MachineBodySnapshot(_body, _body.centerOfMass, Weapon.aimPoint, Time.time);
 		return snapshot.kxc();
 	}
 

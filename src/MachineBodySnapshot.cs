@@ -6,7 +6,7 @@
 using System.IO;
 using UnityEngine;
 
-internal sealed class xm
+internal sealed class MachineBodySnapshot
 {
     readonly Vector3 _position;
     readonly Quaternion _rotation;
@@ -16,7 +16,7 @@ internal sealed class xm
     readonly Vector3 _aimPoint;
     readonly float _time;
 
-    public xm(Rigidbody body, Vector3 centerOfMass, Vector3 aimPoint, float time)
+    public MachineBodySnapshot(Rigidbody body, Vector3 centerOfMass, Vector3 aimPoint, float time)
     {
         _position = body.position;
         _rotation = body.rotation;
