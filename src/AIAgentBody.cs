@@ -8,7 +8,7 @@
 using Svelto.DataStructures;
 using UnityEngine;
 
-internal sealed class AIAgentBody : yb
+internal sealed class AIAgentBody : IPathFollowerBody
 {
     const float Acceleration = 10f;
 

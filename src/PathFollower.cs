@@ -5,7 +5,7 @@ using UnityEngine;
 internal sealed class PathFollower
 {
 	public float hoverHeight;
-	private yb _movement;
+	private IPathFollowerBody _movement;
 	private Transform _transform;
 	private float _radius;
 	private PathNode _currentNode;
@@ -19,7 +19,7 @@ internal sealed class PathFollower
 	private float _targetSpeed = 100f;
 	private Dictionary<float, float> _speedHistory = new Dictionary<float, float>();
 
-	public PathFollower(Transform transform, float targetSpeed, yb movement)
+	public PathFollower(Transform transform, float targetSpeed, IPathFollowerBody movement)
 	{
 		_movement = movement;
 		_transform = transform;

@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 
-internal interface yb
+internal interface IPathFollowerBody
 {
     float lgg();
     float lgh();
