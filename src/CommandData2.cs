@@ -7,9 +7,9 @@ using System.IO;
 
 internal sealed class CommandData2 : SerializableData
 {
-    public Dictionary<int, ya> lfr = new Dictionary<int, ya>();
+    public Dictionary<int, PlayerInput> lfr = new Dictionary<int, PlayerInput>();
 
-    internal sealed class ya
+    internal sealed class PlayerInput
     {
         public float lfv;
         public float lfw;
@@ -19,7 +19,7 @@ internal sealed class CommandData2 : SerializableData
         public bool lga;
     }
 
-    public CommandData2(Dictionary<int, ya> inputs)
+    public CommandData2(Dictionary<int, PlayerInput> inputs)
     {
         lfr = inputs;
     }
@@ -35,7 +35,7 @@ internal sealed class CommandData2 : SerializableData
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
                 writer.Write(lfr.Count);
-                foreach (KeyValuePair<int, ya> input in lfr)
+                foreach (KeyValuePair<int, PlayerInput> input in lfr)
                 {
                     writer.Write(input.Key);
                     writer.Write(input.Value.lfv);
@@ -60,7 +60,7 @@ internal sealed class CommandData2 : SerializableData
                 for (int i = 0; i < count; i++)
                 {
                     int playerId = reader.ReadInt32();
-                    ya input = new ya();
+                    PlayerInput input = new PlayerInput();
                     input.lfv = reader.ReadSingle();
                     input.lfw = reader.ReadSingle();
                     input.lfx = reader.ReadBoolean();

@@ -43,7 +43,7 @@ internal sealed class RemoteInputDispatcher
         }
     }
 
-    private void RecordInput(int a, CommandData2.ya b)
+    private void RecordInput(int a, CommandData2.PlayerInput b)
     {
         PlayerHistoryBuffer<Timeline> history = this.SessionSource.GetTimeline(a);
         if (history != null && b != null)
