@@ -637,7 +637,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		}
 		EnteredIsRental = IsRentalSelected;
 		BeginLoading();
-		bcj request = ServiceRequestFactory.Create<bcj, axx>(new axx(CurrentGarageSlot, CurrentRentalSlot, IsRentalSelected));
+		ISelectGarageSlotRequest request = ServiceRequestFactory.Create<ISelectGarageSlotRequest, axx>(new axx(CurrentGarageSlot, CurrentRentalSlot, IsRentalSelected));
 		request.SetAnswer(new ServiceAnswer<axx>(delegate(axx response)
 		{
 			if (IsRentalSelected)
@@ -769,7 +769,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	
 	private void LoadSlotPrice()
 	{
-		ayw request = ServiceRequestFactory.Create<ayw>();
+		IGarageSlotPriceRequest request = ServiceRequestFactory.Create<IGarageSlotPriceRequest>();
 		request.SetAnswer(new ServiceAnswer<uint>(delegate(uint price)
 		{
 			slotPriceLoaded = true;
@@ -1082,7 +1082,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	
 	private void OnRobotSaved(uint slot)
 	{
-		IServiceRequest request = ServiceRequestFactory.Create<bhy, TimedFlag>(new TimedFlag(slot, true)).SetAnswer(new ServiceAnswer<agu>(delegate(agu response)
+		IServiceRequest request = ServiceRequestFactory.Create<ISavedMachineRequest, TimedFlag>(new TimedFlag(slot, true)).SetAnswer(new ServiceAnswer<agu>(delegate(agu response)
 		{
 			GarageSlotDependency slotData = garageSlots[(int)response.nmx];
 			slotData.sunkCubes = new Dictionary<uint, uint>();

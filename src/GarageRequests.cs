@@ -10,15 +10,15 @@ internal interface IGarageRequest : IAnswerOnComplete<GarageSlotData3>, IService
 {
 }
 
-internal interface bcj : IServiceRequest<axx>, IAnswerOnComplete<axx>
+internal interface ISelectGarageSlotRequest : IServiceRequest<axx>, IAnswerOnComplete<axx>
 {
 }
 
-internal interface ayw : IAnswerOnComplete<uint>, IServiceRequest
+internal interface IGarageSlotPriceRequest : IAnswerOnComplete<uint>, IServiceRequest
 {
 }
 
-internal interface bhy : IServiceRequest<TimedFlag>, IAnswerOnComplete<agu>
+internal interface ISavedMachineRequest : IServiceRequest<TimedFlag>, IAnswerOnComplete<agu>
 {
 }
 

@@ -5,7 +5,7 @@ using PlayerIOClient;
 using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 
-internal sealed class GarageSlotPriceRequest : BaseService, ayw
+internal sealed class GarageSlotPriceRequest : BaseService, IGarageSlotPriceRequest
 {
     public GarageSlotPriceRequest() : base(ServerOperationCode.LOAD_GARAGE_SLOT_COST)
     {

@@ -6,7 +6,7 @@ using PlayerIOClient;
 using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 
-internal sealed class SavedMachineRequest : BaseService, bhy
+internal sealed class SavedMachineRequest : BaseService, ISavedMachineRequest
 {
     uint _slot;
 

@@ -6,7 +6,7 @@ using PlayerIOClient;
 using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 
-internal sealed class SelectGarageSlotRequest : BaseService, bcj
+internal sealed class SelectGarageSlotRequest : BaseService, ISelectGarageSlotRequest
 {
     axx _selection;
 
