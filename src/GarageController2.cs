@@ -637,8 +637,8 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 		}
 		EnteredIsRental = IsRentalSelected;
 		BeginLoading();
-		ISelectGarageSlotRequest request = ServiceRequestFactory.Create<ISelectGarageSlotRequest, axx>(new axx(CurrentGarageSlot, CurrentRentalSlot, IsRentalSelected));
-		request.SetAnswer(new ServiceAnswer<axx>(delegate(axx response)
+		ISelectGarageSlotRequest request = ServiceRequestFactory.Create<ISelectGarageSlotRequest, GarageSlotSelection>(new GarageSlotSelection(CurrentGarageSlot, CurrentRentalSlot, IsRentalSelected));
+		request.SetAnswer(new ServiceAnswer<GarageSlotSelection>(delegate(GarageSlotSelection response)
 		{
 			if (IsRentalSelected)
 			{

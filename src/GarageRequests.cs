@@ -10,7 +10,7 @@ internal interface IGarageRequest : IAnswerOnComplete<GarageSlotData3>, IService
 {
 }
 
-internal interface ISelectGarageSlotRequest : IServiceRequest<axx>, IAnswerOnComplete<axx>
+internal interface ISelectGarageSlotRequest : IServiceRequest<GarageSlotSelection>, IAnswerOnComplete<GarageSlotSelection>
 {
 }
 
@@ -38,13 +38,13 @@ internal interface NameChangeRequest : IServiceRequest<NameChangeData>, IAnswerO
 /// The slot selection sent on a garage switch: the garage slot, the rental slot and whether the
 /// rental is the one selected.
 /// </summary>
-internal sealed class axx
+internal sealed class GarageSlotSelection
 {
     public readonly uint garageSlot;
     public readonly uint rentalSlot;
     public readonly bool isRental;
 
-    public axx(uint garageSlot, uint rentalSlot, bool isRental)
+    public GarageSlotSelection(uint garageSlot, uint rentalSlot, bool isRental)
     {
         this.garageSlot = garageSlot;
         this.rentalSlot = rentalSlot;

@@ -8,18 +8,18 @@ using Svelto.ServiceLayer;
 
 internal sealed class SelectGarageSlotRequest : BaseService, ISelectGarageSlotRequest
 {
-    axx _selection;
+    GarageSlotSelection _selection;
 
     public SelectGarageSlotRequest() : base(ServerOperationCode.SET_CURRENT_ROBOT)
     {
     }
 
-    public void Inject(axx selection)
+    public void Inject(GarageSlotSelection selection)
     {
         _selection = selection;
     }
 
-    public IServiceRequest SetAnswer(IServiceAnswer<axx> answer)
+    public IServiceRequest SetAnswer(IServiceAnswer<GarageSlotSelection> answer)
     {
         _answer = answer;
         return this;
@@ -32,10 +32,10 @@ internal sealed class SelectGarageSlotRequest : BaseService, ISelectGarageSlotRe
 
     protected override void ParseData(Message message)
     {
-        axx selection = new axx(message.GetUInt(0), message.GetUInt(1), message.GetBoolean(2));
+        GarageSlotSelection selection = new GarageSlotSelection(message.GetUInt(0), message.GetUInt(1), message.GetBoolean(2));
         _onSuccessCallback = () =>
         {
-            IServiceAnswer<axx> answer = _answer as IServiceAnswer<axx>;
+            IServiceAnswer<GarageSlotSelection> answer = _answer as IServiceAnswer<GarageSlotSelection>;
             if (answer != null && answer.succeed != null)
             {
                 answer.succeed(selection);
