@@ -1,6 +1,6 @@
 using Svelto.ServiceLayer;
 
-internal abstract class ActionSlot<T0> : PhotonEventHandlerBase, ICallbackListener<T0>, bpe<T0>, IEntityView
+internal abstract class ActionSlot<T0> : PhotonEventHandlerBase, ICallbackListener<T0>, ICallbackHandler<T0>, IEntityView
 {
     private System.Action<T0> _callback;
 

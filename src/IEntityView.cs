@@ -1,6 +1,6 @@
 /*
  * A handler of server events that an event dispatcher registers, and the one kind that hands what
- * the event carries to a single callback set with SetCallback (bpe is the same contract under the
+ * the event carries to a single callback set with SetCallback (ICallbackHandler is the same contract under the
  * name some handlers use).
  */
 using System;
@@ -14,6 +14,6 @@ internal interface ICallbackListener<T> : IEntityView
     void SetCallback(Action<T> callback);
 }
 
-internal interface bpe<T> : ICallbackListener<T>
+internal interface ICallbackHandler<T> : ICallbackListener<T>
 {
 }

@@ -1,6 +1,6 @@
 using ExitGames.Client.Photon;
 
-internal sealed class StringEventReceiver : ActionSlot<string>, ICallbackListener<string>, bpe<string>, IEntityView, DevMessageKind
+internal sealed class StringEventReceiver : ActionSlot<string>, ICallbackListener<string>, ICallbackHandler<string>, IEntityView, DevMessageKind
 {
 	public override int EventCode()
 	{
