@@ -1,7 +1,7 @@
 using PlayerIOClient;
 using Svelto.ServiceLayer;
 
-sealed class CpuBonusLoadService : Services.Web.PlayerIO.BaseService, IAnswerOnComplete<uint>, akt, IServiceRequest
+sealed class CpuBonusLoadService : Services.Web.PlayerIO.BaseService, IAnswerOnComplete<uint>, ILoadCpuBonusRequest, IServiceRequest
 {
     public CpuBonusLoadService() : base(ServerOperationCode.LOAD_CPUBONUS)
     {            

@@ -1,13 +1,13 @@
 /*
  * The player's CPU bonus, as the CPU budget hears it: a value that is set (for instance by a robot
  * bought in the shop) or fetched again from the server (ResetValue, after a code was redeemed),
- * and whose listeners are told each new value. The server request is akt.
+ * and whose listeners are told each new value. The server request is ILoadCpuBonusRequest.
  */
 using System;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 
-internal interface akt : IAnswerOnComplete<uint>, IServiceRequest
+internal interface ILoadCpuBonusRequest : IAnswerOnComplete<uint>, IServiceRequest
 {
 }
 
@@ -30,6 +30,6 @@ internal sealed class MachineAudio : FrameSource
 
     public void ResetValue()
     {
-        RequestFactory.Create<akt>().SetAnswer(new ServiceAnswer<uint>(SetValue, ErrorWindow.ShowStandardErrorWindow)).Execute();
+        RequestFactory.Create<ILoadCpuBonusRequest>().SetAnswer(new ServiceAnswer<uint>(SetValue, ErrorWindow.ShowStandardErrorWindow)).Execute();
     }
 }
