@@ -1082,7 +1082,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	
 	private void OnRobotSaved(uint slot)
 	{
-		IServiceRequest request = ServiceRequestFactory.Create<ISavedMachineRequest, TimedFlag>(new TimedFlag(slot, true)).SetAnswer(new ServiceAnswer<agu>(delegate(agu response)
+		IServiceRequest request = ServiceRequestFactory.Create<ISavedMachineRequest, TimedFlag>(new TimedFlag(slot, true)).SetAnswer(new ServiceAnswer<LoadedMachine>(delegate(LoadedMachine response)
 		{
 			GarageSlotDependency slotData = garageSlots[(int)response.nmx];
 			slotData.sunkCubes = new Dictionary<uint, uint>();

@@ -18,7 +18,7 @@ internal interface IGarageSlotPriceRequest : IAnswerOnComplete<uint>, IServiceRe
 {
 }
 
-internal interface ISavedMachineRequest : IServiceRequest<TimedFlag>, IAnswerOnComplete<agu>
+internal interface ISavedMachineRequest : IServiceRequest<TimedFlag>, IAnswerOnComplete<LoadedMachine>
 {
 }
 

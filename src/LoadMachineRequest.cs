@@ -3,7 +3,7 @@ using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 using Svelto.Tasks;
 
-internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<agu>, bfm, IServiceRequest, IAbstractTask, ITask
+internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<LoadedMachine>, ILoadMachineRequest, IServiceRequest, IAbstractTask, ITask
 {
 	private Action<bool> onComplete;
 	private bool _isDone;
@@ -19,7 +19,7 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<agu>, 
 	public float progress { get { return _progress; } }
 	void SetProgress(float progress) { _progress = progress; }
 
-	public IServiceRequest SetAnswer(IServiceAnswer<agu> pAnswer)
+	public IServiceRequest SetAnswer(IServiceAnswer<LoadedMachine> pAnswer)
 	{
 		_answer = pAnswer;
 
@@ -38,7 +38,7 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<agu>, 
 			}
 			else
 			{
-				SendCachedMachine(_answer as IServiceAnswer<agu>);
+				SendCachedMachine(_answer as IServiceAnswer<LoadedMachine>);
 				onCompleteCallback();
 			}
 		}
@@ -50,7 +50,7 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<agu>, 
 		}
 		else
 		{
-			SendCachedMachine(_answer as IServiceAnswer<agu>);
+			SendCachedMachine(_answer as IServiceAnswer<LoadedMachine>);
 			onCompleteCallback();
 		}
 	}
@@ -60,11 +60,11 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<agu>, 
 		return PlayerIOClient.Message.Create(StringResolver.ResolveString(85249744), new object[0]);
 	}
 
-	void SendCachedMachine(IServiceAnswer<agu> answer)
+	void SendCachedMachine(IServiceAnswer<LoadedMachine> answer)
 	{
 		if (answer != null && answer.succeed != null)
 		{
-			var result = new agu();
+			var result = new LoadedMachine();
 			uint robotIDOpponent = 0;
 			uint robotIDMe = 0;
 			if (SessionState2.eea != null)
@@ -166,7 +166,7 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<agu>, 
 
 	void CallLoadMachine()
 	{
-		var answer = _answer as IServiceAnswer<agu>;
+		var answer = _answer as IServiceAnswer<LoadedMachine>;
 		SendCachedMachine(answer);
 	}
 }

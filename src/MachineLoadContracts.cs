@@ -1,15 +1,15 @@
 /*
- * Contracts for loading robots and their answers. agu is a robot loaded by id (the player's own
+ * Contracts for loading robots and their answers. LoadedMachine is a robot loaded by id (the player's own
  * or an opponent's), with its tier, cube count, armour tier, weapon category and robot class, and
  * whether it is an opponent's; MachineSpec2 is a robot loaded for a garage slot or a game type,
- * with the same figures under other names. bfm loads the robot of the current battle,
+ * with the same figures under other names. ILoadMachineRequest loads the robot of the current battle,
  * ILoadMachineService a garage slot's robot, IMachineLoader the robot of a game type, and
  * IValidateRobotRequest asks whether the player's robot may go into battle.
  */
 using Svelto.ServiceLayer;
 using Svelto.Tasks;
 
-internal sealed class agu
+internal sealed class LoadedMachine
 {
     public uint nmx;
     public MachineModel nmy;
@@ -32,7 +32,7 @@ internal sealed class MachineSpec2
     public RobotClass Class;
 }
 
-internal interface bfm : IAnswerOnComplete<agu>, IServiceRequest, ITask
+internal interface ILoadMachineRequest : IAnswerOnComplete<LoadedMachine>, IServiceRequest, ITask
 {
 }
 

@@ -19,7 +19,7 @@ internal sealed class SavedMachineRequest : BaseService, ISavedMachineRequest
         _slot = slot.Timestamp;
     }
 
-    public IServiceRequest SetAnswer(IServiceAnswer<agu> answer)
+    public IServiceRequest SetAnswer(IServiceAnswer<LoadedMachine> answer)
     {
         _answer = answer;
         return this;
@@ -34,12 +34,12 @@ internal sealed class SavedMachineRequest : BaseService, ISavedMachineRequest
 
     protected override void ParseData(Message message)
     {
-        agu result = new agu();
+        LoadedMachine result = new LoadedMachine();
         result.nmx = message.GetUInt(0);
         result.nmy = new MachineModel(message.GetByteArray(1));
         _onSuccessCallback = () =>
         {
-            IServiceAnswer<agu> answer = _answer as IServiceAnswer<agu>;
+            IServiceAnswer<LoadedMachine> answer = _answer as IServiceAnswer<LoadedMachine>;
             if (answer != null && answer.succeed != null)
             {
                 answer.succeed(result);
