@@ -2,7 +2,7 @@ using PlayerIOClient;
 using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 
-internal sealed class DailyPlayBonusService : BaseService, IAnswerOnComplete<BalanceEntry>, api, IServiceRequest
+internal sealed class DailyPlayBonusService : BaseService, IAnswerOnComplete<BalanceEntry>, IDailyPlayBonusRequest, IServiceRequest
 {
 	public DailyPlayBonusService()
 		: base(ServerOperationCode.DAILY_PLAY_BONUS)

@@ -1,6 +1,6 @@
 using Svelto.ServiceLayer;
 
-class EmptyResultRequest : IAnswerOnComplete<SelectionPayload>, boe, IServiceRequest
+class EmptyResultRequest : IAnswerOnComplete<SelectionPayload>, ILoadRobotSelectionRequest, IServiceRequest
 {
     IServiceAnswer<SelectionPayload> answer;
     public IServiceRequest SetAnswer(IServiceAnswer<SelectionPayload> answer)

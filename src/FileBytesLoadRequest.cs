@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Svelto.ServiceLayer;
 
-internal sealed class FileBytesLoadRequest : IAnswerOnComplete<List<byte>>, bkv, IServiceRequest
+internal sealed class FileBytesLoadRequest : IAnswerOnComplete<List<byte>>, IFileBytesLoadRequest, IServiceRequest
 {
     IServiceAnswer<List<byte>> answer;
 

@@ -2,7 +2,7 @@ using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 using Svelto.Tasks;
 
-internal sealed class OnlinePlayerCountsService : BaseService, jy, IServiceRequest, IAnswerOnComplete<uint[]>
+internal sealed class OnlinePlayerCountsService : BaseService, IOnlinePlayerCountsRequest, IServiceRequest, IAnswerOnComplete<uint[]>
 {
 	public OnlinePlayerCountsService()
 		: base(ServerOperationCode.GET_ONLINE_PLAYER_COUNTS_FAILED)

@@ -16,7 +16,7 @@ internal interface IExecutableRequest : IAnswerOnComplete, IServiceRequest
 {
 }
 
-internal interface boe : IAnswerOnComplete<SelectionPayload>, IServiceRequest
+internal interface ILoadRobotSelectionRequest : IAnswerOnComplete<SelectionPayload>, IServiceRequest
 {
 }
 
@@ -24,7 +24,7 @@ internal interface IInjectablePayload : IServiceRequest<SelectionPayload>
 {
 }
 
-internal interface bkv : IAnswerOnComplete<List<byte>>, IServiceRequest
+internal interface IFileBytesLoadRequest : IAnswerOnComplete<List<byte>>, IServiceRequest
 {
 }
 
@@ -36,7 +36,7 @@ internal interface ILoadBalancingRequest : IAnswerOnComplete<PlayerData>, IServi
 {
 }
 
-internal interface jy : IAnswerOnComplete<uint[]>, IServiceRequest
+internal interface IOnlinePlayerCountsRequest : IAnswerOnComplete<uint[]>, IServiceRequest
 {
 }
 
@@ -60,7 +60,7 @@ internal interface InventoryRequest2 : IServiceRequest<uint>, IAnswerOnComplete
 {
 }
 
-internal interface ack : IAnswerOnComplete<float[]>, IServiceRequest
+internal interface IServerTimeRequest : IAnswerOnComplete<float[]>, IServiceRequest
 {
 }
 
@@ -72,7 +72,7 @@ internal interface IServiceRequestMarker : IAnswerOnComplete<string>, IServiceRe
 {
 }
 
-internal interface api : IAnswerOnComplete<BalanceEntry>, IServiceRequest
+internal interface IDailyPlayBonusRequest : IAnswerOnComplete<BalanceEntry>, IServiceRequest
 {
 }
 
@@ -84,6 +84,6 @@ internal interface ChunkRequest : IServiceRequest<byte[]>, IAnswerOnComplete
 {
 }
 
-internal interface bsl : IServiceRequest<byte[]>, IAnswerOnComplete<byte[]>
+internal interface ISaveFileRequest : IServiceRequest<byte[]>, IAnswerOnComplete<byte[]>
 {
 }

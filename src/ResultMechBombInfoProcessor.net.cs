@@ -1,4 +1,4 @@
-internal class SaveFileRequest : Svelto.ServiceLayer.IServiceRequest<byte[]>, Svelto.ServiceLayer.IAnswerOnComplete<byte[]>, bsl
+internal class SaveFileRequest : Svelto.ServiceLayer.IServiceRequest<byte[]>, Svelto.ServiceLayer.IAnswerOnComplete<byte[]>, ISaveFileRequest
 {
 	byte [] data;
 	Svelto.ServiceLayer.IServiceAnswer<byte[]> answer;

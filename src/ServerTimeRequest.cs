@@ -3,7 +3,7 @@ using PlayerIOClient;
 using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 
-internal sealed class ServerTimeRequest : BaseService, IAnswerOnComplete<float[]>, ack, IServiceRequest
+internal sealed class ServerTimeRequest : BaseService, IAnswerOnComplete<float[]>, IServerTimeRequest, IServiceRequest
 {
 	public ServerTimeRequest() : base(ServerOperationCode.RETRIEVE_SERVER_TIME_FAILED)
 	{

@@ -24,7 +24,7 @@ sealed class SingleRequestLoader : ComponentBase2
     
     void LoadSelection()
     {
-        var loadSelectedRobot = ServiceRequestFactory.Create<boe>().SetAnswer(new ServiceAnswer<SelectionPayload>((robot) =>
+        var loadSelectedRobot = ServiceRequestFactory.Create<ILoadRobotSelectionRequest>().SetAnswer(new ServiceAnswer<SelectionPayload>((robot) =>
         {
             CurrentRobotSelection = robot;
             isInitialised = true;
