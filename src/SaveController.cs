@@ -170,45 +170,45 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
     private ITask SaveRobot(bool silent)
     {
         _isSaving = true;
-        sf requestCall = ServiceRequestFactory.Create<sf, MachineModelHolder>(new MachineModelHolder(SaveDataSource.__n201a48f20374f19ed07d17a4()));
+        ISaveMachineRequest requestCall = ServiceRequestFactory.Create<ISaveMachineRequest, MachineModelHolder>(new MachineModelHolder(SaveDataSource.__n201a48f20374f19ed07d17a4()));
         if (!silent)
         {
-            requestCall.SetAnswer(new ServiceAnswer<ny>(OnSaveAnswer, OnSaveFailed));
+            requestCall.SetAnswer(new ServiceAnswer<SaveMachineAnswer>(OnSaveAnswer, OnSaveFailed));
         }
         else
         {
-            requestCall.SetAnswer(new ServiceAnswer<ny>(OnAutoSaveAnswer, failure => { _isSaving = false; }));
+            requestCall.SetAnswer(new ServiceAnswer<SaveMachineAnswer>(OnAutoSaveAnswer, failure => { _isSaving = false; }));
         }
         requestCall.Execute();
         return requestCall as ITask;
     }
 
-    private void OnSaveAnswer(ny answer)
+    private void OnSaveAnswer(SaveMachineAnswer answer)
     {
         Utility.Console.Log(StringResolver.ResolveString(85320282));
         int result = answer.hif;
         uint eventId = answer.hig;
         _isSaving = false;
-        switch ((gc)result)
+        switch ((SaveMachineResult)result)
         {
-            case gc.Success:
+            case SaveMachineResult.Success:
                 OnServiceAnswer(eventId);
                 AllSavesComplete();
                 _blockCreationCount = 0;
                 break;
-            case gc.NotEnoughCubes:
+            case SaveMachineResult.NotEnoughCubes:
                 ShowSaveError(ServerOperationCode.SAVE_ERROR_INSUFFICIENT_CUBES);
                 break;
-            case gc.NotEnoughCpu:
+            case SaveMachineResult.NotEnoughCpu:
                 ShowSaveError(ServerOperationCode.SAVE_ERROR_INSUFFICIENT_CPU);
                 break;
-            case gc.TooManyWeaponTypes:
+            case SaveMachineResult.TooManyWeaponTypes:
                 ShowSaveError(ServerOperationCode.SAVE_ERROR_TOO_MANY_WEAPON_TYPES);
                 break;
-            case gc.InvalidCubePosition:
+            case SaveMachineResult.InvalidCubePosition:
                 ShowSaveError(ServerOperationCode.SAVE_ERROR_INVALID_CUBE_POSITION);
                 break;
-            case gc.MultiplePilotSeats:
+            case SaveMachineResult.MultiplePilotSeats:
                 ShowSaveError(ServerOperationCode.SAVE_ERROR_MULTIPLE_PILOT_SEAT);
                 break;
             default:
@@ -252,7 +252,7 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
         ErrorWindow.ShowStandardErrorWindow(failedService);
     }
 
-    private void OnAutoSaveAnswer(ny answer)
+    private void OnAutoSaveAnswer(SaveMachineAnswer answer)
     {
         _isSaving = false;
         _blockCreationCount = 0;

@@ -1,6 +1,6 @@
 /*
- * Saves the robot being built: the request (sf) carries the model, which the server keeps for the
- * selected garage slot; the answer (ny) holds the server's result (gc) and the slot it saved to.
+ * Saves the robot being built: the request (ISaveMachineRequest) carries the model, which the server keeps for the
+ * selected garage slot; the answer (SaveMachineAnswer) holds the server's result (SaveMachineResult) and the slot it saved to.
  * On success the client's copy of that slot's model is replaced, so that a later load finds the
  * saved robot.
  */
@@ -10,17 +10,17 @@ using Svelto.ServiceLayer;
 using Svelto.Tasks;
 using System;
 
-internal interface sf : IServiceRequest<MachineModelHolder>, IAnswerOnComplete<ny>, IServiceRequest
+internal interface ISaveMachineRequest : IServiceRequest<MachineModelHolder>, IAnswerOnComplete<SaveMachineAnswer>, IServiceRequest
 {
 }
 
-internal sealed class ny
+internal sealed class SaveMachineAnswer
 {
     public int hif;
     public uint hig;
 }
 
-internal enum gc
+internal enum SaveMachineResult
 {
     Success,
     NotEnoughCubes,
@@ -30,7 +30,7 @@ internal enum gc
     MultiplePilotSeats,
 }
 
-internal sealed class SaveMachineRequest : BaseService, sf, ITask
+internal sealed class SaveMachineRequest : BaseService, ISaveMachineRequest, ITask
 {
     MachineModel _model;
     bool _isDone;
@@ -50,7 +50,7 @@ internal sealed class SaveMachineRequest : BaseService, sf, ITask
         _model = holder.Model;
     }
 
-    public IServiceRequest SetAnswer(IServiceAnswer<ny> answer)
+    public IServiceRequest SetAnswer(IServiceAnswer<SaveMachineAnswer> answer)
     {
         _answer = answer;
         return this;
@@ -71,10 +71,10 @@ internal sealed class SaveMachineRequest : BaseService, sf, ITask
 
     protected override void ParseData(Message message)
     {
-        ny result = new ny();
+        SaveMachineAnswer result = new SaveMachineAnswer();
         result.hif = message.GetInt(0);
         result.hig = message.GetUInt(1);
-        if (result.hif == (int)gc.Success && SessionState2.GarageSlots.ContainsKey(result.hig))
+        if (result.hif == (int)SaveMachineResult.Success && SessionState2.GarageSlots.ContainsKey(result.hig))
         {
             SessionState2.GarageSlots[result.hig].machineModel = new MachineModel(_model);
         }
@@ -82,7 +82,7 @@ internal sealed class SaveMachineRequest : BaseService, sf, ITask
         {
             _isDone = true;
             _onComplete(true);
-            IServiceAnswer<ny> answer = _answer as IServiceAnswer<ny>;
+            IServiceAnswer<SaveMachineAnswer> answer = _answer as IServiceAnswer<SaveMachineAnswer>;
             if (answer != null && answer.succeed != null)
             {
                 answer.succeed(result);
