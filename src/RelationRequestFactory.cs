@@ -2,7 +2,7 @@ using Svelto.ServiceLayer;
 
 internal sealed class RelationRequestFactory : ServiceRequestFactory, IScoreTracker {
     public RelationRequestFactory() {
-        AddRelation<are, RobotSelectionErrorRequest>();
+        AddRelation<IRobotSelectionErrorRequest, RobotSelectionErrorRequest>();
         AddRelation<IInjectableRequest, SelectRobotRequest, RobotSelectionInput>();
         AddRelation<IRequestAnswer, SinglePlayerEndRequest>();
         AddRelation<ISinglePlayerRequest, SinglePlayerStartRequest, float>();

@@ -5,7 +5,7 @@
 using log4net;
 using Svelto.ServiceLayer;
 
-internal sealed class RobotSelectionErrorRequest : PhotonServiceRequest, are, IAnswerOnComplete, IServiceRequest
+internal sealed class RobotSelectionErrorRequest : PhotonServiceRequest, IRobotSelectionErrorRequest, IAnswerOnComplete, IServiceRequest
 {
 	public RobotSelectionErrorRequest() : base(ServerOperationCode.ROBOT_SELECTION_ERROR, 0) { }
 

@@ -1,12 +1,12 @@
 /*
  * The request contracts that RelationRequestFactory (the practice battle's request factory) maps
- * to the Photon requests serving them: the robot selection error report (are), the robot
+ * to the Photon requests serving them: the robot selection error report (IRobotSelectionErrorRequest), the robot
  * selection (IInjectableRequest, with the selected robot as RobotSelectionInput), and the start
  * and end of a single player battle.
  */
 using Svelto.ServiceLayer;
 
-internal interface are : IServiceRequest, IAnswerOnComplete
+internal interface IRobotSelectionErrorRequest : IServiceRequest, IAnswerOnComplete
 {
 }
 
