@@ -10,7 +10,7 @@ using Svelto.DataStructures;
 using Svelto.ServiceLayer;
 using Svelto.Tasks;
 
-internal sealed class PostRatingService : BaseService, Svelto.ServiceLayer.IAnswerOnComplete<bool>, Svelto.ServiceLayer.IServiceRequest<UintTriple>, aul, Svelto.ServiceLayer.IServiceRequest, Svelto.Tasks.IAbstractTask, Svelto.Tasks.ITask
+internal sealed class PostRatingService : BaseService, Svelto.ServiceLayer.IAnswerOnComplete<bool>, Svelto.ServiceLayer.IServiceRequest<UintTriple>, IPostRatingRequest, Svelto.ServiceLayer.IServiceRequest, Svelto.Tasks.IAbstractTask, Svelto.Tasks.ITask
 {
     public PostRatingService() : base(ServerOperationCode.NEWROBOTSHOP_POSTRATING) {
     }

@@ -55,7 +55,7 @@ internal sealed class RateYourRobotController {
             dependency.Second = firstScore;
             dependency.Third = secondScore;
             this.LoadingPresenter.NotifyLoading();
-            aul request = this.RequestFactory.Create<aul, UintTriple>(dependency);
+            IPostRatingRequest request = this.RequestFactory.Create<IPostRatingRequest, UintTriple>(dependency);
             request.SetAnswer(new ServiceAnswer<bool>(this.OnRatingSaved, this.OnRatingFailed));
             request.Execute();
         };

@@ -51,7 +51,7 @@ internal interface RobotUploadRequest : IServiceRequest<IconEntry>, IAnswerOnCom
 {
 }
 
-internal interface aul : IServiceRequest<UintTriple>, IAnswerOnComplete<bool>
+internal interface IPostRatingRequest : IServiceRequest<UintTriple>, IAnswerOnComplete<bool>
 {
 }
 
