@@ -1,7 +1,7 @@
 /*
  * What a social request tells the code that shows its failure: the request's error code and the
  * social server's return code, read by friend callers as a FriendErrorCode and by platoon callers
- * as an ij. A failure the server did not explain reads as UNEXPECTED_ERROR.
+ * as an PlatoonErrorCode. A failure the server did not explain reads as UNEXPECTED_ERROR.
  */
 using Svelto.ServiceLayer;
 
@@ -23,8 +23,8 @@ internal sealed class PhotonOperation : ServiceBehaviour
         return (FriendErrorCode)errorCode;
     }
 
-    public ij onr()
+    public PlatoonErrorCode onr()
     {
-        return (ij)errorCode;
+        return (PlatoonErrorCode)errorCode;
     }
 }

@@ -114,12 +114,12 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		closure.presenter = this;
 		if (!NameSanitizer.TryNormalizeName(ref closure.targetName))
 		{
-			this.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(ij.INVALID_USERNAME));
+			this.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.INVALID_USERNAME));
 			return;
 		}
 		if (this.waitingForInviteResponse)
 		{
-			this.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(ij.WAITING_FOR_INVITE_RESPONSE));
+			this.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.WAITING_FOR_INVITE_RESPONSE));
 			return;
 		}
 		this.RequestPlatoonData(new Action<ChatMessage>(closure.OnInviteTarget));
@@ -319,8 +319,8 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	private void OnRequestFailed(ServiceBehaviour result)
 	{
-		ij reason = (result as PhotonOperation).onr();
-		if (reason == ij.UNEXPECTED_ERROR)
+		PlatoonErrorCode reason = (result as PhotonOperation).onr();
+		if (reason == PlatoonErrorCode.UNEXPECTED_ERROR)
 		{
 			result.SetAlternativeBehaviourAsCancel(delegate
 			{
@@ -513,19 +513,19 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		{
 			if (this.targetName == PlatoonInvitePresenter.GetLocalUsername())
 			{
-				this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(ij.USER_IS_SELF));
+				this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.USER_IS_SELF));
 				return;
 			}
 			if (data.tfk())
 			{
 				if (data.tfj().Length >= this.presenter.GetMaxPlatoonSize())
 				{
-					this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(ij.PLATOON_IS_FULL));
+					this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.PLATOON_IS_FULL));
 					return;
 				}
 				if (data.tfq(this.targetName))
 				{
-					this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(ij.ALREADY_INVITED));
+					this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.ALREADY_INVITED));
 					return;
 				}
 			}

@@ -1,6 +1,6 @@
 /*
  * Return codes of the social server's failed replies. ServerErrorCode holds them all; friend
- * requests read them as FriendErrorCode and platoon requests as ij, with the same numbers, and the
+ * requests read them as FriendErrorCode and platoon requests as PlatoonErrorCode, with the same numbers, and the
  * reason texts (SingletonHolder) are indexed by them.
  */
 internal enum ServerErrorCode
@@ -27,7 +27,7 @@ internal enum FriendErrorCode
     INVITE_ALREADY_SENT = ServerErrorCode.INVITE_ALREADY_SENT
 }
 
-internal enum ij
+internal enum PlatoonErrorCode
 {
     UNEXPECTED_ERROR = ServerErrorCode.UNEXPECTED_ERROR,
     INVALID_USERNAME = ServerErrorCode.INVALID_USERNAME,
