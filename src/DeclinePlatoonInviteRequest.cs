@@ -1,7 +1,7 @@
 using Services.Web.PlatoonNetworking;
 using Svelto.ServiceLayer;
 
-internal sealed class DeclinePlatoonInviteRequest : NetworkRequestBase, hx, IAnswerOnComplete, IServiceRequest
+internal sealed class DeclinePlatoonInviteRequest : NetworkRequestBase, IDeclineAllPlatoonInvitesRequest, IAnswerOnComplete, IServiceRequest
 {
 	public DeclinePlatoonInviteRequest()
 		: base(PlatoonOperationCode.DECLINE_PLATOON_INVITE_FAILED, 0)

@@ -6,7 +6,7 @@
  */
 using Svelto.ServiceLayer;
 
-internal sealed class DeclinePlatoonInviteRequest2 : NetworkRequestBase, IServiceRequest<string>, IAnswerOnComplete<PlayerNameInfo>, bmq
+internal sealed class DeclinePlatoonInviteRequest2 : NetworkRequestBase, IServiceRequest<string>, IAnswerOnComplete<PlayerNameInfo>, IDeclinePlatoonInviteRequest
 {
 	public DeclinePlatoonInviteRequest2() : base(PlatoonOperationCode.DECLINE_PLATOON_INVITE_FAILED, 0) { }
 

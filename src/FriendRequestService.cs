@@ -20,12 +20,12 @@ internal sealed class MapHighlighter : Svelto.ServiceLayer.ServiceRequestFactory
         AddRelation<IPlatoonInvites, GetPlatoonInvitesRequest>();
         AddRelation<IPlatoonRequest, InviteToPlatoonRequest, InviteToPlatoonData>();
         AddRelation<IRequestOperation, AcceptPlatoonInviteRequest, string>();
-        AddRelation<hx, DeclinePlatoonInviteRequest>();
-        AddRelation<bmq, DeclinePlatoonInviteRequest2, string>();
+        AddRelation<IDeclineAllPlatoonInvitesRequest, DeclinePlatoonInviteRequest>();
+        AddRelation<IDeclinePlatoonInviteRequest, DeclinePlatoonInviteRequest2, string>();
         AddRelation<IPlatoonCallback, LeavePlatoonRequest>();
         AddRelation<IPlatoonMemberStatusRequest, PlatoonMemberStatusRequest, BufPlatoonMemberStatusChange>();
-        AddRelation<sm, KickFromPlatoonRequest, string>();
-        AddRelation<anf, SetPlatoonIdealLobbyRequest, string>();
+        AddRelation<IKickFromPlatoonRequest, KickFromPlatoonRequest, string>();
+        AddRelation<ISetPlatoonIdealLobbyRequest, SetPlatoonIdealLobbyRequest, string>();
         AddRelation<xw, SocialSettingsRequest>();
         AddRelation<ISocialSettingsRequest, SetSocialSettingsRequest, System.Collections.Generic.Dictionary<string, object>>();
     }

@@ -151,12 +151,12 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	public void RefreshInviteList()
 	{
-		this.RequestFactory.Create<hx>().SetAnswer(new ServiceAnswer(new Action(this.ClearInvites), new Action<ServiceBehaviour>(this.OnRequestFailed))).Execute();
+		this.RequestFactory.Create<IDeclineAllPlatoonInvitesRequest>().SetAnswer(new ServiceAnswer(new Action(this.ClearInvites), new Action<ServiceBehaviour>(this.OnRequestFailed))).Execute();
 	}
 
 	public void RequestInvitesFor(string acceptingCode)
 	{
-		this.RequestFactory.Create<bmq, string>(acceptingCode).SetAnswer(new ServiceAnswer<PlayerNameInfo>(new Action<PlayerNameInfo>(this.OnInvitesReceived), new Action<ServiceBehaviour>(this.OnRequestFailed))).Execute();
+		this.RequestFactory.Create<IDeclinePlatoonInviteRequest, string>(acceptingCode).SetAnswer(new ServiceAnswer<PlayerNameInfo>(new Action<PlayerNameInfo>(this.OnInvitesReceived), new Action<ServiceBehaviour>(this.OnRequestFailed))).Execute();
 	}
 
 	public void RefreshPlatoon()
@@ -458,7 +458,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 			{
 				throw new Exception(StringResolver.ResolveString(85276545));
 			}
-			this.owner.RequestFactory.Create<sm, string>(this.targetName).SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.owner.OnPlatoonJoined), new Action<ServiceBehaviour>(this.owner.OnRequestFailed))).Execute();
+			this.owner.RequestFactory.Create<IKickFromPlatoonRequest, string>(this.targetName).SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.owner.OnPlatoonJoined), new Action<ServiceBehaviour>(this.owner.OnRequestFailed))).Execute();
 		}
 	}
 
@@ -498,7 +498,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		{
 			if (platoon.tfk() && platoon.tff() == PlatoonInvitePresenter.GetLocalUsername())
 			{
-				this.presenter.RequestFactory.Create<anf, string>(this.playerName).SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.presenter.OnLeaderChanged), new Action<ServiceBehaviour>(this.presenter.OnRequestFailed))).Execute();
+				this.presenter.RequestFactory.Create<ISetPlatoonIdealLobbyRequest, string>(this.playerName).SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.presenter.OnLeaderChanged), new Action<ServiceBehaviour>(this.presenter.OnRequestFailed))).Execute();
 			}
 		}
 	}

@@ -20,12 +20,12 @@ internal interface IRequestOperation : IServiceRequest<string>, IAnswerOnComplet
 }
 
 /// <summary>Declines every pending platoon invite.</summary>
-internal interface hx : IAnswerOnComplete, IServiceRequest
+internal interface IDeclineAllPlatoonInvitesRequest : IAnswerOnComplete, IServiceRequest
 {
 }
 
 /// <summary>Declines the platoon invite of the named player.</summary>
-internal interface bmq : IServiceRequest<string>, IAnswerOnComplete<PlayerNameInfo>
+internal interface IDeclinePlatoonInviteRequest : IServiceRequest<string>, IAnswerOnComplete<PlayerNameInfo>
 {
 }
 
@@ -40,12 +40,12 @@ internal interface IPlatoonMemberStatusRequest : IServiceRequest<BufPlatoonMembe
 }
 
 /// <summary>Removes the named member from the platoon (the leader's kick).</summary>
-internal interface sm : IServiceRequest<string>, IAnswerOnComplete<ChatMessage>
+internal interface IKickFromPlatoonRequest : IServiceRequest<string>, IAnswerOnComplete<ChatMessage>
 {
 }
 
 /// <summary>Sets the lobby the platoon wants to play in.</summary>
-internal interface anf : IServiceRequest<string>, IAnswerOnComplete<ChatMessage>
+internal interface ISetPlatoonIdealLobbyRequest : IServiceRequest<string>, IAnswerOnComplete<ChatMessage>
 {
 }
 

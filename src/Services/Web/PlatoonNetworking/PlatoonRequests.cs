@@ -127,7 +127,7 @@ namespace Services.Web.PlatoonNetworking
         }
     }
 
-    internal sealed class KickFromPlatoonRequest : NetworkRequestBase, sm
+    internal sealed class KickFromPlatoonRequest : NetworkRequestBase, IKickFromPlatoonRequest
     {
         private string member;
 
@@ -167,7 +167,7 @@ namespace Services.Web.PlatoonNetworking
         }
     }
 
-    internal sealed class SetPlatoonIdealLobbyRequest : NetworkRequestBase, anf
+    internal sealed class SetPlatoonIdealLobbyRequest : NetworkRequestBase, ISetPlatoonIdealLobbyRequest
     {
         private string lobby;
 
