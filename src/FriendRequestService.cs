@@ -26,7 +26,7 @@ internal sealed class MapHighlighter : Svelto.ServiceLayer.ServiceRequestFactory
         AddRelation<IPlatoonMemberStatusRequest, PlatoonMemberStatusRequest, BufPlatoonMemberStatusChange>();
         AddRelation<IKickFromPlatoonRequest, KickFromPlatoonRequest, string>();
         AddRelation<ISetPlatoonIdealLobbyRequest, SetPlatoonIdealLobbyRequest, string>();
-        AddRelation<xw, SocialSettingsRequest>();
+        AddRelation<ILoadSocialSettingsRequest, SocialSettingsRequest>();
         AddRelation<ISocialSettingsRequest, SetSocialSettingsRequest, System.Collections.Generic.Dictionary<string, object>>();
     }
 }

@@ -1,7 +1,7 @@
 using Svelto.ServiceLayer;
 using System.Collections.Generic;
 
-sealed class SocialSettingsRequest : NetworkRequestBase, IAnswerOnComplete<Dictionary<string, object>>, xw, IServiceRequest
+sealed class SocialSettingsRequest : NetworkRequestBase, IAnswerOnComplete<Dictionary<string, object>>, ILoadSocialSettingsRequest, IServiceRequest
 {
     public SocialSettingsRequest() : base(PlatoonOperationCode.GET_SOCIAL_SETTINGS_FAILED, 0)
     {

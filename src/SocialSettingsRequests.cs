@@ -5,7 +5,7 @@
 using System.Collections.Generic;
 using Svelto.ServiceLayer;
 
-internal interface xw : IAnswerOnComplete<Dictionary<string, object>>, IServiceRequest
+internal interface ILoadSocialSettingsRequest : IAnswerOnComplete<Dictionary<string, object>>, IServiceRequest
 {
 }
 

@@ -34,7 +34,7 @@ internal class ToggleSettingsService : ComponentBase2
 
 	public void OnDependenciesInjected()
     {
-        Svelto.ServiceLayer.IServiceRequest request = RequestFactory.Create<xw>().SetAnswer(
+        Svelto.ServiceLayer.IServiceRequest request = RequestFactory.Create<ILoadSocialSettingsRequest>().SetAnswer(
 			new Svelto.ServiceLayer.ServiceAnswer<System.Collections.Generic.Dictionary<string, object>>
 			(
 				(datas) => 
