@@ -103,14 +103,14 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
         this.networkEventHandler.Dispatch<IntFloatPayload>(NetworkEvents.NetworkEvent.SurrenderDeclined, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyItemCommand>());
         this.networkEventHandler.Dispatch<FireData>(NetworkEvents.NetworkEvent.SetSurrenderTimes, (Svelto.Command.ICommand) this.commandFactory.Build<FireCommand>());
         this.networkEventHandler.Dispatch<FlagMessage>(NetworkEvents.NetworkEvent.PlayerThreateningBase, (Svelto.Command.ICommand) this.commandFactory.Build<ViewToggleCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RemoteEnemySpotted, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyItemCommand2>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RemoteEnemySpotted, (Svelto.Command.ICommand) this.commandFactory.Build<RemoteEnemySpottedCommand>());
         this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, (Svelto.Command.ICommand) this.commandFactory.Build<CurrentGameTimeCommand>());
         break;
       case GameModeType.Challenge:
       case GameModeType.ClassicMode:
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, (Svelto.Command.ICommand) this.commandFactory.Build<RequestSpawnPointCommand>());
         this.networkEventHandler.Dispatch<FlagMessage>(NetworkEvents.NetworkEvent.PlayerThreateningBase, (Svelto.Command.ICommand) this.commandFactory.Build<ViewToggleCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RemoteEnemySpotted, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyItemCommand2>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RemoteEnemySpotted, (Svelto.Command.ICommand) this.commandFactory.Build<RemoteEnemySpottedCommand>());
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWon, (Svelto.Command.ICommand) this.commandFactory.Build<BattleEndCommand>());
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLost, (Svelto.Command.ICommand) this.commandFactory.Build<ShowBattleStatsCommand>());
         this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, (Svelto.Command.ICommand) this.commandFactory.Build<CurrentGameTimeCommand>());

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using Svelto.Command;
 
-sealed class ApplyItemCommand2 : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
+sealed class RemoteEnemySpottedCommand : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
 {
     private EnemySpottedEvent _networkData;
     private LifeEventSource _cubeController;
