@@ -89,7 +89,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
         this.networkEventHandler.Dispatch<SerializableData>(NetworkEvents.NetworkEvent.CoreExpired, (Svelto.Command.ICommand) this.commandFactory.Build<CoreExpiredCommand>());
         this.networkEventHandler.Dispatch<PairStateSerializer>(NetworkEvents.NetworkEvent.MegabotExpired, (Svelto.Command.ICommand) this.commandFactory.Build<RespawnPlayerCommand>());
         this.networkEventHandler.Dispatch<IndexStateSerializer>(NetworkEvents.NetworkEvent.PickupCore, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyRoboCommand>());
-        this.networkEventHandler.Dispatch<ItemRequestData>(NetworkEvents.NetworkEvent.DropCore, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyItemCommand3>());
+        this.networkEventHandler.Dispatch<ItemRequestData>(NetworkEvents.NetworkEvent.DropCore, (Svelto.Command.ICommand) this.commandFactory.Build<DropCoreCommand>());
         this.networkEventHandler.Dispatch<BoolPairData>(NetworkEvents.NetworkEvent.SetShieldStates, (Svelto.Command.ICommand) this.commandFactory.Build<SetShieldStatesCommand>());
         this.networkEventHandler.Dispatch<PairStateSerializer>(NetworkEvents.NetworkEvent.SpawnMegabot, (Svelto.Command.ICommand) this.commandFactory.Build<RespawnPlayerCommand>());
         this.networkEventHandler.Dispatch<MachineTransformMessage>(NetworkEvents.NetworkEvent.FreeRespawnPoint, (Svelto.Command.ICommand) this.commandFactory.Build<FreeRespawnPointCommand>());

@@ -1,8 +1,8 @@
-internal sealed class ApplyItemCommand3 : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
+internal sealed class DropCoreCommand : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
 {
   private ItemRequestData _data;
   private CoreEventBus _inventory;
-  public ApplyItemCommand3()
+  public DropCoreCommand()
   {
   }
 
