@@ -82,7 +82,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
         this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyBaseCube, (Svelto.Command.ICommand) this.commandFactory.Build<AttackCommand>());
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.TeamBaseLowHealth, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseLowHealthCommand>());
         this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyTowerCube, (Svelto.Command.ICommand) this.commandFactory.Build<FusionTowerCommand>());
-        this.networkEventHandler.Dispatch<GridPosition>(NetworkEvents.NetworkEvent.FusionTowerRespawn, (Svelto.Command.ICommand) this.commandFactory.Build<FusionTowerCommand2>());
+        this.networkEventHandler.Dispatch<GridPosition>(NetworkEvents.NetworkEvent.FusionTowerRespawn, (Svelto.Command.ICommand) this.commandFactory.Build<FusionTowerRespawnCommand>());
         this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RespawnCooldownExpired, (Svelto.Command.ICommand) this.commandFactory.Build<ConditionalRemoveCommand>());
         this.networkEventHandler.Dispatch<SerializableData>(NetworkEvents.NetworkEvent.PreSpawnCoreNotification, (Svelto.Command.ICommand) this.commandFactory.Build<PreSpawnCoreCommand>());
         this.networkEventHandler.Dispatch<MachinePositionMessage>(NetworkEvents.NetworkEvent.SpawnCore, (Svelto.Command.ICommand) this.commandFactory.Build<ClearOwnershipCommand>());

@@ -4,7 +4,7 @@ using Svelto.Command;
 using Svelto.IoC;
 using UnityEngine;
 
-internal sealed class FusionTowerCommand2 : ICommand, IInjectableCommand
+internal sealed class FusionTowerRespawnCommand : ICommand, IInjectableCommand
 {
     private GridPosition _position;
     private TargetIndexTable _targetIndexTable;
