@@ -148,7 +148,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
     this.networkEventHandler.Dispatch<NanoBeamStateData>(NetworkEvents.NetworkEvent.NanoBeamFireState, (Svelto.Command.ICommand) this.commandFactory.Build<NanoBeamFireStateCommand>());
     this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamHits, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyPlayerTargetsCommand>());
     this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamBaseHits, (Svelto.Command.ICommand) this.commandFactory.Build<DispatchTeamBaseCommand>());
-    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamTowerHits, (Svelto.Command.ICommand) this.commandFactory.Build<FusionTowerCommand3>());
+    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamTowerHits, (Svelto.Command.ICommand) this.commandFactory.Build<NanoBeamTowerHitsCommand>());
     this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.TimeToGameStart, (Svelto.Command.ICommand) this.commandFactory.Build<ProcessInventoryCommand>());
     this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.EndGame, (Svelto.Command.ICommand) this.commandFactory.Build<EndGameCommand>());
     this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseState, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseStateCommand>());

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Svelto.Command;
 using Svelto.IoC;
 
-sealed class FusionTowerCommand3 : ICommand, IInjectableCommand
+sealed class NanoBeamTowerHitsCommand : ICommand, IInjectableCommand
 {
    EffectSource _source;
    MachineDestructionEffects _itemUpdater;
