@@ -53,7 +53,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
                     container.BindSelf<TeamBaseDestructionAudioTrigger>();
                     container.BindSelf<SupernovaSpawner>();
                     container.Bind<IPauseMenuController>().AsSingle<PauseMenuPresenter>();
-                    container.BindSelf<BattleStatsPresenter2>();
+                    container.BindSelf<NormalModeBattleStatsPresenter>();
                     container.BindSelf<FusionShieldAudio>();
                     container.BindSelf<MachineModelLoader>();
                     container.BindSelf<FusionTowersLoader>();

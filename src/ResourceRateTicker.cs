@@ -13,7 +13,7 @@ internal sealed class ResourceRateTicker : ComponentBase2, ITickable, ITickableB
     private TargetAssignments _targetAssignments;
     private PlayerDataLoader _playerDataLoader;
     private DecayTimer _decayTimer;
-    private BattleStatsPresenter2 _statsPresenter;
+    private NormalModeBattleStatsPresenter _statsPresenter;
 
     [Inject]
     internal EventBus TowerEvents
@@ -68,7 +68,7 @@ internal sealed class ResourceRateTicker : ComponentBase2, ITickable, ITickableB
     }
 
     [Inject]
-    internal BattleStatsPresenter2 RateDisplay
+    internal NormalModeBattleStatsPresenter RateDisplay
     {
         private get
         {

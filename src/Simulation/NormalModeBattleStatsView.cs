@@ -1,6 +1,6 @@
 /*
  * Shows team base progress bars, fusion tower hexagons, upgrade pips, and percentage and time
- * labels for the normal battle mode, driven by BattleStatsPresenter2, which receives this view in
+ * labels for the normal battle mode, driven by NormalModeBattleStatsPresenter, which receives this view in
  * OnDependenciesInjected. Each bar or hexagon is wrapped in a SliderBarAnimator stored by
  * TargetType and index. Those slots start as null and are filled by SetSliderBar and
  * SetFusionTowerHexagon, so for any index the Update*Slider methods must be called after them. A
@@ -41,7 +41,7 @@ namespace Simulation
         private Dictionary<TargetType, SliderBarAnimator[]> _hexagonTransitionDataArray = new Dictionary<TargetType, SliderBarAnimator[]>();
 
         [Inject]
-        internal BattleStatsPresenter2 BattleStatsEngine { private get; set; }
+        internal NormalModeBattleStatsPresenter BattleStatsEngine { private get; set; }
 
         public void OnDependenciesInjected()
         {

@@ -1,7 +1,7 @@
 using Svelto.IoC;
 using UnityEngine;
 
-class BattleStatsPresenter2 : ComponentBase2
+class NormalModeBattleStatsPresenter : ComponentBase2
 {
 	public void OnDependenciesInjected()
 	{
