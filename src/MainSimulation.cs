@@ -126,7 +126,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
         container.BindSelf<TimedEffectScheduler>();
         container.BindSelf<PremiumTimer>();
         container.Bind<Mothership.IWallet>().AsSingle<Wallet>();
-        container.BindSelf<CharacterInputComponent2>();
+        container.BindSelf<FirstMoveAnalyticsComponent>();
         container.BindSelf<MachineSpawner>();
         container.BindSelf<AppFlags>();
         container.BindSelf<EnabledFlag>();
@@ -317,7 +317,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
 
         enginesRoot.AddEngine(new RunOnWorldSwitchingEngine(container.Build<IDispatchWorldSwitching>()));
 
-        enginesRoot.AddComponent(container.Build<CharacterInputComponent2>());
+        enginesRoot.AddComponent(container.Build<FirstMoveAnalyticsComponent>());
 
         characterInputComponent = container.Build<CharacterInputComponent3>();
 

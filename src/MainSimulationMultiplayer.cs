@@ -321,7 +321,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
         enginesRoot.AddComponent(inputCharacterObserver);
         MapModeController mapModeController = container.Build<MapModeController>();
         enginesRoot.AddComponent(mapModeController);
-        enginesRoot.AddComponent(container.Build<CharacterInputComponent2>());
+        enginesRoot.AddComponent(container.Build<FirstMoveAnalyticsComponent>());
         enginesRoot.AddComponent(container.Build<CharacterInputComponent3>());
         LifeEventSource lifeEventSource = container.Build<LifeEventSource>();
         enginesRoot.AddComponent(lifeEventSource);

@@ -1,5 +1,5 @@
 #pragma warning disable 162, 219, 414
-internal sealed class CharacterInputComponent2 : IAuthorityComponent, IInputComponent, Svelto.ES.Legacy.IComponent {
+internal sealed class FirstMoveAnalyticsComponent : IAuthorityComponent, IInputComponent, Svelto.ES.Legacy.IComponent {
 	private static bool _hasMoved;
 
 	public void HandleCharacterInput(InputCharacterData input) {
