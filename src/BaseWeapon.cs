@@ -20,7 +20,7 @@ public class BaseWeapon : MonoBehaviour, IInjectable
     public WeaponHitEffects hitEffects;
 
     [Inject] internal GameObjectPool Pool { private get; set; }
-    [Inject] internal CharacterInputComponent3 InputEvents { private get; set; }
+    [Inject] internal ZoomInputComponent InputEvents { private get; set; }
     [Inject] internal TargetObjectProvider TargetObjects { private get; set; }
     [Inject] internal BodyLookup Bodies { private get; set; }
     [Inject] internal CameraProbe ChunkLookup { private get; set; }

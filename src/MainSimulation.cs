@@ -132,7 +132,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
         container.BindSelf<EnabledFlag>();
         container.BindSelf<GuiScreenController>();
         container.BindSelf<CrosshairRegistry>();
-        container.BindSelf<CharacterInputComponent3>();
+        container.BindSelf<ZoomInputComponent>();
         container.BindSelf<DevMessagePresenter>();
         container.BindSelf<AudioEventPlayer>();
         container.BindSelf<KillBonusHandler>();
@@ -283,7 +283,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
 
         CameraController cameraController;
 
-        CharacterInputComponent3 characterInputComponent;
+        ZoomInputComponent characterInputComponent;
 
         AerofoilController aerofoilController;
 
@@ -319,7 +319,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
 
         enginesRoot.AddComponent(container.Build<FirstMoveAnalyticsComponent>());
 
-        characterInputComponent = container.Build<CharacterInputComponent3>();
+        characterInputComponent = container.Build<ZoomInputComponent>();
 
         enginesRoot.AddComponent(characterInputComponent);
 

@@ -322,7 +322,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
         MapModeController mapModeController = container.Build<MapModeController>();
         enginesRoot.AddComponent(mapModeController);
         enginesRoot.AddComponent(container.Build<FirstMoveAnalyticsComponent>());
-        enginesRoot.AddComponent(container.Build<CharacterInputComponent3>());
+        enginesRoot.AddComponent(container.Build<ZoomInputComponent>());
         LifeEventSource lifeEventSource = container.Build<LifeEventSource>();
         enginesRoot.AddComponent(lifeEventSource);
         enginesRoot.AddComponent(container.Build<ClientDisconnectComponent>());

@@ -18,7 +18,7 @@ internal abstract class WeaponController
     protected int playerId;
     protected int TargetId;
     protected GameObjectPool objectPool;
-    protected CharacterInputComponent3 Events;
+    protected ZoomInputComponent Events;
     protected WeaponFireDispatcher ProjectileFactory;
     protected WeaponEffects weaponEffects;
     protected WeaponHitEffects impactEffects;
@@ -251,7 +251,7 @@ internal abstract class WeaponController
     {
         this.weaponStats.ProtoniumDamageScale = this.originalProtoniumDamageScale * scale;
     }
-    internal void Initialize(GameObjectPool Pool, CharacterInputComponent3 _events, TargetObjectProvider _targetingSystem, BodyLookup _mountController, CameraProbe _shotSpawner, WeaponFireDispatcher _projectileFactory, ITargetRegistry _impactSpawner, TargetAssignments _targetSelector, TargetIndexTable _audioPlayer, TargetTransformRegistry _muzzleEffects, CubeDamageDistributor _damageSystem, CommandFactory2 _objectGraph)
+    internal void Initialize(GameObjectPool Pool, ZoomInputComponent _events, TargetObjectProvider _targetingSystem, BodyLookup _mountController, CameraProbe _shotSpawner, WeaponFireDispatcher _projectileFactory, ITargetRegistry _impactSpawner, TargetAssignments _targetSelector, TargetIndexTable _audioPlayer, TargetTransformRegistry _muzzleEffects, CubeDamageDistributor _damageSystem, CommandFactory2 _objectGraph)
     {
         this.objectPool = Pool;
         this.Events = _events;

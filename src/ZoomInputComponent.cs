@@ -7,7 +7,7 @@ using Svelto.IoC;
 using Svelto.Ticker;
 using UnityEngine;
 
-internal sealed class CharacterInputComponent3 : ComponentBase2, IAuthorityComponent, IInputComponent, IWaitForFrameworkDestruction, IComponent, ITickable, ITickableBase
+internal sealed class ZoomInputComponent : ComponentBase2, IAuthorityComponent, IInputComponent, IWaitForFrameworkDestruction, IComponent, ITickable, ITickableBase
 {
 	private DriverZoomView activeInput;
 
