@@ -158,7 +158,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
         container.BindSelf<RemoteInputDispatcher>();
         container.BindSelf<ChatScreen>();
         container.BindSelf<ChatNetworkService>();
-        container.Bind<IInputCharacterObserver>().AsSingle<CharacterInputComponent5>();
+        container.Bind<IInputCharacterObserver>().AsSingle<InputCharacterObserver>();
 
         // The handler is created directly, then injected so its dependencies are filled. Only
         // after that is it registered for the framework initialization callback. The field keeps

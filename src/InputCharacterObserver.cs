@@ -6,7 +6,7 @@ using System;
 
 using Svelto.ES.Legacy;
 
-sealed class CharacterInputComponent5 : IAuthorityComponent, IInputCharacterObserver, IInputComponent, IComponent
+sealed class InputCharacterObserver : IAuthorityComponent, IInputCharacterObserver, IInputComponent, IComponent
 {
     Action<InputCharacterData> _onCharacterInput = data => { };
 
