@@ -3,14 +3,14 @@ using Svelto.IoC;
 
 internal sealed class ForwardCommand : ICommand, IInjectableCommand
 {
-    CommandData2 _data;
+    RemoteInputData _data;
 
     [Inject]
     public RemoteInputDispatcher CommandSink { private get; set; }
 
     public ICommand Inject(object data)
     {
-        _data = data as CommandData2;
+        _data = data as RemoteInputData;
         return this;
     }
 

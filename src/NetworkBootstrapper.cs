@@ -140,7 +140,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
     this.networkEventHandler.Dispatch<MachineSaveData>(NetworkEvents.NetworkEvent.RegisterExistingMachine, (Svelto.Command.ICommand) this.commandFactory.Build<RailGunShotCommand>());
     this.networkEventHandler.Dispatch<IntPayload>(NetworkEvents.NetworkEvent.ClientUnregistered, (Svelto.Command.ICommand) this.commandFactory.Build<PlayerDespawnCommand>());
     this.networkEventHandler.Dispatch<AwardedClockCyclesData>(NetworkEvents.NetworkEvent.AwardedClockCyclesPerPlayerList, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyBatchCommand>());
-    this.networkEventHandler.Dispatch<CommandData2>(NetworkEvents.NetworkEvent.OnServerReceivedInputChange, (Svelto.Command.ICommand) this.commandFactory.Build<ForwardCommand>());
+    this.networkEventHandler.Dispatch<RemoteInputData>(NetworkEvents.NetworkEvent.OnServerReceivedInputChange, (Svelto.Command.ICommand) this.commandFactory.Build<ForwardCommand>());
     this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyCube, (Svelto.Command.ICommand) this.commandFactory.Build<PerformActionCommand>());
     this.networkEventHandler.Dispatch<TransformSnapshot>(NetworkEvents.NetworkEvent.FireWeaponEffect, (Svelto.Command.ICommand) this.commandFactory.Build<FireWeaponEffectCommand>());
     this.networkEventHandler.Dispatch<TargetPacket>(NetworkEvents.NetworkEvent.FireMiss, (Svelto.Command.ICommand) this.commandFactory.Build<WeaponFireCommand>());

@@ -23,7 +23,7 @@ internal sealed class RemoteInputDispatcher
         clientsByPlayer[a].Add(b);
     }
 
-    public void ApplyInputs(CommandData2 a)
+    public void ApplyInputs(RemoteInputData a)
     {
         foreach (var kvp in a.lfr)
         {
@@ -43,7 +43,7 @@ internal sealed class RemoteInputDispatcher
         }
     }
 
-    private void RecordInput(int a, CommandData2.PlayerInput b)
+    private void RecordInput(int a, RemoteInputData.PlayerInput b)
     {
         PlayerHistoryBuffer<Timeline> history = this.SessionSource.GetTimeline(a);
         if (history != null && b != null)

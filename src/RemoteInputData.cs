@@ -5,7 +5,7 @@
 using System.Collections.Generic;
 using System.IO;
 
-internal sealed class CommandData2 : SerializableData
+internal sealed class RemoteInputData : SerializableData
 {
     public Dictionary<int, PlayerInput> lfr = new Dictionary<int, PlayerInput>();
 
@@ -19,12 +19,12 @@ internal sealed class CommandData2 : SerializableData
         public bool lga;
     }
 
-    public CommandData2(Dictionary<int, PlayerInput> inputs)
+    public RemoteInputData(Dictionary<int, PlayerInput> inputs)
     {
         lfr = inputs;
     }
 
-    public CommandData2(byte[] data) : base(data)
+    public RemoteInputData(byte[] data) : base(data)
     {
     }
 
