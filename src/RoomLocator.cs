@@ -11,7 +11,7 @@ internal sealed class BoundsHolder
     public UnityEngine.Bounds Volume;
 }
 
-internal sealed class RoomLocator : ControllerBase2
+internal sealed class RoomLocator : RoomLocatorBase
 {
     bool _hasAssignedRoom;
     string _assignedRoomId;

@@ -1,6 +1,6 @@
 /*
  * The base of the lobby's room locator; it adds nothing to it.
  */
-internal abstract class ControllerBase2
+internal abstract class RoomLocatorBase
 {
 }
