@@ -1,12 +1,12 @@
 using System;
 
-internal sealed class CountdownTimer2
+internal sealed class IntervalTimer
 {
 	private Action _onElapsed;
 	private float _elapsed;
 	private float _interval;
 
-	public CountdownTimer2(Action onElapsed, float interval)
+	public IntervalTimer(Action onElapsed, float interval)
 	{
 		_onElapsed = onElapsed;
 		_interval = interval;
