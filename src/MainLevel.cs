@@ -91,7 +91,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         container.Bind<ISimulationCubeFactory>().AsSingle<CubeFactory>();
 
-        container.Bind<CubeCollection>().AsSingle<CubeBuilder2>();
+        container.Bind<CubeCollection>().AsSingle<EditorCubeBuilder>();
 
         container.Bind<ChunkStorage>().AsSingle<CubeGrid>();
 

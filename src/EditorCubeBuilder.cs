@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-internal sealed class CubeBuilder2 : ComponentBase2, CubeCollection
+internal sealed class EditorCubeBuilder : ComponentBase2, CubeCollection
 {
     private Action<CubeData> onCubeCreated;
     private Action<CubeData> onCubeDestroyed;
@@ -15,7 +15,7 @@ internal sealed class CubeBuilder2 : ComponentBase2, CubeCollection
     private ICubeInventory cubeTally;
     private CubePowerTable unlockRules;
     private GameObjectPool cubePool;
-    public CubeBuilder2()
+    public EditorCubeBuilder()
     {
         onCubeCreated = NullOnCubeCreated;
         onCubeDestroyed = NullOnCubeDestroyed;
