@@ -214,7 +214,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
 
     void BuildNetworkContainerForContext()
     {
-        container.Bind<INetworkCubeFactory>().AsSingle<CubeFactory2>();
+        container.Bind<INetworkCubeFactory>().AsSingle<NetworkCubeFactory>();
         container.BindSelf<KeyedFlagRegistry>();
         container.BindSelf<TargetTransformRegistry>();
         container.BindSelf<HealthService>();

@@ -1,10 +1,10 @@
 using UnityEngine;
 
-sealed class CubeFactory2 : CubeFactoryBase, ICubeFactory, INetworkCubeFactory, ISimulationCubeFactory
+sealed class NetworkCubeFactory : CubeFactoryBase, ICubeFactory, INetworkCubeFactory, ISimulationCubeFactory
 {
     readonly LocalOnlyScriptTypes localOnlyData;
 
-    public CubeFactory2()
+    public NetworkCubeFactory()
     {
         localOnlyData = (LocalOnlyScriptTypes)Resources.Load(StringResolver.ResolveString(85272374), typeof(LocalOnlyScriptTypes));
     }
