@@ -87,7 +87,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         container.Bind<ICubeCatalog>().AsSingle<CubeCatalog>();
 
-        container.Bind<IEditorCubeFactory>().AsSingle<CubeFactory3>();
+        container.Bind<IEditorCubeFactory>().AsSingle<HologramCubeFactory>();
 
         container.Bind<ISimulationCubeFactory>().AsSingle<CubeFactory>();
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>   Instantiates the correct cube. </summary>
-internal sealed class CubeFactory3 : CubeFactoryBase, ICubeFactory, IEditorCubeFactory
+internal sealed class HologramCubeFactory : CubeFactoryBase, ICubeFactory, IEditorCubeFactory
 {   
 /// <summary> Builds the static cube    </summary>
 /// <param name="vfxTypeId">            Identifier for the vfx type. </param>
