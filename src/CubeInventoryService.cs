@@ -9,11 +9,11 @@ internal abstract class CubeInventoryService
 {
     public abstract IServiceRequest CreateLoadDataServiceRequest();
 
-    public abstract List<CubeInstance2> GetAllCubes();
+    public abstract List<TechTreeItem> GetAllCubes();
 
-    public abstract CubeInstance2 GetTechTreeDataForCubeType(CubeTypeID cubeTypeId);
+    public abstract TechTreeItem GetTechTreeDataForCubeType(CubeTypeID cubeTypeId);
 
-    public abstract CubeInstance2 GetTechTreeDataForCoordinate(Int3 coordinate);
+    public abstract TechTreeItem GetTechTreeDataForCoordinate(Int3 coordinate);
 
-    public abstract IEnumerable<CubeInstance2> GetPotentialStartingData();
+    public abstract IEnumerable<TechTreeItem> GetPotentialStartingData();
 }

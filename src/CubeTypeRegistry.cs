@@ -4,8 +4,8 @@ using Svelto.ServiceLayer;
 
 sealed class CubeTypeRegistry : CubeInventoryService
 {
-    Dictionary <CubeTypeID, CubeInstance2> _currentRobotList;
-    Dictionary <CubeTypeID, CubeInstance2> _preCurrentList;
+    Dictionary <CubeTypeID, TechTreeItem> _currentRobotList;
+    Dictionary <CubeTypeID, TechTreeItem> _preCurrentList;
     [Inject] public IServiceRequestFactory RequestFactory { private get; set; }
     [Inject] public ICubeCatalog CubeCatalog { private get; set; }
     [Inject] public ItemNameLookup UnlockService { private get; set; }
@@ -13,8 +13,8 @@ sealed class CubeTypeRegistry : CubeInventoryService
 
     public CubeTypeRegistry()
     {
-        _currentRobotList = new Dictionary<CubeTypeID, CubeInstance2>();
-        _preCurrentList = new Dictionary<CubeTypeID, CubeInstance2>();
+        _currentRobotList = new Dictionary<CubeTypeID, TechTreeItem>();
+        _preCurrentList = new Dictionary<CubeTypeID, TechTreeItem>();
     }
 
     public override IServiceRequest CreateLoadDataServiceRequest()
@@ -22,11 +22,11 @@ sealed class CubeTypeRegistry : CubeInventoryService
         IServiceRequest request =
             RequestFactory
                 .Create<CubeMaterialRequest>()
-                .SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, CubeInstance2>>(OnLoadPeDataSucceeded, OnLoadPeDataFailed));
+                .SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, TechTreeItem>>(OnLoadPeDataSucceeded, OnLoadPeDataFailed));
         return request;
     }
 
-    public override CubeInstance2 GetTechTreeDataForCubeType(CubeTypeID cubeTypeId)
+    public override TechTreeItem GetTechTreeDataForCubeType(CubeTypeID cubeTypeId)
     {
         if (_currentRobotList.ContainsKey(cubeTypeId))
         {
@@ -36,7 +36,7 @@ sealed class CubeTypeRegistry : CubeInventoryService
         return null;
     }
 
-    public CubeInstance2 GetRetiredCube(CubeTypeID cubeTypeId)
+    public TechTreeItem GetRetiredCube(CubeTypeID cubeTypeId)
     {
         if (_preCurrentList.ContainsKey(cubeTypeId))
         {
@@ -45,14 +45,14 @@ sealed class CubeTypeRegistry : CubeInventoryService
         return null;
     }
 
-    public override List<CubeInstance2> GetAllCubes()
+    public override List<TechTreeItem> GetAllCubes()
     {
-        return new List<CubeInstance2>(_currentRobotList.Values);
+        return new List<TechTreeItem>(_currentRobotList.Values);
     }
 
-    public override CubeInstance2 GetTechTreeDataForCoordinate(Int3 coordinate)
+    public override TechTreeItem GetTechTreeDataForCoordinate(Int3 coordinate)
     {
-        foreach (CubeInstance2 item in _currentRobotList.Values)
+        foreach (TechTreeItem item in _currentRobotList.Values)
         {
             if (item.hexCoordinate.Equals(coordinate))
             {
@@ -63,10 +63,10 @@ sealed class CubeTypeRegistry : CubeInventoryService
     }
 
     // The tree starts from the nodes that no other node has to unlock first.
-    public override IEnumerable<CubeInstance2> GetPotentialStartingData()
+    public override IEnumerable<TechTreeItem> GetPotentialStartingData()
     {
-        List<CubeInstance2> startingNodes = new List<CubeInstance2>();
-        foreach (CubeInstance2 item in _currentRobotList.Values)
+        List<TechTreeItem> startingNodes = new List<TechTreeItem>();
+        foreach (TechTreeItem item in _currentRobotList.Values)
         {
             if (item.linkedItems.Count == 0)
             {
@@ -76,10 +76,10 @@ sealed class CubeTypeRegistry : CubeInventoryService
         return startingNodes;
     }
 
-    public List<CubeInstance2> GetCubesInCategory(CubeCategory category)
+    public List<TechTreeItem> GetCubesInCategory(CubeCategory category)
     {
-        List<CubeInstance2> resulFilter = new List<CubeInstance2>();
-        foreach (KeyValuePair<CubeTypeID, CubeInstance2> item in _currentRobotList)
+        List<TechTreeItem> resulFilter = new List<TechTreeItem>();
+        foreach (KeyValuePair<CubeTypeID, TechTreeItem> item in _currentRobotList)
         {
             CubeTypeData itemConfig = CubeCatalog.CubeTypeDataOf(item.Key);
 
@@ -92,7 +92,7 @@ sealed class CubeTypeRegistry : CubeInventoryService
         return resulFilter;
     }
 
-    void OnLoadPeDataSucceeded(Dictionary <CubeTypeID, CubeInstance2> robotsDic)
+    void OnLoadPeDataSucceeded(Dictionary <CubeTypeID, TechTreeItem> robotsDic)
     {
         CubeCatalog.RunWhenCubeCatalogReady(() =>
         {
@@ -108,11 +108,11 @@ sealed class CubeTypeRegistry : CubeInventoryService
 
     void FormatList()
     {
-        _preCurrentList = new Dictionary<CubeTypeID, CubeInstance2>();
+        _preCurrentList = new Dictionary<CubeTypeID, TechTreeItem>();
         CubeTypeData xmlData = null;
         List<CubeTypeID> toRemove = new List<CubeTypeID>();
 
-        foreach (CubeInstance2 item in _currentRobotList.Values)
+        foreach (TechTreeItem item in _currentRobotList.Values)
         {
             xmlData = CubeCatalog.CubeTypeDataOf(item.cubeType);
             if (xmlData != null)

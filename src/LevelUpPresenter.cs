@@ -108,11 +108,11 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
             level_up_cosmetics_and_cpu_request_data = response;
             if (level_up_cosmetics_and_cpu_request_data.haveData)
             {
-                List<CubeInstance2> cubes = CubeInventory.GetAllCubes();
+                List<TechTreeItem> cubes = CubeInventory.GetAllCubes();
                 levelUpCosmetics = new List<PageEntry>();
                 for (int i = 0; i < cubes.Count; i++)
                 {
-                    CubeInstance2 cube = cubes[i];
+                    TechTreeItem cube = cubes[i];
                     if (cube.levelUpLevel == level_up_cosmetics_and_cpu_request_data.level)
                     {
                         if (CubeCatalog.IsCubeValid(cube.cubeType))

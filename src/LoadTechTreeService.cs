@@ -12,7 +12,7 @@ using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 using Svelto.Tasks;
 
-internal interface CubeMaterialRequest : IAnswerOnComplete<Dictionary<CubeTypeID, CubeInstance2>>, IServiceRequest, ITask
+internal interface CubeMaterialRequest : IAnswerOnComplete<Dictionary<CubeTypeID, TechTreeItem>>, IServiceRequest, ITask
 {
     new void Execute();
 }
@@ -35,7 +35,7 @@ internal sealed class LoadTechTreeService : BaseService, CubeMaterialRequest
         return this;
     }
 
-    public IServiceRequest SetAnswer(IServiceAnswer<Dictionary<CubeTypeID, CubeInstance2>> answer)
+    public IServiceRequest SetAnswer(IServiceAnswer<Dictionary<CubeTypeID, TechTreeItem>> answer)
     {
         _answer = answer;
         return this;
@@ -48,13 +48,13 @@ internal sealed class LoadTechTreeService : BaseService, CubeMaterialRequest
 
     protected override void ParseData(Message message)
     {
-        Dictionary<CubeTypeID, CubeInstance2> items = new Dictionary<CubeTypeID, CubeInstance2>();
-        Dictionary<CubeInstance2, List<CubeTypeID>> links = new Dictionary<CubeInstance2, List<CubeTypeID>>();
+        Dictionary<CubeTypeID, TechTreeItem> items = new Dictionary<CubeTypeID, TechTreeItem>();
+        Dictionary<TechTreeItem, List<CubeTypeID>> links = new Dictionary<TechTreeItem, List<CubeTypeID>>();
         uint index = 0u;
         int count = message.GetInt(index++);
         for (int i = 0; i < count; i++)
         {
-            CubeInstance2 item = new CubeInstance2();
+            TechTreeItem item = new TechTreeItem();
             item.cubeType = message.GetUInt(index++);
             item.hexCoordinate = new Int3(message.GetInt(index++), message.GetInt(index++), message.GetInt(index++));
             item.tier = message.GetUInt(index++);
@@ -70,7 +70,7 @@ internal sealed class LoadTechTreeService : BaseService, CubeMaterialRequest
             items.Add(item.cubeType, item);
             links.Add(item, linked);
         }
-        foreach (KeyValuePair<CubeInstance2, List<CubeTypeID>> item in links)
+        foreach (KeyValuePair<TechTreeItem, List<CubeTypeID>> item in links)
         {
             foreach (CubeTypeID linked in item.Value)
             {
@@ -80,7 +80,7 @@ internal sealed class LoadTechTreeService : BaseService, CubeMaterialRequest
         }
         _onSuccessCallback = () =>
         {
-            IServiceAnswer<Dictionary<CubeTypeID, CubeInstance2>> answer = _answer as IServiceAnswer<Dictionary<CubeTypeID, CubeInstance2>>;
+            IServiceAnswer<Dictionary<CubeTypeID, TechTreeItem>> answer = _answer as IServiceAnswer<Dictionary<CubeTypeID, TechTreeItem>>;
             if (answer != null && answer.succeed != null)
             {
                 answer.succeed(items);

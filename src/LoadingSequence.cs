@@ -23,7 +23,7 @@ internal sealed class LoadingSequence {
         }
         firstBatch.Add(requestFactory.Create<CubeTypeRequest>().SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>>(null, onServiceFailed)) as ITask);
         firstBatch.Add(requestFactory.Create<ItemDataRequest>().SetAnswer(new ServiceAnswer<Dictionary<uint, ItemData>>(null, onServiceFailed)) as ITask);
-        firstBatch.Add(requestFactory.Create<CubeMaterialRequest>().SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, CubeInstance2>>(null, onServiceFailed)) as ITask);
+        firstBatch.Add(requestFactory.Create<CubeMaterialRequest>().SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, TechTreeItem>>(null, onServiceFailed)) as ITask);
         firstBatch.Add(requestFactory.Create<MissionRequest>().SetAnswer(new ServiceAnswer<MissionData>(null, onServiceFailed)) as ITask);
         firstBatch.Add(requestFactory.Create<IPhotonOperation>().SetAnswer(new ServiceAnswer<ProgressionData>(null, onServiceFailed)) as ITask);
         firstBatch.Add(requestFactory.Create<ResearchRequest>().SetAnswer(new ServiceAnswer<ResearchData>(null, onServiceFailed)) as ITask);

@@ -135,9 +135,9 @@ namespace Mothership
             else if (value is TechTreeCubeButton)
             {
                 TechTreeCubeButton techTreeCubeButton = value as TechTreeCubeButton;
-                CubeInstance2 data = TechTree.GetTechTreeDataForCubeType(techTreeCubeButton.type);
+                TechTreeItem data = TechTree.GetTechTreeDataForCubeType(techTreeCubeButton.type);
                 TryToEnableTechTreeCubenButton(data, techTreeCubeButton.gameObject);
-                foreach (CubeInstance2 linkedData in data.linkedItems)
+                foreach (TechTreeItem linkedData in data.linkedItems)
                 {
                     TryToEnableTechTreeCubenButton(linkedData, hexTechMap[linkedData.hexCoordinate]);
                 }
@@ -269,7 +269,7 @@ namespace Mothership
             {
                 GameObject techCube = enumerator.Current.Value;
                 TechTreeCubeButton cube = techCube.GetComponent<TechTreeCubeButton>();
-                CubeInstance2 data = TechTree.GetTechTreeDataForCubeType(cube.type);
+                TechTreeItem data = TechTree.GetTechTreeDataForCubeType(cube.type);
                 TryToEnableTechTreeCubenButton(data, techCube);
             }
         }
@@ -281,19 +281,19 @@ namespace Mothership
 
         private IEnumerator BuildTree()
         {
-            List<CubeInstance2> possibleBaseCubesToPlace = new List<CubeInstance2>(TechTree.GetPotentialStartingData());
+            List<TechTreeItem> possibleBaseCubesToPlace = new List<TechTreeItem>(TechTree.GetPotentialStartingData());
 
             //build the skeleton for the traversal.
-            Dictionary<Int3, CubeInstance2> placementMap = new Dictionary<Int3, CubeInstance2>();
+            Dictionary<Int3, TechTreeItem> placementMap = new Dictionary<Int3, TechTreeItem>();
             for (int i = 0; i < possibleBaseCubesToPlace.Count; i++)
             {
                 placementMap.Add(possibleBaseCubesToPlace[i].hexCoordinate, possibleBaseCubesToPlace[i]);
             }
 
             //nodes are searched in FIFO order.
-            List<CubeInstance2> skeletonToSearch = new List<CubeInstance2>();
+            List<TechTreeItem> skeletonToSearch = new List<TechTreeItem>();
 
-            foreach (CubeInstance2 data in possibleBaseCubesToPlace)
+            foreach (TechTreeItem data in possibleBaseCubesToPlace)
             {
                 GameObject decoration = BuildStartingHex(data.hexCoordinate);
                 skeletonToSearch.Add(data);
@@ -302,7 +302,7 @@ namespace Mothership
             while (skeletonToSearch.Count != 0)
             {
                 //take head from queue.
-                CubeInstance2 currentPosition = skeletonToSearch[0];
+                TechTreeItem currentPosition = skeletonToSearch[0];
                 skeletonToSearch.RemoveAt(0);
                 //create cube from the current treeData item
 
@@ -322,7 +322,7 @@ namespace Mothership
                     {
                         if (IsAdjacent(currentPosition))
                         {
-                            CubeInstance2 nodeToBeAdded = TechTree.GetTechTreeDataForCoordinate(adjacentNodes[i]);
+                            TechTreeItem nodeToBeAdded = TechTree.GetTechTreeDataForCoordinate(adjacentNodes[i]);
                             if (nodeToBeAdded != null)
                             {
                                 placementMap.Add(adjacentNodes[i], nodeToBeAdded);
@@ -450,7 +450,7 @@ namespace Mothership
             return new Vector3(x, y, 0);
         }
 
-        private bool IsAdjacent(CubeInstance2 data)
+        private bool IsAdjacent(TechTreeItem data)
         {
             Int3 coord = data.hexCoordinate;
             bool atLargeDif = coord.x == 0 && Mathf.Abs(coord.y) == 1;
@@ -458,9 +458,9 @@ namespace Mothership
         }
 
         //a node is unlocked when any of its linked cubes or special items is unlocked
-        private bool IsTechTreeNodeUnlocked(CubeInstance2 data)
+        private bool IsTechTreeNodeUnlocked(TechTreeItem data)
         {
-            foreach (CubeInstance2 preReq in data.linkedItems)
+            foreach (TechTreeItem preReq in data.linkedItems)
             {
                 if (IsItemUnlocked(preReq.cubeID))
                     return true;
@@ -504,7 +504,7 @@ namespace Mothership
             GameObjectDressing(coordinate, hex);
         }
 
-        private GameObject BuildHex(CubeInstance2 item)
+        private GameObject BuildHex(TechTreeItem item)
         {
             if (CubeCatalog.IsCubeValid(item.cubeID))
             {
@@ -521,7 +521,7 @@ namespace Mothership
             return null;
         }
 
-        private GameObject BuildCubes(CubeInstance2 item, string widgetName, string spriteName)
+        private GameObject BuildCubes(TechTreeItem item, string widgetName, string spriteName)
         {
             GameObject hex = GameObjectFactory.Build(cubeWidget);
             hex.name = widgetName;
@@ -551,7 +551,7 @@ namespace Mothership
             hex.transform.localPosition = hexPosition;
         }
 
-        private void TryToEnableTechTreeCubenButton(CubeInstance2 itemData, GameObject techTreeCubeButton)
+        private void TryToEnableTechTreeCubenButton(TechTreeItem itemData, GameObject techTreeCubeButton)
         {
             TechTreeCubeButton button = techTreeCubeButton.GetComponent<TechTreeCubeButton>();
             if (IsItemUnlocked(itemData.cubeID))

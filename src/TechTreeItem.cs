@@ -5,11 +5,11 @@
  */
 using System.Collections.Generic;
 
-internal sealed class CubeInstance2
+internal sealed class TechTreeItem
 {
     public CubeTypeID cubeType;
     public Int3 hexCoordinate;
-    public List<CubeInstance2> linkedItems = new List<CubeInstance2>();
+    public List<TechTreeItem> linkedItems = new List<TechTreeItem>();
     public int locksCount;
     public uint tier;
     public uint playerLevel;
