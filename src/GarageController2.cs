@@ -981,7 +981,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 			onCubeInventoryInitialize();
 			EndLoading();
 			ReloadCubeInventory();
-			CommandFactory.Build<ForwardCommand2>().Execute();
+			CommandFactory.Build<UpdateRobotRankingCommand>().Execute();
 			GetGarageView().SetCurrentGarageData(CurrentGarageSlot, garageSlots[(int)CurrentGarageSlot]);
 			if (onDone != null)
 			{
@@ -1181,7 +1181,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	{
 		onCubeInventoryInitialize();
 		ReloadCubeInventory();
-		CommandFactory.Build<ForwardCommand2>().Execute();
+		CommandFactory.Build<UpdateRobotRankingCommand>().Execute();
 		EndLoading();
 	}
 }

@@ -1,7 +1,7 @@
 using Svelto.Command;
 using Svelto.IoC;
 
-internal sealed class ForwardCommand2 : ICommand
+internal sealed class UpdateRobotRankingCommand : ICommand
 {
 	private IAdvancementController target;
 
