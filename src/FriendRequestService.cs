@@ -20,7 +20,7 @@ internal sealed class MapHighlighter : Svelto.ServiceLayer.ServiceRequestFactory
         AddRelation<IPlatoonInvites, GetPlatoonInvitesRequest>();
         AddRelation<IPlatoonRequest, InviteToPlatoonRequest, InviteToPlatoonData>();
         AddRelation<IRequestOperation, AcceptPlatoonInviteRequest, string>();
-        AddRelation<IDeclineAllPlatoonInvitesRequest, DeclinePlatoonInviteRequest>();
+        AddRelation<IDeclineAllPlatoonInvitesRequest, DeclineAllPlatoonInvitesRequest>();
         AddRelation<IDeclinePlatoonInviteRequest, DeclinePlatoonInviteRequest2, string>();
         AddRelation<IPlatoonCallback, LeavePlatoonRequest>();
         AddRelation<IPlatoonMemberStatusRequest, PlatoonMemberStatusRequest, BufPlatoonMemberStatusChange>();

@@ -1,9 +1,9 @@
 using Services.Web.PlatoonNetworking;
 using Svelto.ServiceLayer;
 
-internal sealed class DeclinePlatoonInviteRequest : NetworkRequestBase, IDeclineAllPlatoonInvitesRequest, IAnswerOnComplete, IServiceRequest
+internal sealed class DeclineAllPlatoonInvitesRequest : NetworkRequestBase, IDeclineAllPlatoonInvitesRequest, IAnswerOnComplete, IServiceRequest
 {
-	public DeclinePlatoonInviteRequest()
+	public DeclineAllPlatoonInvitesRequest()
 		: base(PlatoonOperationCode.DECLINE_PLATOON_INVITE_FAILED, 0)
 	{
 	}
