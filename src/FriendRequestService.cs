@@ -21,7 +21,7 @@ internal sealed class MapHighlighter : Svelto.ServiceLayer.ServiceRequestFactory
         AddRelation<IPlatoonRequest, InviteToPlatoonRequest, InviteToPlatoonData>();
         AddRelation<IRequestOperation, AcceptPlatoonInviteRequest, string>();
         AddRelation<IDeclineAllPlatoonInvitesRequest, DeclineAllPlatoonInvitesRequest>();
-        AddRelation<IDeclinePlatoonInviteRequest, DeclinePlatoonInviteRequest2, string>();
+        AddRelation<IDeclinePlatoonInviteRequest, DeclinePlatoonInviteRequest, string>();
         AddRelation<IPlatoonCallback, LeavePlatoonRequest>();
         AddRelation<IPlatoonMemberStatusRequest, PlatoonMemberStatusRequest, BufPlatoonMemberStatusChange>();
         AddRelation<IKickFromPlatoonRequest, KickFromPlatoonRequest, string>();

@@ -6,9 +6,9 @@
  */
 using Svelto.ServiceLayer;
 
-internal sealed class DeclinePlatoonInviteRequest2 : NetworkRequestBase, IServiceRequest<string>, IAnswerOnComplete<PlayerNameInfo>, IDeclinePlatoonInviteRequest
+internal sealed class DeclinePlatoonInviteRequest : NetworkRequestBase, IServiceRequest<string>, IAnswerOnComplete<PlayerNameInfo>, IDeclinePlatoonInviteRequest
 {
-	public DeclinePlatoonInviteRequest2() : base(PlatoonOperationCode.DECLINE_PLATOON_INVITE_FAILED, 0) { }
+	public DeclinePlatoonInviteRequest() : base(PlatoonOperationCode.DECLINE_PLATOON_INVITE_FAILED, 0) { }
 
 	protected override byte GetOperationCode() { return 12; }
 
