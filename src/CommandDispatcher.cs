@@ -2,19 +2,19 @@
  * Runs the commands bound to a key (a network event, a local event, a notification type) when
  * that key is dispatched. A command that takes data is handed the dispatched values first: the
  * first value for a single-injectable command, all of them for a multi-injectable one.
- * EventDispatcher2 is the contract that connection and spawn code sees.
+ * ICommandDispatcher is the contract that connection and spawn code sees.
  */
 using System.Collections.Generic;
 using Svelto.Command;
 
-internal interface EventDispatcher2
+internal interface ICommandDispatcher
 {
     void Register<T>(T key, ICommand command);
     void Dispatch<T>(T key, params object[] values);
     void __n09e938dffd68209fa7325d22<T>(T key, params object[] values);
 }
 
-internal sealed class CommandDispatcher : EventDispatcher2
+internal sealed class CommandDispatcher : ICommandDispatcher
 {
     readonly Dictionary<object, List<ICommand>> _commands = new Dictionary<object, List<ICommand>>();
 

@@ -2,9 +2,9 @@ using Svelto.DataStructures;
 
 internal sealed class ConnectionStatusListener : IConnectionStatusHandlerClient
 {
-    private EventDispatcher2 _disp;
+    private ICommandDispatcher _disp;
 
-    public ConnectionStatusListener(EventDispatcher2 dispatcher)
+    public ConnectionStatusListener(ICommandDispatcher dispatcher)
     {
         _disp = dispatcher;
     }

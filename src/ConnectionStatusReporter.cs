@@ -1,9 +1,9 @@
 internal class ConnectionStatusReporter : IConnectionStatusHandlerClient, INetworkConnectionClient
 {
-	EventDispatcher2 eventData;
+	ICommandDispatcher eventData;
 	EventDispatcher eventProvider;
 
-	public ConnectionStatusReporter(EventDispatcher2 eventData, EventDispatcher eventProvider)
+	public ConnectionStatusReporter(ICommandDispatcher eventData, EventDispatcher eventProvider)
 	{
 		this.eventData = eventData;
 		this.eventProvider = eventProvider;

@@ -5,7 +5,7 @@ public sealed class LobbyGameClient : MonoBehaviour
 {
     private INetworkEventHandler m_ClientRole;
     private IdRegistry m_IdRegistry;
-    private EventDispatcher2 m_EventDispatcher;
+    private ICommandDispatcher m_EventDispatcher;
 
     private void instantiateObjects()
     {

@@ -5,7 +5,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
   private Svelto.IoC.IContainer container;
   private INetworkConnectionClient connection;
   private IConnectionStatusHandlerClient connectionStatusHandler;
-  private EventDispatcher2 eventDispatcher;
+  private ICommandDispatcher eventDispatcher;
   private INetworkEventHandler networkEventHandler;
   private DataSenderClientUnity dataSender;
   private CommandFactory2 commandFactory;

@@ -7,9 +7,9 @@ using UnityEngine;
 
 internal sealed class NetworkConnectionAdapter : INetworkConnectionClient
 {
-    readonly EventDispatcher2 _events;
+    readonly ICommandDispatcher _events;
 
-    public NetworkConnectionAdapter(EventDispatcher2 events)
+    public NetworkConnectionAdapter(ICommandDispatcher events)
     {
         _events = events;
     }

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 internal sealed class NetworkServerController : IConnectionStatusHandlerServer, INetworkConnectionServer {
-    EventDispatcher2 networkEvents;
+    ICommandDispatcher networkEvents;
     EventDispatcher roomEvents;
-    public NetworkServerController(EventDispatcher2 networkEventDispatcher, EventDispatcher roomEventDispatcher) {
+    public NetworkServerController(ICommandDispatcher networkEventDispatcher, EventDispatcher roomEventDispatcher) {
         networkEvents = networkEventDispatcher;
         roomEvents = roomEventDispatcher;
     }

@@ -5,7 +5,7 @@ using Svelto.ServiceLayer;
 
 internal sealed class SpawnMachineCommand : ICommand, IInjectableCommand
 {
-    EventDispatcher2 dispatcher;
+    ICommandDispatcher dispatcher;
     MachineTransformMessage machineTransform;
     AppFlags session;
     IServiceRequestFactory serviceRequests;
@@ -14,7 +14,7 @@ internal sealed class SpawnMachineCommand : ICommand, IInjectableCommand
     IPlayerLevel levelProvider;
     MachineStore spawnPoints;
 
-    public SpawnMachineCommand(EventDispatcher2 dispatcher)
+    public SpawnMachineCommand(ICommandDispatcher dispatcher)
     {
         this.dispatcher = dispatcher;
     }
