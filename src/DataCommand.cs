@@ -8,10 +8,10 @@ using Svelto.IoC;
 sealed class DataCommand : ICommand, IInjectableCommand
 {
     MachineRotationMessage _message;
-    EventDispatcher3 _commandExecutor;
+    TeamBaseEvents _commandExecutor;
 
     [Inject]
-    public EventDispatcher3 CommandExecutorDependency
+    public TeamBaseEvents CommandExecutorDependency
     {
         private get { return _commandExecutor; }
         set { _commandExecutor = value; }

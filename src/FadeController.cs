@@ -11,7 +11,7 @@ class FadeController : ComponentBase2
     float fadeInTimer;
     float fadeOutTimer;
     CameraProbe configService;
-    EventDispatcher3 stateEvents;
+    TeamBaseEvents stateEvents;
 
     [Inject]
     public CameraProbe ConfigService
@@ -21,7 +21,7 @@ class FadeController : ComponentBase2
     }
 
     [Inject]
-    public EventDispatcher3 StateEvents
+    public TeamBaseEvents StateEvents
     {
         private get { return stateEvents; }
         set { stateEvents = value; }

@@ -1,10 +1,10 @@
 internal sealed class ItemActionCommand : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand {
 	private MachineRotationMessage _message;
-	private EventDispatcher3 _itemSpawner;
+	private TeamBaseEvents _itemSpawner;
     public ItemActionCommand() {
     }
     [Svelto.IoC.Inject]
-    public EventDispatcher3 ItemSpawner {
+    public TeamBaseEvents ItemSpawner {
 		private get { return _itemSpawner; }
 		set { _itemSpawner = value; }
     }

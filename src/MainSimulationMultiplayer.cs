@@ -153,7 +153,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
         container.Bind<ChatController>().AsSingle<ChatController>(new ChatController(ConfigKind.Battle));
         container.Bind<DialogService>().AsSingle<DialogService>(new DialogService());
         container.BindSelf<RemoteFlagList>();
-        container.BindSelf<EventDispatcher3>();
+        container.BindSelf<TeamBaseEvents>();
         container.BindSelf<FadeController>();
         container.BindSelf<RemoteInputDispatcher>();
         container.BindSelf<ChatScreen>();

@@ -386,7 +386,7 @@ internal sealed class UpdateItemsCommand : ICommand, IInjectableCommand
 	}
 
 	[Inject]
-	public EventDispatcher3 ItemsService
+	public TeamBaseEvents ItemsService
 	{
 		private get
 		{
@@ -401,7 +401,7 @@ internal sealed class UpdateItemsCommand : ICommand, IInjectableCommand
 
 	private MachineRotationMessage message;
 
-	private EventDispatcher3 itemsService;
+	private TeamBaseEvents itemsService;
 }
 
 internal sealed class RendererCountdown

@@ -9,7 +9,7 @@ internal sealed class TeamBaseInitialiseCommand : ICommand, IInjectableCommand
     MachineRotationMessage _data;
 
     [Inject]
-    internal EventDispatcher3 TeamBases { private get; set; }
+    internal TeamBaseEvents TeamBases { private get; set; }
 
     public ICommand Inject(object dependency)
     {

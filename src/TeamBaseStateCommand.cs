@@ -9,7 +9,7 @@ internal sealed class TeamBaseStateCommand : ICommand, IInjectableCommand
     MachineRotationMessage _data;
 
     [Inject]
-    internal EventDispatcher3 TeamBases { private get; set; }
+    internal TeamBaseEvents TeamBases { private get; set; }
 
     public ICommand Inject(object dependency)
     {

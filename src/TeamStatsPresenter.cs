@@ -4,10 +4,10 @@ internal sealed class TeamStatsPresenter : ComponentBase2
 {
 	private TeamBaseStatsView view;
 
-	private EventDispatcher3 teamStatsProvider;
+	private TeamBaseEvents teamStatsProvider;
 
 	[Svelto.IoC.Inject]
-	public EventDispatcher3 TeamStatsProvider
+	public TeamBaseEvents TeamStatsProvider
 	{
 		private get
 		{
