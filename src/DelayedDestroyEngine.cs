@@ -17,7 +17,7 @@ internal sealed class DelayedDestroyEngine : ComponentBase2, IEngine, ITickable,
     private FloatBroadcaster _floatBroadcaster { get; set; }
     
     [Inject]
-    private GameObjectNotifier2 _removedGamePlayGameObjectService { get; set; }
+    private PingMarkerNotifier _removedGamePlayGameObjectService { get; set; }
     
     public void OnDependenciesInjected()
     {

@@ -87,7 +87,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
                     container.BindSelf<FloatBroadcaster>();
                     container.BindSelf<ActionService>();
                     container.BindSelf<PingRelay>();
-                    container.BindSelf<GameObjectNotifier2>();
+                    container.BindSelf<PingMarkerNotifier>();
                     // The overclock view differs by mode. Normal and Ranked use
                     // OverclockViewController, while the other modes use OverclockLevelHandler.
                     container.Bind<OverclockViewBase>().AsSingle<OverclockViewController>();
@@ -112,7 +112,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
                     container.BindSelf<FloatBroadcaster>();
                     container.BindSelf<ActionService>();
                     container.BindSelf<PingRelay>();
-                    container.BindSelf<GameObjectNotifier2>();
+                    container.BindSelf<PingMarkerNotifier>();
                     container.Bind<OverclockViewBase>().AsSingle<OverclockLevelHandler>();
                     break;
                 }

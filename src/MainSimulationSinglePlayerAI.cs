@@ -52,7 +52,7 @@ public sealed class MainSimulationSinglePlayerAI : MainSimulation
         container.BindSelf<FloatBroadcaster>();
         container.BindSelf<ActionService>();
         container.BindSelf<PingRelay>();
-        container.BindSelf<GameObjectNotifier2>();
+        container.BindSelf<PingMarkerNotifier>();
         container.Bind<IViewFactoryProvider>().AsSingle<ModelViewFactory>();
         container.Bind<IScoreTracker>().AsSingle<RelationRequestFactory>();
         container.Bind<IHandlerRegistrar>().AsSingle<HandlerRegistrar>();

@@ -33,7 +33,7 @@ public sealed class MainSimulationTestMode : MainSimulation
         container.BindSelf<FloatBroadcaster>();
         container.BindSelf<ActionService>();
         container.BindSelf<PingRelay>();
-        container.BindSelf<GameObjectNotifier2>();
+        container.BindSelf<PingMarkerNotifier>();
     }
 
     public override void SetupNetworkContainerForContext()

@@ -18,7 +18,7 @@ class MiniMapPingPresenter : ComponentBase2, IEngine
     [Inject]
     private TransformChangedNotifier mapPointsNotifier { get; set; }
     [Inject]
-    private GameObjectNotifier2 pingNotifier { get; set; }
+    private PingMarkerNotifier pingNotifier { get; set; }
 
     public void OnDependenciesInjected()
     {

@@ -18,7 +18,7 @@ internal sealed class MinimapIconEngine : IEngine, ITickable, ComponentBase2
     MinimapView _view;
 
     [Inject]
-    internal GameObjectNotifier2 PingIndicators { private get; set; }
+    internal PingMarkerNotifier PingIndicators { private get; set; }
 
     public void OnDependenciesInjected()
     {

@@ -1,4 +1,4 @@
-internal sealed class GameObjectNotifier2
+internal sealed class PingMarkerNotifier
 {
     System.Action<UnityEngine.GameObject> _listeners = (UnityEngine.GameObject gameObject) => { };
 
