@@ -3,14 +3,14 @@ using Svelto.IoC;
 
 internal sealed class CoordinatorCommand : ICommand
 {
-    private GameStateHolder2 coordinator;
+    private BattleExitController coordinator;
     
     public CoordinatorCommand()
     {
     }
     
     [Inject]
-    internal GameStateHolder2 Coordinator
+    internal BattleExitController Coordinator
     {
         private get
         {

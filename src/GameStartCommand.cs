@@ -5,7 +5,7 @@ using Svelto.Tasks;
 internal sealed class GameStartCommand : ICommand
 {
     [Inject]
-    public GameStateHolder2 GameStateHolder { private get; set; }
+    public BattleExitController GameStateHolder { private get; set; }
     [Inject]
     public AppFlags TaskProvider { private get; set; }
 

@@ -181,16 +181,16 @@ public sealed class MainSimulationMultiplayer : MainSimulation
         container.Bind<SpawnPointProvider>().AsSingle<SpawnPointSelector>();
         container.BindSelf<LobbyPlayerListPresenter>();
 
-        // Pit matches resolve GameStateHolder2 to WorldSwitchBinder, and all other modes use the
-        // class itself. BuildClassesForContext builds GameStateHolder2 in every mode, so this
+        // Pit matches resolve BattleExitController to WorldSwitchBinder, and all other modes use the
+        // class itself. BuildClassesForContext builds BattleExitController in every mode, so this
         // choice decides which type it gets.
         if (GameModeRules.IsPitMode(AppFlags.GetGameMode()))
         {
-            container.Bind<GameStateHolder2>().AsSingle<WorldSwitchBinder>();
+            container.Bind<BattleExitController>().AsSingle<WorldSwitchBinder>();
         }
         else
         {
-            container.BindSelf<GameStateHolder2>();
+            container.BindSelf<BattleExitController>();
         }
     }
 
@@ -443,7 +443,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
 
         // These builds and the bootstrap that follows run in every mode. The radar spotting (built
         // above) runs only where there is a minimap to show it: the Pit has none.
-        container.Build<GameStateHolder2>();
+        container.Build<BattleExitController>();
         container.Build<FadeController>();
         // StartService is given a callback that creates a NetworkBootstrapper with this context,
         // the container and a MonoBehaviourFactory over this object, then starts it. When the

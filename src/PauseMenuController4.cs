@@ -40,7 +40,7 @@ internal sealed class PauseMenuController4 : ComponentBase3, IPauseMenuControlle
     [Svelto.IoC.Inject]
     public LobbyStartTimer PitModeState { private get; set; }
     [Svelto.IoC.Inject]
-    public GameStateHolder2 PlayerAbilities { private get; set; }
+    public BattleExitController PlayerAbilities { private get; set; }
 
     public GuiScreens ScreenKind() { return GuiScreens.PauseMenu; }
     public TopBarStyle TopBar() { return TopBarStyle.OffScreen; }

@@ -63,7 +63,7 @@ internal sealed class PauseMenuPresenter : ComponentBase3, IPauseMenuController,
 	}
 
 	[Svelto.IoC.Inject]
-	public GameStateHolder2 SurrenderService
+	public BattleExitController SurrenderService
 	{
 		private get;
 		set;

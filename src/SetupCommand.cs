@@ -2,10 +2,10 @@ using UnityEngine;
 
 internal sealed class SetupCommand : Svelto.Command.ICommand
 {
-    private GameStateHolder2 _bootstrapper;
+    private BattleExitController _bootstrapper;
 
     [Svelto.IoC.Inject]
-    internal GameStateHolder2 Bootstrapper
+    internal BattleExitController Bootstrapper
     {
         private get {
             return _bootstrapper;

@@ -4,7 +4,7 @@ using Svelto.IoC;
 using Svelto.Context;
 using Svelto.DataStructures;
 
-sealed class WorldSwitchBinder : GameStateHolder2, ComponentBase2, IWaitForFrameworkDestruction
+sealed class WorldSwitchBinder : BattleExitController, ComponentBase2, IWaitForFrameworkDestruction
 {
     /* The bonus for the cubes the local player destroyed, handed to the bonus ticker. */
     sealed class BonusRequest

@@ -6,7 +6,7 @@
 using Svelto.IoC;
 using UnityEngine;
 
-internal class GameStateHolder2
+internal class BattleExitController
 {
     [Inject]
     internal CommandFactory2 Commands { private get; set; }
