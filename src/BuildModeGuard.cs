@@ -279,7 +279,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
     private CubeSpawnRules spawnRules;
     private ChunkMeshManager cubeRemoval;
     private GuiScreenController guiScreens;
-    private GarageController2 buildRecovery;
+    private GarageController buildRecovery;
 
     [Svelto.IoC.Inject]
     internal ChunkStorage CubeEvents { private get { return cubeEvents; } set { cubeEvents = value; } }
@@ -306,5 +306,5 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
     [Svelto.IoC.Inject]
     internal GuiScreenController GuiScreens { private get { return guiScreens; } set { guiScreens = value; } }
     [Svelto.IoC.Inject]
-    internal GarageController2 BuildRecovery { private get { return buildRecovery; } set { buildRecovery = value; } }
+    internal GarageController BuildRecovery { private get { return buildRecovery; } set { buildRecovery = value; } }
 }

@@ -11,12 +11,12 @@ internal sealed class OverclockerLevelEvents {
 }
 
 internal sealed class ResetOnSignal : ComponentBase2, Svelto.Context.IWaitForFrameworkDestruction {
-	private GarageController2 _tickerSource;
+	private GarageController _tickerSource;
 	private SaveController _eventSource;
 	private ChatController _resetTarget;
 
 	[Svelto.IoC.Inject]
-	internal GarageController2 TickerSource
+	internal GarageController TickerSource
 	{
 		private get	{
 			return _tickerSource;

@@ -45,7 +45,7 @@ public sealed class CurrentGarageSlotNameWidget : MonoBehaviour, IInjectable
   }
   #endregion
   [Inject]
-  internal GarageController2 SlotNameSource { private get; set; }
+  internal GarageController SlotNameSource { private get; set; }
   [Inject]
   internal PurchaseManager GarageDataSource { private get; set; }
 

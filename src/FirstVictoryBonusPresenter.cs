@@ -8,7 +8,7 @@ sealed class FirstVictoryBonusPresenter : ComponentBase2
 
 	GuiScreenController _guiScreens;
 
-	GarageController2 _viewFlow;
+	GarageController _viewFlow;
 
 	GarageSlotController _playerEvents;
 
@@ -39,7 +39,7 @@ sealed class FirstVictoryBonusPresenter : ComponentBase2
 	}
 
 	[Inject]
-	internal GarageController2 ViewFlow
+	internal GarageController ViewFlow
 	{
 		private get
 		{

@@ -18,7 +18,7 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 	}
 
 	[Inject]
-	internal GarageController2 InputLock
+	internal GarageController InputLock
 	{
 		private get;
 		set;

@@ -17,7 +17,7 @@ internal sealed class GarageDataSource
     internal IWallet Wallet { private get; set; }
 
     [Inject]
-    internal GarageController2 Garage { private get; set; }
+    internal GarageController Garage { private get; set; }
 
     [Inject]
     internal IServiceRequestFactory RequestFactory { private get; set; }

@@ -17,7 +17,7 @@ internal sealed class GarageMachineLoader
     internal FrameScheduler MachineBuilder { private get; set; }
 
     [Inject]
-    internal GarageController2 Garage { private get; set; }
+    internal GarageController Garage { private get; set; }
 
     [Inject]
     internal IAmmoStore Rentals { private get; set; }

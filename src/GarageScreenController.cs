@@ -2,7 +2,7 @@ internal sealed class GarageScreenController : ComponentBase3, Svelto.ES.Legacy.
 {
   private System.Action _onEnter;
   private System.Action _onExit;
-  private GarageController2 _garageService;
+  private GarageController _garageService;
   public GarageScreenController()
   {
     _onEnter = new System.Action(() =>
@@ -40,7 +40,7 @@ internal sealed class GarageScreenController : ComponentBase3, Svelto.ES.Legacy.
   }
 
   [Svelto.IoC.Inject]
-  internal GarageController2 GarageService
+  internal GarageController GarageService
   {
     private get
     {

@@ -7,7 +7,7 @@ internal sealed class GarageSlotController : ComponentBase2 {
     private Action _onRewardUnavailable = delegate { };
     private Action _onRewardReady       = delegate { };
 
-    private GarageController2 _garageService;
+    private GarageController _garageService;
 
     [MethodImpl(MethodImplOptions.Synchronized)]
     public void AddOnFinished(Action action) {
@@ -40,7 +40,7 @@ internal sealed class GarageSlotController : ComponentBase2 {
     }
 
     [Inject]
-    internal GarageController2 GarageService {
+    internal GarageController GarageService {
         private get { return _garageService; }
         set { _garageService = value; }
     }

@@ -254,7 +254,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         container.BindSelf<SceneNavigator>();
 
-        container.BindSelf<GarageController2>();
+        container.BindSelf<GarageController>();
 
         container.BindSelf<GarageScreenController>();
 

@@ -9,7 +9,7 @@ internal sealed class PromoCodeController
 
 	private IWallet wallet;
 
-	private GarageController2 squad;
+	private GarageController squad;
 
 	private PremiumTimer loadingOverlay;
 
@@ -54,7 +54,7 @@ internal sealed class PromoCodeController
 	}
 
 	[Svelto.IoC.Inject]
-	internal GarageController2 Squad
+	internal GarageController Squad
 	{
 		private get
 		{

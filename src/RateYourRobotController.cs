@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 internal sealed class RateYourRobotController {
     private Mothership.RateYourRobotPopup ratingPopup;
-    private GarageController2 session;
+    private GarageController session;
     private IServiceRequestFactory requestFactory;
     private Mothership.RobotShopLoadingPresenter loadingPresenter;
     private IAmmoStore repository;
@@ -17,7 +17,7 @@ internal sealed class RateYourRobotController {
     }
 
     [Svelto.IoC.Inject]
-    internal GarageController2 Session {
+    internal GarageController Session {
         private get { return this.session; }
         set { this.session = value; }
     }

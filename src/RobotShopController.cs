@@ -27,7 +27,7 @@ internal sealed class RobotShopController : IRobotShopView
     IServiceRequestFactory _requestFactory;
     GuiScreenController _shortcutController;
     GameLifecycleBinder _robotSelection;
-    GarageController2 _garageService;
+    GarageController _garageService;
     IWallet _wallet;
     CubeSpawnRules _inventory;
     FrameSource _tierSink;
@@ -80,7 +80,7 @@ internal sealed class RobotShopController : IRobotShopView
     }
 
     [Inject]
-    internal GarageController2 GarageService
+    internal GarageController GarageService
     {
         private get { return _garageService; }
         set { _garageService = value; }

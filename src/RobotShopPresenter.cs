@@ -37,7 +37,7 @@ internal sealed partial class RobotShopPresenter : ComponentBase2, IRobotShopVie
 	}
 
 	[Inject]
-	internal GarageController2 ScreenNavigator
+	internal GarageController ScreenNavigator
 	{
 		private get
 		{
@@ -229,7 +229,7 @@ internal sealed partial class RobotShopPresenter : ComponentBase2, IRobotShopVie
 
 	private GameLifecycleBinder transition;
 
-	private GarageController2 screenNavigator;
+	private GarageController screenNavigator;
 
 	private PurchaseManager robotShopModel;
 

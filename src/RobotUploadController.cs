@@ -8,7 +8,7 @@ using Mothership;
 sealed class RobotUploadController : ComponentBase2
 {
   [Svelto.IoC.Inject]
-  internal GarageController2 RobotData
+  internal GarageController RobotData
   {
     private get
     {
@@ -102,7 +102,7 @@ sealed class RobotUploadController : ComponentBase2
   uint submissionCount;
   uint maxSubmissions;
   UnityEngine.Texture2D thumbnail;
-  GarageController2 robotData;
+  GarageController robotData;
   Svelto.ServiceLayer.IServiceRequestFactory requestFactory;
   Mothership.RobotShopLoadingPresenter loadingPresenter;
   PurchaseManager updateSignal;

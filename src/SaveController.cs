@@ -22,7 +22,7 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
     private IServiceRequestFactory _serviceFactory;
     private ChunkStorage _saveDataSource;
     private IDispatchWorldSwitching _dispatchWorldSwitching;
-    private GarageController2 _robotState;
+    private GarageController _robotState;
     private GuiScreenController _guiState;
     private GridPieceMover _positionTracker;
 
@@ -65,7 +65,7 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
     }
 
     [Inject]
-    public GarageController2 RobotState
+    public GarageController RobotState
     {
         private get { return _robotState; }
         set { _robotState = value; }

@@ -70,7 +70,7 @@ internal sealed class TransactionService
 	}
 
 	[Inject]
-	internal GarageController2 LoadingIndicator
+	internal GarageController LoadingIndicator
 	{
 		get;
 		set;

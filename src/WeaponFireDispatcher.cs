@@ -51,7 +51,7 @@ internal sealed class GarageController3 {
         container.Inject<GarageController3>(this);
     }
     [Inject]
-    internal GarageController2 GarageData { private get; set; }
+    internal GarageController GarageData { private get; set; }
     [Inject]
     internal IServiceRequestFactory RequestFactory { private get; set; }
     [Inject]

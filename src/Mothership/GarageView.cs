@@ -65,7 +65,7 @@ namespace Mothership
 
         #region Module dependencies
 
-        GarageController2 _presenter;
+        GarageController _presenter;
         ICubeCountTracker _purchaseFlow;
         ShopDataProvider _thumbnails;
         GarageInputGate _inputGate;
@@ -77,7 +77,7 @@ namespace Mothership
         #endregion
 
         [Inject]
-        internal GarageController2 Presenter
+        internal GarageController Presenter
         {
             private get
             {

@@ -24,7 +24,7 @@ namespace Mothership
         public int thumbnailHeight = 256;
 
         [Inject]
-        internal GarageController2 Garage { private get; set; }
+        internal GarageController Garage { private get; set; }
 
         [Inject]
         internal IRobotShopView RobotShopView { private get; set; }

@@ -14,7 +14,7 @@ namespace Mothership
         uint _level;
 
         [Inject]
-        internal GarageController2 Garage { private get; set; }
+        internal GarageController Garage { private get; set; }
 
         [Inject]
         internal ICubeCountTracker CubeCounter { private get; set; }

@@ -47,7 +47,7 @@ public class GarageAndDialogTests
     }
 
     /* Clicks the garage's button of an owned slot and runs until the slot is loaded. */
-    static void SelectSlot(GarageView view, GarageController2 garage, uint slot)
+    static void SelectSlot(GarageView view, GarageController garage, uint slot)
     {
         foreach (GarageSlot button in view.GetComponentsInChildren<GarageSlot>(true))
         {
@@ -69,7 +69,7 @@ public class GarageAndDialogTests
         MothershipContext context;
         IContainer container = MothershipTests.LoadMothership(out context);
         GarageView view = MothershipTests.View<GarageView>(context);
-        GarageController2 garage = container.Build<GarageController2>();
+        GarageController garage = container.Build<GarageController>();
         ChunkStorage grid = container.Build<ChunkStorage>();
         MothershipTests.Click(context, GuiScreens.Garage);
 
@@ -90,7 +90,7 @@ public class GarageAndDialogTests
         MothershipContext context;
         IContainer container = MothershipTests.LoadMothership(out context);
         MothershipTests.Click(context, GuiScreens.Garage);
-        SelectSlot(MothershipTests.View<GarageView>(context), container.Build<GarageController2>(), 1u);
+        SelectSlot(MothershipTests.View<GarageView>(context), container.Build<GarageController>(), 1u);
         try
         {
             MothershipTests.Click(context, GuiScreens.TestMode);

@@ -92,7 +92,7 @@ public class MothershipTests
         Assert.Null(GameObject.Find(StringResolver.ResolveString(85289856)));
         Assert.Equal(GuiScreens.None, screens.GetCurrentScreen());
         Assert.Equal(ShortCutMode.AllShortCuts, screens.GetShortCutMode());
-        Assert.True(container.Build<GarageController2>().IsGarageReady());
+        Assert.True(container.Build<GarageController>().IsGarageReady());
         Assert.Equal("Rover", View<GarageView>(context).currentGarageNameLabel.text);
         Assert.Equal("Rover", View<MothershipPropActivator>(context).garageNameLabel.text);
         Assert.Equal("Rover", View<CurrentGarageSlotNameWidget>(context).GetComponent<UILabel>().text);
@@ -174,7 +174,7 @@ public class MothershipTests
         UserStore user = Start("Rover", "Crawler");
         MothershipContext context;
         IContainer container = LoadMothership(out context);
-        GarageController2 garage = container.Build<GarageController2>();
+        GarageController garage = container.Build<GarageController>();
         GarageView view = View<GarageView>(context);
 
         Click(context, GuiScreens.Garage);
@@ -196,7 +196,7 @@ public class MothershipTests
         MothershipContext context;
         IContainer container = LoadMothership(out context);
         GarageView view = View<GarageView>(context);
-        GarageController2 garage = container.Build<GarageController2>();
+        GarageController garage = container.Build<GarageController>();
         container.Build<IWallet>().RefreshBalance();
         EngineHost.Frame();
         EngineHost.Frame();
@@ -252,7 +252,7 @@ public class MothershipTests
         ProgressionTests.RunUntil(() => user.List<string>(GarageServices.SlotNames)[0] == "Blaze");
 
         Assert.Equal("Blaze", view.currentGarageNameLabel.text);
-        Assert.Equal("Blaze", container.Build<GarageController2>().GetCurrentRobotName());
+        Assert.Equal("Blaze", container.Build<GarageController>().GetCurrentRobotName());
     }
 
     [Fact]

@@ -650,7 +650,7 @@ public class ShopTests
         rentals.__n4f5c5a5c7d579bf0a8abbaad(() => loaded = true);
         rentals.__na0575947d57f22235e403bd9();
         ProgressionTests.RunUntil(() => loaded);
-        GarageController2 garage = container.Build<GarageController2>();
+        GarageController garage = container.Build<GarageController>();
         garage.SelectSlot(0u, false);
         RateYourRobotController rating = container.Build<RateYourRobotController>();
         RateYourRobotPopup popup = View<RateYourRobotPopup>(context);

@@ -11,7 +11,7 @@ using Svelto.Factories;
 
 using Mothership;
 
-internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
+internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForFrameworkInitialization
 {
 	private Action whenReadyCallbacks;
 	private uint loadingCount;
@@ -39,7 +39,7 @@ internal sealed class GarageController2 : IWaitForFrameworkDestruction, IWaitFor
 	private Action onCubeInventoryFinishedInitialize;
 	private Action<GarageSlotDependency> onCubeDataForCurrentGarageSlot;
 	
-	public GarageController2()
+	public GarageController()
 	{
 		whenReadyCallbacks = () => { };
 		garageSlots = new List<GarageSlotDependency>();
