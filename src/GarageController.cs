@@ -20,7 +20,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 	private List<GarageSlotDependency> garageSlots;
 	private CommunityItemModel communityItem;
 	private GarageDataSource garageDataSource;
-	private GarageController3 garagePurchaseController;
+	private GarageSlotSelector garagePurchaseController;
 	private List<ValueSet> cubeList;
 	private uint newSlotPrice;
 	private uint robotTier;
@@ -1154,7 +1154,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		onGarageNameChanged(GetRobotName());
 		GetPropActivator().SetGarageNameAndBay(GetRobotName(), GetBayNumber(), IsRentalSelected);
 		garageDataSource = new GarageDataSource(GetGarageView(), Container);
-		garagePurchaseController = new GarageController3(GetGarageView(), Container);
+		garagePurchaseController = new GarageSlotSelector(GetGarageView(), Container);
 		GetGarageView().SetNewGarageSlotPrice(newSlotPrice);
 		garageDataSource.oof(newSlotPrice);
 		LoadCommunityItem();

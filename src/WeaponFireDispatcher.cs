@@ -43,12 +43,12 @@ internal static class RequestThrottle {
         return isBurst;
     }
 }
-internal sealed class GarageController3 {
+internal sealed class GarageSlotSelector {
     private Mothership.GarageView _garageView;
-    public GarageController3(Mothership.GarageView garageView, IContainer container) {
+    public GarageSlotSelector(Mothership.GarageView garageView, IContainer container) {
         _garageView = garageView;
         _garageView.SetSlotSelector(this);
-        container.Inject<GarageController3>(this);
+        container.Inject<GarageSlotSelector>(this);
     }
     [Inject]
     internal GarageController GarageData { private get; set; }

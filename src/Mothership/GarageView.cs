@@ -72,7 +72,7 @@ namespace Mothership
         ITierData _tierData;
 
         GarageDataSource dataSource;
-        GarageController3 slotSelector;
+        GarageSlotSelector slotSelector;
 
         #endregion
 
@@ -148,11 +148,11 @@ namespace Mothership
         {
             return this.dataSource;
         }
-        internal void SetSlotSelector(GarageController3 selector)
+        internal void SetSlotSelector(GarageSlotSelector selector)
         {
             this.slotSelector = selector;
         }
-        private GarageController3 GetSlotSelector()
+        private GarageSlotSelector GetSlotSelector()
         {
             return this.slotSelector;
         }
