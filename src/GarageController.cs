@@ -695,14 +695,14 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		);
 		RentalStore.__na0575947d57f22235e403bd9();
 		IGarageRequest request = ServiceRequestFactory.Create<IGarageRequest>();
-		request.SetAnswer(new ServiceAnswer<GarageSlotData3>(OnGarageDataLoaded, HandleServiceFailure));
+		request.SetAnswer(new ServiceAnswer<GarageDataResponse>(OnGarageDataLoaded, HandleServiceFailure));
 		request.Execute();
 	}
 	
 	public void RefreshGarageData(Action onDone)
 	{
 		IGarageRequest request = ServiceRequestFactory.Create<IGarageRequest>();
-		request.SetAnswer(new ServiceAnswer<GarageSlotData3>(delegate(GarageSlotData3 data)
+		request.SetAnswer(new ServiceAnswer<GarageDataResponse>(delegate(GarageDataResponse data)
 		{
 			EnteredSlot = data.Cost;
 			if (data.IsLocked)
@@ -801,7 +801,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		robotTier = tier;
 	}
 	
-	private void OnGarageDataLoaded(GarageSlotData3 data)
+	private void OnGarageDataLoaded(GarageDataResponse data)
 	{
 		CurrentGarageSlot = data.Cost;
 		SelectedSlot = CurrentGarageSlot;

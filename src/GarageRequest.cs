@@ -14,7 +14,7 @@ internal sealed class GarageRequest : BaseService, IGarageRequest
     {
     }
 
-    public IServiceRequest SetAnswer(IServiceAnswer<GarageSlotData3> answer)
+    public IServiceRequest SetAnswer(IServiceAnswer<GarageDataResponse> answer)
     {
         _answer = answer;
         return this;
@@ -27,7 +27,7 @@ internal sealed class GarageRequest : BaseService, IGarageRequest
 
     protected override void ParseData(Message message)
     {
-        GarageSlotData3 data = new GarageSlotData3();
+        GarageDataResponse data = new GarageDataResponse();
         data.Cost = message.GetUInt(0);
         data.Level = message.GetUInt(1);
         data.IsLocked = message.GetBoolean(2);
@@ -54,7 +54,7 @@ internal sealed class GarageRequest : BaseService, IGarageRequest
 
         _onSuccessCallback = () =>
         {
-            IServiceAnswer<GarageSlotData3> answer = _answer as IServiceAnswer<GarageSlotData3>;
+            IServiceAnswer<GarageDataResponse> answer = _answer as IServiceAnswer<GarageDataResponse>;
             if (answer != null && answer.succeed != null)
             {
                 answer.succeed(data);

@@ -6,7 +6,7 @@
  */
 using Svelto.ServiceLayer;
 
-internal interface IGarageRequest : IAnswerOnComplete<GarageSlotData3>, IServiceRequest
+internal interface IGarageRequest : IAnswerOnComplete<GarageDataResponse>, IServiceRequest
 {
 }
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal sealed class GarageSlotData3
+internal sealed class GarageDataResponse
 {
 	public List<GarageSlotDependency> Slots;
 
