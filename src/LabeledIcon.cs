@@ -5,7 +5,7 @@ using Svelto.Utilities;
 using Svelto.ServiceLayer;
 using UnityEngine;
 
-internal sealed class IconEntry2
+internal sealed class LabeledIcon
 {
     public Texture2D Icon;
     public string Label;
