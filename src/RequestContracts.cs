@@ -56,7 +56,7 @@ internal interface IByteInjectable : IServiceRequest<byte[]>, IAnswerOnComplete
 {
 }
 
-internal interface InventoryRequest2 : IServiceRequest<uint>, IAnswerOnComplete
+internal interface ISelectSlotRequest : IServiceRequest<uint>, IAnswerOnComplete
 {
 }
 

@@ -1,6 +1,6 @@
 using Svelto.ServiceLayer;
 
-internal sealed class SelectSlotRequest : IServiceRequest<uint>, InventoryRequest2, IAnswerOnComplete, IServiceRequest
+internal sealed class SelectSlotRequest : IServiceRequest<uint>, ISelectSlotRequest, IAnswerOnComplete, IServiceRequest
 {
 	private uint _slot;
 	private IServiceAnswer _answer;
