@@ -47,7 +47,7 @@ internal sealed class GarageMachineLoader
         else
         {
             IItemDataRequest request = RequestFactory.Create<IItemDataRequest, uint>(Rentals.__na9903f598917b89df305f062(slot).abjt().GetId());
-            request.SetAnswer(new ServiceAnswer<ItemData3>(delegate(ItemData3 item)
+            request.SetAnswer(new ServiceAnswer<RobotShopItemData>(delegate(RobotShopItemData item)
             {
                 MachineBuilder.PlaceMachine(new MachineModel(item.data), onLoaded, false);
             }, onFailed));

@@ -4,7 +4,7 @@ using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 using Svelto.Tasks;
 
-sealed class LoadItemDataRequest : BaseService, IServiceRequest<uint>, IAnswerOnComplete<ItemData3>, IItemDataRequest, IServiceRequest, IAbstractTask, ITask
+sealed class LoadItemDataRequest : BaseService, IServiceRequest<uint>, IAnswerOnComplete<RobotShopItemData>, IItemDataRequest, IServiceRequest, IAbstractTask, ITask
 {
     event Action<bool> onComplete;
     uint itemId;
@@ -38,7 +38,7 @@ sealed class LoadItemDataRequest : BaseService, IServiceRequest<uint>, IAnswerOn
         return this;
     }
 
-    public IServiceRequest SetAnswer(IServiceAnswer<ItemData3> answer)
+    public IServiceRequest SetAnswer(IServiceAnswer<RobotShopItemData> answer)
     {
         _answer = answer;
         return this;
@@ -59,13 +59,13 @@ sealed class LoadItemDataRequest : BaseService, IServiceRequest<uint>, IAnswerOn
         }
         else
         {
-            AnswerFromCache(_answer as IServiceAnswer<ItemData3>);
+            AnswerFromCache(_answer as IServiceAnswer<RobotShopItemData>);
         }
     }
 
-    void AnswerFromCache(IServiceAnswer<ItemData3> answer)
+    void AnswerFromCache(IServiceAnswer<RobotShopItemData> answer)
     {
-        ItemData3 itemData = new ItemData3();
+        RobotShopItemData itemData = new RobotShopItemData();
         itemData.data = SessionState2.ItemDataCache[GetItemId()];
         isDone = true;
         progress = 1f;
@@ -81,7 +81,7 @@ sealed class LoadItemDataRequest : BaseService, IServiceRequest<uint>, IAnswerOn
 
     protected override void ParseData(Message message)
     {
-        ItemData3 itemData = new ItemData3();
+        RobotShopItemData itemData = new RobotShopItemData();
         byte[] data = message.GetByteArray(0);
         itemData.data = data;
         if (SessionState2.ItemDataCache == null)
@@ -94,7 +94,7 @@ sealed class LoadItemDataRequest : BaseService, IServiceRequest<uint>, IAnswerOn
         }
         _onSuccessCallback = () =>
         {
-            IServiceAnswer<ItemData3> answer = _answer as IServiceAnswer<ItemData3>;
+            IServiceAnswer<RobotShopItemData> answer = _answer as IServiceAnswer<RobotShopItemData>;
             isDone = true;
             progress = 1f;
             if (answer != null && answer.succeed != null)

@@ -239,7 +239,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
         handler.owner = this;
         LoadingPresenter.NotifyLoading();
         request = RequestFactory.Create<IItemDataRequest, uint>(handler.item.GetItem().GetId());
-        request.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<ItemData3>(handler.HandleDetailsAnswer, HandleServiceError));
+        request.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<RobotShopItemData>(handler.HandleDetailsAnswer, HandleServiceError));
         request.Execute();
     }
     private void RentItem(uint index) {
@@ -250,7 +250,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
         RobotShopTransaction transaction = new RobotShopTransaction(item.IsFavourite() ? Mothership.RobotShopTransactionType.Renew : Mothership.RobotShopTransactionType.Rent, item.GetItem(), default(System.DateTime));
         TransactionService.BeginTransaction(transaction);
     }
-    private void ShowItemModel(CommunityItemModel item, ItemData3 data) {
+    private void ShowItemModel(CommunityItemModel item, RobotShopItemData data) {
         bool hasEnoughStock = 100u <= item.GetItem().GetStock();
         PurchaseManager.tbz(data.data, item.GetItem().GetName(), true, hasEnoughStock);
         _modelView.ahur(item, item.IsLocked());
@@ -286,7 +286,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
         internal RobotShopCommunityPresenter owner;
         public ItemDetailsHandler() {
         }
-        internal void HandleDetailsAnswer(ItemData3 answer) {
+        internal void HandleDetailsAnswer(RobotShopItemData answer) {
             owner.ShowItemModel(item, answer);
         }
     }

@@ -274,7 +274,7 @@ internal sealed class RobotShopController : IRobotShopView
             ShowLoading();
 
             IItemDataRequest request = RequestFactory.Create<IItemDataRequest, uint>(_robots[(int)_selectedIndex].GetId());
-            request.SetAnswer(new ServiceAnswer<ItemData3>(data =>
+            request.SetAnswer(new ServiceAnswer<RobotShopItemData>(data =>
             {
                 DestroyPreviewCubes();
 

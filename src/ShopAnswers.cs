@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>The saved model of a robot in the curated shop.</summary>
-internal sealed class ItemData3
+internal sealed class RobotShopItemData
 {
     public byte[] data;
 }

@@ -10,7 +10,7 @@ internal interface TransactionRequest : IServiceRequest<Dictionary<uint, uint>>,
 {
 }
 
-internal interface IItemDataRequest : IServiceRequest<uint>, IAnswerOnComplete<ItemData3>
+internal interface IItemDataRequest : IServiceRequest<uint>, IAnswerOnComplete<RobotShopItemData>
 {
 }
 
