@@ -10,11 +10,11 @@ using Services.Web.PlayerIO;
 using PlayerIOClient;
 using Mothership;
 
-internal sealed class LoadMachineService2 : BaseService, IServiceRequest<uint>, IAnswerOnComplete<MachineSpec2>, ILoadMachineService, IServiceRequest
+internal sealed class LoadGarageMachineService : BaseService, IServiceRequest<uint>, IAnswerOnComplete<MachineSpec2>, ILoadMachineService, IServiceRequest
 {
 	private uint _robotClass;
 
-	public LoadMachineService2()
+	public LoadGarageMachineService()
 		: base(ServerOperationCode.LOAD_MACHINE)
 	{
 	}
