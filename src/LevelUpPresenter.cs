@@ -102,7 +102,7 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
     {
         SetReady(false);
         requestFailed = false;
-        LevelUpRequest2 answer = ServiceRequests.Create<LevelUpRequest2>();
+        ILoadPlayerLevelUpRequest answer = ServiceRequests.Create<ILoadPlayerLevelUpRequest>();
         answer.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<LevelUpResponse>(delegate(LevelUpResponse response)
         {
             level_up_cosmetics_and_cpu_request_data = response;

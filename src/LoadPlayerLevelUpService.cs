@@ -7,7 +7,7 @@ using PlayerIOClient;
 using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 
-internal sealed class LoadPlayerLevelUpService : BaseService, LevelUpRequest2
+internal sealed class LoadPlayerLevelUpService : BaseService, ILoadPlayerLevelUpRequest
 {
     public LoadPlayerLevelUpService() : base(ServerOperationCode.LOAD_PLAYER_LEVEL_UP_REQUEST)
     {

@@ -19,7 +19,7 @@ internal interface TotalRPEarnedRequest : IAnswerOnComplete<uint[]>, IServiceReq
 {
 }
 
-internal interface LevelUpRequest2 : IAnswerOnComplete<LevelUpResponse>, IServiceRequest
+internal interface ILoadPlayerLevelUpRequest : IAnswerOnComplete<LevelUpResponse>, IServiceRequest
 {
 }
 
