@@ -73,7 +73,7 @@ sealed class ItemNameLookup : ComponentBase2
         ItemData info = _items[aItemID];
 
         // The creator name plus a resolved suffix forms the localization key, not the final text.
-        username = LocalizedStringTable2.Instance().Localize(info.creator + StringResolver.ResolveString(85239160));
+        username = LocalizationKeyTable.Instance().Localize(info.creator + StringResolver.ResolveString(85239160));
         preset = info.preset;
     }
 

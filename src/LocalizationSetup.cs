@@ -4,7 +4,7 @@ internal static class LocalizationSetup
 {
     public static void RegisterLocalizedStrings()
     {
-        LocalizedStringTable2 table = LocalizedStringTable2.Instance();
+        LocalizationKeyTable table = LocalizationKeyTable.Instance();
 
         Dictionary<string, string> strings = new Dictionary<string, string>();
 

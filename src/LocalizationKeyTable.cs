@@ -1,17 +1,17 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-internal sealed class LocalizedStringTable2
+internal sealed class LocalizationKeyTable
 {   
-    private static LocalizedStringTable2 _instance;
+    private static LocalizationKeyTable _instance;
 
     private Dictionary<string, string> _table;
 
-    public LocalizedStringTable2()
+    public LocalizationKeyTable()
     {
     }
 
-    public static LocalizedStringTable2 Instance()
+    public static LocalizationKeyTable Instance()
     {
         if (_instance == null)
         {
@@ -22,7 +22,7 @@ internal sealed class LocalizedStringTable2
 
     private static void _init()
     {
-        _instance = new LocalizedStringTable2();
+        _instance = new LocalizationKeyTable();
     }
 
     public void SetTable (Dictionary<string, string> packageData)
