@@ -5,7 +5,7 @@
 using System.Collections.Generic;
 using Svelto.Command;
 
-internal sealed class InvokeBaseCommand : MachineSpawner2, ICommand, IInjectableCommand
+internal sealed class InvokeBaseCommand : RemoteMachineSpawner, ICommand, IInjectableCommand
 {
     CommandParameters _parameters;
 

@@ -7,7 +7,7 @@
 using Svelto.Command;
 using Svelto.IoC;
 
-internal sealed class MachineSpawnedCommand : MachineSpawner2, ICommand, IInjectableCommand
+internal sealed class MachineSpawnedCommand : RemoteMachineSpawner, ICommand, IInjectableCommand
 {
     CommandParameters _parameters;
 

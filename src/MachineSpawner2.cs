@@ -169,7 +169,7 @@ internal struct PlayerNameInfo
     }
 }
 
-internal class MachineSpawner2
+internal class RemoteMachineSpawner
 {
     private TargetIndexTable machineStateRegistry;
 

@@ -1,6 +1,6 @@
 using Svelto.Command;
 
-internal sealed class RailGunShotCommand : MachineSpawner2, ICommand, IInjectableCommand
+internal sealed class RailGunShotCommand : RemoteMachineSpawner, ICommand, IInjectableCommand
 {
     private MachineSaveData railGunShotData;
 
