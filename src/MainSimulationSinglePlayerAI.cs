@@ -46,7 +46,7 @@ public sealed class MainSimulationSinglePlayerAI : MainSimulation
         container.BindSelf<SpectatorHintPresenter>();
         container.BindSelf<HudWidgetPresenter>();
         container.BindSelf<PracticeTargetPresenter>();
-        container.BindSelf<MachineSpawner3>();
+        container.BindSelf<AIOpponentSpawner>();
         container.BindSelf<CharacterInputComponent4>();
         container.BindSelf<CharacterInputHandler>();
         container.BindSelf<FloatBroadcaster>();
@@ -149,7 +149,7 @@ public sealed class MainSimulationSinglePlayerAI : MainSimulation
         container.Build<DelayedCleanupController>();
         container.Build<PlayerObjectRemover>();
         container.Build<PracticeTargetPresenter>();
-        container.Build<MachineSpawner3>();
+        container.Build<AIOpponentSpawner>();
         container.Build<IDependencyReceiver>();
         container.Build<ICallbackSource>().StartService(() =>
         {

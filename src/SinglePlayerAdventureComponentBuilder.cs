@@ -34,7 +34,7 @@ internal sealed class SinglePlayerAdventureComponentBuilder
         (_container.Build<EventDispatcher>() as OfflineEventDispatcher).AcceptLocalPlayer();
         if (AppFlags.GetGameMode() == GameModeType.PraticeMode)
         {
-            _container.Build<MachineSpawner3>().SpawnOpponents();
+            _container.Build<AIOpponentSpawner>().SpawnOpponents();
         }
     }
 }

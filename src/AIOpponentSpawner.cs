@@ -14,7 +14,7 @@ using Simulation;
 using Svelto.IoC;
 using UnityEngine;
 
-internal sealed class MachineSpawner3 : RemoteMachineSpawner, ComponentBase2
+internal sealed class AIOpponentSpawner : RemoteMachineSpawner, ComponentBase2
 {
     const int OpponentCount = 2;
     const int OpponentTeam = 1;
