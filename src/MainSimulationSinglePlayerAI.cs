@@ -93,7 +93,7 @@ public sealed class MainSimulationSinglePlayerAI : MainSimulation
         enginesRoot.AddEngine(delayedDestroyEngine);
         _tickEngine.Add(delayedDestroyEngine);
 
-        MapPingEngine2 mapPingEngine2 = container.Inject(new MapPingEngine2());
+        MapPingFadeEngine mapPingEngine2 = container.Inject(new MapPingFadeEngine());
         enginesRoot.AddEngine(mapPingEngine2);
         _tickEngine.Add(mapPingEngine2);
 

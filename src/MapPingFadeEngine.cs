@@ -1,4 +1,4 @@
-internal sealed class MapPingEngine2 : ComponentBase2, Svelto.ES.Legacy.IEngine, Svelto.Ticker.ITickable, Svelto.Ticker.ITickableBase
+internal sealed class MapPingFadeEngine : ComponentBase2, Svelto.ES.Legacy.IEngine, Svelto.Ticker.ITickable, Svelto.Ticker.ITickableBase
 {
     DelayedDestroyComponent timeData;
     readonly System.Collections.Generic.List<MapPingComponent> mapPingComponents = new System.Collections.Generic.List<MapPingComponent>();
