@@ -1,7 +1,7 @@
 /// <summary>
 /// only works on Nano Beam Weapons
 /// </summary>
-internal sealed class NanoBeamWeapon2 : WeaponStats
+internal sealed class NanoBeamWeaponStats : WeaponStats
 {
     public int GetRange()
     {
@@ -14,7 +14,7 @@ internal sealed class NanoBeamWeapon2 : WeaponStats
 
     int critical_Weapons;
     int critical_Count;
-    public NanoBeamWeapon2(float _heat, int _critical_Weapons, int _critical_Count) : base(_heat, 0f, _critical_Weapons, WeaponCategory.NanoBeam)
+    public NanoBeamWeaponStats(float _heat, int _critical_Weapons, int _critical_Count) : base(_heat, 0f, _critical_Weapons, WeaponCategory.NanoBeam)
     {
         this.critical_Count = _critical_Count;
         this.critical_Weapons = _critical_Weapons;
