@@ -2,7 +2,7 @@ using NetworkEvents;
 using Svelto.Command;
 using Svelto.IoC;
 
-internal sealed class RailGunStateCommand2 : ICommand, IInjectableCommand
+internal sealed class SendRailGunStateToPeerCommand : ICommand, IInjectableCommand
 {
 	private RailGunStateData stateData;
 
