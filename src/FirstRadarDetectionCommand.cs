@@ -7,7 +7,7 @@ using Svelto.IoC;
 
 internal sealed class FirstRadarDetectionCommand : ICommand, IInjectableCommand
 {
-    StatusMessage2 _data;
+    StatusMessage _data;
 
     [Inject]
     internal TargetAssignments IdProvider { private get; set; }
@@ -17,7 +17,7 @@ internal sealed class FirstRadarDetectionCommand : ICommand, IInjectableCommand
 
     public ICommand Inject(object dependency)
     {
-        _data = dependency as StatusMessage2;
+        _data = dependency as StatusMessage;
         return this;
     }
 

@@ -167,8 +167,8 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
     }));
     this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.AlignmentRectifierStarted, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyDataCommand>());
     this.networkEventHandler.Dispatch<CommandData>(NetworkEvents.NetworkEvent.AwardedClockCyclesConfirmed, (Svelto.Command.ICommand) this.commandFactory.Build<DispatchCommand>());
-    this.networkEventHandler.Dispatch<StatusMessage2>(NetworkEvents.NetworkEvent.ConfirmFirstRadarDetection, (Svelto.Command.ICommand) this.commandFactory.Build<FirstRadarDetectionCommand>());
-    this.networkEventHandler.Dispatch<StatusMessage2>(NetworkEvents.NetworkEvent.ConfirmFirstSpotting, (Svelto.Command.ICommand) this.commandFactory.Build<SendBuildRequestCommand>());
+    this.networkEventHandler.Dispatch<StatusMessage>(NetworkEvents.NetworkEvent.ConfirmFirstRadarDetection, (Svelto.Command.ICommand) this.commandFactory.Build<FirstRadarDetectionCommand>());
+    this.networkEventHandler.Dispatch<StatusMessage>(NetworkEvents.NetworkEvent.ConfirmFirstSpotting, (Svelto.Command.ICommand) this.commandFactory.Build<SendBuildRequestCommand>());
     this.networkEventHandler.Dispatch<PingMessage>(NetworkEvents.NetworkEvent.MapPingEvent, (Svelto.Command.ICommand) this.commandFactory.Build<ProcessActionCommand>());
     this.networkEventHandler.Dispatch<FireWeaponAtTowerMessage>(NetworkEvents.NetworkEvent.HealSelfResponse, (Svelto.Command.ICommand) this.commandFactory.Build<HealSelfResponseCommand>());
     this.networkEventHandler.Dispatch<UintPacket>(NetworkEvents.NetworkEvent.DestroyHealCubesPointsAwarded, (Svelto.Command.ICommand) this.commandFactory.Build<HealCubesPointsAwardedCommand>());

@@ -3,7 +3,7 @@ using Svelto.IoC;
 
 internal sealed class SendBuildRequestCommand : ICommand, IInjectableCommand
 {
-    StatusMessage2 _message;
+    StatusMessage _message;
 
     [Inject]
     public TargetAssignments IdProvider { private get; set; }
@@ -13,7 +13,7 @@ internal sealed class SendBuildRequestCommand : ICommand, IInjectableCommand
 
     public ICommand Inject(object dependency)
     {
-        _message = dependency as StatusMessage2;
+        _message = dependency as StatusMessage;
 
         return this;
     }

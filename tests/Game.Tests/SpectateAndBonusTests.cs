@@ -103,13 +103,13 @@ public class SpectateAndBonusTests : IDisposable
         Simulation.BonusHudView bonus = BattleTests.View<Simulation.BonusHudView>();
         Assert.False(bonus.gameObject.activeSelf);
 
-        GameServer.Send(NetworkEvent.ConfirmFirstSpotting, new StatusMessage2(GameServer.PlayerId + 1).Serialize());
+        GameServer.Send(NetworkEvent.ConfirmFirstSpotting, new StatusMessage(GameServer.PlayerId + 1).Serialize());
         EngineHost.RunFrames(2);
 
         Assert.True(bonus.gameObject.activeSelf);
         Assert.Equal(ModifierType.BuildRequest + " 1", bonus.bonusLabel.text);
 
-        GameServer.Send(NetworkEvent.ConfirmFirstRadarDetection, new StatusMessage2(GameServer.PlayerId + 2).Serialize());
+        GameServer.Send(NetworkEvent.ConfirmFirstRadarDetection, new StatusMessage(GameServer.PlayerId + 2).Serialize());
         EngineHost.RunFrames(2);
 
         Assert.Equal(ModifierType.BuildRequest + " 2", bonus.bonusLabel.text);

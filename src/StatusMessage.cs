@@ -1,15 +1,15 @@
 using System.IO;
 
-sealed class StatusMessage2 : SerializableData
+sealed class StatusMessage : SerializableData
 {
     int statusValue;
 
-    public StatusMessage2(int value)
+    public StatusMessage(int value)
     {
         SetStatusValue(value);
     }
 
-    public StatusMessage2(byte[] data) : base(data)
+    public StatusMessage(byte[] data) : base(data)
     {
     }
 
