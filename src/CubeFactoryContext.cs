@@ -80,7 +80,7 @@ internal sealed class CubeFactoryContext
             cubeObject.transform.rotation = CubeInfo.GetRotation(cube.rotationIndex);
             cubeObject.SetActive(true);
             BaseWeapon weapon = cubeObject.GetComponent<BaseWeapon>();
-            WeaponStats2 stats;
+            CubeTypeStats stats;
             if (weapon != null && SessionState2.CachedCubeList.TryGetValue(type, out stats))
             {
                 weapon.WeaponStats.Cooldown = stats.GetCooldownMs() / 1000f;

@@ -9,7 +9,7 @@ using Svelto.Tasks;
 
 #endregion
 
-internal sealed class CubeListService : BaseService, IAnswerOnComplete<Dictionary<CubeTypeID, WeaponStats2>>, CubeTypeRequest, IServiceRequest, IAbstractTask, ITask
+internal sealed class CubeListService : BaseService, IAnswerOnComplete<Dictionary<CubeTypeID, CubeTypeStats>>, CubeTypeRequest, IServiceRequest, IAbstractTask, ITask
 {
     Action<bool> onComplete;
     bool _isDone;
@@ -47,7 +47,7 @@ internal sealed class CubeListService : BaseService, IAnswerOnComplete<Dictionar
         return this;
     }
 
-    public IServiceRequest SetAnswer(IServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>> answer)
+    public IServiceRequest SetAnswer(IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>> answer)
     {
         this._answer = answer;
         return this;
@@ -61,7 +61,7 @@ internal sealed class CubeListService : BaseService, IAnswerOnComplete<Dictionar
         }
         else
         {
-            IServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>> answer = this._answer as IServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>>;
+            IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>> answer = this._answer as IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>>;
             if (answer != null && answer.succeed != null)
             {
                 answer.succeed(SessionState2.CachedCubeList);
@@ -77,7 +77,7 @@ internal sealed class CubeListService : BaseService, IAnswerOnComplete<Dictionar
 
     protected override void ParseData(Message message)
     {
-        Dictionary<CubeTypeID, WeaponStats2> cubes = new Dictionary<CubeTypeID, WeaponStats2>();
+        Dictionary<CubeTypeID, CubeTypeStats> cubes = new Dictionary<CubeTypeID, CubeTypeStats>();
         uint index = 0;
 
         int count = message.GetInt(index++);
@@ -105,7 +105,7 @@ internal sealed class CubeListService : BaseService, IAnswerOnComplete<Dictionar
             bool           isHealing       = message.GetBoolean(index++);
             uint           cpu             = message.GetUInt(index++);
 
-            cubes.Add((CubeTypeID) cubeId, new WeaponStats2(damage, range, spread, fireRate, ammoCount, projectileCount, category, cost,
+            cubes.Add((CubeTypeID) cubeId, new CubeTypeStats(damage, range, spread, fireRate, ammoCount, projectileCount, category, cost,
                 isAutomatic, canCharge, isSplash, isHoming, isHitscan, cpu, minAccuracy, maxAccuracy, recoil, isProtected, isHealing, cooldown, null, null));
         }
 
@@ -113,7 +113,7 @@ internal sealed class CubeListService : BaseService, IAnswerOnComplete<Dictionar
 
         _onSuccessCallback = delegate
         {
-            IServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>> answer = this._answer as IServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>>;
+            IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>> answer = this._answer as IServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>>;
             if (answer != null && answer.succeed != null)
             {
                 answer.succeed(cubes);

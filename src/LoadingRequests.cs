@@ -14,7 +14,7 @@ internal interface ProfileRequest : IAnswerOnComplete<ProfileData>, IServiceRequ
     new void Execute();
 }
 
-internal interface CubeTypeRequest : IAnswerOnComplete<Dictionary<CubeTypeID, WeaponStats2>>, IServiceRequest, ITask
+internal interface CubeTypeRequest : IAnswerOnComplete<Dictionary<CubeTypeID, CubeTypeStats>>, IServiceRequest, ITask
 {
     new void Execute();
 }

@@ -21,7 +21,7 @@ internal sealed class LoadingSequence {
         if (loadProfile) {
             firstBatch.Add(requestFactory.Create<ProfileRequest>().SetAnswer(new ServiceAnswer<ProfileData>(null, onServiceFailed)) as ITask);
         }
-        firstBatch.Add(requestFactory.Create<CubeTypeRequest>().SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, WeaponStats2>>(null, onServiceFailed)) as ITask);
+        firstBatch.Add(requestFactory.Create<CubeTypeRequest>().SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, CubeTypeStats>>(null, onServiceFailed)) as ITask);
         firstBatch.Add(requestFactory.Create<ItemDataRequest>().SetAnswer(new ServiceAnswer<Dictionary<uint, ItemData>>(null, onServiceFailed)) as ITask);
         firstBatch.Add(requestFactory.Create<CubeMaterialRequest>().SetAnswer(new ServiceAnswer<Dictionary<CubeTypeID, TechTreeItem>>(null, onServiceFailed)) as ITask);
         firstBatch.Add(requestFactory.Create<MissionRequest>().SetAnswer(new ServiceAnswer<MissionData>(null, onServiceFailed)) as ITask);

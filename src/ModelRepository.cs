@@ -20,7 +20,7 @@ internal sealed class ModelRepository
         Dictionary<uint, WeaponStats> weapons = new Dictionary<uint, WeaponStats>();
         foreach (CubeInfo cube in model.GetCubes().GetItems())
         {
-            WeaponStats2 listed;
+            CubeTypeStats listed;
             if (SessionState2.CachedCubeList.TryGetValue(new CubeTypeID(cube.typeId), out listed) && listed.GetCategory() != WeaponCategory.NotAWeapon)
             {
                 weapons[cube.gridLocation.GridKey()] = new CubeWeaponStats(listed);
@@ -31,7 +31,7 @@ internal sealed class ModelRepository
 
     sealed class CubeWeaponStats : WeaponStats
     {
-        public CubeWeaponStats(WeaponStats2 listed) : base(listed.GetDamage(), 0f, (int)listed.GetAmmoCount(), listed.GetCategory())
+        public CubeWeaponStats(CubeTypeStats listed) : base(listed.GetDamage(), 0f, (int)listed.GetAmmoCount(), listed.GetCategory())
         {
         }
     }

@@ -10,7 +10,7 @@ using ExitGames.Client.Photon;
 internal static partial class SessionState2
 {
     // Game tables.
-    public static Dictionary<CubeTypeID, WeaponStats2> CachedCubeList;
+    public static Dictionary<CubeTypeID, CubeTypeStats> CachedCubeList;
     public static List<ValueSet> eei;
     public static Dictionary<uint, ItemData> eeo;
     public static List<LevelUpData> LevelTable;

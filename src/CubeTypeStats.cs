@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Svelto.DataStructures;
 
-internal sealed class WeaponStats2
+internal sealed class CubeTypeStats
 {
     double range;
     
@@ -47,7 +47,7 @@ internal sealed class WeaponStats2
 
     ReadOnlyDictionary<string, object> extras;
 
-    public WeaponStats2(
+    public CubeTypeStats(
         double _range,
         uint _magazineSize,
         float _reloadTime,
