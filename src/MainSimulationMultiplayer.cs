@@ -97,7 +97,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
             case GameModeType.Challenge:
             case GameModeType.ClassicMode:
                 {
-                    container.Bind<IPauseMenuController>().AsSingle<PauseMenuController2>();
+                    container.Bind<IPauseMenuController>().AsSingle<ClassicModePauseMenuController>();
                     container.Bind<IDependencyReceiver>().AsSingle<TooltipPresenter>();
                     container.BindSelf<TeamStatsPresenter>();
                     container.BindSelf<PlayerObjectRemover>();

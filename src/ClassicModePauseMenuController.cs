@@ -7,7 +7,7 @@ using Svelto.IoC;
 using Svelto.Tasks;
 using Fabric;
 
-sealed class PauseMenuController2 : ComponentBase3, IPauseMenuController, IComponent
+sealed class ClassicModePauseMenuController : ComponentBase3, IPauseMenuController, IComponent
 {
    PauseMenuWidgetSimulation _widget;
    Action _onShown = () => { };
