@@ -29,7 +29,7 @@ public sealed class MainSimulationSinglePlayerAI : MainSimulation
     {
         // The pause menu controller bound here is built in SetUpEntitySystemForContext and
         // registered with the simulation builder as a ComponentBase3.
-        container.Bind<IPauseMenuController>().AsSingle<PauseMenuController3>();
+        container.Bind<IPauseMenuController>().AsSingle<TestModePauseMenuController>();
         container.Bind<IDependencyReceiver>().AsSingle<DelayedRefreshBehaviour>();
         container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory>();
         container.Bind<IPlayerStatsTracker>().AsSingle<OfflinePlayerStatsTracker>();

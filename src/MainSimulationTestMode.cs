@@ -22,7 +22,7 @@ public sealed class MainSimulationTestMode : MainSimulation
 
     public override void SetUpContainerForContext()
     {
-        container.Bind<IPauseMenuController>().AsSingle<PauseMenuController3>();
+        container.Bind<IPauseMenuController>().AsSingle<TestModePauseMenuController>();
         container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory>();
         container.Bind<IPlayerStatsTracker>().AsSingle<OfflinePlayerStatsTracker>();
         container.Bind<IDamageLabelAnimator>().AsSingle<OfflineDamageLabelAnimator>();

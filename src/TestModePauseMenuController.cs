@@ -3,7 +3,7 @@ using System.Collections;
 using Fabric;
 using UnityEngine;
 
-internal sealed class PauseMenuController3 : ComponentBase3, IPauseMenuController, Svelto.ES.Legacy.IComponent
+internal sealed class TestModePauseMenuController : ComponentBase3, IPauseMenuController, Svelto.ES.Legacy.IComponent
 {
 	public GuiScreens ScreenType()
 	{
