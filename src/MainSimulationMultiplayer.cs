@@ -118,7 +118,7 @@ public sealed class MainSimulationMultiplayer : MainSimulation
                 }
             case GameModeType.Pit:
                 {
-                    container.Bind<IPauseMenuController>().AsSingle<PauseMenuController4>();
+                    container.Bind<IPauseMenuController>().AsSingle<PitPauseMenuController>();
                     container.BindSelf<FullHealGraphicalEffects>();
                     container.BindSelf<IEffectEventBus>();
                     container.BindSelf<HealSpreadController>();

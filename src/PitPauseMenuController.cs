@@ -10,7 +10,7 @@ using Svelto.Tasks;
 using System.Collections;
 using UnityEngine;
 
-internal sealed class PauseMenuController4 : ComponentBase3, IPauseMenuController, Svelto.ES.Legacy.IComponent
+internal sealed class PitPauseMenuController : ComponentBase3, IPauseMenuController, Svelto.ES.Legacy.IComponent
 {
     /// <summary>
     /// Starts with an empty delegate, so Invoke never meets a null; listeners added through
