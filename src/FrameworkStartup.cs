@@ -46,7 +46,7 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 	}
 
 	[Inject]
-	internal PlatoonInvitePresenter2 SessionManager
+	internal PlatoonInvitePopupPresenter SessionManager
 	{
 		private get;
 		set;

@@ -298,7 +298,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         container.BindSelf<PlatoonInvitePresenter>();
 
-        container.BindSelf<PlatoonInvitePresenter2>();
+        container.BindSelf<PlatoonInvitePopupPresenter>();
 
         container.BindSelf<PlatoonStatusNotifier>();
 
@@ -509,7 +509,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         _tickEngine.Add(container.Build<PremiumTimer>());
 
-        _tickEngine.Add(container.Build<PlatoonInvitePresenter2>());
+        _tickEngine.Add(container.Build<PlatoonInvitePopupPresenter>());
 
         _tickEngine.Add(container.Build<TeleportCooldownDialog>());
 

@@ -11,7 +11,7 @@ public class PlatoonInvitePopup : MonoBehaviour, IInjectable
     public UILabel inviterLabel;
 
     [Inject]
-    internal PlatoonInvitePresenter2 Invites { private get; set; }
+    internal PlatoonInvitePopupPresenter Invites { private get; set; }
 
     [Inject]
     internal PlatoonInvitePresenter Platoon { private get; set; }

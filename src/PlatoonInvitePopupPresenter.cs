@@ -2,7 +2,7 @@ using UnityEngine;
 using Svelto.IoC;
 using Svelto.Ticker;
 
-internal sealed class PlatoonInvitePresenter2 : ITickable, ITickableBase
+internal sealed class PlatoonInvitePopupPresenter : ITickable, ITickableBase
 {
     private enum InviteState
     {
