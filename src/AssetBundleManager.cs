@@ -27,7 +27,7 @@ public sealed class AssetBundleManager
 
         assetsLoaded = new HashSet<string>();
 
-        assetBundleLoader = new ServiceRequestFactory2();
+        assetBundleLoader = new OnlineServiceRequestFactory();
     }
 
     public static AssetBundleManager Instance { get { return instance; } }

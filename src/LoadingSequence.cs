@@ -12,7 +12,7 @@ internal sealed class LoadingSequence {
     public static SerialTaskCollection CreateDataLoadTasks(Action<ServiceBehaviour> onServiceFailed, bool loadProfile, GenericLoadingScreen loadingScreen) {
         IServiceRequestFactory requestFactory;
         ParallelTaskCollection firstBatch, secondBatch;
-        requestFactory = new ServiceRequestFactory2();
+        requestFactory = new OnlineServiceRequestFactory();
         SerialTaskCollection tasks = new SerialTaskCollection();
         if (loadingScreen != null) {
             loadingScreen.text = LocalizedStringTable<LocalizationTable>.GetInstance().GetBody(ServerOperationCode.LOGIN_STEP_TEXT_1);

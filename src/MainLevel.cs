@@ -81,7 +81,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         container.Bind<IEntitySystemContext>().AsSingle<MainLevel>(this);
 
-        container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory2>();
+        container.Bind<IServiceRequestFactory>().AsSingle<OnlineServiceRequestFactory>();
 
         container.Bind<ITicker>().AsSingle<ITicker>(_tickEngine);
 

@@ -34,8 +34,8 @@ public sealed class MainSimulationMultiplayer : MainSimulation
     public override void SetUpContainerForContext()
     {
         // The request factory is bound before the mode switch, so every mode gets
-        // ServiceRequestFactory2.
-        container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory2>();
+        // OnlineServiceRequestFactory.
+        container.Bind<IServiceRequestFactory>().AsSingle<OnlineServiceRequestFactory>();
         
         // Normal and Ranked share one binding set and Challenge and ClassicMode share another. Pit
         // has its own. A mode value matching none of these cases gets only the common bindings

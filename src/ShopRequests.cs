@@ -1,6 +1,6 @@
 /*
  * Request contracts of the shops and the economy: what each request is handed (Inject) and what
- * its answer carries. ServiceRequestFactory2 relates each to the service that sends it.
+ * its answer carries. OnlineServiceRequestFactory relates each to the service that sends it.
  */
 using System.Collections.Generic;
 using Svelto.ServiceLayer;

@@ -45,7 +45,7 @@ public class ProgressionTests
             RunUntil(() => loggedIn);
         }
         SessionState2.CachedCubeList = null;
-        CubeTypeRequest cubeList = new ServiceRequestFactory2().Create<CubeTypeRequest>();
+        CubeTypeRequest cubeList = new OnlineServiceRequestFactory().Create<CubeTypeRequest>();
         cubeList.Execute();
         RunUntil(() => cubeList.isDone);
         UserStore user = PlayerIOServer.User(session.GetUserId());
@@ -66,7 +66,7 @@ public class ProgressionTests
     internal static IContainer Mothership()
     {
         IContainer container = new ContextContainer(new ContextNotifier());
-        container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory2>();
+        container.Bind<IServiceRequestFactory>().AsSingle<OnlineServiceRequestFactory>();
         container.Bind<IPlayerLevel>().AsSingle<PlayerLevel>();
         container.Bind<IPlayerLevelData>().AsSingle<PlayerLevelProvider>();
         container.Bind<ITotalRPEarned>().AsSingle<TotalRPEarnedService>();

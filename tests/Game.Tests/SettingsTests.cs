@@ -347,7 +347,7 @@ public class SettingsTests
         ServiceBehaviour failure = null;
         bool loaded = false;
         ServiceAnswer<Dictionary<string, List<string>>> answer = new ServiceAnswer<Dictionary<string, List<string>>>(stats => loaded = true, behaviour => failure = behaviour);
-        new ServiceRequestFactory2().Create<IPlayerStatsRequest>().SetAnswer(answer).Execute();
+        new OnlineServiceRequestFactory().Create<IPlayerStatsRequest>().SetAnswer(answer).Execute();
         ProgressionTests.RunUntil(() => loaded);
         PlayerIOClient.Connection elsewhere = null;
         Dictionary<string, string> login = new Dictionary<string, string> { { StringResolver.ResolveString(85323719), user.UserId } };
@@ -357,7 +357,7 @@ public class SettingsTests
             error => { throw new System.Exception(error.Message); });
         ProgressionTests.RunUntil(() => elsewhere != null);
 
-        new ServiceRequestFactory2().Create<IPlayerStatsRequest>().SetAnswer(answer).Execute();
+        new OnlineServiceRequestFactory().Create<IPlayerStatsRequest>().SetAnswer(answer).Execute();
         ProgressionTests.RunUntil(() => failure != null);
         elsewhere.Disconnect();
 

@@ -394,7 +394,7 @@ public class ShopTests
     public void TheSteamMicroTransactionIsNeverAuthorized()
     {
         UserStore user = Start();
-        IServiceRequestFactory factory = new ServiceRequestFactory2();
+        IServiceRequestFactory factory = new OnlineServiceRequestFactory();
         bool answered = false;
         bop request = factory.Create<bop>();
         PlayerSession session = new PlayerSession(SessionPlatform.PC, "shopper", "token", "os");

@@ -5,9 +5,9 @@
  */
 using Services.Web.PlayerIO;
 
-internal sealed class ServiceRequestFactory2 : ServiceRequestFactory
+internal sealed class OnlineServiceRequestFactory : ServiceRequestFactory
 {
-    public ServiceRequestFactory2() : base(typeof(BaseService))
+    public OnlineServiceRequestFactory() : base(typeof(BaseService))
     {
     }
 }
