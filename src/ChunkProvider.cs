@@ -6,7 +6,7 @@
 using Svelto.DataStructures;
 using Svelto.ServiceLayer;
 
-internal sealed class ChunkProvider : ActionEmitter2<ChatMessage>, ICallbackListener<ChatMessage>, IEntityView, IChunkProvider
+internal sealed class ChunkProvider : ActionEmitter<ChatMessage>, ICallbackListener<ChatMessage>, IEntityView, IChunkProvider
 {
 	public ChunkProvider() { }
 

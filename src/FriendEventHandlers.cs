@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using SocialServiceLayer;
 
-internal sealed class FriendInviteReceivedHandler : ActionEmitter2<LabeledItems>, FriendsUpdatedMessage
+internal sealed class FriendInviteReceivedHandler : ActionEmitter<LabeledItems>, FriendsUpdatedMessage
 {
     public override SocialEventCode GetEventCode()
     {
@@ -27,7 +27,7 @@ internal sealed class FriendInviteReceivedHandler : ActionEmitter2<LabeledItems>
     }
 }
 
-internal sealed class FriendInviteCancelledHandler : ActionEmitter2<LabeledItems>, IUserProvider
+internal sealed class FriendInviteCancelledHandler : ActionEmitter<LabeledItems>, IUserProvider
 {
     public override SocialEventCode GetEventCode()
     {
@@ -40,7 +40,7 @@ internal sealed class FriendInviteCancelledHandler : ActionEmitter2<LabeledItems
     }
 }
 
-internal sealed class FriendRemovedHandler : ActionEmitter2<LabeledItems>, IRankProvider
+internal sealed class FriendRemovedHandler : ActionEmitter<LabeledItems>, IRankProvider
 {
     public override SocialEventCode GetEventCode()
     {
@@ -53,7 +53,7 @@ internal sealed class FriendRemovedHandler : ActionEmitter2<LabeledItems>, IRank
     }
 }
 
-internal sealed class FriendInviteDeclinedHandler : ActionEmitter2<LabeledItems>, IPlayerStateProvider
+internal sealed class FriendInviteDeclinedHandler : ActionEmitter<LabeledItems>, IPlayerStateProvider
 {
     public override SocialEventCode GetEventCode()
     {
@@ -66,7 +66,7 @@ internal sealed class FriendInviteDeclinedHandler : ActionEmitter2<LabeledItems>
     }
 }
 
-internal sealed class FriendListUpdatedHandler : ActionEmitter2<IList<FriendEntry>>, IConfigProvider
+internal sealed class FriendListUpdatedHandler : ActionEmitter<IList<FriendEntry>>, IConfigProvider
 {
     public override SocialEventCode GetEventCode()
     {
@@ -80,7 +80,7 @@ internal sealed class FriendListUpdatedHandler : ActionEmitter2<IList<FriendEntr
     }
 }
 
-internal sealed class FriendChatStartedHandler : ActionEmitter2<string>, IScoreProvider
+internal sealed class FriendChatStartedHandler : ActionEmitter<string>, IScoreProvider
 {
     public override SocialEventCode GetEventCode()
     {

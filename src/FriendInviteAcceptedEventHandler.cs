@@ -2,7 +2,7 @@ using System;
 using ExitGames.Client.Photon;
 using SocialServiceLayer;
 
-internal sealed class FriendInviteAcceptedEventHandler : ActionEmitter2<LabeledItems>, ICallbackListener<LabeledItems>, IEntityView, FriendInviteMessage
+internal sealed class FriendInviteAcceptedEventHandler : ActionEmitter<LabeledItems>, ICallbackListener<LabeledItems>, IEntityView, FriendInviteMessage
 {
     public override SocialEventCode GetEventCode()
     {

@@ -5,7 +5,7 @@ using SocialServiceLayer;
 
 using ExitGames.Client.Photon;
 
-internal sealed class FriendStatusHandler : ActionEmitter2<IList<FriendEntry>>, ICallbackListener<IList<FriendEntry>>, IShopProvider, IEntityView
+internal sealed class FriendStatusHandler : ActionEmitter<IList<FriendEntry>>, ICallbackListener<IList<FriendEntry>>, IShopProvider, IEntityView
 {
 	[System.Runtime.CompilerServices.SpecialName]
 	public override SocialEventCode GetEventCode()

@@ -4,7 +4,7 @@ using System.IO;
 using SocialServiceLayer;
 using UnityEngine;
 
-internal sealed class FriendCountEventHandler : ActionEmitter2<int> {
+internal sealed class FriendCountEventHandler : ActionEmitter<int> {
 	public override SocialEventCode GetEventCode() {
 		return SocialEventCode.FriendCount;
 	}

@@ -6,7 +6,7 @@
 using ExitGames.Client.Photon;
 using System;
 
-internal sealed class PingProvider : ActionEmitter2<ChatMessage>, IPingProvider, ICallbackListener<ChatMessage>, IEntityView
+internal sealed class PingProvider : ActionEmitter<ChatMessage>, IPingProvider, ICallbackListener<ChatMessage>, IEntityView
 {
 	public override SocialServiceLayer.SocialEventCode GetEventCode()
 	{

@@ -2,7 +2,7 @@ using System;
 using ExitGames.Client.Photon;
 using SocialServiceLayer;
 
-internal sealed class PlatoonIdealLobbyListener : ActionEmitter2<ChatMessage>, ICallbackListener<ChatMessage>, IEntityView, ILoginProvider {
+internal sealed class PlatoonIdealLobbyListener : ActionEmitter<ChatMessage>, ICallbackListener<ChatMessage>, IEntityView, ILoginProvider {
     public PlatoonIdealLobbyListener() {
     }
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
-sealed class PlatoonMemberAddedHandler : ActionEmitter2<ChatMessage>, ICallbackListener<ChatMessage>, IEntityView, IPlatoonSubscriber
+sealed class PlatoonMemberAddedHandler : ActionEmitter<ChatMessage>, ICallbackListener<ChatMessage>, IEntityView, IPlatoonSubscriber
 {
 	public override SocialServiceLayer.SocialEventCode GetEventCode()
 	{

@@ -6,7 +6,7 @@
 using ExitGames.Client.Photon;
 using SocialServiceLayer;
 
-internal sealed class PlatoonMemberLeftHandler : ActionEmitter2<ChatMessage>, IStateProvider
+internal sealed class PlatoonMemberLeftHandler : ActionEmitter<ChatMessage>, IStateProvider
 {
     public override SocialEventCode GetEventCode()
     {
@@ -20,7 +20,7 @@ internal sealed class PlatoonMemberLeftHandler : ActionEmitter2<ChatMessage>, IS
     }
 }
 
-internal sealed class PlatoonMemberRemovedHandler : ActionEmitter2<ChatMessage>, IEquipmentProvider
+internal sealed class PlatoonMemberRemovedHandler : ActionEmitter<ChatMessage>, IEquipmentProvider
 {
     public override SocialEventCode GetEventCode()
     {

@@ -1,4 +1,4 @@
-internal sealed class PlatoonStatusEventHandler : ActionEmitter2<ChatMessage>, ICallbackListener<ChatMessage>, IModuleProvider, IEntityView
+internal sealed class PlatoonStatusEventHandler : ActionEmitter<ChatMessage>, ICallbackListener<ChatMessage>, IModuleProvider, IEntityView
 {
     public override SocialServiceLayer.SocialEventCode GetEventCode() { return SocialServiceLayer.SocialEventCode.PlatoonMemberStatusChanged; }
     protected override void HandleEvent(ExitGames.Client.Photon.EventData aux)

@@ -1,9 +1,9 @@
 using Svelto.ServiceLayer;
 
-internal abstract class ActionEmitter2<T0> : SocialEventBase
+internal abstract class ActionEmitter<T0> : SocialEventBase
 {
     private System.Action<T0> _callback;
-    protected ActionEmitter2() { }
+    protected ActionEmitter() { }
 	public void SetCallback(System.Action<T0> callback)
     {
         _callback = callback;
