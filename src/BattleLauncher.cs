@@ -7,7 +7,7 @@ using System.Collections;
 using Svelto.IoC;
 using UnityEngine;
 
-internal sealed class BattleLauncher : ComponentBase3
+internal sealed class BattleLauncher : IGuiScreen
 {
     const float CountdownSeconds = 3f;
 

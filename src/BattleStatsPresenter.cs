@@ -8,7 +8,7 @@ using Svelto.Factories;
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 
-internal class BattleStatsPresenter : PresenterBase, ComponentBase2, ComponentBase3, IWaitForFrameworkDestruction, IWaitForFrameworkInitialization, IComponent
+internal class BattleStatsPresenter : PresenterBase, ComponentBase2, IGuiScreen, IWaitForFrameworkDestruction, IWaitForFrameworkInitialization, IComponent
 {
 	BattleStatsPlayerLayout _layout;
 	IList<PlayerStatsEntry> _playerData = new List<PlayerStatsEntry>();
@@ -584,10 +584,10 @@ internal class BattleStatsPresenter : PresenterBase, ComponentBase2, ComponentBa
 		OnFriendListLoaded(list);
 	}
 
-	GuiScreens ComponentBase3.GetScreen() { return ScreenId; }
-	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBar; }
-	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortcutPolicy; }
-	ScreenResult ComponentBase3.Open() { return ShowScreen(); }
-	bool ComponentBase3.Close() { return TryHideScreen(); }
-	bool ComponentBase3.IsOpen() { return IsShowing(); }
+	GuiScreens IGuiScreen.GetScreen() { return ScreenId; }
+	TopBarStyle IGuiScreen.GetTopBarStyle() { return TopBar; }
+	ShortCutMode IGuiScreen.GetShortCutMode() { return ShortcutPolicy; }
+	ScreenResult IGuiScreen.Open() { return ShowScreen(); }
+	bool IGuiScreen.Close() { return TryHideScreen(); }
+	bool IGuiScreen.IsOpen() { return IsShowing(); }
 }

@@ -1,7 +1,7 @@
 using Svelto.ES.Legacy;
 using UnityEngine;
 
-sealed class ChatScreen : ComponentBase3, IComponent
+sealed class ChatScreen : IGuiScreen, IComponent
 {
 	internal void SetChatWidget(HUDChatWidget widget)
 	{
@@ -64,8 +64,8 @@ sealed class ChatScreen : ComponentBase3, IComponent
 
 	private HUDChatWidget _widget;
 
-	GuiScreens ComponentBase3.GetScreen() { return GetGuiScreen(); }
-	ScreenResult ComponentBase3.Open() { return OpenChat(); }
-	bool ComponentBase3.Close() { return CloseChat(); }
-	bool ComponentBase3.IsOpen() { return IsChatOpen(); }
+	GuiScreens IGuiScreen.GetScreen() { return GetGuiScreen(); }
+	ScreenResult IGuiScreen.Open() { return OpenChat(); }
+	bool IGuiScreen.Close() { return CloseChat(); }
+	bool IGuiScreen.IsOpen() { return IsChatOpen(); }
 }

@@ -7,7 +7,7 @@ using Svelto.IoC;
 using Svelto.Tasks;
 using Fabric;
 
-sealed class ClassicModePauseMenuController : ComponentBase3, IPauseMenuController, IComponent
+sealed class ClassicModePauseMenuController : IGuiScreen, IPauseMenuController, IComponent
 {
    PauseMenuWidgetSimulation _widget;
    Action _onShown = () => { };
@@ -128,8 +128,8 @@ sealed class ClassicModePauseMenuController : ComponentBase3, IPauseMenuControll
       }
    }
 
-    GuiScreens ComponentBase3.GetScreen() { return GetScreenType(); }
-    ScreenResult ComponentBase3.Open() { return OpenMenu(); }
-    bool ComponentBase3.Close() { return CloseMenu(); }
-    bool ComponentBase3.IsOpen() { return IsMenuOpen(); }
+    GuiScreens IGuiScreen.GetScreen() { return GetScreenType(); }
+    ScreenResult IGuiScreen.Open() { return OpenMenu(); }
+    bool IGuiScreen.Close() { return CloseMenu(); }
+    bool IGuiScreen.IsOpen() { return IsMenuOpen(); }
 }

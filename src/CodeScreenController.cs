@@ -7,7 +7,7 @@
 using Fabric;
 using UnityEngine;
 
-internal sealed class CodeScreenController : ComponentBase3, Svelto.ES.Legacy.IComponent
+internal sealed class CodeScreenController : IGuiScreen, Svelto.ES.Legacy.IComponent
 {
     private System.Action _onOpened = () => {};
 
@@ -94,7 +94,7 @@ internal sealed class CodeScreenController : ComponentBase3, Svelto.ES.Legacy.IC
         if (_loadingScreen) MonoBehaviour.Destroy(_loadingScreen);
     }
 
-    GuiScreens ComponentBase3.GetScreen() { return ScreenKind(); }
-    TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBar(); }
-    ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutKind(); }
+    GuiScreens IGuiScreen.GetScreen() { return ScreenKind(); }
+    TopBarStyle IGuiScreen.GetTopBarStyle() { return TopBar(); }
+    ShortCutMode IGuiScreen.GetShortCutMode() { return ShortCutKind(); }
 }

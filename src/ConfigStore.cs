@@ -6,7 +6,7 @@
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 
-internal sealed class ConfigStore : ComponentBase3, Svelto.ES.Legacy.IComponent
+internal sealed class ConfigStore : IGuiScreen, Svelto.ES.Legacy.IComponent
 {
     Mothership.LeagueScreen _screen;
 

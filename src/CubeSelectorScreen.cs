@@ -3,7 +3,7 @@ using Svelto.IoC;
 using UnityEngine;
 using System.Runtime.CompilerServices;
 
-sealed class CubeSelectorScreen : ComponentBase3, Svelto.ES.Legacy.IComponent
+sealed class CubeSelectorScreen : IGuiScreen, Svelto.ES.Legacy.IComponent
 {
     public CubeSelector CubeSelectorView;
 
@@ -95,7 +95,7 @@ sealed class CubeSelectorScreen : ComponentBase3, Svelto.ES.Legacy.IComponent
         }
     }
 
-    ScreenResult ComponentBase3.Open() { return ShowScreen(); }
-    bool ComponentBase3.Close() { return HideScreen(); }
-    bool ComponentBase3.IsOpen() { return IsScreenActive(); }
+    ScreenResult IGuiScreen.Open() { return ShowScreen(); }
+    bool IGuiScreen.Close() { return HideScreen(); }
+    bool IGuiScreen.IsOpen() { return IsScreenActive(); }
 }

@@ -6,7 +6,7 @@
  */
 using Mothership;
 
-internal sealed class GarageInputGate : ComponentBase3
+internal sealed class GarageInputGate : IGuiScreen
 {
     public TopBar topBar;
 

@@ -1,4 +1,4 @@
-internal sealed class GarageScreenController : ComponentBase3, Svelto.ES.Legacy.IComponent
+internal sealed class GarageScreenController : IGuiScreen, Svelto.ES.Legacy.IComponent
 {
   private System.Action _onEnter;
   private System.Action _onExit;
@@ -105,7 +105,7 @@ internal sealed class GarageScreenController : ComponentBase3, Svelto.ES.Legacy.
     return GarageService.IsGarageViewActive();
   }
 
-  ScreenResult ComponentBase3.Open() { return Enter(); }
-  bool ComponentBase3.Close() { return Exit(); }
-  bool ComponentBase3.IsOpen() { return IsActive(); }
+  ScreenResult IGuiScreen.Open() { return Enter(); }
+  bool IGuiScreen.Close() { return Exit(); }
+  bool IGuiScreen.IsOpen() { return IsActive(); }
 }

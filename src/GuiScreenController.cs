@@ -16,7 +16,7 @@ using Svelto.IoC;
 
 internal sealed class GuiScreenController
 {
-    readonly Dictionary<GuiScreens, ComponentBase3> _screens = new Dictionary<GuiScreens, ComponentBase3>();
+    readonly Dictionary<GuiScreens, IGuiScreen> _screens = new Dictionary<GuiScreens, IGuiScreen>();
     GuiScreens _currentScreen = GuiScreens.None;
     ShortCutMode _shortCutMode = ShortCutMode.AllShortCuts;
     bool _dialogOpen;
@@ -30,7 +30,7 @@ internal sealed class GuiScreenController
     [Inject]
     internal GarageInputGate TopBarGate { private get; set; }
 
-    public void AddScreens(ComponentBase3[] screens)
+    public void AddScreens(IGuiScreen[] screens)
     {
         for (int i = 0; i < screens.Length; i++)
         {
@@ -41,7 +41,7 @@ internal sealed class GuiScreenController
         }
     }
 
-    public void RegisterComponents(ComponentBase3[] screens)
+    public void RegisterComponents(IGuiScreen[] screens)
     {
         AddScreens(screens);
     }
@@ -315,7 +315,7 @@ internal sealed class GuiScreenController
 
     void OpenScreen(GuiScreens screen)
     {
-        ComponentBase3 next;
+        IGuiScreen next;
         if (_screens.TryGetValue(screen, out next) == false)
         {
             return;
@@ -332,7 +332,7 @@ internal sealed class GuiScreenController
         bool closed = false;
         if (previous != GuiScreens.None && previous != screen)
         {
-            ComponentBase3 current;
+            IGuiScreen current;
             closed = _screens.TryGetValue(previous, out current) == false || current.Close();
         }
 
@@ -348,7 +348,7 @@ internal sealed class GuiScreenController
 
     void TryCloseCurrent()
     {
-        ComponentBase3 current;
+        IGuiScreen current;
         if (_screens.TryGetValue(_currentScreen, out current) == false || current.Close())
         {
             SetCurrent(GuiScreens.None);
@@ -359,7 +359,7 @@ internal sealed class GuiScreenController
     {
         _currentScreen = screen;
 
-        ComponentBase3 current;
+        IGuiScreen current;
         if (_screens.TryGetValue(screen, out current))
         {
             _shortCutMode = current.GetShortCutMode();
@@ -378,7 +378,7 @@ internal sealed class GuiScreenController
     {
         if (TopBarGate != null)
         {
-            ComponentBase3 current;
+            IGuiScreen current;
             TopBarGate.SetTopBarStyle(_screens.TryGetValue(_currentScreen, out current) ? current.GetTopBarStyle() : TopBarStyle.Default);
         }
 

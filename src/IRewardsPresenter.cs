@@ -7,7 +7,7 @@
 using Svelto.IoC;
 using Svelto.ServiceLayer;
 
-internal sealed class IRewardsPresenter : ComponentBase3, Svelto.ES.Legacy.IComponent
+internal sealed class IRewardsPresenter : IGuiScreen, Svelto.ES.Legacy.IComponent
 {
     LastBattleRewards _rewards;
     bool _loaded;

@@ -1,7 +1,7 @@
 using Svelto.ES.Legacy;
 using Svelto.IoC;
 
-internal sealed class InfoScreen : ComponentBase3, IComponent
+internal sealed class InfoScreen : IGuiScreen, IComponent
 {
 	private GenericInfoDialogue dialogue;
 
@@ -66,7 +66,7 @@ internal sealed class InfoScreen : ComponentBase3, IComponent
 		ScreenManager.aayc(GuiScreens.Info, GuiInputType.Show);
 	}
 
-	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
-	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarLayout(); }
-	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutPolicy(); }
+	GuiScreens IGuiScreen.GetScreen() { return ScreenType(); }
+	TopBarStyle IGuiScreen.GetTopBarStyle() { return TopBarLayout(); }
+	ShortCutMode IGuiScreen.GetShortCutMode() { return ShortCutPolicy(); }
 }

@@ -5,7 +5,7 @@
 using System;
 using System.Runtime.CompilerServices;
 
-internal sealed class InventoryScreen : ComponentBase3, IShowGalaxyCashButton
+internal sealed class InventoryScreen : IGuiScreen, IShowGalaxyCashButton
 {
     internal UnityEngine.GameObject View;
     Action _onShow = delegate { };

@@ -4,7 +4,7 @@ using Svelto.IoC;
 using Svelto.ServiceLayer;
 using UnityEngine;
 
-internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.Context.IWaitForFrameworkDestruction, Svelto.ES.Legacy.IComponent
+internal sealed class LevelUpPresenter : ComponentBase2, IGuiScreen, Svelto.Context.IWaitForFrameworkDestruction, Svelto.ES.Legacy.IComponent
 {
     LevelUpResponse level_up_cosmetics_and_cpu_request_data;
 
@@ -329,8 +329,8 @@ internal sealed class LevelUpPresenter : ComponentBase2, ComponentBase3, Svelto.
         public string Title;
     }
 
-    GuiScreens ComponentBase3.GetScreen() { return GetScreenType(); }
-    ScreenResult ComponentBase3.Open() { return ShowWidget(); }
-    bool ComponentBase3.Close() { return HandleBackPressed(); }
-    bool ComponentBase3.IsOpen() { return IsWidgetActive(); }
+    GuiScreens IGuiScreen.GetScreen() { return GetScreenType(); }
+    ScreenResult IGuiScreen.Open() { return ShowWidget(); }
+    bool IGuiScreen.Close() { return HandleBackPressed(); }
+    bool IGuiScreen.IsOpen() { return IsWidgetActive(); }
 }

@@ -6,7 +6,7 @@
 using Svelto.IoC;
 using Svelto.Ticker;
 
-internal sealed class LoadoutScreen : ComponentBase3, ITickable
+internal sealed class LoadoutScreen : IGuiScreen, ITickable
 {
     bool _isOpen;
 

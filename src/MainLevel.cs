@@ -448,9 +448,9 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         GuiScreenController screenController = container.Build<GuiScreenController>();
 
-        screenController.AddScreens(new ComponentBase3[]
+        screenController.AddScreens(new IGuiScreen[]
         {
-            container.Build<IPauseMenuController>() as ComponentBase3,
+            container.Build<IPauseMenuController>() as IGuiScreen,
             container.Build<TechTreeScreen>(),
             container.Build<CubeSelectorScreen>(),
             container.Build<ShopScreen>(),

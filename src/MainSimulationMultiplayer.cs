@@ -234,11 +234,11 @@ public sealed class MainSimulationMultiplayer : MainSimulation
         enginesRoot.AddComponent(_battleStatsPresenter);
 
         // The pause menu is resolved through its interface and cast with as. If the bound
-        // controller does not derive from ComponentBase3, the array entry is null instead of an
+        // controller does not derive from IGuiScreen, the array entry is null instead of an
         // exception being thrown.
-        simulationBuilder.RegisterComponents(new ComponentBase3[]
+        simulationBuilder.RegisterComponents(new IGuiScreen[]
         {
-            container.Build<IPauseMenuController>() as ComponentBase3,
+            container.Build<IPauseMenuController>() as IGuiScreen,
             container.Build<ChatScreen>(),
             _battleStatsPresenter
         });

@@ -28,7 +28,7 @@ public sealed class MainSimulationSinglePlayerAI : MainSimulation
     public override void SetUpContainerForContext()
     {
         // The pause menu controller bound here is built in SetUpEntitySystemForContext and
-        // registered with the simulation builder as a ComponentBase3.
+        // registered with the simulation builder as a IGuiScreen.
         container.Bind<IPauseMenuController>().AsSingle<TestModePauseMenuController>();
         container.Bind<IDependencyReceiver>().AsSingle<DelayedRefreshBehaviour>();
         container.Bind<IServiceRequestFactory>().AsSingle<ServiceRequestFactory>();
@@ -80,9 +80,9 @@ public sealed class MainSimulationSinglePlayerAI : MainSimulation
 
     public override void SetUpEntitySystemForContext()
     {
-        // The cast uses as, so a pause controller not derived from ComponentBase3 becomes a null
+        // The cast uses as, so a pause controller not derived from IGuiScreen becomes a null
         // entry.
-        simulationBuilder.RegisterComponents(new ComponentBase3[] { container.Build<IPauseMenuController>() as ComponentBase3 });
+        simulationBuilder.RegisterComponents(new IGuiScreen[] { container.Build<IPauseMenuController>() as IGuiScreen });
 
         // MapPingEngine and MiniMapPingPresenter are added as engines only. The other minimap
         // engines are also ticked each frame.

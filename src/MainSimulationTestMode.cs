@@ -50,7 +50,7 @@ public sealed class MainSimulationTestMode : MainSimulation
 
     public override void SetUpEntitySystemForContext()
     {
-        simulationBuilder.RegisterComponents(new ComponentBase3[] { container.Build<IPauseMenuController>() as ComponentBase3 });
+        simulationBuilder.RegisterComponents(new IGuiScreen[] { container.Build<IPauseMenuController>() as IGuiScreen });
 
         MapModeController mapModeController = container.Build<MapModeController>();
         enginesRoot.AddComponent(mapModeController);

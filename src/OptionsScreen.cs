@@ -11,7 +11,7 @@ using Rewired;
 using Svelto.IoC;
 using Svelto.Ticker;
 
-internal sealed class OptionsScreen : ComponentBase2, ComponentBase3, ITickable, Svelto.ES.Legacy.IComponent
+internal sealed class OptionsScreen : ComponentBase2, IGuiScreen, ITickable, Svelto.ES.Legacy.IComponent
 {
     ControlsScreen _screen;
     InputRemapPollerRewired _poller;

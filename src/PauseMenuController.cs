@@ -1,7 +1,7 @@
 using System;
 
 #pragma warning disable 162, 219, 414
-internal sealed class PauseMenuController : ComponentBase3, IPauseMenuController, Svelto.ES.Legacy.IComponent {
+internal sealed class PauseMenuController : IGuiScreen, IPauseMenuController, Svelto.ES.Legacy.IComponent {
 	private PauseMenuWidgetMothership _widget;
 	private Action _onShown = delegate {
 	};
@@ -116,7 +116,7 @@ internal sealed class PauseMenuController : ComponentBase3, IPauseMenuController
 		}
 	}
 
-	ScreenResult ComponentBase3.Open() { return Show(); }
-	bool ComponentBase3.Close() { return Hide(); }
-	bool ComponentBase3.IsOpen() { return IsVisible(); }
+	ScreenResult IGuiScreen.Open() { return Show(); }
+	bool IGuiScreen.Close() { return Hide(); }
+	bool IGuiScreen.IsOpen() { return IsVisible(); }
 }

@@ -10,7 +10,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-internal sealed class PauseMenuPresenter : ComponentBase3, IPauseMenuController, Svelto.ES.Legacy.IComponent
+internal sealed class PauseMenuPresenter : IGuiScreen, IPauseMenuController, Svelto.ES.Legacy.IComponent
 {
 	private PauseMenuWidgetSimulation pauseMenu;
 
@@ -227,10 +227,10 @@ internal sealed class PauseMenuPresenter : ComponentBase3, IPauseMenuController,
 		}
 	}
 
-	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
-	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarStyle(); }
-	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutMode(); }
-	ScreenResult ComponentBase3.Open() { return ShowMenu(); }
-	bool ComponentBase3.Close() { return HideMenu(); }
-	bool ComponentBase3.IsOpen() { return IsMenuOpen(); }
+	GuiScreens IGuiScreen.GetScreen() { return ScreenType(); }
+	TopBarStyle IGuiScreen.GetTopBarStyle() { return TopBarStyle(); }
+	ShortCutMode IGuiScreen.GetShortCutMode() { return ShortCutMode(); }
+	ScreenResult IGuiScreen.Open() { return ShowMenu(); }
+	bool IGuiScreen.Close() { return HideMenu(); }
+	bool IGuiScreen.IsOpen() { return IsMenuOpen(); }
 }

@@ -10,7 +10,7 @@ using Svelto.Tasks;
 using System.Collections;
 using UnityEngine;
 
-internal sealed class PitPauseMenuController : ComponentBase3, IPauseMenuController, Svelto.ES.Legacy.IComponent
+internal sealed class PitPauseMenuController : IGuiScreen, IPauseMenuController, Svelto.ES.Legacy.IComponent
 {
     /// <summary>
     /// Starts with an empty delegate, so Invoke never meets a null; listeners added through
@@ -144,7 +144,7 @@ internal sealed class PitPauseMenuController : ComponentBase3, IPauseMenuControl
         }
     }
 
-    GuiScreens ComponentBase3.GetScreen() { return ScreenKind(); }
-    TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBar(); }
-    ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutKind(); }
+    GuiScreens IGuiScreen.GetScreen() { return ScreenKind(); }
+    TopBarStyle IGuiScreen.GetTopBarStyle() { return TopBar(); }
+    ShortCutMode IGuiScreen.GetShortCutMode() { return ShortCutKind(); }
 }

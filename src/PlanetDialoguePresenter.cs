@@ -1,4 +1,4 @@
-internal sealed class PlanetDialoguePresenter : ComponentBase3, Svelto.ES.Legacy.IComponent
+internal sealed class PlanetDialoguePresenter : IGuiScreen, Svelto.ES.Legacy.IComponent
 {
     Mothership.EnterPlanetDialogue dialogueView;
 
@@ -110,8 +110,8 @@ internal sealed class PlanetDialoguePresenter : ComponentBase3, Svelto.ES.Legacy
         dialogueView.SetRankedModeAvailability(RankedModeSource.GetAvailabilityState());
     }
 
-    GuiScreens ComponentBase3.GetScreen() { return GetGuiScreen(); }
-    ScreenResult ComponentBase3.Open() { return OnEnter(); }
-    bool ComponentBase3.Close() { return OnExit(); }
-    bool ComponentBase3.IsOpen() { return IsDialogueActive(); }
+    GuiScreens IGuiScreen.GetScreen() { return GetGuiScreen(); }
+    ScreenResult IGuiScreen.Open() { return OnEnter(); }
+    bool IGuiScreen.Close() { return OnExit(); }
+    bool IGuiScreen.IsOpen() { return IsDialogueActive(); }
 }

@@ -4,7 +4,7 @@
  */
 using Svelto.IoC;
 
-internal sealed class PlanetScreen : ComponentBase3
+internal sealed class PlanetScreen : IGuiScreen
 {
     [Inject]
     internal BattleLauncher Launcher { private get; set; }

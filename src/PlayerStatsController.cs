@@ -1,4 +1,4 @@
-internal sealed class PlayerStatsController : ComponentBase3, Svelto.Context.IWaitForFrameworkDestruction, Svelto.ES.Legacy.IComponent
+internal sealed class PlayerStatsController : IGuiScreen, Svelto.Context.IWaitForFrameworkDestruction, Svelto.ES.Legacy.IComponent
 {
   private Mothership.PlayerStatsScreen _screen;
   private string _killCount;
@@ -183,7 +183,7 @@ internal sealed class PlayerStatsController : ComponentBase3, Svelto.Context.IWa
     _dataLoaded = false;
   }
 
-  ScreenResult ComponentBase3.Open() { return Enter(); }
-  bool ComponentBase3.Close() { return Exit(); }
-  bool ComponentBase3.IsOpen() { return IsActive(); }
+  ScreenResult IGuiScreen.Open() { return Enter(); }
+  bool IGuiScreen.Close() { return Exit(); }
+  bool IGuiScreen.IsOpen() { return IsActive(); }
 }

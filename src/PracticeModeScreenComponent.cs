@@ -1,6 +1,6 @@
 using Svelto.ES.Legacy;
 
-internal sealed class PracticeModeScreenComponent : ComponentBase3, IComponent
+internal sealed class PracticeModeScreenComponent : IGuiScreen, IComponent
 {
 	private AppFlags guiState;
 
@@ -121,10 +121,10 @@ internal sealed class PracticeModeScreenComponent : ComponentBase3, IComponent
 		GuiInput.aayc(ScreenType(), GuiInputType.Hide);
 	}
 
-	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
-	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarMode(); }
-	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCut(); }
-	ScreenResult ComponentBase3.Open() { return HandleInput(); }
-	bool ComponentBase3.Close() { return CanClose(); }
-	bool ComponentBase3.IsOpen() { return IsVisible(); }
+	GuiScreens IGuiScreen.GetScreen() { return ScreenType(); }
+	TopBarStyle IGuiScreen.GetTopBarStyle() { return TopBarMode(); }
+	ShortCutMode IGuiScreen.GetShortCutMode() { return ShortCut(); }
+	ScreenResult IGuiScreen.Open() { return HandleInput(); }
+	bool IGuiScreen.Close() { return CanClose(); }
+	bool IGuiScreen.IsOpen() { return IsVisible(); }
 }

@@ -7,7 +7,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Svelto.IoC;
 
-internal sealed class RobotShopScreen : ComponentBase3, IShowNewShopButton
+internal sealed class RobotShopScreen : IGuiScreen, IShowNewShopButton
 {
     Action _onShow = delegate { };
 

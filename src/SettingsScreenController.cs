@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Svelto.ES.Legacy;
 
-internal sealed class SettingsScreenController : ComponentBase3, IComponent
+internal sealed class SettingsScreenController : IGuiScreen, IComponent
 {
     public SettingsScreen Screen;
     Action OnEnterSettingScreen = () => { };
@@ -62,8 +62,8 @@ internal sealed class SettingsScreenController : ComponentBase3, IComponent
         return Screen.IsActive();
     }
 
-    GuiScreens ComponentBase3.GetScreen() { return GetScreenId(); }
-    ScreenResult ComponentBase3.Open() { return ShowScreen(); }
-    bool ComponentBase3.Close() { return HideScreen(); }
-    bool ComponentBase3.IsOpen() { return IsScreenActive(); }
+    GuiScreens IGuiScreen.GetScreen() { return GetScreenId(); }
+    ScreenResult IGuiScreen.Open() { return ShowScreen(); }
+    bool IGuiScreen.Close() { return HideScreen(); }
+    bool IGuiScreen.IsOpen() { return IsScreenActive(); }
 }

@@ -6,7 +6,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Svelto.IoC;
 
-internal sealed class ShopScreen : ComponentBase3, IShowDepotButton
+internal sealed class ShopScreen : IGuiScreen, IShowDepotButton
 {
     Action _onShow = delegate { };
 

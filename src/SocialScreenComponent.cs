@@ -5,7 +5,7 @@
 using System;
 using System.Runtime.CompilerServices;
 
-internal sealed class SocialScreenComponent : ComponentBase3
+internal sealed class SocialScreenComponent : IGuiScreen
 {
     bool _isOpen;
     Action _onShow = delegate { };

@@ -6,7 +6,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Svelto.IoC;
 
-internal sealed class StatsScreen : ComponentBase3, IShowPremiumButton
+internal sealed class StatsScreen : IGuiScreen, IShowPremiumButton
 {
     Action _onShow = delegate { };
 

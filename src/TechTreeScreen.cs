@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Svelto.ES.Legacy;
 
-internal sealed class TechTreeScreen : ComponentBase3, IComponent
+internal sealed class TechTreeScreen : IGuiScreen, IComponent
 {
 	public Mothership.TechTree TechTreeView;
 
@@ -74,7 +74,7 @@ internal sealed class TechTreeScreen : ComponentBase3, IComponent
 		TechTreeView.RequestLayoutRefresh();
 	}
 
-	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
-	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarLayout(); }
-	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutPolicy(); }
+	GuiScreens IGuiScreen.GetScreen() { return ScreenType(); }
+	TopBarStyle IGuiScreen.GetTopBarStyle() { return TopBarLayout(); }
+	ShortCutMode IGuiScreen.GetShortCutMode() { return ShortCutPolicy(); }
 }

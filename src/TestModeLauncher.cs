@@ -1,4 +1,4 @@
-internal sealed class TestModeLauncher : ComponentBase3, Svelto.ES.Legacy.IComponent
+internal sealed class TestModeLauncher : IGuiScreen, Svelto.ES.Legacy.IComponent
 {
     [Svelto.IoC.Inject]
     public AppFlags GameSettings { private get; set; }
@@ -41,8 +41,8 @@ internal sealed class TestModeLauncher : ComponentBase3, Svelto.ES.Legacy.ICompo
         task.Execute();
     }
 
-    GuiScreens ComponentBase3.GetScreen() { return GetStartScreen(); }
-    ScreenResult ComponentBase3.Open() { return EnterState(); }
-    bool ComponentBase3.Close() { return IsOverlay(); }
-    bool ComponentBase3.IsOpen() { return IsSingleInstance(); }
+    GuiScreens IGuiScreen.GetScreen() { return GetStartScreen(); }
+    ScreenResult IGuiScreen.Open() { return EnterState(); }
+    bool IGuiScreen.Close() { return IsOverlay(); }
+    bool IGuiScreen.IsOpen() { return IsSingleInstance(); }
 }

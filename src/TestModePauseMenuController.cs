@@ -3,7 +3,7 @@ using System.Collections;
 using Fabric;
 using UnityEngine;
 
-internal sealed class TestModePauseMenuController : ComponentBase3, IPauseMenuController, Svelto.ES.Legacy.IComponent
+internal sealed class TestModePauseMenuController : IGuiScreen, IPauseMenuController, Svelto.ES.Legacy.IComponent
 {
 	public GuiScreens ScreenType()
 	{
@@ -179,10 +179,10 @@ internal sealed class TestModePauseMenuController : ComponentBase3, IPauseMenuCo
 		}
 	}
 
-	GuiScreens ComponentBase3.GetScreen() { return ScreenType(); }
-	TopBarStyle ComponentBase3.GetTopBarStyle() { return TopBarMode(); }
-	ShortCutMode ComponentBase3.GetShortCutMode() { return ShortCutKeyMode(); }
-	ScreenResult ComponentBase3.Open() { return ShowMenu(); }
-	bool ComponentBase3.Close() { return HideMenu(); }
-	bool ComponentBase3.IsOpen() { return IsMenuActive(); }
+	GuiScreens IGuiScreen.GetScreen() { return ScreenType(); }
+	TopBarStyle IGuiScreen.GetTopBarStyle() { return TopBarMode(); }
+	ShortCutMode IGuiScreen.GetShortCutMode() { return ShortCutKeyMode(); }
+	ScreenResult IGuiScreen.Open() { return ShowMenu(); }
+	bool IGuiScreen.Close() { return HideMenu(); }
+	bool IGuiScreen.IsOpen() { return IsMenuActive(); }
 }

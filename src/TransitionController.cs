@@ -4,7 +4,7 @@
  * the pop-up is not playing. As a screen it shows the pop-up; leaving it plays the pop-up's closing
  * clip, after which the pop-up closes the screen itself.
  */
-internal sealed class TransitionController : ComponentBase3
+internal sealed class TransitionController : IGuiScreen
 {
     bool _transitionIn;
 

@@ -7,7 +7,7 @@ using Svelto.ServiceLayer;
 using Svelto.Tasks;
 using UnityEngine;
 
-internal sealed class WelcomeScreenMediator : ComponentBase2, ComponentBase3, IWaitForFrameworkDestruction, Svelto.ES.Legacy.IComponent
+internal sealed class WelcomeScreenMediator : ComponentBase2, IGuiScreen, IWaitForFrameworkDestruction, Svelto.ES.Legacy.IComponent
 {
 	Mothership.WelcomeScreen _welcomeScreen;
 	bool _loginChecked;
@@ -226,7 +226,7 @@ internal sealed class WelcomeScreenMediator : ComponentBase2, ComponentBase3, IW
 		}
 	}
 
-	ScreenResult ComponentBase3.Open() { return OpenWelcome(); }
-	bool ComponentBase3.Close() { return TryCloseScreen(); }
-	bool ComponentBase3.IsOpen() { return IsScreenReady(); }
+	ScreenResult IGuiScreen.Open() { return OpenWelcome(); }
+	bool IGuiScreen.Close() { return TryCloseScreen(); }
+	bool IGuiScreen.IsOpen() { return IsScreenReady(); }
 }

@@ -4,7 +4,7 @@
  * asking whether it is open. Close answers false when the screen stays up (it is busy, or it
  * closes itself later).
  */
-internal interface ComponentBase3
+internal interface IGuiScreen
 {
     GuiScreens GetScreen();
     TopBarStyle GetTopBarStyle();
