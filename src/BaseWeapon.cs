@@ -30,7 +30,7 @@ public class BaseWeapon : MonoBehaviour, IInjectable
     [Inject] internal TargetIndexTable TargetIndices { private get; set; }
     [Inject] internal TargetTransformRegistry TargetTransforms { private get; set; }
     [Inject] internal CubeDamageDistributor DamageDistributor { private get; set; }
-    [Inject] internal CommandFactory2 CommandFactory { private get; set; }
+    [Inject] internal ICommandFactory CommandFactory { private get; set; }
 
     /// <summary>
     /// The weapon's logic, built by the weapon before this runs, gets the battle's services.

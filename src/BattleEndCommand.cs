@@ -7,7 +7,7 @@ using Svelto.IoC;
 
 internal sealed class BattleEndCommand : ICommand
 {
-	private CommandFactory2 factory;
+	private ICommandFactory factory;
 
 	private TargetAssignments registry;
 
@@ -24,7 +24,7 @@ internal sealed class BattleEndCommand : ICommand
 	private DeferredRunner match;
 
 	[Inject]
-	public CommandFactory2 Factory
+	public ICommandFactory Factory
 	{
 		private get
 		{

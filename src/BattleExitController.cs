@@ -9,7 +9,7 @@ using UnityEngine;
 internal class BattleExitController
 {
     [Inject]
-    internal CommandFactory2 Commands { private get; set; }
+    internal ICommandFactory Commands { private get; set; }
 
     [Inject]
     internal INetworkEventHandler Network { private get; set; }

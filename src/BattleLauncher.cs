@@ -18,7 +18,7 @@ internal sealed class BattleLauncher : IGuiScreen
     internal AppFlags GameSettings { private get; set; }
 
     [Inject]
-    internal CommandFactory2 ContextFactory { private get; set; }
+    internal ICommandFactory ContextFactory { private get; set; }
 
     [Inject]
     internal GuiScreenController GuiManager { private get; set; }

@@ -37,7 +37,7 @@ internal class BattleStatsPresenter : PresenterBase, ComponentBase2, IGuiScreen,
 	public ICursorMode CursorMode { get; set; }
 
 	[Inject]
-	public CommandFactory2 SceneBuilder { private get; set; }
+	public ICommandFactory SceneBuilder { private get; set; }
 
 	[Inject]
 	public IGameObjectFactory GameObjectFactory { get; set; }

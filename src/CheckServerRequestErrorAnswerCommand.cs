@@ -21,7 +21,7 @@ internal sealed class CheckServerRequestErrorAnswerCommand : ICommand, IInjectab
     }
 
     [Inject]
-    internal CommandFactory2 CommandFactoryProperty
+    internal ICommandFactory CommandFactoryProperty
     {
         private get { return commandFactory; }
         set { commandFactory = value; }
@@ -83,6 +83,6 @@ internal sealed class CheckServerRequestErrorAnswerCommand : ICommand, IInjectab
     private GenericErrorData errorData;
     private Svelto.Factories.IGameObjectFactory gameObjectFactory;
     private GuiScreenController guiService;
-    private CommandFactory2 commandFactory;
+    private ICommandFactory commandFactory;
     private TankPhysicsProbe errorReporter;
 }

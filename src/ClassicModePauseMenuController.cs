@@ -22,7 +22,7 @@ sealed class ClassicModePauseMenuController : IGuiScreen, IPauseMenuController, 
       _onShown -= action;
    }
 
-   [Inject] public CommandFactory2 SceneBuilder { private get; set; }
+   [Inject] public ICommandFactory SceneBuilder { private get; set; }
    [Inject] public ITeleportCooldownController TeleportCooldown { private get; set; }
    [Inject] public GuiScreenController ScreenController { private get; set; }
    [Inject] public CameraProbe SceneState { private get; set; }

@@ -3,7 +3,7 @@ using Svelto.DataStructures;
 using UnityEngine;
 
 internal sealed class ClientPredictor : IMachineUpdater {
-    private CommandFactory2                   _commandFactory;
+    private ICommandFactory                   _commandFactory;
     private PlayerHistoryBuffer<CubeList>     _mapSimulationStates;
     private List<BodyPart>                    networkRigidBodies;
     private WeaponRaycast                     _weaponRaycastScript;
@@ -35,7 +35,7 @@ internal sealed class ClientPredictor : IMachineUpdater {
 
     float _raycastOffset;
 
-    public ClientPredictor(int pOurId, PlayerHistoryBuffer<CubeList> pMapSimulationStates, List<BodyPart> pNetworkRigidBodies, WeaponRaycast weaponRaycastScript, IServerTimeClient serverTimeClient, CommandFactory2 commandFactory, FasterList<CubeData> damageables) {
+    public ClientPredictor(int pOurId, PlayerHistoryBuffer<CubeList> pMapSimulationStates, List<BodyPart> pNetworkRigidBodies, WeaponRaycast weaponRaycastScript, IServerTimeClient serverTimeClient, ICommandFactory commandFactory, FasterList<CubeData> damageables) {
         ourId                 = pOurId;
         _commandFactory       = commandFactory;
         _mapSimulationStates  = pMapSimulationStates;

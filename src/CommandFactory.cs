@@ -1,10 +1,10 @@
 /*
  * The framework's injecting command factory is the project's command builder: the contexts bind
- * CommandFactory2 to it.
+ * ICommandFactory to it.
  */
 namespace Svelto.IoC.Extensions
 {
-    public sealed partial class CommandFactory : CommandFactory2
+    public sealed partial class CommandFactory : ICommandFactory
     {
     }
 }

@@ -15,7 +15,7 @@ internal sealed class ConnectionErrorCommand : ICommand, IInjectableCommand
     private readonly IGameObjectFactory gameObjectFactory;
     private AppFlags appFlags;
     private GuiScreenController screenController;
-    private CommandFactory2 commandFactory;
+    private ICommandFactory commandFactory;
 
     public ConnectionErrorCommand(IGameObjectFactory aFactory)
     {
@@ -57,7 +57,7 @@ internal sealed class ConnectionErrorCommand : ICommand, IInjectableCommand
     }
 
     [Inject]
-    public CommandFactory2 ObjectFactory
+    public ICommandFactory ObjectFactory
     {
         private get
         {

@@ -160,7 +160,7 @@ internal sealed class CoreShieldEngine : IWaitForFrameworkInitialization, IWaitF
     public INetworkEventHandler NetworkDispatcher { private get; set; }
     
     [Inject]
-    public CommandFactory2 ShieldAnimator { private get; set; }
+    public ICommandFactory ShieldAnimator { private get; set; }
     
     #endregion
 }

@@ -8,7 +8,7 @@ sealed class DelayedRefreshBehaviour : ComponentBase2, IDependencyReceiver, IWai
 {
     event Action<int, bool> OnCountUpdated;
     [Inject]
-    internal CommandFactory2 ObjectFactory { private get; set; }
+    internal ICommandFactory ObjectFactory { private get; set; }
     [Inject]
     internal ButtonService FrameEvents { private get; set; }
     [Inject]

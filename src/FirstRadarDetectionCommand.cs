@@ -13,7 +13,7 @@ internal sealed class FirstRadarDetectionCommand : ICommand, IInjectableCommand
     internal TargetAssignments IdProvider { private get; set; }
 
     [Inject]
-    internal CommandFactory2 CommandFactory { private get; set; }
+    internal ICommandFactory CommandFactory { private get; set; }
 
     public ICommand Inject(object dependency)
     {

@@ -74,8 +74,8 @@ internal sealed partial class FrameScheduler
 	GuiScreenController shortCuts;
 
 	[Inject]
-	internal CommandFactory2 ProjectState { set { projectState = value;} private get { return projectState; } }
-	CommandFactory2 projectState;
+	internal ICommandFactory ProjectState { set { projectState = value;} private get { return projectState; } }
+	ICommandFactory projectState;
 
 	[Inject]
 	internal SaveController DialogService { set { dialogService = value;} private get { return dialogService; } }

@@ -22,7 +22,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
    private SocialScreenComponent socialScreen;
    private FriendRequestService friendRequestService;
    private IMapModel mapModel;
-   private CommandFactory2 commandFactory;
+   private ICommandFactory commandFactory;
 
    public FriendListManager() {
       this.friends = new List<FriendEntry>();
@@ -113,7 +113,7 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
    }
 
    [Inject]
-   public CommandFactory2 ComponentBuilder {
+   public ICommandFactory ComponentBuilder {
       private get {
          return this.commandFactory;
       }

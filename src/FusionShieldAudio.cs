@@ -32,7 +32,7 @@ internal sealed class FusionShieldAudio : ComponentBase2, IWaitForFrameworkDestr
 	}
 
 	[Inject]
-	public CommandFactory2 ObjectBuilder
+	public ICommandFactory ObjectBuilder
 	{
 		private get
 		{
@@ -95,7 +95,7 @@ internal sealed class FusionShieldAudio : ComponentBase2, IWaitForFrameworkDestr
 
 	private BoolArrayObserver shieldEventSource;
 
-	private CommandFactory2 objectBuilder;
+	private ICommandFactory objectBuilder;
 
 	private TargetAssignments playerRegistry;
 

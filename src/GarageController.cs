@@ -269,7 +269,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 	}
 	
 	[Inject]
-	internal CommandFactory2 CommandFactory
+	internal ICommandFactory CommandFactory
 	{
 		private get;
 		set;

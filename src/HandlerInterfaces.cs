@@ -70,7 +70,7 @@ internal interface MessageBus
     void AddListener(IEntityView view);
 }
 
-internal interface CommandFactory2
+internal interface ICommandFactory
 {
     /// <summary>
     /// This Build needs a public parameterless constructor; the overload below drops the new()

@@ -31,7 +31,7 @@ internal sealed class HealAssistBonusHandler : ComponentBase2, IWaitForFramework
 
     private TargetProgressTracker scheduler;
 
-    private CommandFactory2 factory;
+    private ICommandFactory factory;
 
     private Dictionary<int, AssistState> assistStates = new Dictionary<int, AssistState>();
 
@@ -75,7 +75,7 @@ internal sealed class HealAssistBonusHandler : ComponentBase2, IWaitForFramework
     }
 
     [Inject]
-    public CommandFactory2 Factory
+    public ICommandFactory Factory
     {
         private get
         {

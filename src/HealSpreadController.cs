@@ -15,7 +15,7 @@ internal sealed class HealSpreadController : ComponentBase2, Svelto.Context.IWai
 	private PlayerStateService _playerStateWriter;
 	private ITargetRegistry _targetFilter;
 	private HealingDistributor _healSpreader;
-	private CommandFactory2 _contextBuilder;
+	private ICommandFactory _contextBuilder;
 	private INetworkEventHandler _networkEventSender;
 	private IntEventSource _statusEffectRemover;
 
@@ -107,7 +107,7 @@ internal sealed class HealSpreadController : ComponentBase2, Svelto.Context.IWai
 	}
 
 	[Svelto.IoC.Inject]
-	internal CommandFactory2 ContextBuilder
+	internal ICommandFactory ContextBuilder
 	{
 		private get	{
 			return _contextBuilder;

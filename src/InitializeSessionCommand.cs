@@ -10,12 +10,12 @@ internal sealed class InitializeSessionCommand : Svelto.Command.ICommand
         bonusFlushCommand.Execute();
     }
 
-    private CommandFactory2 commandFactory;
+    private ICommandFactory commandFactory;
     private TargetAssignments targetAssignments;
     private PlayerEngine playerEngine;
 
     [Svelto.IoC.Inject]
-    public CommandFactory2 ObjectBuilderProperty { private get { return commandFactory; } set { commandFactory = value; } }
+    public ICommandFactory ObjectBuilderProperty { private get { return commandFactory; } set { commandFactory = value; } }
     [Svelto.IoC.Inject]
     public TargetAssignments SessionInfoProperty { private get { return targetAssignments; } set { targetAssignments = value; } }
     [Svelto.IoC.Inject]

@@ -153,7 +153,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
     }
 
     [Inject]
-    internal CommandFactory2 CommandFactoryAccess
+    internal ICommandFactory CommandFactoryAccess
     {
         private get { return commandFactory; }
         set { commandFactory = value; }
@@ -553,7 +553,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
     private ITargetRegistry targetVisibility;
     private EventBus eventBus;
     private INetworkEventHandler networkEventHandler;
-    private CommandFactory2 commandFactory;
+    private ICommandFactory commandFactory;
     private ButtonService buttonService;
     private static Action<int> emptyEnemySpotted;
     private static Action<int> emptySpottedMarkerShown;

@@ -18,7 +18,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
     private Svelto.IoC.IContainer _container;
     private Svelto.Factories.IGameObjectFactory _objectFactory;
     private GuiScreenController _guiService;
-    private CommandFactory2 _sceneBuilder;
+    private ICommandFactory _sceneBuilder;
     private MachineModelLoader _screenEvents;
 
     public LobbyLoadingController()
@@ -126,7 +126,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
     }
 
     [Svelto.IoC.Inject]
-    public CommandFactory2 SceneBuilder
+    public ICommandFactory SceneBuilder
     {
         private get {
             return _sceneBuilder;

@@ -30,7 +30,7 @@ internal sealed class LostGameCommand : Svelto.Command.ICommand, Svelto.Command.
         postBattleCommand.Execute();
     }
 
-    [Inject] public CommandFactory2 CommandBuilder { private get; set; }
+    [Inject] public ICommandFactory CommandBuilder { private get; set; }
 
     [Inject] public SupernovaSpawner Dialogs { private get; set; }
 
@@ -44,7 +44,7 @@ internal sealed class LostGameCommand : Svelto.Command.ICommand, Svelto.Command.
 
 internal sealed class ShowBattleStatsCommand : Svelto.Command.ICommand
 {
-    [Inject] public CommandFactory2 CommandBuilder { private get; set; }
+    [Inject] public ICommandFactory CommandBuilder { private get; set; }
 
     [Inject] public IGameObjectFactory GameObjects { private get; set; }
 

@@ -33,7 +33,7 @@ internal sealed class MachineCubeSystem
     [Inject]
     internal ClusterMapService LinkResolver { private get; set; }
     [Inject]
-    internal CommandFactory2 StateTracker { private get; set; }
+    internal ICommandFactory StateTracker { private get; set; }
     [Inject]
     internal ButtonService BuildCatalog { private get; set; }
     [Inject]

@@ -27,7 +27,7 @@ internal sealed class MachineDestructionEffects : ComponentBase2, IWaitForFramew
     [Inject] public CubeHierarchyBinder CubeSplitter { private get; set; }
     [Inject] public ClusterMapService ClusterMapService { private get; set; }
     [Inject] public EventBus ContextEventBus { private get; set; }
-    [Inject] public CommandFactory2 Factory { private get; set; }
+    [Inject] public ICommandFactory Factory { private get; set; }
     [Inject] public HealingDistributor Rules { private get; set; }
     [Inject] public RigidbodyDebrisSpawner CubeController { private get; set; }
     [Inject] public CubePhysicsApplier Forces { private get; set; }

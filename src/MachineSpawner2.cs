@@ -205,7 +205,7 @@ internal class RemoteMachineSpawner
 
     private MachineSpawner machineFactory;
 
-    private CommandFactory2 machineCommandSource;
+    private ICommandFactory machineCommandSource;
 
     private MachineDestructionEffects machineEventBus;
 
@@ -277,7 +277,7 @@ internal class RemoteMachineSpawner
     public MachineSpawner MachineFactory { protected get { return this.machineFactory; } set { this.machineFactory = value; } }
 
     [Svelto.IoC.Inject]
-    public CommandFactory2 MachineCommandSource { protected get { return this.machineCommandSource; } set { this.machineCommandSource = value; } }
+    public ICommandFactory MachineCommandSource { protected get { return this.machineCommandSource; } set { this.machineCommandSource = value; } }
 
     [Svelto.IoC.Inject]
     public MachineDestructionEffects MachineEventBus { protected get { return this.machineEventBus; } set { this.machineEventBus = value; } }

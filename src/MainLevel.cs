@@ -95,7 +95,7 @@ public sealed class MainLevel : IEntitySystemContext, ICompositionRoot, IUnityCo
 
         container.Bind<ChunkStorage>().AsSingle<CubeGrid>();
 
-        container.Bind<CommandFactory2>().AsSingle<CommandFactory>();
+        container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
 
         container.Bind<ICubeHolder>().AsSingle<CubeSelectionHolder>();
 

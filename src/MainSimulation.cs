@@ -86,7 +86,7 @@ public abstract class MainSimulation : IEntitySystemContext, ICompositionRoot, I
         container.Bind<ChunkStorage>().AsSingle<CubeGrid>();
         container.Bind<ISimulationCubeFactory>().AsSingle<CubeFactory>();
         container.Bind<ICursorMode>().AsSingle<CursorMode>();
-        container.Bind<CommandFactory2>().AsSingle<CommandFactory>();
+        container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
         container.Bind<IDispatchWorldSwitching>().AsSingle<AppFlags>();
         container.Bind<IPlayerLevel>().AsSingle<PlayerLevel>();
         container.Bind<IPlayerLevelData>().AsSingle<PlayerLevelProvider>();

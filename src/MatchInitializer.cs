@@ -13,7 +13,7 @@ internal sealed class MatchInitializer : ComponentBase2, IWaitForFrameworkDestru
     [Svelto.IoC.Inject]
     internal TargetAssignments targetAssignments { get; private set; }
     [Svelto.IoC.Inject]
-    internal CommandFactory2 commandFactory { get; private set; }
+    internal ICommandFactory commandFactory { get; private set; }
     public void OnDependenciesInjected() {
         playerSelectedSource.Subscribe(OnPlayerSelected);
         componentEvents.tlc(OnControllerRegistered);

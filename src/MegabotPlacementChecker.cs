@@ -16,7 +16,7 @@ internal sealed class MegabotPlacementChecker
     [Svelto.IoC.Inject]
     public FriendRequestService ServiceRequests { private get; set; }
     [Svelto.IoC.Inject]
-    public CommandFactory2 ObjectBuilder { private get; set; }
+    public ICommandFactory ObjectBuilder { private get; set; }
 
     public void CheckCubeType(CubeTypeID cubeType, Action onContinue)
     {

@@ -8,7 +8,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
   private ICommandDispatcher eventDispatcher;
   private INetworkEventHandler networkEventHandler;
   private DataSenderClientUnity dataSender;
-  private CommandFactory2 commandFactory;
+  private ICommandFactory commandFactory;
   private Svelto.Factories.IMonoBehaviourFactory monoBehaviourFactory;
 
   public NetworkBootstrapper(IEntitySystemContext entitySystemContext, Svelto.IoC.IContainer container, Svelto.Factories.IMonoBehaviourFactory monoBehaviourFactory)
@@ -41,7 +41,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
   {
     this.eventDispatcher = new CommandDispatcher();
     this.networkEventHandler = this.container.Build<INetworkEventHandler>();
-    this.commandFactory = this.container.Build<CommandFactory2>();
+    this.commandFactory = this.container.Build<ICommandFactory>();
     this.CreateConnection();
   }
 

@@ -1,7 +1,7 @@
 internal sealed class NoOpCommand : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand {
     private MachineDestructionEffects profileService;
     private CameraProbe sessionService;
-    private CommandFactory2 configService;
+    private ICommandFactory configService;
 
     public NoOpCommand() {
     }
@@ -19,7 +19,7 @@ internal sealed class NoOpCommand : Svelto.Command.ICommand, Svelto.Command.IInj
     }
 
     [Svelto.IoC.Inject]
-    public CommandFactory2 ConfigService {
+    public ICommandFactory ConfigService {
         private get { return this.configService; }
         set { this.configService = value; }
     }

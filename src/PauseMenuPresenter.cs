@@ -21,7 +21,7 @@ internal sealed class PauseMenuPresenter : IGuiScreen, IPauseMenuController, Sve
 	private Action onTeleportCloseMenu;
 
 	[Svelto.IoC.Inject]
-	public CommandFactory2 ObjectBuilder
+	public ICommandFactory ObjectBuilder
 	{
 		private get;
 		set;

@@ -27,7 +27,7 @@ internal sealed class KillBonusHandler : ComponentBase2, IWaitForFrameworkDestru
         set { _eventSender = value; }
     }
 
-    [Inject] public CommandFactory2 factory
+    [Inject] public ICommandFactory factory
     {
         private get { return _factory; }
         set { _factory = value; }
@@ -63,7 +63,7 @@ internal sealed class KillBonusHandler : ComponentBase2, IWaitForFrameworkDestru
     ButtonService _notifier;
     TargetAssignments _players;
     INetworkEventHandler _eventSender;
-    CommandFactory2 _factory;
+    ICommandFactory _factory;
 }
 
 internal sealed class ProtoniumEventReceiver : EventHandlerBase<KeyedBlob>, IDataContainer<KeyedBlob>,

@@ -12,7 +12,7 @@ internal sealed class PitModeHudPresenter
   private ActionBridge playerNameProvider;
   private TargetIndexTable machineRegistry;
   private TargetAssignments localPlayerIdSource;
-  private CommandFactory2 factory;
+  private ICommandFactory factory;
   private AnnouncementPlayer announcer;
   private int lastLeaderId;
 
@@ -74,7 +74,7 @@ internal sealed class PitModeHudPresenter
   }
 
   [Inject]
-  internal CommandFactory2 Factory
+  internal ICommandFactory Factory
   {
     private get
     {

@@ -28,7 +28,7 @@ internal sealed class PitPauseMenuController : IGuiScreen, IPauseMenuController,
     }
 
     [Svelto.IoC.Inject]
-    public CommandFactory2 CommandFactory { private get; set; }
+    public ICommandFactory CommandFactory { private get; set; }
     [Svelto.IoC.Inject]
     public ITeleportCooldownController TeleportCooldown { private get; set; }
     [Svelto.IoC.Inject]

@@ -58,7 +58,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	internal BattleQueueState ConnectionState { private get; set; }
 
 	[Inject]
-	internal CommandFactory2 CommandBuilder { private get; set; }
+	internal ICommandFactory CommandBuilder { private get; set; }
 
 	[Inject]
 	internal AffectedCubeTracker PlayerSettings { private get; set; }

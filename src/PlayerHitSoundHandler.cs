@@ -12,7 +12,7 @@ internal sealed class PlayerHitSoundHandler : ComponentBase2
     public TargetAssignments PlayerTeams { private get; set; }
 
     [Svelto.IoC.Inject]
-    public CommandFactory2 CommandFactory { private get; set; }
+    public ICommandFactory CommandFactory { private get; set; }
 
     public void OnDependenciesInjected()
     {

@@ -4,7 +4,7 @@ internal sealed class PracticeModeScreenComponent : IGuiScreen, IComponent
 {
 	private AppFlags guiState;
 
-	private CommandFactory2 factory;
+	private ICommandFactory factory;
 
 	private GuiScreenController guiInput;
 
@@ -28,7 +28,7 @@ internal sealed class PracticeModeScreenComponent : IGuiScreen, IComponent
 	}
 
 	[Svelto.IoC.Inject]
-	public CommandFactory2 Factory
+	public ICommandFactory Factory
 	{
 		private get
 		{

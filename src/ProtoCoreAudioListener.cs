@@ -1,9 +1,9 @@
 internal sealed class ProtoCoreAudioListener
 {
     private TargetAssignments targetAssignments;
-    private CommandFactory2 commandFactory;
+    private ICommandFactory commandFactory;
 
-    public void Subscribe(CoreEventBus window, TargetAssignments matchDataSetter, CommandFactory2 serviceContextFactory)
+    public void Subscribe(CoreEventBus window, TargetAssignments matchDataSetter, ICommandFactory serviceContextFactory)
     {
         targetAssignments = matchDataSetter;
         commandFactory = serviceContextFactory;

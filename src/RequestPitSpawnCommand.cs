@@ -4,7 +4,7 @@ using Svelto.IoC;
 internal sealed class RequestPitSpawnCommand : ICommand
 {
     private INetworkEventHandler _eventHandler;
-    private CommandFactory2 _commandFactory;
+    private ICommandFactory _commandFactory;
     private MachineStore _machineStore;
 
     [Inject]
@@ -21,7 +21,7 @@ internal sealed class RequestPitSpawnCommand : ICommand
     }
 
     [Inject]
-    public CommandFactory2 CommandBuilder
+    public ICommandFactory CommandBuilder
     {
         private get
         {

@@ -7,7 +7,7 @@ internal sealed class RequestSpawnPointCommand : ICommand
     public INetworkEventHandler EventDispatcher { private get; set; }
 
     [Inject]
-    public CommandFactory2 CommandFactory { private get; set; }
+    public ICommandFactory CommandFactory { private get; set; }
 
     [Inject]
     public MachineStore SpawnPointRepository { private get; set; }

@@ -5,7 +5,7 @@ internal sealed class ResourceWarningHandler : ComponentBase2
 {
     private ButtonService statusMonitor;
     private TargetAssignments thresholds;
-    private CommandFactory2 factory;
+    private ICommandFactory factory;
 
     [Inject]
     public ButtonService StatusMonitor
@@ -34,7 +34,7 @@ internal sealed class ResourceWarningHandler : ComponentBase2
     }
 
     [Inject]
-    public CommandFactory2 Factory
+    public ICommandFactory Factory
     {
         private get
         {

@@ -22,7 +22,7 @@ internal class RespawnPlayerCommand : Svelto.Command.ICommand, Svelto.Command.II
     public CoreEventBus RecoveryService { private get; set; }
 
     [Svelto.IoC.Inject]
-    public CommandFactory2 FactoryService { private get; set; }
+    public ICommandFactory FactoryService { private get; set; }
     #endregion //properties
 
 	#region public methods

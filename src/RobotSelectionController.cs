@@ -28,7 +28,7 @@ sealed class RobotSelectionController : ComponentBase2, ICallbackSource, IWaitFo
     EventBus _eventDispatcher;
     TargetAssignments _playerAttributes;
     MachineStore _viewFactory;
-    CommandFactory2 _commandBuilder;
+    ICommandFactory _commandBuilder;
     IServiceRequestFactory _requestFactory;
     DecayTimer _robotSelectionState;
 
@@ -77,7 +77,7 @@ sealed class RobotSelectionController : ComponentBase2, ICallbackSource, IWaitFo
     }
 
     [Inject]
-    internal CommandFactory2 CommandBuilderDependency
+    internal ICommandFactory CommandBuilderDependency
     {
         private get { return _commandBuilder; }
         set { _commandBuilder = value; }

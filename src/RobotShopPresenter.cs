@@ -76,7 +76,7 @@ internal sealed partial class RobotShopPresenter : ComponentBase2, IRobotShopVie
 	}
 
 	[Inject]
-	internal CommandFactory2 ObjectBuilder
+	internal ICommandFactory ObjectBuilder
 	{
 		private get
 		{
@@ -235,7 +235,7 @@ internal sealed partial class RobotShopPresenter : ComponentBase2, IRobotShopVie
 
 	private RobotShopLoadingPresenter loadingPresenter;
 
-	private CommandFactory2 objectBuilder;
+	private ICommandFactory objectBuilder;
 
 	private RobotShopMainView mainView;
 

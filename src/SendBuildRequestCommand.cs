@@ -9,7 +9,7 @@ internal sealed class SendBuildRequestCommand : ICommand, IInjectableCommand
     public TargetAssignments IdProvider { private get; set; }
 
     [Inject]
-    public CommandFactory2 CommandFactory { private get; set; }
+    public ICommandFactory CommandFactory { private get; set; }
 
     public ICommand Inject(object dependency)
     {

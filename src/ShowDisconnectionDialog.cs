@@ -10,7 +10,7 @@ internal sealed class ShowDisconnectionDialog : Svelto.Command.ICommand
 
     private GuiScreenController screenController;
 
-    private CommandFactory2 commandFactory;
+    private ICommandFactory commandFactory;
 
     private GameStateHolder gameState;
 
@@ -34,7 +34,7 @@ internal sealed class ShowDisconnectionDialog : Svelto.Command.ICommand
     public GuiScreenController ScreenController { private get { return this.screenController; } set { this.screenController = value; } }
 
     [Svelto.IoC.Inject]
-    public CommandFactory2 Commands { private get { return this.commandFactory; } set { this.commandFactory = value; } }
+    public ICommandFactory Commands { private get { return this.commandFactory; } set { this.commandFactory = value; } }
 
     [Svelto.IoC.Inject]
     public GameStateHolder GameState { private get { return this.gameState; } set { this.gameState = value; } }

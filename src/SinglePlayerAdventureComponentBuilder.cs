@@ -19,7 +19,7 @@ internal sealed class SinglePlayerAdventureComponentBuilder
     public void Start()
     {
         INetworkEventHandler events = _container.Build<INetworkEventHandler>();
-        CommandFactory2 commands = _container.Build<CommandFactory2>();
+        ICommandFactory commands = _container.Build<ICommandFactory>();
         CommandDispatcher localEvents = new CommandDispatcher();
 
         events.Dispatch<EnemySpottedEvent>(NetworkEvent.OnConnectedToRoom, commands.Build<ConnectedToRoomCommand>());

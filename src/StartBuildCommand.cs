@@ -4,10 +4,10 @@ using Svelto.IoC;
 internal sealed class StartBuildCommand : ICommand, IInjectableCommand
 {
     private SpawnRequestData _data;
-    private CommandFactory2 _commandFactory;
+    private ICommandFactory _commandFactory;
 
     [Inject]
-    public CommandFactory2 CommandBuilder
+    public ICommandFactory CommandBuilder
     {
         private get
         {

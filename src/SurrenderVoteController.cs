@@ -16,7 +16,7 @@ internal sealed class SurrenderVoteController : ComponentBase2, IAuthorityCompon
     [Svelto.IoC.Inject]
     internal RoundTimer roundTimer { private get; set; }
     [Svelto.IoC.Inject]
-    internal CommandFactory2 commandFactory { private get; set; }
+    internal ICommandFactory commandFactory { private get; set; }
     public void OnDependenciesInjected() {
         roundTimer.AddProgressHandler(OnVotesUpdated);
         roundTimer.AddTickHandler(OnVoteStarted);

@@ -10,7 +10,7 @@ internal sealed class TeamBaseAudioAlert : IWaitForFrameworkDestruction, IWaitFo
 
 	private TargetAssignments registry;
 
-	private CommandFactory2 factory;
+	private ICommandFactory factory;
 
 	[Inject]
 	public ButtonService Events
@@ -39,7 +39,7 @@ internal sealed class TeamBaseAudioAlert : IWaitForFrameworkDestruction, IWaitFo
 	}
 
 	[Inject]
-	public CommandFactory2 Factory
+	public ICommandFactory Factory
 	{
 		private get
 		{

@@ -12,7 +12,7 @@ internal sealed class TeamBaseLowHealthCommand : ICommand, IInjectableCommand
     internal TargetAssignments Teams { private get; set; }
 
     [Inject]
-    internal CommandFactory2 Factory { private get; set; }
+    internal ICommandFactory Factory { private get; set; }
 
     public ICommand Inject(object dependency)
     {

@@ -13,7 +13,7 @@ sealed class TeslaRamController
     TargetAssignments targetAssignments;
     TargetIndexTable targetIndexTable;
     CubeDamageDistributor damageDistributor;
-    CommandFactory2 commandFactory;
+    ICommandFactory commandFactory;
     GameObjectPool pool;
     WeaponFireDispatcher weaponFireDispatcher;
     TimedFlagTracker flagTracker;
@@ -70,7 +70,7 @@ sealed class TeslaRamController
         BodyLookup bodyLookup,
         TargetObjectProvider targetObjectProvider,
         CubeDamageDistributor damageDistributor,
-        CommandFactory2 commandFactory,
+        ICommandFactory commandFactory,
         GameObjectPool pool,
         WeaponFireDispatcher weaponFireDispatcher,
         TimedFlagTracker flagTracker,

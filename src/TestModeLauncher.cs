@@ -3,7 +3,7 @@ internal sealed class TestModeLauncher : IGuiScreen, Svelto.ES.Legacy.IComponent
     [Svelto.IoC.Inject]
     public AppFlags GameSettings { private get; set; }
     [Svelto.IoC.Inject]
-    public CommandFactory2 ContextFactory { private get; set; }
+    public ICommandFactory ContextFactory { private get; set; }
     [Svelto.IoC.Inject]
     public GuiScreenController GuiManager { private get; set; }
     [Svelto.IoC.Inject]

@@ -37,12 +37,12 @@ internal sealed class TestModePauseMenuController : IGuiScreen, IPauseMenuContro
 	private IFlagSetter _menuVisibility;
 
 	[Svelto.IoC.Inject]
-	public CommandFactory2 CommandFactory
+	public ICommandFactory CommandFactory
 	{
 		private get { return _commandFactory; }
 		set { _commandFactory = value; }
 	}
-	private CommandFactory2 _commandFactory;
+	private ICommandFactory _commandFactory;
 
 	[Svelto.IoC.Inject]
 	public GuiScreenController GuiController

@@ -18,7 +18,7 @@ internal sealed class TooltipPresenter : ComponentBase2, IDependencyReceiver, IW
     }
 
     [Inject]
-    internal CommandFactory2 ObjectFactory
+    internal ICommandFactory ObjectFactory
     {
         private get { return _objectFactory; }
         set { _objectFactory = value; }
@@ -118,7 +118,7 @@ internal sealed class TooltipPresenter : ComponentBase2, IDependencyReceiver, IW
     event Action<int, bool> _onVisibilityChanged;
 
     ButtonService _targetEvents;
-    CommandFactory2 _objectFactory;
+    ICommandFactory _objectFactory;
     ITargetRegistry _targetRegistry;
     TargetAssignments _targetChecker;
     IGameObjectFactory _gameObjectFactory;

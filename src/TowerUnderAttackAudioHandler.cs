@@ -2,7 +2,7 @@ internal sealed class TowerUnderAttackAudioHandler : Svelto.Context.IWaitForFram
 	private System.Collections.Generic.Dictionary<AudioFabricGameEvents, float> _lastPlayTimes = new System.Collections.Generic.Dictionary<AudioFabricGameEvents, float>();
 	private ButtonService _towerRegistry;
 	private TargetAssignments _teamQuery;
-	private CommandFactory2 _audioFactory;
+	private ICommandFactory _audioFactory;
     public TowerUnderAttackAudioHandler() {
     }
     [Svelto.IoC.Inject]
@@ -16,7 +16,7 @@ internal sealed class TowerUnderAttackAudioHandler : Svelto.Context.IWaitForFram
 		set { _teamQuery = value; }
     }
     [Svelto.IoC.Inject]
-    public CommandFactory2 AudioFactory {
+    public ICommandFactory AudioFactory {
 		private get { return _audioFactory; }
 		set { _audioFactory = value; }
     }

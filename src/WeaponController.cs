@@ -59,7 +59,7 @@ internal abstract class WeaponController
     private ITargetRegistry impactSpawner;
     private TargetTransformRegistry muzzleEffects;
     private CubeDamageDistributor damageSystem;
-    private CommandFactory2 containerBuilder;
+    private ICommandFactory containerBuilder;
     private bool aimChanged;
     private CubeInstance cube;
     private CubeData attachment;
@@ -197,11 +197,11 @@ internal abstract class WeaponController
     {
         return this.damageSystem;
     }
-    private void SetContainerBuilder(CommandFactory2 builder)
+    private void SetContainerBuilder(ICommandFactory builder)
     {
         this.containerBuilder = builder;
     }
-    protected CommandFactory2 GetContainerBuilder()
+    protected ICommandFactory GetContainerBuilder()
     {
         return this.containerBuilder;
     }
@@ -251,7 +251,7 @@ internal abstract class WeaponController
     {
         this.weaponStats.ProtoniumDamageScale = this.originalProtoniumDamageScale * scale;
     }
-    internal void Initialize(GameObjectPool Pool, ZoomInputComponent _events, TargetObjectProvider _targetingSystem, BodyLookup _mountController, CameraProbe _shotSpawner, WeaponFireDispatcher _projectileFactory, ITargetRegistry _impactSpawner, TargetAssignments _targetSelector, TargetIndexTable _audioPlayer, TargetTransformRegistry _muzzleEffects, CubeDamageDistributor _damageSystem, CommandFactory2 _objectGraph)
+    internal void Initialize(GameObjectPool Pool, ZoomInputComponent _events, TargetObjectProvider _targetingSystem, BodyLookup _mountController, CameraProbe _shotSpawner, WeaponFireDispatcher _projectileFactory, ITargetRegistry _impactSpawner, TargetAssignments _targetSelector, TargetIndexTable _audioPlayer, TargetTransformRegistry _muzzleEffects, CubeDamageDistributor _damageSystem, ICommandFactory _objectGraph)
     {
         this.objectPool = Pool;
         this.Events = _events;

@@ -19,7 +19,7 @@ internal sealed class WinGameCommand : ICommand, IInjectableCommand
     internal SupernovaSpawner Dialogs { private get; set; }
 
     [Inject]
-    internal CommandFactory2 CommandBuilder { private get; set; }
+    internal ICommandFactory CommandBuilder { private get; set; }
 
     public ICommand Inject(object dependency)
     {

@@ -31,7 +31,7 @@ namespace Simulation
         [Inject] internal BodyLookup Bodies { private get; set; }
         [Inject] internal TargetObjectProvider TargetObjects { private get; set; }
         [Inject] internal CubeDamageDistributor DamageDistributor { private get; set; }
-        [Inject] internal CommandFactory2 CommandFactory { private get; set; }
+        [Inject] internal ICommandFactory CommandFactory { private get; set; }
         [Inject] internal GameObjectPool Pool { private get; set; }
         [Inject] internal WeaponFireDispatcher FireDispatcher { private get; set; }
         [Inject] internal TimedFlagTracker FlagTracker { private get; set; }

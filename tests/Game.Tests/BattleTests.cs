@@ -242,7 +242,7 @@ public class BattleTests : IDisposable
     static IContainer Multiplayer(out CommandDispatcher connectionEvents, out NetworkConnectionAdapter connection)
     {
         IContainer container = new ContextContainer(new ContextNotifier());
-        container.Bind<CommandFactory2>().AsSingle<CommandFactory>();
+        container.Bind<ICommandFactory>().AsSingle<CommandFactory>();
         container.Bind<INetworkEventHandler>().AsSingle<LobbyRequestHandler>();
         container.BindSelf<IdRegistry>();
 
@@ -262,7 +262,7 @@ public class BattleTests : IDisposable
         NetworkConnectionAdapter connection;
         IContainer container = Multiplayer(out connectionEvents, out connection);
         INetworkEventHandler events = container.Build<INetworkEventHandler>();
-        CommandFactory2 commands = container.Build<CommandFactory2>();
+        ICommandFactory commands = container.Build<ICommandFactory>();
         events.Dispatch<EnemySpottedEvent>(NetworkEvent.GameGuidValidated, commands.Build<RequestTeamBaseModelCommand>());
 
         ServerEndpointConfig settings = new ServerEndpointConfig();
