@@ -5,9 +5,9 @@ using Services.Web.PlayerIO;
 using Svelto.ServiceLayer;
 using Svelto.Tasks;
 
-internal sealed class CubeListService2 : BaseService, IAnswerOnComplete<CubeListResponse>, IDataTask, IServiceRequest, IAbstractTask, ITask
+internal sealed class LoadRobotCostTiersService : BaseService, IAnswerOnComplete<CubeListResponse>, IDataTask, IServiceRequest, IAbstractTask, ITask
 {
-	public CubeListService2() : base(ServerOperationCode.GENERIC_FAIL)
+	public LoadRobotCostTiersService() : base(ServerOperationCode.GENERIC_FAIL)
 	{
 	}
 
