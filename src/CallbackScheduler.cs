@@ -96,22 +96,22 @@ internal sealed class DelayedCallbackScheduler
     double _timeLeft;
     bool _running;
 
-    public void aatw(Action listener)
+    public void AddExpiredListener(Action listener)
     {
         _onExpired += listener;
     }
 
-    public void aatx(Action listener)
+    public void RemoveExpiredListener(Action listener)
     {
         _onExpired -= listener;
     }
 
-    public void aaty(Action<double> listener)
+    public void AddUpdatedListener(Action<double> listener)
     {
         _onUpdated += listener;
     }
 
-    public void aatz(Action<double> listener)
+    public void RemoveUpdatedListener(Action<double> listener)
     {
         _onUpdated -= listener;
     }

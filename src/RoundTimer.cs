@@ -193,12 +193,12 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
 
   public void AddTimeCallback(System.Action callback)
   {
-    this.delayedScheduler.aatw(callback);
+    this.delayedScheduler.AddExpiredListener(callback);
   }
 
   public void AddTimeDoubleCallback(System.Action<double> callback)
   {
-    this.delayedScheduler.aaty(callback);
+    this.delayedScheduler.AddUpdatedListener(callback);
   }
 
   public void AddOnEndCallback(System.Action callback)
@@ -216,14 +216,14 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
     this.callbackScheduler.oes(callback);
   }
 
-  public void AddTimeEndCallback(System.Action callback)
+  public void RemoveTimeCallback(System.Action callback)
   {
-    this.delayedScheduler.aatx(callback);
+    this.delayedScheduler.RemoveExpiredListener(callback);
   }
 
-  public void AddTimeEndDoubleCallback(System.Action<double> callback)
+  public void RemoveTimeDoubleCallback(System.Action<double> callback)
   {
-    this.delayedScheduler.aatz(callback);
+    this.delayedScheduler.RemoveUpdatedListener(callback);
   }
 
   public void SetTimer(float seconds)

@@ -32,8 +32,8 @@ internal sealed class SurrenderVoteController : ComponentBase2, IAuthorityCompon
         roundTimer.RemoveStartHandler(OnVoteEnded);
         roundTimer.RemoveResumeHandler(OnPlayerVoted);
         roundTimer.RemoveCompleteHandler(OnPlayerInitiatedVote);
-        roundTimer.AddTimeEndCallback(OnTimerExpired);
-        roundTimer.AddTimeEndDoubleCallback(OnTimerUpdated);
+        roundTimer.RemoveTimeCallback(OnTimerExpired);
+        roundTimer.RemoveTimeDoubleCallback(OnTimerUpdated);
     }
 
     public void HandleCharacterInput(InputCharacterData input) {
