@@ -1,6 +1,6 @@
 /*
  * The two countdowns of RoundTimer. CallbackScheduler counts down the seconds it is set to
- * (oex), as ofa advances it: its second listeners hear each whole second that passes (the int ones
+ * (StartCountdown), as ofa advances it: its second listeners hear each whole second that passes (the int ones
  * with the seconds left), its end listeners hear it run out (the int ones with the seconds it was
  * set to); ofb is the seconds left, rounded up, and oey stops it. DelayedCallbackScheduler is the
  * countdown of a vote: aaua starts it, aaud advances it by the frame's time and tells the update
@@ -19,37 +19,37 @@ internal sealed class CallbackScheduler
     float _timeLeft;
     bool _running;
 
-    public void oet(Action listener)
+    public void AddSecondListener(Action listener)
     {
         _onSecond += listener;
     }
 
-    public void oev(Action listener)
+    public void RemoveSecondListener(Action listener)
     {
         _onSecond -= listener;
     }
 
-    public void oer(Action<int> listener)
+    public void AddSecondsLeftListener(Action<int> listener)
     {
         _onSecondLeft += listener;
     }
 
-    public void oeu(Action listener)
+    public void AddEndListener(Action listener)
     {
         _onEnd += listener;
     }
 
-    public void oew(Action listener)
+    public void RemoveEndListener(Action listener)
     {
         _onEnd -= listener;
     }
 
-    public void oes(Action<int> listener)
+    public void AddEndDurationListener(Action<int> listener)
     {
         _onEndOf += listener;
     }
 
-    public void oex(float seconds)
+    public void StartCountdown(float seconds)
     {
         _duration = seconds;
         _timeLeft = seconds;

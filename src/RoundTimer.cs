@@ -178,17 +178,17 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
 
   public void AddFrameCallback(System.Action callback)
   {
-    this.callbackScheduler.oet(callback);
+    this.callbackScheduler.AddSecondListener(callback);
   }
 
   public void RemoveFrameCallback(System.Action callback)
   {
-    this.callbackScheduler.oev(callback);
+    this.callbackScheduler.RemoveSecondListener(callback);
   }
 
   public void AddFrameIntCallback(System.Action<int> callback)
   {
-    this.callbackScheduler.oer(callback);
+    this.callbackScheduler.AddSecondsLeftListener(callback);
   }
 
   public void AddTimeCallback(System.Action callback)
@@ -203,17 +203,17 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
 
   public void AddOnEndCallback(System.Action callback)
   {
-    this.callbackScheduler.oeu(callback);
+    this.callbackScheduler.AddEndListener(callback);
   }
 
   public void RemoveOnEndCallback(System.Action callback)
   {
-    this.callbackScheduler.oew(callback);
+    this.callbackScheduler.RemoveEndListener(callback);
   }
 
   public void AddOnEndIntCallback(System.Action<int> callback)
   {
-    this.callbackScheduler.oes(callback);
+    this.callbackScheduler.AddEndDurationListener(callback);
   }
 
   public void RemoveTimeCallback(System.Action callback)
@@ -228,7 +228,7 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
 
   public void SetTimer(float seconds)
   {
-    this.callbackScheduler.oex(seconds);
+    this.callbackScheduler.StartCountdown(seconds);
   }
 
   public void ProcessBatch()
