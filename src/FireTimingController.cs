@@ -207,7 +207,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
             chargeTimer = 0f;
             for (int i = 0; i < weapons.Count; i++) {
                 soundPlayer.StopCharging(weapons[i].abaz.gameObject);
-                soundPlayer.PlayFullyCharged(weapons[i].abaz.gameObject);
+                soundPlayer.StopFullyCharged(weapons[i].abaz.gameObject);
             }
         }
         if (state == FireTimingController.FireState.FIRING && firingQueue.Count <= 0) {

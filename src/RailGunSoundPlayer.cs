@@ -40,7 +40,7 @@ internal sealed class RailGunSoundPlayer
         EventManager.Instance.PostEvent(_chargeCompleteSound, EventAction.PlaySound, null, weaponBarrel);
     }
 
-    public void PlayFullyCharged(GameObject weaponBarrel)
+    public void StopFullyCharged(GameObject weaponBarrel)
     {
         EventManager.Instance.PostEvent(_fullyChargedSound, EventAction.StopSound, null, weaponBarrel);
     }
