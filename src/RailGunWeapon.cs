@@ -251,7 +251,7 @@ internal sealed class RailGunWeapon : WeaponController
         recycleScript.SetPool(abbi, 1);
     }
 
-    internal void FireShot(bool unused, bool shakeCamera, bool isSelfHit, Vector3 pointedDirection, Vector3 fireVector, bool applyRecoil, bool hasHit, CubeData healthScript, TargetType kind)
+    internal void FireShot(bool unused, bool hasHit, bool isSelfHit, Vector3 pointedDirection, Vector3 fireVector, bool applyRecoil, bool shakeCamera, CubeData healthScript, TargetType kind)
     {
         Vector3 muzzlePosition = GetMuzzlePosition();
 
@@ -261,7 +261,7 @@ internal sealed class RailGunWeapon : WeaponController
         beamHitInformation.hitPoint = muzzlePosition + fireVector;
         beamHitInformation.targetType = kind;
 
-        FireShot(beamHitInformation, muzzlePosition, applyRecoil, hasHit, healthScript, shakeCamera);
+        FireShot(beamHitInformation, muzzlePosition, applyRecoil, shakeCamera, healthScript, hasHit);
     }
 
     private void FireShot(HitScan.RayResult beamHitInformation, Vector3 muzzlePosition, bool applyRecoil, bool shakeCamera, CubeData healthScript, bool hasHit)
