@@ -2,7 +2,7 @@
  * Tracks the player's part counts from the server plus a local adjustment for each part. The
  * inventory dictionary holds the server counts, and inventoryAdded holds local changes that reset
  * to zero on every server load and on Save. The available count is the server count minus the
- * adjustment, the placed count is the adjustment, and the owned count is any excess of the
+ * adjustment, the placed count is the adjustment, and the not-owned count is any excess of the
  * adjustment over the server count. Listeners hear each change, and actions passed to OnSaved or
  * OnLoaded wait until a server load completes.
  */
@@ -160,7 +160,7 @@ internal sealed class CubeHolder : ICubeInventory, IWaitForFrameworkInitializati
 		return result;
 	}
 
-	public uint GetOwnedCount(CubeTypeID cubeType)
+	public uint GetNotOwnedCount(CubeTypeID cubeType)
 	{
 		uint result = 0u;
 		if (IsUnlocked(cubeType))

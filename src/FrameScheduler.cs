@@ -94,9 +94,9 @@ internal sealed partial class FrameScheduler
 	}
 
 	/// <summary>
-	/// Walks the cubes from last to first. For each type with an owned count above zero, it
-	/// collects cubes until as many as the owned count are collected; types owned zero times are
-	/// untouched. Example: with 2 owned and three cubes of that type, the two nearest the end are
+	/// Walks the cubes from last to first. For each type with a not-owned count above zero, it
+	/// collects cubes until as many as the not-owned count are collected; types with a not-owned count of zero are
+	/// untouched. Example: with 2 not owned and three cubes of that type, the two nearest the end are
 	/// collected. Removal waits until after the walk so the indexed loop never sees the list
 	/// shrink, and Unlock is called once per removed cube.
 	/// </summary>
@@ -108,13 +108,13 @@ internal sealed partial class FrameScheduler
 		for (var i = model.agmb().GetCount() - 1; i >= 0; i--) {
 			var cube		= model.agmb()[i];
 			var typeId	= cube.jib;
-			var owned 		= CubeInventory.GetOwnedCount((CubeTypeID)typeId);
+			var notOwned 		= CubeInventory.GetNotOwnedCount((CubeTypeID)typeId);
 
-			if (owned > 0) {
+			if (notOwned > 0) {
 				if (!counts.ContainsKey(typeId))
 					counts[typeId] = 0;
 
-				if (owned > counts[typeId]) {
+				if (notOwned > counts[typeId]) {
 					counts[typeId] += 1;
 					removed.Add(cube);
 				}

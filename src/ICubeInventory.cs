@@ -12,7 +12,7 @@ internal interface ICubeInventory
 	void RemoveCubeChangeListener(Action<CubeTypeID, uint> listener);
 	uint GetCubeCount(CubeTypeID cubeType);
 	uint GetPlacedCount(CubeTypeID cubeType);
-	uint GetOwnedCount(CubeTypeID cubeType);
+	uint GetNotOwnedCount(CubeTypeID cubeType);
 	void LoadCubes(IEnumerable<CubeData> cubes, Action onLoaded);
 	void OnLoaded(Action callback);
 	void AddCubes(CubeTypeID cubeType, uint count);
