@@ -200,7 +200,7 @@ public sealed class CubeEnemyRadar : MonoBehaviour, ILevelUpReceiver
         {
             if (!playersInRange.Contains(id))
             {
-                RadarSubscriptions.RaiseLost(id, this);
+                RadarSubscriptions.RaiseContactGained(id, this);
                 playersInRange.Add(id);
             }
         }
@@ -208,7 +208,7 @@ public sealed class CubeEnemyRadar : MonoBehaviour, ILevelUpReceiver
         {
             if (playersInRange.Contains(id))
             {
-                RadarSubscriptions.RaiseUpdated(id, this);
+                RadarSubscriptions.RaiseContactLost(id, this);
                 playersInRange.Remove(id);
             }
         }
@@ -332,7 +332,7 @@ public sealed class CubeEnemyRadar : MonoBehaviour, ILevelUpReceiver
         {
             foreach (int i in playersInRange)
             {
-                RadarSubscriptions.RaiseUpdated(i, this);
+                RadarSubscriptions.RaiseContactLost(i, this);
             }
             playersInRange.Clear();
             RadarSubscriptions.RaiseState(ownerMachineId, this.isOwnedByAI, this);

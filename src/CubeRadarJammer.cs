@@ -152,8 +152,8 @@ public class CubeRadarJammer : MonoBehaviour, ILevelUpReceiver
         if ( _started )
         {
             JammerService.RemoveJammer( _playerNumber, _playerID, _isLocalPlayer, this );
-            EnemyFeed.RemoveLostListener( CubeEnemyRadarNotification );
-            EnemyFeed.RemoveUpdatedListener( CubeEnemyRadarDisconnectNotification );
+            EnemyFeed.RemoveContactGainedListener( CubeEnemyRadarNotification );
+            EnemyFeed.RemoveContactLostListener( CubeEnemyRadarDisconnectNotification );
         }
     }
 
@@ -162,8 +162,8 @@ public class CubeRadarJammer : MonoBehaviour, ILevelUpReceiver
         if ( _started )
         {
             JammerService.AddJammer( _playerNumber, _playerID, this );
-            EnemyFeed.AddLostListener( CubeEnemyRadarNotification );
-            EnemyFeed.AddUpdatedListener( CubeEnemyRadarDisconnectNotification );
+            EnemyFeed.AddContactGainedListener( CubeEnemyRadarNotification );
+            EnemyFeed.AddContactLostListener( CubeEnemyRadarDisconnectNotification );
         }
     }
 }

@@ -86,8 +86,8 @@ internal sealed class JammerVisibilityController : ComponentBase2, Svelto.Contex
 	public void OnDependenciesInjected()
 	{
 		SpawnDispatcher.AddBuiltListener(OnMachineBuilt);
-		RadarEvents.AddLostListener(IncreaseRadarPower);
-		RadarEvents.AddUpdatedListener(DecreaseRadarPower);
+		RadarEvents.AddContactGainedListener(IncreaseRadarPower);
+		RadarEvents.AddContactLostListener(DecreaseRadarPower);
 	}
 
 	private void IncreaseRadarPower(int playerId, CubeEnemyRadar radar)
@@ -235,8 +235,8 @@ internal sealed class JammerVisibilityController : ComponentBase2, Svelto.Contex
 			visibilityTask.Stop();
 		}
 		SpawnDispatcher.RemoveBuiltListener(OnMachineBuilt);
-		RadarEvents.RemoveLostListener(IncreaseRadarPower);
-		RadarEvents.RemoveUpdatedListener(DecreaseRadarPower);
+		RadarEvents.RemoveContactGainedListener(IncreaseRadarPower);
+		RadarEvents.RemoveContactLostListener(DecreaseRadarPower);
 	}
 
 	private sealed class JammerTargetState

@@ -37,8 +37,8 @@ internal sealed class MinimapPresenter : ComponentBase2
         MainPlayerEvents.mxv(OnPlayerDestroyed);
         RadarEvents.AddFoundListener(OnRadarAdded);
         RadarEvents.AddStateListener(OnRadarRemoved);
-        RadarEvents.AddLostListener(OnRadarContactGained);
-        RadarEvents.AddUpdatedListener(OnRadarContactLost);
+        RadarEvents.AddContactGainedListener(OnRadarContactGained);
+        RadarEvents.AddContactLostListener(OnRadarContactLost);
         MapEvents.AddOnEnemySpotted(OnEnemySpotted);
         MapEvents.AddOnSpottedRemoved(OnSpottedRemoved);
     }
@@ -334,8 +334,8 @@ internal sealed class MinimapPresenter : ComponentBase2
         PlayerEvents.RemoveItemListener(OnPlayerItem);
         RadarEvents.RemoveFoundListener(OnRadarAdded);
         RadarEvents.RemoveStateListener(OnRadarRemoved);
-        RadarEvents.RemoveLostListener(OnRadarContactGained);
-        RadarEvents.RemoveUpdatedListener(OnRadarContactLost);
+        RadarEvents.RemoveContactGainedListener(OnRadarContactGained);
+        RadarEvents.RemoveContactLostListener(OnRadarContactLost);
     }
 
     void OnRadarContactGained(int gameId, CubeEnemyRadar radar)

@@ -36,7 +36,7 @@ internal sealed class RadarSpottingHandler : ComponentBase2, Svelto.Context.IWai
 
     public void OnFrameworkDestroyed()
     {
-        this.EnemyRadarRegistry.RemoveLostListener(new System.Action<int, CubeEnemyRadar>(this.OnRadarDetection));
+        this.EnemyRadarRegistry.RemoveContactGainedListener(new System.Action<int, CubeEnemyRadar>(this.OnRadarDetection));
         this.FrameworkEvents.RemoveOnEnemySpotted(new System.Action<int>(this.OnEnemySpotted));
     }
 
@@ -44,7 +44,7 @@ internal sealed class RadarSpottingHandler : ComponentBase2, Svelto.Context.IWai
     {
         this.radarDetectedPlayers = new System.Collections.Generic.HashSet<int>();
         this.spottedPlayers = new System.Collections.Generic.HashSet<int>();
-        this.EnemyRadarRegistry.AddLostListener(new System.Action<int, CubeEnemyRadar>(this.OnRadarDetection));
+        this.EnemyRadarRegistry.AddContactGainedListener(new System.Action<int, CubeEnemyRadar>(this.OnRadarDetection));
         this.FrameworkEvents.AddOnEnemySpotted(new System.Action<int>(this.OnEnemySpotted));
     }
 
