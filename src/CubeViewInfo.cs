@@ -67,7 +67,7 @@ internal sealed class CubeViewInfo
     /// </summary>
     public BodyPart cubeView
     {
-        get { return machine.pendingHits[0]; }
+        get { return machine.bodyParts[0]; }
     }
 
     public GameObject view

@@ -270,12 +270,12 @@ internal sealed class MachineSpawner : ComponentBase2
         SetTeamBaseLayers(machine.muzzleTransforms, machine.aimPivot);
 
         Transform[] colliders = graph.model.BuildColliders(Layers.LayerIndex19, 3f, Pool);
-        machine.pendingHits = new List<BodyPart>();
+        machine.bodyParts = new List<BodyPart>();
         BodyPart body = CreateMachine(machine, machine.muzzleTransforms, machine.candidateTargets, colliders, position, rotation, machine.targetSelector, TargetType.TeamBase);
-        machine.pendingHits.Add(body);
+        machine.bodyParts.Add(body);
 
         CubeChunkCombiner.BuildCombinedObject(machine.aimPivot, cubeTransforms, machine.aimPivot, TargetType.TeamBase);
-        ReparentToRoot(machine.pendingHits[0].root, machine.aimPivot);
+        ReparentToRoot(machine.bodyParts[0].root, machine.aimPivot);
 
         BuildQueue.Bind(machine.lockedIndex, TargetType.TeamBase, machine.candidateTargets, BuildStateSink, ReleaseTracker);
         machine.stateChanged(false, true);
@@ -296,12 +296,12 @@ internal sealed class MachineSpawner : ComponentBase2
         SetFusionTowerLayers(machine.muzzleTransforms, machine.aimPivot);
 
         Transform[] colliders = graph.model.BuildColliders(Layers.LayerIndex21, 3f, Pool);
-        machine.pendingHits = new List<BodyPart>();
+        machine.bodyParts = new List<BodyPart>();
         body = CreateMachine(machine, machine.muzzleTransforms, machine.candidateTargets, colliders, Vector3.zero, Quaternion.identity, machine.targetSelector, TargetType.FusionTower);
-        machine.pendingHits.Add(body);
+        machine.bodyParts.Add(body);
 
         CubeChunkCombiner.BuildCombinedObject(machine.aimPivot, cubeTransforms, machine.aimPivot, TargetType.FusionTower);
-        ReparentToRoot(machine.pendingHits[0].root, machine.aimPivot);
+        ReparentToRoot(machine.bodyParts[0].root, machine.aimPivot);
 
         BuildQueue.Bind(machine.lockedIndex, TargetType.FusionTower, machine.candidateTargets, BuildStateSink, ReleaseTracker);
         machine.stateChanged(false, true);

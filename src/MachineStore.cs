@@ -162,7 +162,7 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
 
         // A fresh list whose element 0 is the body part from the build; the raycaster below
         // depends on that position.
-        machineHolders.pendingHits = new List<BodyPart>();
+        machineHolders.bodyParts = new List<BodyPart>();
 
         // Only an exact match of the name against the PlayerIO user ID takes the local path.
         bool isLocalPlayer =
@@ -181,7 +181,7 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
                 previewMode, out graphWalker, out bodyPart);
         }
 
-        machineHolders.pendingHits.Add(bodyPart);
+        machineHolders.bodyParts.Add(bodyPart);
 
         machineHolders.weaponObject = bodyPart.aazq;
         machineHolders.aimController = graphWalker.model;
@@ -194,13 +194,13 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
         if (isLocalPlayer == false)
         {
             // Only other players' machines get a WeaponRaycast, on the transform of
-            // pendingHits[0].aazp, with hitSomething set to true. The local machine's raycaster
+            // bodyParts[0].aazp, with hitSomething set to true. The local machine's raycaster
             // is the PlayerWeaponRaycast MachineSetup put on its weapon object.
             machineHolders.raycaster =
-                AddRaycast(machineHolders.pendingHits[0].aazp.transform);
+                AddRaycast(machineHolders.bodyParts[0].aazp.transform);
             machineHolders.raycaster.hitSomething = true;
 
-            TaskRunner.Instance.Run(SetupWeapons(machineHolders.pendingHits), true);
+            TaskRunner.Instance.Run(SetupWeapons(machineHolders.bodyParts), true);
         }
         else
         {

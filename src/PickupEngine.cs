@@ -159,7 +159,7 @@ sealed class PickupEngine : IEngine, IPhysicallyTickable
 
             // The body comes from the first pending hit, so the view must hold at least one entry
             // here.
-            Rigidbody playerBody = playerView.pendingHits[0].rigidbody;
+            Rigidbody playerBody = playerView.bodyParts[0].rigidbody;
 
             if (shouldFreeze && PlayerAttributesDependency.IsPlayerSlot(playerId))
             {
@@ -192,7 +192,7 @@ sealed class PickupEngine : IEngine, IPhysicallyTickable
                     {
                         // Only players for whom IsPlayerSlot is false get their locked index and
                         // pending hits stored.
-                        EquipmentServiceDependency.Store(playerId, playerView.lockedIndex, playerView.pendingHits);
+                        EquipmentServiceDependency.Store(playerId, playerView.lockedIndex, playerView.bodyParts);
                     }
 
                     PlayerStateServiceDependency.Register(TargetType.Player, playerId);

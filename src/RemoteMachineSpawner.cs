@@ -358,16 +358,16 @@ internal class RemoteMachineSpawner
 
     private void PlaceMachine(int playerId, WeaponTargetingData data, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation)
     {
-        data.pendingHits[0].aazp.position = position;
-        data.pendingHits[0].aazp.rotation = rotation;
-        data.pendingHits[0].aazp.transform.localPosition = position;
-        data.pendingHits[0].aazp.transform.localRotation = rotation;
+        data.bodyParts[0].aazp.position = position;
+        data.bodyParts[0].aazp.rotation = rotation;
+        data.bodyParts[0].aazp.transform.localPosition = position;
+        data.bodyParts[0].aazp.transform.localRotation = rotation;
         this.RegisterTicker(playerId, data);
     }
 
     private void SetupMachine(int playerId, WeaponTargetingData data, System.Collections.Generic.Dictionary<uint, int> machineData)
     {
-        data.remoteInputs = this.BuildRemoteInputs(playerId, data.pendingHits);
+        data.remoteInputs = this.BuildRemoteInputs(playerId, data.bodyParts);
         this.ReplaceWheelGraphics(playerId, data);
         this.ApplyMachineData(playerId, data, machineData);
     }
@@ -376,7 +376,7 @@ internal class RemoteMachineSpawner
     {
         WheelGraphics wheelGraphics;
         UnityEngine.WheelCollider wheelCollider;
-        CubeWheel[] wheels = data.pendingHits[0].aazp.GetComponentsInChildren<CubeWheel>();
+        CubeWheel[] wheels = data.bodyParts[0].aazp.GetComponentsInChildren<CubeWheel>();
         foreach (CubeWheel wheel in wheels)
         {
             wheelGraphics = wheel.gameObject.GetComponent<WheelGraphics>();
@@ -417,9 +417,9 @@ internal class RemoteMachineSpawner
 
     protected void RegisterTicker(int playerId, WeaponTargetingData data)
     {
-        this.MachineTickerRegistry.Store(playerId, data.lockedIndex, data.pendingHits);
-        RemoteMachineTicker ticker = data.pendingHits[0].aazp.gameObject.AddComponent<RemoteMachineTicker>();
-        IMachineUpdater updater = new ClientPredictor(playerId, this.MachineTickerRegistry.GetCubeList(data.lockedIndex), data.pendingHits, data.raycaster, this.ServerTimeSource, this.MachineCommandSource, data.candidateTargets);
+        this.MachineTickerRegistry.Store(playerId, data.lockedIndex, data.bodyParts);
+        RemoteMachineTicker ticker = data.bodyParts[0].aazp.gameObject.AddComponent<RemoteMachineTicker>();
+        IMachineUpdater updater = new ClientPredictor(playerId, this.MachineTickerRegistry.GetCubeList(data.lockedIndex), data.bodyParts, data.raycaster, this.ServerTimeSource, this.MachineCommandSource, data.candidateTargets);
         ticker.updater = updater;
         this.MachineUpdateRegistry.SetUpdater(playerId, updater);
     }
@@ -450,7 +450,7 @@ internal class RemoteMachineSpawner
         this.MachineStateRegistry.Register(TargetType.Player, playerId, targetIndex);
         this.MachineOwnership.Register(TargetType.Player, targetIndex, data.aimController);
         this.WeaponRegistry.accb(TargetType.Player, targetIndex, data.weaponObject);
-        this.PhysicsRegistry.rlm(TargetType.Player, targetIndex, data.pendingHits[0].aazp);
+        this.PhysicsRegistry.rlm(TargetType.Player, targetIndex, data.bodyParts[0].aazp);
         this.MachineInfoRegistry.lhy(targetIndex, data.remoteStates);
         this.TargetRegistry.ult(TargetType.Player, targetIndex, data.targetSelector);
         this.MachineIdRegistry.Register(TargetType.Player, targetIndex, data.aimPivot);

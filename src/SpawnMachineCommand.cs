@@ -123,7 +123,7 @@ internal sealed class SpawnMachineCommand : ICommand, IInjectableCommand
             machineTransform.rotation,
             userId,
             0,
-            targetingData.pendingHits[0].body.centerOfMass);
+            targetingData.bodyParts[0].body.centerOfMass);
 
         dispatcher.Dispatch<NetworkEvents.NetworkLocalEvent>(NetworkEvents.NetworkLocalEvent.OnMachineSpawned, new object[] { spawnData });
     }

@@ -97,7 +97,7 @@ internal sealed class SpawnPlayerCommand : ICommand
         this.Inventory.RegisterWeapons(weaponIndex, weaponStats);
         this.WeaponRaycasts.RegisterWeaponRaycast(weaponIndex, weaponRaycast);
         this.ViewAttach.Register(TargetType.Player, weaponIndex, this._targetingData.weaponObject);
-        this.WeaponLoadout.Register(TargetType.Player, weaponIndex, this._targetingData.pendingHits[0].body);
+        this.WeaponLoadout.Register(TargetType.Player, weaponIndex, this._targetingData.bodyParts[0].body);
         this.SpawnPoints.Register(TargetType.Player, weaponIndex, this._targetingData.aimController);
         this.Projectiles.Register(TargetType.Player, weaponIndex, this._targetingData.targetSelector);
         this.StatModifiers.Register(TargetType.Player, weaponIndex, this._targetingData.aimPivot);

@@ -3,7 +3,7 @@ internal sealed class WeaponTargetingData
     public MachineModel machineModel;
     public Svelto.DataStructures.FasterList<CubeData> candidateTargets;
     public Svelto.DataStructures.FasterList<UnityEngine.Transform> muzzleTransforms;
-    public System.Collections.Generic.List<BodyPart> pendingHits;
+    public System.Collections.Generic.List<BodyPart> bodyParts;
     public WeaponRaycast raycaster;
     public UnityEngine.GameObject weaponObject;
     public System.Collections.Generic.List<MachineInputWrapperRemoteClient> remoteInputs;
@@ -45,7 +45,7 @@ internal sealed class WeaponTargetingData
 
     public System.Collections.Generic.List<BodyPart> playerKartSetupRef
     {
-        get { return pendingHits; }
+        get { return bodyParts; }
     }
 
     public UnityEngine.Renderer[] playerRenderers
