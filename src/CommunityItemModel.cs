@@ -5,9 +5,9 @@ using UnityEngine;
 internal sealed class CommunityItemModel
 {
 	private RobotRecord _item;
-	private bool _expanded;
+	private bool _levelReached;
 	private bool _favourite;
-	private bool _locked;
+	private bool _isOwnRobot;
 	private DateTime _timestamp;
 	private RobotShopCommunityItemView _view;
 	private Texture2D _thumbnail;
@@ -15,9 +15,9 @@ internal sealed class CommunityItemModel
 	public CommunityItemModel(RobotRecord item)
 	{
 		SetItem(item);
-		SetExpanded(false);
+		SetLevelReached(false);
 		SetFavourite(false);
-		SetLocked(false);
+		SetOwnRobot(false);
 		SetView(null);
 		SetThumbnail(null);
 	}
@@ -32,14 +32,14 @@ internal sealed class CommunityItemModel
 		return _item;
 	}
 
-	public bool IsExpanded()
+	public bool IsLevelReached()
 	{
-		return _expanded;
+		return _levelReached;
 	}
 
-	public void SetExpanded(bool expanded)
+	public void SetLevelReached(bool levelReached)
 	{
-		_expanded = expanded;
+		_levelReached = levelReached;
 	}
 
 	public bool IsFavourite()
@@ -52,14 +52,14 @@ internal sealed class CommunityItemModel
 		_favourite = favourite;
 	}
 
-	public bool IsLocked()
+	public bool IsOwnRobot()
 	{
-		return _locked;
+		return _isOwnRobot;
 	}
 
-	public void SetLocked(bool locked)
+	public void SetOwnRobot(bool isOwnRobot)
 	{
-		_locked = locked;
+		_isOwnRobot = isOwnRobot;
 	}
 
 	public DateTime GetTimestamp()

@@ -220,8 +220,8 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
         System.DateTime dateTime;
         item.SetFavourite(Catalog.__n64bfde2b7febc403dca87d32(item.GetItem().GetId(), out dateTime));
         item.SetTimestamp(dateTime);
-        item.SetLocked(item.GetItem().GetNote().Equals(PlayerIOSession.GetInstance().GetUserId()));
-        item.SetExpanded((item.GetItem().GetStock() <= _currentLevel));
+        item.SetOwnRobot(item.GetItem().GetNote().Equals(PlayerIOSession.GetInstance().GetUserId()));
+        item.SetLevelReached((item.GetItem().GetStock() <= _currentLevel));
     }
     private void DisplayThumbnail(CommunityItemModel item, UnityEngine.Texture2D texture) {
         if (item != null) {
@@ -253,7 +253,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
     private void ShowItemModel(CommunityItemModel item, RobotShopItemData data) {
         bool hasEnoughStock = 100u <= item.GetItem().GetStock();
         PurchaseManager.tbz(data.data, item.GetItem().GetName(), true, hasEnoughStock);
-        _modelView.ahur(item, item.IsLocked());
+        _modelView.ahur(item, item.IsOwnRobot());
         LoadingPresenter.NotifyLoadingDone();
     }
     private void RefreshIfVisible() {

@@ -22,7 +22,7 @@ namespace Mothership
             target.SetView(this);
             nameLabel.text = target.GetItem().GetName();
             robotRankingLabel.text = target.GetItem().GetLevel().ToString();
-            lockedRoot.SetActive(target.IsLocked() == false && target.IsExpanded() == false);
+            lockedRoot.SetActive(target.IsOwnRobot() == false && target.IsLevelReached() == false);
             if (target.GetThumbnail() != null)
             {
                 DisplayTexture(target.GetThumbnail());

@@ -44,8 +44,8 @@ namespace Mothership
             creator.text = target.GetItem().GetNote();
             styleRating.Set(target.GetItem().GetWeight());
             combatRating.Set(target.GetItem().GetPower());
-            // The locked marker is shown only when the model is neither locked nor expanded.
-            lockedRoot.SetActive(target.IsLocked() == false && target.IsExpanded() == false);
+            // The locked marker is shown only when the robot is neither the player's own nor within the player's level.
+            lockedRoot.SetActive(target.IsOwnRobot() == false && target.IsLevelReached() == false);
             levelRequired.text = string.Format(StringResolver.ResolveString(85275510), target.GetItem().GetStock());
             ImageLoader.LoadTextureFromURL(target.GetItem().GetSlug(), com => OnComplete(target, com));
         }
