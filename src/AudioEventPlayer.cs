@@ -31,13 +31,13 @@ internal sealed class AudioEventPlayer : ComponentBase2
         }
     }
 
-    private float _pitchRange;
+    private float _volumeRange;
     AudioFadeState _fade; 
 
-    private float _baseVolume = .8f;
-    private float _volumeRange = .5f;
+    private float _basePitch = .8f;
+    private float _pitchRange = .5f;
 
-    private float _basePitch = 1;
+    private float _baseVolume = 1;
     
     private bool _isFadeStarted; 
 
@@ -79,11 +79,11 @@ internal sealed class AudioEventPlayer : ComponentBase2
                 if (_fade.GetProgress() > 0)
                 {
                     float fraction = 1f - _fade.GetProgress();
-                    float volume = _baseVolume + fraction * _volumeRange;
                     float pitch = _basePitch + fraction * _pitchRange;
+                    float volume = _baseVolume + fraction * _volumeRange;
 
-                    Fabric.EventManager.Instance.PostEvent(_fade.fromEvent, Fabric.EventAction.SetPitch, volume, null);
-                    Fabric.EventManager.Instance.PostEvent(_fade.fromEvent, Fabric.EventAction.SetVolume, pitch, null);
+                    Fabric.EventManager.Instance.PostEvent(_fade.fromEvent, Fabric.EventAction.SetPitch, pitch, null);
+                    Fabric.EventManager.Instance.PostEvent(_fade.fromEvent, Fabric.EventAction.SetVolume, volume, null);
                 }
                 else if (_fade.isActive)
                 {
