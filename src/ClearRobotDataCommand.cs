@@ -19,7 +19,7 @@ internal sealed class ClearRobotDataCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        GameClock.SetRemainingTime(_data.floatValue);
+        GameClock.SetGameTime(_data.floatValue);
         GameClock.Start();
     }
 }

@@ -4,7 +4,7 @@ using Svelto.Ticker;
 
 internal sealed class DecayTimer : ITickable, ITickableBase
 {
-	private float remainingTime;
+	private float gameTime;
 
 	private float elapsedTime;
 
@@ -39,14 +39,14 @@ internal sealed class DecayTimer : ITickable, ITickableBase
 		isRunning = false;
 	}
 
-	public void SetRemainingTime(float time)
+	public void SetGameTime(float time)
 	{
-		remainingTime = time;
+		gameTime = time;
 	}
 
-	public float GetRemainingTime()
+	public float GetGameTime()
 	{
-		return remainingTime;
+		return gameTime;
 	}
 
 	public float GetElapsed()
@@ -58,17 +58,17 @@ internal sealed class DecayTimer : ITickable, ITickableBase
 	{
 		if (isRunning)
 		{
-			if (remainingTime > 0f)
+			if (gameTime > 0f)
 			{
-				remainingTime += deltaSec * direction;
-				if (remainingTime <= 0f)
+				gameTime += deltaSec * direction;
+				if (gameTime <= 0f)
 				{
-					remainingTime = 0f;
+					gameTime = 0f;
 					Stop();
 				}
 			}
 			elapsedTime += deltaSec;
 		}
-		onTick(remainingTime);
+		onTick(gameTime);
 	}
 }

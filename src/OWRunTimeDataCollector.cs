@@ -122,7 +122,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 				{
 					string eventname = Resolve(85269919);
 					string[] data = new string[]{ Resolve(85270543)
-												, Resolve(85270561), GameClock.GetRemainingTime().ToString()
+												, Resolve(85270561), GameClock.GetGameTime().ToString()
 												, Resolve(85270743) };
 
 					SendEvent(eventname, data);
@@ -138,7 +138,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 			string eventname = Resolve(85271238);
 			string[] data = new string[]{ Resolve(85270543)
 										, Resolve(85271274), Resolve(85318680), PlayerNames.GetName(playerNum), Resolve(85318680)
-										, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+										, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 										, Resolve(85270743) };
 
 			SendEvent(eventname, data);
@@ -149,7 +149,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 			string eventname = Resolve(85271186);
 			string[] data = new string[]{ Resolve(85270543)
 										, Resolve(85271174), Resolve(85318680), PlayerNames.GetName(playerNum), Resolve(85318680)
-										, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+										, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 										, Resolve(85270743) };
 
 			SendEvent(eventname, data);
@@ -165,7 +165,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 					string eventname = Resolve(85269875);
 					string[] data = new string[]{ Resolve(85270543)
 												, Resolve(85270762), Resolve(85318680), PlayerNames.GetName(playerNum), Resolve(85318680)
-												, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+												, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 												, Resolve(85270743) };
 
 					SendEvent(eventname, data);
@@ -175,7 +175,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 					string eventname = Resolve(85269787);
 					string[] data = new string[]{ Resolve(85270543)
 												, Resolve(85270762), Resolve(85318680), PlayerNames.GetName(playerNum), Resolve(85318680)
-												, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+												, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 												, Resolve(85270743) };
 
 					SendEvent(eventname, data);
@@ -198,7 +198,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 					{
 						string eventname = Resolve(85269766);
 						string[] data = new string[]{ Resolve(85270543)
-													, Resolve(85270561), GameClock.GetRemainingTime().ToString()
+													, Resolve(85270561), GameClock.GetGameTime().ToString()
 													, Resolve(85270743) };
 
 						SendEvent(eventname, data);
@@ -214,7 +214,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 					{
 						string eventname = Resolve(85269805);
 						string[] data = new string[]{ Resolve(85270543)
-													, Resolve(85270561), GameClock.GetRemainingTime().ToString()
+													, Resolve(85270561), GameClock.GetGameTime().ToString()
 													, Resolve(85270743) };
 
 						SendEvent(eventname, data);
@@ -249,7 +249,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 						string eventname = Resolve(85270552);
 						string[] data = new String[]{ Resolve(85270543)
 													, Resolve(85270532), Resolve(85318680), PlayerNames.GetName(kvp.Key), Resolve(85318680)
-													, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+													, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 													, Resolve(85270743) };
 
 						SendEvent(eventname, data);
@@ -259,7 +259,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 						string eventname = Resolve(85270732);
 						string[] data = new String[]{ Resolve(85270543)
 													, Resolve(85270762), Resolve(85318680), PlayerNames.GetName(kvp.Key), Resolve(85318680)
-													, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+													, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 													, Resolve(85270743) };
 
 						SendEvent(eventname, data);
@@ -334,7 +334,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 							string[] data = new String[]{ Resolve(85270543)
 														, Resolve(85270661), Resolve(85318680), PlayerNames.GetName(player2), Resolve(85318680)
 														, Resolve(85270568), Resolve(85270699), Resolve(85318680), PlayerNames.GetName(player1), Resolve(85318680)
-														, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+														, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 														, Resolve(85270743) };
 
 							SendEvent(eventname, data);
@@ -365,7 +365,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 							string[] data = new String[]{ Resolve(85270543)
 														, Resolve(85271372), e2.Current.Value.ToString()
 														, Resolve(85270568), Resolve(85270762), Resolve(85318680), PlayerNames.GetName(e.Current.Key), Resolve(85318680)
-														, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+														, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 														, Resolve(85270743) };
 
 							SendEvent(eventname, data);
@@ -376,7 +376,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 							string[] data = new String[]{ Resolve(85270543)
 														, Resolve(85271372), e2.Current.Value.ToString()
 														, Resolve(85270568), Resolve(85270532), Resolve(85318680), PlayerNames.GetName(e2.Current.Key), Resolve(85318680)
-														, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+														, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 														, Resolve(85270743) };
 
 							SendEvent(eventname, data);
@@ -425,7 +425,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 						string[] data = new string[]{ Resolve(85270543)
 													, Resolve(85271143), damage.ToString()
 													, Resolve(85270568), Resolve(85270532), Resolve(85318680), PlayerNames.GetName(targetNum), Resolve(85318680)
-													, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+													, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 													, Resolve(85270743) };
 
 						SendEvent(eventname, data);
@@ -436,7 +436,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 						string[] data = new string[]{ Resolve(85270543)
 													, Resolve(85271143), damage.ToString()
 													, Resolve(85270568), Resolve(85270762), Resolve(85318680), PlayerNames.GetName(clientPlayerNum), Resolve(85318680)
-													, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+													, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 													, Resolve(85270743) };
 
 						SendEvent(eventname, data);
@@ -460,7 +460,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 				string eventname = Resolve(85271321);
 				string[] data = new string[]{ Resolve(85270543)
 											, Resolve(85271297), (ScoreEvents.GetProgressRatio(targetNum) * 100f).ToString()
-											, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+											, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 											, Resolve(85270743) };
 
 				SendEvent(eventname, data);
@@ -525,7 +525,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 			string eventname = Resolve(85271546);
 			string[] data = new string[]{ Resolve(85270543)
 										, Resolve(85271526), Resolve(85318680), PlayerNames.GetName(clientPlayerNum), Resolve(85318680)
-										, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+										, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 										, Resolve(85270743) };
 
 			SendEvent(eventname, data);
@@ -543,7 +543,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 					string[] data = new string[]{ Resolve(85270543)
 												, Resolve(85271470), Resolve(85318680), PlayerNames.GetName(clientPlayerNum), Resolve(85318680)
 												, Resolve(85270568), Resolve(85271114), Resolve(85318680), PlayerNames.GetName(targetPlayerNum), Resolve(85318680)
-												, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+												, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 												, Resolve(85270743) };
 
 					SendEvent(eventname, data);
@@ -558,7 +558,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 		string[] data = new string[]{ Resolve(85270543)
 									, Resolve(85271505), Resolve(85318680), PlayerNames.GetName(targetNum), Resolve(85318680)
 									, Resolve(85270568), Resolve(85271297), (ScoreEvents.GetProgressRatio(targetNum) * 100f).ToString()
-									, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+									, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 									, Resolve(85270743) };
 
 		SendEvent(eventname, data);
@@ -576,7 +576,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 		string[] data = new string[]{ Resolve(85270543)
 									, Resolve(85271262), Resolve(85318680), PlayerNames.GetName(playerNum), Resolve(85318680)
 									, Resolve(85270568), Resolve(85270762), Resolve(85318680), PlayerNames.GetName(otherPlayerNum), Resolve(85318680)
-									, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+									, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 									, Resolve(85270743) };
 
 		SendEvent(eventname, data);
@@ -591,7 +591,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 			string eventname = Resolve(85271210);
 			string[] data = new string[]{ Resolve(85270543)
 										, Resolve(85270762), Resolve(85318680), PlayerNames.GetName(playerNum), Resolve(85318680)
-										, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+										, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 										, Resolve(85270743) };
 
 			SendEvent(eventname, data);
@@ -602,7 +602,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 			string eventname = Resolve(85269841);
 			string[] data = new string[]{ Resolve(85270543)
 										, Resolve(85270762), Resolve(85318680), PlayerNames.GetName(playerNum), Resolve(85318680)
-										, Resolve(85270568), Resolve(85270561), GameClock.GetRemainingTime().ToString()
+										, Resolve(85270568), Resolve(85270561), GameClock.GetGameTime().ToString()
 										, Resolve(85270743) };
 
 			SendEvent(eventname, data);
@@ -631,7 +631,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 	{
 		string eventname = Resolve(85269967);
 		string[] data = new string[]{ Resolve(85270543)
-									, Resolve(85270561), GameClock.GetRemainingTime().ToString()
+									, Resolve(85270561), GameClock.GetGameTime().ToString()
 									, Resolve(85270743) };
 
 		SendEvent(eventname, data);
@@ -641,7 +641,7 @@ public class OWRunTimeDataCollector : ComponentBase2, ITickable
 	{
 		string eventname = Resolve(85270003);
 		string[] data = new string[]{ Resolve(85270543)
-									, Resolve(85270561), GameClock.GetRemainingTime().ToString()
+									, Resolve(85270561), GameClock.GetGameTime().ToString()
 									, Resolve(85270743) };
 
 		SendEvent(eventname, data);

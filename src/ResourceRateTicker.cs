@@ -137,7 +137,7 @@ internal sealed class ResourceRateTicker : ComponentBase2, ITickable, ITickableB
         PlayerProfile profile = ConfigProvider.GetLoadedProfile();
         float playerBaseRate = profile.GetTowerRates()[_playerTowerCount];
         float enemyBaseRate = profile.GetTowerRates()[_enemyTowerCount];
-        float progress = Mathf.InverseLerp(profile.GetRateStartMinutes() * 60, profile.GetRateEndMinutes() * 60, MatchClock.GetRemainingTime());
+        float progress = Mathf.InverseLerp(profile.GetRateStartMinutes() * 60, profile.GetRateEndMinutes() * 60, MatchClock.GetGameTime());
         float multiplier = progress * (profile.GetMaxRateMultiplier() - 1f) + 1f;
         float playerBonus = GetKillBonus(_playerKillCount);
         float enemyBonus = GetKillBonus(_enemyKillCount);

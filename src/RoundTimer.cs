@@ -247,7 +247,7 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
     this.SetIntervalDuration(interval);
     this.SetBatchSize(batch);
     this.SetTotalDuration(total);
-    if (this.GameClock.GetRemainingTime() > 0)
+    if (this.GameClock.GetGameTime() > 0)
     {
       this.UpdateTimerFromClock();
     }
@@ -279,7 +279,7 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
     this.onStart();
     this.lastResultCount = 0;
     this.delayedScheduler.aaub();
-    float remaining = duration - (this.GameClock.GetRemainingTime() - elapsed);
+    float remaining = duration - (this.GameClock.GetGameTime() - elapsed);
     if (duration > this.GetFrameCount())
     {
       this.SetTimer(remaining);
@@ -323,7 +323,7 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
 
   void UpdateTimerFromClock()
   {
-    int remaining = this.GetTotalDuration() - (int)System.Math.Ceiling((double)this.GameClock.GetRemainingTime());
+    int remaining = this.GetTotalDuration() - (int)System.Math.Ceiling((double)this.GameClock.GetGameTime());
     if (remaining > 0)
     {
       this.SetTimer((float)remaining);
