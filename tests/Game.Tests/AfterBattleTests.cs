@@ -1,5 +1,5 @@
 /*
- * After a battle, back in the mothership (J4, J5, J22 to J24): the score the game server awarded
+ * After a battle, back in the mothership: the score the game server awarded
  * in a won multiplayer battle comes back as the rewards screen, a level-up, the player's stats and
  * the end of the first-battle welcome; the boot ends when the player waits before dismissing the
  * rewards; and the welcome screen of a player whose robot has no cubes, played and then closed,

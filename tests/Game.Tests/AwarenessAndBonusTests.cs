@@ -1,5 +1,5 @@
 /*
- * Awareness and bonuses in a multiplayer battle (J36, J37), through its scene as AppFlags loads it
+ * Awareness and bonuses in a multiplayer battle, through its scene as AppFlags loads it
  * once the mothership has put the player's saved robot in the match: a ping the player places on
  * the full map shows on the minimap and goes to the game server; the clock cycles the game server
  * awards the local player show in the HUD's overclock bar. Then the rule the radar rests on: an
@@ -46,7 +46,7 @@ public class AwarenessAndBonusTests : IDisposable
         EngineHost.Frame();
     }
 
-    /* J36: in a normal battle the player opens the full map and places a danger ping on it, where
+    /* In a normal battle the player opens the full map and places a danger ping on it, where
        the mouse rests (the middle of the small map, off the middle of the zoomed one): the danger
        indicator is drawn on the minimap under the mouse, the game server is told of the ping, and
        the ping's marker stands in the world until it fades five seconds later. */
@@ -128,7 +128,7 @@ public class AwarenessAndBonusTests : IDisposable
         return container;
     }
 
-    /* J36 and the jammer's rule: the player's radar finds the enemy in range, the minimap shows
+    /* The jammer's rule: the player's radar finds the enemy in range, the minimap shows
        it and the game server is asked for the first detection's bonus; the enemy's jammer then
        hides it from the radar, and the minimap with it, for a while, until a teammate spots it
        (the game server passes the spotting on): a spotted enemy shows however jammed. */
@@ -179,7 +179,7 @@ public class AwarenessAndBonusTests : IDisposable
         return level;
     }
 
-    /* J37: the game data has two overclock levels (200 and 1000 clock cycles); the game server
+    /* The game data has two overclock levels (200 and 1000 clock cycles); the game server
        awards the local player 260 clock cycles (and another player 900): the normal battle's
        overclock bar is in its active mode, shows the player's award in hundreds and the player's
        new level 1, and the level-up effect plays. */

@@ -1,8 +1,8 @@
 /*
- * The game modes: choosing a mode and queuing for its battle from the mothership (J29), from the
- * fight button's dialogue through the battle countdown to the battle scene's load; the Pit (J40),
+ * The game modes: choosing a mode and queuing for its battle from the mothership, from the
+ * fight button's dialogue through the battle countdown to the battle scene's load; the Pit,
  * whose scene starts its connection without a team lobby and runs its own HUD and rules; the
- * practice battle against the AI (J41), whose AI robots spawn and act. Then the rule the modes
+ * practice battle against the AI, whose AI robots spawn and act. Then the rule the modes
  * rest on: a mode that isn't available says why and starts nothing.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * A multiplayer battle's kill bonus (J37) and result (J39), through its scene as the host enters
+ * A multiplayer battle's kill bonus and result, through its scene as the host enters
  * it once the mothership has put the player's saved robot in the match: the player's machine, once
  * built, asks the game server for its kill bonus, which the HUD's bonus line counts; the victory
  * or the defeat the end of the battle builds shows and plays its clip before the scoreboard opens.
@@ -18,7 +18,7 @@ public class BattleResultTests : IDisposable
         BattleTests.LeaveBattle();
     }
 
-    /* J37: with an enemy in the match, the player's machine alone asks the game server for the
+    /* With an enemy in the match, the player's machine alone asks the game server for the
        kill bonus, and the bonus line shows one kill bonus. */
     [Fact]
     public void ThePlayersBuiltMachineAsksTheGameServerForItsKillBonus()
@@ -33,7 +33,7 @@ public class BattleResultTests : IDisposable
         Assert.Equal(ModifierType.KillBonus + " 1", BattleTests.View<Simulation.BonusHudView>().bonusLabel.text);
     }
 
-    /* J39: the game server ends the battle, won then lost: the victory (or defeat) shows and its
+    /* The game server ends the battle, won then lost: the victory (or defeat) shows and its
        clip plays for its length; the scoreboard opens only once it is over. */
     [Fact]
     public void TheVictoryOrDefeatShowsAndPlaysBeforeTheScoreboard()

@@ -1,10 +1,10 @@
 /*
  * The battle scenes' ways out, each through its battle scene as AppFlags loads it: a lost battle
- * plays its defeat and shows the scoreboard (J39); a connection the game server refuses or drops
- * shows its error dialogue (J30); the Pit's pause menu opens on Esc once its countdown is over
- * (J40), and test mode's pause menu (J42) leaves for the mothership once the quit is confirmed;
- * both teams' bases and their capture show in a Normal battle (J35), and its lobby names the
- * player (J30).
+ * plays its defeat and shows the scoreboard; a connection the game server refuses or drops
+ * shows its error dialogue; the Pit's pause menu opens on Esc once its countdown is over,
+ * and test mode's pause menu leaves for the mothership once the quit is confirmed;
+ * both teams' bases and their capture show in a Normal battle, and its lobby names the
+ * player.
  */
 using System;
 using GameServers;

@@ -1,9 +1,9 @@
 /*
  * The battle jobs, each through its battle scene as AppFlags loads it once the mothership has put
- * the player's saved robot in the match: the test mode (J42) and the practice battle (J41) spawn
- * the robot built from its saved cubes (J31) without a game server; the multiplayer battle (J30)
+ * the player's saved robot in the match: the test mode and the practice battle spawn
+ * the robot built from its saved cubes without a game server; the multiplayer battle
  * connects to the game server stand-in at the address the game's server settings give and, once
- * the server ends it, shows the scoreboard and goes back to the mothership (J39). The
+ * the server ends it, shows the scoreboard and goes back to the mothership. The
  * connection's classes are also driven as NetworkBootstrapper binds them: the client runs the
  * commands bound to the events the server sends. Then the rules the jobs rest on: a server that is
  * down, a lost connection, a teleport in cooldown, a respawn before its time, a surrender vote
@@ -344,7 +344,7 @@ public class BattleTests : IDisposable
         Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
     }
 
-    /* The pause menu's teleport (J38) takes the robot out of play and the offline game server
+    /* The pause menu's teleport takes the robot out of play and the offline game server
        places it at the next spawn point; a second teleport before the cooldown is over leaves it
        where it is. */
     [Fact]
@@ -397,7 +397,7 @@ public class BattleTests : IDisposable
         Assert.True(Vector3.Distance(new Vector3(body.position.x, 0f, body.position.z), respawnPoint) < 5f);
     }
 
-    /* A heal of a damaged cube of the spawned robot (J34) brings it up to its full health and no
+    /* A heal of a damaged cube of the spawned robot brings it up to its full health and no
        further; a cube at full health takes no heal. */
     [Fact]
     public void HealingIsCappedAtFullHealth()

@@ -1,7 +1,7 @@
 /*
  * Build mode and settings through the mothership scene's own buttons and keys: the build-confirm
- * pop-up's buttons (J9), moving the robot and turning the selected cube with the editing keys
- * (J10), and the settings screen's language list (J43).
+ * pop-up's buttons, moving the robot and turning the selected cube with the editing keys,
+ * and the settings screen's language list.
  */
 using GameServers;
 using Svelto.IoC;

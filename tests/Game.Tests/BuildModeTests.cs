@@ -1,7 +1,7 @@
 /*
- * The build-mode jobs: picking a cube type in the cube selector (J9), placing, removing and moving
- * cubes with the build-mode mouse input (J10), and saving the robot and loading it back into the
- * garage (J11). Each test loads the mothership scene as the login loads it, answers as the PlayerIO
+ * The build-mode jobs: picking a cube type in the cube selector, placing, removing and moving
+ * cubes with the build-mode mouse input, and saving the robot and loading it back into the
+ * garage. Each test loads the mothership scene as the login loads it, answers as the PlayerIO
  * server stand-in (the player's inventory and the level table) and runs the engine's frames; the
  * player acts through the scene's views and the build-mode input. Then the rules the jobs rest on: a cube can't go where another stands, a cube joined to
  * nothing, the CPU limit, a robot without a weapon.

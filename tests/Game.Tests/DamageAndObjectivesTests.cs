@@ -1,5 +1,5 @@
 /*
- * Damage, destruction and healing (J34) and the battle objectives (J35), through the multiplayer
+ * Damage, destruction and healing and the battle objectives, through the multiplayer
  * battle scenes as AppFlags loads them, with the events the game server stand-in sends: a shot the
  * server confirms takes health off the robot's cube and its health bar and shows a hit indicator;
  * a team base's capture progress fills the capture bar of a Classic battle; the protonium core of a

@@ -1,5 +1,5 @@
 /*
- * Driving (J32) and firing (J33) the robot a battle spawns from the player's saved cubes: in the
+ * Driving and firing the robot a battle spawns from the player's saved cubes: in the
  * test mode the drive input turns the robot's wheels; in a multiplayer battle its laser cannon
  * fires, held fire only once per the cannon's cooldown, and the shot goes to the game server, as
  * does the local input once the lobby has closed.

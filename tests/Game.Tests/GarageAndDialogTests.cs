@@ -1,9 +1,9 @@
 /*
  * Garage slots, dialogs and buttons, each through the scene as the engine plays it after the
  * login, the player clicking the scene's buttons: switching garage slots shows each
- * slot's robot alone and its cube count (J7), and the robot taken out of the garage is the selected slot's; a dialog
- * cloned from the scene's prefab answers its buttons (J46); a click handler that throws leaves the
- * scene's other buttons working (J28); a friend invite to a name with no account is refused (J27);
+ * slot's robot alone and its cube count, and the robot taken out of the garage is the selected slot's; a dialog
+ * cloned from the scene's prefab answers its buttons; a click handler that throws leaves the
+ * scene's other buttons working; a friend invite to a name with no account is refused;
  * the login logs the time in UTC and local time under their own names.
  */
 using System;

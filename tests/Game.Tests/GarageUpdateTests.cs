@@ -1,9 +1,9 @@
 /*
- * The garage after a robot shop transaction, through the mothership scene's own buttons (J16): a
+ * The garage after a robot shop transaction, through the mothership scene's own buttons: a
  * robot rented in the shop shows in the garage at once; bought from its rental slot it becomes a
  * selectable owned slot at once, and a deleted rental leaves the garage at once, its owned slot
  * still selectable; no error shows, the loading screen goes and the grid holds the newly selected
- * slot's robot alone (J7).
+ * slot's robot alone.
  */
 using System;
 using GameServers;

@@ -1,5 +1,5 @@
 /*
- * Healing (J34) in the Pit, where the game server's confirmed kill heals the killer: the
+ * Healing in the Pit, where the game server's confirmed kill heals the killer: the
  * client spreads the heal over its damaged cubes, sends it to the game server as a self heal, and
  * the server's answer gives the cubes and the HUD's health bar their health back. Then the rule it
  * rests on: healing capped at full health.

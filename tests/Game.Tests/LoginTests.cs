@@ -1,4 +1,4 @@
-// Jobs J1-J3: the login scene as the host loads it, driven as the player would.
+// The login scene as the host loads it, driven as the player would.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -79,7 +79,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void J1_LogsInWithAGoodPasswordAndLoadsTheGameData()
+    public void LogsInWithAGoodPasswordAndLoadsTheGameData()
     {
         Register("j1-pilot", "good secret");
 
@@ -94,7 +94,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void J1_ARefusedPasswordShowsTheLoginError()
+    public void ARefusedPasswordShowsTheLoginError()
     {
         Register("j1-refused", "good secret");
 
@@ -113,7 +113,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void J3_LoadsBothBatchesOfGameDataThenTheMothership()
+    public void LoadsBothBatchesOfGameDataThenTheMothership()
     {
         Register("j3-pilot", "secret");
 
@@ -125,11 +125,11 @@ public class LoginTests
         Assert.True(RunUntil(() => EngineHost.LoadedScene == LoadingSequence.LevelSceneName));
     }
 
-    /* J3: a login whose game data failed to load (the server fails the level table once), tried
+    /* A login whose game data failed to load (the server fails the level table once), tried
        again, takes the data the first try left in the session from there and the rest from the
        server, then loads the mothership. */
     [Fact]
-    public void J3_ALoginTriedAgainAfterALoadingErrorLoadsTheGameData()
+    public void ALoginTriedAgainAfterALoadingErrorLoadsTheGameData()
     {
         Register("j3-again", "secret");
         global::Login.Login login = LoadLogin();
@@ -155,7 +155,7 @@ public class LoginTests
     [Theory]
     [InlineData("", "secret", (int)ServerOperationCode.LOGIN_FAIL_USERNAME)]
     [InlineData("j1-empty", "", (int)ServerOperationCode.LOGIN_FAIL_PASSWORD)]
-    public void J1_AnEmptyFieldShowsItsErrorAndSendsNothing(string username, string password, int error)
+    public void AnEmptyFieldShowsItsErrorAndSendsNothing(string username, string password, int error)
     {
         global::Login.Login login = LoadLogin();
         LogIn(login, username, password);
@@ -167,7 +167,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void J2_WithoutSteamTheFormShowsAndItsLinksOpenThePortal()
+    public void WithoutSteamTheFormShowsAndItsLinksOpenThePortal()
     {
         global::Login.Login login = LoadLogin();
 

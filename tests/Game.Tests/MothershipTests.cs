@@ -1,8 +1,8 @@
 /*
  * The mothership jobs, each through the mothership scene as the engine plays it after the login:
- * the boot sequence (J4), the welcome screen of the first-battle test (J5), moving between the
- * screens, the pause menu and quitting (J6), loading the garage and selecting a robot slot (J7),
- * buying a garage slot and renaming a robot (J8). The player's data is what the PlayerIO server
+ * the boot sequence, the welcome screen of the first-battle test, moving between the
+ * screens, the pause menu and quitting, loading the garage and selecting a robot slot,
+ * buying a garage slot and renaming a robot. The player's data is what the PlayerIO server
  * stand-in keeps; the player acts through the scene's buttons and inputs. Then the rules the jobs
  * rest on: a slot the wallet can't pay for, a name of nothing but blanks, the Esc key.
  */

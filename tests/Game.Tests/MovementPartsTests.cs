@@ -1,5 +1,5 @@
 /*
- * Driving (J32) through the movement parts other than wheels: the test mode spawns the player's
+ * Driving through the movement parts other than wheels: the test mode spawns the player's
  * saved robot with the part, the drive or steering input held in the robot's controls reaches the
  * part through its manager or its cube input, and the part's own code turns it into torque, a
  * steer or a push on the robot's body.

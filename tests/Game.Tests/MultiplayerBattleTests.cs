@@ -1,5 +1,5 @@
 /*
- * A multiplayer battle past its lobby (J31-J33, J36), through its scene as the host enters it once
+ * A multiplayer battle past its lobby, through its scene as the host enters it once
  * the mothership has put the player's saved robot in the match, the player's keys given through
  * the engine's input: the held keys drive the robot once the lobby has closed; another player the
  * game server puts in the match shows and moves by its snapshots; a destroyed robot comes back

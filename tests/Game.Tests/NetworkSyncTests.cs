@@ -1,5 +1,5 @@
 /*
- * Network sync of the other players' machines (J32) in a multiplayer battle, through its scene as
+ * Network sync of the other players' machines in a multiplayer battle, through its scene as
  * AppFlags loads it once the mothership has put the player's robot in the match: the game server
  * brings another player's machine in and then passes on the snapshots its client sends, and the
  * machine moves toward the sent positions, while the player's own machine is sent to the game

@@ -1,5 +1,5 @@
 /*
- * The in-battle pause menu (J38), through the battle scene's pause menu as the player opens it
+ * The in-battle pause menu, through the battle scene's pause menu as the player opens it
  * with Esc and clicks its buttons: leaving a multiplayer battle asks to confirm first and, once
  * confirmed, takes the player back to the mothership. The job's two keys, which the code gives no
  * menu button, through the robot's controls as the input engine hands them the keys: the

@@ -1,5 +1,5 @@
 /*
- * The practice battle against the AI (J41) with the AI opponents' weapons (J33): an opponent drives
+ * The practice battle against the AI with the AI opponents' weapons: an opponent drives
  * along its path, and an opponent that sees the player turns its laser cannon to the player and fires.
  */
 using System;
@@ -56,7 +56,7 @@ public class PracticeAITests : IDisposable
         ProgressionTests.RunUntil(() => !mind.isPaused && Vector3.Dot(body.velocity, (node - body.position).normalized) > 2f);
     }
 
-    /* J41: the player's shot destroys the first opponent's pilot seat (the offline server confirms
+    /* The player's shot destroys the first opponent's pilot seat (the offline server confirms
        it as sent): the opponent is out and the kills HUD counts it. An opponent's shot then
        destroys the player's pilot seat: the count clears, and three seconds later the robot is
        back in play. */

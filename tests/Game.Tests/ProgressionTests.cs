@@ -1,7 +1,7 @@
 /*
  * The progression jobs, each through the mothership scene as the engine plays it after the login:
- * the player's level and experience with the level-up screen (J22), the rewards of the last battle
- * shown in the garage (J23), the player stats screen (J24) and the league screen (J25). The
+ * the player's level and experience with the level-up screen, the rewards of the last battle
+ * shown in the garage, the player stats screen and the league screen. The
  * player's data is what the PlayerIO server stand-in keeps; the player acts through the scene's
  * buttons and keys. Then the rules the jobs rest on: a level-up across two levels, no rewards to
  * show, stats with none yet.

@@ -1,6 +1,6 @@
 /*
- * The settings jobs: the settings screen (J43), rebinding the controls (J44), hints and the info
- * dialog (J45), the server's notices (J46) and telemetry (J47). The screens are reached through
+ * The settings jobs: the settings screen, rebinding the controls, hints and the info
+ * dialog, the server's notices and telemetry. The screens are reached through
  * the mothership scene as the engine plays it after the login: the pause menu's buttons open them
  * and the player acts on the scene's views; the server's notices come from the PlayerIO server
  * stand-in. Then the rules: a setting out of range, a key bound twice, a hint already seen.

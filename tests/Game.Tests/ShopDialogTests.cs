@@ -1,8 +1,8 @@
 /*
  * The shop dialogs' buttons, each through the mothership scene against the PlayerIO server
- * stand-in: a rental is cancelled and a refused one closed from its dialog (J16), the second
- * premium offer is picked by its own button (J19), and the community shop's cost filter goes back
- * to any cost (J15).
+ * stand-in: a rental is cancelled and a refused one closed from its dialog, the second
+ * premium offer is picked by its own button, and the community shop's cost filter goes back
+ * to any cost.
  */
 using System;
 using GameServers;
@@ -37,7 +37,7 @@ public class ShopDialogTests
         return context;
     }
 
-    /* J16: the rent dialog's cancel button closes it and rents nothing; the dearer robot's rental,
+    /* The rent dialog's cancel button closes it and rents nothing; the dearer robot's rental,
        which the RP can't pay, shows the not-enough-RP dialog, which its close button closes. */
     [Fact]
     public void ARentalIsCancelledAndARefusedOneClosedFromTheirDialogs()
@@ -65,7 +65,7 @@ public class ShopDialogTests
         Assert.False(dialogs.notEnoughRPDialog.gameObject.activeSelf);
     }
 
-    /* J19: with a week and a month served, the month's button picks the month, whose confirmation
+    /* With a week and a month served, the month's button picks the month, whose confirmation
        buys it; the week's confirmation is cancelled first. */
     [Fact]
     public void TheSecondPremiumOfferIsPickedByItsButton()
@@ -95,7 +95,7 @@ public class ShopDialogTests
         Assert.Equal(10u, user.Get(PlayerServices.HardCurrency, 0u));
     }
 
-    /* J15: the cost filter set to the cheap tier lists its robot alone; set back to any cost, it
+    /* The cost filter set to the cheap tier lists its robot alone; set back to any cost, it
        lists both again. */
     [Fact]
     public void TheCostFilterIsSetBackToAnyCost()

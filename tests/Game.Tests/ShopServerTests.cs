@@ -1,8 +1,8 @@
 /*
  * The shops against the PlayerIO server stand-in, each through the mothership scene and its own
- * buttons: the server charges the prices it holds and the wallet follows (J12, J19), the community
- * shop answers from what the server keeps (J15, J17), a rental lasts and a rented robot can be
- * bought (J16), the tech tree unlocks what the player can afford (J13), and the garage's new-slot
+ * buttons: the server charges the prices it holds and the wallet follows, the community
+ * shop answers from what the server keeps, a rental lasts and a rented robot can be
+ * bought, the tech tree unlocks what the player can afford, and the garage's new-slot
  * offer is bought through its dialog.
  */
 using System;
@@ -37,7 +37,7 @@ public class ShopServerTests
         return shown == null ? null : shown.name;
     }
 
-    /* J12: cubes bought in the depot are paid at their catalogue prices, a sold one pays its RP
+    /* Cubes bought in the depot are paid at their catalogue prices, a sold one pays its RP
        price by the server's sell scale, and the wallet widget shows what the server then holds. */
     [Fact]
     public void TheDepotChargesItsPricesAndPaysTheSellScaleAndTheWalletFollows()
@@ -91,7 +91,7 @@ public class ShopServerTests
         return MothershipTests.View<RobotShopCommunityListView>(context).GetComponentsInChildren<RobotShopCommunityItemView>();
     }
 
-    /* J17, J15: the uploaded robot is paid for and joins the community shop as the player's own;
+    /* The uploaded robot is paid for and joins the community shop as the player's own;
        the shop shows and pays out the earnings the server kept, its cost filter lists only the
        robots of the picked tier, and the player's own robot is taken out by its remove button (the
        list's reload puts the cost filter back on any cost). */
@@ -132,7 +132,7 @@ public class ShopServerTests
         Assert.Equal(2, ShopServices.CommunityRobots.Count);
     }
 
-    /* J16: a robot rented through the shop's buttons is paid in RP and rented for the server's
+    /* A robot rented through the shop's buttons is paid in RP and rented for the server's
        rental time, so selecting it in the garage of the next session shows no expiry; its sender
        earns by its tier. The garage's buy button then buys it for GC, and it becomes a garage slot
        of the player's. */
@@ -174,7 +174,7 @@ public class ShopServerTests
         Assert.Equal(400u - 304u, user.Get(PlayerServices.HardCurrency, 0u));
     }
 
-    /* J13: the tree shows the node the player's RP pays for as unlockable and the dearer one
+    /* The tree shows the node the player's RP pays for as unlockable and the dearer one
        locked; the unlockable node's button unlocks it on the server, which takes its price, and
        the node then shows unlocked. */
     [Fact]
@@ -197,7 +197,7 @@ public class ShopServerTests
         Assert.Equal("Locked(Clone)", NodeState(context, Laser));
     }
 
-    /* J8: the garage's new-slot offer opens its confirmation dialog, whose confirm button buys the
+    /* The garage's new-slot offer opens its confirmation dialog, whose confirm button buys the
        slot at the server's price. */
     [Fact]
     public void TheNewSlotOfferIsBoughtThroughItsDialogsButtons()

@@ -1,7 +1,7 @@
 /*
- * The shop and economy jobs: the cube depot (J12), the tech tree (J13), the curated robot shop
- * (J14), the community robot shop (J15), rentals (J16), uploading (J17) and rating (J18) a robot,
- * the wallet and premium time (J19), buying GC with real money (J20) and redeeming codes (J21).
+ * The shop and economy jobs: the cube depot, the tech tree, the curated robot shop,
+ * the community robot shop, rentals, uploading and rating a robot,
+ * the wallet and premium time, buying GC with real money and redeeming codes.
  * Each test loads the mothership scene as the login loads it, takes the views the scene holds and
  * the objects its context's container built, acts as the player (a click, a typed code) or as the
  * PlayerIO server stand-in (its saved data) and runs the engine's frames. Then the rules the jobs
@@ -108,7 +108,7 @@ public class ShopTests
         return user.Table<uint, uint>(PlayerServices.Inventory);
     }
 
-    /* J19: the wallet widget shows what the server holds, and a premium offer the player can
+    /* The wallet widget shows what the server holds, and a premium offer the player can
        afford asks to be confirmed; confirming buys it. */
     [Fact]
     public void TheWalletShowsTheSavedCurrenciesAndAnAffordablePremiumOfferIsConfirmedAndBought()
@@ -139,7 +139,7 @@ public class ShopTests
         Assert.False(premium.confirmationDialog.activeSelf);
     }
 
-    /* J19 rule: an offer dearer than the player's GC shows the not-enough-money dialog. */
+    /* An offer dearer than the player's GC shows the not-enough-money dialog. */
     [Fact]
     public void APremiumOfferDearerThanTheGcShowsNotEnoughMoney()
     {
@@ -198,7 +198,7 @@ public class ShopTests
         EngineHost.RunFrames(2);
     }
 
-    /* J12: cubes put in the cart are bought when the buy button is clicked; they join the
+    /* Cubes put in the cart are bought when the buy button is clicked; they join the
        inventory the server keeps and the cart empties. */
     [Fact]
     public void CubesInTheCartAreBoughtAndJoinTheInventory()
@@ -224,7 +224,7 @@ public class ShopTests
         Assert.False(depot.Sales.HasPurchase(Wheel));
     }
 
-    /* J12: owned cubes put in the cart for sale leave the inventory. */
+    /* Owned cubes put in the cart for sale leave the inventory. */
     [Fact]
     public void OwnedCubesInTheCartAreSold()
     {
@@ -241,7 +241,7 @@ public class ShopTests
         Assert.Equal(3u, Inventory(user)[Cube.ID]);
     }
 
-    /* J12 rule: a purchase the wallet cannot pay for is taken out of the cart again. */
+    /* A purchase the wallet cannot pay for is taken out of the cart again. */
     [Fact]
     public void APurchaseDearerThanTheWalletIsTakenBackOutOfTheCart()
     {
@@ -256,7 +256,7 @@ public class ShopTests
         Assert.Equal(50u, depot.Sales.GetPurchaseBalance().softCurrency);
     }
 
-    /* J12 rule: more cubes than the player owns cannot be sold. */
+    /* More cubes than the player owns cannot be sold. */
     [Fact]
     public void MoreCubesThanOwnedCannotBeSold()
     {
@@ -269,7 +269,7 @@ public class ShopTests
         Assert.False(depot.Sales.HasSale(Cube));
     }
 
-    /* J12 rule: an empty cart cannot be bought: the buy button is off and confirming sends
+    /* An empty cart cannot be bought: the buy button is off and confirming sends
        nothing. */
     [Fact]
     public void AnEmptyCartSendsNoPurchase()
@@ -285,7 +285,7 @@ public class ShopTests
         Assert.Empty(Inventory(user));
     }
 
-    /* The code screen of J21 opened as the player opens it, by the pause menu's button; its
+    /* The code screen opened as the player opens it, by the pause menu's button; its
        controller and the scene's view. */
     static CodeScreenController CodeScreen(IContainer container, MothershipContext context, out EnterCodeScreen view)
     {
@@ -302,7 +302,7 @@ public class ShopTests
         view.GetComponentInChildren<UIGenericButtonBroadcaster>(true).OnClick();
     }
 
-    /* J21: a promo code the server knows is redeemed: the screen shows its confirmation. */
+    /* A promo code the server knows is redeemed: the screen shows its confirmation. */
     [Fact]
     public void AKnownPromoCodeIsRedeemed()
     {
@@ -318,7 +318,7 @@ public class ShopTests
         ProgressionTests.RunUntil(() => view.confirmation.activeSelf);
     }
 
-    /* J21 rules: an empty code and a code the server refuses are not redeemed, and so is a serial
+    /* An empty code and a code the server refuses are not redeemed, and so is a serial
        key the server does not know; the screen stays open for another code. */
     [Theory]
     [InlineData("")]
@@ -349,7 +349,7 @@ public class ShopTests
         }
     }
 
-    /* J20: without Steam, a GC bundle picked on the Galaxy Cash screen is bought through the
+    /* Without Steam, a GC bundle picked on the Galaxy Cash screen is bought through the
        payment web service, which gives no order: the purchase fails and the wallet stays as it
        was. */
     [Fact]
@@ -388,7 +388,7 @@ public class ShopTests
         Assert.Equal(5u, wallet.GetCurrentBalance().hardCurrency);
     }
 
-    /* J20 rule: the Steam flow needs Steam, which never pays here: the purchase is never
+    /* The Steam flow needs Steam, which never pays here: the purchase is never
        authorized, so it is never finalised. */
     [Fact]
     public void TheSteamMicroTransactionIsNeverAuthorized()
@@ -413,7 +413,7 @@ public class ShopTests
     }
 
 
-    /* J15: opening the shop loads the robots, the cost filter and the earnings; claiming the
+    /* Opening the shop loads the robots, the cost filter and the earnings; claiming the
        earnings shows what was collected. */
     [Fact]
     public void TheCommunityShopLoadsItsListAndItsEarningsCanBeClaimed()
@@ -434,7 +434,7 @@ public class ShopTests
         Assert.Equal("0", list.collectedEarningsLabels[0].text);
     }
 
-    /* J16: renting a community robot the wallet can pay for asks for confirmation; confirming
+    /* Renting a community robot the wallet can pay for asks for confirmation; confirming
        rents it and the rental is what the shop's reload of the rentals then returns. Deleting it
        removes it again. */
     [Fact]
@@ -471,7 +471,7 @@ public class ShopTests
         ProgressionTests.RunUntil(() => !user.Table<uint, long>("rentals").ContainsKey(77u));
     }
 
-    /* J16 rule: a rental dearer than the player's RP shows the not-enough-RP dialog and sends
+    /* A rental dearer than the player's RP shows the not-enough-RP dialog and sends
        nothing. */
     [Fact]
     public void ARentalDearerThanTheRpShowsNotEnoughRp()
@@ -498,7 +498,7 @@ public class ShopTests
         Assert.Empty(user.Table<uint, long>("rentals"));
     }
 
-    /* J13: the top bar's button opens the tech tree screen, whose layout builds a node for the
+    /* The top bar's button opens the tech tree screen, whose layout builds a node for the
        server's tree; the node shown as unlockable is unlocked by its button, and the screen closes
        its view again. */
     [Fact]
@@ -529,7 +529,7 @@ public class ShopTests
         Assert.False(screen.IsOpen());
     }
 
-    /* J14: the curated robot shop lists the robots on sale and shows the first; one the player
+    /* The curated robot shop lists the robots on sale and shows the first; one the player
        can afford is bought after the confirmation. No click reaches it in this build: the top bar
        shows only the new shop's button, and both shop buttons open the robot shop screen, which
        MainLevel binds to the community shop; so the test enters it as its screen would. */
@@ -558,7 +558,7 @@ public class ShopTests
         Assert.Equal(5u, user.List<PlayerIOClient.Message>("transactions")[0].GetUInt(0));
     }
 
-    /* J14 rule: a robot dearer than the player's GC shows the not-enough-money dialog. */
+    /* A robot dearer than the player's GC shows the not-enough-money dialog. */
     [Fact]
     public void ACuratedRobotDearerThanTheGcShowsNotEnoughMoney()
     {
@@ -579,7 +579,7 @@ public class ShopTests
         Assert.Empty(user.List<PlayerIOClient.Message>("transactions"));
     }
 
-    /* J15: a robot of the community shop is picked from the list, its model view shows it, and
+    /* A robot of the community shop is picked from the list, its model view shows it, and
        it is reported with a reason, which is what the server keeps. */
     [Fact]
     public void ACommunityRobotIsPickedAndReportedWithAReason()
@@ -609,7 +609,7 @@ public class ShopTests
         Assert.Equal("copied", user.List<PlayerIOClient.Message>("reports")[0].GetString(1));
     }
 
-    /* J17: the upload button asks the wallet, the submission dialog shows the upload cost of the
+    /* The upload button asks the wallet, the submission dialog shows the upload cost of the
        robot's tier, and confirming it uploads the robot with its name and description. */
     [Fact]
     public void TheCurrentRobotIsUploadedWithItsNameAndDescription()
@@ -636,7 +636,7 @@ public class ShopTests
         Assert.Equal("sideways", user.List<PlayerIOClient.Message>("uploads")[0].GetString(2));
     }
 
-    /* J18: the rented robot in use is rated from the pop-up, and the rating is what the server
+    /* The rented robot in use is rated from the pop-up, and the rating is what the server
        keeps; the rental then counts as rated. */
     [Fact]
     public void TheRentedRobotInUseIsRated()

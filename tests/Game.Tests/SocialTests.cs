@@ -1,5 +1,5 @@
 /*
- * The social jobs: chat (J26), friends (J27) and the platoon (J28), each through the mothership
+ * The social jobs: chat, friends and the platoon, each through the mothership
  * scene as the engine plays it after the login: the player types in the scene's HUD chat and clicks
  * the buttons of its friends and platoon panels and of the invite pop-up, the other players act
  * through a second PlayerIO client in a chat room or a second Photon client on the social server.
@@ -217,7 +217,7 @@ public class SocialTests
         return room;
     }
 
-    // J26: chat.
+    // Chat.
 
     [Fact]
     public void ChatLinesGoThroughTheMothershipRoomBothWays()
@@ -383,7 +383,7 @@ public class SocialTests
         return System.Text.RegularExpressions.Regex.Replace(line, @"\[[^\]]*\]", string.Empty);
     }
 
-    // J27: friends.
+    // Friends.
 
     [Fact]
     public void FriendsAreInvitedAcceptedRemovedAndShownWithTheirStatus()
@@ -460,7 +460,7 @@ public class SocialTests
         return LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(code);
     }
 
-    // J28: platoon.
+    // Platoon.
 
     [Fact]
     public void APlatoonIsFormedJoinedQueuedAndLeftWithItsChatChannel()

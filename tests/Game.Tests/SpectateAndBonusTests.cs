@@ -1,8 +1,8 @@
 /*
- * Spectating (J31) in a multiplayer battle, through its scene as AppFlags loads it once the
+ * Spectating in a multiplayer battle, through its scene as AppFlags loads it once the
  * mothership has put the player's saved robot in the match: the game server destroys the player's
  * robot, and the main camera's team camera looks at the wreck, then follows a teammate; spectating
- * ends when the robot is placed again. The bonuses (J37) the game server grants the player show on
+ * ends when the robot is placed again. The bonuses the game server grants the player show on
  * the battle HUD's bonus line, counted by kind.
  */
 using System;
@@ -44,7 +44,7 @@ public class SpectateAndBonusTests : IDisposable
         EngineHost.RunFrames(2);
     }
 
-    /* J31: the server destroys the player's robot: the machine leaves play, the server is told,
+    /* The server destroys the player's robot: the machine leaves play, the server is told,
        the spectator hint shows, and the main camera's team camera, off until then, looks at the wreck and then follows the
        teammate. */
     [Fact]
@@ -89,7 +89,7 @@ public class SpectateAndBonusTests : IDisposable
         Assert.True(spectator.transform.position.x < -30f, spectator.transform.position.ToString());
     }
 
-    /* J37: in a normal battle the game server confirms the player spotted an enemy first: the
+    /* In a normal battle the game server confirms the player spotted an enemy first: the
        HUD's bonus line, hidden until then, shows the first-spotting bonus; a first radar detection
        the server then confirms is a bonus of the same kind, and the line counts two. */
     [Fact]

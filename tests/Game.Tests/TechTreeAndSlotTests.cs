@@ -1,8 +1,8 @@
 /*
  * The tech tree's linked nodes and the garage slots' cubes, through the mothership scene's own
  * buttons: a node that needs another grows in the tree beside it and opens when that one is
- * unlocked (J13); the cubes of every garage slot's saved robot count in the cube selector from
- * the start (J7).
+ * unlocked; the cubes of every garage slot's saved robot count in the cube selector from
+ * the start.
  */
 using System;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ public class TechTreeAndSlotTests
         return Array.Find(context.GetComponentsInChildren<T>(true), match);
     }
 
-    /* J13: the node linked from a starting node shows locked beside it, and unlockable once the
+    /* The node linked from a starting node shows locked beside it, and unlockable once the
        starting node is unlocked through its button. */
     [Fact]
     public void ANodeThatNeedsAnotherIsPlacedAndOpensWhenThatOneIsUnlocked()
@@ -40,7 +40,7 @@ public class TechTreeAndSlotTests
         ProgressionTests.RunUntil(() => ShopServerTests.NodeState(context, Wheel) == "Purchased(Clone)" && ShopServerTests.NodeState(context, Laser) == "Unlockable(Clone)");
     }
 
-    /* J13: the tech tree opened while it is still being built shows its loading screen until the
+    /* The tech tree opened while it is still being built shows its loading screen until the
        tree stands, and then the tree alone. */
     [Fact]
     public void TheTechTreeOpenedWhileItIsBuiltDropsItsLoadingScreenOnceBuilt()
@@ -60,7 +60,7 @@ public class TechTreeAndSlotTests
         Assert.Null(GameObject.Find("TechTreeLoading"));
     }
 
-    /* J7: slots holding 2, 4 and 6 cubes (2 and 4 of them standard cubes in the second and third)
+    /* Slots holding 2, 4 and 6 cubes (2 and 4 of them standard cubes in the second and third)
        give the cube selector their standard cubes while the first slot's robot is the one loaded. */
     [Fact]
     public void TheCubesOfEverySlotsSavedRobotCountInTheCubeSelector()
@@ -91,7 +91,7 @@ public class TechTreeAndSlotTests
         Assert.Equal("6", standard.numberOwnesLabel.text);
     }
 
-    /* J7: the starter robot's cubes lie in its slot alone, not in the spare inventory too, so the
+    /* The starter robot's cubes lie in its slot alone, not in the spare inventory too, so the
        cube selector offers no spare laser beside the one the loaded robot holds. */
     [Fact]
     public void TheStarterRobotsCubesAreNotCountedTwice()

@@ -1,5 +1,5 @@
 /*
- * Aiming and firing each kind of weapon (J33) on the robot a multiplayer battle spawns from the
+ * Aiming and firing each kind of weapon on the robot a multiplayer battle spawns from the
  * player's saved cubes (a pilot seat and the weapon): each kind shoots its own way and tells the
  * game server what its shot sends.
  */
