@@ -1,7 +1,7 @@
 /*
  * The in-battle pause menu, through the battle scene's pause menu as the player opens it
  * with Esc and clicks its buttons: leaving a multiplayer battle asks to confirm first and, once
- * confirmed, takes the player back to the mothership. The job's two keys, which the code gives no
+ * confirmed, takes the player back to the mothership. Two keys, which the code gives no
  * menu button, through the robot's controls as the input engine hands them the keys: the
  * headlights go off and on, and the alignment rectifier rights the robot lying on its back. (The
  * pause menu's teleport and a failed surrender vote are in BattleTests.)
