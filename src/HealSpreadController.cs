@@ -170,7 +170,7 @@ internal sealed class HealSpreadController : ComponentBase2, Svelto.Context.IWai
 			} else {
 				StatusEffectRemover.Raise(targetId);
 				ByteSerializable message = new ByteSerializable(targetId);
-				NetworkEventSender.Handle(NetworkEvents.NetworkEvent.PostFullHeal, (SerializableData)message);
+				NetworkEventSender.Handle(NetworkEvents.NetworkEvent.PostFullHeal, message);
 			}
 		}
 	}
@@ -205,7 +205,7 @@ internal sealed class HealSpreadController : ComponentBase2, Svelto.Context.IWai
 				_isSpreading = false;
 				StatusEffectRemover.Raise(targetId);
 				ByteSerializable message = new ByteSerializable(targetId);
-				NetworkEventSender.Handle(NetworkEvents.NetworkEvent.PostFullHeal, (SerializableData)message);
+				NetworkEventSender.Handle(NetworkEvents.NetworkEvent.PostFullHeal, message);
 			}
 		}
 	}

@@ -36,7 +36,7 @@ internal sealed class LevelUpDataService : BaseService, IAnswerOnComplete<List<L
             var answer = _answer as IServiceAnswer<List<LevelUpData>>;
             if (answer != null && answer.succeed != null)
             {
-                answer.succeed((List<LevelUpData>)levelTable);
+                answer.succeed(levelTable);
             }
         };
         OnSucceedTask();

@@ -48,7 +48,7 @@ sealed class OperationCallbackManager
     public void SendOperation(OperationRequest request, Action<OperationResponse> response, Action<Exception> failure, bool retry, byte channelID)
     {
         string responseId = Guid.NewGuid().ToString();
-        ((Dictionary<byte, object>)request.Parameters).Add(0, responseId);
+        request.Parameters.Add(0, responseId);
         addResponse(responseId, response);
         
         client.SendOperation(request, failure, retry, channelID);
@@ -56,7 +56,7 @@ sealed class OperationCallbackManager
     
     public void HandleResponse(OperationResponse response)
     {
-        string responseId = (string)((Dictionary<byte, object>)response.Parameters)[0];
+        string responseId = (string)response.Parameters[0];
      
         if(_responses.ContainsKey(responseId))
             _responses[responseId](response);

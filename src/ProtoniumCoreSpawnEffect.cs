@@ -156,7 +156,7 @@ public class ProtoniumCoreSpawnEffect : MonoBehaviour
 				if (!hasSpawnedCore) {
 					hasSpawnedCore = true;
 					
-					tempcore = Instantiate (megaCore, coreSpawnLocation.position, Quaternion.identity) as GameObject;
+					tempcore = Instantiate (megaCore, coreSpawnLocation.position, Quaternion.identity);
 					tempcore.transform.localScale.Set (0f, 0f, 0f);
 
 					ProtoniumCoreController controller = tempcore.GetComponent<ProtoniumCoreController> ();

@@ -189,7 +189,7 @@ internal sealed class RoomLocator : RoomLocatorBase
     {
         _isDownloading = true;
 
-        ((IServiceRequestFactory)this.RoomConnector).Create<ChatDataRequest>().SetAnswer(new ServiceAnswer<ChatMessage>(delegate(ChatMessage guardianBreachMatchmakingInfo)
+        this.RoomConnector.Create<ChatDataRequest>().SetAnswer(new ServiceAnswer<ChatMessage>(delegate(ChatMessage guardianBreachMatchmakingInfo)
         {
             _isDownloading = false;
             onInfoReceived(guardianBreachMatchmakingInfo);

@@ -49,66 +49,66 @@ internal sealed class TeamBaseEvents {
         if (!progressListeners.ContainsKey(id)) {
             progressListeners.Add(id, callback);
         } else {
-            progressListeners[id] = (TeamBaseEvents.ProgressCallback) Delegate.Combine((Delegate) progressListeners[id], (Delegate) callback);
+            progressListeners[id] = (TeamBaseEvents.ProgressCallback) Delegate.Combine(progressListeners[id], callback);
         }
     }
     public void RemoveProgressListener(int id, TeamBaseEvents.ProgressCallback callback) {
-        progressListeners[id] = (TeamBaseEvents.ProgressCallback) Delegate.Remove((Delegate) progressListeners[id], (Delegate) callback);
+        progressListeners[id] = (TeamBaseEvents.ProgressCallback) Delegate.Remove(progressListeners[id], callback);
         if (progressListeners[id] == null) progressListeners.Remove(id);
     }
     public void AddActivateListener(int id, TeamBaseEvents.ActivateCallback callback) {
         if (!activateListeners.ContainsKey(id)) {
             activateListeners.Add(id, callback);
         } else {
-            activateListeners[id] = (TeamBaseEvents.ActivateCallback) Delegate.Combine((Delegate) activateListeners[id], (Delegate) callback);
+            activateListeners[id] = (TeamBaseEvents.ActivateCallback) Delegate.Combine(activateListeners[id], callback);
         }
     }
     public void RemoveActivateListener(int id, TeamBaseEvents.ActivateCallback callback) {
-        activateListeners[id] = (TeamBaseEvents.ActivateCallback) Delegate.Remove((Delegate) activateListeners[id], (Delegate) callback);
+        activateListeners[id] = (TeamBaseEvents.ActivateCallback) Delegate.Remove(activateListeners[id], callback);
         if (activateListeners[id] == null) activateListeners.Remove(id);
     }
     public void AddDeactivateListener(int id, TeamBaseEvents.DeactivateCallback callback) {
         if (!deactivateListeners.ContainsKey(id)) {
             deactivateListeners.Add(id, callback);
         } else {
-            deactivateListeners[id] = (TeamBaseEvents.DeactivateCallback) Delegate.Combine((Delegate) deactivateListeners[id], (Delegate) callback);
+            deactivateListeners[id] = (TeamBaseEvents.DeactivateCallback) Delegate.Combine(deactivateListeners[id], callback);
         }
     }
     public void RemoveDeactivateListener(int id, TeamBaseEvents.DeactivateCallback callback) {
-        deactivateListeners[id] = (TeamBaseEvents.DeactivateCallback) Delegate.Remove((Delegate) deactivateListeners[id], (Delegate) callback);
+        deactivateListeners[id] = (TeamBaseEvents.DeactivateCallback) Delegate.Remove(deactivateListeners[id], callback);
         if (deactivateListeners[id] == null) deactivateListeners.Remove(id);
     }
     public void AddResumeListener(int id, TeamBaseEvents.ResumeCallback callback) {
         if (!resumeListeners.ContainsKey(id)) {
             resumeListeners.Add(id, callback);
         } else {
-            resumeListeners[id] = (TeamBaseEvents.ResumeCallback) Delegate.Combine((Delegate) resumeListeners[id], (Delegate) callback);
+            resumeListeners[id] = (TeamBaseEvents.ResumeCallback) Delegate.Combine(resumeListeners[id], callback);
         }
     }
     public void RemoveResumeListener(int id, TeamBaseEvents.ResumeCallback callback) {
-        resumeListeners[id] = (TeamBaseEvents.ResumeCallback) Delegate.Remove((Delegate) resumeListeners[id], (Delegate) callback);
+        resumeListeners[id] = (TeamBaseEvents.ResumeCallback) Delegate.Remove(resumeListeners[id], callback);
         if (resumeListeners[id] == null) resumeListeners.Remove(id);
     }
     public void AddPauseListener(int id, TeamBaseEvents.PauseCallback callback) {
         if (!pauseListeners.ContainsKey(id)) {
             pauseListeners.Add(id, callback);
         } else {
-            pauseListeners[id] = (TeamBaseEvents.PauseCallback) Delegate.Combine((Delegate) pauseListeners[id], (Delegate) callback);
+            pauseListeners[id] = (TeamBaseEvents.PauseCallback) Delegate.Combine(pauseListeners[id], callback);
         }
     }
     public void RemovePauseListener(int id, TeamBaseEvents.PauseCallback callback) {
-        pauseListeners[id] = (TeamBaseEvents.PauseCallback) Delegate.Remove((Delegate) pauseListeners[id], (Delegate) callback);
+        pauseListeners[id] = (TeamBaseEvents.PauseCallback) Delegate.Remove(pauseListeners[id], callback);
         if (pauseListeners[id] == null) pauseListeners.Remove(id);
     }
     public void AddResetListener(int id, TeamBaseEvents.ResetCallback callback) {
         if (!resetListeners.ContainsKey(id)) {
             resetListeners.Add(id, callback);
         } else {
-            resetListeners[id] = (TeamBaseEvents.ResetCallback) Delegate.Combine((Delegate) resetListeners[id], (Delegate) callback);
+            resetListeners[id] = (TeamBaseEvents.ResetCallback) Delegate.Combine(resetListeners[id], callback);
         }
     }
     public void RemoveResetListener(int id, TeamBaseEvents.ResetCallback callback) {
-        resetListeners[id] = (TeamBaseEvents.ResetCallback) Delegate.Remove((Delegate) resetListeners[id], (Delegate) callback);
+        resetListeners[id] = (TeamBaseEvents.ResetCallback) Delegate.Remove(resetListeners[id], callback);
         if (resetListeners[id] == null) resetListeners.Remove(id);
     }
 }
