@@ -372,25 +372,25 @@ internal static class AnalyticsEvents
         }
         if (amount >= 65000u)
         {
-            float num = (float)(amount - 65000u) / 85000f;
+            float num = (amount - 65000u) / 85000f;
             float num2 = 39.95f + 39.999996f * num;
             return num2;
         }
         if (amount >= 25000u)
         {
-            float num3 = (float)(amount - 25000u) / 40000f;
+            float num3 = (amount - 25000u) / 40000f;
             float num4 = 19.95f + 20f * num3;
             return num4;
         }
         if (amount >= 10000u)
         {
-            float num5 = (float)(amount - 10000u) / 15000f;
+            float num5 = (amount - 10000u) / 15000f;
             float num6 = 9.95f + 10.000001f * num5;
             return num6;
         }
         if (amount >= 4500u)
         {
-            float num7 = (float)(amount - 4500u) / 5500f;
+            float num7 = (amount - 4500u) / 5500f;
             float num8 = 4.95f + 5f * num7;
             return num8;
         }
@@ -443,7 +443,7 @@ internal static class AnalyticsEvents
 
     public static void LogWaitMinutes(string label, int seconds)
     {
-        AnalyticsEvents.waitMinutes = Mathf.CeilToInt((float)seconds / 60f);
+        AnalyticsEvents.waitMinutes = Mathf.CeilToInt(seconds / 60f);
         Analytics.LogScopedEventWithValue(StringResolver.ResolveString(85324351), label, AnalyticsEvents.waitMinutes);
         AnalyticsEvents.LogWaitDetail(StringResolver.ResolveString(85324507), label, AnalyticsEvents.waitMinutes);
     }
@@ -547,8 +547,8 @@ internal static class AnalyticsEvents
 
     public static void LogMinuteRange(string label, int seconds)
     {
-        int lower = Mathf.FloorToInt((float)seconds / 60f);
-        int upper = Mathf.CeilToInt((float)seconds / 60f);
+        int lower = Mathf.FloorToInt(seconds / 60f);
+        int upper = Mathf.CeilToInt(seconds / 60f);
         if (upper == lower)
         {
             upper++;

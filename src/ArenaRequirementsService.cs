@@ -54,7 +54,7 @@ internal sealed class ArenaRequirementsService : BaseService, IAnswerOnComplete<
 	{
 		uint index = 0u;
 		uint uInt = message.GetUInt(index++);
-		SessionState2.efs = new FloatWrapper((float)uInt);
+		SessionState2.efs = new FloatWrapper(uInt);
 		this._onSuccessCallback = new Action(this.OnSuccess);
 		this.Complete();
 	}

@@ -336,9 +336,9 @@ internal sealed partial class CubeChunkCombiner {
                         {
                             if (num10 >= 0)
                             {
-                                colors[counter2] = new Color((num10 + 0.5f) / ((float)64),
-                                                             (num10 + 1.5f) / ((float)64),
-                                                             (num10 + 2.5f) / ((float)64),
+                                colors[counter2] = new Color((num10 + 0.5f) / 64f,
+                                                             (num10 + 1.5f) / 64f,
+                                                             (num10 + 2.5f) / 64f,
                                                              0);
                             }
                             else
@@ -352,7 +352,7 @@ internal sealed partial class CubeChunkCombiner {
                             }
                             int num16 = ((partIndex * CubeFaceExtensions2.GetSeven()) + num15) % 224;
                             int num17 = Mathf.FloorToInt(((partIndex * CubeFaceExtensions2.GetSeven()) + num15) / 224f);
-                            uv2[counter2] = new Vector2((num16 + 0.5f) / 224f, (num17 + 0.5f) / ((float)pixelHeight));
+                            uv2[counter2] = new Vector2((num16 + 0.5f) / 224f, (num17 + 0.5f) / pixelHeight);
                         }
                         var triangles2 = sourceMesh.GetTriangles(info2.subMeshIndex);
                         info2.pixelOffset = partIndex * CubeFaceExtensions2.GetSeven();
@@ -631,7 +631,7 @@ internal sealed partial class CubeChunkCombiner {
 
         private static int CreateBaseCubeTexture(out Color32[] baseCubeArray, int num, out Texture2D baseCubeTexture, bool makePixelAlphaChange)
         {
-            int height = Mathf.CeilToInt(((float)num) / 32f);
+            int height = Mathf.CeilToInt(num / 32f);
             height += height & 3;
             baseCubeTexture = CreateDataTexture(32, height, out baseCubeArray, !makePixelAlphaChange);
             baseCubeTexture.SetPixels32(baseCubeArray);

@@ -404,7 +404,7 @@ internal abstract class PhotonLobbyClient : LoadBalancingClient
 
     public override void OnOperationResponse(OperationResponse operationResponse)
     {
-        if (operationResponse.Parameters.ContainsKey((byte)0))
+        if (operationResponse.Parameters.ContainsKey(0))
         {
             foreach (OperationCallbackManager lobby in lobbySubscribers.ToArray())
             {

@@ -106,7 +106,7 @@ sealed class PlayerLevelProgressController : ComponentBase2, IPlayerLevelAdvance
 
 	void CalculateCurrentLevel()
 	{
-		int newLevelCount = (int) levelUpDataList.Count - 1;
+		int newLevelCount = levelUpDataList.Count - 1;
 		while (currentTotalPoints < levelUpDataList[newLevelCount].minimumPointsForCurrentLevel)
 		{
 			--newLevelCount;
@@ -122,7 +122,7 @@ sealed class PlayerLevelProgressController : ComponentBase2, IPlayerLevelAdvance
 
 	float CalculateLevelProgress()
 	{
-		if ((long)currentStoredLevel < levelUpDataList.Count - 1)
+		if (currentStoredLevel < levelUpDataList.Count - 1)
 		{
 			uint levelBasePoints = levelUpDataList[(int)currentStoredLevel].minimumPointsForCurrentLevel;
 			uint nextLevelBasePoints = levelUpDataList[(int)currentStoredLevel + 1].minimumPointsForCurrentLevel;

@@ -41,9 +41,9 @@ internal sealed class ServerInfoData : SerializableData
             using (BinaryReader binaryReader = new BinaryReader(memoryStream))
             {
                 ASCIIEncoding ascii = new ASCIIEncoding();
-                int count = (int)binaryReader.ReadByte();
+                int count = binaryReader.ReadByte();
                 this.Name = ascii.GetString(binaryReader.ReadBytes(count));
-                this.Port = (int)binaryReader.ReadUInt16();
+                this.Port = binaryReader.ReadUInt16();
             }
         }
     }

@@ -208,7 +208,7 @@ internal sealed class TargetProgressTracker : ComponentBase2, IWaitForFrameworkD
     public float GetRemaining(int playerId)
     {
         ProgressEntry towerHealthData = this._towerhealthDict[playerId];
-        return (float) (towerHealthData.maxValue - towerHealthData.currentValue);
+        return towerHealthData.maxValue - towerHealthData.currentValue;
     }
 
     void onPlayerFlatTowerHealthDecreased(int shooterId, int playerId, FasterList<CubeData> data)

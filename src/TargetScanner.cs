@@ -3,7 +3,7 @@ using UnityEngine;
 
 internal static class TargetScanner
 {
-    public static int scanLayerMask = (1 << (int)Layers.LayerIndex06) | (1 << (int)Layers.LayerIndex04) | (1 << (int)Layers.LayerIndex19) | (1 << (int)Layers.LayerIndex21);
+    public static int scanLayerMask = (1 << Layers.LayerIndex06) | (1 << Layers.LayerIndex04) | (1 << Layers.LayerIndex19) | (1 << Layers.LayerIndex21);
 
 
     static CubeRaycaster.RaycastQuery s_RaycastQuery = new CubeRaycaster.RaycastQuery();

@@ -162,7 +162,7 @@ internal sealed class VoxelRaycast
         Byte3 start = origin;
         Vector3 position = origin.ToVector3() + direction * distance;
         Int3 destination = new Int3(Mathf.FloorToInt(position.x), Mathf.FloorToInt(position.y), Mathf.FloorToInt(position.z));
-        Int3 int2 = new Int3((int)start.x, (int)start.y, (int)start.z);
+        Int3 int2 = new Int3(start.x, start.y, start.z);
         int dx = destination.x - int2.x;
         int dy = destination.y - int2.y;
         int dz = destination.z - int2.z;

@@ -399,7 +399,7 @@ internal abstract class WeaponController
             vector2.y = 0f;
             vector2.Normalize();
             num = Vector3.Dot(vector2, Vector3.right);
-            num = (float)Math.Sign(num);
+            num = Math.Sign(num);
             num2 = Vector3.Dot(vector2, Vector3.forward);
             num2 = Mathf.Clamp(num2, -1f, 1f);
             num = Mathf.Acos(num2) * num;

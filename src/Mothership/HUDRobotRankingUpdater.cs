@@ -95,8 +95,8 @@ public sealed class HUDRobotRankingUpdater : MonoBehaviour {
 	void HandleOnTierDataLoaded (List<float> boardGridSizesList,List<uint> cpuMinList,List<uint> cpuMaxList, List<string> tierNameList)
 	{
 		// The clamp keeps the index in the list: with 8 entries, maxMegaTier 12 reads index 7.
-		int maxRegTier = (int)Mathf.Clamp ((maxRegularTier - 1), 0, boardGridSizesList.Count - 1);
-		int maxMegTier = (int)Mathf.Clamp ((maxMegaTier - 1), 0, boardGridSizesList.Count - 1);
+		int maxRegTier = Mathf.Clamp ((maxRegularTier - 1), 0, boardGridSizesList.Count - 1);
+		int maxMegTier = Mathf.Clamp ((maxMegaTier - 1), 0, boardGridSizesList.Count - 1);
 		
 		// The first list's values serve as ranking bounds, and both regular bounds share one
 		// entry.

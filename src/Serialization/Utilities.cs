@@ -123,7 +123,7 @@ namespace Serialization {
             var data = new byte[from.Length];
             from.Seek(0, SeekOrigin.Begin);
             from.Read(data, 0, (int)from.Length);
-            to.Write(data, 0, (int)data.Length);
+            to.Write(data, 0, data.Length);
             to.Close();
         }
 
