@@ -74,129 +74,129 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
     {
       case GameModeType.Normal:
       case GameModeType.Ranked:
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, (Svelto.Command.ICommand) this.commandFactory.Build<RequestSpawnPointCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, (Svelto.Command.ICommand) this.commandFactory.Build<RequestTeamBaseModelCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, (Svelto.Command.ICommand) this.commandFactory.Build<RequestFusionTowerModelCommand>());
-        this.networkEventHandler.Dispatch<MachineSnapshot>(NetworkEvents.NetworkEvent.TeamBase, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseCommand>());
-        this.networkEventHandler.Dispatch<CompressedMachineState>(NetworkEvents.NetworkEvent.FusionTower, (Svelto.Command.ICommand) this.commandFactory.Build<FusionTowerInitCommand>());
-        this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyBaseCube, (Svelto.Command.ICommand) this.commandFactory.Build<AttackCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.TeamBaseLowHealth, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseLowHealthCommand>());
-        this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyTowerCube, (Svelto.Command.ICommand) this.commandFactory.Build<FusionTowerCommand>());
-        this.networkEventHandler.Dispatch<GridPosition>(NetworkEvents.NetworkEvent.FusionTowerRespawn, (Svelto.Command.ICommand) this.commandFactory.Build<FusionTowerRespawnCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RespawnCooldownExpired, (Svelto.Command.ICommand) this.commandFactory.Build<ConditionalRemoveCommand>());
-        this.networkEventHandler.Dispatch<SerializableData>(NetworkEvents.NetworkEvent.PreSpawnCoreNotification, (Svelto.Command.ICommand) this.commandFactory.Build<PreSpawnCoreCommand>());
-        this.networkEventHandler.Dispatch<MachinePositionMessage>(NetworkEvents.NetworkEvent.SpawnCore, (Svelto.Command.ICommand) this.commandFactory.Build<ClearOwnershipCommand>());
-        this.networkEventHandler.Dispatch<SerializableData>(NetworkEvents.NetworkEvent.CoreExpired, (Svelto.Command.ICommand) this.commandFactory.Build<CoreExpiredCommand>());
-        this.networkEventHandler.Dispatch<PairStateSerializer>(NetworkEvents.NetworkEvent.MegabotExpired, (Svelto.Command.ICommand) this.commandFactory.Build<RespawnPlayerCommand>());
-        this.networkEventHandler.Dispatch<IndexStateSerializer>(NetworkEvents.NetworkEvent.PickupCore, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyRoboCommand>());
-        this.networkEventHandler.Dispatch<ItemRequestData>(NetworkEvents.NetworkEvent.DropCore, (Svelto.Command.ICommand) this.commandFactory.Build<DropCoreCommand>());
-        this.networkEventHandler.Dispatch<BoolPairData>(NetworkEvents.NetworkEvent.SetShieldStates, (Svelto.Command.ICommand) this.commandFactory.Build<SetShieldStatesCommand>());
-        this.networkEventHandler.Dispatch<PairStateSerializer>(NetworkEvents.NetworkEvent.SpawnMegabot, (Svelto.Command.ICommand) this.commandFactory.Build<RespawnPlayerCommand>());
-        this.networkEventHandler.Dispatch<MachineTransformMessage>(NetworkEvents.NetworkEvent.FreeRespawnPoint, (Svelto.Command.ICommand) this.commandFactory.Build<FreeRespawnPointCommand>());
-        this.networkEventHandler.Dispatch<ByteShortPayload>(NetworkEvents.NetworkEvent.SetRespawnWaitingTime, (Svelto.Command.ICommand) this.commandFactory.Build<RequestForwardCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWonBaseDestroyed, (Svelto.Command.ICommand) this.commandFactory.Build<WinGameCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLostBaseDestroyed, (Svelto.Command.ICommand) this.commandFactory.Build<LostGameCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWon, (Svelto.Command.ICommand) this.commandFactory.Build<ShowResultCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLost, (Svelto.Command.ICommand) this.commandFactory.Build<ShowBattleStatsCommand>());
-        this.networkEventHandler.Dispatch<BoolListData>(NetworkEvents.NetworkEvent.SurrenderVoteStarted, (Svelto.Command.ICommand) this.commandFactory.Build<SurrenderVoteStartedCommand>());
-        this.networkEventHandler.Dispatch<BoolListData>(NetworkEvents.NetworkEvent.CurrentSurrenderVotes, (Svelto.Command.ICommand) this.commandFactory.Build<DispatchPayloadCommand>());
-        this.networkEventHandler.Dispatch<IntFloatPayload>(NetworkEvents.NetworkEvent.SurrenderDeclined, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyItemCommand>());
-        this.networkEventHandler.Dispatch<FireData>(NetworkEvents.NetworkEvent.SetSurrenderTimes, (Svelto.Command.ICommand) this.commandFactory.Build<FireCommand>());
-        this.networkEventHandler.Dispatch<FlagMessage>(NetworkEvents.NetworkEvent.PlayerThreateningBase, (Svelto.Command.ICommand) this.commandFactory.Build<ViewToggleCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RemoteEnemySpotted, (Svelto.Command.ICommand) this.commandFactory.Build<RemoteEnemySpottedCommand>());
-        this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, (Svelto.Command.ICommand) this.commandFactory.Build<CurrentGameTimeCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, this.commandFactory.Build<RequestSpawnPointCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, this.commandFactory.Build<RequestTeamBaseModelCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, this.commandFactory.Build<RequestFusionTowerModelCommand>());
+        this.networkEventHandler.Dispatch<MachineSnapshot>(NetworkEvents.NetworkEvent.TeamBase, this.commandFactory.Build<TeamBaseCommand>());
+        this.networkEventHandler.Dispatch<CompressedMachineState>(NetworkEvents.NetworkEvent.FusionTower, this.commandFactory.Build<FusionTowerInitCommand>());
+        this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyBaseCube, this.commandFactory.Build<AttackCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.TeamBaseLowHealth, this.commandFactory.Build<TeamBaseLowHealthCommand>());
+        this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyTowerCube, this.commandFactory.Build<FusionTowerCommand>());
+        this.networkEventHandler.Dispatch<GridPosition>(NetworkEvents.NetworkEvent.FusionTowerRespawn, this.commandFactory.Build<FusionTowerRespawnCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RespawnCooldownExpired, this.commandFactory.Build<ConditionalRemoveCommand>());
+        this.networkEventHandler.Dispatch<SerializableData>(NetworkEvents.NetworkEvent.PreSpawnCoreNotification, this.commandFactory.Build<PreSpawnCoreCommand>());
+        this.networkEventHandler.Dispatch<MachinePositionMessage>(NetworkEvents.NetworkEvent.SpawnCore, this.commandFactory.Build<ClearOwnershipCommand>());
+        this.networkEventHandler.Dispatch<SerializableData>(NetworkEvents.NetworkEvent.CoreExpired, this.commandFactory.Build<CoreExpiredCommand>());
+        this.networkEventHandler.Dispatch<PairStateSerializer>(NetworkEvents.NetworkEvent.MegabotExpired, this.commandFactory.Build<RespawnPlayerCommand>());
+        this.networkEventHandler.Dispatch<IndexStateSerializer>(NetworkEvents.NetworkEvent.PickupCore, this.commandFactory.Build<ApplyRoboCommand>());
+        this.networkEventHandler.Dispatch<ItemRequestData>(NetworkEvents.NetworkEvent.DropCore, this.commandFactory.Build<DropCoreCommand>());
+        this.networkEventHandler.Dispatch<BoolPairData>(NetworkEvents.NetworkEvent.SetShieldStates, this.commandFactory.Build<SetShieldStatesCommand>());
+        this.networkEventHandler.Dispatch<PairStateSerializer>(NetworkEvents.NetworkEvent.SpawnMegabot, this.commandFactory.Build<RespawnPlayerCommand>());
+        this.networkEventHandler.Dispatch<MachineTransformMessage>(NetworkEvents.NetworkEvent.FreeRespawnPoint, this.commandFactory.Build<FreeRespawnPointCommand>());
+        this.networkEventHandler.Dispatch<ByteShortPayload>(NetworkEvents.NetworkEvent.SetRespawnWaitingTime, this.commandFactory.Build<RequestForwardCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWonBaseDestroyed, this.commandFactory.Build<WinGameCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLostBaseDestroyed, this.commandFactory.Build<LostGameCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWon, this.commandFactory.Build<ShowResultCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLost, this.commandFactory.Build<ShowBattleStatsCommand>());
+        this.networkEventHandler.Dispatch<BoolListData>(NetworkEvents.NetworkEvent.SurrenderVoteStarted, this.commandFactory.Build<SurrenderVoteStartedCommand>());
+        this.networkEventHandler.Dispatch<BoolListData>(NetworkEvents.NetworkEvent.CurrentSurrenderVotes, this.commandFactory.Build<DispatchPayloadCommand>());
+        this.networkEventHandler.Dispatch<IntFloatPayload>(NetworkEvents.NetworkEvent.SurrenderDeclined, this.commandFactory.Build<ApplyItemCommand>());
+        this.networkEventHandler.Dispatch<FireData>(NetworkEvents.NetworkEvent.SetSurrenderTimes, this.commandFactory.Build<FireCommand>());
+        this.networkEventHandler.Dispatch<FlagMessage>(NetworkEvents.NetworkEvent.PlayerThreateningBase, this.commandFactory.Build<ViewToggleCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RemoteEnemySpotted, this.commandFactory.Build<RemoteEnemySpottedCommand>());
+        this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, this.commandFactory.Build<CurrentGameTimeCommand>());
         break;
       case GameModeType.Challenge:
       case GameModeType.ClassicMode:
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, (Svelto.Command.ICommand) this.commandFactory.Build<RequestSpawnPointCommand>());
-        this.networkEventHandler.Dispatch<FlagMessage>(NetworkEvents.NetworkEvent.PlayerThreateningBase, (Svelto.Command.ICommand) this.commandFactory.Build<ViewToggleCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RemoteEnemySpotted, (Svelto.Command.ICommand) this.commandFactory.Build<RemoteEnemySpottedCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWon, (Svelto.Command.ICommand) this.commandFactory.Build<BattleEndCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLost, (Svelto.Command.ICommand) this.commandFactory.Build<ShowBattleStatsCommand>());
-        this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, (Svelto.Command.ICommand) this.commandFactory.Build<CurrentGameTimeCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, this.commandFactory.Build<RequestSpawnPointCommand>());
+        this.networkEventHandler.Dispatch<FlagMessage>(NetworkEvents.NetworkEvent.PlayerThreateningBase, this.commandFactory.Build<ViewToggleCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.RemoteEnemySpotted, this.commandFactory.Build<RemoteEnemySpottedCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWon, this.commandFactory.Build<BattleEndCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLost, this.commandFactory.Build<ShowBattleStatsCommand>());
+        this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, this.commandFactory.Build<CurrentGameTimeCommand>());
         break;
       case GameModeType.Pit:
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, (Svelto.Command.ICommand) this.commandFactory.Build<RequestPitSpawnCommand>());
-        this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, (Svelto.Command.ICommand) this.commandFactory.Build<ClearRobotDataCommand>());
-        this.networkEventHandler.Dispatch<MachineTransformMessage>(NetworkEvents.NetworkEvent.FreeRespawnPoint, (Svelto.Command.ICommand) this.commandFactory.Build<FreeRespawnPointCommand>());
-        this.networkEventHandler.Dispatch<PitLeaderBoardData>(NetworkEvents.NetworkEvent.PitLeaderBoardUpdate, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyMachineInputCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWon, (Svelto.Command.ICommand) this.commandFactory.Build<PitGameWonCommand>());
-        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLost, (Svelto.Command.ICommand) this.commandFactory.Build<PitGameLostCommand>());
-        this.networkEventHandler.Dispatch<ByteShortPayload>(NetworkEvents.NetworkEvent.SetRespawnWaitingTime, (Svelto.Command.ICommand) this.commandFactory.Build<RequestForwardCommand>());
-        this.networkEventHandler.Dispatch<TwoDictionaryData>(NetworkEvents.NetworkEvent.PitModeState, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyDamageCommand>());
-        this.networkEventHandler.Dispatch<ByteSerializable>(NetworkEvents.NetworkEvent.PostFullHeal, (Svelto.Command.ICommand) this.commandFactory.Build<PostFullHealCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameGuidValidated, this.commandFactory.Build<RequestPitSpawnCommand>());
+        this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.CurrentGameTime, this.commandFactory.Build<ClearRobotDataCommand>());
+        this.networkEventHandler.Dispatch<MachineTransformMessage>(NetworkEvents.NetworkEvent.FreeRespawnPoint, this.commandFactory.Build<FreeRespawnPointCommand>());
+        this.networkEventHandler.Dispatch<PitLeaderBoardData>(NetworkEvents.NetworkEvent.PitLeaderBoardUpdate, this.commandFactory.Build<ApplyMachineInputCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameWon, this.commandFactory.Build<PitGameWonCommand>());
+        this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.GameLost, this.commandFactory.Build<PitGameLostCommand>());
+        this.networkEventHandler.Dispatch<ByteShortPayload>(NetworkEvents.NetworkEvent.SetRespawnWaitingTime, this.commandFactory.Build<RequestForwardCommand>());
+        this.networkEventHandler.Dispatch<TwoDictionaryData>(NetworkEvents.NetworkEvent.PitModeState, this.commandFactory.Build<ApplyDamageCommand>());
+        this.networkEventHandler.Dispatch<ByteSerializable>(NetworkEvents.NetworkEvent.PostFullHeal, this.commandFactory.Build<PostFullHealCommand>());
         break;
     }
-    this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.OnConnectedToRoom, (Svelto.Command.ICommand) this.commandFactory.Build<ConnectedToRoomCommand>());
-    this.networkEventHandler.Dispatch<SerializableData>(NetworkEvents.NetworkEvent.BonusesFlushDone, (Svelto.Command.ICommand) this.commandFactory.Build<CoordinatorCommand>());
-    this.networkEventHandler.Dispatch<PlayerRecordData>(NetworkEvents.NetworkEvent.UpdateGameScore, (Svelto.Command.ICommand) this.commandFactory.Build<AwardExperienceCommand>());
-    this.networkEventHandler.Dispatch<ScoreEvent>(NetworkEvents.NetworkEvent.UpdateGameStats, (Svelto.Command.ICommand) this.commandFactory.Build<AddExperienceCommand>());
-    this.networkEventHandler.Dispatch<MachineLayoutMessage>(NetworkEvents.NetworkEvent.InitialiseGameStats, (Svelto.Command.ICommand) this.commandFactory.Build<RegisterEntitiesCommand>());
-    this.networkEventHandler.Dispatch<MachineTransformMessage>(NetworkEvents.NetworkEvent.FreeSpawnPoint, (Svelto.Command.ICommand) this.commandFactory.Build<SpawnMachineCommand>(new object[]
+    this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.OnConnectedToRoom, this.commandFactory.Build<ConnectedToRoomCommand>());
+    this.networkEventHandler.Dispatch<SerializableData>(NetworkEvents.NetworkEvent.BonusesFlushDone, this.commandFactory.Build<CoordinatorCommand>());
+    this.networkEventHandler.Dispatch<PlayerRecordData>(NetworkEvents.NetworkEvent.UpdateGameScore, this.commandFactory.Build<AwardExperienceCommand>());
+    this.networkEventHandler.Dispatch<ScoreEvent>(NetworkEvents.NetworkEvent.UpdateGameStats, this.commandFactory.Build<AddExperienceCommand>());
+    this.networkEventHandler.Dispatch<MachineLayoutMessage>(NetworkEvents.NetworkEvent.InitialiseGameStats, this.commandFactory.Build<RegisterEntitiesCommand>());
+    this.networkEventHandler.Dispatch<MachineTransformMessage>(NetworkEvents.NetworkEvent.FreeSpawnPoint, this.commandFactory.Build<SpawnMachineCommand>(new object[]
     {
       this.eventDispatcher
     }));
-    this.networkEventHandler.Dispatch<CommandParameters>(NetworkEvents.NetworkEvent.RegisterNewMachine, (Svelto.Command.ICommand) this.commandFactory.Build<InvokeBaseCommand>());
-    this.networkEventHandler.Dispatch<MachineSaveData>(NetworkEvents.NetworkEvent.RegisterExistingMachine, (Svelto.Command.ICommand) this.commandFactory.Build<RailGunShotCommand>());
-    this.networkEventHandler.Dispatch<IntPayload>(NetworkEvents.NetworkEvent.ClientUnregistered, (Svelto.Command.ICommand) this.commandFactory.Build<PlayerDespawnCommand>());
-    this.networkEventHandler.Dispatch<AwardedClockCyclesData>(NetworkEvents.NetworkEvent.AwardedClockCyclesPerPlayerList, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyBatchCommand>());
-    this.networkEventHandler.Dispatch<RemoteInputData>(NetworkEvents.NetworkEvent.OnServerReceivedInputChange, (Svelto.Command.ICommand) this.commandFactory.Build<ForwardCommand>());
-    this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyCube, (Svelto.Command.ICommand) this.commandFactory.Build<PerformActionCommand>());
-    this.networkEventHandler.Dispatch<TransformSnapshot>(NetworkEvents.NetworkEvent.FireWeaponEffect, (Svelto.Command.ICommand) this.commandFactory.Build<FireWeaponEffectCommand>());
-    this.networkEventHandler.Dispatch<TargetPacket>(NetworkEvents.NetworkEvent.FireMiss, (Svelto.Command.ICommand) this.commandFactory.Build<WeaponFireCommand>());
-    this.networkEventHandler.Dispatch<RailGunFireData>(NetworkEvents.NetworkEvent.RailGunState, (Svelto.Command.ICommand) this.commandFactory.Build<FireRailGunCommand>());
-    this.networkEventHandler.Dispatch<NanoBeamStateData>(NetworkEvents.NetworkEvent.NanoBeamFireState, (Svelto.Command.ICommand) this.commandFactory.Build<NanoBeamFireStateCommand>());
-    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamHits, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyPlayerTargetsCommand>());
-    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamBaseHits, (Svelto.Command.ICommand) this.commandFactory.Build<DispatchTeamBaseCommand>());
-    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamTowerHits, (Svelto.Command.ICommand) this.commandFactory.Build<NanoBeamTowerHitsCommand>());
-    this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.TimeToGameStart, (Svelto.Command.ICommand) this.commandFactory.Build<ProcessInventoryCommand>());
-    this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.EndGame, (Svelto.Command.ICommand) this.commandFactory.Build<EndGameCommand>());
-    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseState, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseStateCommand>());
-    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureStart, (Svelto.Command.ICommand) this.commandFactory.Build<UpdateItemsCommand>());
-    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureReset, (Svelto.Command.ICommand) this.commandFactory.Build<DataCommand>());
-    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureStop, (Svelto.Command.ICommand) this.commandFactory.Build<ItemActionCommand>());
-    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseSectionComplete, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseSectionCompleteCommand>());
-    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseFinalSectionComplete, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseFinalSectionCompleteCommand>());
-    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseInitialise, (Svelto.Command.ICommand) this.commandFactory.Build<TeamBaseInitialiseCommand>());
-    this.networkEventHandler.Dispatch<PingCommandData>(NetworkEvents.NetworkEvent.GetClientPings, (Svelto.Command.ICommand) this.commandFactory.Build<GetClientPingsCommand>());
-    this.networkEventHandler.Dispatch<PingCommandData>(NetworkEvents.NetworkEvent.SetClientPing, (Svelto.Command.ICommand) this.commandFactory.Build<PingUpdateCommand>());
-    this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.OnClientExitWorld, (Svelto.Command.ICommand) this.commandFactory.Build<ClientExitWorldCommand>());
-    this.networkEventHandler.Dispatch<EquipmentSerializable>(NetworkEvents.NetworkEvent.WarnPlayer, (Svelto.Command.ICommand) this.commandFactory.Build<CheckServerRequestErrorAnswerCommand>(new object[]
+    this.networkEventHandler.Dispatch<CommandParameters>(NetworkEvents.NetworkEvent.RegisterNewMachine, this.commandFactory.Build<InvokeBaseCommand>());
+    this.networkEventHandler.Dispatch<MachineSaveData>(NetworkEvents.NetworkEvent.RegisterExistingMachine, this.commandFactory.Build<RailGunShotCommand>());
+    this.networkEventHandler.Dispatch<IntPayload>(NetworkEvents.NetworkEvent.ClientUnregistered, this.commandFactory.Build<PlayerDespawnCommand>());
+    this.networkEventHandler.Dispatch<AwardedClockCyclesData>(NetworkEvents.NetworkEvent.AwardedClockCyclesPerPlayerList, this.commandFactory.Build<ApplyBatchCommand>());
+    this.networkEventHandler.Dispatch<RemoteInputData>(NetworkEvents.NetworkEvent.OnServerReceivedInputChange, this.commandFactory.Build<ForwardCommand>());
+    this.networkEventHandler.Dispatch<ActionData>(NetworkEvents.NetworkEvent.DestroyCube, this.commandFactory.Build<PerformActionCommand>());
+    this.networkEventHandler.Dispatch<TransformSnapshot>(NetworkEvents.NetworkEvent.FireWeaponEffect, this.commandFactory.Build<FireWeaponEffectCommand>());
+    this.networkEventHandler.Dispatch<TargetPacket>(NetworkEvents.NetworkEvent.FireMiss, this.commandFactory.Build<WeaponFireCommand>());
+    this.networkEventHandler.Dispatch<RailGunFireData>(NetworkEvents.NetworkEvent.RailGunState, this.commandFactory.Build<FireRailGunCommand>());
+    this.networkEventHandler.Dispatch<NanoBeamStateData>(NetworkEvents.NetworkEvent.NanoBeamFireState, this.commandFactory.Build<NanoBeamFireStateCommand>());
+    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamHits, this.commandFactory.Build<ApplyPlayerTargetsCommand>());
+    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamBaseHits, this.commandFactory.Build<DispatchTeamBaseCommand>());
+    this.networkEventHandler.Dispatch<EffectSource>(NetworkEvents.NetworkEvent.NanoBeamTowerHits, this.commandFactory.Build<NanoBeamTowerHitsCommand>());
+    this.networkEventHandler.Dispatch<GameTimeData>(NetworkEvents.NetworkEvent.TimeToGameStart, this.commandFactory.Build<ProcessInventoryCommand>());
+    this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.EndGame, this.commandFactory.Build<EndGameCommand>());
+    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseState, this.commandFactory.Build<TeamBaseStateCommand>());
+    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureStart, this.commandFactory.Build<UpdateItemsCommand>());
+    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureReset, this.commandFactory.Build<DataCommand>());
+    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseCaptureStop, this.commandFactory.Build<ItemActionCommand>());
+    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseSectionComplete, this.commandFactory.Build<TeamBaseSectionCompleteCommand>());
+    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseFinalSectionComplete, this.commandFactory.Build<TeamBaseFinalSectionCompleteCommand>());
+    this.networkEventHandler.Dispatch<MachineRotationMessage>(NetworkEvents.NetworkEvent.TeamBaseInitialise, this.commandFactory.Build<TeamBaseInitialiseCommand>());
+    this.networkEventHandler.Dispatch<PingCommandData>(NetworkEvents.NetworkEvent.GetClientPings, this.commandFactory.Build<GetClientPingsCommand>());
+    this.networkEventHandler.Dispatch<PingCommandData>(NetworkEvents.NetworkEvent.SetClientPing, this.commandFactory.Build<PingUpdateCommand>());
+    this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.OnClientExitWorld, this.commandFactory.Build<ClientExitWorldCommand>());
+    this.networkEventHandler.Dispatch<EquipmentSerializable>(NetworkEvents.NetworkEvent.WarnPlayer, this.commandFactory.Build<CheckServerRequestErrorAnswerCommand>(new object[]
     {
       this.container.Build<Svelto.Factories.IGameObjectFactory>()
     }));
-    this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.AlignmentRectifierStarted, (Svelto.Command.ICommand) this.commandFactory.Build<ApplyDataCommand>());
-    this.networkEventHandler.Dispatch<CommandData>(NetworkEvents.NetworkEvent.AwardedClockCyclesConfirmed, (Svelto.Command.ICommand) this.commandFactory.Build<DispatchCommand>());
-    this.networkEventHandler.Dispatch<StatusMessage>(NetworkEvents.NetworkEvent.ConfirmFirstRadarDetection, (Svelto.Command.ICommand) this.commandFactory.Build<FirstRadarDetectionCommand>());
-    this.networkEventHandler.Dispatch<StatusMessage>(NetworkEvents.NetworkEvent.ConfirmFirstSpotting, (Svelto.Command.ICommand) this.commandFactory.Build<SendBuildRequestCommand>());
-    this.networkEventHandler.Dispatch<PingMessage>(NetworkEvents.NetworkEvent.MapPingEvent, (Svelto.Command.ICommand) this.commandFactory.Build<ProcessActionCommand>());
-    this.networkEventHandler.Dispatch<FireWeaponAtTowerMessage>(NetworkEvents.NetworkEvent.HealSelfResponse, (Svelto.Command.ICommand) this.commandFactory.Build<HealSelfResponseCommand>());
-    this.networkEventHandler.Dispatch<UintPacket>(NetworkEvents.NetworkEvent.DestroyHealCubesPointsAwarded, (Svelto.Command.ICommand) this.commandFactory.Build<HealCubesPointsAwardedCommand>());
-    this.networkEventHandler.Dispatch<IntPairData>(NetworkEvents.NetworkEvent.ConfirmedKill, (Svelto.Command.ICommand) this.commandFactory.Build<ConfirmedKillCommand>());
+    this.networkEventHandler.Dispatch<EnemySpottedEvent>(NetworkEvents.NetworkEvent.AlignmentRectifierStarted, this.commandFactory.Build<ApplyDataCommand>());
+    this.networkEventHandler.Dispatch<CommandData>(NetworkEvents.NetworkEvent.AwardedClockCyclesConfirmed, this.commandFactory.Build<DispatchCommand>());
+    this.networkEventHandler.Dispatch<StatusMessage>(NetworkEvents.NetworkEvent.ConfirmFirstRadarDetection, this.commandFactory.Build<FirstRadarDetectionCommand>());
+    this.networkEventHandler.Dispatch<StatusMessage>(NetworkEvents.NetworkEvent.ConfirmFirstSpotting, this.commandFactory.Build<SendBuildRequestCommand>());
+    this.networkEventHandler.Dispatch<PingMessage>(NetworkEvents.NetworkEvent.MapPingEvent, this.commandFactory.Build<ProcessActionCommand>());
+    this.networkEventHandler.Dispatch<FireWeaponAtTowerMessage>(NetworkEvents.NetworkEvent.HealSelfResponse, this.commandFactory.Build<HealSelfResponseCommand>());
+    this.networkEventHandler.Dispatch<UintPacket>(NetworkEvents.NetworkEvent.DestroyHealCubesPointsAwarded, this.commandFactory.Build<HealCubesPointsAwardedCommand>());
+    this.networkEventHandler.Dispatch<IntPairData>(NetworkEvents.NetworkEvent.ConfirmedKill, this.commandFactory.Build<ConfirmedKillCommand>());
   }
 
   private void RegisterLocalEvents()
   {
-    this.eventDispatcher.Register<NetworkEvents.NetworkLocalEvent>(NetworkEvents.NetworkLocalEvent.OnMachineSpawned, (Svelto.Command.ICommand) this.commandFactory.Build<RegisterMachineCommand>());
-    this.eventDispatcher.Register<NetworkEvents.NetworkLocalEvent>(NetworkEvents.NetworkLocalEvent.OnMachineSpawned, (Svelto.Command.ICommand) this.commandFactory.Build<MachineSpawnedCommand>());
-    this.eventDispatcher.Register<NetworkEvents.NetworkLocalEvent>(NetworkEvents.NetworkLocalEvent.OnMachineSpawned, (Svelto.Command.ICommand) this.commandFactory.Build<InstantiatePlayerInputCommand>(new object[]
+    this.eventDispatcher.Register<NetworkEvents.NetworkLocalEvent>(NetworkEvents.NetworkLocalEvent.OnMachineSpawned, this.commandFactory.Build<RegisterMachineCommand>());
+    this.eventDispatcher.Register<NetworkEvents.NetworkLocalEvent>(NetworkEvents.NetworkLocalEvent.OnMachineSpawned, this.commandFactory.Build<MachineSpawnedCommand>());
+    this.eventDispatcher.Register<NetworkEvents.NetworkLocalEvent>(NetworkEvents.NetworkLocalEvent.OnMachineSpawned, this.commandFactory.Build<InstantiatePlayerInputCommand>(new object[]
     {
       this.dataSender
     }));
-    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnConnectionLost, (Svelto.Command.ICommand) this.commandFactory.Build<ShowDisconnectionDialog>(new object[]
+    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnConnectionLost, this.commandFactory.Build<ShowDisconnectionDialog>(new object[]
     {
       this.container.Build<Svelto.Factories.IGameObjectFactory>()
     }));
-    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnFailedToConnectToServer, (Svelto.Command.ICommand) this.commandFactory.Build<ConnectionErrorCommand>(new object[]
+    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnFailedToConnectToServer, this.commandFactory.Build<ConnectionErrorCommand>(new object[]
     {
       this.container.Build<Svelto.Factories.IGameObjectFactory>()
     }));
-    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectedFromServer, (Svelto.Command.ICommand) this.commandFactory.Build<ShowDisconnectionDialog>(new object[]
+    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectedFromServer, this.commandFactory.Build<ShowDisconnectionDialog>(new object[]
     {
       this.container.Build<Svelto.Factories.IGameObjectFactory>()
     }));
-    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnConnectionLost, (Svelto.Command.ICommand) this.commandFactory.Build<SetupCommand>());
-    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnFailedToConnectToServer, (Svelto.Command.ICommand) this.commandFactory.Build<SetupCommand>());
-    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectedFromServer, (Svelto.Command.ICommand) this.commandFactory.Build<SetupCommand>());
+    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnConnectionLost, this.commandFactory.Build<SetupCommand>());
+    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnFailedToConnectToServer, this.commandFactory.Build<SetupCommand>());
+    this.eventDispatcher.Register<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnDisconnectedFromServer, this.commandFactory.Build<SetupCommand>());
   }
 }
