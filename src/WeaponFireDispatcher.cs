@@ -148,16 +148,16 @@ internal sealed class WeaponFireDispatcher {
             switch (stats.GetCategory()) {
                 case WeaponCategory.LaserCannon: {
                     Vector3 laserDirection = hitPosition - weapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
-                    FireInstant((object)weapon.__n386ab51d5451aeb3436c3bd6() as InstantWeaponBehaviour, targetType, body, laserDirection, hitPosition, applyForce, cubeData);
+                    FireInstant(weapon.__n386ab51d5451aeb3436c3bd6() as InstantWeaponBehaviour, targetType, body, laserDirection, hitPosition, applyForce, cubeData);
                     break;
                 }
                 case WeaponCategory.RailGun: {
                     Vector3 railDirection = hitPosition - weapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
-                    FireRailGun((object)weapon.__n386ab51d5451aeb3436c3bd6() as RailGunWeapon, body, railDirection, hitPosition, applyForce, cubeData, targetType);
+                    FireRailGun(weapon.__n386ab51d5451aeb3436c3bd6() as RailGunWeapon, body, railDirection, hitPosition, applyForce, cubeData, targetType);
                     break;
                 }
                 case WeaponCategory.PlasmaCannon: {
-                    FirePlasma((object)weapon.__n386ab51d5451aeb3436c3bd6() as PlasmaCannonController, Vector3.up, hitPosition, targetPosition, cubeData, targetType);
+                    FirePlasma(weapon.__n386ab51d5451aeb3436c3bd6() as PlasmaCannonController, Vector3.up, hitPosition, targetPosition, cubeData, targetType);
                     break;
                 }
                 case WeaponCategory.TeslaRam: {
@@ -194,7 +194,7 @@ internal sealed class WeaponFireDispatcher {
                     hitState.abqv = true;
                     hitState.abqs = true;
                     hitState.abqy = targetType;
-                    _impactListeners.Invoke((object)weapon.__n386ab51d5451aeb3436c3bd6() as NanoBeamWeapon, hitState, hitPosition);
+                    _impactListeners.Invoke(weapon.__n386ab51d5451aeb3436c3bd6() as NanoBeamWeapon, hitState, hitPosition);
                 }
             } catch (Exception e) {
                 Debug.LogException(e);
@@ -206,7 +206,7 @@ internal sealed class WeaponFireDispatcher {
             GameObject weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
             if (!IsMissing(weaponObject)) {
                 Simulation.NanoBeam nanoBeam = weaponObject.GetComponentInChildren<Simulation.NanoBeam>();
-                _impactListeners.Invoke((object)nanoBeam.__n386ab51d5451aeb3436c3bd6() as NanoBeamWeapon, hitState, hitPosition);
+                _impactListeners.Invoke(nanoBeam.__n386ab51d5451aeb3436c3bd6() as NanoBeamWeapon, hitState, hitPosition);
             }
         } catch (Exception e) {
             Debug.LogException(e);
