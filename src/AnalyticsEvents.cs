@@ -373,26 +373,22 @@ internal static class AnalyticsEvents
         if (amount >= 65000u)
         {
             float num = (amount - 65000u) / 85000f;
-            float num2 = 39.95f + 39.999996f * num;
-            return num2;
+            return 39.95f + 39.999996f * num;
         }
         if (amount >= 25000u)
         {
             float num3 = (amount - 25000u) / 40000f;
-            float num4 = 19.95f + 20f * num3;
-            return num4;
+            return 19.95f + 20f * num3;
         }
         if (amount >= 10000u)
         {
             float num5 = (amount - 10000u) / 15000f;
-            float num6 = 9.95f + 10.000001f * num5;
-            return num6;
+            return 9.95f + 10.000001f * num5;
         }
         if (amount >= 4500u)
         {
             float num7 = (amount - 4500u) / 5500f;
-            float num8 = 4.95f + 5f * num7;
-            return num8;
+            return 4.95f + 5f * num7;
         }
         return amount / 4500f * 4.95f;
     }

@@ -26,8 +26,7 @@ public sealed class CubeTransformGet
     public static Transform GetCorrectChildTransform( Transform t, Vector3 pos )
     {
         // Returns t unchanged; pos is not used.
-        Transform correctT = t;
-        return correctT;
+        return t;
     }
 
     //used when pasting => there is an invisible tranform child for cubes - we don't want to paste on that transform since it won't exist on destination platform

@@ -258,8 +258,7 @@ internal sealed class EditorCubeBuilder : ComponentBase2, CubeCollection
         var voxelObj = WorldGrid.GetVoxelObj(cubeData.gridPosition);
         WorldGrid.SetCube(cubeData.gridPosition, null, null);
         CubePool.Recycle(voxelObj);
-        var type = cubeData.PersistentData().cubeType;
-        return type;
+        return cubeData.PersistentData().cubeType;
     }
     public void ClearAllCubes()
     {
@@ -342,8 +341,7 @@ internal sealed class EditorCubeBuilder : ComponentBase2, CubeCollection
         {
             up = Vector3.forward;
         }
-        var result = Quaternion.LookRotation(up, normal);
-        return result;
+        return Quaternion.LookRotation(up, normal);
     }
     private GameObject Create(Int3 gridPosition, Vector3 normal, CubeTypeID type, int rotation, TargetType team)
     {

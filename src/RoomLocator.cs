@@ -71,8 +71,7 @@ internal sealed class RoomLocator : RoomLocatorBase
     {
         var matchmakingRooms = GetMatchmakingRoom(roomInfos, gameMode);
 
-        var room = GetDesiredRoom(matchmakingRooms);
-        return room;
+        return GetDesiredRoom(matchmakingRooms);
     }
 
     public void JoinRoomByMode(Client playerIoClient, GameModeType gameMode, string roomType, Action<string> onRoomJoined)

@@ -541,8 +541,7 @@ internal abstract class WeaponController
         Vector3 arbitraryPerpendicular = this.GetArbitraryPerpendicular(targetPosition);
         Vector3 vector = Quaternion.AngleAxis(num2, targetPosition) * arbitraryPerpendicular;
         Vector3 vector2 = d * num * vector;
-        Vector3 result = (targetPosition + vector2).normalized;
-        return result;
+        return (targetPosition + vector2).normalized;
     }
     private Vector3 GetArbitraryPerpendicular(Vector3 originalVector)
     {
