@@ -310,7 +310,7 @@ public class ProtoniumCoreParticles : MonoBehaviour
 		// upwardHeight 8 put the apex at (-9.6, 5.6, 7.2) from the origin.
 		Vector3 apex = upPosition + new Vector3 (dirX, Mathf.Abs (dirY), dirZ) * upwardHeight;
 		
-		float angularFrequency = 3.14159265f * upwardWaves;
+		float angularFrequency = Mathf.PI * upwardWaves;
 		
 		yield return new WaitForSeconds (Random.Range (0f, launchOffset));
 
@@ -384,7 +384,7 @@ public class ProtoniumCoreParticles : MonoBehaviour
 		int dirZ = (Random.Range (0, 2) != 0) ? -1 : 1;
 
 		Vector3 offset = Vector3.zero;
-		float angularFrequency = 3.14159265f * waves;
+		float angularFrequency = Mathf.PI * waves;
 
 		Vector3 previousPosition = Vector3.zero;
 		Vector3 velocityDelta = Vector3.zero;

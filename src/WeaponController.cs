@@ -392,7 +392,7 @@ internal abstract class WeaponController
         Vector3 vector = worldPosition - (this.VerticalTransform != null ? this.VerticalTransform : this.HorizontalTransform).position;
         Quaternion quaternion = Quaternion.Inverse(this.origin.rotation);
         zero = quaternion * vector;
-        float num3 = this.weaponStats.AimSpeed * Time.deltaTime * 0.0174532924f;
+        float num3 = this.weaponStats.AimSpeed * Time.deltaTime * Mathf.Deg2Rad;
         if (this.HorizontalTransform != null)
         {
             Vector3 vector2 = zero;
@@ -403,8 +403,8 @@ internal abstract class WeaponController
             num2 = Vector3.Dot(vector2, Vector3.forward);
             num2 = Mathf.Clamp(num2, -1f, 1f);
             num = Mathf.Acos(num2) * num;
-            float num4 = this.moveLimits.MinHorizAngle * 0.0174532924f;
-            float num5 = this.moveLimits.MaxHorizAngle * 0.0174532924f;
+            float num4 = this.moveLimits.MinHorizAngle * Mathf.Deg2Rad;
+            float num5 = this.moveLimits.MaxHorizAngle * Mathf.Deg2Rad;
             float num6 = Mathf.Abs(num - this.currentHorizontalAngle);
             this.SetAimChanged(this.IsAimChanged() | num6 > num3);
             num = Mathf.Clamp(num, num4, num5);
@@ -422,8 +422,8 @@ internal abstract class WeaponController
             float num8 = Vector3.Dot(vector3, vector4);
             num8 = Mathf.Clamp(num8, -1f, 1f);
             float num9 = Mathf.Acos(num8) * num7;
-            float num10 = this.moveLimits.MinVerticalAngle * 0.0174532924f;
-            float num11 = this.moveLimits.MaxVerticalAngle * 0.0174532924f;
+            float num10 = this.moveLimits.MinVerticalAngle * Mathf.Deg2Rad;
+            float num11 = this.moveLimits.MaxVerticalAngle * Mathf.Deg2Rad;
             float num12 = Mathf.Abs(-num9 - this.currentVerticalAngle);
             this.SetAimChanged(this.IsAimChanged() | num12 > num3);
             num9 = Mathf.Clamp(num9, num10, num11);
@@ -439,7 +439,7 @@ internal abstract class WeaponController
         Vector3 vector = worldPosition - (this.VerticalTransform != null ? this.VerticalTransform : this.HorizontalTransform).position;
         Quaternion quaternion = Quaternion.Inverse(this.origin.rotation);
         zero = quaternion * vector;
-        float num3 = this.weaponStats.AimSpeed * Time.deltaTime * 0.0174532924f;
+        float num3 = this.weaponStats.AimSpeed * Time.deltaTime * Mathf.Deg2Rad;
         if (this.HorizontalTransform != null)
         {
             Vector3 vector2 = zero;
@@ -448,10 +448,10 @@ internal abstract class WeaponController
             num = Vector3.Angle(vector2, Vector3.up);
             float num4 = Vector3.Dot(vector2, Vector3.right);
             num4 = Mathf.Sign(num4) * -1f;
-            float num5 = Mathf.Abs(num * 0.0174532924f - this.currentHorizontalAngle);
+            float num5 = Mathf.Abs(num * Mathf.Deg2Rad - this.currentHorizontalAngle);
             this.SetAimChanged(this.IsAimChanged() | num5 > num3);
             num = Mathf.Clamp(num * num4, this.moveLimits.MinHorizAngle, this.moveLimits.MaxHorizAngle);
-            num *= 0.0174532924f;
+            num *= Mathf.Deg2Rad;
             this.horizTargetAngle = num;
         }
         if (this.VerticalTransform != null)
@@ -462,16 +462,16 @@ internal abstract class WeaponController
             num2 = Vector3.Angle(vector3, Vector3.up);
             float num6 = Vector3.Dot(vector3, Vector3.forward);
             num6 = Mathf.Sign(num6) * -1f;
-            float num7 = Mathf.Abs(num2 * 0.0174532924f - this.currentVerticalAngle);
+            float num7 = Mathf.Abs(num2 * Mathf.Deg2Rad - this.currentVerticalAngle);
             this.SetAimChanged(this.IsAimChanged() | num7 > num3);
             num2 = Mathf.Clamp(num2 * num6, this.moveLimits.MinVerticalAngle, this.moveLimits.MaxVerticalAngle);
-            num2 *= 0.0174532924f;
+            num2 *= Mathf.Deg2Rad;
             this.vertTargetAngle = num2;
         }
     }
     protected void ApplyAimRotation()
     {
-        float num = this.weaponStats.AimSpeed * Time.deltaTime * 0.0174532924f;
+        float num = this.weaponStats.AimSpeed * Time.deltaTime * Mathf.Deg2Rad;
         float num2 = 6.28318548f * Mathf.Sign(this.horizTargetAngle);
         float num3 = 6.28318548f * Mathf.Sign(this.vertTargetAngle);
         bool flag = this.moveLimits.MaxHorizAngle - this.moveLimits.MinHorizAngle > 359f;
@@ -507,11 +507,11 @@ internal abstract class WeaponController
         this.speedOnFire = (num4 * num4 + num5 * num5) / (Time.deltaTime * Time.deltaTime) * 57.29578f * 57.29578f;
         this.currentHorizontalAngle += num4;
         this.currentVerticalAngle += num5;
-        if (Mathf.Abs(this.currentHorizontalAngle) > 3.14159274f)
+        if (Mathf.Abs(this.currentHorizontalAngle) > Mathf.PI)
         {
             this.currentHorizontalAngle -= 6.28318548f * Mathf.Sign(this.currentHorizontalAngle);
         }
-        if (Mathf.Abs(this.currentVerticalAngle) > 3.14159274f)
+        if (Mathf.Abs(this.currentVerticalAngle) > Mathf.PI)
         {
             this.currentVerticalAngle -= 6.28318548f * Mathf.Sign(this.currentVerticalAngle);
         }
@@ -537,7 +537,7 @@ internal abstract class WeaponController
     {
         float num = RandomUtil.RandomRecoilFactor();
         float num2 = RandomUtil.RandomAngle();
-        float d = Mathf.Tan(this.spread * 0.0174532924f);
+        float d = Mathf.Tan(this.spread * Mathf.Deg2Rad);
         Vector3 arbitraryPerpendicular = this.GetArbitraryPerpendicular(targetPosition);
         Vector3 vector = Quaternion.AngleAxis(num2, targetPosition) * arbitraryPerpendicular;
         Vector3 vector2 = d * num * vector;
