@@ -68,7 +68,7 @@ internal abstract class WeaponController
     {
         this.playerId = -1;
         this.TargetId = -1;
-        this.lastTimeReceivedFire = -3.40282347E+38f;
+        this.lastTimeReceivedFire = float.MinValue;
         this.gunVelocity = Vector3.zero;
         this.gunAngularVelocity = Vector3.zero;
         this.OnFire = new Action<int>(WeaponController.EmptyProcessOnFire);
