@@ -70,8 +70,7 @@ public class MachinePartDarkener : MonoBehaviour
 			}
 		}
 		ParticleSystem[] componentsInChildren = GetComponentsInChildren<ParticleSystem>();
-		ParticleSystem[] array2 = componentsInChildren;
-		foreach (ParticleSystem particleSystem in array2)
+		foreach (ParticleSystem particleSystem in componentsInChildren)
 		{
 			Destroy(particleSystem);
 		}
