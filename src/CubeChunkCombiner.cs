@@ -107,7 +107,7 @@ internal sealed partial class CubeChunkCombiner {
             float num2 = ((float)component.nbm) / ((float)component.nbn);
             if (num2 != 1f)
             {
-                num2 = Mathf.Min(num2, 0.8f);
+                num2 = Mathf.Min(num2, MachinePartDarkener.MAX_HEALTH_PERCENT);
             }
             byte r = 0;
             if (chunk && component.ncb > 0)

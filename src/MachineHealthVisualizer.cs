@@ -50,7 +50,7 @@ internal sealed class MachineHealthVisualizer : ComponentBase2, IWaitForFramewor
                 float health = (float)cube.health / (float)cube.maxHealth;
                 if (health < 1f)
                 {
-                    health = Math.Min(health, 0.8f);
+                    health = Math.Min(health, MachinePartDarkener.MAX_HEALTH_PERCENT);
                 }
                 cubeObject.GetComponent<MachinePartDarkener>().SetHealth(health);
             }
