@@ -25,65 +25,65 @@ internal sealed class ChatMessage : ICloneable
     }
 
     /// <summary>True when the player is in a platoon.</summary>
-    public bool tfk()
+    public bool HasPlatoon()
     {
         return platoonId != null;
     }
 
     public bool IsActive()
     {
-        return tfk();
+        return HasPlatoon();
     }
 
     public bool IsInPlatoon()
     {
-        return tfk();
+        return HasPlatoon();
     }
 
     public bool IsClosed()
     {
-        return !tfk();
+        return !HasPlatoon();
     }
 
-    public string tfe()
+    public string GetId()
     {
         return platoonId;
     }
 
     public string GetPlatoonId()
     {
-        return tfe();
+        return GetId();
     }
 
     /// <summary>The leader's name.</summary>
-    public string tff()
+    public string GetLeader()
     {
         return leader;
     }
 
     /// <summary>The lobby the platoon wants to play in.</summary>
-    public string tfh()
+    public string GetIdealLobby()
     {
         return idealLobby;
     }
 
-    public void tfi(string lobby)
+    public void SetIdealLobby(string lobby)
     {
         idealLobby = lobby;
     }
 
-    public CubeEntry[] tfj()
+    public CubeEntry[] GetMembers()
     {
         return members.ToArray();
     }
 
     /// <summary>How many members have joined (invited players not counted).</summary>
-    public int tfl()
+    public int CountJoinedMembers()
     {
         return members.FindAll(member => member.acho != CubeEntry.MemberRole.Invited).Count;
     }
 
-    public void tfo(string name, CubeEntry.MemberRole role)
+    public void SetMemberRole(string name, CubeEntry.MemberRole role)
     {
         CubeEntry member = members.Find(entry => entry.Name == name);
         if (member != null)
@@ -94,10 +94,10 @@ internal sealed class ChatMessage : ICloneable
 
     public void SetMemberStatus(string name, CubeEntry.MemberRole role)
     {
-        tfo(name, role);
+        SetMemberRole(name, role);
     }
 
-    public bool tfq(string name)
+    public bool HasMember(string name)
     {
         return members.Exists(entry => entry.Name == name);
     }

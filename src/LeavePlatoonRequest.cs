@@ -22,14 +22,14 @@ internal sealed class LeavePlatoonRequest : NetworkRequestBase, Svelto.ServiceLa
     {
     }
     /// <summary>
-    /// knt is replaced by a fresh ChatMessage only when knt.tfk() is true and knt.tfe() equals the
+    /// knt is replaced by a fresh ChatMessage only when knt.HasPlatoon() is true and knt.GetId() equals the
     /// string in response parameter 16. Otherwise it is left as it is. Either way the answer
     /// receives Clone()'s result rather than the shared instance.
     /// </summary>
     protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
     {
         string tos = (string)response.Parameters[(byte)16];
-        if (PlatoonSession.knt.tfk() && PlatoonSession.knt.tfe() == tos)
+        if (PlatoonSession.knt.HasPlatoon() && PlatoonSession.knt.GetId() == tos)
             PlatoonSession.knt = new ChatMessage();
         (this.failureAnswer as IServiceAnswer<ChatMessage>).succeed.Invoke((ChatMessage) PlatoonSession.knt.Clone());
     }

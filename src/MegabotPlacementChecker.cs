@@ -1,6 +1,6 @@
 /*
  * Warns the player before a cube placement or a garage switch produces a megabot. Both checks ask
- * the server through a ChatDataRequest, and a true tfk() on the reply turns the warning on. The
+ * the server through a ChatDataRequest, and a true HasPlatoon() on the reply turns the warning on. The
  * player then either confirms, which starts ServiceStartCommand and continues, or cancels. When no
  * warning applies, onContinue runs directly.
  */
@@ -28,7 +28,7 @@ internal sealed class MegabotPlacementChecker
         {
             RequestChatData(response =>
             {
-                if (response.tfk())
+                if (response.HasPlatoon())
                     ShowWarning(onContinue, null, ServerOperationCode.PLACE_CUBE_MAKES_MEGABOT);
                 else if (onContinue != null)
                     onContinue();
@@ -46,7 +46,7 @@ internal sealed class MegabotPlacementChecker
         // when the reply turns the warning on.
         RequestChatData(response =>
         {
-            if (response.tfk())
+            if (response.HasPlatoon())
             {
                 if (IsMegabot(cubeCounts))
                     ShowWarning(onContinue, onCancel, ServerOperationCode.SWITCH_GARAGE_TO_MEGABOT);

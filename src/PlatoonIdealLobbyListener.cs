@@ -12,7 +12,7 @@ internal sealed class PlatoonIdealLobbyListener : ActionEmitter<ChatMessage>, IC
 
     protected override void HandleEvent(EventData eventData) {
         string message = (string) eventData.Parameters[14];
-        PlatoonSession.knt.tfi(message);
+        PlatoonSession.knt.SetIdealLobby(message);
         this.Emit((ChatMessage) PlatoonSession.knt.Clone());
     }
 

@@ -216,11 +216,11 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		ChatMessage platoon = data.Item;
 		if (this.inviteListChanged != null)
 		{
-			this.inviteListChanged(platoon.tff());
+			this.inviteListChanged(platoon.GetLeader());
 		}
 		this.ApplyPlatoon(platoon);
 		this.platoonLayout.SetInvites(data.Names);
-		this.CheckPlatoonLeader(data.Item.tfh());
+		this.CheckPlatoonLeader(data.Item.GetIdealLobby());
 	}
 
 	private void OnPlatoonRefreshed(ChatMessage platoon)
@@ -313,7 +313,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	private void OnLeaderChanged(ChatMessage platoon)
 	{
-		this.CheckPlatoonLeader(platoon.tfh());
+		this.CheckPlatoonLeader(platoon.GetIdealLobby());
 		this.ApplyPlatoon(platoon);
 	}
 
@@ -426,7 +426,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	private void OnPlatoonForModeChange(ChatMessage platoon)
 	{
-		if (platoon.tfk() && platoon.tff() == PlatoonInvitePresenter.GetLocalUsername())
+		if (platoon.HasPlatoon() && platoon.GetLeader() == PlatoonInvitePresenter.GetLocalUsername())
 		{
 			LobbyNetwork.GetInstance().ege(this.InvitationState, this.GameModeService.mbq(), new Action<string>(this.OnLeaderSelected));
 		}
@@ -446,15 +446,15 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 		internal void OnPlatoonJoinResult(ChatMessage platoon)
 		{
-			if (!platoon.tfk())
+			if (!platoon.HasPlatoon())
 			{
 				throw new Exception(StringResolver.ResolveString(85276609));
 			}
-			if (platoon.tff() != PlatoonInvitePresenter.GetLocalUsername())
+			if (platoon.GetLeader() != PlatoonInvitePresenter.GetLocalUsername())
 			{
 				throw new Exception(StringResolver.ResolveString(85276640));
 			}
-			if (!platoon.tfq(this.targetName))
+			if (!platoon.HasMember(this.targetName))
 			{
 				throw new Exception(StringResolver.ResolveString(85276545));
 			}
@@ -470,7 +470,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 		internal void OnModeResult(ChatMessage platoon)
 		{
-			if (platoon.tfk())
+			if (platoon.HasPlatoon())
 			{
 				string userName = PlatoonInvitePresenter.GetLocalUsername();
 				CubeEntry.MemberRole status;
@@ -496,7 +496,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 		internal void OnNameResult(ChatMessage platoon)
 		{
-			if (platoon.tfk() && platoon.tff() == PlatoonInvitePresenter.GetLocalUsername())
+			if (platoon.HasPlatoon() && platoon.GetLeader() == PlatoonInvitePresenter.GetLocalUsername())
 			{
 				this.presenter.RequestFactory.Create<ISetPlatoonIdealLobbyRequest, string>(this.playerName).SetAnswer(new ServiceAnswer<ChatMessage>(new Action<ChatMessage>(this.presenter.OnLeaderChanged), new Action<ServiceBehaviour>(this.presenter.OnRequestFailed))).Execute();
 			}
@@ -516,14 +516,14 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 				this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.USER_IS_SELF));
 				return;
 			}
-			if (data.tfk())
+			if (data.HasPlatoon())
 			{
-				if (data.tfj().Length >= this.presenter.GetMaxPlatoonSize())
+				if (data.GetMembers().Length >= this.presenter.GetMaxPlatoonSize())
 				{
 					this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.PLATOON_IS_FULL));
 					return;
 				}
-				if (data.tfq(this.targetName))
+				if (data.HasMember(this.targetName))
 				{
 					this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.ALREADY_INVITED));
 					return;

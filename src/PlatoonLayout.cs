@@ -56,12 +56,12 @@ public class PlatoonLayout : MonoBehaviour, IInjectable
     internal void aitj(string localUser, ChatMessage platoon)
     {
         StringBuilder text = new StringBuilder();
-        if (platoon.tfk())
+        if (platoon.HasPlatoon())
         {
-            foreach (CubeEntry member in platoon.tfj())
+            foreach (CubeEntry member in platoon.GetMembers())
             {
                 text.Append(member.Name).Append(" [").Append(member.acho).Append(']');
-                if (member.Name == platoon.tff())
+                if (member.Name == platoon.GetLeader())
                 {
                     text.Append(" *");
                 }

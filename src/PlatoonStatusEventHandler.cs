@@ -6,9 +6,9 @@ internal sealed class PlatoonStatusEventHandler : ActionEmitter<ChatMessage>, IC
         var matchId = (string)aux.Parameters[1];
         var role = (CubeEntry.MemberRole)(int)aux.Parameters[3];
 
-        if (PlatoonSession.knt.tfk())
+        if (PlatoonSession.knt.HasPlatoon())
         {
-            PlatoonSession.knt.tfo(matchId, role);
+            PlatoonSession.knt.SetMemberRole(matchId, role);
         }
 
         Emit((ChatMessage)PlatoonSession.knt.Clone());

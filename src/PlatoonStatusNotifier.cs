@@ -38,15 +38,15 @@ internal sealed class PlatoonStatusNotifier : IWaitForFrameworkDestruction, IWai
 
 	public void OnPlatoonLoaded(ChatMessage data)
 	{
-		if (!data.tfk())
+		if (!data.HasPlatoon())
 		{
 			this.UpdateCounts(0, 1);
 		}
 		else
 		{
-			CubeEntry[] players = data.tfj();
+			CubeEntry[] players = data.GetMembers();
 			int inQueueCount = Enumerable.Count<CubeEntry>(Enumerable.Where<CubeEntry>(players, (CubeEntry p) => p.acho == CubeEntry.MemberRole.InQueue));
-			int maxInQueue = data.tfl();
+			int maxInQueue = data.CountJoinedMembers();
 			this.UpdateCounts(inQueueCount, maxInQueue);
 		}
 	}

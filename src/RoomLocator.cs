@@ -30,14 +30,14 @@ internal sealed class RoomLocator : RoomLocatorBase
     {
         DownloadGuardianMatchmakingInfo(delegate (ChatMessage answer)
         {
-            if (answer.tfk())
+            if (answer.HasPlatoon())
             {
                 TaskBeginWhile(delegate
                 {
                     playerIoClient.Multiplayer.ListRooms(roomType, null, 0, 0, delegate (RoomInfo[] roomInfos)
                     {
                         RoomInfo assignedModeRoom = GetTeamDeathmatchRoom(roomInfos, ModeProvider.mbq());
-                        onResult(answer.tfh(), assignedModeRoom != null ? GetGameMode(assignedModeRoom) : ModeProvider.mbq());
+                        onResult(answer.GetIdealLobby(), assignedModeRoom != null ? GetGameMode(assignedModeRoom) : ModeProvider.mbq());
                     });
                 });
 
@@ -203,8 +203,8 @@ internal sealed class RoomLocator : RoomLocatorBase
 
     public void ApplyStatus(ChatMessage    status)
     {
-        _hasAssignedRoom = status.tfk();
-        _assignedRoomId = status.tfh();
+        _hasAssignedRoom = status.HasPlatoon();
+        _assignedRoomId = status.GetIdealLobby();
     }
 
 

@@ -33,12 +33,12 @@ internal sealed class SceneTracker : IWaitForFrameworkDestruction, IWaitForFrame
 
 	public void HandleSceneChange(ChatMessage message)
 	{
-		if (message.tfk() && message.tfe() != currentChannel)
+		if (message.HasPlatoon() && message.GetId() != currentChannel)
 		{
-			currentChannel = message.tfe();
+			currentChannel = message.GetId();
 			Chat.JoinPlatoon(currentChannel);
 		}
-		else if (!message.tfk() && currentChannel != null)
+		else if (!message.HasPlatoon() && currentChannel != null)
 		{
 			Chat.LeavePlatoon();
 			currentChannel = null;
@@ -47,9 +47,9 @@ internal sealed class SceneTracker : IWaitForFrameworkDestruction, IWaitForFrame
 
 	private void HandleInitialChatData(ChatMessage message)
 	{
-		if (message.tfk() && message.tfe() != currentChannel)
+		if (message.HasPlatoon() && message.GetId() != currentChannel)
 		{
-			currentChannel = message.tfe();
+			currentChannel = message.GetId();
 			Chat.JoinPlatoon(currentChannel);
 		}
 	}

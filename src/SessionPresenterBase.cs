@@ -87,9 +87,9 @@ internal abstract class SessionPresenterBase : IWaitForFrameworkDestruction
             equ();
             return;
         }
-        eqe = platoon.tfe();
+        eqe = platoon.GetId();
         eqd = new List<string>();
-        foreach (CubeEntry member in platoon.tfj())
+        foreach (CubeEntry member in platoon.GetMembers())
         {
             eqd.Add(member.Name);
         }

@@ -9,9 +9,9 @@ internal sealed class StartupRequestHandler : Svelto.Context.IWaitForFrameworkIn
     {
         Requests.Create<ChatDataRequest>().SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<ChatMessage>(delegate (ChatMessage a)
         {
-            if (a.tfk())
+            if (a.HasPlatoon())
             {
-                Chat.JoinPlatoon(a.tfe());
+                Chat.JoinPlatoon(a.GetId());
             }
             else
             {

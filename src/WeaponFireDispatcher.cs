@@ -267,7 +267,7 @@ internal sealed class LobbySessionPresenter : SessionPresenterBase {
         eqt(null);
     }
     private void OnChatMessage(ChatMessage message) {
-        if (!message.tfk()) {
+        if (!message.HasPlatoon()) {
             equ();
         }
     }

@@ -513,10 +513,10 @@ public class SocialTests
         Click(scene.Popup, "AcceptButton");
         RunUntil(() => scene.Platoon.membersLabel.text.Contains("fay [Ready] *") && scene.Platoon.membersLabel.text.Contains(Player + " [Ready] <"));
         RunUntil(() => fay.Got(SocialEventCode.PlatoonMemberStatusChanged));
-        Assert.Equal("lobby-f", PlatoonSession.knt.tfh());
+        Assert.Equal("lobby-f", PlatoonSession.knt.GetIdealLobby());
 
         fay.Send(SocialOperationCode.SetPlatoonIdealLobby, 14, "lobby-2");
-        RunUntil(() => PlatoonSession.knt.tfh() == "lobby-2");
+        RunUntil(() => PlatoonSession.knt.GetIdealLobby() == "lobby-2");
 
         fay.Send(SocialOperationCode.KickFromPlatoon, 1, Player);
         RunUntil(() => scene.Platoon.membersLabel.text.Length == 0);

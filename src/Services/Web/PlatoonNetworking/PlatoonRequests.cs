@@ -196,7 +196,7 @@ namespace Services.Web.PlatoonNetworking
 
         protected override void HandleResponse(OperationResponse response)
         {
-            PlatoonSession.knt.tfi(lobby);
+            PlatoonSession.knt.SetIdealLobby(lobby);
             (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.knt.Clone());
         }
 
