@@ -24,17 +24,17 @@ internal sealed class CameraProbe
         Of(type)[id] = grid;
     }
 
-    public void ult(TargetType type, int id, ChunkStorage grid)
+    public void AddGrid(TargetType type, int id, ChunkStorage grid)
     {
         Register(type, id, grid);
     }
 
-    public void ulu(TargetType type, int id)
+    public void RemoveGrid(TargetType type, int id)
     {
         Of(type).Remove(id);
     }
 
-    public ChunkStorage ulv(TargetType type, int id)
+    public ChunkStorage FindGrid(TargetType type, int id)
     {
         ChunkStorage grid;
         return Of(type).TryGetValue(id, out grid) ? grid : null;
@@ -42,15 +42,15 @@ internal sealed class CameraProbe
 
     public ChunkStorage GetStorage(TargetType type, int id)
     {
-        return ulv(type, id);
+        return FindGrid(type, id);
     }
 
     public ChunkStorage GetChunkStorage(TargetType type, int id)
     {
-        return ulv(type, id);
+        return FindGrid(type, id);
     }
 
-    public bool ulw(TargetType type, int id)
+    public bool HasGrid(TargetType type, int id)
     {
         return Of(type).ContainsKey(id);
     }

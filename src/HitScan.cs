@@ -75,7 +75,7 @@ internal static class HitScan
         GameObject root = GameObjectUtility.GetRootObject(hit.collider.transform);
         result.targetId = context.targetingSystem.accf(result.targetType, root);
         Rigidbody body = GameObjectUtility.FindRigidbodyInParents(hit.collider.transform);
-        ChunkStorage storage = context.shotSpawner.ulv(result.targetType, result.targetId);
+        ChunkStorage storage = context.shotSpawner.FindGrid(result.targetType, result.targetId);
         if (body == null || storage == null || !context.audioPlayer.Contains(result.targetType, result.targetId))
         {
             result.targetType = TargetType.Environment;

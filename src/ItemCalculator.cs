@@ -51,7 +51,7 @@ internal sealed class ItemCalculator
 
     CubeData CubeOf(TargetType targetType, FireRequest hit)
     {
-        ChunkStorage grid = Grids.ulv(targetType, hit.SlotId);
+        ChunkStorage grid = Grids.FindGrid(targetType, hit.SlotId);
         Cube cube = grid != null ? grid.GetCube(hit.Location) : null;
         return cube != null ? cube.GetData() : null;
     }

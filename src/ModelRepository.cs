@@ -51,7 +51,7 @@ internal sealed class ModelRepository
         {
             return null;
         }
-        ChunkStorage grid = Grids.ulv(TargetType.Player, machine);
+        ChunkStorage grid = Grids.FindGrid(TargetType.Player, machine);
         return grid != null ? grid.GetCubeObject(cell) : null;
     }
 

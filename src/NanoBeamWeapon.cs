@@ -522,7 +522,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
         if (messageInfo.abqv && !messageInfo.abqt)
         {
-            targetChunks = GetShotSpawner().ulv(rayResult.targetType, rayResult.targetId);
+            targetChunks = GetShotSpawner().FindGrid(rayResult.targetType, rayResult.targetId);
             hitCube = BoundsUtility.ona(rayResult.hitInfo.hitCell, targetChunks);
             rigidBody = GetMountController().rlo(rayResult.targetType, rayResult.targetId);
 

@@ -77,7 +77,7 @@ internal sealed class PlasmaCannonProjectile : MonoBehaviour
         if (_isOwnShot)
         {
             bool damageable = TargetTypeUtility.IsDamageable(result.targetType);
-            ChunkStorage storage = damageable ? _context.shotSpawner.ulv(result.targetType, result.targetId) : null;
+            ChunkStorage storage = damageable ? _context.shotSpawner.FindGrid(result.targetType, result.targetId) : null;
             _weapon.ResolveHits(damageable && !result.hitProtected, result.hitSelf, result.hitOwnMachine, false, result.hitInfo.hitCell,
                 result.targetId, _launchPosition, result.hitPoint, result.normal, _flightTime, storage, result.targetType);
         }

@@ -110,7 +110,7 @@ internal sealed class PlayerDespawnCommand : Svelto.Command.ICommand, Svelto.Com
         CombatState.accc(TargetType.Player, id);
         ProgressTracker.Unregister(TargetType.Player, id);
         ResourceSlots.rln(TargetType.Player, id);
-        SpawnRoster.ulu(TargetType.Player, id);
+        SpawnRoster.RemoveGrid(TargetType.Player, id);
 
         WeaponSlots.Unregister(TargetType.Player, id);
         RaycastLinks.lhz(id);

@@ -162,7 +162,7 @@ internal sealed class RailGunWeapon : WeaponController
 
         if (this.HasShotCooldown())
         {
-            ChunkStorage chunkStorage = GetShotSpawner().ulv(beamHitInformation.targetType, beamHitInformation.targetId);
+            ChunkStorage chunkStorage = GetShotSpawner().FindGrid(beamHitInformation.targetType, beamHitInformation.targetId);
             Rigidbody rigidbodyOfInstance = GetMountController().rlo(beamHitInformation.targetType, beamHitInformation.targetId);
 
             healthScript = BoundsUtility.ona(beamHitInformation.hitInfo.hitCell, chunkStorage);

@@ -452,7 +452,7 @@ internal class RemoteMachineSpawner
         this.WeaponRegistry.accb(TargetType.Player, targetIndex, data.weaponObject);
         this.PhysicsRegistry.rlm(TargetType.Player, targetIndex, data.bodyParts[0].aazp);
         this.MachineInfoRegistry.lhy(targetIndex, data.remoteStates);
-        this.TargetRegistry.ult(TargetType.Player, targetIndex, data.targetSelector);
+        this.TargetRegistry.AddGrid(TargetType.Player, targetIndex, data.targetSelector);
         this.MachineIdRegistry.Register(TargetType.Player, targetIndex, data.aimPivot);
         this.WeaponRaycastRegistry.RegisterWeaponRaycast(targetIndex, data.raycaster);
     }

@@ -58,7 +58,7 @@ internal static class TargetScanner
             {
                 GameObject colGO = GameObjectUtility.GetRootObject(col_transform);
                 int id = services.targetRegistry.accf(targetType, colGO);
-                ChunkStorage destroyedPositions = services.fieldLookup.ulv(targetType, id);
+                ChunkStorage destroyedPositions = services.fieldLookup.FindGrid(targetType, id);
                 Rigidbody rigidbody = services.rigidbodyRegistry.rlo(targetType, id);
                 s_RaycastQuery.Configure(origin, rigidbody, origin, raydir.normalized, query.Radius,
                     destroyedPositions, targetType, null);

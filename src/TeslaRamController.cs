@@ -119,7 +119,7 @@ sealed class TeslaRamController
         }
 
         gridPosition = new Byte3(VoxelMath.ToVoxelCoordinate(cachedTransform.parent.localPosition, TargetType.Player));
-        cube = BoundsUtility.ona(gridPosition, cameraProbe.ulv(TargetType.Player, machineIndex));
+        cube = BoundsUtility.ona(gridPosition, cameraProbe.FindGrid(TargetType.Player, machineIndex));
 
         ReadCubeSettings(master);
         SetupEffects();
@@ -267,7 +267,7 @@ sealed class TeslaRamController
 
     private void DealDamage(int id, Transform otherTransform, Vector3 impactPoint, TargetType targetType)
     {
-        ChunkStorage chunkStorage = cameraProbe.ulv(targetType, id);
+        ChunkStorage chunkStorage = cameraProbe.FindGrid(targetType, id);
         Transform targetTransform = transformRegistry.Get(targetType, id);
         Rigidbody otherBody = bodyLookup.rlo(targetType, id);
         Vector3 direction = (targetTransform.position - impactPoint).normalized;
@@ -482,7 +482,7 @@ sealed class TeslaRamController
         if (cube.nbm == cube.nbn)
         {
             selfDamage = cube.nbm / 10;
-            ChunkStorage ownStorage = cameraProbe.ulv(TargetType.Player, machineIndex);
+            ChunkStorage ownStorage = cameraProbe.FindGrid(TargetType.Player, machineIndex);
             List<FireRequest> selfHits = new List<FireRequest>();
             Rigidbody ownBody = bodyLookup.rlo(TargetType.Player, machineIndex);
             Dictionary<CubeData, int> selfDamagedCubes = damageDistributor.CalculateDamage(

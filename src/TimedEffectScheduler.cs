@@ -185,12 +185,12 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
     {
       Cube cube;
       FireRequest request = requests[i];
-      if (this.Targets.ulw(targetType, request.xqz))
+      if (this.Targets.HasGrid(targetType, request.xqz))
       {
         if (chunk == null || currentChunk != request.xqz)
         {
           currentChunk = request.xqz;
-          chunk = this.Targets.ulv(targetType, currentChunk);
+          chunk = this.Targets.FindGrid(targetType, currentChunk);
         }
 
         cube = chunk.__n3d4effef9bfbb1368a477678(request.xra);
@@ -216,12 +216,12 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
     {
       Cube cube;
       FireRequest request = requests[i];
-      if (this.Targets.ulw(targetType, request.xqz))
+      if (this.Targets.HasGrid(targetType, request.xqz))
       {
         if (chunk == null || currentChunk != request.xqz)
         {
           currentChunk = request.xqz;
-          chunk = this.Targets.ulv(targetType, currentChunk);
+          chunk = this.Targets.FindGrid(targetType, currentChunk);
         }
 
         if (chunk != null)

@@ -120,7 +120,7 @@ internal sealed class WeaponFireDispatcher {
         bool targetIgnored = WeaponRegistry.lix(targetType, targetIndex);
         if (!shooterIsPlayer && !targetIgnored) {
             try {
-                ChunkStorage chunks = TargetLookup.ulv(targetType, request.xqz);
+                ChunkStorage chunks = TargetLookup.FindGrid(targetType, request.xqz);
                 Rigidbody body = BodyLookup.rlo(targetType, request.xqz);
                 FireAtTarget(request, applyForce, ref weaponCell, shooterId, ref hitOffset, chunks, body, targetType);
             } catch (Exception e) {
