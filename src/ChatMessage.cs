@@ -1,7 +1,7 @@
 /*
  * The player's platoon as the social server reports it: its id, its leader, the lobby it wants to
  * play in and its members with their roles. A ChatMessage made without arguments means "not in a
- * platoon". The session keeps one (PlatoonSession.knt) and hands out clones of it.
+ * platoon". The session keeps one (PlatoonSession.currentPlatoon) and hands out clones of it.
  */
 using System;
 using System.Collections.Generic;

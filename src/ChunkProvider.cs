@@ -1,5 +1,5 @@
 /*
- * Handles the KickedFromPlatoon social event by storing a new ChatMessage in PlatoonSession.knt
+ * Handles the KickedFromPlatoon social event by storing a new ChatMessage in PlatoonSession.currentPlatoon
  * and emitting the result of its Clone() to the callback set through Subscribe, not the stored
  * instance.
  */
@@ -17,9 +17,9 @@ internal sealed class ChunkProvider : ActionEmitter<ChatMessage>, ICallbackListe
 
 	protected override void HandleEvent(ExitGames.Client.Photon.EventData eventData)
 	{
-		PlatoonSession.knt = new ChatMessage();
+		PlatoonSession.currentPlatoon = new ChatMessage();
 
-		Emit((ChatMessage)PlatoonSession.knt.Clone());
+		Emit((ChatMessage)PlatoonSession.currentPlatoon.Clone());
 	}
 
 	internal void Subscribe(System.Action<ChatMessage> callback)

@@ -1,8 +1,8 @@
 /*
  * Sends the Photon operation that declines a platoon invite, with operation code 12 and the
  * inviter name set by Inject under parameter key 17. On a response the name is dropped from
- * PlatoonSession.knu. The answer given to SetAnswer, if it has a succeed handler, then receives
- * the name with the remaining knu entries.
+ * PlatoonSession.pendingInvites. The answer given to SetAnswer, if it has a succeed handler, then receives
+ * the name with the remaining pendingInvites entries.
  */
 using Svelto.ServiceLayer;
 
@@ -15,12 +15,12 @@ internal sealed class DeclinePlatoonInviteRequest : NetworkRequestBase, IService
 	protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
 	{
 		// The name is removed whether or not an answer was set.
-		PlatoonSession.knu.Remove(inviterName);
+		PlatoonSession.pendingInvites.Remove(inviterName);
 
 		var ans = failureAnswer as IServiceAnswer<PlayerNameInfo>;
 		if (ans != null && ans.succeed != null)
 		{
-			var info = new PlayerNameInfo(inviterName, PlatoonSession.knu.ToArray());
+			var info = new PlayerNameInfo(inviterName, PlatoonSession.pendingInvites.ToArray());
 			ans.succeed(info);
 		}
 	}

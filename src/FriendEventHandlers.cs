@@ -2,7 +2,7 @@
  * Handlers of the social server's friend events that change who is on the player's friend list:
  * an invite received, an invite the other player cancelled or declined, a friend who removed the
  * player, the whole list sent again, and a friend who opened a private chat. Each updates the
- * session's list (PlatoonSession.knr) and hands it on with the other player's name.
+ * session's list (PlatoonSession.friendList) and hands it on with the other player's name.
  */
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -75,8 +75,8 @@ internal sealed class FriendListUpdatedHandler : ActionEmitter<IList<FriendEntry
 
     protected override void HandleEvent(EventData eventData)
     {
-        PlatoonSession.knr = FriendList.Read(eventData.Parameters);
-        Emit(PlatoonSession.knr.AsReadOnly());
+        PlatoonSession.friendList = FriendList.Read(eventData.Parameters);
+        Emit(PlatoonSession.friendList.AsReadOnly());
     }
 }
 
@@ -98,11 +98,11 @@ internal static class FriendList
 {
     internal static List<FriendEntry> Get()
     {
-        if (PlatoonSession.knr == null)
+        if (PlatoonSession.friendList == null)
         {
-            PlatoonSession.knr = new List<FriendEntry>();
+            PlatoonSession.friendList = new List<FriendEntry>();
         }
-        return PlatoonSession.knr;
+        return PlatoonSession.friendList;
     }
 
     internal static LabeledItems Remove(string friendName)

@@ -1,5 +1,5 @@
 /*
- * The social server's friend requests: the friend list (kept in PlatoonSession.knr and asked for
+ * The social server's friend requests: the friend list (kept in PlatoonSession.friendList and asked for
  * again only when forced), and the requests about one other player (invite, accept, decline,
  * cancel, open a private chat). Each friend-list change is made to the session's list once the
  * server agrees, and the answer gets the list.
@@ -24,9 +24,9 @@ internal sealed class GetFriendListRequest : NetworkRequestBase, FriendListReque
 
     public override void Execute()
     {
-        if (PlatoonSession.knr != null && !forceRefresh)
+        if (PlatoonSession.friendList != null && !forceRefresh)
         {
-            (failureAnswer as IServiceAnswer<IList<FriendEntry>>).succeed(PlatoonSession.knr.AsReadOnly());
+            (failureAnswer as IServiceAnswer<IList<FriendEntry>>).succeed(PlatoonSession.friendList.AsReadOnly());
         }
         else
         {
@@ -46,8 +46,8 @@ internal sealed class GetFriendListRequest : NetworkRequestBase, FriendListReque
 
     protected override void HandleResponse(OperationResponse response)
     {
-        PlatoonSession.knr = FriendList.Read(response.Parameters);
-        (failureAnswer as IServiceAnswer<IList<FriendEntry>>).succeed(PlatoonSession.knr.AsReadOnly());
+        PlatoonSession.friendList = FriendList.Read(response.Parameters);
+        (failureAnswer as IServiceAnswer<IList<FriendEntry>>).succeed(PlatoonSession.friendList.AsReadOnly());
     }
 
     public IServiceRequest SetAnswer(IServiceAnswer<IList<FriendEntry>> answer)

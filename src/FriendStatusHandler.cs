@@ -18,9 +18,9 @@ internal sealed class FriendStatusHandler : ActionEmitter<IList<FriendEntry>>, I
 		string friendName = (string)eventData.Parameters[(byte)1];
 		bool isOnline = (bool)eventData.Parameters[(byte)2];
 		FriendStatus status = (FriendStatus)(byte)eventData.Parameters[(byte)3];
-		if (PlatoonSession.knr != null)
+		if (PlatoonSession.friendList != null)
 		{
-			FriendEntry friend = PlatoonSession.knr.Find(entry =>
+			FriendEntry friend = PlatoonSession.friendList.Find(entry =>
 			{
 				return entry.naa() == friendName;
 			}
@@ -34,17 +34,17 @@ internal sealed class FriendStatusHandler : ActionEmitter<IList<FriendEntry>>, I
 			{
 				friend = new FriendEntry(friendName, status);
 				friend.nad(isOnline);
-				PlatoonSession.knr.Add(friend);
+				PlatoonSession.friendList.Add(friend);
 			}
 		}
 		else
 		{
 			FriendEntry newFriend = new FriendEntry(friendName, status);
 			newFriend.nad(isOnline);
-			PlatoonSession.knr = new List<FriendEntry>();
-			PlatoonSession.knr.Add(newFriend);
+			PlatoonSession.friendList = new List<FriendEntry>();
+			PlatoonSession.friendList.Add(newFriend);
 		}
-		Emit(PlatoonSession.knr.AsReadOnly());
+		Emit(PlatoonSession.friendList.AsReadOnly());
 	}
 	
 	internal void ListenForFriendStatus(Action<IList<FriendEntry>> listener)

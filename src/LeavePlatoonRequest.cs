@@ -1,6 +1,6 @@
 /*
  * Sends a Photon operation with code 13 and, when the reply arrives, may reset the shared
- * PlatoonSession.knt before handing the stored answer the result of knt.Clone(). SetAnswer must
+ * PlatoonSession.currentPlatoon before handing the stored answer the result of currentPlatoon.Clone(). SetAnswer must
  * run before a response is handled, because HandleResponse reads the answer it stored.
  */
 using System;
@@ -22,16 +22,16 @@ internal sealed class LeavePlatoonRequest : NetworkRequestBase, Svelto.ServiceLa
     {
     }
     /// <summary>
-    /// knt is replaced by a fresh ChatMessage only when knt.HasPlatoon() is true and knt.GetId() equals the
+    /// currentPlatoon is replaced by a fresh ChatMessage only when currentPlatoon.HasPlatoon() is true and currentPlatoon.GetId() equals the
     /// string in response parameter 16. Otherwise it is left as it is. Either way the answer
     /// receives Clone()'s result rather than the shared instance.
     /// </summary>
     protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse response)
     {
         string tos = (string)response.Parameters[(byte)16];
-        if (PlatoonSession.knt.HasPlatoon() && PlatoonSession.knt.GetId() == tos)
-            PlatoonSession.knt = new ChatMessage();
-        (this.failureAnswer as IServiceAnswer<ChatMessage>).succeed.Invoke((ChatMessage) PlatoonSession.knt.Clone());
+        if (PlatoonSession.currentPlatoon.HasPlatoon() && PlatoonSession.currentPlatoon.GetId() == tos)
+            PlatoonSession.currentPlatoon = new ChatMessage();
+        (this.failureAnswer as IServiceAnswer<ChatMessage>).succeed.Invoke((ChatMessage) PlatoonSession.currentPlatoon.Clone());
     }
 
     protected override ExitGames.Client.Photon.OperationRequest CreateRequest()

@@ -12,8 +12,8 @@ internal sealed class PlatoonIdealLobbyListener : ActionEmitter<ChatMessage>, IC
 
     protected override void HandleEvent(EventData eventData) {
         string message = (string) eventData.Parameters[14];
-        PlatoonSession.knt.SetIdealLobby(message);
-        this.Emit((ChatMessage) PlatoonSession.knt.Clone());
+        PlatoonSession.currentPlatoon.SetIdealLobby(message);
+        this.Emit((ChatMessage) PlatoonSession.currentPlatoon.Clone());
     }
 
     internal void Subscribe(Action<ChatMessage> callback) {

@@ -1,7 +1,7 @@
 /*
  * Handlers of the social server's events about a member who is no longer in the player's
  * platoon: one who left or declined the invite, and one the leader removed. Each takes the member
- * out of the session's platoon (PlatoonSession.knt) and hands on a copy of it.
+ * out of the session's platoon (PlatoonSession.currentPlatoon) and hands on a copy of it.
  */
 using ExitGames.Client.Photon;
 using SocialServiceLayer;
@@ -15,8 +15,8 @@ internal sealed class PlatoonMemberLeftHandler : ActionEmitter<ChatMessage>, ISt
 
     protected override void HandleEvent(EventData eventData)
     {
-        PlatoonSession.knt.RemoveMember((string)eventData.Parameters[1]);
-        Emit((ChatMessage)PlatoonSession.knt.Clone());
+        PlatoonSession.currentPlatoon.RemoveMember((string)eventData.Parameters[1]);
+        Emit((ChatMessage)PlatoonSession.currentPlatoon.Clone());
     }
 }
 
@@ -29,7 +29,7 @@ internal sealed class PlatoonMemberRemovedHandler : ActionEmitter<ChatMessage>, 
 
     protected override void HandleEvent(EventData eventData)
     {
-        PlatoonSession.knt.RemoveMember((string)eventData.Parameters[1]);
-        Emit((ChatMessage)PlatoonSession.knt.Clone());
+        PlatoonSession.currentPlatoon.RemoveMember((string)eventData.Parameters[1]);
+        Emit((ChatMessage)PlatoonSession.currentPlatoon.Clone());
     }
 }

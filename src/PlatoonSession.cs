@@ -1,78 +1,78 @@
 /*
  * What the social server last told this client, kept for the whole session: the friend list
- * (knr), the social settings (kns), the platoon (knt) and the players whose platoon invites are
- * pending (knu). Each is null until first loaded. The other names are the same values under the
+ * (friendList), the social settings (socialSettings), the platoon (currentPlatoon) and the players whose platoon invites are
+ * pending (pendingInvites). Each is null until first loaded. The other names are the same values under the
  * names some callers use.
  */
 using System.Collections.Generic;
 
 internal static class PlatoonSession
 {
-    internal static List<FriendEntry> knr;
+    internal static List<FriendEntry> friendList;
 
-    internal static Dictionary<string, object> kns;
+    internal static Dictionary<string, object> socialSettings;
 
-    internal static ChatMessage knt;
+    internal static ChatMessage currentPlatoon;
 
-    internal static List<string> knu;
+    internal static List<string> pendingInvites;
 
     internal static List<FriendEntry> friends
     {
-        get { return knr; }
-        set { knr = value; }
+        get { return friendList; }
+        set { friendList = value; }
     }
 
     internal static List<FriendEntry> FriendEntries
     {
-        get { return knr; }
-        set { knr = value; }
+        get { return friendList; }
+        set { friendList = value; }
     }
 
     internal static Dictionary<string, object> RemotePlayerSocialSettings
     {
-        get { return kns; }
-        set { kns = value; }
+        get { return socialSettings; }
+        set { socialSettings = value; }
     }
 
     internal static ChatMessage MyPlatoon
     {
-        get { return knt; }
-        set { knt = value; }
+        get { return currentPlatoon; }
+        set { currentPlatoon = value; }
     }
 
     internal static ChatMessage Platoon
     {
-        get { return knt; }
-        set { knt = value; }
+        get { return currentPlatoon; }
+        set { currentPlatoon = value; }
     }
 
     internal static ChatMessage platoon
     {
-        get { return knt; }
-        set { knt = value; }
+        get { return currentPlatoon; }
+        set { currentPlatoon = value; }
     }
 
     internal static ChatMessage SelfUser
     {
-        get { return knt; }
-        set { knt = value; }
+        get { return currentPlatoon; }
+        set { currentPlatoon = value; }
     }
 
     internal static List<string> PlatoonInvitations
     {
-        get { return knu; }
-        set { knu = value; }
+        get { return pendingInvites; }
+        set { pendingInvites = value; }
     }
 
     internal static List<string> PlayersToInvite
     {
-        get { return knu; }
-        set { knu = value; }
+        get { return pendingInvites; }
+        set { pendingInvites = value; }
     }
 
     internal static List<string> Platoons
     {
-        get { return knu; }
-        set { knu = value; }
+        get { return pendingInvites; }
+        set { pendingInvites = value; }
     }
 }

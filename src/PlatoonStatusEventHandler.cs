@@ -6,12 +6,12 @@ internal sealed class PlatoonStatusEventHandler : ActionEmitter<ChatMessage>, IC
         var matchId = (string)aux.Parameters[1];
         var role = (CubeEntry.MemberRole)(int)aux.Parameters[3];
 
-        if (PlatoonSession.knt.HasPlatoon())
+        if (PlatoonSession.currentPlatoon.HasPlatoon())
         {
-            PlatoonSession.knt.SetMemberRole(matchId, role);
+            PlatoonSession.currentPlatoon.SetMemberRole(matchId, role);
         }
 
-        Emit((ChatMessage)PlatoonSession.knt.Clone());
+        Emit((ChatMessage)PlatoonSession.currentPlatoon.Clone());
     }
 
     internal void SetListener(System.Action<ChatMessage> a) { SetCallback(a); }

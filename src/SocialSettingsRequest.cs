@@ -9,8 +9,8 @@ sealed class SocialSettingsRequest : NetworkRequestBase, IAnswerOnComplete<Dicti
 
     public override void Execute()
     {
-        if (PlatoonSession.kns != null)
-            (failureAnswer as IServiceAnswer<Dictionary<string, object>>).succeed(PlatoonSession.kns);
+        if (PlatoonSession.socialSettings != null)
+            (failureAnswer as IServiceAnswer<Dictionary<string, object>>).succeed(PlatoonSession.socialSettings);
         else
             base.Execute();
     }
@@ -28,7 +28,7 @@ sealed class SocialSettingsRequest : NetworkRequestBase, IAnswerOnComplete<Dicti
     protected override void HandleResponse(ExitGames.Client.Photon.OperationResponse operationResponse)
     {
         var tmpEnemeyData = (Dictionary<string, object>)operationResponse.Parameters[30];
-        PlatoonSession.kns = tmpEnemeyData;
+        PlatoonSession.socialSettings = tmpEnemeyData;
         (failureAnswer as IServiceAnswer<Dictionary<string, object>>).succeed(tmpEnemeyData);
     }
 

@@ -109,7 +109,7 @@ public class SettingsTests
         Assert.Equal(0.8f, audio.musicGroup.Volume);
         Assert.Equal(0.3f, audio.effectsGroup.Volume);
         Assert.Equal("Deutsch", Localization.language);
-        Assert.Equal(true, PlatoonSession.kns[StringResolver.ResolveString(85240426)]);
+        Assert.Equal(true, PlatoonSession.socialSettings[StringResolver.ResolveString(85240426)]);
 
         IContainer next = LoadMothership(out context);
         AudioGroupVolumes nextAudio = View<AudioGroupVolumes>(context);

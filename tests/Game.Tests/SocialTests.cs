@@ -34,10 +34,10 @@ public class SocialTests
     internal static void Start()
     {
         MothershipTests.Start();
-        PlatoonSession.knr = null;
-        PlatoonSession.kns = null;
-        PlatoonSession.knt = null;
-        PlatoonSession.knu = null;
+        PlatoonSession.friendList = null;
+        PlatoonSession.socialSettings = null;
+        PlatoonSession.currentPlatoon = null;
+        PlatoonSession.pendingInvites = null;
         SessionState2.chatSettings = null;
         SettingsDefaults.lookup.Clear();
         typeof(GameServiceProxy).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
@@ -78,7 +78,7 @@ public class SocialTests
             Platoon = MothershipTests.View<PlatoonLayout>(Context);
             Popup = MothershipTests.View<PlatoonInvitePopup>(Context);
             RunUntil(() => Controller.GetChannelCount() == 1 && Controller.IsSuppressionComplete()
-                && PlatoonSession.knr != null && PlatoonSession.knt != null);
+                && PlatoonSession.friendList != null && PlatoonSession.currentPlatoon != null);
         }
 
         public ChatController Controller
@@ -452,7 +452,7 @@ public class SocialTests
         scene.Friend("AddButton", "ann" + StringResolver.ResolveString(85325951));
         Assert.Equal(Reason(ServerErrorCode.INVALID_USERNAME), scene.Friends.messageLabel.text);
         EngineHost.RunFrames(10);
-        Assert.Empty(PlatoonSession.knr);
+        Assert.Empty(PlatoonSession.friendList);
     }
 
     internal static string Reason(ServerErrorCode code)
@@ -506,17 +506,17 @@ public class SocialTests
         Click(scene.Popup, "DeclineButton");
         RunUntil(() => gus.Got(SocialEventCode.PlatoonMemberLeft));
         Assert.False(scene.Popup.gameObject.activeSelf);
-        Assert.Empty(PlatoonSession.knu);
+        Assert.Empty(PlatoonSession.pendingInvites);
 
         fay.Send(SocialOperationCode.InviteToPlatoon, 1, Player, 14, "lobby-f");
         RunUntil(() => scene.Popup.inviterLabel.text == "fay" && scene.Popup.gameObject.activeSelf);
         Click(scene.Popup, "AcceptButton");
         RunUntil(() => scene.Platoon.membersLabel.text.Contains("fay [Ready] *") && scene.Platoon.membersLabel.text.Contains(Player + " [Ready] <"));
         RunUntil(() => fay.Got(SocialEventCode.PlatoonMemberStatusChanged));
-        Assert.Equal("lobby-f", PlatoonSession.knt.GetIdealLobby());
+        Assert.Equal("lobby-f", PlatoonSession.currentPlatoon.GetIdealLobby());
 
         fay.Send(SocialOperationCode.SetPlatoonIdealLobby, 14, "lobby-2");
-        RunUntil(() => PlatoonSession.knt.GetIdealLobby() == "lobby-2");
+        RunUntil(() => PlatoonSession.currentPlatoon.GetIdealLobby() == "lobby-2");
 
         fay.Send(SocialOperationCode.KickFromPlatoon, 1, Player);
         RunUntil(() => scene.Platoon.membersLabel.text.Length == 0);

@@ -1,6 +1,6 @@
 /*
  * The social server's platoon requests that have no class of their own elsewhere: the platoon
- * and the pending invites (kept in PlatoonSession.knt and knu, asked for again only when forced),
+ * and the pending invites (kept in PlatoonSession.currentPlatoon and pendingInvites, asked for again only when forced),
  * the leader's removal of a member and the platoon's ideal lobby. The answers get copies of the
  * session's platoon.
  */
@@ -26,9 +26,9 @@ namespace Services.Web.PlatoonNetworking
 
         public override void Execute()
         {
-            if (PlatoonSession.knt != null && !forceRefresh)
+            if (PlatoonSession.currentPlatoon != null && !forceRefresh)
             {
-                (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.knt.Clone());
+                (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.currentPlatoon.Clone());
             }
             else
             {
@@ -62,13 +62,13 @@ namespace Services.Web.PlatoonNetworking
                 {
                     platoon.AddMember(new CubeEntry(members[i], roles[i]));
                 }
-                PlatoonSession.knt = platoon;
+                PlatoonSession.currentPlatoon = platoon;
             }
             else
             {
-                PlatoonSession.knt = new ChatMessage();
+                PlatoonSession.currentPlatoon = new ChatMessage();
             }
-            (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.knt.Clone());
+            (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.currentPlatoon.Clone());
         }
 
         public IServiceRequest SetAnswer(IServiceAnswer<ChatMessage> answer)
@@ -93,9 +93,9 @@ namespace Services.Web.PlatoonNetworking
 
         public override void Execute()
         {
-            if (PlatoonSession.knu != null && !forceRefresh)
+            if (PlatoonSession.pendingInvites != null && !forceRefresh)
             {
-                (failureAnswer as IServiceAnswer<string[]>).succeed(PlatoonSession.knu.ToArray());
+                (failureAnswer as IServiceAnswer<string[]>).succeed(PlatoonSession.pendingInvites.ToArray());
             }
             else
             {
@@ -116,8 +116,8 @@ namespace Services.Web.PlatoonNetworking
         /// <summary>The reply lists the players whose invites are pending under ID.</summary>
         protected override void HandleResponse(OperationResponse response)
         {
-            PlatoonSession.knu = new List<string>((string[])response.Parameters[(byte)Param.ID]);
-            (failureAnswer as IServiceAnswer<string[]>).succeed(PlatoonSession.knu.ToArray());
+            PlatoonSession.pendingInvites = new List<string>((string[])response.Parameters[(byte)Param.ID]);
+            (failureAnswer as IServiceAnswer<string[]>).succeed(PlatoonSession.pendingInvites.ToArray());
         }
 
         public IServiceRequest SetAnswer(IServiceAnswer<string[]> answer)
@@ -156,8 +156,8 @@ namespace Services.Web.PlatoonNetworking
 
         protected override void HandleResponse(OperationResponse response)
         {
-            PlatoonSession.knt.RemoveMember(member);
-            (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.knt.Clone());
+            PlatoonSession.currentPlatoon.RemoveMember(member);
+            (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.currentPlatoon.Clone());
         }
 
         public IServiceRequest SetAnswer(IServiceAnswer<ChatMessage> answer)
@@ -196,8 +196,8 @@ namespace Services.Web.PlatoonNetworking
 
         protected override void HandleResponse(OperationResponse response)
         {
-            PlatoonSession.knt.SetIdealLobby(lobby);
-            (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.knt.Clone());
+            PlatoonSession.currentPlatoon.SetIdealLobby(lobby);
+            (failureAnswer as IServiceAnswer<ChatMessage>).succeed((ChatMessage)PlatoonSession.currentPlatoon.Clone());
         }
 
         public IServiceRequest SetAnswer(IServiceAnswer<ChatMessage> answer)
