@@ -90,7 +90,7 @@ internal sealed class BattleLauncher : IGuiScreen
 
     void Launch()
     {
-        GameModeType mode = GameModes.mbq();
+        GameModeType mode = GameModes.GetGameMode();
         MatchInfo matchInfo = new MatchInfo(mode.ToString(), false, mode, 0u, GuiManager.aayj());
         ContextFactory.Build<RunTaskStep>(matchInfo, GameSettings).Execute();
     }

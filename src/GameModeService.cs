@@ -10,7 +10,7 @@ internal sealed class GameModeService
     GameModeType _gameMode = GameModeType.Normal;
     Action<GameModeType> _onGameModeChanged = delegate { };
 
-    public GameModeType mbq()
+    public GameModeType GetGameMode()
     {
         return _gameMode;
     }
@@ -25,13 +25,13 @@ internal sealed class GameModeService
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    public void mbn(Action<GameModeType> listener)
+    public void AddGameModeChangedListener(Action<GameModeType> listener)
     {
         _onGameModeChanged += listener;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    public void mbo(Action<GameModeType> listener)
+    public void RemoveGameModeChangedListener(Action<GameModeType> listener)
     {
         _onGameModeChanged -= listener;
     }

@@ -73,7 +73,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		this.messageHub = this.ClientSession.CreateMessageHub();
 		this.messageHub.AddConnectionListener(new Action(this.RequestPlatoonData));
 		this.RegisterNotifications();
-		this.GameModeService.mbn(new Action<GameModeType>(this.OnGameModeChanged));
+		this.GameModeService.AddGameModeChangedListener(new Action<GameModeType>(this.OnGameModeChanged));
 		this.RequestPlatoonDataForced();
 		this.ConnectionState.gbo += new Action<bool>(this.OnAvailabilityChanged);
 	}
@@ -87,7 +87,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		}
 		if (this.GameModeService != null)
 		{
-			this.GameModeService.mbo(new Action<GameModeType>(this.OnGameModeChanged));
+			this.GameModeService.RemoveGameModeChangedListener(new Action<GameModeType>(this.OnGameModeChanged));
 		}
 		this.ConnectionState.gbo -= new Action<bool>(this.OnAvailabilityChanged);
 	}
@@ -428,7 +428,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	{
 		if (platoon.HasPlatoon() && platoon.GetLeader() == PlatoonInvitePresenter.GetLocalUsername())
 		{
-			LobbyNetwork.GetInstance().ege(this.InvitationState, this.GameModeService.mbq(), new Action<string>(this.OnLeaderSelected));
+			LobbyNetwork.GetInstance().ege(this.InvitationState, this.GameModeService.GetGameMode(), new Action<string>(this.OnLeaderSelected));
 		}
 	}
 
@@ -529,7 +529,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 					return;
 				}
 			}
-			LobbyNetwork.GetInstance().ege(this.presenter.InvitationState, this.presenter.GameModeService.mbq(), new Action<string>(this.OnInviteIdResult));
+			LobbyNetwork.GetInstance().ege(this.presenter.InvitationState, this.presenter.GameModeService.GetGameMode(), new Action<string>(this.OnInviteIdResult));
 		}
 
 		internal void OnInviteIdResult(string target)

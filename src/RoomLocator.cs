@@ -36,15 +36,15 @@ internal sealed class RoomLocator : RoomLocatorBase
                 {
                     playerIoClient.Multiplayer.ListRooms(roomType, null, 0, 0, delegate (RoomInfo[] roomInfos)
                     {
-                        RoomInfo assignedModeRoom = GetTeamDeathmatchRoom(roomInfos, ModeProvider.mbq());
-                        onResult(answer.GetIdealLobby(), assignedModeRoom != null ? GetGameMode(assignedModeRoom) : ModeProvider.mbq());
+                        RoomInfo assignedModeRoom = GetTeamDeathmatchRoom(roomInfos, ModeProvider.GetGameMode());
+                        onResult(answer.GetIdealLobby(), assignedModeRoom != null ? GetGameMode(assignedModeRoom) : ModeProvider.GetGameMode());
                     });
                 });
 
                 return;
             }
 
-            var currentGameMode = ModeProvider.mbq();
+            var currentGameMode = ModeProvider.GetGameMode();
             TaskBeginWhile(delegate
             {
                 playerIoClient.Multiplayer.ListRooms(roomType, null, 0, 0, delegate (RoomInfo[] roomInfos)
@@ -171,7 +171,7 @@ internal sealed class RoomLocator : RoomLocatorBase
             if (string.IsNullOrEmpty(roomId))
                 return true;
 
-            return !IsGameMode(ModeProvider.mbq(), gameModee);
+            return !IsGameMode(ModeProvider.GetGameMode(), gameModee);
         }
 
         if (roomId != _assignedRoomId)
@@ -210,13 +210,13 @@ internal sealed class RoomLocator : RoomLocatorBase
 
     bool ShouldJoinChallengeRoom()
     {
-        return ModeProvider.mbq() == GameModeType.Challenge;
+        return ModeProvider.GetGameMode() == GameModeType.Challenge;
     }
 
 
     bool ShouldJoinRankRoom()
     {
-        return ModeProvider.mbq() == GameModeType.Ranked;
+        return ModeProvider.GetGameMode() == GameModeType.Ranked;
     }
 
     internal void ListRoomsForSession(Client playerIoClient, ConnectionWrapper session, DateTime acceptTime, string currentRoomId, string roomType)

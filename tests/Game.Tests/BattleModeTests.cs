@@ -76,7 +76,7 @@ public class BattleModeTests : IDisposable
 
         UICamera.Notify(dialogue.battleOnlineButton.gameObject, "OnClick", null);
         Assert.Equal(GuiScreens.BattleCountdown, screens.GetCurrentScreen());
-        Assert.Equal(GameModeType.Normal, container.Build<GameModeService>().mbq());
+        Assert.Equal(GameModeType.Normal, container.Build<GameModeService>().GetGameMode());
 
         ProgressionTests.RunUntil(() => EngineHost.LoadedScene == GameModeType.Normal.ToString());
         Assert.Equal(GameModeType.Normal, AppFlags.GetGameMode());

@@ -114,7 +114,7 @@ public class MothershipTests
 
         welcome.Listen(ButtonType.EnteBattle);
 
-        Assert.Equal(GameModeType.ClassicMode, container.Build<GameModeService>().mbq());
+        Assert.Equal(GameModeType.ClassicMode, container.Build<GameModeService>().GetGameMode());
     }
 
     [Fact]
