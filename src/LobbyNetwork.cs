@@ -1,6 +1,6 @@
 /*
- * The client's place in the matchmaking lobby: ege asks the room locator for the lobby room that
- * serves a game mode, hands its id on and moves the client into that room; ega is the id of the
+ * The client's place in the matchmaking lobby: JoinRoomForGameMode asks the room locator for the lobby room that
+ * serves a game mode, hands its id on and moves the client into that room; GetRoomId is the id of the
  * room the client is in. Each time a room is joined, the room listeners get its connection.
  */
 using System;
@@ -45,12 +45,12 @@ internal sealed class LobbyNetwork
         _roomListeners.Remove(listener);
     }
 
-    public string ega()
+    public string GetRoomId()
     {
         return _roomId;
     }
 
-    public void ege(RoomLocator locator, GameModeType gameMode, Action<string> onRoomId)
+    public void JoinRoomForGameMode(RoomLocator locator, GameModeType gameMode, Action<string> onRoomId)
     {
         PlayerIOSession.GetInstance().RunWithClient(client => locator.JoinRoomByMode(client, gameMode, RoomType, roomId =>
         {

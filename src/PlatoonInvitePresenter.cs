@@ -345,7 +345,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	private void CheckPlatoonLeader(string platoonLeader)
 	{
 		Utility.Console.Log(StringResolver.ResolveString(85276259) + platoonLeader);
-		if (LobbyNetwork.GetInstance().ega() != platoonLeader)
+		if (LobbyNetwork.GetInstance().GetRoomId() != platoonLeader)
 		{
 			this.ConnectionState.gez();
 		}
@@ -428,7 +428,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 	{
 		if (platoon.HasPlatoon() && platoon.GetLeader() == PlatoonInvitePresenter.GetLocalUsername())
 		{
-			LobbyNetwork.GetInstance().ege(this.InvitationState, this.GameModeService.GetGameMode(), new Action<string>(this.OnLeaderSelected));
+			LobbyNetwork.GetInstance().JoinRoomForGameMode(this.InvitationState, this.GameModeService.GetGameMode(), new Action<string>(this.OnLeaderSelected));
 		}
 	}
 
@@ -529,7 +529,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 					return;
 				}
 			}
-			LobbyNetwork.GetInstance().ege(this.presenter.InvitationState, this.presenter.GameModeService.GetGameMode(), new Action<string>(this.OnInviteIdResult));
+			LobbyNetwork.GetInstance().JoinRoomForGameMode(this.presenter.InvitationState, this.presenter.GameModeService.GetGameMode(), new Action<string>(this.OnInviteIdResult));
 		}
 
 		internal void OnInviteIdResult(string target)
