@@ -38,7 +38,7 @@ sealed class ConnectionWrapper
     /// <summary>
     /// The room is no longer the one to be in: leaves it.
     /// </summary>
-    public void zah()
+    public void Leave()
     {
         connection.Disconnect();
     }

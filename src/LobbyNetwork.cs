@@ -75,7 +75,7 @@ internal sealed class LobbyNetwork
     {
         if (_session != null)
         {
-            _session.zah();
+            _session.Leave();
         }
         _roomId = roomId;
         _session = new ConnectionWrapper(connection);

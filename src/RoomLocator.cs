@@ -265,7 +265,7 @@ internal sealed class RoomLocator : RoomLocatorBase
         {
             ErrorReporter.aanm(StringResolver.ResolveString(85276152) + currentRoomId, StringResolver.ResolveString(85276135) + foundRoom + StringResolver.ResolveString(85320669), string.Empty, null);
             Utility.Console.LogError(StringResolver.ResolveString(85276040) + foundRoom + StringResolver.ResolveString(85320669) + currentRoomId);
-            leaveConfirmationPopup.zah();
+            leaveConfirmationPopup.Leave();
         }
     }
 
