@@ -185,7 +185,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         RefreshWeapons();
         if (__n0aeaf79b625e478d894283c1() <= 0) {
             if (weapon != null) {
-                soundPlayer.StopCharging(weapon.abaz.gameObject);
+                soundPlayer.StopCharging(weapon.Origin.gameObject);
             }
             _onUnitEnded();
         }
@@ -193,8 +193,8 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
     void RefreshWeapons() {
         weapons.RemoveAll(weapon => weapon == null);
         weapons.Sort((first, second) => {
-            int levelA = first.abba.Level;
-            int levelB = second.abba.Level;
+            int levelA = first.Stats.Level;
+            int levelB = second.Stats.Level;
             if (levelA > levelB) {
                 return -1;
             } else if (levelB > levelA) {
@@ -206,8 +206,8 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
             state = FireTimingController.FireState.AT_REST;
             chargeTimer = 0f;
             for (int i = 0; i < weapons.Count; i++) {
-                soundPlayer.StopCharging(weapons[i].abaz.gameObject);
-                soundPlayer.StopFullyCharged(weapons[i].abaz.gameObject);
+                soundPlayer.StopCharging(weapons[i].Origin.gameObject);
+                soundPlayer.StopFullyCharged(weapons[i].Origin.gameObject);
             }
         }
         if (state == FireTimingController.FireState.FIRING && firingQueue.Count <= 0) {
@@ -282,7 +282,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         for (int i = 0; i < numChargeable; i++) {
             firingQueue.Add(weapons[i]);
         }
-        soundPlayer.StartCharging(weapons[0].abaz.gameObject);
+        soundPlayer.StartCharging(weapons[0].Origin.gameObject);
         weapons[0].BeginCharging();
     }
     public void __n238e28dd2f640a27859b8525() {
@@ -299,7 +299,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
                     for (int i = 0; i < numChargeable; i++) {
                         firingQueue.Add(weapons[i]);
                     }
-                    soundPlayer.StartCharging(weapons[numCharged].abaz.gameObject);
+                    soundPlayer.StartCharging(weapons[numCharged].Origin.gameObject);
                     weapons[numCharged].BeginCharging();
                 }
             }
@@ -310,8 +310,8 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         if (chargeTimer >= currentChargeTime && numCharged < weapons.Count) {
             weapons[numCharged].DetachMuzzleFlash();
             weapons[numCharged].BeginCharged();
-            soundPlayer.PlayChargeComplete(weapons[numCharged].abaz.gameObject);
-            soundPlayer.StopCharging(weapons[numCharged].abaz.gameObject);
+            soundPlayer.PlayChargeComplete(weapons[numCharged].Origin.gameObject);
+            soundPlayer.StopCharging(weapons[numCharged].Origin.gameObject);
             numCharged++;
             chargeTimer = 0f;
             chargeProgress = 0f;
@@ -321,13 +321,13 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
             } else {
                 currentChargeTime = GetChargeTimes()[numCharged];
                 weapons[numCharged].BeginCharging();
-                soundPlayer.StartCharging(weapons[numCharged].abaz.gameObject);
+                soundPlayer.StartCharging(weapons[numCharged].Origin.gameObject);
             }
         }
         chargeProgress = chargeTimer / currentChargeTime;
         var max = Mathf.Min(numCharged, __n0aeaf79b625e478d894283c1() - 1);
         if (max >= 0) {
-            soundPlayer.UpdateChargePitch(chargeTimer / totalChargeTime, weapons[max].abaz.gameObject);
+            soundPlayer.UpdateChargePitch(chargeTimer / totalChargeTime, weapons[max].Origin.gameObject);
         }
         if (IsFirePressed()) {
             if (!wasFirePressed) {
@@ -345,7 +345,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
                 weapon.DetachMuzzleFlash();
                 weapon.BeginCharged();
             }
-            soundPlayer.StopCharging(weapon.abaz.gameObject);
+            soundPlayer.StopCharging(weapon.Origin.gameObject);
         }
     }
     void UpdateFiring() {
@@ -377,7 +377,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         return GetMachineControl().fire1 > 0;
     }
     void MarkFired(RailGunWeapon weapon) {
-        weapon.abay = true;
+        weapon.FireQueued = true;
         SetReady(true);
     }
     void FindMachineControl(GameObject machine) {

@@ -8,7 +8,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     internal NanoBeamWeapon(HealingDistributor targetingModule, NanoBeam data)
         : base(data)
     {
-        abbm = data.hitEffects;
+        ImpactEffects = data.hitEffects;
         m_TargetingModule = targetingModule;
         SetupStats(data);
     }
@@ -28,7 +28,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         m_BeamEffects = data.beamEffects;
         m_BaseBeamDamagePerSecond = m_BeamDamagePerSecond = data.beamStats.damagePerSecond;
         m_BaseBeamHealPerSecond = m_BeamHealPerSecond = data.beamStats.healPerSecond;
-        m_BaseProjectileRange = m_ProjectileRange = abba.ProjectileRange;
+        m_BaseProjectileRange = m_ProjectileRange = Stats.ProjectileRange;
     }
 
     internal void Initialize(NanoBeam data)
@@ -52,9 +52,9 @@ internal sealed class NanoBeamWeapon : WeaponController
             m_BeamGFXController.MaxRange = m_ProjectileRange;
         }
 
-        if (abbo != null)
+        if (Raycast != null)
         {
-            abbo.SetMaxRange(m_ProjectileRange);
+            Raycast.SetMaxRange(m_ProjectileRange);
         }
     }
 
@@ -81,7 +81,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     GameObject CreateEffect(GameObject prefab)
     {
         GameObject inst = UnityEngine.Object.Instantiate(prefab) as GameObject;
-        inst.transform.parent = abbl.MuzzleFlashLocation;
+        inst.transform.parent = Effects.MuzzleFlashLocation;
         inst.transform.localPosition = Vector3.zero;
         inst.transform.localRotation = Quaternion.identity;
         inst.transform.localScale = Vector3.one;
@@ -93,7 +93,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     {
         GameObject beamPrefab;
 
-        if (abbf)
+        if (TrackingPlayer)
         {
             beamPrefab = m_BeamEffects.BeamPrefab_E;
         }
@@ -103,7 +103,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         }
 
         GameObject inst = UnityEngine.Object.Instantiate(beamPrefab) as GameObject;
-        inst.transform.parent = abbl.MuzzleFlashLocation;
+        inst.transform.parent = Effects.MuzzleFlashLocation;
         inst.transform.localPosition = Vector3.zero;
         inst.transform.localRotation = Quaternion.identity;
         inst.transform.localScale = Vector3.one;
@@ -115,7 +115,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     void CreateImpactEffects()
     {
         GameObject attackingObj;
-        if (abbf)
+        if (TrackingPlayer)
         {
             attackingObj = m_BeamEffects.SuccessfulImpactPrefab_E;
         }
@@ -128,7 +128,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         m_BeamGFXController.AttackingEffect = inst;
 
         GameObject healingObj;
-        if (abbf)
+        if (TrackingPlayer)
         {
             healingObj = m_BeamEffects.SuccessfulHealPrefab_E;
         }
@@ -147,26 +147,26 @@ internal sealed class NanoBeamWeapon : WeaponController
         m_BeamGFXController.DustImpactEffect = inst;
 
         GameObject protoniumObj;
-        if (abbf)
+        if (TrackingPlayer)
         {
-            protoniumObj = abbm.protoniumHitPrefab_E;
+            protoniumObj = ImpactEffects.protoniumHitPrefab_E;
         }
         else
         {
-            protoniumObj = abbm.protoniumHitPrefab;
+            protoniumObj = ImpactEffects.protoniumHitPrefab;
         }
 
         inst = CreateEffect(protoniumObj);
         m_BeamGFXController.ProtoniumEffect = inst;
 
         GameObject fusionShieldObj;
-        if (abbf)
+        if (TrackingPlayer)
         {
-            fusionShieldObj = abbm.fusionShieldHitPrefab_E;
+            fusionShieldObj = ImpactEffects.fusionShieldHitPrefab_E;
         }
         else
         {
-            fusionShieldObj = abbm.fusionShieldHitPrefab;
+            fusionShieldObj = ImpactEffects.fusionShieldHitPrefab;
         }
 
         inst = CreateEffect(fusionShieldObj);
@@ -177,7 +177,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     {
         GameObject muzzleFlashObj;
 
-        if (abbf)
+        if (TrackingPlayer)
         {
             muzzleFlashObj = m_BeamEffects.MuzzleFlashPrefab_E;
         }
@@ -190,7 +190,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         m_BeamGFXController.MuzzleFlash = inst;
 
         GameObject attackingObj;
-        if (abbf)
+        if (TrackingPlayer)
         {
             attackingObj = m_BeamEffects.MuzzleFlashAttackPrefab_E;
         }
@@ -213,7 +213,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     {
         if (m_HasHitSomething)
         {
-            if (abch == 0)
+            if (WeaponMountMode == 0)
             {
                 AimAtPointFree(m_HitPosition);
             }
@@ -227,7 +227,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
     void SendBeamMessage(Vector3 target, BeamHitState message)
     {
-        NanoBeamStateData messageBuilder = new NanoBeamStateData(abbg, abdh(), target, message.abqs,
+        NanoBeamStateData messageBuilder = new NanoBeamStateData(PlayerId, abdh(), target, message.abqs,
             message.abqt, message.abqu, message.abqv,
             message.abqw, message.abqx, message.abqy, GameTime.zsd());
 
@@ -264,7 +264,7 @@ internal sealed class NanoBeamWeapon : WeaponController
                             {
                                 int ownIndex = GetAudioPlayer().ote(TargetType.Player, GetTargetSelector().GetPlayerSlot());
                                 Vector3 centerOfMass = GetMountController().rlo(TargetType.Player, ownIndex).worldCenterOfMass;
-                                m_TeamMovementDirection = (abaz.position - centerOfMass).normalized;
+                                m_TeamMovementDirection = (Origin.position - centerOfMass).normalized;
 
                                 toMember.Normalize();
                                 float weight = Vector3.Dot(toMember, m_TeamMovementDirection);
@@ -313,7 +313,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         if (m_RayCastTargetMap.ContainsKey(TargetType.Player) && m_RayCastTargetMap[TargetType.Player].Count > 0 || healRequests.Count > 0)
         {
             NanoBeamData playerDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
-                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, abbg, abdh(), m_RayCastTargetMap[TargetType.Player], healRequests,
+                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, abdh(), m_RayCastTargetMap[TargetType.Player], healRequests,
                                       m_ShotContext.timestamp);
             NanoBeamFireCommand playerHitMessage = GetContainerBuilder().Build<NanoBeamFireCommand>();
             playerHitMessage.Inject(playerDataMessageBuilder);
@@ -325,7 +325,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         if (m_RayCastTargetMap.ContainsKey(TargetType.TeamBase) && m_RayCastTargetMap[TargetType.TeamBase].Count > 0)
         {
             NanoBeamData teamBaseDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
-                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, abbg, abdh(), m_RayCastTargetMap[TargetType.TeamBase], healRequests,
+                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, abdh(), m_RayCastTargetMap[TargetType.TeamBase], healRequests,
                                       m_ShotContext.timestamp);
             NanoBeamTeamBaseHitCommand teamBaseHitMessage = GetContainerBuilder().Build<NanoBeamTeamBaseHitCommand>();
             teamBaseHitMessage.Inject(teamBaseDataMessageBuilder);
@@ -337,7 +337,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         if (m_RayCastTargetMap.ContainsKey(TargetType.FusionTower) && m_RayCastTargetMap[TargetType.FusionTower].Count > 0)
         {
             NanoBeamData fusionTowerDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
-                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, abbg, abdh(), m_RayCastTargetMap[TargetType.FusionTower], healRequests,
+                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, abdh(), m_RayCastTargetMap[TargetType.FusionTower], healRequests,
                                       m_ShotContext.timestamp);
             FusionTowerFireCommand fusionTowerHitMessage = GetContainerBuilder().Build<FusionTowerFireCommand>();
             fusionTowerHitMessage.Inject(fusionTowerDataMessageBuilder);
@@ -398,8 +398,8 @@ internal sealed class NanoBeamWeapon : WeaponController
             {
                 float weight = valuePair.Value;
                 int damage = (int) (m_BeamDamagePerSecond*weight);
-                GetDamageSystem().gqy(valuePair.Key, damage, abba.DamageRatioPassedToChasis, abba.DamageRatioConducted,
-                    abba.ProtoniumDamageScale, targetChunks, ref damageMap, targetType);
+                GetDamageSystem().gqy(valuePair.Key, damage, Stats.DamageRatioPassedToChasis, Stats.DamageRatioConducted,
+                    Stats.ProtoniumDamageScale, targetChunks, ref damageMap, targetType);
             }
 
             if (damageMap.Count > 0)
@@ -512,7 +512,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
         if (!messageInfo.abqs)
         {
-            distance = Vector3.Distance(rayQuery.origin, abbo.aimPoint);
+            distance = Vector3.Distance(rayQuery.origin, Raycast.aimPoint);
         }
 
         hitCube = null;
@@ -661,7 +661,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         services.audioPlayer = GetAudioPlayer();
         services.shotSpawner = GetShotSpawner();
         string layerName;
-        if (abbf)
+        if (TrackingPlayer)
         {
             layerName = HitScan.EnemyLayerName;
         }
@@ -672,7 +672,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
         services.layerName = layerName;
         services.targetId = TargetId;
-        services.isAi = abbe;
+        services.isAi = TrackingBot;
         bool hit = HitScan.Cast(ref data, ref services, ref result);
         if (hit)
         {

@@ -69,22 +69,22 @@ internal sealed class RailGunWeapon : WeaponController
 
     private void RecordOriginalPlayerDataValues(RailGun source)
     {
-        this.abbm = source.hitEffects;
+        this.ImpactEffects = source.hitEffects;
         this.successfulImpactElectroplatePrefab = source.SuccessfulImpactElectroplatePrefab;
         this.successfulImpactElectroplatePrefabE = source.SuccessfulImpactElectroplatePrefab_E;
         this.impactSelfPrefab = source.ImpactSelfPrefab;
         this.m_chargingPrefab = source.chargingPrefab;
         this.m_chargedPrefab = source.chargedPrefab;
-        this.movementInAccuracyRecoveryTime = abbb.MovementInAccuracyRecoveryTime;
-        this.repeatFireInAccuracyRecoveryTime = abbb.RepeatFireInAccuracyRecoveryTime;
-        this.damageInflicted = abba.DamageInflicted;
+        this.movementInAccuracyRecoveryTime = Accuracy.MovementInAccuracyRecoveryTime;
+        this.repeatFireInAccuracyRecoveryTime = Accuracy.RepeatFireInAccuracyRecoveryTime;
+        this.damageInflicted = Stats.DamageInflicted;
     }
 
     internal void Initialise(RailGun source)
     {
-        if (abbd)
+        if (TrackingEnabled)
         {
-            this.railGunGroup = this.abax as IRailGunGroup;
+            this.railGunGroup = this.Controller as IRailGunGroup;
         }
 
         Activate(source);
@@ -94,9 +94,9 @@ internal sealed class RailGunWeapon : WeaponController
     internal override void OnOverclockLevelChanged(OverclockerLevelData data)
     {
         var tempVar = data.railgunAccuracyRecovery;
-        abbb.MovementInAccuracyRecoveryTime = tempVar * movementInAccuracyRecoveryTime;
-        abbb.RepeatFireInAccuracyRecoveryTime = tempVar * repeatFireInAccuracyRecoveryTime;
-        damageInflicted = Mathf.FloorToInt((data.railgunDamage * abba.DamageInflicted));
+        Accuracy.MovementInAccuracyRecoveryTime = tempVar * movementInAccuracyRecoveryTime;
+        Accuracy.RepeatFireInAccuracyRecoveryTime = tempVar * repeatFireInAccuracyRecoveryTime;
+        damageInflicted = Mathf.FloorToInt((data.railgunDamage * Stats.DamageInflicted));
     }
 
     internal override void OnEquip()
@@ -111,7 +111,7 @@ internal sealed class RailGunWeapon : WeaponController
 
     internal override void OnHitFlagChanged(HitFlag hitFlag, float value)
     {
-        this.abbc = hitFlag != HitFlag.None;
+        this.LockedOnBot = hitFlag != HitFlag.None;
 
         this.UpdateMuzzleFlashParticleSystems();
     }
@@ -120,29 +120,29 @@ internal sealed class RailGunWeapon : WeaponController
     {
         PreallocateMuzzleFlash();
 
-        if (abbf)
+        if (TrackingPlayer)
         {
-            abbi.Preallocate(abbm.projectilePrefab_E, 5, this.SetProjectileAsPoolAutoRecycle);
-            abbi.Preallocate(abbm.successfulImpactPrefab_E, 5, this.RecycleMuzzleFlash);
-            abbi.Preallocate(abbm.protoniumHitPrefab_E, 5, this.RecycleMuzzleFlash);
-            abbi.Preallocate(abbm.fusionShieldHitPrefab_E, 5, this.RecycleMuzzleFlash);
+            ObjectPool.Preallocate(ImpactEffects.projectilePrefab_E, 5, this.SetProjectileAsPoolAutoRecycle);
+            ObjectPool.Preallocate(ImpactEffects.successfulImpactPrefab_E, 5, this.RecycleMuzzleFlash);
+            ObjectPool.Preallocate(ImpactEffects.protoniumHitPrefab_E, 5, this.RecycleMuzzleFlash);
+            ObjectPool.Preallocate(ImpactEffects.fusionShieldHitPrefab_E, 5, this.RecycleMuzzleFlash);
         }
         else
         {
-            abbi.Preallocate(abbm.projectilePrefab, 5, this.SetProjectileAsPoolAutoRecycle);
-            abbi.Preallocate(abbm.successfulImpactPrefab, 5, this.RecycleMuzzleFlash);
-            abbi.Preallocate(abbm.protoniumHitPrefab, 5, this.RecycleMuzzleFlash);
-            abbi.Preallocate(abbm.fusionShieldHitPrefab, 5, this.RecycleMuzzleFlash);
+            ObjectPool.Preallocate(ImpactEffects.projectilePrefab, 5, this.SetProjectileAsPoolAutoRecycle);
+            ObjectPool.Preallocate(ImpactEffects.successfulImpactPrefab, 5, this.RecycleMuzzleFlash);
+            ObjectPool.Preallocate(ImpactEffects.protoniumHitPrefab, 5, this.RecycleMuzzleFlash);
+            ObjectPool.Preallocate(ImpactEffects.fusionShieldHitPrefab, 5, this.RecycleMuzzleFlash);
         }
 
-        abbi.Preallocate(abbm.impactPrefab, 5, this.RecycleMuzzleFlash);
-        abbi.Preallocate(successfulImpactElectroplatePrefab, 5, this.RecycleMuzzleFlash);
-        abbi.Preallocate(successfulImpactElectroplatePrefabE, 5, this.RecycleMuzzleFlash);
-        abbi.Preallocate(impactSelfPrefab, 5, this.RecycleMuzzleFlash);
-        abbi.Preallocate(StringResolver.ResolveString(85288959), 1, 5, this.SetAsPoolAutoRecycleWillDisable);
+        ObjectPool.Preallocate(ImpactEffects.impactPrefab, 5, this.RecycleMuzzleFlash);
+        ObjectPool.Preallocate(successfulImpactElectroplatePrefab, 5, this.RecycleMuzzleFlash);
+        ObjectPool.Preallocate(successfulImpactElectroplatePrefabE, 5, this.RecycleMuzzleFlash);
+        ObjectPool.Preallocate(impactSelfPrefab, 5, this.RecycleMuzzleFlash);
+        ObjectPool.Preallocate(StringResolver.ResolveString(85288959), 1, 5, this.SetAsPoolAutoRecycleWillDisable);
 
-        abbi.Preallocate(m_chargingPrefab, 1, this.RecycleMuzzleFlash);
-        abbi.Preallocate(m_chargedPrefab, 1, this.RecycleMuzzleFlash);
+        ObjectPool.Preallocate(m_chargingPrefab, 1, this.RecycleMuzzleFlash);
+        ObjectPool.Preallocate(m_chargedPrefab, 1, this.RecycleMuzzleFlash);
     }
 
     internal override void Simulate()
@@ -173,7 +173,7 @@ internal sealed class RailGunWeapon : WeaponController
                 SetAttachment(healthScript);
             }
 
-            Dictionary<CubeData, int> healthScriptAndDamageMap = GetDamageSystem().gqz(healthScript, damageInflicted, abba.DamageRatioPassedToChasis, abba.DamageRatioConducted, abba.ProtoniumDamageScale, chunkStorage, rigidbodyOfInstance, beamHitInformation.targetType);
+            Dictionary<CubeData, int> healthScriptAndDamageMap = GetDamageSystem().gqz(healthScript, damageInflicted, Stats.DamageRatioPassedToChasis, Stats.DamageRatioConducted, Stats.ProtoniumDamageScale, chunkStorage, rigidbodyOfInstance, beamHitInformation.targetType);
             List<FireRequest> syncTargetData = new List<FireRequest>();
             GetDamageSystem().grc(beamHitInformation.targetId, healthScriptAndDamageMap, ref syncTargetData, beamHitInformation.targetType, chunkStorage);
 
@@ -183,7 +183,7 @@ internal sealed class RailGunWeapon : WeaponController
                     vector,
                     beamHitInformation.hitPoint,
                     targetOffset,
-                    abbg,
+                    PlayerId,
                     abdh(),
                     syncTargetData,
                     GameTime.zsd()
@@ -194,12 +194,12 @@ internal sealed class RailGunWeapon : WeaponController
         }
         else
         {
-            NoHitEffectsCommand resolveHitCommand = GetContainerBuilder().Build<NoHitEffectsCommand>(new object[] { beamHitInformation.hitPoint, hasHit, this, abbg, beamHitInformation.hitSelf || beamHitInformation.hitOwnMachine, beamHitInformation.targetType });
+            NoHitEffectsCommand resolveHitCommand = GetContainerBuilder().Build<NoHitEffectsCommand>(new object[] { beamHitInformation.hitPoint, hasHit, this, PlayerId, beamHitInformation.hitSelf || beamHitInformation.hitOwnMachine, beamHitInformation.targetType });
 
             resolveHitCommand.Execute();
         }
 
-        this.FireShot(beamHitInformation, vector, true, abbd, healthScript, hasHit);
+        this.FireShot(beamHitInformation, vector, true, TrackingEnabled, healthScript, hasHit);
         RaiseHit(TargetId);
     }
 
@@ -214,7 +214,7 @@ internal sealed class RailGunWeapon : WeaponController
         HitScan.RayInput castRaycastData = new HitScan.RayInput();
         castRaycastData.origin = camRaycastOrigin;
         castRaycastData.direction = camForward;
-        castRaycastData.range = abba.ProjectileRange;
+        castRaycastData.range = Stats.ProjectileRange;
 
         HitScan.Context layerInfo = new HitScan.Context();
         layerInfo.targetingSystem = GetTargetingSystem();
@@ -222,10 +222,10 @@ internal sealed class RailGunWeapon : WeaponController
         layerInfo.audioPlayer = GetAudioPlayer();
         layerInfo.shotSpawner = GetShotSpawner();
 
-        layerInfo.layerName = abbf ? HitScan.EnemyLayerName : HitScan.AllyLayerName;
+        layerInfo.layerName = TrackingPlayer ? HitScan.EnemyLayerName : HitScan.AllyLayerName;
 
         layerInfo.targetId = TargetId;
-        layerInfo.isAi = abbe;
+        layerInfo.isAi = TrackingBot;
 
         return HitScan.Cast(ref castRaycastData, ref layerInfo, ref beamHitInformation);
     }
@@ -239,7 +239,7 @@ internal sealed class RailGunWeapon : WeaponController
     {
         gameObject.SetActive(false);
         var recycleScript = gameObject.AddComponent<AutoRecycleBehaviour>();
-        recycleScript.SetPool(abbi);
+        recycleScript.SetPool(ObjectPool);
     }
 
     private void SetAsPoolAutoRecycleWillDisable(GameObject gameObject)
@@ -248,7 +248,7 @@ internal sealed class RailGunWeapon : WeaponController
         var disableAfterTime = gameObject.AddComponent<DisableAfterTime>();
         disableAfterTime.life = 2f;
         var recycleScript = gameObject.AddComponent<AutoRecycleBehaviour>();
-        recycleScript.SetPool(abbi, 1);
+        recycleScript.SetPool(ObjectPool, 1);
     }
 
     internal void FireShot(bool unused, bool hasHit, bool isSelfHit, Vector3 pointedDirection, Vector3 fireVector, bool applyRecoil, bool shakeCamera, CubeData healthScript, TargetType kind)
@@ -271,13 +271,13 @@ internal sealed class RailGunWeapon : WeaponController
 
         GameObject projectileObject = null;
 
-        if (abbf)
+        if (TrackingPlayer)
         {
-            projectileObject = abbi.Use(abbm.projectilePrefab_E, null, SetProjectileAsPoolAutoRecycle);
+            projectileObject = ObjectPool.Use(ImpactEffects.projectilePrefab_E, null, SetProjectileAsPoolAutoRecycle);
         }
         else
         {
-            projectileObject = abbi.Use(abbm.projectilePrefab, null, SetProjectileAsPoolAutoRecycle);
+            projectileObject = ObjectPool.Use(ImpactEffects.projectilePrefab, null, SetProjectileAsPoolAutoRecycle);
         }
 
         projectileObject.SetActive(true);
@@ -309,7 +309,7 @@ internal sealed class RailGunWeapon : WeaponController
             SpawnImpactPrefab(prefab, beamHitInformation.hitPoint, rotation);
         }
 
-        GameObject prefab2 = GetHitPrefab(beamHitInformation.targetType, abbf);
+        GameObject prefab2 = GetHitPrefab(beamHitInformation.targetType, TrackingPlayer);
         SpawnMuzzleImpactPrefab(beamHitInformation.hitPoint, rotation, prefab2);
     }
 
@@ -317,7 +317,7 @@ internal sealed class RailGunWeapon : WeaponController
     {
         if (muzzlePrefab != null)
         {
-            GameObject gameObject = abbi.Use(muzzlePrefab, null, this.RecycleMuzzleFlash);
+            GameObject gameObject = ObjectPool.Use(muzzlePrefab, null, this.RecycleMuzzleFlash);
             gameObject.SetActive(true);
             gameObject.transform.position = point;
             gameObject.transform.rotation = rotation;
@@ -341,7 +341,7 @@ internal sealed class RailGunWeapon : WeaponController
                 isTargetElectroplated = true;
             }
 
-            if (abbf)
+            if (TrackingPlayer)
             {
                 if (isTargetElectroplated)
                 {
@@ -349,7 +349,7 @@ internal sealed class RailGunWeapon : WeaponController
                 }
                 else
                 {
-                    prefab = GetImpactPrefab(kind, abbf);
+                    prefab = GetImpactPrefab(kind, TrackingPlayer);
                 }
             }
             else
@@ -360,7 +360,7 @@ internal sealed class RailGunWeapon : WeaponController
                 }
                 else
                 {
-                    prefab = GetImpactPrefab(kind, abbf);
+                    prefab = GetImpactPrefab(kind, TrackingPlayer);
                 }
             }
         }
@@ -370,7 +370,7 @@ internal sealed class RailGunWeapon : WeaponController
 
     private void SpawnImpactPrefab(GameObject prefab, Vector3 point, Quaternion rotation)
     {
-        GameObject gameObject = abbi.Use(prefab, null, RecycleMuzzleFlash);
+        GameObject gameObject = ObjectPool.Use(prefab, null, RecycleMuzzleFlash);
         gameObject.SetActive(true);
 
         MoveTransformParticleEffectSpawnTarget(gameObject.transform, point, rotation);
@@ -393,9 +393,9 @@ internal sealed class RailGunWeapon : WeaponController
 
     private void MuzzleFlashGrowingPrefab(GameObject chargingPrefab)
     {
-        m_muzzleFlashInstance = abbi.Use(chargingPrefab, null, RecycleMuzzleFlash);
+        m_muzzleFlashInstance = ObjectPool.Use(chargingPrefab, null, RecycleMuzzleFlash);
         m_muzzleFlashInstance.SetActive(true);
-        m_muzzleFlashInstance.transform.parent = abbl.MuzzleFlashLocation;
+        m_muzzleFlashInstance.transform.parent = Effects.MuzzleFlashLocation;
         m_muzzleFlashInstance.transform.localPosition = Vector3.zero;
         m_muzzleFlashInstance.transform.localRotation = Quaternion.identity;
         m_muzzleFlashInstance.particleSystem.Play(true);
@@ -438,7 +438,7 @@ internal sealed class RailGunWeapon : WeaponController
     {
         if (muzzleFlashParticleRenderers != null)
         {
-            if (abbc)
+            if (LockedOnBot)
             {
                 for (int i = 0; i < muzzleFlashParticleRenderers.Length; i++)
                 {
@@ -472,7 +472,7 @@ internal sealed class RailGunWeapon : WeaponController
     {
         base.Tick();
 
-        if (abbd || abbe)
+        if (TrackingEnabled || TrackingBot)
         {
             ProcessPendingShot();
         }
@@ -482,27 +482,27 @@ internal sealed class RailGunWeapon : WeaponController
 
     private void ProcessPendingShot()
     {
-        if (abay)
+        if (FireQueued)
         {
-            abay = false;
+            FireQueued = false;
             Simulate();
         }
     }
 
     private void PlayFireSound()
     {
-        Fabric.EventManager.Instance.PostEvent(abbl.AudioFire, Fabric.EventAction.PlaySound, null, abaz.gameObject);
+        Fabric.EventManager.Instance.PostEvent(Effects.AudioFire, Fabric.EventAction.PlaySound, null, Origin.gameObject);
     }
 
     private void SpawnImpactFlash(HitScan.RayResult beamHitInformation, CubeData healthScript, bool hasHit)
     {
-        GameObject gameObject = abbi.Use(StringResolver.ResolveString(85288959), 1, null, this.SetAsPoolAutoRecycleWillDisable);
+        GameObject gameObject = ObjectPool.Use(StringResolver.ResolveString(85288959), 1, null, this.SetAsPoolAutoRecycleWillDisable);
         gameObject.SetActive(true);
         gameObject.transform.position = beamHitInformation.hitPoint;
 
         if (beamHitInformation.hitSelf || beamHitInformation.hitOwnMachine)
         {
-            Fabric.EventManager.Instance.PostEvent(abbl.AudioImpactSelf, Fabric.EventAction.PlaySound, null, gameObject);
+            Fabric.EventManager.Instance.PostEvent(Effects.AudioImpactSelf, Fabric.EventAction.PlaySound, null, gameObject);
         }
         else if (TargetTypeUtility.IsDamageable(beamHitInformation.targetType))
         {
@@ -515,36 +515,36 @@ internal sealed class RailGunWeapon : WeaponController
 
             if (isTargetElectroplated)
             {
-                if (abbd)
+                if (TrackingEnabled)
                 {
-                    Fabric.EventManager.Instance.PostEvent(abbl.AudioImpactFeedbackElectroplate, Fabric.EventAction.PlaySound, null, gameObject);
+                    Fabric.EventManager.Instance.PostEvent(Effects.AudioImpactFeedbackElectroplate, Fabric.EventAction.PlaySound, null, gameObject);
                 }
                 else
                 {
-                    Fabric.EventManager.Instance.PostEvent(abbl.AudioImpactElectroplate, Fabric.EventAction.PlaySound, null, gameObject);
+                    Fabric.EventManager.Instance.PostEvent(Effects.AudioImpactElectroplate, Fabric.EventAction.PlaySound, null, gameObject);
                 }
             }
             else
             {
-                if (abbd)
+                if (TrackingEnabled)
                 {
-                    Fabric.EventManager.Instance.PostEvent(abbl.AudioImpactPlayerCube, Fabric.EventAction.PlaySound, null, gameObject);
+                    Fabric.EventManager.Instance.PostEvent(Effects.AudioImpactPlayerCube, Fabric.EventAction.PlaySound, null, gameObject);
                 }
                 else
                 {
-                    Fabric.EventManager.Instance.PostEvent(abbl.AudioImpactCube, Fabric.EventAction.PlaySound, null, gameObject);
+                    Fabric.EventManager.Instance.PostEvent(Effects.AudioImpactCube, Fabric.EventAction.PlaySound, null, gameObject);
                 }
             }
         }
         else if (beamHitInformation.targetType == TargetType.FusionShield)
         {
-            Fabric.EventManager.Instance.PostEvent(abbl.AudioImpactFusionShield, Fabric.EventAction.PlaySound, null, gameObject);
+            Fabric.EventManager.Instance.PostEvent(Effects.AudioImpactFusionShield, Fabric.EventAction.PlaySound, null, gameObject);
         }
         else
         {
             if (hasHit)
             {
-                Fabric.EventManager.Instance.PostEvent(abbl.AudioImpactMiss, Fabric.EventAction.PlaySound, null, gameObject);
+                Fabric.EventManager.Instance.PostEvent(Effects.AudioImpactMiss, Fabric.EventAction.PlaySound, null, gameObject);
             }
         }
     }
@@ -553,7 +553,7 @@ internal sealed class RailGunWeapon : WeaponController
     {
         if (GetTargetSelector().eum(TargetId))
         {
-            RailGunStateData stateData = new RailGunStateData(abbg, TargetId, abdh(), chargingState);
+            RailGunStateData stateData = new RailGunStateData(PlayerId, TargetId, abdh(), chargingState);
             RailGunStateCommand stateCommand = GetContainerBuilder().Build<RailGunStateCommand>();
             stateCommand.Inject(stateData);
             stateCommand.Execute();

@@ -32,7 +32,7 @@ internal sealed class WeaponAccuracyCalculator {
     }
     public void Initialize() {
         _weapon = _tracker.GetComponent<BaseWeapon>().__n386ab51d5451aeb3436c3bd6();
-        _accuracy = _weapon.abbb;
+        _accuracy = _weapon.Accuracy;
     }
     public void UpdateAccuracy() {
         UpdateRepeatFireInaccuracy();
@@ -40,19 +40,19 @@ internal sealed class WeaponAccuracyCalculator {
         _weapon.SetSpread(_accuracy.BaseInAccuracyDegrees + _movementInaccuracy * _accuracy.MovementInAccuracyDegrees + _repeatFireInaccuracy * _accuracy.RepeatFireInAccuracyTotalDegrees);
     }
     private void UpdateRepeatFireInaccuracy() {
-        if (_weapon.abax != null) {
+        if (_weapon.Controller != null) {
             float dur = UnityEngine.Time.time - _weapon.GetLastFireTime();
-            if (_weapon.abax.__nc4d47bdf6f33e13db3029e0b() || dur < repeatFireWindow) {
+            if (_weapon.Controller.__nc4d47bdf6f33e13db3029e0b() || dur < repeatFireWindow) {
                 if (_repeatFireInaccuracy < 1f && _accuracy.RepeatFireInAccuracyDecayTime > 0f) {
                     _repeatFireInaccuracy = UnityEngine.Mathf.Clamp01(_repeatFireInaccuracy + UnityEngine.Time.deltaTime / _accuracy.RepeatFireInAccuracyDecayTime);
                 }
             } else if (UnityEngine.Time.time - _fireStartTime > repeatFireRecoveryDelay && _repeatFireInaccuracy > 0f && _accuracy.RepeatFireInAccuracyRecoveryTime > 0f) {
                 _repeatFireInaccuracy = UnityEngine.Mathf.Clamp01(_repeatFireInaccuracy - UnityEngine.Time.deltaTime / _accuracy.RepeatFireInAccuracyRecoveryTime);
             }
-            if (_weapon.abax.__n2d09f3c7c09020cfb500c188() && _accuracy.RepeatFireInAccuracyTotalDegrees > 0f) {
+            if (_weapon.Controller.__n2d09f3c7c09020cfb500c188() && _accuracy.RepeatFireInAccuracyTotalDegrees > 0f) {
                 _repeatFireInaccuracy = UnityEngine.Mathf.Clamp01(_repeatFireInaccuracy + _accuracy.FireInstantAccuracyDecayDegrees / _accuracy.RepeatFireInAccuracyTotalDegrees);
             }
-            if (_weapon.abax.__nc4d47bdf6f33e13db3029e0b()) {
+            if (_weapon.Controller.__nc4d47bdf6f33e13db3029e0b()) {
                 if (!_isFiring) {
                     _fireStartTime = UnityEngine.Time.time;
                     _isFiring = true;

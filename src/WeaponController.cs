@@ -812,44 +812,44 @@ internal abstract class WeaponController
     private bool suppressSelfImpactEffect;
 
     // The kinds of weapons name the members above in their own ways; these names stand for them.
-    internal ControllerBase abax { get { return this.controller; } }
+    internal ControllerBase Controller { get { return this.controller; } }
     internal ControllerBase _fireController { get { return this.controller; } }
     internal ControllerBase fireGate { get { return this.controller; } }
     internal ControllerBase weaponInputFireTiming { get { return this.controller; } set { this.controller = value; } }
-    internal bool abay { get { return this.fireQueued; } set { this.fireQueued = value; } }
+    internal bool FireQueued { get { return this.fireQueued; } set { this.fireQueued = value; } }
     internal bool _fireQueued { get { return this.fireQueued; } set { this.fireQueued = value; } }
     internal bool firePending { get { return this.fireQueued; } set { this.fireQueued = value; } }
-    internal Transform abaz { get { return this.origin; } }
+    internal Transform Origin { get { return this.origin; } }
     internal Transform _weaponPlayer { get { return this.origin; } }
     internal Transform weaponTransform { get { return this.origin; } }
-    internal WeaponInfo abba { get { return this.weaponStats; } }
+    internal WeaponInfo Stats { get { return this.weaponStats; } }
     internal WeaponInfo _hitInfo { get { return this.weaponStats; } }
-    internal WeaponAccuracy abbb { get { return this.weaponAccuracy; } }
-    protected bool abbc { get { return this.isLockedOnBot; } set { this.isLockedOnBot = value; } }
-    protected bool abbd { get { return this.isTrackingEnabled; } }
+    internal WeaponAccuracy Accuracy { get { return this.weaponAccuracy; } }
+    protected bool LockedOnBot { get { return this.isLockedOnBot; } set { this.isLockedOnBot = value; } }
+    protected bool TrackingEnabled { get { return this.isTrackingEnabled; } }
     protected bool _isLocal { get { return this.isTrackingEnabled; } }
     protected bool isLocalPlayer { get { return this.isTrackingEnabled; } }
-    protected bool abbe { get { return this.isTrackingBot; } }
+    protected bool TrackingBot { get { return this.isTrackingBot; } }
     protected bool _isBot { get { return this.isTrackingBot; } }
     protected bool isAi { get { return this.isTrackingBot; } }
-    protected bool abbf { get { return this.isTrackingPlayer; } }
+    protected bool TrackingPlayer { get { return this.isTrackingPlayer; } }
     protected bool _isEnemy { get { return this.isTrackingPlayer; } }
     protected bool isEnemy { get { return this.isTrackingPlayer; } }
-    protected int abbg { get { return this.playerId; } }
+    protected int PlayerId { get { return this.playerId; } }
     protected int _abilityIndex { get { return this.playerId; } }
     protected int ownerId { get { return this.playerId; } }
-    protected GameObjectPool abbi { get { return this.objectPool; } }
+    protected GameObjectPool ObjectPool { get { return this.objectPool; } }
     protected GameObjectPool _pool { get { return this.objectPool; } }
     protected GameObjectPool pool { get { return this.objectPool; } }
-    protected WeaponEffects abbl { get { return this.weaponEffects; } }
+    protected WeaponEffects Effects { get { return this.weaponEffects; } }
     protected WeaponEffects _effects { get { return this.weaponEffects; } }
     protected WeaponEffects effects { get { return this.weaponEffects; } }
-    protected WeaponHitEffects abbm { get { return this.impactEffects; } set { this.impactEffects = value; } }
+    protected WeaponHitEffects ImpactEffects { get { return this.impactEffects; } set { this.impactEffects = value; } }
     protected WeaponHitEffects _hitEffects { get { return this.impactEffects; } set { this.impactEffects = value; } }
     protected WeaponHitEffects hitEffects { get { return this.impactEffects; } set { this.impactEffects = value; } }
-    protected WeaponRaycast abbo { get { return this.weaponRaycast; } }
+    protected WeaponRaycast Raycast { get { return this.weaponRaycast; } }
     protected WeaponRaycast aimState { get { return this.weaponRaycast; } }
-    protected MountMode abch { get { return this.weaponMountMode; } }
+    protected MountMode WeaponMountMode { get { return this.weaponMountMode; } }
     protected bool _skipSelfHitEffect { get { return this.suppressSelfImpactEffect; } }
     protected bool suppressSelfImpact { get { return this.suppressSelfImpactEffect; } }
 
