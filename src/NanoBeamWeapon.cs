@@ -227,7 +227,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
     void SendBeamMessage(Vector3 target, BeamHitState message)
     {
-        NanoBeamStateData messageBuilder = new NanoBeamStateData(PlayerId, abdh(), target, message.abqs,
+        NanoBeamStateData messageBuilder = new NanoBeamStateData(PlayerId, GetWeaponCell(), target, message.abqs,
             message.abqt, message.abqu, message.abqv,
             message.abqw, message.abqx, message.abqy, GameTime.zsd());
 
@@ -313,7 +313,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         if (m_RayCastTargetMap.ContainsKey(TargetType.Player) && m_RayCastTargetMap[TargetType.Player].Count > 0 || healRequests.Count > 0)
         {
             NanoBeamData playerDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
-                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, abdh(), m_RayCastTargetMap[TargetType.Player], healRequests,
+                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, GetWeaponCell(), m_RayCastTargetMap[TargetType.Player], healRequests,
                                       m_ShotContext.timestamp);
             NanoBeamFireCommand playerHitMessage = GetContainerBuilder().Build<NanoBeamFireCommand>();
             playerHitMessage.Inject(playerDataMessageBuilder);
@@ -325,7 +325,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         if (m_RayCastTargetMap.ContainsKey(TargetType.TeamBase) && m_RayCastTargetMap[TargetType.TeamBase].Count > 0)
         {
             NanoBeamData teamBaseDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
-                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, abdh(), m_RayCastTargetMap[TargetType.TeamBase], healRequests,
+                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, GetWeaponCell(), m_RayCastTargetMap[TargetType.TeamBase], healRequests,
                                       m_ShotContext.timestamp);
             NanoBeamTeamBaseHitCommand teamBaseHitMessage = GetContainerBuilder().Build<NanoBeamTeamBaseHitCommand>();
             teamBaseHitMessage.Inject(teamBaseDataMessageBuilder);
@@ -337,7 +337,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         if (m_RayCastTargetMap.ContainsKey(TargetType.FusionTower) && m_RayCastTargetMap[TargetType.FusionTower].Count > 0)
         {
             NanoBeamData fusionTowerDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
-                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, abdh(), m_RayCastTargetMap[TargetType.FusionTower], healRequests,
+                                      m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, GetWeaponCell(), m_RayCastTargetMap[TargetType.FusionTower], healRequests,
                                       m_ShotContext.timestamp);
             FusionTowerFireCommand fusionTowerHitMessage = GetContainerBuilder().Build<FusionTowerFireCommand>();
             fusionTowerHitMessage.Inject(fusionTowerDataMessageBuilder);

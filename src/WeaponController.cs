@@ -853,7 +853,7 @@ internal abstract class WeaponController
     protected bool _skipSelfHitEffect { get { return this.suppressSelfImpactEffect; } }
     protected bool suppressSelfImpact { get { return this.suppressSelfImpactEffect; } }
 
-    protected Byte3 abdh()
+    protected Byte3 GetWeaponCell()
     {
         return this.GetByte3Offset();
     }
