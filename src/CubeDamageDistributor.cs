@@ -287,21 +287,6 @@ internal class CubeDamageDistributor
 	}
 
 	// The names the weapons call the methods above by.
-	internal System.Collections.Generic.Dictionary<CubeData, int> gqz(CubeData targetCube, int damagePower, float barrierProtectionPercent, float resistivityPercent, float damageRatio, ChunkStorage overlappedCubeCollection, UnityEngine.Rigidbody rigidbody, TargetType targetType)
-	{
-		return CalculateDamage(targetCube, damagePower, barrierProtectionPercent, resistivityPercent, damageRatio, overlappedCubeCollection, rigidbody, targetType);
-	}
-
-	internal void gqy(CubeData targetCube, int damagePower, float barrierProtectionPercent, float resistivityPercent, float damageRatio, ChunkStorage overlappedCubeCollection, ref System.Collections.Generic.Dictionary<CubeData, int> dynamiteCounterDictionary, TargetType targetType)
-	{
-		DistributeDamage(targetCube, damagePower, barrierProtectionPercent, resistivityPercent, damageRatio, overlappedCubeCollection, ref dynamiteCounterDictionary, targetType);
-	}
-
-	internal void grc(int targetPlayerId, System.Collections.Generic.Dictionary<CubeData, int> dynamiteCounterDictionary, ref System.Collections.Generic.List<FireRequest> dynamiteDamagesToSend, TargetType targetType, ChunkStorage overlappedCubeCollection)
-	{
-		CollectHitEvents(targetPlayerId, dynamiteCounterDictionary, ref dynamiteDamagesToSend, targetType, overlappedCubeCollection);
-	}
-
 	internal void QueueDamage(int targetPlayerId, System.Collections.Generic.Dictionary<CubeData, int> dynamiteCounterDictionary, ref System.Collections.Generic.List<FireRequest> dynamiteDamagesToSend, TargetType targetType, ChunkStorage overlappedCubeCollection)
 	{
 		CollectHitEvents(targetPlayerId, dynamiteCounterDictionary, ref dynamiteDamagesToSend, targetType, overlappedCubeCollection);

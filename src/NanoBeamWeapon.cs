@@ -398,14 +398,14 @@ internal sealed class NanoBeamWeapon : WeaponController
             {
                 float weight = valuePair.Value;
                 int damage = (int) (m_BeamDamagePerSecond*weight);
-                GetDamageSystem().gqy(valuePair.Key, damage, Stats.DamageRatioPassedToChasis, Stats.DamageRatioConducted,
+                GetDamageSystem().DistributeDamage(valuePair.Key, damage, Stats.DamageRatioPassedToChasis, Stats.DamageRatioConducted,
                     Stats.ProtoniumDamageScale, targetChunks, ref damageMap, targetType);
             }
 
             if (damageMap.Count > 0)
             {
                 List<FireRequest> rayCastTargetMessage = rayCastTargetMap[targetType];
-                GetDamageSystem().grc(targetId, damageMap, ref rayCastTargetMessage, targetType, targetChunks);
+                GetDamageSystem().CollectHitEvents(targetId, damageMap, ref rayCastTargetMessage, targetType, targetChunks);
             }
         }
     }

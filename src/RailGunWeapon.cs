@@ -173,9 +173,9 @@ internal sealed class RailGunWeapon : WeaponController
                 SetAttachment(healthScript);
             }
 
-            Dictionary<CubeData, int> healthScriptAndDamageMap = GetDamageSystem().gqz(healthScript, damageInflicted, Stats.DamageRatioPassedToChasis, Stats.DamageRatioConducted, Stats.ProtoniumDamageScale, chunkStorage, rigidbodyOfInstance, beamHitInformation.targetType);
+            Dictionary<CubeData, int> healthScriptAndDamageMap = GetDamageSystem().CalculateDamage(healthScript, damageInflicted, Stats.DamageRatioPassedToChasis, Stats.DamageRatioConducted, Stats.ProtoniumDamageScale, chunkStorage, rigidbodyOfInstance, beamHitInformation.targetType);
             List<FireRequest> syncTargetData = new List<FireRequest>();
-            GetDamageSystem().grc(beamHitInformation.targetId, healthScriptAndDamageMap, ref syncTargetData, beamHitInformation.targetType, chunkStorage);
+            GetDamageSystem().CollectHitEvents(beamHitInformation.targetId, healthScriptAndDamageMap, ref syncTargetData, beamHitInformation.targetType, chunkStorage);
 
             if (syncTargetData.Count > 0)
             {

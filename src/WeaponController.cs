@@ -867,9 +867,4 @@ internal abstract class WeaponController
     {
         return this.GetByte3Offset();
     }
-
-    internal Vector3 abfk()
-    {
-        return this.GetMuzzlePosition();
-    }
 }
