@@ -250,7 +250,7 @@ internal sealed class NanoBeamWeapon : WeaponController
             {
                 if (playerId != TargetId && GetTargetSelector().IsSameSlotAsPlayer(TargetType.Player, playerId))
                 {
-                    int playerIndex = GetAudioPlayer().ote(TargetType.Player, playerId);
+                    int playerIndex = GetAudioPlayer().GetExtra(TargetType.Player, playerId);
                     if (m_TargetingModule.HasTargets(TargetType.Player, playerIndex))
                     {
                         Transform teamMember = GetMuzzleEffects().Get(TargetType.Player, playerIndex);
@@ -262,7 +262,7 @@ internal sealed class NanoBeamWeapon : WeaponController
                             bool inRange = sqrDistance < m_ProjectileRange * m_ProjectileRange;
                             if (inRange)
                             {
-                                int ownIndex = GetAudioPlayer().ote(TargetType.Player, GetTargetSelector().GetPlayerSlot());
+                                int ownIndex = GetAudioPlayer().GetExtra(TargetType.Player, GetTargetSelector().GetPlayerSlot());
                                 Vector3 centerOfMass = GetMountController().rlo(TargetType.Player, ownIndex).worldCenterOfMass;
                                 m_TeamMovementDirection = (Origin.position - centerOfMass).normalized;
 
@@ -379,12 +379,12 @@ internal sealed class NanoBeamWeapon : WeaponController
         rayCastTargetMap[targetType] = new List<FireRequest>();
         foreach (int targetId in targets.Keys)
         {
-            if (!GetAudioPlayer().ota(targetType, targetId))
+            if (!GetAudioPlayer().Contains(targetType, targetId))
             {
                 continue;
             }
 
-            int targetIndex = GetAudioPlayer().otc(targetType, targetId);
+            int targetIndex = GetAudioPlayer().Get(targetType, targetId);
             if (GetImpactSpawner().lix(targetType, targetIndex))
             {
                 continue;
@@ -414,7 +414,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     {
         foreach (int targetId in targets.Keys)
         {
-            int targetIndex = GetAudioPlayer().otc(TargetType.Player, targetId);
+            int targetIndex = GetAudioPlayer().Get(TargetType.Player, targetId);
             if (GetImpactSpawner().lix(TargetType.Player, targetIndex))
             {
                 continue;
@@ -593,7 +593,7 @@ internal sealed class NanoBeamWeapon : WeaponController
             m_ShotContext.hitPoint = rayResult.hitPoint;
             m_ShotContext.origin = rayQuery.origin;
             m_ShotContext.isReflected = messageInfo.abqu;
-            m_ShotContext.targetId = GetAudioPlayer().otc(rayResult.targetType, rayResult.targetId);
+            m_ShotContext.targetId = GetAudioPlayer().Get(rayResult.targetType, rayResult.targetId);
             m_ShotContext.targetType = rayResult.targetType;
             m_ShotContext.timestamp = GameTime.zsd();
         }

@@ -232,7 +232,7 @@ internal sealed class RailGunWeapon : WeaponController
 
     private bool IsFriendly(int playerId)
     {
-        return GetTargetSelector().euq(TargetType.Player, playerId) == GetTargetSelector().euq(TargetType.Player, this.TargetId);
+        return GetTargetSelector().GetTargetSlot(TargetType.Player, playerId) == GetTargetSelector().GetTargetSlot(TargetType.Player, this.TargetId);
     }
 
     private void SetProjectileAsPoolAutoRecycle(GameObject gameObject)
@@ -551,7 +551,7 @@ internal sealed class RailGunWeapon : WeaponController
 
     private void SyncChargeIndicatorLight(FireTimingController.FireState chargingState)
     {
-        if (GetTargetSelector().eum(TargetId))
+        if (GetTargetSelector().IsPlayerSlot(TargetId))
         {
             RailGunStateData stateData = new RailGunStateData(PlayerId, TargetId, abdh(), chargingState);
             RailGunStateCommand stateCommand = GetContainerBuilder().Build<RailGunStateCommand>();

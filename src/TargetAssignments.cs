@@ -173,14 +173,4 @@ internal sealed class TargetAssignments
 			}
 		}
 	}
-
-	public int euq(TargetType type, int targetID)
-	{
-		return this.GetTargetSlot(type, targetID);
-	}
-
-	public bool eum(int userID)
-	{
-		return this.IsPlayerSlot(userID);
-	}
 }

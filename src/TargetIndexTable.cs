@@ -115,13 +115,7 @@ internal sealed class TargetIndexTable
 		return machineId == LeftChildOf(entityId);
 	}
 
-	// The names the weapons use: otc, GetHitIndex and GetFleetSlot for Get, ote for GetExtra,
-	// ota for Contains.
-	public int otc(TargetType targetType, int entityId)
-	{
-		return Get(targetType, entityId);
-	}
-
+	// The names the weapons use: GetHitIndex and GetFleetSlot for Get.
 	public int GetHitIndex(TargetType targetType, int entityId)
 	{
 		return Get(targetType, entityId);
@@ -130,15 +124,5 @@ internal sealed class TargetIndexTable
 	public int GetFleetSlot(TargetType targetType, int entityId)
 	{
 		return Get(targetType, entityId);
-	}
-
-	public int ote(TargetType targetType, int entityId)
-	{
-		return GetExtra(targetType, entityId);
-	}
-
-	public bool ota(TargetType targetType, int resourceId)
-	{
-		return Contains(targetType, resourceId);
 	}
 }
