@@ -8,64 +8,64 @@ using UnityEngine;
 
 internal abstract class ControllerBase
 {
-    public abstract void __n5c28685dddfaddf4506ac7fe(WeaponController weapon);
+    public abstract void OnWeaponRegistered(WeaponController weapon);
 
-    public abstract void __n62668b743f962e52650ae23b(WeaponController weapon);
+    public abstract void OnWeaponUnregistered(WeaponController weapon);
 
     /// <summary>
     /// The player whose machine the weapons are on.
     /// </summary>
-    public abstract void __nc32be88e9851955d4ba23d67(int playerSlot);
+    public abstract void OnOwnerSet(int playerSlot);
 
     /// <summary>
     /// The local player's machine was selected: its weapons start from the beginning.
     /// </summary>
-    public abstract void __n8cddbbf4c007b240b79f36de();
+    public abstract void Restart();
 
     /// <summary>
     /// One frame of the machine's firing.
     /// </summary>
-    public abstract void __n4a35906e29d6d18c8e82ff30(GameObject machine);
+    public abstract void Tick(GameObject machine);
 
-    public abstract bool __n3a5fcba65e2bf83a7a32b682(WeaponController weapon);
+    public abstract bool MayFire(WeaponController weapon);
 
     /// <summary>
     /// Whether the weapons are firing.
     /// </summary>
-    public abstract bool __nc4d47bdf6f33e13db3029e0b();
+    public abstract bool IsFiring();
 
     /// <summary>
     /// Whether a weapon fired this frame.
     /// </summary>
-    public abstract bool __n2d09f3c7c09020cfb500c188();
+    public abstract bool FiredThisFrame();
 
     /// <summary>
     /// How long the weapons take to charge.
     /// </summary>
-    public abstract float __n13827e5dc25aafd97f8d8a05();
+    public abstract float GetTotalChargeTime();
 
     public void RegisterWeapon(WeaponController weapon)
     {
-        __n5c28685dddfaddf4506ac7fe(weapon);
+        OnWeaponRegistered(weapon);
     }
 
     public void UnregisterWeapon(WeaponController weapon)
     {
-        __n62668b743f962e52650ae23b(weapon);
+        OnWeaponUnregistered(weapon);
     }
 
     public void SetOwner(int ownerId)
     {
-        __nc32be88e9851955d4ba23d67(ownerId);
+        OnOwnerSet(ownerId);
     }
 
     public bool CanFire(WeaponController weapon)
     {
-        return __n3a5fcba65e2bf83a7a32b682(weapon);
+        return MayFire(weapon);
     }
 
     public float GetChargeTime()
     {
-        return __n13827e5dc25aafd97f8d8a05();
+        return GetTotalChargeTime();
     }
 }

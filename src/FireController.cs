@@ -310,47 +310,47 @@ internal class FireController : ControllerBase, SceneEvents
 		return true;
 	}
 
-	public override void __n5c28685dddfaddf4506ac7fe(WeaponController weapon)
+	public override void OnWeaponRegistered(WeaponController weapon)
 	{
 		AddItem(weapon);
 	}
 
-	public override void __n62668b743f962e52650ae23b(WeaponController weapon)
+	public override void OnWeaponUnregistered(WeaponController weapon)
 	{
 		RemoveItem(weapon);
 	}
 
-	public override void __nc32be88e9851955d4ba23d67(int playerSlot)
+	public override void OnOwnerSet(int playerSlot)
 	{
 		OnSlotChanged(playerSlot);
 	}
 
-	public override void __n8cddbbf4c007b240b79f36de()
+	public override void Restart()
 	{
 		OnReset();
 	}
 
-	public override void __n4a35906e29d6d18c8e82ff30(GameObject machine)
+	public override void Tick(GameObject machine)
 	{
 		ProcessFrame(machine);
 	}
 
-	public override bool __n3a5fcba65e2bf83a7a32b682(WeaponController weapon)
+	public override bool MayFire(WeaponController weapon)
 	{
 		return CanSwitchState(weapon) && Time.time - weapon.GetLastFireTime() >= weapon.weaponStats.Cooldown;
 	}
 
-	public override bool __nc4d47bdf6f33e13db3029e0b()
+	public override bool IsFiring()
 	{
 		return IsFiring(primaryState) || IsFiring(secondaryState);
 	}
 
-	public override bool __n2d09f3c7c09020cfb500c188()
+	public override bool FiredThisFrame()
 	{
 		return IsReady();
 	}
 
-	public override float __n13827e5dc25aafd97f8d8a05()
+	public override float GetTotalChargeTime()
 	{
 		return GetDelay();
 	}

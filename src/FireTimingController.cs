@@ -89,7 +89,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
     public static void SetFireDelay(float delay) {
         fireDelay = delay;
     }
-    public override float __n13827e5dc25aafd97f8d8a05() {
+    public override float GetTotalChargeTime() {
         return totalChargeTime;
     }
     public void LevelUp(OverclockerLevelData levelData) {
@@ -114,7 +114,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
     public bool __ne2e608c48fca83a3c67a5c2f() {
         return true;
     }
-    public override bool __nc4d47bdf6f33e13db3029e0b() {
+    public override bool IsFiring() {
         return isFiring;
     }
     bool isFiring;
@@ -122,7 +122,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         isFiring = value;
     }
     bool isReady;
-    public override bool __n2d09f3c7c09020cfb500c188() {
+    public override bool FiredThisFrame() {
         return isReady;
     }
     public void SetReady(bool value) {
@@ -136,7 +136,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         }
         return chargeProgress;
     }
-    public override void __nc32be88e9851955d4ba23d67(int playerSlot) {
+    public override void OnOwnerSet(int playerSlot) {
         isLocalPlayer = targetAssignments.IsPlayerSlot(playerSlot);
         delayedEventTicker.SetDuration(this, playerSlot);
     }
@@ -163,7 +163,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         }
         return timeToFully;
     }
-    public override void __n5c28685dddfaddf4506ac7fe(WeaponController weapon) {
+    public override void OnWeaponRegistered(WeaponController weapon) {
         AddWeapon(weapon);
     }
     void AddWeapon(WeaponController weapon) {
@@ -176,7 +176,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         }
         RefreshWeapons();
     }
-    public override void __n62668b743f962e52650ae23b(WeaponController weapon) {
+    public override void OnWeaponUnregistered(WeaponController weapon) {
         RemoveWeapon(weapon as RailGunWeapon);
     }
     void RemoveWeapon(RailGunWeapon weapon) {
@@ -227,7 +227,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
             totalChargeTime += GetChargeTimes()[i];
         }
     }
-    public override void __n4a35906e29d6d18c8e82ff30(GameObject machine) {
+    public override void Tick(GameObject machine) {
         if (GetMachineControl() == null) {
             FindMachineControl(machine);
         }
@@ -267,7 +267,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
     void UpdateAtRest() {
         if (lobbyStartTimer.IsClosed()) {
             if (!hasStarted) {
-                __n8cddbbf4c007b240b79f36de();
+                Restart();
                 hasStarted = true;
             } else {
                 StartSpinUp();
@@ -349,9 +349,9 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         }
     }
     void UpdateFiring() {
-        if (__n3a5fcba65e2bf83a7a32b682(firingQueue[0])) {
+        if (MayFire(firingQueue[0])) {
             if (IsFirePressed()) {
-                if (!__nc4d47bdf6f33e13db3029e0b()) {
+                if (!IsFiring()) {
                     var weapon = firingQueue[0];
                     firingQueue.RemoveAt(0);
                     MarkFired(weapon);
@@ -389,7 +389,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
             }
         }
     }
-    public override bool __n3a5fcba65e2bf83a7a32b682(WeaponController weapon) {
+    public override bool MayFire(WeaponController weapon) {
         return Time.time - weapon.GetLastFireTime() >= weapon.weaponStats.Cooldown;
     }
     public RailGunWeapon GetFiringShot() {
@@ -414,7 +414,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
             SetFiring(false);
         }
     }
-    public override void __n8cddbbf4c007b240b79f36de() {
+    public override void Restart() {
         firingQueue.Clear();
         StartSpinUp();
         currentChargeTime = 0f;

@@ -29,7 +29,7 @@ internal sealed class MatchInitializer : ComponentBase2, IWaitForFrameworkDestru
     }
     void OnPlayerSelected(int playerId) {
         if (playerId == targetAssignments.GetPlayerSlot()) {
-            controller.__n8cddbbf4c007b240b79f36de();
+            controller.Restart();
         }
         selectTargetCommand.Inject(playerId).Execute();
     }

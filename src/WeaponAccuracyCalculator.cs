@@ -42,17 +42,17 @@ internal sealed class WeaponAccuracyCalculator {
     private void UpdateRepeatFireInaccuracy() {
         if (_weapon.Controller != null) {
             float dur = UnityEngine.Time.time - _weapon.GetLastFireTime();
-            if (_weapon.Controller.__nc4d47bdf6f33e13db3029e0b() || dur < repeatFireWindow) {
+            if (_weapon.Controller.IsFiring() || dur < repeatFireWindow) {
                 if (_repeatFireInaccuracy < 1f && _accuracy.RepeatFireInAccuracyDecayTime > 0f) {
                     _repeatFireInaccuracy = UnityEngine.Mathf.Clamp01(_repeatFireInaccuracy + UnityEngine.Time.deltaTime / _accuracy.RepeatFireInAccuracyDecayTime);
                 }
             } else if (UnityEngine.Time.time - _fireStartTime > repeatFireRecoveryDelay && _repeatFireInaccuracy > 0f && _accuracy.RepeatFireInAccuracyRecoveryTime > 0f) {
                 _repeatFireInaccuracy = UnityEngine.Mathf.Clamp01(_repeatFireInaccuracy - UnityEngine.Time.deltaTime / _accuracy.RepeatFireInAccuracyRecoveryTime);
             }
-            if (_weapon.Controller.__n2d09f3c7c09020cfb500c188() && _accuracy.RepeatFireInAccuracyTotalDegrees > 0f) {
+            if (_weapon.Controller.FiredThisFrame() && _accuracy.RepeatFireInAccuracyTotalDegrees > 0f) {
                 _repeatFireInaccuracy = UnityEngine.Mathf.Clamp01(_repeatFireInaccuracy + _accuracy.FireInstantAccuracyDecayDegrees / _accuracy.RepeatFireInAccuracyTotalDegrees);
             }
-            if (_weapon.Controller.__nc4d47bdf6f33e13db3029e0b()) {
+            if (_weapon.Controller.IsFiring()) {
                 if (!_isFiring) {
                     _fireStartTime = UnityEngine.Time.time;
                     _isFiring = true;

@@ -33,7 +33,7 @@ namespace Simulation
         {
             if (fireTiming != null)
             {
-                fireTiming.__n4a35906e29d6d18c8e82ff30(gameObject);
+                fireTiming.Tick(gameObject);
             }
         }
     }
