@@ -96,19 +96,19 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         WeaponAccuracyCalculator.repeatFireWindow = levelData.railgunAccuracyDecayTime * baseAccuracyDecay;
         SetFireDelay(baseFireDelay * levelData.railFireDelay);
     }
-    public int __n0aeaf79b625e478d894283c1() {
+    public int GetWeaponCount() {
         return weapons.Count;
     }
-    public int __n7d33fccb5509b3d9d8020825() {
+    public int GetChargedCount() {
         if (state == FireTimingController.FireState.SPINNING_UP || state == FireTimingController.FireState.FIRING) {
             return Mathf.Min(numCharged, firingQueue.Count);
         }
         return 0;
     }
-    public void __n50a38f3980ac055cfd3e99b5(float value) {
+    public void SetSharedCooldown(float value) {
         sharedCooldown = value;
     }
-    public float __nf2220dee9ddfb90ee8b9ce37() {
+    public float GetSharedCooldown() {
         return sharedCooldown;
     }
     public bool __ne2e608c48fca83a3c67a5c2f() {
@@ -128,7 +128,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
     public void SetReady(bool value) {
         isReady = value;
     }
-    public float __n43ee81f2142ba2d0b37a6fa8() {
+    public float GetChargeProgress() {
         if (state == FireTimingController.FireState.AT_REST) {
             return 0.0f;
         } else if (state == FireTimingController.FireState.FIRING || state == FireTimingController.FireState.RESTING) {
@@ -183,7 +183,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         weapons.Remove(weapon);
         firingQueue.Remove(weapon);
         RefreshWeapons();
-        if (__n0aeaf79b625e478d894283c1() <= 0) {
+        if (GetWeaponCount() <= 0) {
             if (weapon != null) {
                 soundPlayer.StopCharging(weapon.Origin.gameObject);
             }
@@ -202,7 +202,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
             }
             return 0;
         });
-        if (__n0aeaf79b625e478d894283c1() <= 0) {
+        if (GetWeaponCount() <= 0) {
             state = FireTimingController.FireState.AT_REST;
             chargeTimer = 0f;
             for (int i = 0; i < weapons.Count; i++) {
@@ -213,9 +213,9 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         if (state == FireTimingController.FireState.FIRING && firingQueue.Count <= 0) {
             state = FireTimingController.FireState.AT_REST;
         }
-        numChargeable = Mathf.Min(__n0aeaf79b625e478d894283c1(), GetChargeTimes().Length);
-        if (state == FireTimingController.FireState.SPINNING_UP && __n0aeaf79b625e478d894283c1() <= numCharged) {
-            numCharged = __n0aeaf79b625e478d894283c1();
+        numChargeable = Mathf.Min(GetWeaponCount(), GetChargeTimes().Length);
+        if (state == FireTimingController.FireState.SPINNING_UP && GetWeaponCount() <= numCharged) {
+            numCharged = GetWeaponCount();
             StartFiring();
         }
         ComputeTotalChargeTime();
@@ -235,11 +235,11 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
             return;
         }
         weapons.Remove(null);
-        if (__n0aeaf79b625e478d894283c1() <= 0) {
+        if (GetWeaponCount() <= 0) {
             return;
         }
         bool hasUnitFired = false;
-        for (int i = 0; i < __n0aeaf79b625e478d894283c1(); i++) {
+        for (int i = 0; i < GetWeaponCount(); i++) {
             if (weapons[i].IsReady()) {
                 hasUnitFired = true;
                 break;
@@ -325,7 +325,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
             }
         }
         chargeProgress = chargeTimer / currentChargeTime;
-        var max = Mathf.Min(numCharged, __n0aeaf79b625e478d894283c1() - 1);
+        var max = Mathf.Min(numCharged, GetWeaponCount() - 1);
         if (max >= 0) {
             soundPlayer.UpdateChargePitch(chargeTimer / totalChargeTime, weapons[max].Origin.gameObject);
         }
