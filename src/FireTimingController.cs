@@ -42,10 +42,10 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         if (GetChargeTimes() == null) {
             SetChargeTimes(new float[0]);
         }
-        soundPlayer = fireTiming.arkq;
-        lobbyStartTimer = fireTiming.arkr;
-        delayedEventTicker = fireTiming.arku;
-        targetAssignments = fireTiming.arkt;
+        soundPlayer = fireTiming.RailGunSounds;
+        lobbyStartTimer = fireTiming.LobbyCountdown;
+        delayedEventTicker = fireTiming.ChargeTicker;
+        targetAssignments = fireTiming.Assignments;
         state = FireTimingController.FireState.AT_REST;
         baseAccuracyDecay = WeaponAccuracyCalculator.repeatFireWindow;
         baseFireDelay = GetFireDelay();

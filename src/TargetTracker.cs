@@ -36,7 +36,7 @@ internal sealed class TargetTracker
         Simulation.FireTimingMonoBehaviour fireTiming = tranfrom.GetComponent<Simulation.FireTimingMonoBehaviour>();
         if (fireTiming != null)
         {
-            l_FireTiming = fireTiming.akpe;
+            l_FireTiming = fireTiming.FireTiming;
         }
 
         _layersNoRam = Layers.CollisionMask02 | (1 << Layers.LayerIndex02);

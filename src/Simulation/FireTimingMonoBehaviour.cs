@@ -13,18 +13,18 @@ namespace Simulation
         public ControllerBase fireTiming;
 
         [Inject]
-        internal RailGunSoundPlayer arkq { get; set; }
+        internal RailGunSoundPlayer RailGunSounds { get; set; }
 
         [Inject]
-        internal LobbyStartTimer arkr { get; set; }
+        internal LobbyStartTimer LobbyCountdown { get; set; }
 
         [Inject]
-        internal TargetAssignments arkt { get; set; }
+        internal TargetAssignments Assignments { get; set; }
 
         [Inject]
-        internal DelayedEventTicker arku { get; set; }
+        internal DelayedEventTicker ChargeTicker { get; set; }
 
-        public ControllerBase akpe
+        public ControllerBase FireTiming
         {
             get { return fireTiming; }
         }
