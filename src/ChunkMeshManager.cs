@@ -59,7 +59,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
 
     private void OnGridMoved(Int3 offset) {
         foreach (CubeData cube in this.pendingCubes) {
-            GameObject cubeObject = this.CubeViews.__n3378baa85acb218d6d56c937(cube.nbu);
+            GameObject cubeObject = this.CubeViews.__n3378baa85acb218d6d56c937(cube.GridPosition);
             CubeColorUpdater colorUpdater = cubeObject.GetComponent<CubeColorUpdater>();
             colorUpdater.Reset();
         }
@@ -92,7 +92,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
                 Svelto.DataStructures.FasterList<CubeTransform> transforms = new Svelto.DataStructures.FasterList<CubeTransform>();
                 this.CollectTransforms(this.CubeViews, this.pendingCubes, transforms);
                 foreach (CubeData pending in this.pendingCubes) {
-                    GameObject cubeObject = this.CubeViews.__n3378baa85acb218d6d56c937(pending.nbu);
+                    GameObject cubeObject = this.CubeViews.__n3378baa85acb218d6d56c937(pending.GridPosition);
                     CubeColorUpdater colorUpdater = cubeObject.GetComponent<CubeColorUpdater>();
                     colorUpdater.Reset();
                 }
@@ -125,12 +125,12 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
         foreach (CubeData cube in cubes) {
             try {
                 if (cube.ncg().category == CubeCategory.Chassis) {
-                    Transform cubeTransform = storage.__n3378baa85acb218d6d56c937(cube.nbu).transform;
+                    Transform cubeTransform = storage.__n3378baa85acb218d6d56c937(cube.GridPosition).transform;
                     transforms.Add(new CubeTransform(cubeTransform, cube));
                 }
             } catch (Exception exception) {
-                Utility.Console.Log(StringResolver.ResolveString(85275753) + cube.nbu + StringResolver.ResolveString(85318533) + exception.Message);
-                ErrorReporter.aanm(StringResolver.ResolveString(85275709), cube.nbu + StringResolver.ResolveString(85318533) + exception.Message, null, null);
+                Utility.Console.Log(StringResolver.ResolveString(85275753) + cube.GridPosition + StringResolver.ResolveString(85318533) + exception.Message);
+                ErrorReporter.aanm(StringResolver.ResolveString(85275709), cube.GridPosition + StringResolver.ResolveString(85318533) + exception.Message, null, null);
             }
         }
     }

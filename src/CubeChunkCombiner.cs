@@ -75,7 +75,7 @@ internal sealed partial class CubeChunkCombiner {
                 continue;
             }
 
-            num2 = component.nbu.GetHashCode();
+            num2 = component.GridPosition.GetHashCode();
 
             var allCubeMeshRenderers = child.GetComponentsInChildren<MeshRenderer>(true);
             var cubeMeshFilters = new List<MeshFilter>();
@@ -86,7 +86,7 @@ internal sealed partial class CubeChunkCombiner {
                 cubeMeshFilters.Add(filter);
             }
 
-            var rotation = CubeInfo.jii(component.nbx) * allCubeMeshRenderers[0].transform.localRotation;
+            var rotation = CubeInfo.jii(component.RotationIndex) * allCubeMeshRenderers[0].transform.localRotation;
 
             var scale = allCubeMeshRenderers[0].transform.lossyScale;
 
@@ -103,14 +103,14 @@ internal sealed partial class CubeChunkCombiner {
         for (int counter = 0; counter < childCubes.Count; counter++)
         {
             var component = childCubes[counter].abnu;
-            int num5 = component.nbu.GetHashCode();
-            float num2 = ((float)component.nbm) / ((float)component.nbn);
+            int num5 = component.GridPosition.GetHashCode();
+            float num2 = ((float)component.Health) / ((float)component.MaxHealth);
             if (num2 != 1f)
             {
                 num2 = Mathf.Min(num2, MachinePartDarkener.MAX_HEALTH_PERCENT);
             }
             byte r = 0;
-            if (chunk && component.ncb > 0)
+            if (chunk && component.MarkerCount > 0)
             {
                 r = 255;
             }
@@ -142,7 +142,7 @@ internal sealed partial class CubeChunkCombiner {
         {
             CubeData cubeData2 = childCubes[num8].abnu;
             CubeConnection connection2 = cubeData2.nci();
-            int hashCode = cubeData2.nbu.GetHashCode();
+            int hashCode = cubeData2.GridPosition.GetHashCode();
             List<CombinedPart> list3;
             if (infosMap.TryGetValue(hashCode, out list3))
             {
@@ -150,7 +150,7 @@ internal sealed partial class CubeChunkCombiner {
                 for (int num9 = neighbours2.Count - 1; num9 >= 0; num9--)
                 {
                     var fp = neighbours2[num9];
-                    if (!fp.odd && infosMap.ContainsKey(fp.odi().nbu.GetHashCode()))
+                    if (!fp.odd && infosMap.ContainsKey(fp.odi().GridPosition.GetHashCode()))
                     {
                         for (int num10 = list3.Count - 1; num10 >= 0; num10--)
                         {
@@ -160,11 +160,11 @@ internal sealed partial class CubeChunkCombiner {
                             {
                                 dictionary4[info2.meshFilterId] = info2;
                             }
-                            var rotation2 = CubeInfo.jii(cubeData2.nbx);
+                            var rotation2 = CubeInfo.jii(cubeData2.RotationIndex);
                             var connectionPoint = connection2.oeb(fp);
                             var direction = rotation2 * connectionPoint.direction;
                             var pos = (int)BoundsUtility.omu(direction);
-                            if (CubeFaceExtensions.IsOccludingFaceTowards(fp.odi().ncg(), CubeInfo.jii(fp.odi().nbx), ((Int3)cubeData2.nbu - (Int3)fp.odi().nbu).ToVector3()))
+                            if (CubeFaceExtensions.IsOccludingFaceTowards(fp.odi().ncg(), CubeInfo.jii(fp.odi().RotationIndex), ((Int3)cubeData2.GridPosition - (Int3)fp.odi().GridPosition).ToVector3()))
                             {
                                 colors3[info2.pixelOffset + pos].a = 255;
                             }

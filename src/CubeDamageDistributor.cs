@@ -48,7 +48,7 @@ internal class CubeDamageDistributor
 		if (rigidbody != null)
 		{
 			damageCalculatorData.Body = rigidbody;
-			damageCalculatorData.hitCounts.Add(targetCubeOnSkeleton, targetCubeOnSkeleton.nbm);
+			damageCalculatorData.hitCounts.Add(targetCubeOnSkeleton, targetCubeOnSkeleton.Health);
 			damageCalculatorData.TargetType = targetType;
 		}
 		return damageCalculatorData;
@@ -58,7 +58,7 @@ internal class CubeDamageDistributor
 	{
 		if (destroyForcibly)
 		{
-			damagePower = targetCubeOnSkeleton.nbm;
+			damagePower = targetCubeOnSkeleton.Health;
 		}
 		else
 		{
@@ -67,12 +67,12 @@ internal class CubeDamageDistributor
             damageEvent.ratio = damageRatio;
 			damageEvent.consumed = 0;
             damageHandlers(targetPlayerId, targetCubeOnSkeleton, damageEvent);
-			int leastDamageValue = UnityEngine.Mathf.Max(targetCubeOnSkeleton.nbm - 1, 0);
+			int leastDamageValue = UnityEngine.Mathf.Max(targetCubeOnSkeleton.Health - 1, 0);
 			damagePower = UnityEngine.Mathf.Min(damagePower - damageEvent.consumed, leastDamageValue);
 		}
 
-		targetCubeOnSkeleton.nbt += damagePower;
-		targetCubeOnSkeleton.nbm -= damagePower;
+		targetCubeOnSkeleton.LostHealth += damagePower;
+		targetCubeOnSkeleton.Health -= damagePower;
 	}
 	#endregion //public methods
 
@@ -121,7 +121,7 @@ internal class CubeDamageDistributor
 		
 
 		int damageDepreciated = 0;
-		if (targetCube.nbp <= 0)
+		if (targetCube.BonusHealth <= 0)
 		{
 			float barrierProtectionPercentDepreciated = barrierProtectionPercent*  (1 - targetCube.ncg().barrierProtection);
 			float resistivityProtectionPercentDepreciated = resistivityPercent * (1 - targetCube.ncg().resistivity);
@@ -192,7 +192,7 @@ internal class CubeDamageDistributor
 			}
 
 			CubeData cube = pendingCubes.Dequeue();
-			if (cube.nbq >= cube.nbm || (dynamiteCounterDictionary.ContainsKey(cube) && dynamiteCounterDictionary[cube] <= 0))
+			if (cube.PendingDamage >= cube.Health || (dynamiteCounterDictionary.ContainsKey(cube) && dynamiteCounterDictionary[cube] <= 0))
 			{
 				destroyedCubes.Add(cube);
 			}
@@ -252,7 +252,7 @@ internal class CubeDamageDistributor
 	{
 		foreach (var dynamiteCounterKeyValue in  dynamiteCounterDictionary)
 		{
-			var dynamiteDamageToSend = TimerInfoFactory.CreateTimerInfo(targetPlayerId, dynamiteCounterKeyValue.Key.nbu, dynamiteCounterKeyValue.Value, overlappedCubeCollection, targetType);
+			var dynamiteDamageToSend = TimerInfoFactory.CreateTimerInfo(targetPlayerId, dynamiteCounterKeyValue.Key.GridPosition, dynamiteCounterKeyValue.Value, overlappedCubeCollection, targetType);
 			dynamiteDamagesToSend.Add(dynamiteDamageToSend);
 		}
 	}
@@ -262,10 +262,10 @@ internal class CubeDamageDistributor
 		int cubeDamageRemain;
 		if (!dynamiteCounterDictionary.TryGetValue(cube, out cubeDamageRemain))
 		{
-            cubeDamageRemain = cube.nbm + cube.nbp;
+            cubeDamageRemain = cube.Health + cube.BonusHealth;
 		}
 
-        int damageToConsume = cubeDamageRemain - cube.nbq;
+        int damageToConsume = cubeDamageRemain - cube.PendingDamage;
         int toConsume = UnityEngine.Mathf.Min(damageToConsume, damagePowerForPrimary - primaryDynamiteCounterNeeded);
 		int toCount = toConsume;
 

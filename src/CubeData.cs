@@ -49,7 +49,7 @@ internal sealed class CubeData
         }
     }
 
-    public Byte3 nbu
+    public Byte3 GridPosition
     {
         get { return gridPosition; }
         set { gridPosition = value; }
@@ -80,12 +80,12 @@ internal sealed class CubeData
         get { return gridPosition; }
     }
 
-    public List<Byte3> nbw
+    public List<Byte3> OccupiedCells
     {
         get { return occupiedCells; }
     }
 
-    public int nbx
+    public int RotationIndex
     {
         get { return rotationIndex; }
     }
@@ -95,7 +95,7 @@ internal sealed class CubeData
         get { return rotationIndex; }
     }
 
-    public int nbm
+    public int Health
     {
         get { return health; }
         set { health = value; }
@@ -112,7 +112,7 @@ internal sealed class CubeData
         set { health = value; }
     }
 
-    public int nbn
+    public int MaxHealth
     {
         get { return maxHealth; }
     }
@@ -132,12 +132,12 @@ internal sealed class CubeData
         get { return maxHealth; }
     }
 
-    public int nbp
+    public int BonusHealth
     {
         get { return bonusHealth; }
     }
 
-    public int nbq
+    public int PendingDamage
     {
         get { return pendingDamage; }
         set { pendingDamage = value; }
@@ -146,7 +146,7 @@ internal sealed class CubeData
     /// <summary>
     /// The health the cube lost to the hits confirmed since its loss was last shown.
     /// </summary>
-    public int nbt
+    public int LostHealth
     {
         get { return lostHealth; }
         set { lostHealth = value; }
@@ -179,7 +179,7 @@ internal sealed class CubeData
         set { healAmount = value; }
     }
 
-    public int ncb
+    public int MarkerCount
     {
         get { return markerCount; }
     }

@@ -75,9 +75,9 @@ internal sealed class CubeGrid : ChunkStorage
 			ConnectionPoint cp = cps[i];
 			if (cp.offset.sqrMagnitude > 0.1f)
 			{
-				Byte3 offsetCoords = coords + new Byte3(CubeInfo.jii(ecs.nbx) * cp.offset);
+				Byte3 offsetCoords = coords + new Byte3(CubeInfo.jii(ecs.RotationIndex) * cp.offset);
 				this.StoreCube(offsetCoords, new Cube(cubeGO, ecs, coords, false));
-				addedCube.zsl().nbw.Add(offsetCoords);
+				addedCube.zsl().OccupiedCells.Add(offsetCoords);
 			}
 		}
 		return addedCube;
@@ -131,12 +131,12 @@ internal sealed class CubeGrid : ChunkStorage
 	private void UnregisterCube(Cube cube)
 	{
 		this.allCubes.Remove(cube.zsl());
-		for (int j = 0; j < cube.zsl().nbw.Count; j++)
+		for (int j = 0; j < cube.zsl().OccupiedCells.Count; j++)
 		{
-			this.cubesByKey.Remove(cube.zsl().nbw[j].GridKey());
+			this.cubesByKey.Remove(cube.zsl().OccupiedCells[j].GridKey());
 		}
-		cube.zsl().nbw.Clear();
-		this.cubesByKey.Remove(cube.zsl().nbu.GridKey());
+		cube.zsl().OccupiedCells.Clear();
+		this.cubesByKey.Remove(cube.zsl().GridPosition.GridKey());
 	}
 
 	public override Cube GetCube(Byte3 cubeCoords)

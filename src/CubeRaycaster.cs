@@ -33,7 +33,7 @@ internal sealed class CubeRaycaster
 			if (cube != null && !cube.zsl().ncf())
 			{
 				Byte3? ignoredCube = query.GetIgnoredCube();
-				if (ignoredCube == null || ignoredCube.Value != cube.zsl().nbu)
+				if (ignoredCube == null || ignoredCube.Value != cube.zsl().GridPosition)
 				{
 					result.hitCell = (Byte3)cell;
 					return true;

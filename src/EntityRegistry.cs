@@ -35,7 +35,7 @@ internal sealed class EntityRegistry : ComponentBase2, IWaitForFrameworkDestruct
             _handlersByLayer.Add(layer, dictionary);
         }
 
-        dictionary.Add(handler.tjd().nbu, handler);
+        dictionary.Add(handler.tjd().GridPosition, handler);
     }
 
     public void Unregister(int layer, EntityHandler handler)
@@ -43,7 +43,7 @@ internal sealed class EntityRegistry : ComponentBase2, IWaitForFrameworkDestruct
         Dictionary<Byte3, EntityHandler> dictionary = null;
         if (_handlersByLayer.TryGetValue(layer, out dictionary))
         {
-            dictionary.Remove(handler.tjd().nbu);
+            dictionary.Remove(handler.tjd().GridPosition);
         }
     }
 
@@ -65,7 +65,7 @@ internal sealed class EntityRegistry : ComponentBase2, IWaitForFrameworkDestruct
         if (_handlersByLayer.TryGetValue(layer, out dictionary))
         {
             EntityHandler current = null;
-            if (dictionary.TryGetValue(cube.nbu, out current))
+            if (dictionary.TryGetValue(cube.GridPosition, out current))
             {
                 current.tjo(cube, args);
             }

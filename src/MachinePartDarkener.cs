@@ -50,7 +50,7 @@ public class MachinePartDarkener : MonoBehaviour
 	internal void BeginDarkening(float a, CubeData b)
 	{
 		duration = a;
-		damagedHealth = Math.Min((float)b.nbm / (float)b.nbn, MAX_HEALTH_PERCENT);
+		damagedHealth = Math.Min((float)b.Health / (float)b.MaxHealth, MAX_HEALTH_PERCENT);
 		rootTransforms = new List<Transform>();
 		Renderer[] array = GetComponentsInChildren<Renderer>();
 		foreach (Renderer renderer in array)
@@ -80,7 +80,7 @@ public class MachinePartDarkener : MonoBehaviour
 	{
 		duration = a;
 		cubeData = b;
-		startHealth = cubeData.nbm;
+		startHealth = cubeData.Health;
 		chunkMeshManager = c;
 		usesHealthData = true;
 	}
@@ -103,7 +103,7 @@ public class MachinePartDarkener : MonoBehaviour
 		}
 		if (usesHealthData)
 		{
-			cubeData.nbm = startHealth;
+			cubeData.Health = startHealth;
 			chunkMeshManager.QueueRemoval(cubeData);
 		}
 		else
@@ -131,7 +131,7 @@ public class MachinePartDarkener : MonoBehaviour
 	{
 		if (usesHealthData)
 		{
-			cubeData.nbm = cubeData.nbn;
+			cubeData.Health = cubeData.MaxHealth;
 			chunkMeshManager.QueueRemoval(cubeData);
 		}
 		else
@@ -181,12 +181,12 @@ public class MachinePartDarkener : MonoBehaviour
 			elapsedTime += Time.deltaTime;
 			if (elapsedTime < duration)
 			{
-				cubeData.nbm = (int)Mathf.Lerp(startHealth, cubeData.nbn, elapsedTime / duration);
+				cubeData.Health = (int)Mathf.Lerp(startHealth, cubeData.MaxHealth, elapsedTime / duration);
 				chunkMeshManager.QueueRemoval(cubeData);
 				yield return null;
 				continue;
 			}
-			cubeData.nbm = cubeData.nbn;
+			cubeData.Health = cubeData.MaxHealth;
 			chunkMeshManager.QueueRemoval(cubeData);
 			Destroy(this);
 			break;

@@ -312,7 +312,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
         if (m_RayCastTargetMap.ContainsKey(TargetType.Player) && m_RayCastTargetMap[TargetType.Player].Count > 0 || healRequests.Count > 0)
         {
-            NanoBeamData playerDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
+            NanoBeamData playerDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.GridPosition, m_ShotContext.targetId,
                                       m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, GetWeaponCell(), m_RayCastTargetMap[TargetType.Player], healRequests,
                                       m_ShotContext.timestamp);
             NanoBeamFireCommand playerHitMessage = GetContainerBuilder().Build<NanoBeamFireCommand>();
@@ -324,7 +324,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
         if (m_RayCastTargetMap.ContainsKey(TargetType.TeamBase) && m_RayCastTargetMap[TargetType.TeamBase].Count > 0)
         {
-            NanoBeamData teamBaseDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
+            NanoBeamData teamBaseDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.GridPosition, m_ShotContext.targetId,
                                       m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, GetWeaponCell(), m_RayCastTargetMap[TargetType.TeamBase], healRequests,
                                       m_ShotContext.timestamp);
             NanoBeamTeamBaseHitCommand teamBaseHitMessage = GetContainerBuilder().Build<NanoBeamTeamBaseHitCommand>();
@@ -336,7 +336,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
         if (m_RayCastTargetMap.ContainsKey(TargetType.FusionTower) && m_RayCastTargetMap[TargetType.FusionTower].Count > 0)
         {
-            NanoBeamData fusionTowerDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.nbu, m_ShotContext.targetId,
+            NanoBeamData fusionTowerDataMessageBuilder = new NanoBeamData(m_ShotContext.origin, m_ShotContext.hitPoint, m_ShotContext.hitTarget.GridPosition, m_ShotContext.targetId,
                                       m_ShotContext.isReflected, stopped, m_ShotContext.hitOffset, PlayerId, GetWeaponCell(), m_RayCastTargetMap[TargetType.FusionTower], healRequests,
                                       m_ShotContext.timestamp);
             FusionTowerFireCommand fusionTowerHitMessage = GetContainerBuilder().Build<FusionTowerFireCommand>();
@@ -528,7 +528,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
             if (TargetTypeUtility.IsDamageable(rayResult.targetType))
             {
-                hitOffset = VoxelMath.GetWorldPosition(hitCube.nbu, rigidBody, rayResult.targetType);
+                hitOffset = VoxelMath.GetWorldPosition(hitCube.GridPosition, rigidBody, rayResult.targetType);
                 if (messageInfo.abqu)
                 {
                     messageInfo.abqv = m_TargetingModule.HasTargets(rayResult.targetType, rayResult.targetId);

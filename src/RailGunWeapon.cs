@@ -336,7 +336,7 @@ internal sealed class RailGunWeapon : WeaponController
         else
         {
             bool isTargetElectroplated = false;
-            if (isCubeTarget && healthScript != null && healthScript.nbp > 0)
+            if (isCubeTarget && healthScript != null && healthScript.BonusHealth > 0)
             {
                 isTargetElectroplated = true;
             }
@@ -508,7 +508,7 @@ internal sealed class RailGunWeapon : WeaponController
         {
             bool isTargetElectroplated = false;
 
-            if (healthScript != null && healthScript.nbp > 0)
+            if (healthScript != null && healthScript.BonusHealth > 0)
             {
                 isTargetElectroplated = true;
             }

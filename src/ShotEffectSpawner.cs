@@ -113,7 +113,7 @@ internal sealed class ShotEffectSpawner : ComponentBase2
                 autoRecycleBehaviour.SetPool(EffectPool);
             });
             gameObject.SetActive(true);
-            Vector3 worldPosition = VoxelMath.GetWorldPosition(rigidbody.transform, b[i].nbu, c);
+            Vector3 worldPosition = VoxelMath.GetWorldPosition(rigidbody.transform, b[i].GridPosition, c);
             gameObject.transform.position = worldPosition;
             Vector3 toCamera = cameraTransform.position - worldPosition;
             gameObject.transform.rotation = Quaternion.LookRotation(toCamera);
@@ -129,7 +129,7 @@ internal sealed class ShotEffectSpawner : ComponentBase2
     private void ShowHitEffect(int a, CubeData b, string c, TargetType d)
     {
         Rigidbody rigidbody = ProjectilePositions.rlo(d, a);
-        Vector3 position = VoxelMath.GetWorldPosition(rigidbody.transform, b.nbu, d);
+        Vector3 position = VoxelMath.GetWorldPosition(rigidbody.transform, b.GridPosition, d);
         GameObject gameObject = EffectPool.Use(StringResolver.ResolveString(85288959), 1, null, delegate(GameObject pooled)
         {
             pooled.SetActive(false);

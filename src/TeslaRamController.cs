@@ -479,9 +479,9 @@ sealed class TeslaRamController
         damageDistributor.CollectHitEvents(targetIndex, damagedCubes, ref hits, targetType, chunkStorage);
         Vector3 forceVector = CalculateImpactForce(contactPoint);
 
-        if (cube.nbm == cube.nbn)
+        if (cube.Health == cube.MaxHealth)
         {
-            selfDamage = cube.nbm / 10;
+            selfDamage = cube.Health / 10;
             ChunkStorage ownStorage = cameraProbe.FindGrid(TargetType.Player, machineIndex);
             List<FireRequest> selfHits = new List<FireRequest>();
             Rigidbody ownBody = bodyLookup.rlo(TargetType.Player, machineIndex);
@@ -536,7 +536,7 @@ sealed class TeslaRamController
 
     private int GetNumberBladesFromHealth()
     {
-        float percent = (float)cube.nbm / (float)cube.nbn;
+        float percent = (float)cube.Health / (float)cube.MaxHealth;
         int index = 0;
         while (index < healthPercents.Length)
         {

@@ -196,11 +196,11 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
         cube = chunk.__n3d4effef9bfbb1368a477678(request.xra);
         if (apply)
         {
-          cube.zsl().nbq += request.xrb;
+          cube.zsl().PendingDamage += request.xrb;
         }
         else
         {
-          cube.zsl().nbq -= request.xrb;
+          cube.zsl().PendingDamage -= request.xrb;
         }
       }
     }

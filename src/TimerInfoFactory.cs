@@ -9,7 +9,7 @@ internal static class TimerInfoFactory
         request.xra = position;
         if (!cube.zsl().ncf())
         {
-            request.xrb = cube.zsl().nbm + cube.zsl().nbp - delta;
+            request.xrb = cube.zsl().Health + cube.zsl().BonusHealth - delta;
             request.xrc = delta == 0;
         }
         else
