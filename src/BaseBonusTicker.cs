@@ -44,8 +44,8 @@ internal sealed class BaseBonusTicker : ComponentBase2, ITickable
         {
             CubeData currentCubeView = cubeViews[i];
 
-            cubeID = currentCubeView.ncg().cubeType.ID;
-            totalPoints += CubeCatalog.lij(currentCubeView.ncg().cubeType);
+            cubeID = currentCubeView.GetPersistentData().cubeType.ID;
+            totalPoints += CubeCatalog.lij(currentCubeView.GetPersistentData().cubeType);
 			
             building = null;
             if( !_defendThePlayerBaseDefenseBonus.TryGetValue( buildingID, out building ) )

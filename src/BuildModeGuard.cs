@@ -153,7 +153,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     void OnCubeAdded(Byte3 key, Cube value)
     {
-        if (CubeTypes.lio(value.zsl().ncg().cubeType))
+        if (CubeTypes.lio(value.zsl().GetPersistentData().cubeType))
         {
             pilotSeat = value;
         }
@@ -165,7 +165,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     void OnCubeRemoved(Byte3 key, Cube value)
     {
-        if (CubeTypes.lio(value.zsl().ncg().cubeType))
+        if (CubeTypes.lio(value.zsl().GetPersistentData().cubeType))
         {
             pilotSeat = null;
         }
@@ -175,9 +175,9 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
         }
     }
 
-    bool IsFunctionalCube(Cube cubeEnt) => cubeEnt.zsl().ncg().category != CubeCategory.Chassis
-               && cubeEnt.zsl().ncg().category != CubeCategory.Cosmetic
-               && cubeEnt.zsl().ncg().category != CubeCategory.Special;
+    bool IsFunctionalCube(Cube cubeEnt) => cubeEnt.zsl().GetPersistentData().category != CubeCategory.Chassis
+               && cubeEnt.zsl().GetPersistentData().category != CubeCategory.Cosmetic
+               && cubeEnt.zsl().GetPersistentData().category != CubeCategory.Special;
 
     public void OnDependenciesInjected()
     {

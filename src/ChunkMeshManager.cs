@@ -67,7 +67,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
     }
 
     internal void OnCubeRemoved(CubeData cube) {
-        if ((cube.ncg().category == CubeCategory.Chassis) && (this.pendingCubes.Remove(cube) == false)) {
+        if ((cube.GetPersistentData().category == CubeCategory.Chassis) && (this.pendingCubes.Remove(cube) == false)) {
             this.RestoreMaterials(cube);
         }
     }
@@ -76,7 +76,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
         Svelto.DataStructures.FasterList<CubeData> removed = new Svelto.DataStructures.FasterList<CubeData>();
         for (int i = 0; i < cubes.Count; i++) {
             CubeData cube = cubes[i];
-            if ((cube.ncg().category == CubeCategory.Chassis) && (this.pendingCubes.Remove(cube) == false)) {
+            if ((cube.GetPersistentData().category == CubeCategory.Chassis) && (this.pendingCubes.Remove(cube) == false)) {
                 removed.Add(cube);
             }
         }
@@ -86,7 +86,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
     }
 
     internal void OnCubeAdded(CubeData cube) {
-        if (cube.ncg().category == CubeCategory.Chassis) {
+        if (cube.GetPersistentData().category == CubeCategory.Chassis) {
             this.pendingCubes.Add(cube);
             if (this.pendingCubes.Count >= 300) {
                 Svelto.DataStructures.FasterList<CubeTransform> transforms = new Svelto.DataStructures.FasterList<CubeTransform>();
@@ -124,7 +124,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
     private void CollectTransforms(ChunkStorage storage, HashSet<CubeData> cubes, Svelto.DataStructures.FasterList<CubeTransform> transforms) {
         foreach (CubeData cube in cubes) {
             try {
-                if (cube.ncg().category == CubeCategory.Chassis) {
+                if (cube.GetPersistentData().category == CubeCategory.Chassis) {
                     Transform cubeTransform = storage.__n3378baa85acb218d6d56c937(cube.GridPosition).transform;
                     transforms.Add(new CubeTransform(cubeTransform, cube));
                 }

@@ -23,11 +23,11 @@ internal sealed class ClusterGrouper
         }
         for (int i = 0; i < destroyed.Count; i++)
         {
-            destroyed[i].nci().isDetached = true;
+            destroyed[i].GetConnection().isDetached = true;
         }
 
         CubeConnection root = null;
-        Walk(destroyed[0].nci(), machine, false);
+        Walk(destroyed[0].GetConnection(), machine, false);
         foreach (CubeConnection node in machine)
         {
             if (node.GetDepth() == 0)

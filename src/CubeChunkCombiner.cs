@@ -141,12 +141,12 @@ internal sealed partial class CubeChunkCombiner {
         for (int num8 = 0; num8 < childCubes.Count; num8++)
         {
             CubeData cubeData2 = childCubes[num8].abnu;
-            CubeConnection connection2 = cubeData2.nci();
+            CubeConnection connection2 = cubeData2.GetConnection();
             int hashCode = cubeData2.GridPosition.GetHashCode();
             List<CombinedPart> list3;
             if (infosMap.TryGetValue(hashCode, out list3))
             {
-                FasterList<CubeConnection> neighbours2 = cubeData2.nci().odu();
+                FasterList<CubeConnection> neighbours2 = cubeData2.GetConnection().odu();
                 for (int num9 = neighbours2.Count - 1; num9 >= 0; num9--)
                 {
                     var fp = neighbours2[num9];
@@ -164,7 +164,7 @@ internal sealed partial class CubeChunkCombiner {
                             var connectionPoint = connection2.oeb(fp);
                             var direction = rotation2 * connectionPoint.direction;
                             var pos = (int)BoundsUtility.omu(direction);
-                            if (CubeFaceExtensions.IsOccludingFaceTowards(fp.odi().ncg(), CubeInfo.jii(fp.odi().RotationIndex), ((Int3)cubeData2.GridPosition - (Int3)fp.odi().GridPosition).ToVector3()))
+                            if (CubeFaceExtensions.IsOccludingFaceTowards(fp.odi().GetPersistentData(), CubeInfo.jii(fp.odi().RotationIndex), ((Int3)cubeData2.GridPosition - (Int3)fp.odi().GridPosition).ToVector3()))
                             {
                                 colors3[info2.pixelOffset + pos].a = 255;
                             }
@@ -183,7 +183,7 @@ internal sealed partial class CubeChunkCombiner {
     private static bool HasTagToExcludeSubCubeFromBeingCombinedIntoChunkMesh(CubeData cube, Transform transform)
     {
         MonoBehaviour[] behaviours = transform.GetComponentsInChildren<MonoBehaviour>();
-        if (cube.ncg().category == CubeCategory.Cosmetic)
+        if (cube.GetPersistentData().category == CubeCategory.Cosmetic)
         {
             return true;
         }

@@ -69,7 +69,7 @@ internal sealed class CubeConnection
 
     public List<ConnectionPoint> oea()
     {
-        return owner.ncg().connectionPoints;
+        return owner.GetPersistentData().connectionPoints;
     }
 
     public List<ConnectionPoint> GetConnectionPoints()

@@ -106,7 +106,7 @@ internal class CubeDamageDistributor
 	{
         System.Collections.Generic.HashSet<CubeData> overlappingCubes = overlappedCubeCollection.__n05e95f2144f31462913a5f49();
 
-		CubeTypeID cubeTypeID = targetCube.ncg().cubeType;
+		CubeTypeID cubeTypeID = targetCube.GetPersistentData().cubeType;
 		if (ShouldSkip(targetType, cubeTypeID))
 			return;
 		
@@ -123,8 +123,8 @@ internal class CubeDamageDistributor
 		int damageDepreciated = 0;
 		if (targetCube.BonusHealth <= 0)
 		{
-			float barrierProtectionPercentDepreciated = barrierProtectionPercent*  (1 - targetCube.ncg().barrierProtection);
-			float resistivityProtectionPercentDepreciated = resistivityPercent * (1 - targetCube.ncg().resistivity);
+			float barrierProtectionPercentDepreciated = barrierProtectionPercent*  (1 - targetCube.GetPersistentData().barrierProtection);
+			float resistivityProtectionPercentDepreciated = resistivityPercent * (1 - targetCube.GetPersistentData().resistivity);
 			float resultPercent = UnityEngine.Mathf.Clamp01(barrierProtectionPercentDepreciated + resistivityProtectionPercentDepreciated);
 			damageDepreciated = UnityEngine.Mathf.RoundToInt(resultPercent * damagePower);
 		}
@@ -156,7 +156,7 @@ internal class CubeDamageDistributor
 		pendingCubes.Clear();
 		visitedCubes.Clear();
 
-		CubeTypeID cubeTypeID = targetCube.ncg().cubeType;
+		CubeTypeID cubeTypeID = targetCube.GetPersistentData().cubeType;
 		if (IsBreedLinear(cubeTypeID))
 		{
 			destroyedCubeSet.Add(targetCube);
@@ -207,7 +207,7 @@ internal class CubeDamageDistributor
 				}		
 			}
 
-			Svelto.DataStructures.FasterList<CubeConnection> connectionList = cube.nci().odu();
+			Svelto.DataStructures.FasterList<CubeConnection> connectionList = cube.GetConnection().odu();
 
 			connectionOrder.Clear();
 
@@ -223,7 +223,7 @@ internal class CubeDamageDistributor
 				CubeData aCube = connectionList[connectionOrder[i]].odi();
 				if (!visitedCubes.Contains(aCube))
 				{
-					if (IsBreedLinear(aCube.ncg().cubeType))
+					if (IsBreedLinear(aCube.GetPersistentData().cubeType))
 					{
 						destroyedCubes.Add(aCube);
 						if (targetType == TargetType.Player)
@@ -269,7 +269,7 @@ internal class CubeDamageDistributor
         int toConsume = UnityEngine.Mathf.Min(damageToConsume, damagePowerForPrimary - primaryDynamiteCounterNeeded);
 		int toCount = toConsume;
 
-        if(cube.ncg().protoniumCube)
+        if(cube.GetPersistentData().protoniumCube)
         {
 			toConsume = UnityEngine.Mathf.Min(damageToConsume, UnityEngine.Mathf.CeilToInt((damagePowerForPrimary - primaryDynamiteCounterNeeded) * protoniumPercent));
             if (protoniumPercent > 0)

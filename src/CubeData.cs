@@ -189,14 +189,9 @@ internal sealed class CubeData
         get { return electroplateLevel; }
     }
 
-    public bool ncf()
-    {
-        return health <= 0;
-    }
-
     public bool IsDestroyed()
     {
-        return ncf();
+        return health <= 0;
     }
 
     public bool isDetached()
@@ -207,11 +202,6 @@ internal sealed class CubeData
     public CubeInstance GetMachine()
     {
         return instance;
-    }
-
-    public CubeConnection nci()
-    {
-        return connection;
     }
 
     public CubeConnection GetConnection()
@@ -229,17 +219,12 @@ internal sealed class CubeData
         return connection;
     }
 
-    public PersistentCubeData ncg()
+    public PersistentCubeData GetPersistentData()
     {
         return persistentData;
     }
 
     public PersistentCubeData PersistentData()
-    {
-        return persistentData;
-    }
-
-    public PersistentCubeData GetPersistentData()
     {
         return persistentData;
     }

@@ -90,7 +90,7 @@ internal sealed class CubeFactoryContext
             isFiring |= rules.IsWeapon(type);
             if (rules.IsRootCube(type))
             {
-                graph.root = data.nci();
+                graph.root = data.GetConnection();
             }
         }
         for (int i = 0; i < built.Count; i++)
@@ -98,9 +98,9 @@ internal sealed class CubeFactoryContext
             for (int face = 0; face <= (int)CubeFace.Left; face++)
             {
                 Cube neighbour = grid.GetCube(new Int3(built[i].gridPosition) + BoundsUtility.oms((CubeFace)face));
-                if (neighbour != null && neighbour.GetData() != built[i] && !built[i].nci().GetNeighbours().Contains(neighbour.GetData().nci()))
+                if (neighbour != null && neighbour.GetData() != built[i] && !built[i].GetConnection().GetNeighbours().Contains(neighbour.GetData().GetConnection()))
                 {
-                    CubeGraphWalker.LinkNodes(built[i].nci(), neighbour.GetData().nci());
+                    CubeGraphWalker.LinkNodes(built[i].GetConnection(), neighbour.GetData().GetConnection());
                 }
             }
         }
@@ -113,7 +113,7 @@ internal sealed class CubeFactoryContext
         graph.model = new ColliderPoolManager(BoundsNode.Build(new List<BoundsLeaf>(leaves.Values)), leaves);
         if (graph.root == null && built.Count > 0)
         {
-            graph.root = built[0].nci();
+            graph.root = built[0].GetConnection();
         }
         if (graph.root != null)
         {

@@ -69,7 +69,7 @@ internal sealed class CubeGrid : ChunkStorage
 	private Cube CreateCube(ref Byte3 coords, CubeData ecs, GameObject cubeGO)
 	{
 		Cube addedCube = new Cube(cubeGO, ecs, coords, true);
-		List<ConnectionPoint> cps = ecs.nci().oea();
+		List<ConnectionPoint> cps = ecs.GetConnection().oea();
 		for (int i = 0; i < cps.Count; i++)
 		{
 			ConnectionPoint cp = cps[i];
@@ -255,7 +255,7 @@ internal sealed class CubeGrid : ChunkStorage
 
 	public override void SetCubeData(CubeData ecc)
 	{
-		if (ecc.ncf())
+		if (ecc.IsDestroyed())
 		{
 			this.allCubes.Remove(ecc);
 		}
@@ -342,7 +342,7 @@ internal sealed class CubeGrid : ChunkStorage
 				CubeData ecc = cubeEntity.zsl();
 				GameObject cube = cubeEntity.zsi();
 				blockData = new CubeInfo();
-				blockData.jib = (uint)ecc.ncg().cubeType;
+				blockData.jib = (uint)ecc.GetPersistentData().cubeType;
 				blockData.jic = cubeEntity.zsk();
 				blockData.jid = (byte)CubeInfo.jih(cube.transform.rotation);
 				structure.agmb().Add(blockData);

@@ -30,7 +30,7 @@ internal sealed class CubeRaycaster
 		{
 			cell = new Int3(Mathf.FloorToInt(samplePoint.x), Mathf.FloorToInt(samplePoint.y), Mathf.FloorToInt(samplePoint.z));
 			Cube cube = query.GetGrid().GetCube(cell);
-			if (cube != null && !cube.zsl().ncf())
+			if (cube != null && !cube.zsl().IsDestroyed())
 			{
 				Byte3? ignoredCube = query.GetIgnoredCube();
 				if (ignoredCube == null || ignoredCube.Value != cube.zsl().GridPosition)

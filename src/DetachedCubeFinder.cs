@@ -40,7 +40,7 @@ internal sealed class DetachedCubeFinder
         foreach (CubeData cube in Cubes.GetAllCubes())
         {
             cube.nca = false;
-            if (seat == null && CubeRules.lio(cube.ncg().cubeType))
+            if (seat == null && CubeRules.lio(cube.GetPersistentData().cubeType))
             {
                 seat = cube;
             }

@@ -66,7 +66,7 @@ internal sealed class ExcessCpuMonitor : IInjectable
         uint left = used;
         for (int i = placementOrder.Count - 1; i >= 0 && capacityKnown && left > capacity; i--)
         {
-            CubeTypeID type = placementOrder[i].ncg().cubeType;
+            CubeTypeID type = placementOrder[i].GetPersistentData().cubeType;
             if (!CubeRules.lio(type))
             {
                 excessCubes.Add(placementOrder[i]);

@@ -25,13 +25,13 @@ internal sealed class GunTypeValidator
         Dictionary<WeaponCategory, List<CubeData>> guns = new Dictionary<WeaponCategory, List<CubeData>>();
         foreach (CubeData cube in Cubes.GetAllCubes())
         {
-            if (IsGunType(cube.ncg().cubeType))
+            if (IsGunType(cube.GetPersistentData().cubeType))
             {
                 List<CubeData> list;
-                if (!guns.TryGetValue(cube.ncg().weaponCategory, out list))
+                if (!guns.TryGetValue(cube.GetPersistentData().weaponCategory, out list))
                 {
                     list = new List<CubeData>();
-                    guns[cube.ncg().weaponCategory] = list;
+                    guns[cube.GetPersistentData().weaponCategory] = list;
                 }
                 list.Add(cube);
             }

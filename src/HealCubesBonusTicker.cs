@@ -53,7 +53,7 @@ internal sealed class HealCubesBonusTicker : ITickable, ITickableBase
 				healsByType = new Dictionary<uint, uint>();
 				_heals.Add(playerId, healsByType);
 			}
-			uint cubeTypeId = cube.ncg().cubeType.ID;
+			uint cubeTypeId = cube.GetPersistentData().cubeType.ID;
 			if (!healsByType.ContainsKey(cubeTypeId))
 			{
 				healsByType.Add(cubeTypeId, 0u);

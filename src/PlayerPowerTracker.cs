@@ -67,7 +67,7 @@ internal sealed class PlayerPowerTracker : ComponentBase2, IWaitForFrameworkDest
 		uint totalPower = 0u;
 		for (int i = 0; i < cubes.Count; i++)
 		{
-			totalPower += PowerLookup.lij(cubes[i].ncg().cubeType);
+			totalPower += PowerLookup.lij(cubes[i].GetPersistentData().cubeType);
 		}
 		onPowerChanged(info.tes, totalPower);
 	}

@@ -7,7 +7,7 @@ internal static class TimerInfoFactory
         request = new FireRequest();
         request.xqz = id;
         request.xra = position;
-        if (!cube.zsl().ncf())
+        if (!cube.zsl().IsDestroyed())
         {
             request.xrb = cube.zsl().Health + cube.zsl().BonusHealth - delta;
             request.xrc = delta == 0;

@@ -87,7 +87,7 @@ public class BuildModeTests
     internal static CubeTypeID TypeAt(ChunkStorage grid, int x, int y, int z)
     {
         Cube cube = grid.GetCube(new Int3(x, y, z));
-        return cube == null ? new CubeTypeID(0u) : cube.GetData().ncg().cubeType;
+        return cube == null ? new CubeTypeID(0u) : cube.GetData().GetPersistentData().cubeType;
     }
 
     /* A seat on the grid floor, a cannon on its right and a cube on the seat. */
