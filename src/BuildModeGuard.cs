@@ -142,7 +142,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
         for (int i = 0; i < functionalCubes.Count; i++)
         {
-            if (functionalCubes[i].zsl().nca)
+            if (functionalCubes[i].zsl().isJoined)
             {
                 return true;
             }

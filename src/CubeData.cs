@@ -33,7 +33,7 @@ internal sealed class CubeData
     public int electroplateLevel;
     public uint power;
     public uint maxPower;
-    public bool nca;
+    public bool isJoined;
     public Color color = Color.white;
 
     public CubeData(CubeInstance instance, CubeConnection connection, PersistentCubeData persistentData, Byte3 gridPosition, int rotationIndex)

@@ -1,6 +1,6 @@
 /*
  * Finds the cubes of the robot being built that are not joined, face to face through other cubes,
- * to its pilot seat. Each cube's nca tells whether it is joined; ujz and ujy give the cubes that
+ * to its pilot seat. Each cube's isJoined tells whether it is joined; ujz and ujy give the cubes that
  * are not. Without a pilot seat no cube is joined, and none counts as detached (the missing seat
  * is a fault of its own). The search runs again whenever a cube comes or goes, and on Initialise
  * and Refresh.
@@ -39,7 +39,7 @@ internal sealed class DetachedCubeFinder
         CubeData seat = null;
         foreach (CubeData cube in Cubes.GetAllCubes())
         {
-            cube.nca = false;
+            cube.isJoined = false;
             if (seat == null && CubeRules.lio(cube.GetPersistentData().cubeType))
             {
                 seat = cube;
@@ -50,7 +50,7 @@ internal sealed class DetachedCubeFinder
             return;
         }
         Queue<CubeData> pending = new Queue<CubeData>();
-        seat.nca = true;
+        seat.isJoined = true;
         pending.Enqueue(seat);
         while (pending.Count > 0)
         {
@@ -62,9 +62,9 @@ internal sealed class DetachedCubeFinder
                 for (int face = 0; face <= (int)CubeFace.Left; face++)
                 {
                     Cube neighbour = Cubes.GetCube(new Int3(cells[i]) + BoundsUtility.oms((CubeFace)face));
-                    if (neighbour != null && !neighbour.GetData().nca)
+                    if (neighbour != null && !neighbour.GetData().isJoined)
                     {
-                        neighbour.GetData().nca = true;
+                        neighbour.GetData().isJoined = true;
                         pending.Enqueue(neighbour.GetData());
                     }
                 }
@@ -72,7 +72,7 @@ internal sealed class DetachedCubeFinder
         }
         foreach (CubeData cube in Cubes.GetAllCubes())
         {
-            if (!cube.nca)
+            if (!cube.isJoined)
             {
                 detached.Add(cube);
             }
