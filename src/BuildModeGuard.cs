@@ -142,7 +142,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
         for (int i = 0; i < functionalCubes.Count; i++)
         {
-            if (functionalCubes[i].zsl().isJoined)
+            if (functionalCubes[i].GetData().isJoined)
             {
                 return true;
             }
@@ -153,7 +153,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     void OnCubeAdded(Byte3 key, Cube value)
     {
-        if (CubeTypes.lio(value.zsl().GetPersistentData().cubeType))
+        if (CubeTypes.lio(value.GetData().GetPersistentData().cubeType))
         {
             pilotSeat = value;
         }
@@ -165,7 +165,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     void OnCubeRemoved(Byte3 key, Cube value)
     {
-        if (CubeTypes.lio(value.zsl().GetPersistentData().cubeType))
+        if (CubeTypes.lio(value.GetData().GetPersistentData().cubeType))
         {
             pilotSeat = null;
         }
@@ -175,9 +175,9 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
         }
     }
 
-    bool IsFunctionalCube(Cube cubeEnt) => cubeEnt.zsl().GetPersistentData().category != CubeCategory.Chassis
-               && cubeEnt.zsl().GetPersistentData().category != CubeCategory.Cosmetic
-               && cubeEnt.zsl().GetPersistentData().category != CubeCategory.Special;
+    bool IsFunctionalCube(Cube cubeEnt) => cubeEnt.GetData().GetPersistentData().category != CubeCategory.Chassis
+               && cubeEnt.GetData().GetPersistentData().category != CubeCategory.Cosmetic
+               && cubeEnt.GetData().GetPersistentData().category != CubeCategory.Special;
 
     public void OnDependenciesInjected()
     {

@@ -25,11 +25,6 @@ internal sealed class Cube
         return gameObject;
     }
 
-    public GameObject zsi()
-    {
-        return gameObject;
-    }
-
     public GameObject View()
     {
         return gameObject;
@@ -50,11 +45,6 @@ internal sealed class Cube
         return data;
     }
 
-    public CubeData zsl()
-    {
-        return data;
-    }
-
     public Byte3 GetGridPosition()
     {
         return gridPosition;
@@ -65,12 +55,7 @@ internal sealed class Cube
         return gridPosition;
     }
 
-    public Byte3 zsk()
-    {
-        return gridPosition;
-    }
-
-    public bool zsn()
+    public bool IsRoot()
     {
         return isRoot;
     }

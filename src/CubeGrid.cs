@@ -77,7 +77,7 @@ internal sealed class CubeGrid : ChunkStorage
 			{
 				Byte3 offsetCoords = coords + new Byte3(CubeInfo.jii(ecs.RotationIndex) * cp.offset);
 				this.StoreCube(offsetCoords, new Cube(cubeGO, ecs, coords, false));
-				addedCube.zsl().OccupiedCells.Add(offsetCoords);
+				addedCube.GetData().OccupiedCells.Add(offsetCoords);
 			}
 		}
 		return addedCube;
@@ -93,7 +93,7 @@ internal sealed class CubeGrid : ChunkStorage
 	{
 		uint key = Byte3.GridKey(coords.x, coords.y, coords.z);
 		this.cubesByKey[key] = newcube;
-		this.allCubes.Add(newcube.zsl());
+		this.allCubes.Add(newcube.GetData());
 		return coords;
 	}
 
@@ -111,7 +111,7 @@ internal sealed class CubeGrid : ChunkStorage
 		{
 			return;
 		}
-		if (cube.zsn())
+		if (cube.IsRoot())
 		{
 			this.cubeRemoved(coords, cube);
 		}
@@ -130,13 +130,13 @@ internal sealed class CubeGrid : ChunkStorage
 
 	private void UnregisterCube(Cube cube)
 	{
-		this.allCubes.Remove(cube.zsl());
-		for (int j = 0; j < cube.zsl().OccupiedCells.Count; j++)
+		this.allCubes.Remove(cube.GetData());
+		for (int j = 0; j < cube.GetData().OccupiedCells.Count; j++)
 		{
-			this.cubesByKey.Remove(cube.zsl().OccupiedCells[j].GridKey());
+			this.cubesByKey.Remove(cube.GetData().OccupiedCells[j].GridKey());
 		}
-		cube.zsl().OccupiedCells.Clear();
-		this.cubesByKey.Remove(cube.zsl().GridPosition.GridKey());
+		cube.GetData().OccupiedCells.Clear();
+		this.cubesByKey.Remove(cube.GetData().GridPosition.GridKey());
 	}
 
 	public override Cube GetCube(Byte3 cubeCoords)
@@ -167,7 +167,7 @@ internal sealed class CubeGrid : ChunkStorage
 	{
 		foreach (Cube item in this.cubesByKey.Values)
 		{
-			if (item.zsi() != null && item.zsi() == cubeGO)
+			if (item.GetGameObject() != null && item.GetGameObject() == cubeGO)
 			{
 				return item;
 			}
@@ -190,7 +190,7 @@ internal sealed class CubeGrid : ChunkStorage
 		Cube cube = this.GetCube(x, y, z);
 		if (cube != null)
 		{
-			return cube.zsi();
+			return cube.GetGameObject();
 		}
 		return null;
 	}
@@ -279,9 +279,9 @@ internal sealed class CubeGrid : ChunkStorage
 	{
 		foreach (Cube n in this.cubesByKey.Values)
 		{
-			if (n.zsi() != null)
+			if (n.GetGameObject() != null)
 			{
-				UnityEngine.Object.Destroy(n.zsi());
+				UnityEngine.Object.Destroy(n.GetGameObject());
 			}
 		}
 		this.ClearAll();
@@ -337,13 +337,13 @@ internal sealed class CubeGrid : ChunkStorage
 		MachineModel structure = new MachineModel();
 		foreach (Cube cubeEntity in this.cubesByKey.Values)
 		{
-			if (cubeEntity.zsn())
+			if (cubeEntity.IsRoot())
 			{
-				CubeData ecc = cubeEntity.zsl();
-				GameObject cube = cubeEntity.zsi();
+				CubeData ecc = cubeEntity.GetData();
+				GameObject cube = cubeEntity.GetGameObject();
 				blockData = new CubeInfo();
 				blockData.jib = (uint)ecc.GetPersistentData().cubeType;
-				blockData.jic = cubeEntity.zsk();
+				blockData.jic = cubeEntity.GetGridPosition();
 				blockData.jid = (byte)CubeInfo.jih(cube.transform.rotation);
 				structure.agmb().Add(blockData);
 			}

@@ -30,10 +30,10 @@ internal sealed class CubeRaycaster
 		{
 			cell = new Int3(Mathf.FloorToInt(samplePoint.x), Mathf.FloorToInt(samplePoint.y), Mathf.FloorToInt(samplePoint.z));
 			Cube cube = query.GetGrid().GetCube(cell);
-			if (cube != null && !cube.zsl().IsDestroyed())
+			if (cube != null && !cube.GetData().IsDestroyed())
 			{
 				Byte3? ignoredCube = query.GetIgnoredCube();
-				if (ignoredCube == null || ignoredCube.Value != cube.zsl().GridPosition)
+				if (ignoredCube == null || ignoredCube.Value != cube.GetData().GridPosition)
 				{
 					result.hitCell = (Byte3)cell;
 					return true;

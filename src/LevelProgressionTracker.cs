@@ -186,7 +186,7 @@ internal sealed class LevelProgressionTracker : CubeSpawnRules, IWaitForFramewor
 	{
 		if (cube != null)
 		{
-			CubeTypeID cubeType = cube.zsl().GetPersistentData().cubeType;
+			CubeTypeID cubeType = cube.GetData().GetPersistentData().cubeType;
 			totalCubePower += PowerCalculator.lij(cubeType);
 			onTotalChanged(totalCubePower);
 			float num = PowerCalculator.lik(cubeType);
@@ -203,7 +203,7 @@ internal sealed class LevelProgressionTracker : CubeSpawnRules, IWaitForFramewor
 	{
 		if (cube != null)
 		{
-			CubeTypeID cubeType = cube.zsl().GetPersistentData().cubeType;
+			CubeTypeID cubeType = cube.GetData().GetPersistentData().cubeType;
 			totalCubePower -= PowerCalculator.lij(cubeType);
 			onTotalChanged(totalCubePower);
 			float num = PowerCalculator.lik(cubeType);

@@ -196,11 +196,11 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
         cube = chunk.__n3d4effef9bfbb1368a477678(request.xra);
         if (apply)
         {
-          cube.zsl().PendingDamage += request.xrb;
+          cube.GetData().PendingDamage += request.xrb;
         }
         else
         {
-          cube.zsl().PendingDamage -= request.xrb;
+          cube.GetData().PendingDamage -= request.xrb;
         }
       }
     }
@@ -229,11 +229,11 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
           cube = chunk.__n3d4effef9bfbb1368a477678(request.xra);
           if (apply)
           {
-            cube.zsl().nbr += request.xrb;
+            cube.GetData().nbr += request.xrb;
           }
           else
           {
-            cube.zsl().nbr -= request.xrb;
+            cube.GetData().nbr -= request.xrb;
           }
         }
       }

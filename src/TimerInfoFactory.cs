@@ -7,9 +7,9 @@ internal static class TimerInfoFactory
         request = new FireRequest();
         request.xqz = id;
         request.xra = position;
-        if (!cube.zsl().IsDestroyed())
+        if (!cube.GetData().IsDestroyed())
         {
-            request.xrb = cube.zsl().Health + cube.zsl().BonusHealth - delta;
+            request.xrb = cube.GetData().Health + cube.GetData().BonusHealth - delta;
             request.xrc = delta == 0;
         }
         else

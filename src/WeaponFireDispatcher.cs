@@ -137,7 +137,7 @@ internal sealed class WeaponFireDispatcher {
         Cube hitCube = chunks.__n3d4effef9bfbb1368a477678(request.xra);
         cubeData = null;
         if (hitCube != null) {
-            cubeData = hitCube.zsl();
+            cubeData = hitCube.GetData();
         }
         weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
         if (!IsMissing(weaponObject)) {
