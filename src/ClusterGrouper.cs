@@ -44,7 +44,7 @@ internal sealed class ClusterGrouper
             if (!node.isDetached && !joined.Contains(node))
             {
                 node.isDetached = true;
-                disconnected.Add(node.odi());
+                disconnected.Add(node.GetCube());
             }
         }
         machine.Clear();
@@ -58,7 +58,7 @@ internal sealed class ClusterGrouper
         pending.Enqueue(start);
         while (pending.Count > 0)
         {
-            FasterList<CubeConnection> neighbours = pending.Dequeue().odu();
+            FasterList<CubeConnection> neighbours = pending.Dequeue().GetNeighbours();
             for (int i = 0; i < neighbours.Count; i++)
             {
                 CubeConnection neighbour = neighbours[i];

@@ -146,11 +146,11 @@ internal sealed partial class CubeChunkCombiner {
             List<CombinedPart> list3;
             if (infosMap.TryGetValue(hashCode, out list3))
             {
-                FasterList<CubeConnection> neighbours2 = cubeData2.GetConnection().odu();
+                FasterList<CubeConnection> neighbours2 = cubeData2.GetConnection().GetNeighbours();
                 for (int num9 = neighbours2.Count - 1; num9 >= 0; num9--)
                 {
                     var fp = neighbours2[num9];
-                    if (!fp.odd && infosMap.ContainsKey(fp.odi().GridPosition.GetHashCode()))
+                    if (!fp.IsDetached && infosMap.ContainsKey(fp.GetCube().GridPosition.GetHashCode()))
                     {
                         for (int num10 = list3.Count - 1; num10 >= 0; num10--)
                         {
@@ -161,10 +161,10 @@ internal sealed partial class CubeChunkCombiner {
                                 dictionary4[info2.meshFilterId] = info2;
                             }
                             var rotation2 = CubeInfo.jii(cubeData2.RotationIndex);
-                            var connectionPoint = connection2.oeb(fp);
+                            var connectionPoint = connection2.GetConnectionPointTo(fp);
                             var direction = rotation2 * connectionPoint.direction;
                             var pos = (int)BoundsUtility.omu(direction);
-                            if (CubeFaceExtensions.IsOccludingFaceTowards(fp.odi().GetPersistentData(), CubeInfo.jii(fp.odi().RotationIndex), ((Int3)cubeData2.GridPosition - (Int3)fp.odi().GridPosition).ToVector3()))
+                            if (CubeFaceExtensions.IsOccludingFaceTowards(fp.GetCube().GetPersistentData(), CubeInfo.jii(fp.GetCube().RotationIndex), ((Int3)cubeData2.GridPosition - (Int3)fp.GetCube().GridPosition).ToVector3()))
                             {
                                 colors3[info2.pixelOffset + pos].a = 255;
                             }

@@ -13,7 +13,7 @@ internal sealed class CubeConnection
     readonly FasterList<CubeConnection> neighbours = new FasterList<CubeConnection>();
     readonly Dictionary<CubeConnection, ConnectionPoint> points = new Dictionary<CubeConnection, ConnectionPoint>();
 
-    public bool ode;
+    public bool isVisited;
     public bool isDetached;
     public bool isBumpedCube;
 
@@ -22,14 +22,9 @@ internal sealed class CubeConnection
         owner = cube;
     }
 
-    public bool odd
+    public bool IsDetached
     {
         get { return isDetached; }
-    }
-
-    public CubeData odi()
-    {
-        return owner;
     }
 
     public CubeData OtherCube()
@@ -47,11 +42,6 @@ internal sealed class CubeConnection
         return owner;
     }
 
-    public FasterList<CubeConnection> odu()
-    {
-        return neighbours;
-    }
-
     public FasterList<CubeConnection> GetNeighbours()
     {
         return neighbours;
@@ -67,25 +57,15 @@ internal sealed class CubeConnection
         return neighbours;
     }
 
-    public List<ConnectionPoint> oea()
+    public List<ConnectionPoint> GetConnectionPoints()
     {
         return owner.GetPersistentData().connectionPoints;
     }
 
-    public List<ConnectionPoint> GetConnectionPoints()
-    {
-        return oea();
-    }
-
-    public void odo(CubeConnection other, ConnectionPoint point)
+    public void Connect(CubeConnection other, ConnectionPoint point)
     {
         Connect(other);
         points[other] = point;
-    }
-
-    public void odq(CubeConnection other)
-    {
-        Connect(other);
     }
 
     public void Connect(CubeConnection other)
@@ -96,16 +76,11 @@ internal sealed class CubeConnection
         }
     }
 
-    public ConnectionPoint oeb(CubeConnection other)
+    public ConnectionPoint GetConnectionPointTo(CubeConnection other)
     {
         ConnectionPoint point;
         points.TryGetValue(other, out point);
         return point;
-    }
-
-    public ConnectionPoint GetConnectionPointTo(CubeConnection other)
-    {
-        return oeb(other);
     }
 
     public void SetParent(CubeConnection node)

@@ -207,7 +207,7 @@ internal class CubeDamageDistributor
 				}		
 			}
 
-			Svelto.DataStructures.FasterList<CubeConnection> connectionList = cube.GetConnection().odu();
+			Svelto.DataStructures.FasterList<CubeConnection> connectionList = cube.GetConnection().GetNeighbours();
 
 			connectionOrder.Clear();
 
@@ -220,7 +220,7 @@ internal class CubeDamageDistributor
 
 			for (int i = 0; i < connectionOrder.Count; ++i)
 			{
-				CubeData aCube = connectionList[connectionOrder[i]].odi();
+				CubeData aCube = connectionList[connectionOrder[i]].GetCube();
 				if (!visitedCubes.Contains(aCube))
 				{
 					if (IsBreedLinear(aCube.GetPersistentData().cubeType))

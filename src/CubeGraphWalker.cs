@@ -13,12 +13,12 @@ internal sealed class CubeGraphWalker {
     private static Stack<CubeConnection> pending = new Stack<CubeConnection>();
 
     public static void ConnectNodes(CubeConnection from, CubeConnection to, ConnectionPoint point) {
-        from.odo(to, point);
+        from.Connect(to, point);
     }
 
     public static void LinkNodes(CubeConnection first, CubeConnection second) {
-        first.odq(second);
-        second.odq(first);
+        first.Connect(second);
+        second.Connect(first);
     }
 
     public FasterList<CubeData> CollectItems() {
@@ -27,17 +27,17 @@ internal sealed class CubeGraphWalker {
 
     public static FasterList<CubeData> CollectItems(CubeConnection start) {
         collected.Clear();
-        start.ode = true;
+        start.isVisited = true;
         pending.Push(start);
         visited.Add(start);
         while (pending.Count > 0) {
             CubeConnection node = pending.Pop();
-            collected.Add(node.odi());
-            FasterList<CubeConnection> neighbours = node.odu();
+            collected.Add(node.GetCube());
+            FasterList<CubeConnection> neighbours = node.GetNeighbours();
             for (int i = neighbours.Count - 1; i >= 0; i--) {
                 CubeConnection neighbour = neighbours[i];
-                if (neighbour.ode == false) {
-                    neighbour.ode = true;
+                if (neighbour.isVisited == false) {
+                    neighbour.isVisited = true;
                     pending.Push(neighbour);
                     visited.Add(neighbour);
                 }
@@ -45,7 +45,7 @@ internal sealed class CubeGraphWalker {
         }
         for (int i = visited.Count - 1; i >= 0; i--) {
             CubeConnection node = visited[i];
-            node.ode = false;
+            node.isVisited = false;
         }
         visited.Clear();
         return collected;

@@ -69,7 +69,7 @@ internal sealed class CubeGrid : ChunkStorage
 	private Cube CreateCube(ref Byte3 coords, CubeData ecs, GameObject cubeGO)
 	{
 		Cube addedCube = new Cube(cubeGO, ecs, coords, true);
-		List<ConnectionPoint> cps = ecs.GetConnection().oea();
+		List<ConnectionPoint> cps = ecs.GetConnection().GetConnectionPoints();
 		for (int i = 0; i < cps.Count; i++)
 		{
 			ConnectionPoint cp = cps[i];
