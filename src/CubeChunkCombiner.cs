@@ -86,7 +86,7 @@ internal sealed partial class CubeChunkCombiner {
                 cubeMeshFilters.Add(filter);
             }
 
-            var rotation = CubeInfo.jii(component.RotationIndex) * allCubeMeshRenderers[0].transform.localRotation;
+            var rotation = CubeInfo.GetRotation(component.RotationIndex) * allCubeMeshRenderers[0].transform.localRotation;
 
             var scale = allCubeMeshRenderers[0].transform.lossyScale;
 
@@ -160,11 +160,11 @@ internal sealed partial class CubeChunkCombiner {
                             {
                                 dictionary4[info2.meshFilterId] = info2;
                             }
-                            var rotation2 = CubeInfo.jii(cubeData2.RotationIndex);
+                            var rotation2 = CubeInfo.GetRotation(cubeData2.RotationIndex);
                             var connectionPoint = connection2.GetConnectionPointTo(fp);
                             var direction = rotation2 * connectionPoint.direction;
                             var pos = (int)BoundsUtility.omu(direction);
-                            if (CubeFaceExtensions.IsOccludingFaceTowards(fp.GetCube().GetPersistentData(), CubeInfo.jii(fp.GetCube().RotationIndex), ((Int3)cubeData2.GridPosition - (Int3)fp.GetCube().GridPosition).ToVector3()))
+                            if (CubeFaceExtensions.IsOccludingFaceTowards(fp.GetCube().GetPersistentData(), CubeInfo.GetRotation(fp.GetCube().RotationIndex), ((Int3)cubeData2.GridPosition - (Int3)fp.GetCube().GridPosition).ToVector3()))
                             {
                                 colors3[info2.pixelOffset + pos].a = 255;
                             }

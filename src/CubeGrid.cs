@@ -75,7 +75,7 @@ internal sealed class CubeGrid : ChunkStorage
 			ConnectionPoint cp = cps[i];
 			if (cp.offset.sqrMagnitude > 0.1f)
 			{
-				Byte3 offsetCoords = coords + new Byte3(CubeInfo.jii(ecs.RotationIndex) * cp.offset);
+				Byte3 offsetCoords = coords + new Byte3(CubeInfo.GetRotation(ecs.RotationIndex) * cp.offset);
 				this.StoreCube(offsetCoords, new Cube(cubeGO, ecs, coords, false));
 				addedCube.GetData().OccupiedCells.Add(offsetCoords);
 			}
@@ -342,9 +342,9 @@ internal sealed class CubeGrid : ChunkStorage
 				CubeData ecc = cubeEntity.GetData();
 				GameObject cube = cubeEntity.GetGameObject();
 				blockData = new CubeInfo();
-				blockData.jib = (uint)ecc.GetPersistentData().cubeType;
-				blockData.jic = cubeEntity.GetGridPosition();
-				blockData.jid = (byte)CubeInfo.jih(cube.transform.rotation);
+				blockData.TypeId = (uint)ecc.GetPersistentData().cubeType;
+				blockData.GridLocation = cubeEntity.GetGridPosition();
+				blockData.RotationIndex = (byte)CubeInfo.IndexFromRotation(cube.transform.rotation);
 				structure.agmb().Add(blockData);
 			}
 		}

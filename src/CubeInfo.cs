@@ -13,19 +13,19 @@ internal sealed class CubeInfo
 
     static readonly Quaternion[] rotations = BuildRotations();
 
-    public uint jib
+    public uint TypeId
     {
         get { return typeId; }
         set { typeId = value; }
     }
 
-    public Byte3 jic
+    public Byte3 GridLocation
     {
         get { return gridLocation; }
         set { gridLocation = value; }
     }
 
-    public byte jid
+    public byte RotationIndex
     {
         get { return rotationIndex; }
         set { rotationIndex = value; }
@@ -67,11 +67,6 @@ internal sealed class CubeInfo
         return GetRotation(index);
     }
 
-    public static Quaternion jii(int index)
-    {
-        return GetRotation(index);
-    }
-
     public static int IndexFromRotation(Quaternion rotation)
     {
         int best = 0;
@@ -86,10 +81,5 @@ internal sealed class CubeInfo
             }
         }
         return best;
-    }
-
-    public static int jih(Quaternion rotation)
-    {
-        return IndexFromRotation(rotation);
     }
 }

@@ -107,7 +107,7 @@ internal sealed partial class FrameScheduler
        
 		for (var i = model.agmb().GetCount() - 1; i >= 0; i--) {
 			var cube		= model.agmb()[i];
-			var typeId	= cube.jib;
+			var typeId	= cube.TypeId;
 			var notOwned 		= CubeInventory.GetNotOwnedCount((CubeTypeID)typeId);
 
 			if (notOwned > 0) {
@@ -123,7 +123,7 @@ internal sealed partial class FrameScheduler
 
 		foreach (var removedCube in removed) {
 			model.agmb().Remove(removedCube);
-			CubeInventory.Unlock((CubeTypeID)removedCube.jib);
+			CubeInventory.Unlock((CubeTypeID)removedCube.TypeId);
 		}
 
 		// The window appears only when something was removed.

@@ -1088,7 +1088,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 			slotData.sunkCubes = new Dictionary<uint, uint>();
 			foreach (CubeInfo cube in response.nmy.agmb().GetItems())
 			{
-				uint cubeId = cube.jib;
+				uint cubeId = cube.TypeId;
 				if (!slotData.sunkCubes.ContainsKey(cubeId))
 				{
 					slotData.sunkCubes[cubeId] = 0;
