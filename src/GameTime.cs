@@ -55,21 +55,11 @@ internal static class GameTime
     }
 
     /// <summary>
-    /// The game's guid, the server host and port: together they name the match.
+    /// The game's guid: with the server host and port it names the match.
     /// </summary>
     public static string zqz
     {
         get { return _gameGuid; }
-    }
-
-    public static string zra
-    {
-        get { return ServerHost; }
-    }
-
-    public static int zrb
-    {
-        get { return ServerPort; }
     }
 
     /// <summary>
@@ -171,11 +161,6 @@ internal static class GameTime
     {
         RobotSaveData robot = FindRobot(playerName);
         return robot != null ? robot.Archetype : RobotClass.unknown;
-    }
-
-    public static float zsd()
-    {
-        return Time.time;
     }
 
     public static float GetTime()

@@ -229,7 +229,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     {
         NanoBeamStateData messageBuilder = new NanoBeamStateData(PlayerId, GetWeaponCell(), target, message.abqs,
             message.abqt, message.abqu, message.abqv,
-            message.abqw, message.abqx, message.abqy, GameTime.zsd());
+            message.abqw, message.abqx, message.abqy, GameTime.GetTime());
 
         SendNanoBeamStateCommand beamMessage = GetContainerBuilder().Build<SendNanoBeamStateCommand>();
         beamMessage.Inject(messageBuilder);
@@ -439,7 +439,7 @@ internal sealed class NanoBeamWeapon : WeaponController
 
     void UpdateDeltaTime()
     {
-        float currentTime = GameTime.zsd();
+        float currentTime = GameTime.GetTime();
         m_DeltaTime = currentTime - m_LastShootTime;
         m_LastShootTime = currentTime;
     }
@@ -595,7 +595,7 @@ internal sealed class NanoBeamWeapon : WeaponController
             m_ShotContext.isReflected = messageInfo.abqu;
             m_ShotContext.targetId = GetAudioPlayer().Get(rayResult.targetType, rayResult.targetId);
             m_ShotContext.targetType = rayResult.targetType;
-            m_ShotContext.timestamp = GameTime.zsd();
+            m_ShotContext.timestamp = GameTime.GetTime();
         }
 
         if (started)

@@ -186,7 +186,7 @@ internal sealed class RailGunWeapon : WeaponController
                     PlayerId,
                     abdh(),
                     syncTargetData,
-                    GameTime.zsd()
+                    GameTime.GetTime()
                     );
 
                 ApplyHitToTarget(beamHitInformation.targetType, hitData);

@@ -488,7 +488,7 @@ sealed class TeslaRamController
             Dictionary<CubeData, int> selfDamagedCubes = damageDistributor.CalculateDamage(
                 cube, selfDamage, 0f, 0f, protoniumDamageScale, ownStorage, ownBody, TargetType.Player);
             damageDistributor.CollectHitEvents(machineIndex, selfDamagedCubes, ref selfHits, TargetType.Player, ownStorage);
-            TimedEffectSource selfSource = new TimedEffectSource(cachedTransform.position, contactPoint, forceVector, machineIndex, gridPosition, selfHits, GameTime.zsd());
+            TimedEffectSource selfSource = new TimedEffectSource(cachedTransform.position, contactPoint, forceVector, machineIndex, gridPosition, selfHits, GameTime.GetTime());
             FireWeaponAtPlayerCommand selfCommand = commandFactory.Build<FireWeaponAtPlayerCommand>();
             selfCommand.Inject(selfSource);
             selfCommand.Execute();
@@ -496,7 +496,7 @@ sealed class TeslaRamController
 
         if (hits.Count > 0)
         {
-            TimedEffectSource source = new TimedEffectSource(cachedTransform.position, contactPoint, forceVector, machineIndex, gridPosition, hits, GameTime.zsd());
+            TimedEffectSource source = new TimedEffectSource(cachedTransform.position, contactPoint, forceVector, machineIndex, gridPosition, hits, GameTime.GetTime());
             if (targetType == TargetType.TeamBase)
             {
                 WeaponImpactSpawnSlave baseCommand = commandFactory.Build<WeaponImpactSpawnSlave>();

@@ -247,7 +247,7 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
     float key;
     foreach (System.Collections.Generic.KeyValuePair<float, TimedEffectScheduler.PendingEffect> primary in this.primaryEffects)
     {
-      if (primary.Key + 4f < GameTime.zsd())
+      if (primary.Key + 4f < GameTime.GetTime())
       {
         this.expiredKeys.Add(primary.Key);
         this.ApplyPrimaryModifiers(primary.Value.Modifiers, primary.Value.Target, false);
@@ -257,7 +257,7 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
     foreach (System.Collections.Generic.KeyValuePair<float, TimedEffectScheduler.PendingEffect> secondary in this.secondaryEffects)
     {
-      if (secondary.Key + 4f < GameTime.zsd())
+      if (secondary.Key + 4f < GameTime.GetTime())
       {
         this.expiredKeys.Add(secondary.Key);
         this.ApplySecondaryModifiers(secondary.Value.Modifiers, secondary.Value.Target, false);
