@@ -37,7 +37,7 @@ internal sealed class AIOpponentSpawner : RemoteMachineSpawner, ComponentBase2
 
     public void OnDependenciesInjected()
     {
-        List<RobotSaveData> robots = GameTime.zrl();
+        List<RobotSaveData> robots = GameTime.GetRobots();
         for (int i = 1; i <= OpponentCount && robots.Count > 0; i++)
         {
             RobotSaveData opponent = new RobotSaveData(robots[0].Name + i, robots[0]);

@@ -59,8 +59,8 @@ internal sealed class ChatController : IInjectable
         Filter.Initialize(roomVariant);
         if (config == ConfigKind.Battle)
         {
-            OpenChannel(SessionKind.Simulation, GameTime.zqz);
-            OpenChannel(SessionKind.SimulationTeam, GameTime.zqz + StringResolver.ResolveString(85325951) + GameTime.zrm());
+            OpenChannel(SessionKind.Simulation, GameTime.GameGuid);
+            OpenChannel(SessionKind.SimulationTeam, GameTime.GameGuid + StringResolver.ResolveString(85325951) + GameTime.GetLocalTeam());
         }
         else
         {

@@ -24,6 +24,6 @@ internal sealed class ConnectedToRoomCommand : ICommand, IInjectableCommand
     public void Execute()
     {
         Players.SetPlayerSlot(_data.playerIndex);
-        Network.Handle(NetworkEvents.NetworkEvent.ValidateGameGuid, new NamedFlagData(GameTime.zqz));
+        Network.Handle(NetworkEvents.NetworkEvent.ValidateGameGuid, new NamedFlagData(GameTime.GameGuid));
     }
 }

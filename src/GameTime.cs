@@ -57,7 +57,7 @@ internal static class GameTime
     /// <summary>
     /// The game's guid: with the server host and port it names the match.
     /// </summary>
-    public static string zqz
+    public static string GameGuid
     {
         get { return _gameGuid; }
     }
@@ -93,12 +93,12 @@ internal static class GameTime
     /// <summary>
     /// The local player's team.
     /// </summary>
-    public static int zrm()
+    public static int GetLocalTeam()
     {
         return _localTeam;
     }
 
-    public static HashSet<int> zrs()
+    public static HashSet<int> GetTeams()
     {
         return _teams;
     }
@@ -113,7 +113,7 @@ internal static class GameTime
         return _teams;
     }
 
-    public static bool zrn()
+    public static bool IsBoss()
     {
         return _isBoss;
     }
@@ -121,7 +121,7 @@ internal static class GameTime
     /// <summary>
     /// The robots of the match, the local player's among them.
     /// </summary>
-    public static List<RobotSaveData> zrl()
+    public static List<RobotSaveData> GetRobots()
     {
         return _robots;
     }
@@ -129,18 +129,18 @@ internal static class GameTime
     /// <summary>
     /// The platoon of the local player, of a player, and the value of no platoon.
     /// </summary>
-    public static int zrv()
+    public static int GetLocalPlatoon()
     {
-        return zrw(PlayerIOSession.GetInstance().GetUserId());
+        return GetPlatoon(PlayerIOSession.GetInstance().GetUserId());
     }
 
-    public static int zrw(string playerName)
+    public static int GetPlatoon(string playerName)
     {
         int platoon;
         return playerName != null && _platoons.TryGetValue(playerName, out platoon) ? platoon : NoPlatoon;
     }
 
-    public static int zrx()
+    public static int GetNoPlatoon()
     {
         return NoPlatoon;
     }
@@ -148,7 +148,7 @@ internal static class GameTime
     /// <summary>
     /// A player's name as the battle shows it: the name of the robot's owner.
     /// </summary>
-    public static string zrq(string playerName)
+    public static string GetPlayerDisplayName(string playerName)
     {
         RobotSaveData robot = FindRobot(playerName);
         return robot != null ? robot.GetDisplayName() : playerName;
@@ -157,7 +157,7 @@ internal static class GameTime
     /// <summary>
     /// The class of a player's robot.
     /// </summary>
-    public static RobotClass zsa(string playerName)
+    public static RobotClass GetRobotClass(string playerName)
     {
         RobotSaveData robot = FindRobot(playerName);
         return robot != null ? robot.Archetype : RobotClass.unknown;

@@ -81,7 +81,7 @@ public class LobbyPlayerListView : MonoBehaviour, ComponentBase2
 
     void Refresh()
     {
-        List<RobotSaveData> players = GameTime.zrl();
+        List<RobotSaveData> players = GameTime.GetRobots();
         int ready = 0;
         foreach (RobotSaveData player in players)
         {
@@ -128,7 +128,7 @@ public class LobbyPlayerListView : MonoBehaviour, ComponentBase2
     /// </summary>
     protected bool IsMyTeam(int rank)
     {
-        return rank == GameTime.zrm();
+        return rank == GameTime.GetLocalTeam();
     }
 
     /// <summary>

@@ -31,7 +31,7 @@ public sealed class LobbyProgressBar : MonoBehaviour
     void OnMachineLoaded()
     {
         _loaded++;
-        SetProgress((float)_loaded / Mathf.Max(1, GameTime.zrl().Count));
+        SetProgress((float)_loaded / Mathf.Max(1, GameTime.GetRobots().Count));
     }
 
     void SetProgress(float value)

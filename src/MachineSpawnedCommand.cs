@@ -34,8 +34,8 @@ internal sealed class MachineSpawnedCommand : RemoteMachineSpawner, ICommand, II
         WeaponTargetingData primary = Machines.GetByName(playerName);
         WeaponTargetingData secondary = Machines.FindSecondaryByName(playerName);
 
-        RegisterRemoteMachine(playerId, GameTime.zrm(), primary, secondary, playerName, _parameters.health);
-        ReplicationSender.RaiseStatusChanged(new CubeViewInfo(playerId, playerName, GameTime.zrm(), true, primary));
+        RegisterRemoteMachine(playerId, GameTime.GetLocalTeam(), primary, secondary, playerName, _parameters.health);
+        ReplicationSender.RaiseStatusChanged(new CubeViewInfo(playerId, playerName, GameTime.GetLocalTeam(), true, primary));
         LocalPlayerEvents.ReportProgress(playerId);
 
         Spawner.StartSpawn(new MachineTransformMessage(_parameters.position, _parameters.rotation, playerId));

@@ -121,7 +121,7 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
     {
         // With an empty list, _onCompleted fires on the first step and no item notifications are
         // sent.
-        List<RobotSaveData> multiplayerBotWrappers = GameTime.zrl();
+        List<RobotSaveData> multiplayerBotWrappers = GameTime.GetRobots();
 
         for (int index = 0; index < multiplayerBotWrappers.Count; index++)
         {

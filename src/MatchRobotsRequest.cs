@@ -20,7 +20,7 @@ internal sealed class MatchRobotsRequest : InventoryRequest
     public void Execute()
     {
         Dictionary<string, RobotSaveData> robots = new Dictionary<string, RobotSaveData>();
-        foreach (RobotSaveData robot in GameTime.zrl())
+        foreach (RobotSaveData robot in GameTime.GetRobots())
         {
             robots[robot.GetDisplayName().ToUpper()] = robot;
         }

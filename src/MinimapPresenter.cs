@@ -211,9 +211,9 @@ internal sealed class MinimapPresenter : ComponentBase2
         players[gameId] = data;
         string playerName = string.Empty;
         NameLookup.nnj(playerId, out playerName);
-        int localGroup = GameTime.zrv();
-        int playerGroup = GameTime.zrw(playerName);
-        minimapView.RegisterPlayer(playerId, TeamMembership.IsSameSlotAsPlayer(TargetType.Player, playerId), localGroup != GameTime.zrx() && localGroup == playerGroup);
+        int localGroup = GameTime.GetLocalPlatoon();
+        int playerGroup = GameTime.GetPlatoon(playerName);
+        minimapView.RegisterPlayer(playerId, TeamMembership.IsSameSlotAsPlayer(TargetType.Player, playerId), localGroup != GameTime.GetNoPlatoon() && localGroup == playerGroup);
     }
 
     System.Collections.IEnumerator UpdateLoop()

@@ -164,7 +164,7 @@ internal sealed class PlayerLevelReporter : ComponentBase2
                 }
             }
 
-            if (machine.Level != GameTime.zrx())
+            if (machine.Level != GameTime.GetNoPlatoon())
             {
                 if (!victoryMachineGuardianClassificationDictionary.ContainsKey(machine.Level.ToString()))
                 {

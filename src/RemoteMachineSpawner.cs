@@ -145,7 +145,7 @@ internal sealed class PlayerNameLabelPresenter : IDamageLabelAnimator
             int machineId = this.PlayerTargets.accf(TargetType.Player, target);
             int playerId = this.PlayerStateRegistry.Get(TargetType.Player, machineId);
             string playerName = this.NameRegistry.nnk(playerId);
-            string formattedName = GameTime.zrq(playerName);
+            string formattedName = GameTime.GetPlayerDisplayName(playerName);
             if (!this.PlayerOwnership.IsPlayerSlot(playerId))
             {
                 formattedName = this.LabelFormatter.Censor(formattedName);
@@ -313,7 +313,7 @@ internal class RemoteMachineSpawner
         WeaponTargetingData secondary = this.MachineSetupProvider.rus(playerName);
         this.SetupMachine(playerId, primary, machineData);
         this.RegisterRemoteMachine(playerId, teamId, primary, secondary, playerName, health);
-        bool isLocalTeam = teamId == GameTime.zrm();
+        bool isLocalTeam = teamId == GameTime.GetLocalTeam();
         primary.weaponObject.SetActive(true);
         this.AlignToGround(primary.hitHistory, ref position, ref rotation);
         MaterialTinting.ApplyHighlight(!isLocalTeam, primary.weaponObject);

@@ -21,8 +21,8 @@ internal sealed class TeamStatsPresenter : ComponentBase2
 
 	public void OnDependenciesInjected()
 	{
-		int localTeam = GameTime.zrm();
-		HashSet<int> teams = GameTime.zrs();
+		int localTeam = GameTime.GetLocalTeam();
+		HashSet<int> teams = GameTime.GetTeams();
 		foreach (int team in teams)
 		{
 			if (team == localTeam)
@@ -38,7 +38,7 @@ internal sealed class TeamStatsPresenter : ComponentBase2
 
 	public void BindView(TeamBaseStatsView statsView)
 	{
-		bool isBoss = GameTime.zrn();
+		bool isBoss = GameTime.IsBoss();
 		view = statsView;
 		view.SetIsBoss(isBoss);
 	}

@@ -245,8 +245,8 @@ internal sealed class LobbySessionPresenter : SessionPresenterBase {
     protected override void Initialize() {
         eqf = false;
         Presence.AddStatusListener(OnStatusChanged);
-        string hash = StringUtil.CalculateMD5Hash(string.Concat(new object[]{GameTime.zqz, StringResolver.ResolveString(85325951), GameTime.ServerAddress, StringResolver.ResolveString(85325951), GameTime.PortNumber}));
-        eqe = hash + StringResolver.ResolveString(85325951) + GameTime.zrm().ToString();
+        string hash = StringUtil.CalculateMD5Hash(string.Concat(new object[]{GameTime.GameGuid, StringResolver.ResolveString(85325951), GameTime.ServerAddress, StringResolver.ResolveString(85325951), GameTime.PortNumber}));
+        eqe = hash + StringResolver.ResolveString(85325951) + GameTime.GetLocalTeam().ToString();
         eqd = new List<string>();
     }
     protected override void Activate() {

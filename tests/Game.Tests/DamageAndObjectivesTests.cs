@@ -87,7 +87,7 @@ public class DamageAndObjectivesTests : IDisposable
         TeamBaseStatsView bars = BattleTests.View<TeamBaseStatsView>();
         float other = bars.otherTeamBar.fillAmount;
 
-        GameServer.Send(NetworkEvent.TeamBaseState, new MachineRotationMessage(GameTime.zrm(), 0.4f, 0f).Serialize());
+        GameServer.Send(NetworkEvent.TeamBaseState, new MachineRotationMessage(GameTime.GetLocalTeam(), 0.4f, 0f).Serialize());
         EngineHost.RunFrames(2);
 
         Assert.Equal(0.4f, bars.ownTeamBar.fillAmount, 2);

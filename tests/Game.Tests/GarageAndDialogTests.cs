@@ -96,7 +96,7 @@ public class GarageAndDialogTests
             MothershipTests.Click(context, GuiScreens.TestMode);
             ProgressionTests.RunUntil(() => EngineHost.LoadedScene == SceneTable.TestModeScene);
 
-            Assert.Equal(4, new MachineModel(GameTime.zrl()[0].ImageData).GetCubes().GetCount());
+            Assert.Equal(4, new MachineModel(GameTime.GetRobots()[0].ImageData).GetCubes().GetCount());
         }
         finally
         {

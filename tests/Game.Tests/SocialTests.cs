@@ -254,7 +254,7 @@ public class SocialTests
             RunUntil(() => controller.GetChannelCount() == 3 && controller.IsSuppressionComplete());
 
             Assert.Equal(SessionKind.Simulation, controller.GetCurrentChannel());
-            string team = GameTime.zqz + StringResolver.ResolveString(85325951) + GameTime.zrm();
+            string team = GameTime.GameGuid + StringResolver.ResolveString(85325951) + GameTime.GetLocalTeam();
             ChatPeer mate = new ChatPeer("mate", team, StringResolver.ResolveString(85267765));
             mate.Connection.Send(Message.Create("ChatLine", (int)SessionKind.SimulationTeam, "mate", "cover me"));
             RunUntil(() => chat.serverText[0].text.Contains("cover me"));
