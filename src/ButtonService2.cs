@@ -1,5 +1,5 @@
 /*
- * The listeners of a battle's shared signal, added and removed under three pairs of names. Nothing
+ * The listeners of a battle's shared signal, added and removed under two pairs of names. Nothing
  * in the code raises the signal.
  */
 using System;
@@ -27,16 +27,6 @@ internal sealed class ButtonService2
     }
 
     public void RemoveListener(Action listener)
-    {
-        Remove(listener);
-    }
-
-    public void ohs(Action listener)
-    {
-        Add(listener);
-    }
-
-    public void oht(Action listener)
     {
         Remove(listener);
     }

@@ -164,7 +164,7 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
 
   public void OnDependenciesInjected()
   {
-    this.FrameworkLifecycle.ohs(this.UpdateTimerFromClock);
+    this.FrameworkLifecycle.Add(this.UpdateTimerFromClock);
     this.SetWarmupDuration(300);
     this.SetIntervalDuration(30);
     this.SetBatchSize(20);
@@ -173,7 +173,7 @@ sealed class RoundTimer : ComponentBase2, Svelto.Context.IWaitForFrameworkDestru
 
   public void OnFrameworkDestroyed()
   {
-    this.FrameworkLifecycle.oht(this.UpdateTimerFromClock);
+    this.FrameworkLifecycle.Remove(this.UpdateTimerFromClock);
   }
 
   public void AddFrameCallback(System.Action callback)

@@ -129,7 +129,7 @@ sealed class TeslaRamController
         flagTracker.Subscribe(playerIndex, this);
         numberOfDeployBlades = teslaBlades.Length;
         isInitialized = true;
-        buttonService.ohs(PlayActivation);
+        buttonService.Add(PlayActivation);
     }
 
     public void ApplyOverclockerLevel(OverclockerLevelData levelData)
@@ -156,7 +156,7 @@ sealed class TeslaRamController
 
     public void CancelEnableSequence()
     {
-        buttonService.oht(PlayActivation);
+        buttonService.Remove(PlayActivation);
     }
 
     void OnShotFired(TeslaRamController controller, Vector3 position, TargetType targetType)
