@@ -30,7 +30,7 @@ internal sealed class ArenaRequirementsService : BaseService, IAnswerOnComplete<
 
 	public override void Execute()
 	{
-		if (SessionState2.efs == null)
+		if (SessionState2.arenaRequirement == null)
 		{
 			base.Execute();
 		}
@@ -39,7 +39,7 @@ internal sealed class ArenaRequirementsService : BaseService, IAnswerOnComplete<
 			IServiceAnswer<FloatWrapper> serviceAnswer = this._answer as IServiceAnswer<FloatWrapper>;
 			if (serviceAnswer != null && serviceAnswer.succeed != null)
 			{
-				serviceAnswer.succeed(SessionState2.efs);
+				serviceAnswer.succeed(SessionState2.arenaRequirement);
 			}
 			this.Complete();
 		}
@@ -54,7 +54,7 @@ internal sealed class ArenaRequirementsService : BaseService, IAnswerOnComplete<
 	{
 		uint index = 0u;
 		uint uInt = message.GetUInt(index++);
-		SessionState2.efs = new FloatWrapper(uInt);
+		SessionState2.arenaRequirement = new FloatWrapper(uInt);
 		this._onSuccessCallback = new Action(this.OnSuccess);
 		this.Complete();
 	}
@@ -74,7 +74,7 @@ internal sealed class ArenaRequirementsService : BaseService, IAnswerOnComplete<
 		IServiceAnswer<FloatWrapper> serviceAnswer = this._answer as IServiceAnswer<FloatWrapper>;
 		if (serviceAnswer != null && serviceAnswer.succeed != null)
 		{
-			serviceAnswer.succeed(SessionState2.efs);
+			serviceAnswer.succeed(SessionState2.arenaRequirement);
 		}
 	}
 }

@@ -41,7 +41,7 @@ internal sealed class BuyCubesService : BaseService, TransactionRequest, IAnswer
         balance.softCurrency = message.GetUInt(0);
         balance.hardCurrency = message.GetUInt(1);
 
-        SessionState2.eek = new uint[] { balance.softCurrency, balance.hardCurrency };
+        SessionState2.walletBalance = new uint[] { balance.softCurrency, balance.hardCurrency };
 
         // if that worked, the dictionary of acquired modules should also be stored in the cache
         uint index;
@@ -49,9 +49,9 @@ internal sealed class BuyCubesService : BaseService, TransactionRequest, IAnswer
 
         int count = (int)message.GetUInt(2);
 
-        if(SessionState2.eer == null)
+        if(SessionState2.acquiredCubes == null)
         {   
-            SessionState2.eer = new Dictionary<uint, uint>(count);
+            SessionState2.acquiredCubes = new Dictionary<uint, uint>(count);
         }
 
         index = 3;
@@ -62,7 +62,7 @@ internal sealed class BuyCubesService : BaseService, TransactionRequest, IAnswer
         {
             uint cubeId = message.GetUInt(index++);
             uint quantity = message.GetUInt(index++);
-            SessionState2.eer[cubeId] = quantity;
+            SessionState2.acquiredCubes[cubeId] = quantity;
             cubeCounts[cubeId] = quantity;
 
         }

@@ -26,7 +26,7 @@ internal sealed class DailyPlayBonusService : BaseService, IAnswerOnComplete<Bal
 		Balance balance = default(Balance);
 		balance.softCurrency = message.GetUInt(1u);
 		balance.hardCurrency = message.GetUInt(2u);
-		SessionState2.eek = new uint[2]
+		SessionState2.walletBalance = new uint[2]
 		{
 			balance.softCurrency,
 			balance.hardCurrency

@@ -14,7 +14,7 @@ internal class FirstBattleRequest : Services.Web.PlayerIO.BaseService, Svelto.Se
 
 	public override void Execute()
 	{
-		if (!SessionState2.efn.HasValue)
+		if (!SessionState2.firstBattleFlag.HasValue)
 		{
 			base.Execute();
 		}
@@ -22,7 +22,7 @@ internal class FirstBattleRequest : Services.Web.PlayerIO.BaseService, Svelto.Se
         {
             var answer = (_answer as Svelto.ServiceLayer.IServiceAnswer<FlagBox>);
 			var result = new FlagBox();
-			result.SetFlag(SessionState2.efn.Value);
+			result.SetFlag(SessionState2.firstBattleFlag.Value);
 			if (answer != null && answer.succeed != null)
 				answer.succeed(result);
 		}
@@ -37,7 +37,7 @@ internal class FirstBattleRequest : Services.Web.PlayerIO.BaseService, Svelto.Se
 				if (answer != null && answer.succeed != null)
 				{
 					bool resultValue = data.GetBoolean(0);
-					SessionState2.efn = resultValue;
+					SessionState2.firstBattleFlag = resultValue;
 					var result = new FlagBox();
 					result.SetFlag(resultValue);
 					answer.succeed(result);
@@ -48,7 +48,7 @@ internal class FirstBattleRequest : Services.Web.PlayerIO.BaseService, Svelto.Se
 
 	public void ForceRefresh()
 	{
-		SessionState2.efn = null;
+		SessionState2.firstBattleFlag = null;
 	}
 
     public new Svelto.ServiceLayer.IServiceRequest SetAnswer(Svelto.ServiceLayer.IServiceAnswer<FlagBox> answer)

@@ -50,7 +50,7 @@ sealed class FusionTowersUpgradeRequest : Services.Web.PlayerIO.BaseService, Sve
 
   public override void Execute()
   {
-    if (SessionState2.efj != null)
+    if (SessionState2.fusionTowersData != null)
     {
       Svelto.ServiceLayer.IServiceAnswer<FusionTowersData> answer = this._answer as Svelto.ServiceLayer.IServiceAnswer<FusionTowersData>;
       if (answer != null)
@@ -88,7 +88,7 @@ sealed class FusionTowersUpgradeRequest : Services.Web.PlayerIO.BaseService, Sve
     }
 
     FusionTowersData data = new FusionTowersData(message.GetFloat(index++), message.GetFloat(index++), upgrades);
-    SessionState2.efj = data;
+    SessionState2.fusionTowersData = data;
     this._onSuccessCallback = () => {
       Svelto.ServiceLayer.IServiceAnswer<FusionTowersData> answer = this._answer as Svelto.ServiceLayer.IServiceAnswer<FusionTowersData>;
       if (answer != null)
@@ -105,12 +105,12 @@ sealed class FusionTowersUpgradeRequest : Services.Web.PlayerIO.BaseService, Sve
   FusionTowersData CloneCachedData()
   {
     System.Collections.Generic.Dictionary<uint, FusionTowersUpgradeData> upgrades = new System.Collections.Generic.Dictionary<uint, FusionTowersUpgradeData>();
-    foreach (System.Collections.Generic.KeyValuePair<uint, FusionTowersUpgradeData> entry in SessionState2.efj.upgradeData)
+    foreach (System.Collections.Generic.KeyValuePair<uint, FusionTowersUpgradeData> entry in SessionState2.fusionTowersData.upgradeData)
     {
       upgrades.Add(entry.Key, new FusionTowersUpgradeData(entry.Value));
     }
 
-    FusionTowersData data = new FusionTowersData(SessionState2.efj.updateBonusFromMinute, SessionState2.efj.updateBonusToMinute, upgrades);
+    FusionTowersData data = new FusionTowersData(SessionState2.fusionTowersData.updateBonusFromMinute, SessionState2.fusionTowersData.updateBonusToMinute, upgrades);
     return data;
   }
 

@@ -45,7 +45,7 @@ sealed class LoadRespawnTimeRequest : BaseService, IServiceRequest, IAnswerOnCom
 
     public override void Execute()
     {
-       if (SessionState2.efl != null)
+       if (SessionState2.respawnTimeData != null)
        {
            IServiceAnswer<PlayerProfile> anser = _answer as IServiceAnswer<PlayerProfile>;
            if (anser != null && anser.succeed != null)
@@ -77,18 +77,18 @@ sealed class LoadRespawnTimeRequest : BaseService, IServiceRequest, IAnswerOnCom
         for (i = 0; i < arraySize2; i++)
             array2[i] = msg.GetFloat(index++);
         PlayerProfile rtd = new PlayerProfile(array, array2, zhp, ma, hp);
-        SessionState2.efl = rtd;
+        SessionState2.respawnTimeData = rtd;
         _onSuccessCallback = SuccessCallback;
         DoComplete();
     }
 
     PlayerProfile GetRespawnTimeCopy()
     {
-        PlayerProfile copy = new PlayerProfile(SessionState2.efl.GetTowerRates(),
-                                        SessionState2.efl.GetKillBonuses(),
-                                        SessionState2.efl.GetRateStartMinutes(),
-                                        SessionState2.efl.GetRateEndMinutes(),
-                                        SessionState2.efl.GetMaxRateMultiplier());
+        PlayerProfile copy = new PlayerProfile(SessionState2.respawnTimeData.GetTowerRates(),
+                                        SessionState2.respawnTimeData.GetKillBonuses(),
+                                        SessionState2.respawnTimeData.GetRateStartMinutes(),
+                                        SessionState2.respawnTimeData.GetRateEndMinutes(),
+                                        SessionState2.respawnTimeData.GetMaxRateMultiplier());
         return copy;
     }
 

@@ -63,7 +63,7 @@ internal sealed class LoadRobotCostTiersService : BaseService, IAnswerOnComplete
 
 	public override void Execute()
 	{
-		if (SessionState2.eei != null)
+		if (SessionState2.cubeListEntries != null)
 		{
 			this.NotifyAnswer(this._answer as IServiceAnswer<CubeListResponse>);
 		}
@@ -94,7 +94,7 @@ internal sealed class LoadRobotCostTiersService : BaseService, IAnswerOnComplete
 			item.Value6 = msg.GetUInt(index++);
 			entries.Add(item);
 		}
-		SessionState2.eei = entries;
+		SessionState2.cubeListEntries = entries;
 		this.NotifyAnswer(this._answer as IServiceAnswer<CubeListResponse>);
 	}
 
@@ -103,7 +103,7 @@ internal sealed class LoadRobotCostTiersService : BaseService, IAnswerOnComplete
 		if (answer != null && answer.succeed != null)
 		{
 			CubeListResponse response = new CubeListResponse();
-			response.mei = SessionState2.eei;
+			response.mei = SessionState2.cubeListEntries;
 			this.SetDone(true);
 			this.SetProgress(1f);
 			answer.succeed(response);

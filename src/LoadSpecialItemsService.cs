@@ -41,7 +41,7 @@ internal sealed class LoadSpecialItemsService : BaseService, IAnswerOnComplete<D
 
 	public override void Execute()
 	{
-		if (SessionState2.eeo == null)
+		if (SessionState2.specialItems == null)
 		{
 			base.Execute();
 		}
@@ -50,7 +50,7 @@ internal sealed class LoadSpecialItemsService : BaseService, IAnswerOnComplete<D
 			IServiceAnswer<Dictionary<uint, ItemData>> answer = _answer as IServiceAnswer<Dictionary<uint, ItemData>>;
 			if (answer != null && answer.succeed != null)
 			{
-				answer.succeed(SessionState2.eeo);
+				answer.succeed(SessionState2.specialItems);
 			}
 			Complete();
 		}
@@ -74,7 +74,7 @@ internal sealed class LoadSpecialItemsService : BaseService, IAnswerOnComplete<D
 			uint value = message.GetUInt(index++);
 			items.Add(itemId, new ItemData(first, second, value));
 		}
-		SessionState2.eeo = items;
+		SessionState2.specialItems = items;
 		_onSuccessCallback = () =>
 		{
 			IServiceAnswer<Dictionary<uint, ItemData>> answer = _answer as IServiceAnswer<Dictionary<uint, ItemData>>;

@@ -11,8 +11,8 @@ internal static partial class SessionState2
 {
     // Game tables.
     public static Dictionary<CubeTypeID, CubeTypeStats> CachedCubeList;
-    public static List<ValueSet> eei;
-    public static Dictionary<uint, ItemData> eeo;
+    public static List<ValueSet> cubeListEntries;
+    public static Dictionary<uint, ItemData> specialItems;
     public static List<LevelUpData> LevelTable;
     public static List<LevelUpData> _cachedLevelUpFromServer;
     public static Dictionary<uint, OverclockerLevelData> overclockerLevelDataCollection;
@@ -27,7 +27,7 @@ internal static partial class SessionState2
 
     // Requirements and configuration tables.
     public static FloatValue classicModeRequirement;
-    public static FloatWrapper efs;
+    public static FloatWrapper arenaRequirement;
     public static uint? leagueBattleParameter0;
     public static uint? leagueBattleParameter1;
     public static Dictionary<string, Hashtable> ProgressionTable;
@@ -37,11 +37,11 @@ internal static partial class SessionState2
     // The player's own data.
     public static ClientSettings chatSettings;
     public static uint[] ironCubesInfo;
-    public static uint[] eek;
+    public static uint[] walletBalance;
     public static Dictionary<uint, uint> inventory;
-    public static Dictionary<uint, uint> eer;
+    public static Dictionary<uint, uint> acquiredCubes;
     public static Dictionary<uint, uint> eff;
     public static Dictionary<uint, uint> LoadedItems;
-    public static bool? efn;
+    public static bool? firstBattleFlag;
     public static object platoonWarStatus;
 }

@@ -21,7 +21,7 @@ public class BattleModeTests : IDisposable
     public void Dispose()
     {
         BattleTests.LeaveBattle();
-        SessionState2.efs = null;
+        SessionState2.arenaRequirement = null;
     }
 
     const uint PilotSeat = 2295832801u;
@@ -49,7 +49,7 @@ public class BattleModeTests : IDisposable
     static IContainer Mothership(out MothershipContext context)
     {
         UserStore user = MothershipTests.Start("Rover");
-        SessionState2.efs = null;
+        SessionState2.arenaRequirement = null;
         GameServer.Reset();
         user.Table<uint, uint>(PlayerServices.Inventory)[PilotSeat] = 1u;
         user.Table<uint, uint>(PlayerServices.Inventory)[LaserCannon] = 1u;
@@ -91,7 +91,7 @@ public class BattleModeTests : IDisposable
     {
         MothershipContext context;
         MothershipTests.Start("Rover");
-        SessionState2.efs = new FloatWrapper(5f);
+        SessionState2.arenaRequirement = new FloatWrapper(5f);
         IContainer container = MothershipTests.LoadMothership(out context);
         GuiScreenController screens = container.Build<GuiScreenController>();
         EnterPlanetDialogue dialogue = MothershipTests.View<EnterPlanetDialogue>(context);
@@ -114,7 +114,7 @@ public class BattleModeTests : IDisposable
     static IContainer LoadBattle<TRoot>(GameModeType mode, string name) where TRoot : MainSimulation, new()
     {
         BattleTests.StartWithRobot(WeaponCategory.NotAWeapon, Robot());
-        SessionState2.efs = null;
+        SessionState2.arenaRequirement = null;
         return BattleTests.LoadBattle<TRoot>(mode, name);
     }
 

@@ -31,7 +31,7 @@ public class ShopTests
     {
         EngineHost.Reset();
         MainThreadCaller.Init();
-        SessionState2.eei = null;
+        SessionState2.cubeListEntries = null;
         SessionState2.ironCubesInfo = null;
         SessionState2.premiumData = null;
         SessionState2.ItemDataCache = null;
