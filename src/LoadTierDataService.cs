@@ -58,7 +58,7 @@ internal sealed class LoadTierDataService : BaseService, IAnswerOnComplete<Sampl
 
     public override void Execute()
     {
-        if (SessionState2.eex == null)
+        if (SessionState2.tierDurations == null)
         {
             base.Execute();
             return;
@@ -66,7 +66,7 @@ internal sealed class LoadTierDataService : BaseService, IAnswerOnComplete<Sampl
         IServiceAnswer<SampleBuffers> serviceAnswer = base._answer as IServiceAnswer<SampleBuffers>;
         if (serviceAnswer != null && serviceAnswer.succeed != null)
         {
-            serviceAnswer.succeed(new SampleBuffers(SessionState2.eex, SessionState2.eey, SessionState2.eez, SessionState2.efa, SessionState2.efb));
+            serviceAnswer.succeed(new SampleBuffers(SessionState2.tierDurations, SessionState2.tierItemIds, SessionState2.tierCounts, SessionState2.tierLabels, SessionState2.tierLevels));
         }
         this.NotifyComplete();
     }
@@ -93,11 +93,11 @@ internal sealed class LoadTierDataService : BaseService, IAnswerOnComplete<Sampl
             list4.Add(a.GetString(num++));
             list5.Add(a.GetUInt(num++));
         }
-        SessionState2.eex = list;
-        SessionState2.eey = list2;
-        SessionState2.eez = list3;
-        SessionState2.efa = list4;
-        SessionState2.efb = list5;
+        SessionState2.tierDurations = list;
+        SessionState2.tierItemIds = list2;
+        SessionState2.tierCounts = list3;
+        SessionState2.tierLabels = list4;
+        SessionState2.tierLevels = list5;
         base._onSuccessCallback = new System.Action(this.AnswerSuccess);
         this.NotifyComplete();
     }
@@ -117,7 +117,7 @@ internal sealed class LoadTierDataService : BaseService, IAnswerOnComplete<Sampl
         IServiceAnswer<SampleBuffers> serviceAnswer = base._answer as IServiceAnswer<SampleBuffers>;
         if (serviceAnswer != null && serviceAnswer.succeed != null)
         {
-            serviceAnswer.succeed(new SampleBuffers(SessionState2.eex, SessionState2.eey, SessionState2.eez, SessionState2.efa, SessionState2.efb));
+            serviceAnswer.succeed(new SampleBuffers(SessionState2.tierDurations, SessionState2.tierItemIds, SessionState2.tierCounts, SessionState2.tierLabels, SessionState2.tierLevels));
         }
     }
 }

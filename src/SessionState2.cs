@@ -19,11 +19,11 @@ internal static partial class SessionState2
     public static Dictionary<uint, byte[]> ItemDataCache;
 
     // Tier data: one entry a tier in each list.
-    public static List<float> eex;
-    public static List<uint> eey;
-    public static List<uint> eez;
-    public static List<string> efa;
-    public static List<uint> efb;
+    public static List<float> tierDurations;
+    public static List<uint> tierItemIds;
+    public static List<uint> tierCounts;
+    public static List<string> tierLabels;
+    public static List<uint> tierLevels;
 
     // Requirements and configuration tables.
     public static FloatValue classicModeRequirement;

@@ -27,7 +27,7 @@ public class ProgressionTests
         MainThreadCaller.Init();
         typeof(Svelto.Tasks.RunnerBehaviour).GetField("_isQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         SessionState2.LevelTable = null;
-        SessionState2.eex = null;
+        SessionState2.tierDurations = null;
         SessionState2.GarageSlots = new System.Collections.Generic.Dictionary<uint, GarageSlotData>();
         SessionState2.leagueBattleParameter0 = null;
         SessionState2.leagueBattleParameter1 = null;
