@@ -1,8 +1,8 @@
 /*
  * Base of the player's social session in one state of the game (the lobby, where the session is
- * the platoon, or a battle, where it is the match): the session's id (eqe), the other players in
- * it (eqd), whether it is active and whether it has been announced (eqf). eqv follows the
- * platoon's changes, eqt announces the session and equ ends it.
+ * the platoon, or a battle, where it is the match): the session's id (sessionId), the other players in
+ * it (otherPlayers), whether it is active and whether it has been announced (isAnnounced). FollowPlatoon follows the
+ * platoon's changes, Announce announces the session and EndSession ends it.
  */
 using System;
 using System.Collections.Generic;
@@ -17,11 +17,11 @@ internal abstract class SessionPresenterBase : IWaitForFrameworkDestruction
         InGame
     }
 
-    protected string eqe;
+    protected string sessionId;
 
-    protected List<string> eqd;
+    protected List<string> otherPlayers;
 
-    protected bool eqf;
+    protected bool isAnnounced;
 
     protected bool isActive;
 
@@ -49,7 +49,7 @@ internal abstract class SessionPresenterBase : IWaitForFrameworkDestruction
             Chat.RemoveMessageListener(platoonListener);
             platoonListener = null;
         }
-        equ();
+        EndSession();
     }
 
     public void OnFrameworkDestroyed()
@@ -57,26 +57,26 @@ internal abstract class SessionPresenterBase : IWaitForFrameworkDestruction
         Deactivate();
     }
 
-    protected void eqv(Action<ChatMessage> listener)
+    protected void FollowPlatoon(Action<ChatMessage> listener)
     {
         platoonListener = listener;
         Chat.AddMessageListener(listener);
     }
 
     /// <summary>Announces the session; done, if given, runs once it is.</summary>
-    protected void eqt(Action done)
+    protected void Announce(Action done)
     {
-        eqf = eqe != null;
+        isAnnounced = sessionId != null;
         if (done != null)
         {
             done();
         }
     }
 
-    protected void equ()
+    protected void EndSession()
     {
-        eqf = false;
-        eqd = null;
+        isAnnounced = false;
+        otherPlayers = null;
     }
 
     /// <summary>The session becomes the platoon: its id and the other members.</summary>
@@ -84,15 +84,15 @@ internal abstract class SessionPresenterBase : IWaitForFrameworkDestruction
     {
         if (!isActive)
         {
-            equ();
+            EndSession();
             return;
         }
-        eqe = platoon.GetId();
-        eqd = new List<string>();
+        sessionId = platoon.GetId();
+        otherPlayers = new List<string>();
         foreach (CubeEntry member in platoon.GetMembers())
         {
-            eqd.Add(member.Name);
+            otherPlayers.Add(member.Name);
         }
-        eqt(null);
+        Announce(null);
     }
 }

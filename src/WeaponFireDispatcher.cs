@@ -243,18 +243,18 @@ internal sealed class LobbySessionPresenter : SessionPresenterBase {
     [Inject]
     internal EventBus Presence { private get; set; }
     protected override void Initialize() {
-        eqf = false;
+        isAnnounced = false;
         Presence.AddStatusListener(OnStatusChanged);
         string hash = StringUtil.CalculateMD5Hash(string.Concat(new object[]{GameTime.GameGuid, StringResolver.ResolveString(85325951), GameTime.ServerAddress, StringResolver.ResolveString(85325951), GameTime.PortNumber}));
-        eqe = hash + StringResolver.ResolveString(85325951) + GameTime.GetLocalTeam().ToString();
-        eqd = new List<string>();
+        sessionId = hash + StringResolver.ResolveString(85325951) + GameTime.GetLocalTeam().ToString();
+        otherPlayers = new List<string>();
     }
     protected override void Activate() {
         Presence.RemoveStatusListener(OnStatusChanged);
-        eqv(OnChatMessage);
+        FollowPlatoon(OnChatMessage);
     }
     protected override void Deactivate() {
-        eqe = null;
+        sessionId = null;
         base.Deactivate();
     }
     protected override string GetStateName() {
@@ -262,13 +262,13 @@ internal sealed class LobbySessionPresenter : SessionPresenterBase {
     }
     private void OnStatusChanged(CubeViewInfo info) {
         if (PlayerRoster.IsSameSlotAsPlayer(TargetType.Player, info.tes)) {
-            eqd.Add(info.tet);
+            otherPlayers.Add(info.tet);
         }
-        eqt(null);
+        Announce(null);
     }
     private void OnChatMessage(ChatMessage message) {
         if (!message.HasPlatoon()) {
-            equ();
+            EndSession();
         }
     }
 }
