@@ -22,7 +22,7 @@ internal sealed class CubeViewInfo
         this.machine = machine;
     }
 
-    public int tes
+    public int PlayerId
     {
         get { return playerId; }
     }
@@ -37,17 +37,17 @@ internal sealed class CubeViewInfo
         get { return playerId; }
     }
 
-    public string tet
+    public string PlayerName
     {
         get { return playerName; }
     }
 
-    public bool teu
+    public bool IsMyTeam
     {
         get { return isMyTeam; }
     }
 
-    public WeaponTargetingData tev
+    public WeaponTargetingData Machine
     {
         get { return machine; }
     }

@@ -67,7 +67,7 @@ class EventRelay : ComponentBase2, IPlayerStatsTracker, IWaitForFrameworkDestruc
 
     void _onNetworkFlagReceived(CubeViewInfo value)
     {
-        _onNetworkFlagReceivedTrigger(value.tes);
+        _onNetworkFlagReceivedTrigger(value.PlayerId);
     }
 
     void _onNetworkGunStateReceived(PairChangedEvent value)

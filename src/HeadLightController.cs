@@ -67,13 +67,13 @@ internal sealed class HeadLightController : ComponentBase2, Svelto.Ticker.ITicka
     //when someone changes his machine...
     void AddMachineByPilotIdDelegate(CubeViewInfo data)
     {
-        if (data.tev.hvh != null)
+        if (data.Machine.hvh != null)
         {
-            AddLightState(data.tes, data.tev.hvh[0]);
+            AddLightState(data.PlayerId, data.Machine.hvh[0]);
         }
         else
         {
-            AddLightState(data.tes, null);
+            AddLightState(data.PlayerId, null);
         }
     }
 

@@ -41,7 +41,7 @@ internal sealed class LobbyPlayerListPresenter : ComponentBase2, Svelto.Context.
 
     public void OnPlayerJoined(CubeViewInfo info) {
         for (int i = 0; i < this.views.Count; i++) {
-            this.views[i].PlayerJoined(info.tet, info.tes, info.teu);
+            this.views[i].PlayerJoined(info.PlayerName, info.PlayerId, info.IsMyTeam);
         }
     }
 

@@ -45,13 +45,13 @@ internal sealed class MinimapPresenter : ComponentBase2
 
     void OnPlayerStatus(CubeViewInfo npe)
     {
-        if (TeamMembership.IsPlayerSlot(npe.tes))
+        if (TeamMembership.IsPlayerSlot(npe.PlayerId))
         {
-            RegisterMainPlayer(npe.tes);
+            RegisterMainPlayer(npe.PlayerId);
         }
         else
         {
-            AddPlayer(npe.tes, npe.tev.hvr);
+            AddPlayer(npe.PlayerId, npe.Machine.hvr);
         }
     }
 
@@ -70,7 +70,7 @@ internal sealed class MinimapPresenter : ComponentBase2
 
     void OnPlayerItem(CubeViewInfo idreg)
     {
-        if (TeamMembership.IsPlayerSlot(idreg.tes))
+        if (TeamMembership.IsPlayerSlot(idreg.PlayerId))
         {
             minimapView.RegisterMainPlayer();
             updateTask = TaskRunner.Instance.CreateTask().Start(UpdateLoop(), true);
@@ -78,7 +78,7 @@ internal sealed class MinimapPresenter : ComponentBase2
         }
         else
         {
-            trackedPlayers.Add(idreg.tes);
+            trackedPlayers.Add(idreg.PlayerId);
         }
     }
 

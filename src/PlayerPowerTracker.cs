@@ -63,12 +63,12 @@ internal sealed class PlayerPowerTracker : ComponentBase2, IWaitForFrameworkDest
 	private void OnCubeViewUpdated(CubeViewInfo viewInfo)
 	{
 		CubeViewInfo info = viewInfo;
-		Svelto.DataStructures.FasterList<CubeData> cubes = info.tev.hvc;
+		Svelto.DataStructures.FasterList<CubeData> cubes = info.Machine.hvc;
 		uint totalPower = 0u;
 		for (int i = 0; i < cubes.Count; i++)
 		{
 			totalPower += PowerLookup.lij(cubes[i].GetPersistentData().cubeType);
 		}
-		onPowerChanged(info.tes, totalPower);
+		onPowerChanged(info.PlayerId, totalPower);
 	}
 }

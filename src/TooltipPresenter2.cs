@@ -73,9 +73,9 @@ internal class TooltipPresenter2 : ComponentBase2, IDependencyReceiver, IWaitFor
 
     private void OnItemChanged(CubeViewInfo info)
     {
-        if (PlayerRoster.IsPlayerSlot(info.tes))
+        if (PlayerRoster.IsPlayerSlot(info.PlayerId))
         {
-            PingCube(info.tes, false);
+            PingCube(info.PlayerId, false);
         }
     }
 

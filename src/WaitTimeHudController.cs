@@ -41,7 +41,7 @@ sealed class WaitTimeHudController : ComponentBase2, IWaitForFrameworkDestructio
 
 	void OnCubeViewChanged(CubeViewInfo info)
 	{
-		if (Teams.IsPlayerSlot(info.tes))
+		if (Teams.IsPlayerSlot(info.PlayerId))
 			GetWaitView().gameObject.SetActive(false);
 	}
 

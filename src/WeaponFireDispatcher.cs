@@ -261,8 +261,8 @@ internal sealed class LobbySessionPresenter : SessionPresenterBase {
         return SessionPresenterBase.SessionStates.InGame.ToString();
     }
     private void OnStatusChanged(CubeViewInfo info) {
-        if (PlayerRoster.IsSameSlotAsPlayer(TargetType.Player, info.tes)) {
-            otherPlayers.Add(info.tet);
+        if (PlayerRoster.IsSameSlotAsPlayer(TargetType.Player, info.PlayerId)) {
+            otherPlayers.Add(info.PlayerName);
         }
         Announce(null);
     }
