@@ -153,6 +153,6 @@ internal sealed class BattleEndCommand : ICommand
 		{
 			yield return null;
 		}
-		GuiInput.aayc(GuiScreens.BattleStatsScreen, GuiInputType.Show);
+		GuiInput.HandleGuiInput(GuiScreens.BattleStatsScreen, GuiInputType.Show);
 	}
 }

@@ -10,13 +10,13 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
         }
         if (pilotSeat == null)
         {
-            GuiScreens.aayc(global::GuiScreens.BuildMode, GuiInputType.Show);
+            GuiScreens.HandleGuiInput(global::GuiScreens.BuildMode, GuiInputType.Show);
             onHint(HintType.ActivateWithNoPilotSeat);
             return false;
         }
         if (!HasConnectedFunctionalCube())
         {
-            GuiScreens.aayc(global::GuiScreens.BuildMode, GuiInputType.Show);
+            GuiScreens.HandleGuiInput(global::GuiScreens.BuildMode, GuiInputType.Show);
             onHint(HintType.DisconnectedFunctionalCubes);
             return false;
         }

@@ -23,11 +23,11 @@ internal sealed class CameraOrbitController : ComponentBase2
 
     public void OnDependenciesInjected()
     {
-        this.GuiScreenState.aaxn(new System.Action(() =>
+        this.GuiScreenState.AddScreenChangedListener(new System.Action(() =>
         {
             if (this.autoRotateTask != null)
             {
-                if (this.GuiScreenState.aayg() == GuiScreens.Garage || this.GuiScreenState.aayg() == GuiScreens.RobotShop)
+                if (this.GuiScreenState.GetCurrentScreen() == GuiScreens.Garage || this.GuiScreenState.GetCurrentScreen() == GuiScreens.RobotShop)
                 {
                     this.autoRotateTask.Resume();
                 }
@@ -36,7 +36,7 @@ internal sealed class CameraOrbitController : ComponentBase2
                     this.autoRotateTask.Pause();
                 }
             }
-            else if (this.GuiScreenState.aayg() == GuiScreens.Garage || this.GuiScreenState.aayg() == GuiScreens.RobotShop)
+            else if (this.GuiScreenState.GetCurrentScreen() == GuiScreens.Garage || this.GuiScreenState.GetCurrentScreen() == GuiScreens.RobotShop)
             {
                 this.autoRotateTask = TaskRunner.Instance.CreateTask().Start(this.AutoRotate(), true);
             }
@@ -176,7 +176,7 @@ internal sealed class CameraOrbitController : ComponentBase2
 
         if (this.autoRotateTask != null)
         {
-            if (this.GuiScreenState.aayg() == GuiScreens.Garage || this.GuiScreenState.aayg() == GuiScreens.RobotShop)
+            if (this.GuiScreenState.GetCurrentScreen() == GuiScreens.Garage || this.GuiScreenState.GetCurrentScreen() == GuiScreens.RobotShop)
             {
                 this.autoRotateTask.Resume();
             }

@@ -56,10 +56,10 @@ internal sealed class CheckServerRequestErrorAnswerCommand : ICommand, IInjectab
 
             dialogClosed = true;
             genericErrorDialogue.Close();
-            GuiService.aayc(GuiScreens.None, GuiInputType.Toggle);
+            GuiService.HandleGuiInput(GuiScreens.None, GuiInputType.Toggle);
             UnityEngine.Object.Destroy(genericErrorDialogue.gameObject);
         };
-        GuiService.aaxz(ShortCutMode.NoKeyboardInputAllowed);
+        GuiService.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
         genericErrorDialogue.Open(errorData);
     }
 

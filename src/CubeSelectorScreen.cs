@@ -65,9 +65,9 @@ sealed class CubeSelectorScreen : IGuiScreen, Svelto.ES.Legacy.IComponent
     {
         if(GameConfig.rym.BuildModeEnabled())
         {
-            if (GuiService.aayi() == GuiScreens.BuildMode || PlayerPrefs.GetInt( isPopupShownPlayerPrefKey, 0) == 1)
+            if (GuiService.GetCurrentScreen() == GuiScreens.BuildMode || PlayerPrefs.GetInt( isPopupShownPlayerPrefKey, 0) == 1)
             {
-                GuiService.aayc(GuiScreens.BuildMode, GuiInputType.Show);
+                GuiService.HandleGuiInput(GuiScreens.BuildMode, GuiInputType.Show);
             }
             else
             {
@@ -81,10 +81,10 @@ sealed class CubeSelectorScreen : IGuiScreen, Svelto.ES.Legacy.IComponent
         switch (buttonId)
         {
             case ButtonType.Confirm:
-                GuiService.aayc(GuiScreens.BuildMode, GuiInputType.Show);
+                GuiService.HandleGuiInput(GuiScreens.BuildMode, GuiInputType.Show);
                 break;
             case ButtonType.Cancel:
-                GuiService.aayc(GetScreen(), GuiInputType.Show);
+                GuiService.HandleGuiInput(GetScreen(), GuiInputType.Show);
                 break;
         }
 

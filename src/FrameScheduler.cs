@@ -184,8 +184,8 @@ internal sealed partial class FrameScheduler
 		// savedShortCutMode with the already-blocked mode.
 		if (loadingScreen == null)
 		{
-			savedShortCutMode = ShortCuts.aaya();
-			ShortCuts.aaxz(ShortCutMode.NoKeyboardInputAllowed);
+			savedShortCutMode = ShortCuts.GetShortCutMode();
+			ShortCuts.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 			loadingScreen = ScreenFactory.Build(StringResolver.ResolveString(85320435));
 			loadingScreen.name = StringResolver.ResolveString(85275840);
 			loadingScreen.SetActive(true);
@@ -200,7 +200,7 @@ internal sealed partial class FrameScheduler
 		if (loadingScreen != null)
 		{
 			UnityEngine.Object.Destroy(loadingScreen);
-			ShortCuts.aaxz(savedShortCutMode);
+			ShortCuts.SetShortCutMode(savedShortCutMode);
 		}
 	}
 

@@ -126,7 +126,7 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 	{
 		CreateLoadingScreen();
 		InputLock.SetDidEnter(true);
-		ShortcutManager.aaxz(ShortCutMode.NoKeyboardInputAllowed);
+		ShortcutManager.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 		while (!InputLock.IsGarageReady())
 		{
 			yield return null;
@@ -183,7 +183,7 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 			}
 		}
 		InputLock.SetDidEnter(false);
-		ShortcutManager.aaxz(ShortCutMode.AllShortCuts);
+		ShortcutManager.SetShortCutMode(ShortCutMode.AllShortCuts);
 		SessionManager.MarkReady();
 		PersistenceStore.Activate();
 		ShortcutManager.aaxx();

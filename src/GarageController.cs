@@ -474,7 +474,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 			UpdateShortCutMode();
 			if (pendingGarageShow)
 			{
-				ScreenController.aayc(GuiScreens.Garage, GuiInputType.Show);
+				ScreenController.HandleGuiInput(GuiScreens.Garage, GuiInputType.Show);
 				pendingGarageShow = false;
 			}
 		}
@@ -485,9 +485,9 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		ShortCutMode mode = ShortCutMode.NoKeyboardInputAllowed;
 		if (!DidEnter())
 		{
-			mode = (ScreenController.aayg() == GuiScreens.None) ? ShortCutMode.AllShortCuts : ShortCutMode.OnlyGUINoSwitching;
+			mode = (ScreenController.GetCurrentScreen() == GuiScreens.None) ? ShortCutMode.AllShortCuts : ShortCutMode.OnlyGUINoSwitching;
 		}
-		ScreenController.aaxz(IsLoading() ? ShortCutMode.NoKeyboardInputAllowed : mode);
+		ScreenController.SetShortCutMode(IsLoading() ? ShortCutMode.NoKeyboardInputAllowed : mode);
 		CubeMouseFlag.isEnabled = !IsLoading();
 	}
 	
@@ -629,7 +629,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 	
 	private void SwitchGarage()
 	{
-		ScreenController.aayo(GuiScreens.Garage);
+		ScreenController.ShowScreen(GuiScreens.Garage);
 		EnteredSlot = CurrentGarageSlot;
 		if (IsRentalSelected)
 		{
@@ -751,7 +751,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		bool isPremium = 100u <= communityItem.GetItem().GetStock();
 		GetPropActivator().SwitchRobotShopProp(true, isPremium);
 		ShopPurchaseManager.tcc(communityItem);
-		ScreenController.aayd(GuiScreens.RobotShop);
+		ScreenController.ShowScreen(GuiScreens.RobotShop);
 	}
 	
 	private void LoadCommunityItem()
@@ -907,11 +907,11 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		if (b)
 		{
 			GetGarageView().robotNameInput.value = GetRobotName();
-			ScreenController.aaxz(ShortCutMode.NoKeyboardInputAllowed);
+			ScreenController.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 		}
 		else
 		{
-			ScreenController.aaxz(ShortCutMode.OnlyGUINoSwitching);
+			ScreenController.SetShortCutMode(ShortCutMode.OnlyGUINoSwitching);
 		}
 	}
 	

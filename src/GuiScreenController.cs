@@ -46,7 +46,7 @@ internal sealed class GuiScreenController
         AddScreens(screens);
     }
 
-    public void aayc(GuiScreens screen, GuiInputType inputType)
+    public void HandleGuiInput(GuiScreens screen, GuiInputType inputType)
     {
         if (screen == GuiScreens.None)
         {
@@ -90,67 +90,47 @@ internal sealed class GuiScreenController
 
     public void ShowScreen(GuiScreens screen, GuiInputType inputType)
     {
-        aayc(screen, inputType);
+        HandleGuiInput(screen, inputType);
     }
 
     public void RequestGuiInputChange(GuiScreens screen, GuiInputType inputType)
     {
-        aayc(screen, inputType);
-    }
-
-    public void HandleGuiInput(GuiScreens screen, GuiInputType inputType)
-    {
-        aayc(screen, inputType);
+        HandleGuiInput(screen, inputType);
     }
 
     public void MenuScreenChangeRequest(GuiScreens screen, GuiInputType inputType)
     {
-        aayc(screen, inputType);
+        HandleGuiInput(screen, inputType);
     }
 
     public void SwitchScreenImmediately(GuiScreens screen, GuiInputType inputType)
     {
-        aayc(screen, inputType);
+        HandleGuiInput(screen, inputType);
     }
 
     public void TryToDisplayScreen(GuiScreens screen, GuiInputType inputType)
     {
-        aayc(screen, inputType);
+        HandleGuiInput(screen, inputType);
     }
 
     public void ToggleInput(GuiScreens screen, GuiInputType inputType)
     {
-        aayc(screen, inputType);
+        HandleGuiInput(screen, inputType);
     }
 
     public void SetBlockingState(GuiScreens screen, GuiInputType inputType)
     {
-        aayc(screen, inputType);
+        HandleGuiInput(screen, inputType);
     }
 
     public void CloseCurrentThenOpen(GuiScreens screen, GuiInputType inputType)
     {
-        aayc(screen, inputType);
+        HandleGuiInput(screen, inputType);
     }
 
-    public void aayo(GuiScreens screen)
+    public void ShowScreen(GuiScreens screen)
     {
-        aayc(screen, GuiInputType.Show);
-    }
-
-    public void aayd(GuiScreens screen)
-    {
-        aayc(screen, GuiInputType.Show);
-    }
-
-    public GuiScreens aayg()
-    {
-        return _currentScreen;
-    }
-
-    public GuiScreens aayi()
-    {
-        return _currentScreen;
+        HandleGuiInput(screen, GuiInputType.Show);
     }
 
     public GuiScreens GetCurrentScreen()
@@ -168,37 +148,27 @@ internal sealed class GuiScreenController
         return _currentScreen;
     }
 
-    public void aaxz(ShortCutMode mode)
+    public void SetShortCutMode(ShortCutMode mode)
     {
         _shortCutMode = mode;
     }
 
-    public void SetShortCutMode(ShortCutMode mode)
-    {
-        aaxz(mode);
-    }
-
     public void SetMode(ShortCutMode mode)
     {
-        aaxz(mode);
+        SetShortCutMode(mode);
     }
 
     public void SetShortCutModeTo(ShortCutMode mode)
     {
-        aaxz(mode);
+        SetShortCutMode(mode);
     }
 
     /// <summary>
     /// The shortcut mode in force: none while a dialog is open over the screens.
     /// </summary>
-    public ShortCutMode aaya()
-    {
-        return _dialogOpen ? ShortCutMode.NoKeyboardInputAllowed : _shortCutMode;
-    }
-
     public ShortCutMode GetShortCutMode()
     {
-        return aaya();
+        return _dialogOpen ? ShortCutMode.NoKeyboardInputAllowed : _shortCutMode;
     }
 
     public void SetDialogOpen(bool open)
@@ -212,30 +182,20 @@ internal sealed class GuiScreenController
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    public void aaxn(Action listener)
+    public void AddScreenChangedListener(Action listener)
     {
         _onScreenChanged += listener;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    public void aaxo(Action listener)
+    public void RemoveScreenChangedListener(Action listener)
     {
         _onScreenChanged -= listener;
     }
 
-    public void AddScreenChangedListener(Action listener)
-    {
-        aaxn(listener);
-    }
-
-    public void RemoveScreenChangedListener(Action listener)
-    {
-        aaxo(listener);
-    }
-
     public void AddListener(Action listener)
     {
-        aaxn(listener);
+        AddScreenChangedListener(listener);
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -291,7 +251,7 @@ internal sealed class GuiScreenController
     /// </summary>
     internal void OnKeyPressed(bool isEscape)
     {
-        ShortCutMode mode = aaya();
+        ShortCutMode mode = GetShortCutMode();
         if (mode == ShortCutMode.NoKeyboardInputAllowed)
         {
             return;
@@ -303,7 +263,7 @@ internal sealed class GuiScreenController
         }
         else if (isEscape)
         {
-            aayc(GuiScreens.None, GuiInputType.Toggle);
+            HandleGuiInput(GuiScreens.None, GuiInputType.Toggle);
         }
         else
         {

@@ -63,7 +63,7 @@ internal sealed class InfoScreen : IGuiScreen, IComponent
 	public void ShowError(GenericErrorData data)
 	{
 		errorData = data;
-		ScreenManager.aayc(GuiScreens.Info, GuiInputType.Show);
+		ScreenManager.HandleGuiInput(GuiScreens.Info, GuiInputType.Show);
 	}
 
 	GuiScreens IGuiScreen.GetScreen() { return ScreenType(); }

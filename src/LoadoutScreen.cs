@@ -56,7 +56,7 @@ internal sealed class LoadoutScreen : IGuiScreen, ITickable
     {
         if (_isOpen && CanBuild() == false)
         {
-            Screens.aayc(GuiScreens.BuildMode, GuiInputType.Hide);
+            Screens.HandleGuiInput(GuiScreens.BuildMode, GuiInputType.Hide);
         }
     }
 

@@ -186,7 +186,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
 
     private System.Collections.IEnumerator LobbyFlow()
     {
-        ShortCutService.aaxz(ShortCutMode.NoKeyboardInputAllowed);
+        ShortCutService.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
         CursorMode.PushFreeMode();
         InputBlocker.SetChatVisible(false);
         LobbyPlayerListView playerListView = LobbyRoot.GetComponent<LobbyPlayerListView>();
@@ -201,7 +201,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
         DestroyLobbyRoot();
         CursorMode.PushNoKeyInputMode();
         BuildLobbyRoot();
-        ShortCutService.aaxz(ShortCutMode.NoKeyboardInputAllowed);
+        ShortCutService.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
         InputBlocker.SetChatVisible(true);
         _onLobbyReady.Invoke();
         _onLobbyReady = () => { };
@@ -213,7 +213,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
 
         CursorMode.PopFreeMode();
         CursorMode.PopFreeMode();
-        ShortCutService.aaxz(ShortCutMode.AllShortCuts);
+        ShortCutService.SetShortCutMode(ShortCutMode.AllShortCuts);
         if (AppFlags.syt() == GameModeType.Challenge)
         {
             BuildChallengeScreen();

@@ -2,7 +2,7 @@
  * Drives the ESC pause menu as a GUI screen. The navigator calls Open, Close and IsOpen, and the
  * widget reports button presses through Clicked. Clicked sends Confirm to a garage switch, Cancel
  * to closing and Teleport to a teleport guarded by a cooldown. Every action ends by handing
- * GuiScreens.None with Toggle to GuiNavigator.aayc. The injected services must be set, and a
+ * GuiScreens.None with Toggle to GuiNavigator.HandleGuiInput. The injected services must be set, and a
  * widget assigned through SetWidget, before Open runs.
  */
 using Fabric;
@@ -90,7 +90,7 @@ internal sealed class PitPauseMenuController : IGuiScreen, IPauseMenuController,
     private void OnCancel() //Cancel
     {
         Fabric.EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
-        GuiNavigator.aayc(GuiScreens.None, GuiInputType.Toggle);
+        GuiNavigator.HandleGuiInput(GuiScreens.None, GuiInputType.Toggle);
     }
 
     private void OnSwitch() //Switch
@@ -99,7 +99,7 @@ internal sealed class PitPauseMenuController : IGuiScreen, IPauseMenuController,
         PlayerAbilities.__n6b141b103055d9a5e1bc9696();
         BonusFlushCommand flushCommand = CommandFactory.Build<BonusFlushCommand>(true);
         flushCommand.Execute();
-        GuiNavigator.aayc(GuiScreens.None, GuiInputType.Toggle);
+        GuiNavigator.HandleGuiInput(GuiScreens.None, GuiInputType.Toggle);
     }
 
     private void OnTeleport() //Teleport
@@ -115,7 +115,7 @@ internal sealed class PitPauseMenuController : IGuiScreen, IPauseMenuController,
             TeleportCommand teleportCommand = CommandFactory.Build<TeleportCommand>(); // Teleport
             teleportCommand.Execute();
         }
-        GuiNavigator.aayc(GuiScreens.None, GuiInputType.Toggle);
+        GuiNavigator.HandleGuiInput(GuiScreens.None, GuiInputType.Toggle);
 
         // Runs the wait as a task, so the cooldown ends 2.5 seconds later without blocking this
         // click.

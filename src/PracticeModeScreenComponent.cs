@@ -118,7 +118,7 @@ internal sealed class PracticeModeScreenComponent : IGuiScreen, IComponent
 
 	private void Hide()
 	{
-		GuiInput.aayc(ScreenType(), GuiInputType.Hide);
+		GuiInput.HandleGuiInput(ScreenType(), GuiInputType.Hide);
 	}
 
 	GuiScreens IGuiScreen.GetScreen() { return ScreenType(); }

@@ -96,7 +96,7 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
         WorldSwitching.OnWorldIsSwitching.Add(OnWorldIsSwitching());
         if (GuiState != null)
         {
-            GuiState.aaxn(OnScreenChanged);
+            GuiState.AddScreenChangedListener(OnScreenChanged);
         }
         if (PositionTracker != null)
         {
@@ -108,7 +108,7 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
     {
         if (GuiState != null)
         {
-            GuiState.aaxo(OnScreenChanged);
+            GuiState.RemoveScreenChangedListener(OnScreenChanged);
         }
         if (CubeProvider != null)
         {
@@ -125,7 +125,7 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
     {
         if (_blockCreationCount > 0)
         {
-            GuiScreens screen = GuiState.aayg();
+            GuiScreens screen = GuiState.GetCurrentScreen();
             if (screen == GuiScreens.Garage || screen == GuiScreens.RobotShop || screen == GuiScreens.PauseMenu || screen == GuiScreens.EnterPlanetDialogue || screen == GuiScreens.CubeDepot)
             {
                 SaveRobot(false);

@@ -58,10 +58,10 @@ internal sealed class ShowDisconnectionDialog : Svelto.Command.ICommand
 
             dialogClosed = true;
             dialog.Close();
-            this.ScreenController.aayc(GuiScreens.None, GuiInputType.Toggle);
+            this.ScreenController.HandleGuiInput(GuiScreens.None, GuiInputType.Toggle);
             UnityEngine.Object.Destroy(dialog.gameObject);
         };
-        this.ScreenController.aaxz(ShortCutMode.NoKeyboardInputAllowed);
+        this.ScreenController.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
         dialog.Open(this.errorData);
     }
 

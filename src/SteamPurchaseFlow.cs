@@ -38,7 +38,7 @@ internal sealed class SteamPurchaseFlow
                 if (overlay.m_bActive == 0)
                 {
                     Navigator.mud(OnOverlayClosed);
-                    GuiController.aayc(GuiScreens.Garage, GuiInputType.Show);
+                    GuiController.HandleGuiInput(GuiScreens.Garage, GuiInputType.Show);
                     this.overlayCallback.Unregister();
                 }
             });

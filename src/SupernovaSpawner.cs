@@ -116,7 +116,7 @@ internal sealed class SupernovaSpawner
             side = 0;
         }
         int otherSide = side;
-        ShortCuts.aaxz(ShortCutMode.OnlyEsc);
+        ShortCuts.SetShortCutMode(ShortCutMode.OnlyEsc);
         InputState.isEnabled = false;
         GameObject gameObject = GameObjectFactory.Build(Resources.Load(StringResolver.ResolveString(85242582)) as GameObject);
         SupernovaEffect component = gameObject.GetComponent<SupernovaEffect>();

@@ -132,14 +132,14 @@ internal sealed class TestModePauseMenuController : IGuiScreen, IPauseMenuContro
 		EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
 		var command = CommandFactory.Build<BonusFlushCommand>(true);
 		command.Execute();
-		GuiController.aayc(GuiScreens.None, GuiInputType.Toggle);
-		GuiController.aaxz(ShortCutMode.NoKeyboardInputAllowed);
+		GuiController.HandleGuiInput(GuiScreens.None, GuiInputType.Toggle);
+		GuiController.SetShortCutMode(ShortCutMode.NoKeyboardInputAllowed);
 	}
 
 	private void Cancel()
 	{
 		EventManager.Instance.PostEvent(AudioFabricEvent.Name(AudioFabricGameEvents.UIButtonSelect));
-		GuiController.aayc(GuiScreens.None, GuiInputType.Toggle);
+		GuiController.HandleGuiInput(GuiScreens.None, GuiInputType.Toggle);
 	}
 
 	private void Teleport()
@@ -152,7 +152,7 @@ internal sealed class TestModePauseMenuController : IGuiScreen, IPauseMenuContro
 			var command = CommandFactory.Build<TeleportCommand>();
 			command.Execute();
 		}
-		GuiController.aayc(GuiScreens.None, GuiInputType.Toggle);
+		GuiController.HandleGuiInput(GuiScreens.None, GuiInputType.Toggle);
 
 		TaskRunner.Instance.Run(AllowTeleportAgainLater(), true);
 	}

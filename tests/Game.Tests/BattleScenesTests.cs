@@ -94,7 +94,7 @@ public class BattleScenesTests : IDisposable
         GameServer.DropConnection();
         EngineHost.RunFrames(2);
 
-        Assert.Equal(ShortCutMode.NoKeyboardInputAllowed, container.Build<GuiScreenController>().aaya());
+        Assert.Equal(ShortCutMode.NoKeyboardInputAllowed, container.Build<GuiScreenController>().GetShortCutMode());
         ClickErrorDialogueOk();
     }
 

@@ -52,7 +52,7 @@ public class BuildModeTests
         Transform camera = Camera.main.transform;
         camera.position = new Vector3(1f, 3f, -4f);
         camera.LookAt(new Vector3(1f, 0f, 1f));
-        container.Build<GuiScreenController>().aayc(GuiScreens.BuildMode, GuiInputType.Show);
+        container.Build<GuiScreenController>().HandleGuiInput(GuiScreens.BuildMode, GuiInputType.Show);
         Assert.Equal(GuiScreens.BuildMode, container.Build<GuiScreenController>().GetCurrentScreen());
         EngineHost.Frame();
         return container.Build<EditModeInput>();

@@ -49,7 +49,7 @@ public class PauseMenuTests : IDisposable
         PauseMenuWidgetSimulation pauseMenu = BattleTests.View<PauseMenuWidgetSimulation>();
         GuiScreenController screens = container.Build<GuiScreenController>();
 
-        ProgressionTests.RunUntil(() => screens.aaya() == ShortCutMode.AllShortCuts);
+        ProgressionTests.RunUntil(() => screens.GetShortCutMode() == ShortCutMode.AllShortCuts);
         screens.OnKeyPressed(true);
         Assert.Equal(GuiScreens.PauseMenu, screens.GetCurrentScreen());
         Click("Quit");
