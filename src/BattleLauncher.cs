@@ -91,7 +91,7 @@ internal sealed class BattleLauncher : IGuiScreen
     void Launch()
     {
         GameModeType mode = GameModes.GetGameMode();
-        MatchInfo matchInfo = new MatchInfo(mode.ToString(), false, mode, 0u, GuiManager.aayj());
+        MatchInfo matchInfo = new MatchInfo(mode.ToString(), false, mode, 0u, GuiManager.CreateGameRules());
         ContextFactory.Build<RunTaskStep>(matchInfo, GameSettings).Execute();
     }
 }

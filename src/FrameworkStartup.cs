@@ -186,7 +186,7 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 		ShortcutManager.SetShortCutMode(ShortCutMode.AllShortCuts);
 		SessionManager.MarkReady();
 		PersistenceStore.Activate();
-		ShortcutManager.aaxx();
+		ShortcutManager.InitTopBar();
 		startupCallbacks();
 	}
 

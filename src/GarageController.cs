@@ -659,7 +659,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 	{
 		CubeCountTracker.RemoveCountListener(new Action<uint>(OnRobotTierChanged));
 		AdvancementController.__n27d579f93743233ad49c3470(new Action<float, uint>(OnRobotRankingChanged));
-		ScreenController.aaxq(new Action<GuiScreens>(OnScreenShown));
+		ScreenController.RemoveScreenShownListener(new Action<GuiScreens>(OnScreenShown));
 		if (loadingScreen != null)
 		{
 			UnityEngine.Object.Destroy(loadingScreen);
@@ -674,7 +674,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		CubeInventory.OnSaved(new Action(OnCubeInventoryReady));
 		LoadCubeList();
 		RobotSaveController.AddSavedHandler(new Action<uint>(OnRobotSaved));
-		ScreenController.aaxp(new Action<GuiScreens>(OnScreenShown));
+		ScreenController.AddScreenShownListener(new Action<GuiScreens>(OnScreenShown));
 		ShopTransactions.AddPurchaseCompletedListener(delegate { OnShopTransactionCompleted(); });
 		ShopTransactions.AddRentCompletedListener(delegate { OnShopTransactionCompleted(); });
 		ShopTransactions.AddDeleteRentalCompletedListener(OnShopTransactionCompleted);

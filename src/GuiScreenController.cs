@@ -199,13 +199,13 @@ internal sealed class GuiScreenController
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    public void aaxp(Action<GuiScreens> listener)
+    public void AddScreenShownListener(Action<GuiScreens> listener)
     {
         _onScreenShown += listener;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    public void aaxq(Action<GuiScreens> listener)
+    public void RemoveScreenShownListener(Action<GuiScreens> listener)
     {
         _onScreenShown -= listener;
     }
@@ -232,7 +232,7 @@ internal sealed class GuiScreenController
     /// Puts the top bar in the style of the current screen and tells its listeners, as once the
     /// context has started.
     /// </summary>
-    public void aaxx()
+    public void InitTopBar()
     {
         RefreshTopBar();
     }
@@ -240,7 +240,7 @@ internal sealed class GuiScreenController
     /// <summary>
     /// The rules of a test-mode match started from the screens.
     /// </summary>
-    public GameRules aayj()
+    public GameRules CreateGameRules()
     {
         return new GameRules();
     }

@@ -35,7 +35,7 @@ internal sealed class TestModeLauncher : IGuiScreen, Svelto.ES.Legacy.IComponent
 
     private void StartTest()
     {
-        GameRules rules = GuiManager.aayj();
+        GameRules rules = GuiManager.CreateGameRules();
         MatchInfo matchInfo = new MatchInfo(StringResolver.ResolveString(85277825), false, GameModeType.TestMode, 0u, rules);
         RunTaskStep task = ContextFactory.Build<RunTaskStep>(new object[] { matchInfo, GameSettings });
         task.Execute();
