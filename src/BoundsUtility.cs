@@ -12,11 +12,6 @@ internal static class BoundsUtility
         return cube == null ? null : cube.GetData();
     }
 
-    public static CubeData ona(Byte3 cell, ChunkStorage storage)
-    {
-        return FindCube(cell, storage);
-    }
-
     public static CubeFace GetFaceFromDirection(Vector3 direction)
     {
         float x = Mathf.Abs(direction.x);
@@ -33,12 +28,7 @@ internal static class BoundsUtility
         return direction.x > 0f ? CubeFace.Right : CubeFace.Left;
     }
 
-    public static CubeFace omu(Vector3 direction)
-    {
-        return GetFaceFromDirection(direction);
-    }
-
-    public static Int3 oms(CubeFace face)
+    public static Int3 GetFaceOffset(CubeFace face)
     {
         switch (face)
         {

@@ -163,7 +163,7 @@ internal sealed partial class CubeChunkCombiner {
                             var rotation2 = CubeInfo.GetRotation(cubeData2.RotationIndex);
                             var connectionPoint = connection2.GetConnectionPointTo(fp);
                             var direction = rotation2 * connectionPoint.direction;
-                            var pos = (int)BoundsUtility.omu(direction);
+                            var pos = (int)BoundsUtility.GetFaceFromDirection(direction);
                             if (CubeFaceExtensions.IsOccludingFaceTowards(fp.GetCube().GetPersistentData(), CubeInfo.GetRotation(fp.GetCube().RotationIndex), ((Int3)cubeData2.GridPosition - (Int3)fp.GetCube().GridPosition).ToVector3()))
                             {
                                 colors3[info2.pixelOffset + pos].a = 255;

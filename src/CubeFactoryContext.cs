@@ -97,7 +97,7 @@ internal sealed class CubeFactoryContext
         {
             for (int face = 0; face <= (int)CubeFace.Left; face++)
             {
-                Cube neighbour = grid.GetCube(new Int3(built[i].gridPosition) + BoundsUtility.oms((CubeFace)face));
+                Cube neighbour = grid.GetCube(new Int3(built[i].gridPosition) + BoundsUtility.GetFaceOffset((CubeFace)face));
                 if (neighbour != null && neighbour.GetData() != built[i] && !built[i].GetConnection().GetNeighbours().Contains(neighbour.GetData().GetConnection()))
                 {
                     CubeGraphWalker.LinkNodes(built[i].GetConnection(), neighbour.GetData().GetConnection());

@@ -315,7 +315,7 @@ internal sealed class CubeGrid : ChunkStorage
 	{
 		for (int j = 0; j < CubeFaceExtensions2.GetSix(); j++)
 		{
-			Byte3 neighbourCubeCoords = cubeCoords + BoundsUtility.oms((CubeFace)j);
+			Byte3 neighbourCubeCoords = cubeCoords + BoundsUtility.GetFaceOffset((CubeFace)j);
 			GameObject go = this.GetCubeObject(neighbourCubeCoords);
 			if (go != null && !neighbourCubes.Contains(go))
 			{

@@ -61,7 +61,7 @@ internal sealed class DetachedCubeFinder
             {
                 for (int face = 0; face <= (int)CubeFace.Left; face++)
                 {
-                    Cube neighbour = Cubes.GetCube(new Int3(cells[i]) + BoundsUtility.oms((CubeFace)face));
+                    Cube neighbour = Cubes.GetCube(new Int3(cells[i]) + BoundsUtility.GetFaceOffset((CubeFace)face));
                     if (neighbour != null && !neighbour.GetData().isJoined)
                     {
                         neighbour.GetData().isJoined = true;

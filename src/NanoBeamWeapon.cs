@@ -523,7 +523,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         if (messageInfo.abqv && !messageInfo.abqt)
         {
             targetChunks = GetShotSpawner().FindGrid(rayResult.targetType, rayResult.targetId);
-            hitCube = BoundsUtility.ona(rayResult.hitInfo.hitCell, targetChunks);
+            hitCube = BoundsUtility.FindCube(rayResult.hitInfo.hitCell, targetChunks);
             rigidBody = GetMountController().rlo(rayResult.targetType, rayResult.targetId);
 
             if (TargetTypeUtility.IsDamageable(rayResult.targetType))

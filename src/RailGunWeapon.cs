@@ -165,7 +165,7 @@ internal sealed class RailGunWeapon : WeaponController
             ChunkStorage chunkStorage = GetShotSpawner().FindGrid(beamHitInformation.targetType, beamHitInformation.targetId);
             Rigidbody rigidbodyOfInstance = GetMountController().rlo(beamHitInformation.targetType, beamHitInformation.targetId);
 
-            healthScript = BoundsUtility.ona(beamHitInformation.hitInfo.hitCell, chunkStorage);
+            healthScript = BoundsUtility.FindCube(beamHitInformation.hitInfo.hitCell, chunkStorage);
             Vector3 targetOffset = GetHitOffset(beamHitInformation, rigidbodyOfInstance);
 
             if (this.HasShotCooldown())

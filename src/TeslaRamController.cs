@@ -119,7 +119,7 @@ sealed class TeslaRamController
         }
 
         gridPosition = new Byte3(VoxelMath.ToVoxelCoordinate(cachedTransform.parent.localPosition, TargetType.Player));
-        cube = BoundsUtility.ona(gridPosition, cameraProbe.FindGrid(TargetType.Player, machineIndex));
+        cube = BoundsUtility.FindCube(gridPosition, cameraProbe.FindGrid(TargetType.Player, machineIndex));
 
         ReadCubeSettings(master);
         SetupEffects();
@@ -261,7 +261,7 @@ sealed class TeslaRamController
     {
         raycastQuery.Configure(contactPoint, otherBody, cachedTransform.position, direction, 10f, chunkStorage, targetType, null);
         if (CubeRaycaster.TryRaycastCube(raycastQuery, ref raycastResult))
-            return BoundsUtility.ona(raycastResult.hitCell, chunkStorage);
+            return BoundsUtility.FindCube(raycastResult.hitCell, chunkStorage);
         return null;
     }
 
