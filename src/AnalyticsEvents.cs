@@ -294,7 +294,7 @@ internal static class AnalyticsEvents
         }
         string bucket = lower * 10 + StringResolver.ResolveString(85323966) + upper * 10;
 
-        if (AppFlags.syq())
+        if (AppFlags.IsMultiplayer())
         {
             Analytics.LogDeepEvent(StringResolver.ResolveString(85323956), StringResolver.ResolveString(85323938), label, bucket);
         }

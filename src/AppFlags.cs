@@ -1,6 +1,6 @@
 /*
  * Switches the game between its worlds, the mothership and the battles, and keeps what the next
- * scene needs to know of the switch: which world is up (sxn: the mothership; syq(): a multiplayer
+ * scene needs to know of the switch: which world is up (IsMothership: the mothership; IsMultiplayer(): a multiplayer
  * battle) and the game mode of the battle. Those are static, so they outlive the scene that set
  * them. Leaving a world first runs every task added to OnWorldIsSwitching (saves and goodbyes of
  * the world being left), then loads the next scene; once the new world is up, the listeners of
@@ -35,7 +35,7 @@ internal sealed class AppFlags : IDispatchWorldSwitching
     /// <summary>
     /// Whether the world up is the mothership.
     /// </summary>
-    public static bool sxn
+    public static bool IsMothership
     {
         get { return _isMothership; }
     }
@@ -43,7 +43,7 @@ internal sealed class AppFlags : IDispatchWorldSwitching
     /// <summary>
     /// Whether the world up (or, in the mothership, the battle just left) is a multiplayer battle.
     /// </summary>
-    public static bool syq()
+    public static bool IsMultiplayer()
     {
         return _isMultiplayer;
     }
@@ -51,11 +51,6 @@ internal sealed class AppFlags : IDispatchWorldSwitching
     public static bool IsActive()
     {
         return _isMultiplayer;
-    }
-
-    public static GameModeType syt()
-    {
-        return _gameMode;
     }
 
     public static GameModeType GetGameMode()

@@ -114,7 +114,7 @@ internal sealed class BaseBonusTicker : ComponentBase2, ITickable
 
     private System.Collections.IEnumerator OnWorldIsSwitching()
     {
-        if(!AppFlags.sxn)
+        if(!AppFlags.IsMothership)
         {
             if(_defendThePlayerBaseDefenseBonus.Count > 0)
             {

@@ -30,7 +30,7 @@ internal sealed class DecayTimer : ITickable, ITickableBase
 
 	public void Start()
 	{
-		direction = GameModeRules.IsStandardMode(AppFlags.syt()) ? 1 : -1;
+		direction = GameModeRules.IsStandardMode(AppFlags.GetGameMode()) ? 1 : -1;
 		isRunning = true;
 	}
 

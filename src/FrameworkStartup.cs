@@ -167,7 +167,7 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 		{
 			yield return null;
 		}
-		if (AppFlags.syq())
+		if (AppFlags.IsMultiplayer())
 		{
 			PopupQueue.ShowRatingPopup();
 			while (PopupQueue.IsPopupVisible())

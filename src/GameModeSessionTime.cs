@@ -38,15 +38,15 @@ internal sealed class GameModeSessionTime : ComponentBase2, ITickable
     {
         WorldSwitching.OnWorldJustSwitched += switched =>
         {
-            if (AppFlags.sxn)
+            if (AppFlags.IsMothership)
             {
                 currentMode = GameMode.Building;
                 currentModeType = null;
             }
-            else if (AppFlags.syq())
+            else if (AppFlags.IsMultiplayer())
             {
                 currentMode = GameMode.Multiplayer;
-                currentModeType = AppFlags.syt();
+                currentModeType = AppFlags.GetGameMode();
             }
             else
             {

@@ -8,7 +8,7 @@ internal sealed class GamePauseHandler : IFlagSetter
 
     public void SetFlag(bool pause)
     {
-        if (AppFlags.syq())
+        if (AppFlags.IsMultiplayer())
         {
             return;
         }

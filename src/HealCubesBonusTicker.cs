@@ -80,7 +80,7 @@ internal sealed class HealCubesBonusTicker : ITickable, ITickableBase
 
 	private IEnumerator OnWorldSwitching()
 	{
-		if (!AppFlags.sxn)
+		if (!AppFlags.IsMothership)
 		{
 			SendHeals();
 		}

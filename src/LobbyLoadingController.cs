@@ -155,7 +155,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
     public void OnDependenciesInjected()
     {
         LobbyEventSource.rud(new Action(OnMachineStoreLoaded));
-        if (GameModeRules.IsStandardMode(AppFlags.syt()))
+        if (GameModeRules.IsStandardMode(AppFlags.GetGameMode()))
         {
             ScreenEvents.AddInitializedCallback(new Action(OnMachineModelInitialized));
         }
@@ -214,7 +214,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
         CursorMode.PopFreeMode();
         CursorMode.PopFreeMode();
         ShortCutService.SetShortCutMode(ShortCutMode.AllShortCuts);
-        if (AppFlags.syt() == GameModeType.Challenge)
+        if (AppFlags.GetGameMode() == GameModeType.Challenge)
         {
             BuildChallengeScreen();
         }
@@ -223,7 +223,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
 
     private bool IsReadyToStart(LobbyPlayerListView playerListView)
     {
-        return _isMachineStoreLoaded && (!GameModeRules.IsStandardMode(AppFlags.syt()) || _isMachineModelInitialized) && playerListView.IsOpen();
+        return _isMachineStoreLoaded && (!GameModeRules.IsStandardMode(AppFlags.GetGameMode()) || _isMachineModelInitialized) && playerListView.IsOpen();
     }
 
     private void InitializeProgressBar()

@@ -8,7 +8,7 @@ internal sealed class LobbyPlayerListPresenter : ComponentBase2, Svelto.Context.
     public Action CloseCallback = () => { };
 
     public LobbyPlayerListPresenter() {
-        this.SetClosed(!AppFlags.syq());
+        this.SetClosed(!AppFlags.IsMultiplayer());
     }
 
     [Svelto.IoC.Inject]
@@ -32,7 +32,7 @@ internal sealed class LobbyPlayerListPresenter : ComponentBase2, Svelto.Context.
 
     public void AddView(LobbyPlayerListView view) {
         this.views.Add(view);
-        view.gameObject.SetActive(AppFlags.syq());
+        view.gameObject.SetActive(AppFlags.IsMultiplayer());
     }
 
     public void RemoveView(LobbyPlayerListView view) {

@@ -21,7 +21,7 @@ internal sealed class LobbyStartTimer : ITickable
 		OnFinished = delegate
 		{
 		};
-		SetClosed(!AppFlags.syq());
+		SetClosed(!AppFlags.IsMultiplayer());
 	}
 
 	private void SetClosed(bool val)
@@ -37,7 +37,7 @@ internal sealed class LobbyStartTimer : ITickable
 	public void SetLobbyView(LobbyGameStartView lobbyView)
 	{
 		view = lobbyView;
-		lobbyView.gameObject.SetActive(AppFlags.syq());
+		lobbyView.gameObject.SetActive(AppFlags.IsMultiplayer());
 	}
 
 	public void Tick(float deltaSec)

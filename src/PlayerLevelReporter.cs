@@ -191,7 +191,7 @@ internal sealed class PlayerLevelReporter : ComponentBase2
             ++iterator;
         }
 
-        GameModeType currentGameMode                     = AppFlags.syt();
+        GameModeType currentGameMode                     = AppFlags.GetGameMode();
 
         OWGameEvents.OwGameEventsDllWrapper.owgame_events_begin_info_transaction(ReportKeys.NativeHandle);
 

@@ -13,7 +13,7 @@ internal sealed class RunOnWorldSwitchingEngine : Svelto.ES.Legacy.IEngine
 	{
 		switchingRunners = new List<IRunOnWorldSwitching>();
 		switchedRunners = new List<IRunOnWorldSwitching>();
-		dispatcher.OnWorldIsSwitching.Add(RunByPriority(switchingRunners, AppFlags.sxn));
+		dispatcher.OnWorldIsSwitching.Add(RunByPriority(switchingRunners, AppFlags.IsMothership));
 		dispatcher.OnWorldJustSwitched += new Action<bool>(OnWorldJustSwitched);
 	}
 

@@ -231,7 +231,7 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
 
     private IEnumerator OnWorldIsSwitching()
     {
-        if (AppFlags.sxn && _blockCreationCount > 0)
+        if (AppFlags.IsMothership && _blockCreationCount > 0)
         {
             yield return new AsyncTask(SaveRobot(true));
         }

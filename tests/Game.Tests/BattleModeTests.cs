@@ -80,7 +80,7 @@ public class BattleModeTests : IDisposable
 
         ProgressionTests.RunUntil(() => EngineHost.LoadedScene == GameModeType.Normal.ToString());
         Assert.Equal(GameModeType.Normal, AppFlags.GetGameMode());
-        Assert.True(AppFlags.syq());
+        Assert.True(AppFlags.IsMultiplayer());
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<SimulationContextMultiplayer>());
     }
 

@@ -88,7 +88,7 @@ public class MothershipTests
         IContainer container = LoadMothership(out context);
 
         GuiScreenController screens = container.Build<GuiScreenController>();
-        Assert.True(AppFlags.sxn);
+        Assert.True(AppFlags.IsMothership);
         Assert.Null(GameObject.Find(StringResolver.ResolveString(85289856)));
         Assert.Equal(GuiScreens.None, screens.GetCurrentScreen());
         Assert.Equal(ShortCutMode.AllShortCuts, screens.GetShortCutMode());
