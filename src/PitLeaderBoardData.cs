@@ -25,27 +25,27 @@ internal sealed class PitLeaderBoardData : SerializableData
     {
     }
 
-    public int rds()
+    public int GetKillerId()
     {
         return killerId;
     }
 
-    public uint rdu()
+    public uint GetKillerScore()
     {
         return killerScore;
     }
 
-    public uint rdw()
+    public uint GetKillerStreak()
     {
         return killerStreak;
     }
 
-    public int rdy()
+    public int GetVictimId()
     {
         return victimId;
     }
 
-    public int rea()
+    public int GetLeaderId()
     {
         return leaderId;
     }

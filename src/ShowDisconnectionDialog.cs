@@ -130,8 +130,8 @@ internal sealed class ApplyMachineInputCommand : Svelto.Command.ICommand, Svelto
 
     public void Execute()
     {
-        this.InputSink.SetLeader(this.data.rea());
-        this.MachineInputRegistry.OnPitStateChanged(this.data.rds(), this.data.rdu(), this.data.rdw(), this.data.rdy(), this.data.rea());
+        this.InputSink.SetLeader(this.data.GetLeaderId());
+        this.MachineInputRegistry.OnPitStateChanged(this.data.GetKillerId(), this.data.GetKillerScore(), this.data.GetKillerStreak(), this.data.GetVictimId(), this.data.GetLeaderId());
     }
 }
 
