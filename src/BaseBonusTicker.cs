@@ -45,7 +45,7 @@ internal sealed class BaseBonusTicker : ComponentBase2, ITickable
             CubeData currentCubeView = cubeViews[i];
 
             cubeID = currentCubeView.GetPersistentData().cubeType.ID;
-            totalPoints += CubeCatalog.lij(currentCubeView.GetPersistentData().cubeType);
+            totalPoints += CubeCatalog.GetCost(currentCubeView.GetPersistentData().cubeType);
 			
             building = null;
             if( !_defendThePlayerBaseDefenseBonus.TryGetValue( buildingID, out building ) )

@@ -153,7 +153,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     void OnCubeAdded(Byte3 key, Cube value)
     {
-        if (CubeTypes.lio(value.GetData().GetPersistentData().cubeType))
+        if (CubeTypes.IsPilotSeat(value.GetData().GetPersistentData().cubeType))
         {
             pilotSeat = value;
         }
@@ -165,7 +165,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     void OnCubeRemoved(Byte3 key, Cube value)
     {
-        if (CubeTypes.lio(value.GetData().GetPersistentData().cubeType))
+        if (CubeTypes.IsPilotSeat(value.GetData().GetPersistentData().cubeType))
         {
             pilotSeat = null;
         }

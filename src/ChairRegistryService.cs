@@ -16,7 +16,7 @@ internal sealed class ChairRegistryService
         int count = 0;
         foreach (CubeData cube in Cubes.GetAllCubes())
         {
-            if (CubeRules.lio(cube.GetPersistentData().cubeType))
+            if (CubeRules.IsPilotSeat(cube.GetPersistentData().cubeType))
             {
                 count++;
             }

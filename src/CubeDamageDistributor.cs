@@ -94,7 +94,7 @@ internal class CubeDamageDistributor
 
 	bool IsBreedLinear(CubeTypeID cubeTypeID)
 	{
-		return CubeTypeRules.lio(cubeTypeID);
+		return CubeTypeRules.IsPilotSeat(cubeTypeID);
 	}
 
 	bool IsChassis(CubeTypeID cubeType)

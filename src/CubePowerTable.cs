@@ -23,11 +23,6 @@ internal sealed class CubePowerTable
         return data == null ? 0u : data.cpuRating;
     }
 
-    public uint lij(CubeTypeID cubeType)
-    {
-        return GetCost(cubeType);
-    }
-
     public uint PowerOf(CubeTypeID cubeType)
     {
         return GetCost(cubeType);
@@ -49,19 +44,9 @@ internal sealed class CubePowerTable
         return data == null ? 1f : data.cpuModifier;
     }
 
-    public float lik(CubeTypeID cubeType)
-    {
-        return GetCapacityModifier(cubeType);
-    }
-
     public bool IsCubeAllowed(CubeTypeID cubeType)
     {
         return CubeCatalog.IsCubeValid(cubeType);
-    }
-
-    public bool lih(CubeTypeID cubeType)
-    {
-        return IsCubeAllowed(cubeType);
     }
 
     public bool IsWeapon(CubeTypeID cubeType)
@@ -70,7 +55,7 @@ internal sealed class CubePowerTable
         return data != null && data.weaponCategory != WeaponCategory.NotAWeapon;
     }
 
-    public bool lio(CubeTypeID cubeType)
+    public bool IsPilotSeat(CubeTypeID cubeType)
     {
         PersistentCubeData data = DataOf(cubeType);
         return data != null && data.pilotSeat;
@@ -78,15 +63,15 @@ internal sealed class CubePowerTable
 
     public bool IsRootCube(CubeTypeID cubeType)
     {
-        return lio(cubeType);
+        return IsPilotSeat(cubeType);
     }
 
     public bool IsRestricted(CubeTypeID cubeType)
     {
-        return lio(cubeType);
+        return IsPilotSeat(cubeType);
     }
 
-    public bool lip(CubeTypeID cubeType)
+    public bool IsMegabot(CubeTypeID cubeType)
     {
         PersistentCubeData data = DataOf(cubeType);
         return data != null && data.megabot;
@@ -94,11 +79,11 @@ internal sealed class CubePowerTable
 
     public bool IsCubeUsedOnRobot(CubeTypeID cubeType)
     {
-        return lip(cubeType);
+        return IsMegabot(cubeType);
     }
 
     public bool IsColorAffected(CubeTypeID cubeType)
     {
-        return IsWeapon(cubeType) && !lip(cubeType);
+        return IsWeapon(cubeType) && !IsMegabot(cubeType);
     }
 }

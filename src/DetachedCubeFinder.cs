@@ -40,7 +40,7 @@ internal sealed class DetachedCubeFinder
         foreach (CubeData cube in Cubes.GetAllCubes())
         {
             cube.isJoined = false;
-            if (seat == null && CubeRules.lio(cube.GetPersistentData().cubeType))
+            if (seat == null && CubeRules.IsPilotSeat(cube.GetPersistentData().cubeType))
             {
                 seat = cube;
             }

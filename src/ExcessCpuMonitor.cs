@@ -67,7 +67,7 @@ internal sealed class ExcessCpuMonitor : IInjectable
         for (int i = placementOrder.Count - 1; i >= 0 && capacityKnown && left > capacity; i--)
         {
             CubeTypeID type = placementOrder[i].GetPersistentData().cubeType;
-            if (!CubeRules.lio(type))
+            if (!CubeRules.IsPilotSeat(type))
             {
                 excessCubes.Add(placementOrder[i]);
                 left -= System.Math.Min(left, CubeRules.GetCost(type));

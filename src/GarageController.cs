@@ -890,7 +890,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 	{
 		foreach (KeyValuePair<uint, uint> keyValuePair in a.sunkCubes)
 		{
-			if (CubeTable.lih((CubeTypeID)keyValuePair.Key) && CubeInventory.IsUnlocked((CubeTypeID)keyValuePair.Key))
+			if (CubeTable.IsCubeAllowed((CubeTypeID)keyValuePair.Key) && CubeInventory.IsUnlocked((CubeTypeID)keyValuePair.Key))
 			{
 				CubeInventory.AddCubes((CubeTypeID)keyValuePair.Key, keyValuePair.Value);
 			}
@@ -1133,7 +1133,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		slot.hasMegaSeat = false;
 		foreach (KeyValuePair<uint, uint> keyValuePair in slot.sunkCubes)
 		{
-			if (CubeTable.lip((CubeTypeID)keyValuePair.Key) && CubeTable.lio((CubeTypeID)keyValuePair.Key))
+			if (CubeTable.IsMegabot((CubeTypeID)keyValuePair.Key) && CubeTable.IsPilotSeat((CubeTypeID)keyValuePair.Key))
 			{
 				slot.hasMegaSeat = true;
 				break;

@@ -187,9 +187,9 @@ internal sealed class LevelProgressionTracker : CubeSpawnRules, IWaitForFramewor
 		if (cube != null)
 		{
 			CubeTypeID cubeType = cube.GetData().GetPersistentData().cubeType;
-			totalCubePower += PowerCalculator.lij(cubeType);
+			totalCubePower += PowerCalculator.GetCost(cubeType);
 			onTotalChanged(totalCubePower);
-			float num = PowerCalculator.lik(cubeType);
+			float num = PowerCalculator.GetCapacityModifier(cubeType);
 			if (num != 1f && num != 0f)
 			{
 				powerMultiplier *= num;
@@ -204,9 +204,9 @@ internal sealed class LevelProgressionTracker : CubeSpawnRules, IWaitForFramewor
 		if (cube != null)
 		{
 			CubeTypeID cubeType = cube.GetData().GetPersistentData().cubeType;
-			totalCubePower -= PowerCalculator.lij(cubeType);
+			totalCubePower -= PowerCalculator.GetCost(cubeType);
 			onTotalChanged(totalCubePower);
-			float num = PowerCalculator.lik(cubeType);
+			float num = PowerCalculator.GetCapacityModifier(cubeType);
 			if (num != 1f && num != 0f)
 			{
 				powerMultiplier /= num;

@@ -74,9 +74,9 @@ internal sealed class MegabotPlacementChecker
 
     private bool IsMegabot(CubeTypeID cubeType)
     {
-        bool first = CubeRules.lio(cubeType);
-        bool second = CubeRules.lip(cubeType);
-        // A cube counts as megabot only when both CubeRules.lio and CubeRules.lip are true for it.
+        bool first = CubeRules.IsPilotSeat(cubeType);
+        bool second = CubeRules.IsMegabot(cubeType);
+        // A cube counts as megabot only when both CubeRules.IsPilotSeat and CubeRules.IsMegabot are true for it.
         return first && second;
     }
 

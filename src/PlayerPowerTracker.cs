@@ -67,7 +67,7 @@ internal sealed class PlayerPowerTracker : ComponentBase2, IWaitForFrameworkDest
 		uint totalPower = 0u;
 		for (int i = 0; i < cubes.Count; i++)
 		{
-			totalPower += PowerLookup.lij(cubes[i].GetPersistentData().cubeType);
+			totalPower += PowerLookup.GetCost(cubes[i].GetPersistentData().cubeType);
 		}
 		onPowerChanged(info.PlayerId, totalPower);
 	}
