@@ -49,17 +49,17 @@ internal sealed class AIAgentBody : IPathFollowerBody
         return _input;
     }
 
-    public float lgg()
+    public float GetRadius()
     {
         return new Vector2(_extents.x, _extents.z).magnitude;
     }
 
-    public float lgh()
+    public float GetSpeed()
     {
         return _body != null ? _body.velocity.magnitude : 0f;
     }
 
-    public Vector3 lgi()
+    public Vector3 GetExtents()
     {
         return _extents;
     }

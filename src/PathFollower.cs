@@ -23,10 +23,10 @@ internal sealed class PathFollower
 	{
 		_movement = movement;
 		_transform = transform;
-		_radius = movement.lgg();
-		hoverHeight = movement.lgi().y;
+		_radius = movement.GetRadius();
+		hoverHeight = movement.GetExtents().y;
 		_targetSpeed = targetSpeed;
-		_collisionAvoidance = new CollisionAvoidanceBehaviour(transform, movement.lgg(), movement.lgi());
+		_collisionAvoidance = new CollisionAvoidanceBehaviour(transform, movement.GetRadius(), movement.GetExtents());
 	}
 
 	public PathNode CurrentNode()
@@ -133,7 +133,7 @@ internal sealed class PathFollower
 	private void RegulateSpeed()
 	{
 		float now = Time.time;
-		float currentSpeed = _movement.lgh();
+		float currentSpeed = _movement.GetSpeed();
 		_speedHistory[now] = currentSpeed;
 		List<float> expired = new List<float>();
 		float[] sampleTimes = new float[] { 0f, -1f, -2f, -3f };
