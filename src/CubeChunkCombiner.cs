@@ -66,8 +66,8 @@ internal sealed partial class CubeChunkCombiner {
         for (int counter = childCubes.Count - 1; counter >= 0; counter--)
         {
             int num2;
-            Transform child = childCubes[counter].abnt;
-            CubeData component = childCubes[counter].abnu;
+            Transform child = childCubes[counter].transform;
+            CubeData component = childCubes[counter].cube;
 
             if (HasTagToExcludeSubCubeFromBeingCombinedIntoChunkMesh(component, child) ||
                 child == target)
@@ -102,7 +102,7 @@ internal sealed partial class CubeChunkCombiner {
         Dictionary<int, CombinedPart> dictionary = new Dictionary<int, CombinedPart>();
         for (int counter = 0; counter < childCubes.Count; counter++)
         {
-            var component = childCubes[counter].abnu;
+            var component = childCubes[counter].cube;
             int num5 = component.GridPosition.GetHashCode();
             float num2 = ((float)component.Health) / ((float)component.MaxHealth);
             if (num2 != 1f)
@@ -140,7 +140,7 @@ internal sealed partial class CubeChunkCombiner {
         Dictionary<int, CombinedPart> dictionary4 = new Dictionary<int, CombinedPart>();
         for (int num8 = 0; num8 < childCubes.Count; num8++)
         {
-            CubeData cubeData2 = childCubes[num8].abnu;
+            CubeData cubeData2 = childCubes[num8].cube;
             CubeConnection connection2 = cubeData2.GetConnection();
             int hashCode = cubeData2.GridPosition.GetHashCode();
             List<CombinedPart> list3;

@@ -5,12 +5,12 @@ using UnityEngine;
 
 internal struct CubeTransform
 {
-    public Transform abnt;
-    public CubeData abnu;
+    public Transform transform;
+    public CubeData cube;
 
     public CubeTransform(Transform transform, CubeData cube)
     {
-        abnt = transform;
-        abnu = cube;
+        this.transform = transform;
+        this.cube = cube;
     }
 }
