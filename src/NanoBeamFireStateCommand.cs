@@ -21,13 +21,13 @@ internal sealed class NanoBeamFireStateCommand : ICommand, IInjectableCommand
     public void Execute()
     {
         BeamHitState hitState = new BeamHitState();
-        hitState.abqs = _data.hitSomething;
-        hitState.abqt = _data.hitSelf;
-        hitState.abqu = _data.hitTeamMate;
-        hitState.abqv = _data.hitTarget;
-        hitState.abqw = _data.started;
-        hitState.abqx = _data.stopped;
-        hitState.abqy = _data.targetType;
+        hitState.hitSomething = _data.hitSomething;
+        hitState.hitSelf = _data.hitSelf;
+        hitState.hitTeamMate = _data.hitTeamMate;
+        hitState.hitTarget = _data.hitTarget;
+        hitState.started = _data.started;
+        hitState.stopped = _data.stopped;
+        hitState.targetType = _data.targetType;
         Weapons.FireNanoBeam(_data.weaponCell, _data.shooterId, hitState, _data.target);
     }
 }

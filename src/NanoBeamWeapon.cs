@@ -71,7 +71,7 @@ internal sealed class NanoBeamWeapon : WeaponController
     {
         if (this == sender)
         {
-            sender.SetHitTarget(!message.abqx, targetPosition);
+            sender.SetHitTarget(!message.stopped, targetPosition);
 
             float distance = Vector3.Distance(GetMuzzlePosition(), targetPosition);
             UpdateBeamVisuals(message, Vector3.up, distance, null);
@@ -227,9 +227,9 @@ internal sealed class NanoBeamWeapon : WeaponController
 
     void SendBeamMessage(Vector3 target, BeamHitState message)
     {
-        NanoBeamStateData messageBuilder = new NanoBeamStateData(PlayerId, GetWeaponCell(), target, message.abqs,
-            message.abqt, message.abqu, message.abqv,
-            message.abqw, message.abqx, message.abqy, GameTime.GetTime());
+        NanoBeamStateData messageBuilder = new NanoBeamStateData(PlayerId, GetWeaponCell(), target, message.hitSomething,
+            message.hitSelf, message.hitTeamMate, message.hitTarget,
+            message.started, message.stopped, message.targetType, GameTime.GetTime());
 
         SendNanoBeamStateCommand beamMessage = GetContainerBuilder().Build<SendNanoBeamStateCommand>();
         beamMessage.Inject(messageBuilder);
@@ -489,8 +489,8 @@ internal sealed class NanoBeamWeapon : WeaponController
         AttackTarget(started, stopped, hasTarget);
 
         BeamHitState messageInfo = new BeamHitState();
-        messageInfo.abqw = started;
-        messageInfo.abqx = stopped;
+        messageInfo.started = started;
+        messageInfo.stopped = stopped;
         CubeData hitCube;
         ChunkStorage targetChunks;
         Rigidbody rigidBody;
@@ -510,7 +510,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         PopulateRaycastInfo(rayQuery, ref rayResult, messageInfo);
         distance = Vector3.Distance(rayResult.hitPoint, rayQuery.origin);
 
-        if (!messageInfo.abqs)
+        if (!messageInfo.hitSomething)
         {
             distance = Vector3.Distance(rayQuery.origin, Raycast.aimPoint);
         }
@@ -520,7 +520,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         rigidBody = null;
         hitOffset = Vector3.zero;
 
-        if (messageInfo.abqv && !messageInfo.abqt)
+        if (messageInfo.hitTarget && !messageInfo.hitSelf)
         {
             targetChunks = GetShotSpawner().FindGrid(rayResult.targetType, rayResult.targetId);
             hitCube = BoundsUtility.FindCube(rayResult.hitInfo.hitCell, targetChunks);
@@ -529,16 +529,16 @@ internal sealed class NanoBeamWeapon : WeaponController
             if (TargetTypeUtility.IsDamageable(rayResult.targetType))
             {
                 hitOffset = VoxelMath.GetWorldPosition(hitCube.GridPosition, rigidBody, rayResult.targetType);
-                if (messageInfo.abqu)
+                if (messageInfo.hitTeamMate)
                 {
-                    messageInfo.abqv = m_TargetingModule.HasTargets(rayResult.targetType, rayResult.targetId);
-                    messageInfo.abqs = false;
+                    messageInfo.hitTarget = m_TargetingModule.HasTargets(rayResult.targetType, rayResult.targetId);
+                    messageInfo.hitSomething = false;
                 }
 
                 if (rayResult.hitProtected)
                 {
-                    messageInfo.abqv = false;
-                    messageInfo.abqs = false;
+                    messageInfo.hitTarget = false;
+                    messageInfo.hitSomething = false;
                 }
             }
 
@@ -554,9 +554,9 @@ internal sealed class NanoBeamWeapon : WeaponController
 
             meltTargets = m_MeltInfo[rayResult.targetType];
             healTargets = m_HealInfo[rayResult.targetType];
-            if (messageInfo.abqv)
+            if (messageInfo.hitTarget)
             {
-                if (!messageInfo.abqu)
+                if (!messageInfo.hitTeamMate)
                 {
                     if (!meltTargets.ContainsKey(rayResult.targetId))
                     {
@@ -592,7 +592,7 @@ internal sealed class NanoBeamWeapon : WeaponController
             m_ShotContext.hitOffset = rayResult.hitPoint - hitOffset;
             m_ShotContext.hitPoint = rayResult.hitPoint;
             m_ShotContext.origin = rayQuery.origin;
-            m_ShotContext.isReflected = messageInfo.abqu;
+            m_ShotContext.isReflected = messageInfo.hitTeamMate;
             m_ShotContext.targetId = GetAudioPlayer().Get(rayResult.targetType, rayResult.targetId);
             m_ShotContext.targetType = rayResult.targetType;
             m_ShotContext.timestamp = GameTime.GetTime();
@@ -628,16 +628,16 @@ internal sealed class NanoBeamWeapon : WeaponController
     {
         Vector3 muzzlePosition = GetMuzzlePosition();
         Vector3 beamEnd = muzzlePosition + VerticalTransform.forward*distance;
-        TickShotCooldown(message.abqv && !message.abqt);
+        TickShotCooldown(message.hitTarget && !message.hitSelf);
         if (HasShotCooldown())
         {
             SetAttachment(hitCube);
         }
-        if (message.abqw)
+        if (message.started)
         {
             m_BeamGFXController.BeginBeam(beamEnd, distance, message, targetPosition);
         }
-        else if (message.abqx)
+        else if (message.stopped)
         {
             m_BeamGFXController.StopBeam();
         }
@@ -649,10 +649,10 @@ internal sealed class NanoBeamWeapon : WeaponController
 
     void PopulateRaycastInfo(HitScan.RayInput data, ref HitScan.RayResult result, BeamHitState message)
     {
-        message.abqs = false;
-        message.abqu = false;
-        message.abqv = false;
-        message.abqy = TargetType.Environment;
+        message.hitSomething = false;
+        message.hitTeamMate = false;
+        message.hitTarget = false;
+        message.targetType = TargetType.Environment;
 
         HitScan.Context services;
         services = new HitScan.Context();
@@ -676,14 +676,14 @@ internal sealed class NanoBeamWeapon : WeaponController
         bool hit = HitScan.Cast(ref data, ref services, ref result);
         if (hit)
         {
-            message.abqs = true;
-            message.abqy = result.targetType;
+            message.hitSomething = true;
+            message.targetType = result.targetType;
 
             if (TargetTypeUtility.IsDamageable(result.targetType))
             {
-                message.abqv = true;
-                message.abqt = result.hitSelf;
-                message.abqu = result.hitOwnMachine;
+                message.hitTarget = true;
+                message.hitSelf = result.hitSelf;
+                message.hitTeamMate = result.hitOwnMachine;
             }
         }
     }

@@ -189,11 +189,11 @@ internal sealed class WeaponFireDispatcher {
                     Vector3 cellPosition = VoxelMath.GetWorldPosition(body.transform, hitCell, targetType);
                     Vector3 hitPosition = cellPosition + hitOffset;
                     hitState = new BeamHitState();
-                    hitState.abqx = firstFlag;
-                    hitState.abqu = secondFlag;
-                    hitState.abqv = true;
-                    hitState.abqs = true;
-                    hitState.abqy = targetType;
+                    hitState.stopped = firstFlag;
+                    hitState.hitTeamMate = secondFlag;
+                    hitState.hitTarget = true;
+                    hitState.hitSomething = true;
+                    hitState.targetType = targetType;
                     _impactListeners.Invoke(weapon.__n386ab51d5451aeb3436c3bd6() as NanoBeamWeapon, hitState, hitPosition);
                 }
             } catch (Exception e) {
