@@ -29,7 +29,7 @@ internal sealed class ClientExitWorldCommand : ICommand, IInjectableCommand
         Players.liv(TargetType.Player, playerId);
         if (Machines.Contains(TargetType.Player, playerId))
         {
-            UnityEngine.GameObject machine = MachineObjects.acce(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));
+            UnityEngine.GameObject machine = MachineObjects.GetTargetObject(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));
             if (machine != null)
             {
                 machine.SetActive(false);

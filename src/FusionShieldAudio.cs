@@ -83,7 +83,7 @@ internal sealed class FusionShieldAudio : ComponentBase2, IWaitForFrameworkDestr
 	private void OnShieldStateChanged(int teamId, bool shieldOn)
 	{
 		int baseIndex = this.TeamRegistry.GetExtra(TargetType.TeamBase, teamId);
-		UnityEngine.GameObject gameObject = this.TargetProvider.acce(TargetType.TeamBase, baseIndex);
+		UnityEngine.GameObject gameObject = this.TargetProvider.GetTargetObject(TargetType.TeamBase, baseIndex);
 		EventManager.Instance.PostEvent((!shieldOn) ? this.shieldOffEvent : this.shieldOnEvent, EventAction.PlaySound, null, gameObject);
 		if (this.PlayerRegistry.IsPlayerAt(teamId))
 		{

@@ -54,7 +54,7 @@ internal sealed class HeadLightController : ComponentBase2, Svelto.Ticker.ITicka
 
             // when the local machine is created we want actions to be registered
             var identity = IdMapper.GetExtra(TargetType.Player, a);
-            var obj = EntityLookup.acce(TargetType.Player, identity);
+            var obj = EntityLookup.GetTargetObject(TargetType.Player, identity);
 
             // the machine is not active yet: it is placed (and shown) on the next physics tick
             MachineInputWrapper mIO = obj.GetComponentInChildren<MachineInputWrapper>(true);
@@ -92,7 +92,7 @@ internal sealed class HeadLightController : ComponentBase2, Svelto.Ticker.ITicka
     public void SubscribeToLight(Simulation.HeadLightSwitch h, Action<bool> a)
     {
         var id = GameObjectUtility.GetRootObject(h.transform);
-        int idIndex = EntityLookup.accf(TargetType.Player, id);
+        int idIndex = EntityLookup.FindTargetId(TargetType.Player, id);
         var iD = IdMapper.Get(TargetType.Player, idIndex);
         _headLightSwitchAct[iD] += a;
     }
@@ -104,7 +104,7 @@ internal sealed class HeadLightController : ComponentBase2, Svelto.Ticker.ITicka
             var obj = GameObjectUtility.GetRootObject(h.transform);
             if (EntityLookup.accg(TargetType.Player, obj))
             {
-                int idIndex = EntityLookup.accf(TargetType.Player, obj);
+                int idIndex = EntityLookup.FindTargetId(TargetType.Player, obj);
                 var iD = IdMapper.Get(TargetType.Player, idIndex);
                 _headLightSwitchAct[iD] -= a;
             }

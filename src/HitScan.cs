@@ -73,7 +73,7 @@ internal static class HitScan
     static void ResolveTarget(RaycastHit hit, ref RayInput input, ref Context context, ref RayResult result)
     {
         GameObject root = GameObjectUtility.GetRootObject(hit.collider.transform);
-        result.targetId = context.targetingSystem.accf(result.targetType, root);
+        result.targetId = context.targetingSystem.FindTargetId(result.targetType, root);
         Rigidbody body = GameObjectUtility.FindRigidbodyInParents(hit.collider.transform);
         ChunkStorage storage = context.shotSpawner.FindGrid(result.targetType, result.targetId);
         if (body == null || storage == null || !context.audioPlayer.Contains(result.targetType, result.targetId))

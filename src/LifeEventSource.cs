@@ -302,7 +302,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
         foreach (var num2 in tankIds)
         {
             var tankInstanceIdByNetworkId = TargetIndexProvider.GetExtra(TargetType.Player, num2);
-            var tankGameObject = TargetObjectAccess.acce(TargetType.Player, tankInstanceIdByNetworkId);
+            var tankGameObject = TargetObjectAccess.GetTargetObject(TargetType.Player, tankInstanceIdByNetworkId);
             if (tankGameObject == null)
             {
                 continue;

@@ -107,7 +107,7 @@ internal sealed class PlayerDespawnCommand : Svelto.Command.ICommand, Svelto.Com
     
     private void RemoveInactivePlayer(int id)
     {
-        CombatState.accc(TargetType.Player, id);
+        CombatState.RemoveTarget(TargetType.Player, id);
         ProgressTracker.Unregister(TargetType.Player, id);
         ResourceSlots.rln(TargetType.Player, id);
         SpawnRoster.RemoveGrid(TargetType.Player, id);

@@ -1,7 +1,7 @@
 /*
  * Ties DestroyPlayerObject to PlayerRegistry while the framework is alive, passing it to mxv after
  * injection and to mxw on framework destruction. For indexes that IsPlayerSlot rejects, it maps
- * the index through GetExtra and destroys the GameObject that acce returns.
+ * the index through GetExtra and destroys the GameObject that GetTargetObject returns.
  */
 using Svelto.Context;
 using Svelto.IoC;
@@ -36,7 +36,7 @@ internal sealed class PlayerObjectRemover : ComponentBase2, IWaitForFrameworkDes
         {
             int realIndex = this.TargetLookup.GetExtra(TargetType.Player, index);
 
-            UnityEngine.GameObject machineGameObject = this.ObjectFactory.acce(TargetType.Player, realIndex);
+            UnityEngine.GameObject machineGameObject = this.ObjectFactory.GetTargetObject(TargetType.Player, realIndex);
             // Unity defers the actual destruction to the end of the current frame.
             UnityEngine.Object.Destroy(machineGameObject);
         }

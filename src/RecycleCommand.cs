@@ -29,7 +29,7 @@ internal sealed class RecycleCommand : ICommand
         InPlay.liv(TargetType.Player, _playerId);
         if (Machines.Contains(TargetType.Player, _playerId))
         {
-            GameObject machine = MachineObjects.acce(TargetType.Player, Machines.GetExtra(TargetType.Player, _playerId));
+            GameObject machine = MachineObjects.GetTargetObject(TargetType.Player, Machines.GetExtra(TargetType.Player, _playerId));
             if (machine != null)
             {
                 machine.SetActive(false);

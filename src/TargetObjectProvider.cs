@@ -25,36 +25,31 @@ internal sealed class TargetObjectProvider
         Of(type)[id] = target;
     }
 
-    public void accb(TargetType type, int id, GameObject target)
+    public void AddTarget(TargetType type, int id, GameObject target)
     {
         Register(type, id, target);
     }
 
-    public void accc(TargetType type, int id)
+    public void RemoveTarget(TargetType type, int id)
     {
         Of(type).Remove(id);
     }
 
-    public GameObject acce(TargetType type, int id)
+    public GameObject GetTargetObject(TargetType type, int id)
     {
         GameObject target;
         return Of(type).TryGetValue(id, out target) ? target : null;
     }
 
-    public GameObject GetTargetObject(TargetType type, int id)
-    {
-        return acce(type, id);
-    }
-
     public GameObject GetObject(TargetType type, int id)
     {
-        return acce(type, id);
+        return GetTargetObject(type, id);
     }
 
     /// <summary>
     /// The id of the target the object is, or is part of; -1 when it belongs to none.
     /// </summary>
-    public int accf(TargetType type, GameObject part)
+    public int FindTargetId(TargetType type, GameObject part)
     {
         for (Transform current = part != null ? part.transform : null; current != null; current = current.parent)
         {
@@ -71,32 +66,32 @@ internal sealed class TargetObjectProvider
 
     public int GetInstanceId(TargetType type, GameObject part)
     {
-        return accf(type, part);
+        return FindTargetId(type, part);
     }
 
     public int FindPlayerID(TargetType type, GameObject part)
     {
-        return accf(type, part);
+        return FindTargetId(type, part);
     }
 
     public int PlayerIdOf(TargetType type, GameObject part)
     {
-        return accf(type, part);
+        return FindTargetId(type, part);
     }
 
     public int GetPlayerId(TargetType type, GameObject part)
     {
-        return accf(type, part);
+        return FindTargetId(type, part);
     }
 
     public int Choose(TargetType type, GameObject part)
     {
-        return accf(type, part);
+        return FindTargetId(type, part);
     }
 
     public bool accd(TargetType type, GameObject part)
     {
-        return accf(type, part) != -1;
+        return FindTargetId(type, part) != -1;
     }
 
     public bool accg(TargetType type, GameObject part)

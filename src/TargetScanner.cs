@@ -57,7 +57,7 @@ internal static class TargetScanner
             if (TargetTypeUtility.IsDamageable(targetType))
             {
                 GameObject colGO = GameObjectUtility.GetRootObject(col_transform);
-                int id = services.targetRegistry.accf(targetType, colGO);
+                int id = services.targetRegistry.FindTargetId(targetType, colGO);
                 ChunkStorage destroyedPositions = services.fieldLookup.FindGrid(targetType, id);
                 Rigidbody rigidbody = services.rigidbodyRegistry.rlo(targetType, id);
                 s_RaycastQuery.Configure(origin, rigidbody, origin, raydir.normalized, query.Radius,

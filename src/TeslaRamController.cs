@@ -103,7 +103,7 @@ sealed class TeslaRamController
         transformCachedLocalRotation = cachedTransform.localRotation;
 
         GameObject owner = GameObjectUtility.GetRootObject(cachedTransform);
-        machineIndex = targetObjectProvider.accf(TargetType.Player, owner);
+        machineIndex = targetObjectProvider.FindTargetId(TargetType.Player, owner);
         playerIndex = targetIndexTable.Get(TargetType.Player, machineIndex);
         isEnemy = !targetAssignments.IsSameSlotAsPlayer(TargetType.Player, playerIndex);
         isLocalPlayer = targetAssignments.IsPlayerSlot(playerIndex);
@@ -250,7 +250,7 @@ sealed class TeslaRamController
     {
         Collider otherCol = collision.contacts[0].otherCollider;
         GameObject owner = GameObjectUtility.GetRootObject(otherCol.transform);
-        targetIndex = targetObjectProvider.accf(targetType, owner);
+        targetIndex = targetObjectProvider.FindTargetId(targetType, owner);
         int otherPlayerIndex = targetIndexTable.Get(targetType, targetIndex);
         if (targetType == TargetType.TeamBase)
             return !targetAssignments.IsPlayerAt(otherPlayerIndex);
