@@ -345,7 +345,7 @@ internal sealed class CubeGrid : ChunkStorage
 				blockData.TypeId = (uint)ecc.GetPersistentData().cubeType;
 				blockData.GridLocation = cubeEntity.GetGridPosition();
 				blockData.RotationIndex = (byte)CubeInfo.IndexFromRotation(cube.transform.rotation);
-				structure.agmb().Add(blockData);
+				structure.GetCubes().Add(blockData);
 			}
 		}
 		return structure;

@@ -89,8 +89,8 @@ internal sealed partial class FrameScheduler
 			ReconcileInventory(model);
 		
 		CubeFactoryContext context = new CubeFactoryContext(CubeCatalog, OwnedCubes);
-		context.lyc(model.agmb(), ModelCatalog);
-		TaskRunner.Instance.CreateTask().Start(PlaceCubes(model.agmb(), ModelCatalog, context, onPlaced, checkOwnership), true);
+		context.lyc(model.GetCubes(), ModelCatalog);
+		TaskRunner.Instance.CreateTask().Start(PlaceCubes(model.GetCubes(), ModelCatalog, context, onPlaced, checkOwnership), true);
 	}
 
 	/// <summary>
@@ -105,8 +105,8 @@ internal sealed partial class FrameScheduler
 		System.Collections.Generic.List<CubeInfo> removed = new System.Collections.Generic.List<CubeInfo>();
 		System.Collections.Generic.Dictionary<uint, uint> counts = new System.Collections.Generic.Dictionary<uint, uint>();
        
-		for (var i = model.agmb().GetCount() - 1; i >= 0; i--) {
-			var cube		= model.agmb()[i];
+		for (var i = model.GetCubes().GetCount() - 1; i >= 0; i--) {
+			var cube		= model.GetCubes()[i];
 			var typeId	= cube.TypeId;
 			var notOwned 		= CubeInventory.GetNotOwnedCount((CubeTypeID)typeId);
 
@@ -122,7 +122,7 @@ internal sealed partial class FrameScheduler
 		}
 
 		foreach (var removedCube in removed) {
-			model.agmb().Remove(removedCube);
+			model.GetCubes().Remove(removedCube);
 			CubeInventory.Unlock((CubeTypeID)removedCube.TypeId);
 		}
 

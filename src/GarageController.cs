@@ -1086,7 +1086,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		{
 			GarageSlotDependency slotData = garageSlots[(int)response.nmx];
 			slotData.sunkCubes = new Dictionary<uint, uint>();
-			foreach (CubeInfo cube in response.nmy.agmb().GetItems())
+			foreach (CubeInfo cube in response.nmy.GetCubes().GetItems())
 			{
 				uint cubeId = cube.TypeId;
 				if (!slotData.sunkCubes.ContainsKey(cubeId))

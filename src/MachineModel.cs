@@ -35,11 +35,6 @@ internal sealed class MachineModel
     {
     }
 
-    public TrackedItemCollection agmb()
-    {
-        return cubes;
-    }
-
     public TrackedItemCollection GetCubes()
     {
         return cubes;
