@@ -1084,9 +1084,9 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 	{
 		IServiceRequest request = ServiceRequestFactory.Create<ISavedMachineRequest, TimedFlag>(new TimedFlag(slot, true)).SetAnswer(new ServiceAnswer<LoadedMachine>(delegate(LoadedMachine response)
 		{
-			GarageSlotDependency slotData = garageSlots[(int)response.nmx];
+			GarageSlotDependency slotData = garageSlots[(int)response.robotId];
 			slotData.sunkCubes = new Dictionary<uint, uint>();
-			foreach (CubeInfo cube in response.nmy.GetCubes().GetItems())
+			foreach (CubeInfo cube in response.model.GetCubes().GetItems())
 			{
 				uint cubeId = cube.TypeId;
 				if (!slotData.sunkCubes.ContainsKey(cubeId))
@@ -1096,7 +1096,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 				slotData.sunkCubes[cubeId]++;
 			}
 			UpdateMegaSeat(slotData);
-			GetGarageView().SetCurrentGarageData(response.nmx, slotData);
+			GetGarageView().SetCurrentGarageData(response.robotId, slotData);
 		}
 		, ShowServiceError));
 		request.Execute();

@@ -72,27 +72,27 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<Loaded
 			if (SessionState2.eeb != null)
 				robotIDMe = SessionState2.eeb[0];
 
-			result.nne = !SessionState2.eec;
+			result.isOpponent = !SessionState2.eec;
 
 			if (SessionState2.eec)
 			{
-				result.nmx = robotIDMe;
-				result.nmy = new MachineModel(SessionState2.eee[robotIDMe].machineModel);
-				result.nmz = SessionState2.eee[robotIDMe].robotTier;
-				result.nna = SessionState2.eee[robotIDMe].cubesNumber;
-				result.nnb = SessionState2.eee[robotIDMe].robotArmourTier;
-				result.nnc = SessionState2.eee[robotIDMe].weaponCategory;
-				result.nnd = SessionState2.eee[robotIDMe].roboclass;
+				result.robotId = robotIDMe;
+				result.model = new MachineModel(SessionState2.eee[robotIDMe].machineModel);
+				result.robotTier = SessionState2.eee[robotIDMe].robotTier;
+				result.cubeCount = SessionState2.eee[robotIDMe].cubesNumber;
+				result.armourTier = SessionState2.eee[robotIDMe].robotArmourTier;
+				result.weaponCategory = SessionState2.eee[robotIDMe].weaponCategory;
+				result.robotClass = SessionState2.eee[robotIDMe].roboclass;
 			}
 			else
 			{
-				result.nmx = robotIDOpponent;
-				result.nmy = new MachineModel(SessionState2.eed[robotIDOpponent].machineModel);
-				result.nmz = SessionState2.eed[robotIDOpponent].robotTier;
-				result.nna = SessionState2.eed[robotIDOpponent].cubesNumber;
-				result.nnb = SessionState2.eed[robotIDOpponent].robotArmourTier;
-				result.nnc = SessionState2.eed[robotIDOpponent].weaponCategory;
-				result.nnd = SessionState2.eed[robotIDOpponent].roboclass;
+				result.robotId = robotIDOpponent;
+				result.model = new MachineModel(SessionState2.eed[robotIDOpponent].machineModel);
+				result.robotTier = SessionState2.eed[robotIDOpponent].robotTier;
+				result.cubeCount = SessionState2.eed[robotIDOpponent].cubesNumber;
+				result.armourTier = SessionState2.eed[robotIDOpponent].robotArmourTier;
+				result.weaponCategory = SessionState2.eed[robotIDOpponent].weaponCategory;
+				result.robotClass = SessionState2.eed[robotIDOpponent].roboclass;
 			}
 
 			answer.succeed(result);

@@ -11,14 +11,14 @@ using Svelto.Tasks;
 
 internal sealed class LoadedMachine
 {
-    public uint nmx;
-    public MachineModel nmy;
-    public uint nmz;
-    public uint nna;
-    public uint nnb;
-    public WeaponCategory nnc;
-    public RobotClass nnd;
-    public bool nne;
+    public uint robotId;
+    public MachineModel model;
+    public uint robotTier;
+    public uint cubeCount;
+    public uint armourTier;
+    public WeaponCategory weaponCategory;
+    public RobotClass robotClass;
+    public bool isOpponent;
 }
 
 internal sealed class MachineSpec2

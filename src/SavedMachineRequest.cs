@@ -35,8 +35,8 @@ internal sealed class SavedMachineRequest : BaseService, ISavedMachineRequest
     protected override void ParseData(Message message)
     {
         LoadedMachine result = new LoadedMachine();
-        result.nmx = message.GetUInt(0);
-        result.nmy = new MachineModel(message.GetByteArray(1));
+        result.robotId = message.GetUInt(0);
+        result.model = new MachineModel(message.GetByteArray(1));
         _onSuccessCallback = () =>
         {
             IServiceAnswer<LoadedMachine> answer = _answer as IServiceAnswer<LoadedMachine>;
