@@ -42,7 +42,7 @@ public class PlatoonLayout : MonoBehaviour, IInjectable
     }
 
     /// <summary>Shows a message.</summary>
-    internal void aitn(string message)
+    internal void ShowMessage(string message)
     {
         messageLabel.text = message;
     }
@@ -53,7 +53,7 @@ public class PlatoonLayout : MonoBehaviour, IInjectable
     }
 
     /// <summary>Shows the platoon as the local player sees it.</summary>
-    internal void aitj(string localUser, ChatMessage platoon)
+    internal void ShowPlatoon(string localUser, ChatMessage platoon)
     {
         StringBuilder text = new StringBuilder();
         if (platoon.HasPlatoon())
@@ -76,7 +76,7 @@ public class PlatoonLayout : MonoBehaviour, IInjectable
     }
 
     /// <summary>Opens the panel.</summary>
-    internal void aito()
+    internal void Open()
     {
         gameObject.SetActive(true);
     }
