@@ -164,7 +164,7 @@ internal sealed class WeaponFireDispatcher {
                     Simulation.CubeTeslaRam teslaRam = weaponObject.GetComponentInChildren<Simulation.CubeTeslaRam>();
                     bool isOwnShot = shooterId == request.xqz && targetType == TargetType.Player;
                     if (!isOwnShot) {
-                        _shotListeners.Invoke(teslaRam.akog(), hitOffset, targetType);
+                        _shotListeners.Invoke(teslaRam.GetController(), hitOffset, targetType);
                         if (!body.isKinematic) {
                             PushBody(body, hitOffset, targetPosition);
                         }

@@ -37,7 +37,7 @@ namespace Simulation
         [Inject] internal TimedFlagTracker FlagTracker { private get; set; }
         [Inject] internal ButtonService2 Buttons { private get; set; }
 
-        internal TeslaRamController akog()
+        internal TeslaRamController GetController()
         {
             return controller;
         }
