@@ -75,16 +75,16 @@ sealed class WaitTimeHudController : ComponentBase2, IWaitForFrameworkDestructio
 			if (shown != lastShown)
 			{
 				text = string.Format(StringResolver.ResolveString(85245962), shown/60, shown%60);
-				GetWaitView().aktv(text);
-				GetWaitView().aktx();
+				GetWaitView().ShowTime(text);
+				GetWaitView().Pulse();
 				lastShown = shown;
 			}
-			GetWaitView().aktw(remaining/totalSeconds);
+			GetWaitView().SetFill(remaining/totalSeconds);
 			yield return null;
 		}
 		// The final frame can leave remaining slightly below zero, so the fill is forced to 0.
-		GetWaitView().aktv(StringResolver.ResolveString(85246015));
-		GetWaitView().aktw(0.0f);
+		GetWaitView().ShowTime(StringResolver.ResolveString(85246015));
+		GetWaitView().SetFill(0.0f);
 	}
 
 	void OnCountdownCancelled(int slot)
@@ -94,8 +94,8 @@ sealed class WaitTimeHudController : ComponentBase2, IWaitForFrameworkDestructio
 		if (countdownTask != null)
 		{
 			countdownTask.Stop();
-			GetWaitView().aktv(StringResolver.ResolveString(85246015));
-			GetWaitView().akty(0.0f);
+			GetWaitView().ShowTime(StringResolver.ResolveString(85246015));
+			GetWaitView().ClearFill(0.0f);
 		}
 	}
 

@@ -28,7 +28,7 @@ namespace Simulation
         /// <summary>
         /// Shows the time left.
         /// </summary>
-        internal void aktv(string time)
+        internal void ShowTime(string time)
         {
             text = time;
             if (timeLabel != null)
@@ -40,7 +40,7 @@ namespace Simulation
         /// <summary>
         /// Pulses the time left once.
         /// </summary>
-        internal void aktx()
+        internal void Pulse()
         {
             if (pulse != null)
             {
@@ -51,7 +51,7 @@ namespace Simulation
         /// <summary>
         /// Fills the bar by the share of the wait that is left.
         /// </summary>
-        internal void aktw(float share)
+        internal void SetFill(float share)
         {
             fill = share;
             if (timeBar != null)
@@ -63,9 +63,9 @@ namespace Simulation
         /// <summary>
         /// Empties the bar when the wait is called off.
         /// </summary>
-        internal void akty(float share)
+        internal void ClearFill(float share)
         {
-            aktw(share);
+            SetFill(share);
         }
     }
 }
