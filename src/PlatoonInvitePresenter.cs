@@ -75,7 +75,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		this.RegisterNotifications();
 		this.GameModeService.AddGameModeChangedListener(new Action<GameModeType>(this.OnGameModeChanged));
 		this.RequestPlatoonDataForced();
-		this.ConnectionState.gbo += new Action<bool>(this.OnAvailabilityChanged);
+		this.ConnectionState.onQueuedChanged += new Action<bool>(this.OnAvailabilityChanged);
 	}
 
 	public void OnFrameworkDestroyed()
@@ -89,7 +89,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		{
 			this.GameModeService.RemoveGameModeChangedListener(new Action<GameModeType>(this.OnGameModeChanged));
 		}
-		this.ConnectionState.gbo -= new Action<bool>(this.OnAvailabilityChanged);
+		this.ConnectionState.onQueuedChanged -= new Action<bool>(this.OnAvailabilityChanged);
 	}
 
 	public void SetPlatoonLayout(PlatoonLayout layout)
@@ -347,7 +347,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		Utility.Console.Log(StringResolver.ResolveString(85276259) + platoonLeader);
 		if (LobbyNetwork.GetInstance().GetRoomId() != platoonLeader)
 		{
-			this.ConnectionState.gez();
+			this.ConnectionState.LeaveQueue();
 		}
 	}
 

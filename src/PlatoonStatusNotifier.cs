@@ -28,12 +28,12 @@ internal sealed class PlatoonStatusNotifier : IWaitForFrameworkDestruction, IWai
 
 	public void OnFrameworkInitialized()
 	{
-		this.ConnectionSource.gbo += new Action<bool>(this.OnAvailabilityChanged);
+		this.ConnectionSource.onQueuedChanged += new Action<bool>(this.OnAvailabilityChanged);
 	}
 
 	public void OnFrameworkDestroyed()
 	{
-		this.ConnectionSource.gbo -= new Action<bool>(this.OnAvailabilityChanged);
+		this.ConnectionSource.onQueuedChanged -= new Action<bool>(this.OnAvailabilityChanged);
 	}
 
 	public void OnPlatoonLoaded(ChatMessage data)
