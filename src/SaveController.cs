@@ -186,8 +186,8 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
     private void OnSaveAnswer(SaveMachineAnswer answer)
     {
         Utility.Console.Log(StringResolver.ResolveString(85320282));
-        int result = answer.hif;
-        uint eventId = answer.hig;
+        int result = answer.resultCode;
+        uint eventId = answer.garageSlot;
         _isSaving = false;
         switch ((SaveMachineResult)result)
         {
