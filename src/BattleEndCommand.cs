@@ -132,7 +132,7 @@ internal sealed class BattleEndCommand : ICommand
 		Game.SetResult(GameStateResult.Won);
 		Match.Raise();
 		Simulation.Disable();
-		if (!Targets.lix(TargetType.Player, Registry.GetPlayerSlot()))
+		if (!Targets.IsTargetDead(TargetType.Player, Registry.GetPlayerSlot()))
 		{
 			ShowWinScreenCommand showWinScreenCommand = Factory.Build<ShowWinScreenCommand>();
 			showWinScreenCommand.Execute();

@@ -69,24 +69,19 @@ internal sealed class ITargetRegistry
     /// <summary>
     /// The target is not in play (destroyed, not spawned yet, or gone).
     /// </summary>
-    public bool lix(TargetType type, int id)
+    public bool IsTargetDead(TargetType type, int id)
     {
         return !IsAlive(type, id);
     }
 
-    public bool IsTargetDead(TargetType type, int id)
-    {
-        return lix(type, id);
-    }
-
     public bool IsDestroyed(TargetType type, int id)
     {
-        return lix(type, id);
+        return IsTargetDead(type, id);
     }
 
     public bool IsRegistered(TargetType type, int id)
     {
-        return lix(type, id);
+        return IsTargetDead(type, id);
     }
 
     /// <summary>

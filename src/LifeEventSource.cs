@@ -201,7 +201,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
             return;
         }
 
-        var flag = TargetVisibilityAccess.lix(TargetType.Player, TargetStateAccess.GetPlayerSlot());
+        var flag = TargetVisibilityAccess.IsTargetDead(TargetType.Player, TargetStateAccess.GetPlayerSlot());
         var num = TimeSinceSpotInput();
         if (flag || !(num > 0.1f))
         {

@@ -385,7 +385,7 @@ internal sealed class NanoBeamWeapon : WeaponController
             }
 
             int targetIndex = GetAudioPlayer().Get(targetType, targetId);
-            if (GetImpactSpawner().lix(targetType, targetIndex))
+            if (GetImpactSpawner().IsTargetDead(targetType, targetIndex))
             {
                 continue;
             }
@@ -415,7 +415,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         foreach (int targetId in targets.Keys)
         {
             int targetIndex = GetAudioPlayer().Get(TargetType.Player, targetId);
-            if (GetImpactSpawner().lix(TargetType.Player, targetIndex))
+            if (GetImpactSpawner().IsTargetDead(TargetType.Player, targetIndex))
             {
                 continue;
             }

@@ -59,10 +59,10 @@ internal sealed class PitPauseMenuController : IGuiScreen, IPauseMenuController,
 
     public ScreenResult Open() // Show the ESC menu
     {
-        // The menu shows only when PitModeState.IsClosed() is true and TargetChecker.lix returns
+        // The menu shows only when PitModeState.IsClosed() is true and TargetChecker.IsTargetDead returns
         // false for the local player's slot; otherwise PassKeyboardInput lets the key fall through
         // to other handlers.
-        if (PitModeState.IsClosed() && !TargetChecker.lix(TargetType.Player, PlayerRegistry.GetPlayerSlot()))
+        if (PitModeState.IsClosed() && !TargetChecker.IsTargetDead(TargetType.Player, PlayerRegistry.GetPlayerSlot()))
         {
             _widget.Show(PauseMenuWidgetSimulation.MenuType.PitMode);
             _onShown.Invoke();

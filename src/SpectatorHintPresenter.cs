@@ -32,7 +32,7 @@ internal sealed class SpectatorHintPresenter
     {
         if (_view != null)
         {
-            _view.gameObject.SetActive(Players.HasPlayerSlot() && InPlay.lix(TargetType.Player, Players.GetPlayerSlot()));
+            _view.gameObject.SetActive(Players.HasPlayerSlot() && InPlay.IsTargetDead(TargetType.Player, Players.GetPlayerSlot()));
         }
     }
 }

@@ -117,7 +117,7 @@ internal sealed class WeaponFireDispatcher {
         int shooterIndex = GridTargeting.Get(TargetType.Player, shooterId);
         bool shooterIsPlayer = CooldownTracker.IsPlayerSlot(shooterIndex);
         int targetIndex = GridTargeting.Get(targetType, request.xqz);
-        bool targetIgnored = WeaponRegistry.lix(targetType, targetIndex);
+        bool targetIgnored = WeaponRegistry.IsTargetDead(targetType, targetIndex);
         if (!shooterIsPlayer && !targetIgnored) {
             try {
                 ChunkStorage chunks = TargetLookup.FindGrid(targetType, request.xqz);
@@ -179,7 +179,7 @@ internal sealed class WeaponFireDispatcher {
         GameObject weaponObject;
         int shooterIndex = GridTargeting.Get(TargetType.Player, shooterId);
         bool shooterIsPlayer = CooldownTracker.IsPlayerSlot(shooterIndex);
-        if (!shooterIsPlayer && !WeaponRegistry.lix(targetType, targetId)) {
+        if (!shooterIsPlayer && !WeaponRegistry.IsTargetDead(targetType, targetId)) {
             try {
                 weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
                 if (!IsMissing(weaponObject)) {
