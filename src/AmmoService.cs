@@ -12,17 +12,12 @@ internal sealed class AmmoService
         _weapons[machineIndex] = weapons;
     }
 
-    public void lhy(int machineIndex, Dictionary<uint, WeaponStats> weapons)
-    {
-        RegisterWeapons(machineIndex, weapons);
-    }
-
-    public void lhz(int machineIndex)
+    public void RemoveWeapons(int machineIndex)
     {
         _weapons.Remove(machineIndex);
     }
 
-    public Dictionary<uint, WeaponStats> lia(int machineIndex)
+    public Dictionary<uint, WeaponStats> GetWeapons(int machineIndex)
     {
         return _weapons[machineIndex];
     }

@@ -113,7 +113,7 @@ internal sealed class PlayerDespawnCommand : Svelto.Command.ICommand, Svelto.Com
         SpawnRoster.RemoveGrid(TargetType.Player, id);
 
         WeaponSlots.Unregister(TargetType.Player, id);
-        RaycastLinks.lhz(id);
+        RaycastLinks.RemoveWeapons(id);
         WeaponRaycasts.UnregisterWeaponRaycast(id);
 
         ItemCleaner.RemoveCubeList(id);

@@ -63,7 +63,7 @@ internal sealed class WeaponFireCommand : ICommand, IInjectableCommand
             return;
 
         BaseWeapon tmpWeapon = tmpWeaponObject.GetComponentInChildren<BaseWeapon>();
-        WeaponStats tmpStats = WeaponSlots.lia(_packet.Index)[_packet.Cell.GridKey()];
+        WeaponStats tmpStats = WeaponSlots.GetWeapons(_packet.Index)[_packet.Cell.GridKey()];
         Vector3 tmpDirection = _packet.Position - tmpWeapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
 
         switch (tmpStats.GetCategory())

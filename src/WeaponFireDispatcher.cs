@@ -142,7 +142,7 @@ internal sealed class WeaponFireDispatcher {
         weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
         if (!IsMissing(weaponObject)) {
             weapon = weaponObject.GetComponentInChildren<BaseWeapon>();
-            WeaponStats stats = AmmoService.lia(shooterId)[weaponCell.GridKey()];
+            WeaponStats stats = AmmoService.GetWeapons(shooterId)[weaponCell.GridKey()];
             targetPosition = VoxelMath.GetWorldPosition(body.transform, request.xra, targetType);
             hitPosition = targetPosition + hitOffset;
             switch (stats.GetCategory()) {
