@@ -97,7 +97,7 @@ internal sealed class AmmoStore : IAmmoStore
 
     void OnTiersLoaded(CubeListResponse response)
     {
-        _costTiers = response.mei;
+        _costTiers = response.costTiers;
         foreach (GarageSlotData2 rental in _rentals.Values)
         {
             rental.abjt().ResolveParent(_costTiers);

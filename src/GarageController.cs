@@ -785,7 +785,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		IDataTask request = ServiceRequestFactory.Create<IDataTask>();
 		request.SetAnswer(new ServiceAnswer<CubeListResponse>(delegate(CubeListResponse response)
 		{
-			cubeList = response.mei;
+			cubeList = response.costTiers;
 		}
 		, HandleServiceFailure));
 		request.Execute();

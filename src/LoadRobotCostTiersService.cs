@@ -103,7 +103,7 @@ internal sealed class LoadRobotCostTiersService : BaseService, IAnswerOnComplete
 		if (answer != null && answer.succeed != null)
 		{
 			CubeListResponse response = new CubeListResponse();
-			response.mei = SessionState2.cubeListEntries;
+			response.costTiers = SessionState2.cubeListEntries;
 			this.SetDone(true);
 			this.SetProgress(1f);
 			answer.succeed(response);

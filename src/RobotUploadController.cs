@@ -120,7 +120,7 @@ sealed class RobotUploadController : ComponentBase2
     this.GarageNotifier.AddListener(this.UpdateUploadButton);
     IDataTask costRequest = this.RequestFactory.Create<IDataTask>();
     costRequest.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<CubeListResponse>((CubeListResponse response) => {
-      this.costTiers = response.mei;
+      this.costTiers = response.costTiers;
     }));
     costRequest.Execute();
     IServiceOperation limitsRequest = this.RequestFactory.Create<IServiceOperation>();

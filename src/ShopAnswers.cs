@@ -20,7 +20,7 @@ internal sealed class GetItemsConfigResponse
 /// <summary>The cost tiers of community robots, by robot ranking.</summary>
 internal sealed class CubeListResponse
 {
-    public List<ValueSet> mei;
+    public List<ValueSet> costTiers;
 }
 
 /// <summary>The community shop earnings: two amounts waiting and two amounts collected.</summary>
