@@ -95,22 +95,22 @@ internal sealed class ButtonService
         _onFusionTowerCubesDestroyed -= listener;
     }
 
-    public void myl(Action<int, int, FasterList<CubeData>> listener)
+    public void AddTeamBaseHitListener(Action<int, int, FasterList<CubeData>> listener)
     {
         _onTeamBaseHit += listener;
     }
 
-    public void mym(Action<int, int, FasterList<CubeData>> listener)
+    public void RemoveTeamBaseHitListener(Action<int, int, FasterList<CubeData>> listener)
     {
         _onTeamBaseHit -= listener;
     }
 
-    public void myp(Action<int, int, FasterList<CubeData>> listener)
+    public void AddTowerHitListener(Action<int, int, FasterList<CubeData>> listener)
     {
         _onTowerHit += listener;
     }
 
-    public void myq(Action<int, int, FasterList<CubeData>> listener)
+    public void RemoveTowerHitListener(Action<int, int, FasterList<CubeData>> listener)
     {
         _onTowerHit -= listener;
     }
@@ -165,12 +165,12 @@ internal sealed class ButtonService
         _onMachineDestroyed -= listener;
     }
 
-    public void mxv(Action<int> listener)
+    public void AddPlayerDestroyedListener(Action<int> listener)
     {
         _onPlayerDestroyed += listener;
     }
 
-    public void mxw(Action<int> listener)
+    public void RemovePlayerDestroyedListener(Action<int> listener)
     {
         _onPlayerDestroyed -= listener;
     }
@@ -300,22 +300,22 @@ internal sealed class ButtonService
         _onKillStreakReset -= listener;
     }
 
-    public void mxt(Action<int, int> listener)
+    public void AddSlotChangedListener(Action<int, int> listener)
     {
         _onSlotChanged += listener;
     }
 
-    public void mxu(Action<int, int> listener)
+    public void RemoveSlotChangedListener(Action<int, int> listener)
     {
         _onSlotChanged -= listener;
     }
 
-    public void myh(Action listener)
+    public void AddPingListener(Action listener)
     {
         _onPing += listener;
     }
 
-    public void myi(Action listener)
+    public void RemovePingListener(Action listener)
     {
         _onPing -= listener;
     }

@@ -48,13 +48,13 @@ internal sealed class HealthUpdater : ComponentBase2, IWaitForFrameworkDestructi
 
 	public void OnDependenciesInjected()
 	{
-		FrameworkEvents.mxt(OnSlotEvent);
+		FrameworkEvents.AddSlotChangedListener(OnSlotEvent);
 		FrameworkLifecycle.AddListener(OnFrameworkEvent);
 	}
 
 	public void OnFrameworkDestroyed()
 	{
-		FrameworkEvents.mxu(OnSlotEvent);
+		FrameworkEvents.RemoveSlotChangedListener(OnSlotEvent);
 		FrameworkLifecycle.RemoveListener(OnFrameworkEvent);
 	}
 

@@ -231,7 +231,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
     {
         spottedEntries = new List<SpottedEntry>();
         SpottedEventAccess.AddRecordListener(RemoveSpotted);
-        SpottedNotifierAccess.mxv(RemoveSpotted);
+        SpottedNotifierAccess.AddPlayerDestroyedListener(RemoveSpotted);
     }
 
     public void SetSpottedMarkerView(Simulation.SpottedMarkerView markerView)

@@ -34,7 +34,7 @@ internal sealed class MinimapPresenter : ComponentBase2
         PlayerEvents.AddStatusListener(OnPlayerStatus);
         PlayerEvents.AddRecordListener(OnPlayerRecord);
         PlayerEvents.AddItemListener(OnPlayerItem);
-        MainPlayerEvents.mxv(OnPlayerDestroyed);
+        MainPlayerEvents.AddPlayerDestroyedListener(OnPlayerDestroyed);
         RadarEvents.AddFoundListener(OnRadarAdded);
         RadarEvents.AddStateListener(OnRadarRemoved);
         RadarEvents.AddContactGainedListener(OnRadarContactGained);
@@ -329,7 +329,7 @@ internal sealed class MinimapPresenter : ComponentBase2
     public void UnsubscribeEvents()
     {
         PlayerEvents.RemoveStatusListener(OnPlayerStatus);
-        MainPlayerEvents.mxw(OnPlayerDestroyed);
+        MainPlayerEvents.RemovePlayerDestroyedListener(OnPlayerDestroyed);
         PlayerEvents.RemoveRecordListener(OnPlayerRecord);
         PlayerEvents.RemoveItemListener(OnPlayerItem);
         RadarEvents.RemoveFoundListener(OnRadarAdded);

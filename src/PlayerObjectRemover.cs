@@ -1,6 +1,6 @@
 /*
- * Ties DestroyPlayerObject to PlayerRegistry while the framework is alive, passing it to mxv after
- * injection and to mxw on framework destruction. For indexes that IsPlayerSlot rejects, it maps
+ * Ties DestroyPlayerObject to PlayerRegistry while the framework is alive, passing it to AddPlayerDestroyedListener after
+ * injection and to RemovePlayerDestroyedListener on framework destruction. For indexes that IsPlayerSlot rejects, it maps
  * the index through GetExtra and destroys the GameObject that GetTargetObject returns.
  */
 using Svelto.Context;
@@ -22,12 +22,12 @@ internal sealed class PlayerObjectRemover : ComponentBase2, IWaitForFrameworkDes
 
     public void OnDependenciesInjected()
     {
-        this.PlayerRegistry.mxv(this.DestroyPlayerObject);
+        this.PlayerRegistry.AddPlayerDestroyedListener(this.DestroyPlayerObject);
     }
 
     public void OnFrameworkDestroyed()
     {
-        this.PlayerRegistry.mxw(this.DestroyPlayerObject);
+        this.PlayerRegistry.RemovePlayerDestroyedListener(this.DestroyPlayerObject);
     }
 
     void DestroyPlayerObject(int index)

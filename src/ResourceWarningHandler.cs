@@ -48,7 +48,7 @@ internal sealed class ResourceWarningHandler : ComponentBase2
 
     public void OnDependenciesInjected()
     {
-        StatusMonitor.mxv(delegate(int slot)
+        StatusMonitor.AddPlayerDestroyedListener(delegate(int slot)
         {
             if (Thresholds.IsPlayerSlot(slot))
             {

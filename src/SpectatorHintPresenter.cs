@@ -24,7 +24,7 @@ internal sealed class SpectatorHintPresenter
     public void InitMediator(SpectatorHintView view)
     {
         _view = view;
-        Destructions.mxv(playerId => RefreshHint());
+        Destructions.AddPlayerDestroyedListener(playerId => RefreshHint());
         Placements.AddItemListener(info => RefreshHint());
     }
 

@@ -53,12 +53,12 @@ internal sealed class TeamBaseAudioAlert : IWaitForFrameworkDestruction, IWaitFo
 
 	public void OnFrameworkInitialized()
 	{
-		Events.myl(OnCubesHit);
+		Events.AddTeamBaseHitListener(OnCubesHit);
 	}
 
 	public void OnFrameworkDestroyed()
 	{
-		Events.mym(OnCubesHit);
+		Events.RemoveTeamBaseHitListener(OnCubesHit);
 	}
 
 	private void OnCubesHit(int shooterId, int targetId, FasterList<CubeData> cubes)

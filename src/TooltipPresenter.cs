@@ -44,7 +44,7 @@ internal sealed class TooltipPresenter : ComponentBase2, IDependencyReceiver, IW
 
     public void OnDependenciesInjected()
     {
-        TargetEvents.mxt(___onChangeState);
+        TargetEvents.AddSlotChangedListener(___onChangeState);
     }
 
     public void OnFrameworkInitialized()
@@ -55,7 +55,7 @@ internal sealed class TooltipPresenter : ComponentBase2, IDependencyReceiver, IW
 
     public void OnFrameworkDestroyed()
     {
-        TargetEvents.mxu(___onChangeState);
+        TargetEvents.RemoveSlotChangedListener(___onChangeState);
     }
 
     public void AddIntBoolListener(Action<int, bool> a)

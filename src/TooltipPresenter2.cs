@@ -60,9 +60,9 @@ internal class TooltipPresenter2 : ComponentBase2, IDependencyReceiver, IWaitFor
 
     public void OnDependenciesInjected()
     {
-        VisibilityCache.mxt(OnSlotChanged);
+        VisibilityCache.AddSlotChangedListener(OnSlotChanged);
         EventBus.AddItemListener(OnItemChanged);
-        VisibilityCache.myh(DelayedPing);
+        VisibilityCache.AddPingListener(DelayedPing);
     }
 
     public virtual void OnFrameworkInitialized()
@@ -86,9 +86,9 @@ internal class TooltipPresenter2 : ComponentBase2, IDependencyReceiver, IWaitFor
 
     public void OnFrameworkDestroyed()
     {
-        VisibilityCache.mxu(OnSlotChanged);
+        VisibilityCache.RemoveSlotChangedListener(OnSlotChanged);
         EventBus.RemoveItemListener(OnItemChanged);
-        VisibilityCache.myi(DelayedPing);
+        VisibilityCache.RemovePingListener(DelayedPing);
     }
 
     public void AddIntBoolListener(Action<int, bool> value)

@@ -24,10 +24,10 @@ internal sealed class TowerUnderAttackAudioHandler : Svelto.Context.IWaitForFram
         for (int i = 0; i < 3; i++) {
             _lastPlayTimes[GetAudioEvent(i)] = 0f;
         }
-        TowerRegistry.myp(OnTowerDamaged);
+        TowerRegistry.AddTowerHitListener(OnTowerDamaged);
     }
     public void OnFrameworkDestroyed() {
-        TowerRegistry.myq(OnTowerDamaged);
+        TowerRegistry.RemoveTowerHitListener(OnTowerDamaged);
     }
     private void OnTowerDamaged(int playerId, int towerIndex, Svelto.DataStructures.FasterList<CubeData> destroyedCubes) {
         if (TeamQuery.IsSameSlotAsPlayer(TargetType.FusionTower, towerIndex)) {

@@ -77,7 +77,7 @@ namespace Simulation
         /// </summary>
         public void OnDependenciesInjected()
         {
-            ChangeNotifier.mxv(playerId => { if (EligibilityRule.IsPlayerSlot(playerId)) { enabled = true; SetInitialTarget(playerId); } });
+            ChangeNotifier.AddPlayerDestroyedListener(playerId => { if (EligibilityRule.IsPlayerSlot(playerId)) { enabled = true; SetInitialTarget(playerId); } });
             InputSource.AddItemListener(info => { if (EligibilityRule.IsPlayerSlot(info.playerId)) enabled = false; });
         }
 
