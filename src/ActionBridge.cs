@@ -12,17 +12,12 @@ internal sealed class ActionBridge
         _names[playerId] = name;
     }
 
-    public void nnh(int playerId, string name)
-    {
-        SetName(playerId, name);
-    }
-
-    public bool nnj(int playerId, out string name)
+    public bool TryGetName(int playerId, out string name)
     {
         return _names.TryGetValue(playerId, out name);
     }
 
-    public string nnk(int playerId)
+    public string GetName(int playerId)
     {
         string name;
         return _names.TryGetValue(playerId, out name) ? name : string.Empty;
@@ -30,17 +25,12 @@ internal sealed class ActionBridge
 
     public string GetLabel(int playerId)
     {
-        return nnk(playerId);
-    }
-
-    public string GetName(int playerId)
-    {
-        return nnk(playerId);
+        return GetName(playerId);
     }
 
     public string GetPlayerName(int playerId)
     {
-        return nnk(playerId);
+        return GetName(playerId);
     }
 
     public void RemoveLabel(int playerId)

@@ -378,7 +378,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
     private void PlayEnemySpottedFeedback(int targetId)
     {
         EventManager.Instance.PostEvent(StringResolver.ResolveString(85243110), EventAction.PlaySound);
-        CommandFactoryAccess.Build<AudioEventCommand>().Inject(GetRobotClassAudioEvent(GameTime.GetRobotClass(RobotClassAccess.nnk(targetId)))).Execute();
+        CommandFactoryAccess.Build<AudioEventCommand>().Inject(GetRobotClassAudioEvent(GameTime.GetRobotClass(RobotClassAccess.GetName(targetId)))).Execute();
     }
 
     private void PlayPlayerSpottedSound()

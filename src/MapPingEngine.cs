@@ -166,7 +166,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
         {
             UnityEngine.GameObject gameObject = GameObjectFactory.Build(pingPrefabs.GetPingPrefabOfType(pingType).name);
             gameObject.transform.position = position;
-            gameObject.GetComponent<MapPingComponent>().SetMapPingLabel(Bridge.nnk(playerId));
+            gameObject.GetComponent<MapPingComponent>().SetMapPingLabel(Bridge.GetName(playerId));
             Relay.RaisePing(gameObject, pingType, playerId);
             EventManager.Instance.PostEvent(pingSounds[(int)pingType], EventAction.PlaySound);
         });
@@ -319,7 +319,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
             UnityEngine.GameObject gameObject = pingPrefabs.GetPingPrefabOfType(pingType);
             UnityEngine.GameObject gameObject2 = GameObjectFactory.Build(gameObject.name);
             gameObject2.transform.position = pingPosition;
-            gameObject2.GetComponent<MapPingComponent>().SetMapPingLabel(Bridge.nnk(Registry.GetPlayerSlot()));
+            gameObject2.GetComponent<MapPingComponent>().SetMapPingLabel(Bridge.GetName(Registry.GetPlayerSlot()));
             Relay.RaisePing(gameObject2, pingType, Registry.GetPlayerSlot());
             EventManager.Instance.PostEvent(pingSounds[(int)pingType], EventAction.PlaySound);
             NetworkEvents.Handle(global::NetworkEvents.NetworkEvent.MapPingEvent, new PingMessage(Registry.GetPlayerSlot(), Registry.GetTargetSlot(TargetType.Player, Registry.GetPlayerSlot()), pingType, pingPosition));
@@ -343,7 +343,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
             UnityEngine.GameObject gameObject = pingPrefabs.GetPingPrefabOfType(pingType);
             UnityEngine.GameObject gameObject2 = GameObjectFactory.Build(gameObject.name);
             gameObject2.transform.position = hitInfo.point;
-            gameObject2.GetComponent<MapPingComponent>().SetMapPingLabel(Bridge.nnk(Registry.GetPlayerSlot()));
+            gameObject2.GetComponent<MapPingComponent>().SetMapPingLabel(Bridge.GetName(Registry.GetPlayerSlot()));
             Relay.RaisePing(gameObject2, pingType, Registry.GetPlayerSlot());
             EventManager.Instance.PostEvent(pingSounds[(int)pingType], EventAction.PlaySound);
             NetworkEvents.Handle(global::NetworkEvents.NetworkEvent.MapPingEvent, new PingMessage(Registry.GetPlayerSlot(), Registry.GetTargetSlot(TargetType.Player, Registry.GetPlayerSlot()), pingType, hitInfo.point));

@@ -210,7 +210,7 @@ internal sealed class MinimapPresenter : ComponentBase2
         data.rigidbody = Rigidbodies.rlo(TargetType.Player, gameId);
         players[gameId] = data;
         string playerName = string.Empty;
-        NameLookup.nnj(playerId, out playerName);
+        NameLookup.TryGetName(playerId, out playerName);
         int localGroup = GameTime.GetLocalPlatoon();
         int playerGroup = GameTime.GetPlatoon(playerName);
         minimapView.RegisterPlayer(playerId, TeamMembership.IsSameSlotAsPlayer(TargetType.Player, playerId), localGroup != GameTime.GetNoPlatoon() && localGroup == playerGroup);

@@ -60,7 +60,7 @@ internal sealed class PitStatsTracker : IPlayerStatsTracker
         int last = Math.Min(end, ranked.Count);
         for (int i = start; i < last; i++)
         {
-            _onName(ranked[i], Names.nnk(ranked[i]));
+            _onName(ranked[i], Names.GetName(ranked[i]));
         }
         _onRange(start, last);
     }

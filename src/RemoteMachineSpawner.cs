@@ -144,7 +144,7 @@ internal sealed class PlayerNameLabelPresenter : IDamageLabelAnimator
 
             int machineId = this.PlayerTargets.accf(TargetType.Player, target);
             int playerId = this.PlayerStateRegistry.Get(TargetType.Player, machineId);
-            string playerName = this.NameRegistry.nnk(playerId);
+            string playerName = this.NameRegistry.GetName(playerId);
             string formattedName = GameTime.GetPlayerDisplayName(playerName);
             if (!this.PlayerOwnership.IsPlayerSlot(playerId))
             {
@@ -437,7 +437,7 @@ internal class RemoteMachineSpawner
         }
 
         this.MachineStatusRegistry.Register(playerId, playerName);
-        this.NameRegistry.nnh(playerId, playerName);
+        this.NameRegistry.SetName(playerId, playerName);
         this.ObjectLifecycle.AddCount(playerId, health);
         this.PlayerOwnership.AddTarget(TargetType.Player, playerId, teamId);
         this.PlayerRegistry.liu(TargetType.Player, playerId);
