@@ -23,7 +23,7 @@ internal sealed class PhotonOperation : ServiceBehaviour
         return (FriendErrorCode)errorCode;
     }
 
-    public PlatoonErrorCode onr()
+    public PlatoonErrorCode GetSocialErrorCode()
     {
         return (PlatoonErrorCode)errorCode;
     }

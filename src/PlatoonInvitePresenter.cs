@@ -319,7 +319,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	private void OnRequestFailed(ServiceBehaviour result)
 	{
-		PlatoonErrorCode reason = (result as PhotonOperation).onr();
+		PlatoonErrorCode reason = (result as PhotonOperation).GetSocialErrorCode();
 		if (reason == PlatoonErrorCode.UNEXPECTED_ERROR)
 		{
 			result.SetAlternativeBehaviourAsCancel(delegate
