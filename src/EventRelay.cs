@@ -72,7 +72,7 @@ class EventRelay : ComponentBase2, IPlayerStatsTracker, IWaitForFrameworkDestruc
 
     void _onNetworkGunStateReceived(PairChangedEvent value)
     {
-        _onNetworkGunStateReceivedTrigger(value.oqn, value.oqo);
+        _onNetworkGunStateReceivedTrigger(value.PlayerId, value.Name);
     }
 
     public void RequestRange(int first, int second)

@@ -185,7 +185,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
 
     private void RemoveSpotted(PairChangedEvent pairChanged)
     {
-        RemoveSpotted(pairChanged.oqn);
+        RemoveSpotted(pairChanged.PlayerId);
     }
 
     private void RemoveSpotted(int targetId)

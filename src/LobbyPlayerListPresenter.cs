@@ -47,7 +47,7 @@ internal sealed class LobbyPlayerListPresenter : ComponentBase2, Svelto.Context.
 
     public void OnPlayerLeft(PairChangedEvent change) {
         for (int i = 0; i < this.views.Count; i++) {
-            this.views[i].PlayerLeft(change.oqo, change.oqn);
+            this.views[i].PlayerLeft(change.Name, change.PlayerId);
         }
     }
 

@@ -57,7 +57,7 @@ internal sealed class MinimapPresenter : ComponentBase2
 
     void OnPlayerRecord(PairChangedEvent pke)
     {
-        var playerId = pke.oqn;
+        var playerId = pke.PlayerId;
         if (TeamMembership.IsPlayerSlot(playerId))
         {
             UnregisterMainPlayer();

@@ -19,12 +19,12 @@ internal sealed class PairChangedEvent
         this.targetFilter = targetFilter;
     }
 
-    public int oqn
+    public int PlayerId
     {
         get { return playerId; }
     }
 
-    public string oqo
+    public string Name
     {
         get { return name; }
     }

@@ -20,7 +20,7 @@ internal sealed class PlayerHitSoundHandler : ComponentBase2
         {
             if (!SoundSettings.HasResult())
             {
-                bool friendlyFireEnabled = PlayerTeams.IsSameSlotAsPlayer(TargetType.Player, sender.oqn);
+                bool friendlyFireEnabled = PlayerTeams.IsSameSlotAsPlayer(TargetType.Player, sender.PlayerId);
                 if (friendlyFireEnabled)
                 {
                     CommandFactory.Build<AudioEventCommand>().Inject(AudioFabricEvent.StringEvents[57]).Execute();
