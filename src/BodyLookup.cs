@@ -24,39 +24,34 @@ internal sealed class BodyLookup
         Of(type)[id] = body;
     }
 
-    public void rlm(TargetType type, int id, Rigidbody body)
+    public void AddBody(TargetType type, int id, Rigidbody body)
     {
         Register(type, id, body);
     }
 
-    public void rln(TargetType type, int id)
+    public void RemoveBody(TargetType type, int id)
     {
         Of(type).Remove(id);
     }
 
-    public Rigidbody rlo(TargetType type, int id)
+    public Rigidbody GetRigidbody(TargetType type, int id)
     {
         Rigidbody body;
         return Of(type).TryGetValue(id, out body) ? body : null;
     }
 
-    public Rigidbody GetRigidbody(TargetType type, int id)
-    {
-        return rlo(type, id);
-    }
-
     public Rigidbody GetRigidBodyForTagetType(TargetType type, int id)
     {
-        return rlo(type, id);
+        return GetRigidbody(type, id);
     }
 
     public Rigidbody GetRigidBodyByTeamId(TargetType type, int id)
     {
-        return rlo(type, id);
+        return GetRigidbody(type, id);
     }
 
     public Rigidbody Find(TargetType type, int id)
     {
-        return rlo(type, id);
+        return GetRigidbody(type, id);
     }
 }

@@ -36,7 +36,7 @@ internal sealed class CameraController : IEngine, ITickable
         {
             return;
         }
-        Rigidbody body = Bodies.rlo(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));
+        Rigidbody body = Bodies.GetRigidbody(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));
         if (body != null)
         {
             camera.transform.position = body.position + body.rotation * Offset;

@@ -82,7 +82,7 @@ internal sealed class CoreEventBus
     /// </summary>
     public void ApplyItem(int playerId)
     {
-        Rigidbody body = Bodies.rlo(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));
+        Rigidbody body = Bodies.GetRigidbody(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));
         _onDropped(body.position);
     }
 

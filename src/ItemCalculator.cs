@@ -43,7 +43,7 @@ internal sealed class ItemCalculator
         {
             record = new TargetRecord();
             record.TargetType = targetType;
-            record.Body = Bodies.rlo(targetType, targetId);
+            record.Body = Bodies.GetRigidbody(targetType, targetId);
             records.Add(targetId, record);
         }
         return record;

@@ -308,7 +308,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
                 continue;
             }
 
-            var tankRigidbody = TargetBodyAccess.rlo(TargetType.Player, tankInstanceIdByNetworkId);
+            var tankRigidbody = TargetBodyAccess.GetRigidbody(TargetType.Player, tankInstanceIdByNetworkId);
             if ((tankRigidbody.worldCenterOfMass - position).sqrMagnitude > 81796f)
             {
                 continue;

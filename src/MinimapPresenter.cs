@@ -111,7 +111,7 @@ internal sealed class MinimapPresenter : ComponentBase2
         mainPlayer = new PlayerRadarEntry();
         mainPlayer.playerId = playerId;
         int gameId = PlayerIds.GetExtra(TargetType.Player, playerId);
-        mainPlayer.rigidbody = Rigidbodies.rlo(TargetType.Player, gameId);
+        mainPlayer.rigidbody = Rigidbodies.GetRigidbody(TargetType.Player, gameId);
 
         minimapView.RegisterMainPlayer();
         updateTask = TaskRunner.Instance.CreateTask().Start(UpdateLoop(), true);
@@ -121,7 +121,7 @@ internal sealed class MinimapPresenter : ComponentBase2
     void RefreshMainPlayerBody()
     {
         int gameId = PlayerIds.GetExtra(TargetType.Player, mainPlayer.playerId);
-        mainPlayer.rigidbody = Rigidbodies.rlo(TargetType.Player, gameId);
+        mainPlayer.rigidbody = Rigidbodies.GetRigidbody(TargetType.Player, gameId);
     }
 
     void UnregisterMainPlayer()
@@ -207,7 +207,7 @@ internal sealed class MinimapPresenter : ComponentBase2
         trackedPlayers.Add(playerId);
         PlayerRadarEntry data = new PlayerRadarEntry();
         data.playerId = playerId;
-        data.rigidbody = Rigidbodies.rlo(TargetType.Player, gameId);
+        data.rigidbody = Rigidbodies.GetRigidbody(TargetType.Player, gameId);
         players[gameId] = data;
         string playerName = string.Empty;
         NameLookup.TryGetName(playerId, out playerName);

@@ -263,7 +263,7 @@ internal sealed class NanoBeamWeapon : WeaponController
                             if (inRange)
                             {
                                 int ownIndex = GetAudioPlayer().GetExtra(TargetType.Player, GetTargetSelector().GetPlayerSlot());
-                                Vector3 centerOfMass = GetMountController().rlo(TargetType.Player, ownIndex).worldCenterOfMass;
+                                Vector3 centerOfMass = GetMountController().GetRigidbody(TargetType.Player, ownIndex).worldCenterOfMass;
                                 m_TeamMovementDirection = (Origin.position - centerOfMass).normalized;
 
                                 toMember.Normalize();
@@ -524,7 +524,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         {
             targetChunks = GetShotSpawner().FindGrid(rayResult.targetType, rayResult.targetId);
             hitCube = BoundsUtility.FindCube(rayResult.hitInfo.hitCell, targetChunks);
-            rigidBody = GetMountController().rlo(rayResult.targetType, rayResult.targetId);
+            rigidBody = GetMountController().GetRigidbody(rayResult.targetType, rayResult.targetId);
 
             if (TargetTypeUtility.IsDamageable(rayResult.targetType))
             {

@@ -109,7 +109,7 @@ internal sealed class PlayerDespawnCommand : Svelto.Command.ICommand, Svelto.Com
     {
         CombatState.RemoveTarget(TargetType.Player, id);
         ProgressTracker.Unregister(TargetType.Player, id);
-        ResourceSlots.rln(TargetType.Player, id);
+        ResourceSlots.RemoveBody(TargetType.Player, id);
         SpawnRoster.RemoveGrid(TargetType.Player, id);
 
         WeaponSlots.Unregister(TargetType.Player, id);

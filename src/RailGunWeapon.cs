@@ -163,7 +163,7 @@ internal sealed class RailGunWeapon : WeaponController
         if (this.HasShotCooldown())
         {
             ChunkStorage chunkStorage = GetShotSpawner().FindGrid(beamHitInformation.targetType, beamHitInformation.targetId);
-            Rigidbody rigidbodyOfInstance = GetMountController().rlo(beamHitInformation.targetType, beamHitInformation.targetId);
+            Rigidbody rigidbodyOfInstance = GetMountController().GetRigidbody(beamHitInformation.targetType, beamHitInformation.targetId);
 
             healthScript = BoundsUtility.FindCube(beamHitInformation.hitInfo.hitCell, chunkStorage);
             Vector3 targetOffset = GetHitOffset(beamHitInformation, rigidbodyOfInstance);

@@ -450,7 +450,7 @@ internal class RemoteMachineSpawner
         this.MachineStateRegistry.Register(TargetType.Player, playerId, targetIndex);
         this.MachineOwnership.Register(TargetType.Player, targetIndex, data.aimController);
         this.WeaponRegistry.accb(TargetType.Player, targetIndex, data.weaponObject);
-        this.PhysicsRegistry.rlm(TargetType.Player, targetIndex, data.bodyParts[0].aazp);
+        this.PhysicsRegistry.AddBody(TargetType.Player, targetIndex, data.bodyParts[0].aazp);
         this.MachineInfoRegistry.lhy(targetIndex, data.remoteStates);
         this.TargetRegistry.AddGrid(TargetType.Player, targetIndex, data.targetSelector);
         this.MachineIdRegistry.Register(TargetType.Player, targetIndex, data.aimPivot);

@@ -38,7 +38,7 @@ internal class RespawnPlayerCommand : Svelto.Command.ICommand, Svelto.Command.II
 		int targetSkillTypeId = message.secondIndex;
 		
 		int playerModelInstanceId = PlayerService.GetExtra(TargetType.Player, targetPlayerId);
-		UnityEngine.Rigidbody playerModelRigidbody = PhysicsService.rlo(TargetType.Player, playerModelInstanceId);
+		UnityEngine.Rigidbody playerModelRigidbody = PhysicsService.GetRigidbody(TargetType.Player, playerModelInstanceId);
 		UnityEngine.Vector3 playerModelRigidbodyCenterOfMass = playerModelRigidbody.worldCenterOfMass;
 		UnityEngine.Quaternion playerModelRigidbodyRotation = playerModelRigidbody.rotation;
 		UnityEngine.Vector3 playerModelRigidbodyVelocity = playerModelRigidbody.velocity;

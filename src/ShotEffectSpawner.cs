@@ -103,7 +103,7 @@ internal sealed class ShotEffectSpawner : ComponentBase2
 
     private void ShowProjectileEffects(int a, FasterList<CubeData> b, TargetType c)
     {
-        Rigidbody rigidbody = ProjectilePositions.rlo(TargetType.Player, a);
+        Rigidbody rigidbody = ProjectilePositions.GetRigidbody(TargetType.Player, a);
         for (int i = 0; i < 1; i++)
         {
             GameObject gameObject = EffectPool.Use(projectilePrefab, null, delegate(GameObject pooled)
@@ -128,7 +128,7 @@ internal sealed class ShotEffectSpawner : ComponentBase2
 
     private void ShowHitEffect(int a, CubeData b, string c, TargetType d)
     {
-        Rigidbody rigidbody = ProjectilePositions.rlo(d, a);
+        Rigidbody rigidbody = ProjectilePositions.GetRigidbody(d, a);
         Vector3 position = VoxelMath.GetWorldPosition(rigidbody.transform, b.GridPosition, d);
         GameObject gameObject = EffectPool.Use(StringResolver.ResolveString(85288959), 1, null, delegate(GameObject pooled)
         {

@@ -59,7 +59,7 @@ internal static class TargetScanner
                 GameObject colGO = GameObjectUtility.GetRootObject(col_transform);
                 int id = services.targetRegistry.FindTargetId(targetType, colGO);
                 ChunkStorage destroyedPositions = services.fieldLookup.FindGrid(targetType, id);
-                Rigidbody rigidbody = services.rigidbodyRegistry.rlo(targetType, id);
+                Rigidbody rigidbody = services.rigidbodyRegistry.GetRigidbody(targetType, id);
                 s_RaycastQuery.Configure(origin, rigidbody, origin, raydir.normalized, query.Radius,
                     destroyedPositions, targetType, null);
 
@@ -70,7 +70,7 @@ internal static class TargetScanner
 
                     if (TargetTypeUtility.IsDamageable(targetType))
                     {
-                        Vector3 finalCenterOfMass = VoxelMath.GetWorldPosition(s_RaycastResult.hitCell, services.rigidbodyRegistry.rlo(targetType, id), targetType);
+                        Vector3 finalCenterOfMass = VoxelMath.GetWorldPosition(s_RaycastResult.hitCell, services.rigidbodyRegistry.GetRigidbody(targetType, id), targetType);
                         info.Distance = (finalCenterOfMass - origin).magnitude;
 
                         if (targetType == TargetType.TeamBase)

@@ -269,7 +269,7 @@ sealed class TeslaRamController
     {
         ChunkStorage chunkStorage = cameraProbe.FindGrid(targetType, id);
         Transform targetTransform = transformRegistry.Get(targetType, id);
-        Rigidbody otherBody = bodyLookup.rlo(targetType, id);
+        Rigidbody otherBody = bodyLookup.GetRigidbody(targetType, id);
         Vector3 direction = (targetTransform.position - impactPoint).normalized;
 
         CubeData hitCube = FindHitCube(impactPoint, otherBody, chunkStorage, direction, targetType);
@@ -484,7 +484,7 @@ sealed class TeslaRamController
             selfDamage = cube.Health / 10;
             ChunkStorage ownStorage = cameraProbe.FindGrid(TargetType.Player, machineIndex);
             List<FireRequest> selfHits = new List<FireRequest>();
-            Rigidbody ownBody = bodyLookup.rlo(TargetType.Player, machineIndex);
+            Rigidbody ownBody = bodyLookup.GetRigidbody(TargetType.Player, machineIndex);
             Dictionary<CubeData, int> selfDamagedCubes = damageDistributor.CalculateDamage(
                 cube, selfDamage, 0f, 0f, protoniumDamageScale, ownStorage, ownBody, TargetType.Player);
             damageDistributor.CollectHitEvents(machineIndex, selfDamagedCubes, ref selfHits, TargetType.Player, ownStorage);

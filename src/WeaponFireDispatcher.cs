@@ -121,7 +121,7 @@ internal sealed class WeaponFireDispatcher {
         if (!shooterIsPlayer && !targetIgnored) {
             try {
                 ChunkStorage chunks = TargetLookup.FindGrid(targetType, request.xqz);
-                Rigidbody body = BodyLookup.rlo(targetType, request.xqz);
+                Rigidbody body = BodyLookup.GetRigidbody(targetType, request.xqz);
                 FireAtTarget(request, applyForce, ref weaponCell, shooterId, ref hitOffset, chunks, body, targetType);
             } catch (Exception e) {
                 Debug.LogException(e);
@@ -185,7 +185,7 @@ internal sealed class WeaponFireDispatcher {
                 if (!IsMissing(weaponObject)) {
                     BaseWeapon weapon = weaponObject.GetComponentInChildren<BaseWeapon>();
                     int bodyIndex = GridTargeting.GetExtra(targetType, targetId);
-                    Rigidbody body = BodyLookup.rlo(targetType, bodyIndex);
+                    Rigidbody body = BodyLookup.GetRigidbody(targetType, bodyIndex);
                     Vector3 cellPosition = VoxelMath.GetWorldPosition(body.transform, hitCell, targetType);
                     Vector3 hitPosition = cellPosition + hitOffset;
                     hitState = new BeamHitState();

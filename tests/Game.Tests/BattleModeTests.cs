@@ -132,7 +132,7 @@ public class BattleModeTests : IDisposable
         ITargetRegistry inPlay = container.Build<ITargetRegistry>();
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, GameServer.PlayerId));
         int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, GameServer.PlayerId);
-        Rigidbody body = container.Build<BodyLookup>().rlo(TargetType.Player, machine);
+        Rigidbody body = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, machine);
         ProgressionTests.RunUntil(() => body.gameObject.activeInHierarchy);
         Assert.Contains(NetworkEvent.RequestPitSpawnPoint, GameServer.Received);
         Assert.DoesNotContain(NetworkEvent.RequestSpawnPoint, GameServer.Received);

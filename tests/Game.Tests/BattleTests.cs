@@ -143,7 +143,7 @@ public class BattleTests : IDisposable
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, playerId));
         EngineHost.RunFrames(5);
         int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, playerId);
-        return container.Build<BodyLookup>().rlo(TargetType.Player, machine);
+        return container.Build<BodyLookup>().GetRigidbody(TargetType.Player, machine);
     }
 
     [Fact]

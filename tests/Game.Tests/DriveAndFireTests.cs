@@ -58,7 +58,7 @@ public class DriveAndFireTests : IDisposable
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, playerId));
         EngineHost.RunFrames(5);
         int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, playerId);
-        return container.Build<BodyLookup>().rlo(TargetType.Player, machine);
+        return container.Build<BodyLookup>().GetRigidbody(TargetType.Player, machine);
     }
 
     /* The drive input lands in the robot's controls (the engine's input has no device, so the

@@ -46,7 +46,7 @@ public class MovementPartsTests : IDisposable
         Svelto.IoC.IContainer container = BattleTests.LoadBattle<MainSimulationTestMode>(GameModeType.TestMode, SceneTable.TestModeScene);
         ProgressionTests.RunUntil(() => container.Build<ITargetRegistry>().IsAlive(TargetType.Player, 0));
         EngineHost.RunFrames(5);
-        Rigidbody body = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, 0));
+        Rigidbody body = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, 0));
         ProgressionTests.RunUntil(() => !body.isKinematic);
 
         InputCharacterData input = new InputCharacterData();

@@ -28,7 +28,7 @@ public class MultiplayerBattleTests : IDisposable
         BattleTests.StartWithRobot();
         int machine;
         IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
-        MachineInputWrapper controls = container.Build<BodyLookup>().rlo(TargetType.Player, machine).GetComponent<MachineInputWrapper>();
+        MachineInputWrapper controls = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, machine).GetComponent<MachineInputWrapper>();
         LobbyStartTimer lobby = container.Build<LobbyStartTimer>();
         Input.SetKey(KeyCode.W, true);
         EngineHost.RunFrames(2);
@@ -60,7 +60,7 @@ public class MultiplayerBattleTests : IDisposable
         EngineHost.RunFrames(5);
 
         Assert.True(Time.time - destroyed >= 2f);
-        Vector3 position = container.Build<BodyLookup>().rlo(TargetType.Player, machine).position;
+        Vector3 position = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, machine).position;
         Assert.True(Vector3.Distance(new Vector3(position.x, 0f, position.z), GameServer.SpawnPoint) < 5f, position.ToString());
     }
 
@@ -76,7 +76,7 @@ public class MultiplayerBattleTests : IDisposable
         int enemy = GameServer.PlayerId + 1;
         ProgressionTests.RunUntil(() => container.Build<ITargetRegistry>().IsAlive(TargetType.Player, enemy));
         int enemyMachine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, enemy);
-        InstantProjectileWeapon laser = container.Build<BodyLookup>().rlo(TargetType.Player, enemyMachine).GetComponentInChildren<InstantProjectileWeapon>();
+        InstantProjectileWeapon laser = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, enemyMachine).GetComponentInChildren<InstantProjectileWeapon>();
         Assert.Null(laser.GetComponentInChildren<ParticleSystem>());
 
         GameServer.Send(NetworkEvent.FireMiss, new TargetPacket(enemyMachine, new Byte3(1, 0, 2), new Vector3(0f, 0f, -20f), false, false, 100f, TargetType.Player).Serialize());

@@ -36,7 +36,7 @@ public class NetworkSyncTests : IDisposable
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, other));
         Assert.NotEqual(container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, GameServer.PlayerId),
             container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, other));
-        Transform machine = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, other)).transform;
+        Transform machine = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, other)).transform;
         EngineHost.RunFrames(5);
         float placed = machine.position.x;
         Assert.True(placed < 1f, placed.ToString());

@@ -34,7 +34,7 @@ public class PauseMenuTests : IDisposable
         ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, 0));
         EngineHost.RunFrames(5);
         int machine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, 0);
-        return container.Build<BodyLookup>().rlo(TargetType.Player, machine);
+        return container.Build<BodyLookup>().GetRigidbody(TargetType.Player, machine);
     }
 
     /* Once the lobby's countdown is over (keys allowed), Esc opens the pause menu; its quit button

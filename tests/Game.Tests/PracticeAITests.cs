@@ -27,7 +27,7 @@ public class PracticeAITests : IDisposable
         EngineHost.RunFrames(5);
         BaseWeapon laser = mind.GetComponentInChildren<BaseWeapon>();
         mind.GetAgentData().mdy = false;
-        Rigidbody player = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, 0));
+        Rigidbody player = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, 0));
         player.position = mind.transform.position + Quaternion.Euler(0f, 30f, 0f) * mind.transform.forward * 20f;
         float placed = Time.time;
 
@@ -51,7 +51,7 @@ public class PracticeAITests : IDisposable
         float distance = Vector3.Distance(body.position, node);
 
         ProgressionTests.RunUntil(() => Vector3.Distance(body.position, node) < distance - 2f);
-        Rigidbody player = container.Build<BodyLookup>().rlo(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, 0));
+        Rigidbody player = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, 0));
         player.position = body.position - mind.transform.forward * 30f;
         ProgressionTests.RunUntil(() => !mind.isPaused && Vector3.Dot(body.velocity, (node - body.position).normalized) > 2f);
     }

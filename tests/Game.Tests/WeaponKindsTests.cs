@@ -24,7 +24,7 @@ public class WeaponKindsTests : IDisposable
         BattleTests.StartWithRobot(WeaponCategory.NotAWeapon, weaponType);
         int machine;
         IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
-        return container.Build<BodyLookup>().rlo(TargetType.Player, machine);
+        return container.Build<BodyLookup>().GetRigidbody(TargetType.Player, machine);
     }
 
     /* The plasma launcher's queued shot launches a plasma projectile and tells the game server of
