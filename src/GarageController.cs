@@ -960,7 +960,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		isFetchingData = true;
 		GarageMachineLoader fetcher = new GarageMachineLoader();
 		Container.Inject<GarageMachineLoader>(fetcher);
-		fetcher.xfs(OnGarageDataFetched);
+		fetcher.LoadSelectedSlot(OnGarageDataFetched);
 	}
 	
 	public void LoadGarageSlot()
@@ -968,7 +968,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		BeginLoading();
 		GarageMachineLoader loader = new GarageMachineLoader();
 		Container.Inject<GarageMachineLoader>(loader);
-		loader.xft(SelectedSlot, !IsRentalSelected, OnGarageSlotLoaded);
+		loader.LoadSlot(SelectedSlot, !IsRentalSelected, OnGarageSlotLoaded);
 	}
 	
 	public void ReloadCurrentSlot(Action onDone)
@@ -976,7 +976,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		BeginLoading();
 		GarageMachineLoader loader = new GarageMachineLoader();
 		Container.Inject<GarageMachineLoader>(loader);
-		loader.xft(SelectedSlot, !IsRentalSelected, delegate()
+		loader.LoadSlot(SelectedSlot, !IsRentalSelected, delegate()
 		{
 			onCubeInventoryInitialize();
 			EndLoading();

@@ -2,7 +2,7 @@
  * Loads the robot of a garage slot into the garage: an owned slot's robot as the server keeps it,
  * a rental's robot from the shop's item data; the robot is then built cube by cube (an owned one
  * keeps only the cubes the player owns) and the given action runs. A load that fails shows the
- * error and runs the action all the same. xfs loads the slot the garage has selected.
+ * error and runs the action all the same. LoadSelectedSlot loads the slot the garage has selected.
  */
 using System;
 using Svelto.IoC;
@@ -22,12 +22,12 @@ internal sealed class GarageMachineLoader
     [Inject]
     internal IAmmoStore Rentals { private get; set; }
 
-    public void xfs(Action onFetched)
+    public void LoadSelectedSlot(Action onFetched)
     {
-        xft(Garage.SelectedSlot, !Garage.IsRentalSelected, onFetched);
+        LoadSlot(Garage.SelectedSlot, !Garage.IsRentalSelected, onFetched);
     }
 
-    public void xft(uint slot, bool isOwned, Action onLoaded)
+    public void LoadSlot(uint slot, bool isOwned, Action onLoaded)
     {
         Action<ServiceBehaviour> onFailed = delegate(ServiceBehaviour behaviour)
         {

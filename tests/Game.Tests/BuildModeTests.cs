@@ -185,7 +185,7 @@ public class BuildModeTests
         container.Build<CubeCollection>().ClearAllCubes();
         Assert.Empty(grid.GetAllCubes());
         bool loaded = false;
-        container.Build<GarageMachineLoader>().xft(0u, true, () => loaded = true);
+        container.Build<GarageMachineLoader>().LoadSlot(0u, true, () => loaded = true);
         ProgressionTests.RunUntil(() => loaded);
 
         Assert.Equal(3, grid.GetAllCubes().Count);
