@@ -181,11 +181,11 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     public void OnDependenciesInjected()
     {
-        CubeEvents.__nf021a4eadb1b44ea1048f1b5(OnCubeAdded);
-        CubeEvents.__n2896670144c209ffcecf4cdf(OnCubeRemoved);
+        CubeEvents.AddCubeAddedListener(OnCubeAdded);
+        CubeEvents.AddCubeRemovedListener(OnCubeRemoved);
     }
 
-    public void OnFrameworkDestroyed() { CubeEvents.__n1e2c1a09c7d55eecb331735a(OnCubeAdded); CubeEvents.__nc4ae941ed5b7b110bf7c64ed(OnCubeRemoved); }
+    public void OnFrameworkDestroyed() { CubeEvents.RemoveCubeAddedListener(OnCubeAdded); CubeEvents.RemoveCubeRemovedListener(OnCubeRemoved); }
 
     static void OnDetachedCubesDeclined() { }
     static void OnExcessCpuDeclined() { }

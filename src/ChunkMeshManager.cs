@@ -59,7 +59,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
 
     private void OnGridMoved(Int3 offset) {
         foreach (CubeData cube in this.pendingCubes) {
-            GameObject cubeObject = this.CubeViews.__n3378baa85acb218d6d56c937(cube.GridPosition);
+            GameObject cubeObject = this.CubeViews.GetCubeObject(cube.GridPosition);
             CubeColorUpdater colorUpdater = cubeObject.GetComponent<CubeColorUpdater>();
             colorUpdater.Reset();
         }
@@ -92,7 +92,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
                 Svelto.DataStructures.FasterList<CubeTransform> transforms = new Svelto.DataStructures.FasterList<CubeTransform>();
                 this.CollectTransforms(this.CubeViews, this.pendingCubes, transforms);
                 foreach (CubeData pending in this.pendingCubes) {
-                    GameObject cubeObject = this.CubeViews.__n3378baa85acb218d6d56c937(pending.GridPosition);
+                    GameObject cubeObject = this.CubeViews.GetCubeObject(pending.GridPosition);
                     CubeColorUpdater colorUpdater = cubeObject.GetComponent<CubeColorUpdater>();
                     colorUpdater.Reset();
                 }
@@ -114,7 +114,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
     public void RebuildChunks() {
         this.ClearChunks();
         Svelto.DataStructures.FasterList<CubeTransform> transforms = new Svelto.DataStructures.FasterList<CubeTransform>();
-        this.CollectTransforms(this.CubeViews, this.CubeViews.__n1fe2e0abeecc45ad68f7e313(), transforms);
+        this.CollectTransforms(this.CubeViews, this.CubeViews.GetAllCubes(), transforms);
         if (transforms.Count > 0) {
             this.changeListeners();
             CubeChunkCombiner.UpdateCombinedObject(this.chunkRoot, this.meshUpdater, transforms, null, TargetType.Player);
@@ -125,7 +125,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
         foreach (CubeData cube in cubes) {
             try {
                 if (cube.GetPersistentData().category == CubeCategory.Chassis) {
-                    Transform cubeTransform = storage.__n3378baa85acb218d6d56c937(cube.GridPosition).transform;
+                    Transform cubeTransform = storage.GetCubeObject(cube.GridPosition).transform;
                     transforms.Add(new CubeTransform(cubeTransform, cube));
                 }
             } catch (Exception exception) {

@@ -55,29 +55,9 @@ internal abstract class ChunkStorage
         AddCubeAddedListener(listener);
     }
 
-    public void __nf021a4eadb1b44ea1048f1b5(Action<Byte3, Cube> listener)
-    {
-        AddCubeAddedListener(listener);
-    }
-
-    public void __n1e2c1a09c7d55eecb331735a(Action<Byte3, Cube> listener)
-    {
-        RemoveCubeAddedListener(listener);
-    }
-
     public void RegisterCubeRemovedListener(Action<Byte3, Cube> listener)
     {
         AddCubeRemovedListener(listener);
-    }
-
-    public void __n2896670144c209ffcecf4cdf(Action<Byte3, Cube> listener)
-    {
-        AddCubeRemovedListener(listener);
-    }
-
-    public void __nc4ae941ed5b7b110bf7c64ed(Action<Byte3, Cube> listener)
-    {
-        RemoveCubeRemovedListener(listener);
     }
 
     public void updateGridSize(byte sizeX, byte sizeY, byte sizeZ)
@@ -93,11 +73,6 @@ internal abstract class ChunkStorage
     public Byte3 GridSize()
     {
         return GetSize();
-    }
-
-    public Cube __n3d4effef9bfbb1368a477678(Byte3 cubeCoords)
-    {
-        return GetCube(cubeCoords);
     }
 
     public GameObject GetVoxelObj(Int3 cubeCoords)
@@ -116,11 +91,6 @@ internal abstract class ChunkStorage
     }
 
     public GameObject GetCubeObjectAt(Byte3 cubeCoords)
-    {
-        return GetCubeObject(cubeCoords);
-    }
-
-    public GameObject __n3378baa85acb218d6d56c937(Byte3 cubeCoords)
     {
         return GetCubeObject(cubeCoords);
     }
@@ -153,20 +123,5 @@ internal abstract class ChunkStorage
     public HashSet<CubeData> GetCubes()
     {
         return GetAllCubes();
-    }
-
-    public HashSet<CubeData> __n1fe2e0abeecc45ad68f7e313()
-    {
-        return GetAllCubes();
-    }
-
-    public HashSet<CubeData> __n05e95f2144f31462913a5f49()
-    {
-        return GetAllCubes();
-    }
-
-    public MachineModel __n201a48f20374f19ed07d17a4()
-    {
-        return ToMachineModel();
     }
 }

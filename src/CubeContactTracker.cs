@@ -23,12 +23,12 @@ internal sealed class CubeContactTracker : ComponentBase2
 
     public void OnDependenciesInjected()
     {
-        CubeEvents.__nf021a4eadb1b44ea1048f1b5(new Action<Byte3, Cube>((Byte3 key, Cube cube) =>
+        CubeEvents.AddCubeAddedListener(new Action<Byte3, Cube>((Byte3 key, Cube cube) =>
         {
             GameObject tmpCubeObject = cube.GetGameObject();
             tmpCubeObject.GetComponent<Mothership.CubeCollisionCheck>().aguj(this);
         }));
-        CubeEvents.__n2896670144c209ffcecf4cdf(new Action<Byte3, Cube>((Byte3 key, Cube cube) =>
+        CubeEvents.AddCubeRemovedListener(new Action<Byte3, Cube>((Byte3 key, Cube cube) =>
         {
             GameObject tmpCubeObject = cube.GetGameObject();
             ___removeContacts(tmpCubeObject);

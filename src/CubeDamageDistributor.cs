@@ -104,7 +104,7 @@ internal class CubeDamageDistributor
 	
 	internal void DistributeDamage(CubeData targetCube, int damagePower, float barrierProtectionPercent, float resistivityPercent, float damageRatio, ChunkStorage overlappedCubeCollection, ref System.Collections.Generic.Dictionary<CubeData, int> dynamiteCounterDictionary, TargetType targetType)
 	{
-        System.Collections.Generic.HashSet<CubeData> overlappingCubes = overlappedCubeCollection.__n05e95f2144f31462913a5f49();
+        System.Collections.Generic.HashSet<CubeData> overlappingCubes = overlappedCubeCollection.GetAllCubes();
 
 		CubeTypeID cubeTypeID = targetCube.GetPersistentData().cubeType;
 		if (ShouldSkip(targetType, cubeTypeID))

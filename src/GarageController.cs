@@ -922,7 +922,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 		{
 			int index = (int)CurrentGarageSlot;
 			garageSlots[index].robotTier = robotTier;
-			garageSlots[index].numberCubes = (uint)RobotChunks.__n1fe2e0abeecc45ad68f7e313().Count;
+			garageSlots[index].numberCubes = (uint)RobotChunks.GetAllCubes().Count;
 			GetGarageView().SetCurrentGarageData(CurrentGarageSlot, garageSlots[index]);
 		}
 		else

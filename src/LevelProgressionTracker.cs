@@ -147,8 +147,8 @@ internal sealed class LevelProgressionTracker : CubeSpawnRules, IWaitForFramewor
 			RefreshLevel();
 		});
 		LevelDataSource.OnLevelDataLoaded(OnLevelDataLoaded);
-		CubePlacements.__nf021a4eadb1b44ea1048f1b5(OnCubeAdded);
-		CubePlacements.__n2896670144c209ffcecf4cdf(OnCubeRemoved);
+		CubePlacements.AddCubeAddedListener(OnCubeAdded);
+		CubePlacements.AddCubeRemovedListener(OnCubeRemoved);
 	}
 
 	public void RegisterPowerListener(Action<uint, float> listener)

@@ -170,7 +170,7 @@ internal sealed class SaveController : ComponentBase2, IWaitForFrameworkDestruct
     private ITask SaveRobot(bool silent)
     {
         _isSaving = true;
-        ISaveMachineRequest requestCall = ServiceRequestFactory.Create<ISaveMachineRequest, MachineModelHolder>(new MachineModelHolder(SaveDataSource.__n201a48f20374f19ed07d17a4()));
+        ISaveMachineRequest requestCall = ServiceRequestFactory.Create<ISaveMachineRequest, MachineModelHolder>(new MachineModelHolder(SaveDataSource.ToMachineModel()));
         if (!silent)
         {
             requestCall.SetAnswer(new ServiceAnswer<SaveMachineAnswer>(OnSaveAnswer, OnSaveFailed));

@@ -66,7 +66,7 @@ internal static class TargetScanner
                 if (CubeRaycaster.TryRaycastCube(s_RaycastQuery, ref s_RaycastResult))
                 {
                     ScanResult info = new ScanResult();
-                    info.Cube = destroyedPositions.__n3d4effef9bfbb1368a477678(s_RaycastResult.hitCell).GetData();
+                    info.Cube = destroyedPositions.GetCube(s_RaycastResult.hitCell).GetData();
 
                     if (TargetTypeUtility.IsDamageable(targetType))
                     {

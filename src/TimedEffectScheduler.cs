@@ -193,7 +193,7 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
           chunk = this.Targets.FindGrid(targetType, currentChunk);
         }
 
-        cube = chunk.__n3d4effef9bfbb1368a477678(request.xra);
+        cube = chunk.GetCube(request.xra);
         if (apply)
         {
           cube.GetData().PendingDamage += request.xrb;
@@ -226,7 +226,7 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
         if (chunk != null)
         {
-          cube = chunk.__n3d4effef9bfbb1368a477678(request.xra);
+          cube = chunk.GetCube(request.xra);
           if (apply)
           {
             cube.GetData().nbr += request.xrb;

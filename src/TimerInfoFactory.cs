@@ -2,7 +2,7 @@ internal static class TimerInfoFactory
 {
     internal static FireRequest CreateTimerInfo(int id, Byte3 position, int delta, ChunkStorage storage, TargetType targetType)
     {
-        Cube cube = storage.__n3d4effef9bfbb1368a477678(position);
+        Cube cube = storage.GetCube(position);
         FireRequest request;
         request = new FireRequest();
         request.xqz = id;

@@ -134,7 +134,7 @@ internal sealed class WeaponFireDispatcher {
         CubeData cubeData;
         GameObject weaponObject;
         Vector3 targetPosition;
-        Cube hitCube = chunks.__n3d4effef9bfbb1368a477678(request.xra);
+        Cube hitCube = chunks.GetCube(request.xra);
         cubeData = null;
         if (hitCube != null) {
             cubeData = hitCube.GetData();
