@@ -65,11 +65,6 @@ public class BaseWeapon : MonoBehaviour, IInjectable
         return GetLogicHandler() ?? GetController() ?? GetBeamLogic();
     }
 
-    internal WeaponController __n386ab51d5451aeb3436c3bd6()
-    {
-        return GetWeapon();
-    }
-
     internal WeaponController GetTargeting()
     {
         return GetWeapon();

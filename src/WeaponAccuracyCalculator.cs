@@ -31,7 +31,7 @@ internal sealed class WeaponAccuracyCalculator {
         return _tracker != null && !_tracker.gameObject.activeSelf;
     }
     public void Initialize() {
-        _weapon = _tracker.GetComponent<BaseWeapon>().__n386ab51d5451aeb3436c3bd6();
+        _weapon = _tracker.GetComponent<BaseWeapon>().GetWeapon();
         _accuracy = _weapon.Accuracy;
     }
     public void UpdateAccuracy() {

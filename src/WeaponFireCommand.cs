@@ -64,18 +64,18 @@ internal sealed class WeaponFireCommand : ICommand, IInjectableCommand
 
         BaseWeapon tmpWeapon = tmpWeaponObject.GetComponentInChildren<BaseWeapon>();
         WeaponStats tmpStats = WeaponSlots.GetWeapons(_packet.Index)[_packet.Cell.GridKey()];
-        Vector3 tmpDirection = _packet.Position - tmpWeapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
+        Vector3 tmpDirection = _packet.Position - tmpWeapon.GetWeapon().GetMuzzlePosition();
 
         switch (tmpStats.GetCategory())
         {
             case WeaponCategory.LaserCannon:
-                (tmpWeapon.__n386ab51d5451aeb3436c3bd6() as InstantWeaponBehaviour).FireProjectile(_packet.TargetKind, _packet.IsPrimary, _packet.IsSecondary, Vector3.up, tmpDirection, tmpDirection.magnitude, false, false, null);
+                (tmpWeapon.GetWeapon() as InstantWeaponBehaviour).FireProjectile(_packet.TargetKind, _packet.IsPrimary, _packet.IsSecondary, Vector3.up, tmpDirection, tmpDirection.magnitude, false, false, null);
                 break;
             case WeaponCategory.PlasmaCannon:
-                (tmpWeapon.__n386ab51d5451aeb3436c3bd6() as PlasmaCannonController).PlayImpactEffects(_packet.Position, _packet.Position, Vector3.up, false, _packet.IsSecondary, null, _packet.TargetKind);
+                (tmpWeapon.GetWeapon() as PlasmaCannonController).PlayImpactEffects(_packet.Position, _packet.Position, Vector3.up, false, _packet.IsSecondary, null, _packet.TargetKind);
                 break;
             case WeaponCategory.RailGun:
-                (tmpWeapon.__n386ab51d5451aeb3436c3bd6() as RailGunWeapon).FireShot(false, _packet.IsPrimary, _packet.IsSecondary, Vector3.up, tmpDirection, false, false, (CubeData)null, _packet.TargetKind);
+                (tmpWeapon.GetWeapon() as RailGunWeapon).FireShot(false, _packet.IsPrimary, _packet.IsSecondary, Vector3.up, tmpDirection, false, false, (CubeData)null, _packet.TargetKind);
                 break;
         }
     }

@@ -147,17 +147,17 @@ internal sealed class WeaponFireDispatcher {
             hitPosition = targetPosition + hitOffset;
             switch (stats.GetCategory()) {
                 case WeaponCategory.LaserCannon: {
-                    Vector3 laserDirection = hitPosition - weapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
-                    FireInstant(weapon.__n386ab51d5451aeb3436c3bd6() as InstantWeaponBehaviour, targetType, body, laserDirection, hitPosition, applyForce, cubeData);
+                    Vector3 laserDirection = hitPosition - weapon.GetWeapon().GetMuzzlePosition();
+                    FireInstant(weapon.GetWeapon() as InstantWeaponBehaviour, targetType, body, laserDirection, hitPosition, applyForce, cubeData);
                     break;
                 }
                 case WeaponCategory.RailGun: {
-                    Vector3 railDirection = hitPosition - weapon.__n386ab51d5451aeb3436c3bd6().GetMuzzlePosition();
-                    FireRailGun(weapon.__n386ab51d5451aeb3436c3bd6() as RailGunWeapon, body, railDirection, hitPosition, applyForce, cubeData, targetType);
+                    Vector3 railDirection = hitPosition - weapon.GetWeapon().GetMuzzlePosition();
+                    FireRailGun(weapon.GetWeapon() as RailGunWeapon, body, railDirection, hitPosition, applyForce, cubeData, targetType);
                     break;
                 }
                 case WeaponCategory.PlasmaCannon: {
-                    FirePlasma(weapon.__n386ab51d5451aeb3436c3bd6() as PlasmaCannonController, Vector3.up, hitPosition, targetPosition, cubeData, targetType);
+                    FirePlasma(weapon.GetWeapon() as PlasmaCannonController, Vector3.up, hitPosition, targetPosition, cubeData, targetType);
                     break;
                 }
                 case WeaponCategory.TeslaRam: {
@@ -194,7 +194,7 @@ internal sealed class WeaponFireDispatcher {
                     hitState.hitTarget = true;
                     hitState.hitSomething = true;
                     hitState.targetType = targetType;
-                    _impactListeners.Invoke(weapon.__n386ab51d5451aeb3436c3bd6() as NanoBeamWeapon, hitState, hitPosition);
+                    _impactListeners.Invoke(weapon.GetWeapon() as NanoBeamWeapon, hitState, hitPosition);
                 }
             } catch (Exception e) {
                 Debug.LogException(e);
@@ -206,7 +206,7 @@ internal sealed class WeaponFireDispatcher {
             GameObject weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
             if (!IsMissing(weaponObject)) {
                 Simulation.NanoBeam nanoBeam = weaponObject.GetComponentInChildren<Simulation.NanoBeam>();
-                _impactListeners.Invoke(nanoBeam.__n386ab51d5451aeb3436c3bd6() as NanoBeamWeapon, hitState, hitPosition);
+                _impactListeners.Invoke(nanoBeam.GetWeapon() as NanoBeamWeapon, hitState, hitPosition);
             }
         } catch (Exception e) {
             Debug.LogException(e);
