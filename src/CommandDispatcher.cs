@@ -11,7 +11,6 @@ internal interface ICommandDispatcher
 {
     void Register<T>(T key, ICommand command);
     void Dispatch<T>(T key, params object[] values);
-    void __n09e938dffd68209fa7325d22<T>(T key, params object[] values);
 }
 
 internal sealed class CommandDispatcher : ICommandDispatcher
@@ -64,17 +63,7 @@ internal sealed class CommandDispatcher : ICommandDispatcher
         Register(key, command);
     }
 
-    public void __nb3f71b07902569e0a42a7603<T>(T key, ICommand command)
-    {
-        Register(key, command);
-    }
-
     public void SendMessageEvent<T>(T key, params object[] values)
-    {
-        Dispatch(key, values);
-    }
-
-    public void __n09e938dffd68209fa7325d22<T>(T key, params object[] values)
     {
         Dispatch(key, values);
     }

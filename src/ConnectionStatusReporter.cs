@@ -11,8 +11,8 @@ internal class ConnectionStatusReporter : IConnectionStatusHandlerClient, INetwo
 
 	public void Connect(string host, int port)
 	{
-		eventData.__n09e938dffd68209fa7325d22(NetworkEvents.NetworkEvent.OnConnectingToServer);
-		eventData.__n09e938dffd68209fa7325d22(NetworkEvents.NetworkEvent.OnConnectingToRoom);
+		eventData.Dispatch(NetworkEvents.NetworkEvent.OnConnectingToServer);
+		eventData.Dispatch(NetworkEvents.NetworkEvent.OnConnectingToRoom);
 		Utility.Console.Log(StringResolver.ResolveString(85271662));
 
 		NotifyConnectedToServer();
@@ -28,25 +28,25 @@ internal class ConnectionStatusReporter : IConnectionStatusHandlerClient, INetwo
 
 	public void NotifyConnectedToServer()
 	{
-		eventData.__n09e938dffd68209fa7325d22(NetworkEvents.NetworkEvent.OnConnectedToServer);
+		eventData.Dispatch(NetworkEvents.NetworkEvent.OnConnectedToServer);
 		Utility.Console.Log(StringResolver.ResolveString(85271570));
 	}
 
 	public void OnConnectionFailed(string message)
 	{
-		eventData.__n09e938dffd68209fa7325d22(NetworkEvents.NetworkEvent.OnFailedToConnectToServer, message);
+		eventData.Dispatch(NetworkEvents.NetworkEvent.OnFailedToConnectToServer, message);
 		Utility.Console.Log(StringResolver.ResolveString(85271608));
 	}
 
 	public void OnConnectionLost()
 	{
-		eventData.__n09e938dffd68209fa7325d22(NetworkEvents.NetworkEvent.OnConnectionLost);
+		eventData.Dispatch(NetworkEvents.NetworkEvent.OnConnectionLost);
 		Utility.Console.Log(StringResolver.ResolveString(85271584));
 	}
 
 	public void OnDisconnected()
 	{
-		eventData.__n09e938dffd68209fa7325d22(NetworkEvents.NetworkEvent.OnDisconnectedFromServer);
+		eventData.Dispatch(NetworkEvents.NetworkEvent.OnDisconnectedFromServer);
 		Utility.Console.Log(StringResolver.ResolveString(85271754));
 	}
 }

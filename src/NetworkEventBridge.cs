@@ -17,7 +17,7 @@ internal class NetworkEventBridge : EventDispatcher
 	#region Command binding
 	public void BindCommand(NetworkEvents.NetworkEvent networkEvent, Svelto.Command.ICommand command)
 	{
-		commandDispatcher.__nb3f71b07902569e0a42a7603(networkEvent, command);
+		commandDispatcher.Register(networkEvent, command);
 		if (!messageTypes.ContainsKey(networkEvent))
 		{
 			messageTypes.Add(networkEvent, typeof(object));
@@ -27,7 +27,7 @@ internal class NetworkEventBridge : EventDispatcher
 	public void BindCommand<T>(NetworkEvents.NetworkEvent networkEvent, Svelto.Command.ICommand command)
         where T : SerializableData
 	{
-		commandDispatcher.__nb3f71b07902569e0a42a7603(networkEvent, command);
+		commandDispatcher.Register(networkEvent, command);
 		if (messageTypes.ContainsKey(networkEvent))
 		{
 			messageTypes[networkEvent] = typeof(T);
@@ -110,11 +110,11 @@ internal class NetworkEventBridge : EventDispatcher
 				SerializableData message = System.Activator.CreateInstance(messageTypes[networkEvent], mData) as SerializableData;
                 message.SequenceId = ModelProvider.GetId<T>(endpointId);
 				
-				commandDispatcher.__n09e938dffd68209fa7325d22(networkEvent, message);
+				commandDispatcher.Dispatch(networkEvent, message);
 			}
 			else
             {
-				commandDispatcher.__n09e938dffd68209fa7325d22(networkEvent);
+				commandDispatcher.Dispatch(networkEvent);
 			}
 		}
 	}
@@ -127,7 +127,7 @@ internal class NetworkEventBridge : EventDispatcher
             message.ViewId = viewId;
             message.SequenceId = ModelProvider.GetId<T>(endpointId);
 
-			commandDispatcher.__n09e938dffd68209fa7325d22(networkEvent, message);
+			commandDispatcher.Dispatch(networkEvent, message);
 		}
 	}
 	#endregion

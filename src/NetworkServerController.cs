@@ -14,18 +14,18 @@ internal sealed class NetworkServerController : IConnectionStatusHandlerServer, 
         Utility.Console.Log(StringResolver.ResolveString(85271708));
         Network.InitializeSecurity();
         Network.InitializeServer(connections, listenPort, useNat);
-        networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnServerStarted);
+        networkEvents.Dispatch<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnServerStarted);
     }
     public void StopServer() {
         Utility.Console.Log(StringResolver.ResolveString(85271686));
         Network.Disconnect();
-        networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnServerStopped);
+        networkEvents.Dispatch<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnServerStopped);
     }
     public void OnPlayerConnected(int playerId) {
-        networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnPlayerConnectedToServer);
+        networkEvents.Dispatch<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnPlayerConnectedToServer);
         roomEvents.SendToClient(NetworkEvents.NetworkEvent.OnConnectedToRoom, playerId, new EnemySpottedEvent(playerId));
     }
     public void OnPlayerDisconnected(int playerId) {
-        networkEvents.__n09e938dffd68209fa7325d22<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnPlayerDisconnectedFromServer, new ValueChangedEventArgs(playerId));
+        networkEvents.Dispatch<NetworkEvents.NetworkEvent>(NetworkEvents.NetworkEvent.OnPlayerDisconnectedFromServer, new ValueChangedEventArgs(playerId));
     }
 }
