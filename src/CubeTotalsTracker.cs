@@ -30,16 +30,6 @@ internal sealed class CubeTotalsTracker : IAdvancementController, IWaitForFramew
         CubePlacements.RegisterCubeRemovedListener(OnCubeRemoved);
     }
 
-    public void __n1cea4207b9a91cb84d15455d(Action<float, uint> listener)
-    {
-        RegisterOnRobotRankingUpdated(listener);
-    }
-
-    public void __n27d579f93743233ad49c3470(Action<float, uint> listener)
-    {
-        UnregisterOnRobotRankingUpdated(listener);
-    }
-
     public void RegisterOnRobotRankingUpdated(Action<float, uint> listener)
     {
         _onRankingUpdated += listener;
@@ -50,7 +40,7 @@ internal sealed class CubeTotalsTracker : IAdvancementController, IWaitForFramew
         _onRankingUpdated -= listener;
     }
 
-    public void __n894d7f4c4b579262ec442a43()
+    public void RecalculateRanking()
     {
         float ranking = 0f;
         foreach (CubeData cube in CubePlacements.GetAllCubes())

@@ -658,7 +658,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 	public void OnFrameworkDestroyed()
 	{
 		CubeCountTracker.RemoveCountListener(new Action<uint>(OnRobotTierChanged));
-		AdvancementController.__n27d579f93743233ad49c3470(new Action<float, uint>(OnRobotRankingChanged));
+		AdvancementController.UnregisterOnRobotRankingUpdated(new Action<float, uint>(OnRobotRankingChanged));
 		ScreenController.RemoveScreenShownListener(new Action<GuiScreens>(OnScreenShown));
 		if (loadingScreen != null)
 		{
@@ -670,7 +670,7 @@ internal sealed class GarageController : IWaitForFrameworkDestruction, IWaitForF
 	public void OnFrameworkInitialized()
 	{
 		CubeCountTracker.AddCountListener(new Action<uint>(OnRobotTierChanged));
-		AdvancementController.__n1cea4207b9a91cb84d15455d(new Action<float, uint>(OnRobotRankingChanged));
+		AdvancementController.RegisterOnRobotRankingUpdated(new Action<float, uint>(OnRobotRankingChanged));
 		CubeInventory.OnSaved(new Action(OnCubeInventoryReady));
 		LoadCubeList();
 		RobotSaveController.AddSavedHandler(new Action<uint>(OnRobotSaved));

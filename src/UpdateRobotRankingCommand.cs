@@ -20,6 +20,6 @@ internal sealed class UpdateRobotRankingCommand : ICommand
 
 	public void Execute()
 	{
-		Target.__n894d7f4c4b579262ec442a43();
+		Target.RecalculateRanking();
 	}
 }
