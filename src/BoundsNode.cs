@@ -111,11 +111,6 @@ internal sealed class BoundsNode
         return bounds;
     }
 
-    public Bounds __n5655ffd7e2939b0da900b1c8()
-    {
-        return GetBounds();
-    }
-
     public float GetSize()
     {
         return Mathf.Max(bounds.size.x, Mathf.Max(bounds.size.y, bounds.size.z));

@@ -37,14 +37,14 @@ internal sealed class ConnectionGraphBuilder
             if (!nodes.TryGetValue(a, out first))
             {
                 first = new xu(b);
-                bounds.Volume.Encapsulate(first.__n5655ffd7e2939b0da900b1c8());
+                bounds.Volume.Encapsulate(first.GetBounds());
                 nodes[a] = first;
             }
             xu second;
             if (!nodes.TryGetValue(c, out second))
             {
                 second = new xu(d);
-                bounds.Volume.Encapsulate(second.__n5655ffd7e2939b0da900b1c8());
+                bounds.Volume.Encapsulate(second.GetBounds());
                 nodes[c] = second;
             }
             buj edge = new buj(first, second, bounds);

@@ -318,7 +318,7 @@ internal sealed class LifeEventSource : ComponentBase2, IAuthorityComponent, IIn
             var num3 = Vector3.Dot(vector, vector);
             var num4 = Vector3.Dot(vector, cameraTransform.forward);
             var num5 = num3 - num4 * num4;
-            Bounds cubeBounds = TargetColliderAccess.Lookup(TargetType.Player, tankInstanceIdByNetworkId).GetRoot().__n5655ffd7e2939b0da900b1c8();
+            Bounds cubeBounds = TargetColliderAccess.Lookup(TargetType.Player, tankInstanceIdByNetworkId).GetRoot().GetBounds();
             var extents = cubeBounds.extents;
             var sqrMagnitude = extents.sqrMagnitude;
             var num6 = 1f;
