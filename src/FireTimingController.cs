@@ -285,7 +285,7 @@ internal partial class FireTimingController : ControllerBase, ILevelUpReceiver {
         soundPlayer.StartCharging(weapons[0].Origin.gameObject);
         weapons[0].BeginCharging();
     }
-    public void __n238e28dd2f640a27859b8525() {
+    public void Recharge() {
         if (isLocalPlayer) {
             if (state == FireTimingController.FireState.FIRING || state == FireTimingController.FireState.RESTING) {
                 if (firingQueue.Count < numChargeable) {
