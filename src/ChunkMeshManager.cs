@@ -130,7 +130,7 @@ internal sealed class ChunkMeshManager : ComponentBase2, Svelto.Context.IWaitFor
                 }
             } catch (Exception exception) {
                 Utility.Console.Log(StringResolver.ResolveString(85275753) + cube.GridPosition + StringResolver.ResolveString(85318533) + exception.Message);
-                ErrorReporter.aanm(StringResolver.ResolveString(85275709), cube.GridPosition + StringResolver.ResolveString(85318533) + exception.Message, null, null);
+                ErrorReporter.ReportError(StringResolver.ResolveString(85275709), cube.GridPosition + StringResolver.ResolveString(85318533) + exception.Message, null, null);
             }
         }
     }

@@ -1,7 +1,7 @@
 /*
  * Reports what went wrong on the client: each report goes to the log and to analytics as an error
  * event, with the stack trace and the details (key=value pairs) as its extra text. The warning
- * forms (aanl, Log) log as warnings; all others log as errors.
+ * form (Log) logs as a warning; all others log as errors.
  */
 using System.Collections.Generic;
 using System.Text;
@@ -36,16 +36,6 @@ internal static class ErrorReporter
     public static void SendErrorAnalytic(string title, string message, string stackTrace, Dictionary<string, string> details)
     {
         Send(title, message, stackTrace, details, true);
-    }
-
-    public static void aanm(string title, string message, string stackTrace, Dictionary<string, string> details)
-    {
-        Send(title, message, stackTrace, details, true);
-    }
-
-    public static void aanl(string title, string message, string stackTrace, Dictionary<string, string> details)
-    {
-        Send(title, message, stackTrace, details, false);
     }
 
     public static void Log(string title, string message, string stackTrace, Dictionary<string, string> details)

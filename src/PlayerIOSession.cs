@@ -261,7 +261,7 @@ sealed class PlayerIOSession
                                                      {"comment", roomId},
                                                      {"playio_error", error.ToString()},
                                                  };
-                                                 ErrorReporter.aanm("ClientAuthFailed", this.GetClient().ConnectUserId, null, dic);
+                                                 ErrorReporter.ReportError("ClientAuthFailed", this.GetClient().ConnectUserId, null, dic);
                                                  errorCallback(error);
 
                                                  isConnecting = false;

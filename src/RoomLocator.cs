@@ -263,7 +263,7 @@ internal sealed class RoomLocator : RoomLocatorBase
         // The room is gone or was created after the accept time: report it and notify the session
         if (shouldDisconnect || !foundRoom)
         {
-            ErrorReporter.aanm(StringResolver.ResolveString(85276152) + currentRoomId, StringResolver.ResolveString(85276135) + foundRoom + StringResolver.ResolveString(85320669), string.Empty, null);
+            ErrorReporter.ReportError(StringResolver.ResolveString(85276152) + currentRoomId, StringResolver.ResolveString(85276135) + foundRoom + StringResolver.ResolveString(85320669), string.Empty, null);
             Utility.Console.LogError(StringResolver.ResolveString(85276040) + foundRoom + StringResolver.ResolveString(85320669) + currentRoomId);
             leaveConfirmationPopup.Leave();
         }

@@ -101,7 +101,7 @@ internal sealed class RoomManager
 			}
 			if (!room.Id.Contains(roomVariant))
 			{
-				ErrorReporter.aanm(StringResolver.ResolveString(85267937), room.Id, string.Empty, null);
+				ErrorReporter.ReportError(StringResolver.ResolveString(85267937), room.Id, string.Empty, null);
 			}
 			else if (room.OnlineUsers < maxUsers)
 			{
@@ -262,7 +262,7 @@ internal sealed class RoomManager
 				Dictionary<string, string> details = new Dictionary<string, string>();
 				details.Add(StringResolver.ResolveString(85283896), roomId);
 				details.Add(StringResolver.ResolveString(85306172), error.ToString());
-				ErrorReporter.aanm(StringResolver.ResolveString(85283883), client.ConnectUserId, null, details);
+				ErrorReporter.ReportError(StringResolver.ResolveString(85283883), client.ConnectUserId, null, details);
 				Utility.Console.Log(error.ToString());
 				onError(error);
 				_isConnecting = false;

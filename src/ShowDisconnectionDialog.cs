@@ -46,7 +46,7 @@ internal sealed class ShowDisconnectionDialog : Svelto.Command.ICommand
             return;
         }
 
-        ErrorReporter.aanm(StringResolver.ResolveString(85245709), StringResolver.ResolveString(85245737), null, null);
+        ErrorReporter.ReportError(StringResolver.ResolveString(85245709), StringResolver.ResolveString(85245737), null, null);
         GenericErrorDialogue dialog = this.gameObjectFactory.Build(StringResolver.ResolveString(85312979)).GetComponent<GenericErrorDialogue>();
         bool dialogClosed = false;
         this.errorData.onOkClicked += () =>

@@ -30,7 +30,7 @@ internal static partial class StringTable
 		Dictionary<string, object> dictionary = lookupTable;
 		if (dictionary == null)
 		{
-			ErrorReporter.aanl(StringResolver.ResolveString(85316219), null, null, null);
+			ErrorReporter.Log(StringResolver.ResolveString(85316219), null, null, null);
 			dictionary = defaultBalanceTable;
 		}
 		object value;
@@ -45,11 +45,11 @@ internal static partial class StringTable
 		}
 		if (defaultBalanceTable.TryGetValue(key, out value))
 		{
-			ErrorReporter.aanl(StringResolver.ResolveString(85316302) + key + StringResolver.ResolveString(85316310), null, null, null);
+			ErrorReporter.Log(StringResolver.ResolveString(85316302) + key + StringResolver.ResolveString(85316310), null, null, null);
 			ret = (T)value;
 			return true;
 		}
-		ErrorReporter.aanm(StringResolver.ResolveString(85316230) + key + StringResolver.ResolveString(85316310), (string)null, (string)null, (Dictionary<string, string>)null);
+		ErrorReporter.ReportError(StringResolver.ResolveString(85316230) + key + StringResolver.ResolveString(85316310), (string)null, (string)null, (Dictionary<string, string>)null);
 		ret = default(T);
 		return false;
 	}

@@ -39,7 +39,7 @@ internal static partial class StringTable
                     {
                         lastUrl = url;
                         lastException = new Exception(request.error);
-                        ErrorReporter.aanl(lastUrl, lastException.Message, null, null);
+                        ErrorReporter.Log(lastUrl, lastException.Message, null, null);
                     }
                     finishedCallback(loadException == null);
                     return false;

@@ -54,7 +54,7 @@ internal class ToggleSettingsService : ComponentBase2
 				},
 				(error) => 
 				{
-					ErrorReporter.aanm(error.errorBody, null, null, null);
+					ErrorReporter.ReportError(error.errorBody, null, null, null);
 					Utility.Console.LogError(error.errorBody);
 				}));
 		request.Execute();

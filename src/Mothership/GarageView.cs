@@ -259,7 +259,7 @@ namespace Mothership
             {
                 if (this == null || base.gameObject == null)
                 {
-                    ErrorReporter.aanm("GarageView.Load", "GarageView.Load", null, null);
+                    ErrorReporter.ReportError("GarageView.Load", "GarageView.Load", null, null);
                 }
                 else
                 {
