@@ -142,7 +142,7 @@ internal sealed class PooledHashSet<T> : IEnumerable<T>, IDeserializationCallbac
     internal void CheckVersion(int version)
     {
         if (version != this.version)
-            throw new InvalidOperationException(PooledHashSetErrors.acgf);
+            throw new InvalidOperationException(PooledHashSetErrors.SetChangedMessage);
     }
 
     int ComputeHash(T item)
@@ -196,7 +196,7 @@ internal sealed class PooledHashSet<T> : IEnumerable<T>, IDeserializationCallbac
                 // Doubling past the int range wraps to zero or a negative number, which is
                 // reported as an error instead of looping forever.
                 if (newSize <= 0)
-                    throw new InvalidOperationException(PooledHashSetErrors.acgj);
+                    throw new InvalidOperationException(PooledHashSetErrors.SetFullMessage);
             }
             Resize(newSize);
         }
@@ -291,7 +291,7 @@ internal sealed class PooledHashSet<T> : IEnumerable<T>, IDeserializationCallbac
     public void SetLoadFactor(float value)
     {
         if (value < 0.25 || value > 0.95)
-            throw new ArgumentOutOfRangeException(StringResolver.ResolveString(85227813), value, PooledHashSetErrors.acgk);
+            throw new ArgumentOutOfRangeException(StringResolver.ResolveString(85227813), value, PooledHashSetErrors.LoadFactorMessage);
         IncrementVersion();
         // A lower factor can push usedSlots over the new threshold, so the table may need to grow.
         // A higher factor can only make shrinking possible.
