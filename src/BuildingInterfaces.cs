@@ -133,17 +133,13 @@ internal struct FireRequest
 
     // The names the weapons and healing give the same four values: the target, the cube's cell,
     // the amount (health left, or healing) and whether the cube is spared.
-    public int xqz { get { return SlotId; } set { SlotId = value; } }
     public int targetId { get { return SlotId; } set { SlotId = value; } }
     public int playerId { get { return SlotId; } set { SlotId = value; } }
     public int towerIndex { get { return SlotId; } set { SlotId = value; } }
-    public Byte3 xra { get { return Location; } set { Location = value; } }
     public Byte3 gridPosition { get { return Location; } set { Location = value; } }
     public Byte3 cubeId { get { return Location; } set { Location = value; } }
     public Byte3 gridLocation { get { return Location; } set { Location = value; } }
-    public int xrb { get { return Amount; } set { Amount = value; } }
     public int amount { get { return Amount; } set { Amount = value; } }
     public int tickDuration { get { return Amount; } set { Amount = value; } }
     public int damage { get { return Amount; } set { Amount = value; } }
-    public bool xrc { get { return IsLocked; } set { IsLocked = value; } }
 }

@@ -185,22 +185,22 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
     {
       Cube cube;
       FireRequest request = requests[i];
-      if (this.Targets.HasGrid(targetType, request.xqz))
+      if (this.Targets.HasGrid(targetType, request.SlotId))
       {
-        if (chunk == null || currentChunk != request.xqz)
+        if (chunk == null || currentChunk != request.SlotId)
         {
-          currentChunk = request.xqz;
+          currentChunk = request.SlotId;
           chunk = this.Targets.FindGrid(targetType, currentChunk);
         }
 
-        cube = chunk.GetCube(request.xra);
+        cube = chunk.GetCube(request.Location);
         if (apply)
         {
-          cube.GetData().PendingDamage += request.xrb;
+          cube.GetData().PendingDamage += request.Amount;
         }
         else
         {
-          cube.GetData().PendingDamage -= request.xrb;
+          cube.GetData().PendingDamage -= request.Amount;
         }
       }
     }
@@ -216,24 +216,24 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
     {
       Cube cube;
       FireRequest request = requests[i];
-      if (this.Targets.HasGrid(targetType, request.xqz))
+      if (this.Targets.HasGrid(targetType, request.SlotId))
       {
-        if (chunk == null || currentChunk != request.xqz)
+        if (chunk == null || currentChunk != request.SlotId)
         {
-          currentChunk = request.xqz;
+          currentChunk = request.SlotId;
           chunk = this.Targets.FindGrid(targetType, currentChunk);
         }
 
         if (chunk != null)
         {
-          cube = chunk.GetCube(request.xra);
+          cube = chunk.GetCube(request.Location);
           if (apply)
           {
-            cube.GetData().nbr += request.xrb;
+            cube.GetData().nbr += request.Amount;
           }
           else
           {
-            cube.GetData().nbr -= request.xrb;
+            cube.GetData().nbr -= request.Amount;
           }
         }
       }

@@ -5,17 +5,17 @@ internal static class TimerInfoFactory
         Cube cube = storage.GetCube(position);
         FireRequest request;
         request = new FireRequest();
-        request.xqz = id;
-        request.xra = position;
+        request.SlotId = id;
+        request.Location = position;
         if (!cube.GetData().IsDestroyed())
         {
-            request.xrb = cube.GetData().Health + cube.GetData().BonusHealth - delta;
-            request.xrc = delta == 0;
+            request.Amount = cube.GetData().Health + cube.GetData().BonusHealth - delta;
+            request.IsLocked = delta == 0;
         }
         else
         {
-            request.xrb = 0;
-            request.xrc = false;
+            request.Amount = 0;
+            request.IsLocked = false;
         }
         return request;
     }

@@ -116,12 +116,12 @@ internal sealed class WeaponFireDispatcher {
     public void FireWeapon(TargetType targetType, FireRequest request, bool applyForce, Byte3 weaponCell, int shooterId, Vector3 hitOffset) {
         int shooterIndex = GridTargeting.Get(TargetType.Player, shooterId);
         bool shooterIsPlayer = CooldownTracker.IsPlayerSlot(shooterIndex);
-        int targetIndex = GridTargeting.Get(targetType, request.xqz);
+        int targetIndex = GridTargeting.Get(targetType, request.SlotId);
         bool targetIgnored = WeaponRegistry.IsTargetDead(targetType, targetIndex);
         if (!shooterIsPlayer && !targetIgnored) {
             try {
-                ChunkStorage chunks = TargetLookup.FindGrid(targetType, request.xqz);
-                Rigidbody body = BodyLookup.GetRigidbody(targetType, request.xqz);
+                ChunkStorage chunks = TargetLookup.FindGrid(targetType, request.SlotId);
+                Rigidbody body = BodyLookup.GetRigidbody(targetType, request.SlotId);
                 FireAtTarget(request, applyForce, ref weaponCell, shooterId, ref hitOffset, chunks, body, targetType);
             } catch (Exception e) {
                 Debug.LogException(e);
@@ -134,7 +134,7 @@ internal sealed class WeaponFireDispatcher {
         CubeData cubeData;
         GameObject weaponObject;
         Vector3 targetPosition;
-        Cube hitCube = chunks.GetCube(request.xra);
+        Cube hitCube = chunks.GetCube(request.Location);
         cubeData = null;
         if (hitCube != null) {
             cubeData = hitCube.GetData();
@@ -143,7 +143,7 @@ internal sealed class WeaponFireDispatcher {
         if (!IsMissing(weaponObject)) {
             weapon = weaponObject.GetComponentInChildren<BaseWeapon>();
             WeaponStats stats = AmmoService.GetWeapons(shooterId)[weaponCell.GridKey()];
-            targetPosition = VoxelMath.GetWorldPosition(body.transform, request.xra, targetType);
+            targetPosition = VoxelMath.GetWorldPosition(body.transform, request.Location, targetType);
             hitPosition = targetPosition + hitOffset;
             switch (stats.GetCategory()) {
                 case WeaponCategory.LaserCannon: {
@@ -162,7 +162,7 @@ internal sealed class WeaponFireDispatcher {
                 }
                 case WeaponCategory.TeslaRam: {
                     Simulation.CubeTeslaRam teslaRam = weaponObject.GetComponentInChildren<Simulation.CubeTeslaRam>();
-                    bool isOwnShot = shooterId == request.xqz && targetType == TargetType.Player;
+                    bool isOwnShot = shooterId == request.SlotId && targetType == TargetType.Player;
                     if (!isOwnShot) {
                         _shotListeners.Invoke(teslaRam.GetController(), hitOffset, targetType);
                         if (!body.isKinematic) {
