@@ -185,7 +185,7 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
 
         machineHolders.weaponObject = bodyPart.aazq;
         machineHolders.aimController = graphWalker.model;
-        machineHolders.remoteStates = this.VisualBinder.zwy(machineHolders.machineModel);
+        machineHolders.remoteStates = this.VisualBinder.GetWeaponStats(machineHolders.machineModel);
 
         // Runs after the ref build call, so the pivot and transforms read from machineHolders
         // reflect anything that call stored.

@@ -36,16 +36,11 @@ internal sealed class ModelRepository
         }
     }
 
-    public Dictionary<uint, WeaponStats> zwy(MachineModel model)
-    {
-        return GetWeaponStats(model);
-    }
-
     /// <summary>
     /// The object of the weapon cube at that cell of a machine, by the machine's index (as a shot
     /// names its shooter).
     /// </summary>
-    public GameObject zxa(Byte3 cell, int machine)
+    public GameObject GetWeaponObject(Byte3 cell, int machine)
     {
         if (!Machines.Contains(TargetType.Player, machine))
         {
@@ -60,6 +55,6 @@ internal sealed class ModelRepository
     /// </summary>
     public GameObject GetWeaponObject(int machine, int weaponId)
     {
-        return zxa(Byte3.KeyGrid(weaponId), machine);
+        return GetWeaponObject(Byte3.KeyGrid(weaponId), machine);
     }
 }

@@ -58,7 +58,7 @@ internal sealed class WeaponFireCommand : ICommand, IInjectableCommand
         if (!TargetRegistry.liw(TargetType.Player, tmpPlayerID))
             return;
 
-        GameObject tmpWeaponObject = ObjectLocator.zxa(_packet.Cell, _packet.Index);
+        GameObject tmpWeaponObject = ObjectLocator.GetWeaponObject(_packet.Cell, _packet.Index);
         if (___isMissing(tmpWeaponObject))
             return;
 

@@ -139,7 +139,7 @@ internal sealed class WeaponFireDispatcher {
         if (hitCube != null) {
             cubeData = hitCube.GetData();
         }
-        weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
+        weaponObject = WeaponSlots.GetWeaponObject(weaponCell, shooterId);
         if (!IsMissing(weaponObject)) {
             weapon = weaponObject.GetComponentInChildren<BaseWeapon>();
             WeaponStats stats = AmmoService.GetWeapons(shooterId)[weaponCell.GridKey()];
@@ -181,7 +181,7 @@ internal sealed class WeaponFireDispatcher {
         bool shooterIsPlayer = CooldownTracker.IsPlayerSlot(shooterIndex);
         if (!shooterIsPlayer && !WeaponRegistry.IsTargetDead(targetType, targetId)) {
             try {
-                weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
+                weaponObject = WeaponSlots.GetWeaponObject(weaponCell, shooterId);
                 if (!IsMissing(weaponObject)) {
                     BaseWeapon weapon = weaponObject.GetComponentInChildren<BaseWeapon>();
                     int bodyIndex = GridTargeting.GetExtra(targetType, targetId);
@@ -203,7 +203,7 @@ internal sealed class WeaponFireDispatcher {
     }
     public void FireNanoBeam(Byte3 weaponCell, int shooterId, BeamHitState hitState, Vector3 hitPosition) {
         try {
-            GameObject weaponObject = WeaponSlots.zxa(weaponCell, shooterId);
+            GameObject weaponObject = WeaponSlots.GetWeaponObject(weaponCell, shooterId);
             if (!IsMissing(weaponObject)) {
                 Simulation.NanoBeam nanoBeam = weaponObject.GetComponentInChildren<Simulation.NanoBeam>();
                 _impactListeners.Invoke(nanoBeam.GetWeapon() as NanoBeamWeapon, hitState, hitPosition);
