@@ -163,7 +163,7 @@ internal sealed class PathFollower
 				averages[i] /= counts[i];
 			}
 		}
-		float predictedSpeed = SplineInterpolator.xhe(sampleTimes, averages, 1f);
+		float predictedSpeed = SplineInterpolator.InterpolationHermite(sampleTimes, averages, 1f);
 		if (currentSpeed < _targetSpeed && predictedSpeed > _targetSpeed && steering.z > 0f)
 		{
 			steering.z = 0f;

@@ -11,15 +11,15 @@ internal static class SplineInterpolator
     public static Vector3 InterpolationPointHermite(float[] times, Vector3[] points, float time)
     {
         return new Vector3(
-            xhe(times, Component(points, 0), time),
-            xhe(times, Component(points, 1), time),
-            xhe(times, Component(points, 2), time));
+            InterpolationHermite(times, Component(points, 0), time),
+            InterpolationHermite(times, Component(points, 1), time),
+            InterpolationHermite(times, Component(points, 2), time));
     }
 
     /// <summary>
     /// The interpolated value at time.
     /// </summary>
-    public static float xhe(float[] times, float[] values, float time)
+    public static float InterpolationHermite(float[] times, float[] values, float time)
     {
         int count = times.Length;
         if (count == 1)
