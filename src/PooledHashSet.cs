@@ -16,7 +16,7 @@ using System.Runtime.Serialization;
 internal sealed class PooledHashSet<T> : IEnumerable<T>, IDeserializationCallback, ISerializable
 {
     /// <summary>
-    /// Passed to Util.aokq when hashing, and used for the equality check once stored hashes match.
+    /// Passed to Util.GetHashCode when hashing, and used for the equality check once stored hashes match.
     /// </summary>
     IEqualityComparer<T> comparer;
     int count;              // number of valid items
@@ -147,9 +147,9 @@ internal sealed class PooledHashSet<T> : IEnumerable<T>, IDeserializationCallbac
 
     int ComputeHash(T item)
     {
-        // The value from Util.aokq is mixed with shifts, adds and xors so that both its low bits
+        // The value from Util.GetHashCode is mixed with shifts, adds and xors so that both its low bits
         // (start slot) and its high bits (step) vary.
-        uint val = (uint)Wintellect.PowerCollections.Util.aokq<T>(item, comparer);
+        uint val = (uint)Wintellect.PowerCollections.Util.GetHashCode<T>(item, comparer);
         val += ~(val << 15);
         val ^= (val >> 10);
         val += (val << 3);

@@ -1,6 +1,6 @@
 /*
- * Stand-in for Wintellect PowerCollections' Util helpers. aokq is the library's hash helper under
- * its renamed name: the item's hash code from the given comparer (the default one when null),
+ * Stand-in for Wintellect PowerCollections' Util helpers. GetHashCode is the library's hash helper:
+ * the item's hash code from the given comparer (the default one when null),
  * and 0 for a null item.
  */
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ namespace Wintellect.PowerCollections
 {
     public static class Util
     {
-        public static int aokq<T>(T item, IEqualityComparer<T> equalityComparer)
+        public static int GetHashCode<T>(T item, IEqualityComparer<T> equalityComparer)
         {
             if (item == null)
             {
