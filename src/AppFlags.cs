@@ -88,7 +88,7 @@ internal sealed class AppFlags : IDispatchWorldSwitching
     /// <summary>
     /// Leaves for the multiplayer battle (or the test mode) of the match.
     /// </summary>
-    public IEnumerator syz(MatchInfo matchInfo)
+    public IEnumerator SwitchToMatch(MatchInfo matchInfo)
     {
         _gameMode = matchInfo.GetGameMode();
         _isMultiplayer = _gameMode != GameModeType.TestMode && _gameMode != GameModeType.PraticeMode;

@@ -9,7 +9,7 @@ internal sealed class RunTaskStep : RobotSaveCommand
 
     protected override void OnRobotSaved()
     {
-        var task = Session.syz(matchInfo);
+        var task = Session.SwitchToMatch(matchInfo);
 
         TaskRunner.Instance.Run(task, false);
     }

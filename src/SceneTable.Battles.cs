@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static partial class SceneTable
 {
-    /* AppFlags.syz loads a multiplayer battle by its MatchInfo's name, which BattleLauncher makes
+    /* AppFlags.SwitchToMatch loads a multiplayer battle by its MatchInfo's name, which BattleLauncher makes
        the game mode's name; CreateSimLauncher loads "PraticeMode"; the test mode's MatchInfo
        (TestModeLauncher) is named StringResolver.ResolveString(85277825). */
     public static readonly string[] MultiplayerScenes =

@@ -107,7 +107,7 @@ public class BattleTests : IDisposable
     internal static IContainer LoadBattle<TRoot>(GameModeType mode, string name) where TRoot : MainSimulation, new()
     {
         SceneTable.Register();
-        TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(name, false, mode, 0u, new GameRules())), false);
+        TaskRunner.Instance.Run(new AppFlags().SwitchToMatch(new MatchInfo(name, false, mode, 0u, new GameRules())), false);
         ProgressionTests.RunUntil(() => EngineHost.LoadedScene == name);
         EngineHost.Frame();
         UnityContext<TRoot> context = UnityEngine.Object.FindObjectOfType<UnityContext<TRoot>>();

@@ -41,7 +41,7 @@ public class DriveAndFireTests : IDisposable
         BattleTests.StartWithRobot(WeaponCategory.LaserCannon, model);
 
         SceneTable.Register();
-        TaskRunner.Instance.Run(new AppFlags().syz(new MatchInfo(scene, false, mode, 0u, new GameRules())), false);
+        TaskRunner.Instance.Run(new AppFlags().SwitchToMatch(new MatchInfo(scene, false, mode, 0u, new GameRules())), false);
         ProgressionTests.RunUntil(() => EngineHost.LoadedScene == scene);
         EngineHost.Frame();
         UnityContext<TRoot> context = UnityEngine.Object.FindObjectOfType<UnityContext<TRoot>>();
