@@ -102,7 +102,7 @@ internal sealed class HeadLightController : ComponentBase2, Svelto.Ticker.ITicka
         if (EntityLookup != null)
         {
             var obj = GameObjectUtility.GetRootObject(h.transform);
-            if (EntityLookup.accg(TargetType.Player, obj))
+            if (EntityLookup.IsPartOfTarget(TargetType.Player, obj))
             {
                 int idIndex = EntityLookup.FindTargetId(TargetType.Player, obj);
                 var iD = IdMapper.Get(TargetType.Player, idIndex);

@@ -135,7 +135,7 @@ internal sealed class PlayerNameLabelPresenter : IDamageLabelAnimator
     {
         yield return null;
 
-        if (this.PlayerTargets.accd(TargetType.Player, target))
+        if (this.PlayerTargets.IsPartOfTarget(TargetType.Player, target))
         {
             while (!this.LabelFormatter.IsInitialized())
             {

@@ -89,13 +89,8 @@ internal sealed class TargetObjectProvider
         return FindTargetId(type, part);
     }
 
-    public bool accd(TargetType type, GameObject part)
+    public bool IsPartOfTarget(TargetType type, GameObject part)
     {
         return FindTargetId(type, part) != -1;
-    }
-
-    public bool accg(TargetType type, GameObject part)
-    {
-        return accd(type, part);
     }
 }
