@@ -26,7 +26,7 @@ internal sealed class ClientExitWorldCommand : ICommand, IInjectableCommand
     public void Execute()
     {
         int playerId = _data.playerIndex;
-        Players.liv(TargetType.Player, playerId);
+        Players.TakeOutOfPlay(TargetType.Player, playerId);
         if (Machines.Contains(TargetType.Player, playerId))
         {
             UnityEngine.GameObject machine = MachineObjects.GetTargetObject(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));

@@ -28,15 +28,10 @@ internal sealed class ITargetRegistry
         }
     }
 
-    public void liu(TargetType type, int id)
-    {
-        Register(type, id);
-    }
-
     /// <summary>
     /// The target is out of play.
     /// </summary>
-    public void liv(TargetType type, int id)
+    public void TakeOutOfPlay(TargetType type, int id)
     {
         Of(type).Remove(id);
     }
@@ -44,11 +39,6 @@ internal sealed class ITargetRegistry
     public bool IsAlive(TargetType type, int id)
     {
         return Of(type).Contains(id);
-    }
-
-    public bool liw(TargetType type, int id)
-    {
-        return IsAlive(type, id);
     }
 
     public bool Contains(TargetType type, int id)
@@ -87,18 +77,18 @@ internal sealed class ITargetRegistry
     /// <summary>
     /// The targets of that type in play.
     /// </summary>
-    public IList<int> liy(TargetType type)
+    public IList<int> GetTargetsInPlay(TargetType type)
     {
         return Of(type).AsReadOnly();
     }
 
     public IList<int> GetAllMachines(TargetType type)
     {
-        return liy(type);
+        return GetTargetsInPlay(type);
     }
 
     public IList<int> GetIds(TargetType type)
     {
-        return liy(type);
+        return GetTargetsInPlay(type);
     }
 }

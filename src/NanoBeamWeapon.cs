@@ -241,7 +241,7 @@ internal sealed class NanoBeamWeapon : WeaponController
         if (m_ShootCounter > 15 || forceSearch)
         {
             Vector3 muzzlePosition = GetMuzzlePosition();
-            IList<int> teamMembers = GetImpactSpawner().liy(TargetType.Player);
+            IList<int> teamMembers = GetImpactSpawner().GetTargetsInPlay(TargetType.Player);
 
             float distanceToClosestMine = float.PositiveInfinity;
             m_ClosestMinePosition = null;

@@ -84,7 +84,7 @@ internal sealed class PlayerDespawnCommand : Svelto.Command.ICommand, Svelto.Com
 
         PlayerCatalog.RemoveTarget(TargetType.Player, playerId);
 
-        SpawnState.liv(TargetType.Player, playerId);
+        SpawnState.TakeOutOfPlay(TargetType.Player, playerId);
 
         NameProvider.RemoveLabel(playerId);
 

@@ -26,7 +26,7 @@ internal sealed class RecycleCommand : ICommand
 
     public void Execute()
     {
-        InPlay.liv(TargetType.Player, _playerId);
+        InPlay.TakeOutOfPlay(TargetType.Player, _playerId);
         if (Machines.Contains(TargetType.Player, _playerId))
         {
             GameObject machine = MachineObjects.GetTargetObject(TargetType.Player, Machines.GetExtra(TargetType.Player, _playerId));

@@ -440,7 +440,7 @@ internal class RemoteMachineSpawner
         this.NameRegistry.SetName(playerId, playerName);
         this.ObjectLifecycle.AddCount(playerId, health);
         this.PlayerOwnership.AddTarget(TargetType.Player, playerId, teamId);
-        this.PlayerRegistry.liu(TargetType.Player, playerId);
+        this.PlayerRegistry.Register(TargetType.Player, playerId);
         this.BuildEvents.RaiseEntityViewBuilt(playerId, playerId);
     }
 

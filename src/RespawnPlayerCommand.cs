@@ -48,7 +48,7 @@ internal class RespawnPlayerCommand : Svelto.Command.ICommand, Svelto.Command.II
         useSpecialSkillCommand.Execute();
 
 		PlayerService.SetExtra(TargetType.Player, targetPlayerId, targetSkillTypeId);
-		ResourceService.liv(TargetType.Player, targetPlayerId);
+		ResourceService.TakeOutOfPlay(TargetType.Player, targetPlayerId);
 		ModuleService.StartDespawn(new MachineTransformMessage(playerModelRigidbodyCenterOfMass, playerModelRigidbodyRotation, targetPlayerId, playerModelRigidbodyVelocity, playerModelRigidbodyAngularVelocity));	
 
 		if (!TargetIndexTable.IsLeftChildOf(targetPlayerId, targetSkillTypeId))

@@ -18,7 +18,7 @@ internal sealed class TeleportCommand : ICommand
 
     public void Execute()
     {
-        InPlay.liv(TargetType.Player, Players.GetPlayerSlot());
+        InPlay.TakeOutOfPlay(TargetType.Player, Players.GetPlayerSlot());
         Network.Handle(NetworkEvents.NetworkEvent.RequestRespawnPoint, new SerializableData());
     }
 }

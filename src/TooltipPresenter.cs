@@ -87,7 +87,7 @@ internal sealed class TooltipPresenter : ComponentBase2, IDependencyReceiver, IW
 
     bool ___isAvailableLocalPlayerTarget()
     {
-        IList<int> tmpEntities = TargetRegistry.liy(TargetType.Player);
+        IList<int> tmpEntities = TargetRegistry.GetTargetsInPlay(TargetType.Player);
 
         for (int i = 0; i < tmpEntities.Count; i++)
         {

@@ -126,7 +126,7 @@ internal class TooltipPresenter2 : ComponentBase2, IDependencyReceiver, IWaitFor
 
     private bool PlayerCubeIsOrphan()
     {
-        IList<int> ownersInOrder = CubeRegistry.liy(TargetType.Player);
+        IList<int> ownersInOrder = CubeRegistry.GetTargetsInPlay(TargetType.Player);
         for (int i = 0; i < ownersInOrder.Count; i++)
         {
             if (PlayerRoster.IsSameSlotAsPlayer(TargetType.Player, ownersInOrder[i]))

@@ -55,7 +55,7 @@ internal sealed class WeaponFireCommand : ICommand, IInjectableCommand
             return;
 
         int tmpPlayerID = WeaponStatus.Get(TargetType.Player, _packet.Index);
-        if (!TargetRegistry.liw(TargetType.Player, tmpPlayerID))
+        if (!TargetRegistry.IsAlive(TargetType.Player, tmpPlayerID))
             return;
 
         GameObject tmpWeaponObject = ObjectLocator.GetWeaponObject(_packet.Cell, _packet.Index);
