@@ -80,7 +80,7 @@ internal sealed class ChatMessage : ICloneable
     /// <summary>How many members have joined (invited players not counted).</summary>
     public int CountJoinedMembers()
     {
-        return members.FindAll(member => member.acho != CubeEntry.MemberRole.Invited).Count;
+        return members.FindAll(member => member.Role != CubeEntry.MemberRole.Invited).Count;
     }
 
     public void SetMemberRole(string name, CubeEntry.MemberRole role)
@@ -88,7 +88,7 @@ internal sealed class ChatMessage : ICloneable
         CubeEntry member = members.Find(entry => entry.Name == name);
         if (member != null)
         {
-            member.acho = role;
+            member.Role = role;
         }
     }
 
@@ -117,7 +117,7 @@ internal sealed class ChatMessage : ICloneable
     public object Clone()
     {
         ChatMessage copy = new ChatMessage(platoonId, leader, idealLobby);
-        copy.members = members.ConvertAll(entry => new CubeEntry(entry.Name, entry.acho));
+        copy.members = members.ConvertAll(entry => new CubeEntry(entry.Name, entry.Role));
         return copy;
     }
 }

@@ -13,11 +13,11 @@ internal sealed class CubeEntry
 
     public readonly string Name;
 
-    public MemberRole acho;
+    public MemberRole Role;
 
     public CubeEntry(string name, MemberRole role)
     {
         Name = name;
-        acho = role;
+        Role = role;
     }
 }

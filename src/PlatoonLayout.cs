@@ -60,7 +60,7 @@ public class PlatoonLayout : MonoBehaviour, IInjectable
         {
             foreach (CubeEntry member in platoon.GetMembers())
             {
-                text.Append(member.Name).Append(" [").Append(member.acho).Append(']');
+                text.Append(member.Name).Append(" [").Append(member.Role).Append(']');
                 if (member.Name == platoon.GetLeader())
                 {
                     text.Append(" *");

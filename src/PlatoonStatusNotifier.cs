@@ -45,7 +45,7 @@ internal sealed class PlatoonStatusNotifier : IWaitForFrameworkDestruction, IWai
 		else
 		{
 			CubeEntry[] players = data.GetMembers();
-			int inQueueCount = Enumerable.Count<CubeEntry>(Enumerable.Where<CubeEntry>(players, (CubeEntry p) => p.acho == CubeEntry.MemberRole.InQueue));
+			int inQueueCount = Enumerable.Count<CubeEntry>(Enumerable.Where<CubeEntry>(players, (CubeEntry p) => p.Role == CubeEntry.MemberRole.InQueue));
 			int maxInQueue = data.CountJoinedMembers();
 			this.UpdateCounts(inQueueCount, maxInQueue);
 		}
