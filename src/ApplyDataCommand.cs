@@ -15,7 +15,7 @@ internal sealed class ApplyDataCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        SaveDispatcher.PlayEffect(m_MrpAcceptFriendRequest.ryz);
+        SaveDispatcher.PlayEffect(m_MrpAcceptFriendRequest.PlayerIndex);
     }
 
     EnemySpottedEvent m_MrpAcceptFriendRequest;

@@ -17,7 +17,7 @@ internal sealed class EnemySpottedEvent : SerializableData
     {
     }
 
-    public int ryz
+    public int PlayerIndex
     {
         get { return playerIndex; }
     }

@@ -29,6 +29,6 @@ sealed class RemoteEnemySpottedCommand : Svelto.Command.ICommand, Svelto.Command
 	
 	public void Execute()
 	{
-        Inventory.RegisterSpotted (_networkData.ryz);
+        Inventory.RegisterSpotted (_networkData.PlayerIndex);
 	}
 }
