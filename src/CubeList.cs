@@ -22,11 +22,6 @@ internal sealed class CubeList : PlayerHistoryFrame
         get { return entities; }
     }
 
-    public BodyState[] nkq
-    {
-        get { return entities; }
-    }
-
     public WeaponState weaponRaycastState
     {
         get { return weaponData; }
@@ -67,16 +62,6 @@ internal sealed class CubeList : PlayerHistoryFrame
         public Vector3 position;
         public Quaternion rotation = Quaternion.identity;
         public Vector3 angularVelocity;
-
-        public Vector3 nkt
-        {
-            get { return position; }
-        }
-
-        public Quaternion nku
-        {
-            get { return rotation; }
-        }
     }
 
     internal sealed class WeaponState

@@ -62,8 +62,8 @@ internal sealed class SnapshotInterpolator : IMachineUpdater
             {
                 continue;
             }
-            Vector3 lPosition = Vector3.Lerp(current_snapshot.nkq[currentPointer].nkt, next_snapshot.nkq[currentPointer].nkt, _currentTime / dif);
-            Quaternion lrotation = Quaternion.Slerp(current_snapshot.nkq[currentPointer].nku, next_snapshot.nkq[currentPointer].nku, _currentTime / dif);
+            Vector3 lPosition = Vector3.Lerp(current_snapshot.entities[currentPointer].position, next_snapshot.entities[currentPointer].position, _currentTime / dif);
+            Quaternion lrotation = Quaternion.Slerp(current_snapshot.entities[currentPointer].rotation, next_snapshot.entities[currentPointer].rotation, _currentTime / dif);
 
             part.aazp.MovePosition(lPosition);
             part.aazp.MoveRotation(lrotation);
