@@ -6,23 +6,18 @@ using UnityEngine;
 
 internal sealed class BodyPart
 {
-    public GameObject aazq;
+    public GameObject machineObject;
     public Rigidbody rigidbody;
 
     public BodyPart(GameObject machineObject, Rigidbody rigidbody)
     {
-        aazq = machineObject;
+        this.machineObject = machineObject;
         this.rigidbody = rigidbody;
     }
 
     public GameObject root
     {
-        get { return aazq; }
-    }
-
-    public Rigidbody aazp
-    {
-        get { return rigidbody; }
+        get { return machineObject; }
     }
 
     public Rigidbody body

@@ -183,7 +183,7 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
 
         machineHolders.bodyParts.Add(bodyPart);
 
-        machineHolders.weaponObject = bodyPart.aazq;
+        machineHolders.weaponObject = bodyPart.machineObject;
         machineHolders.aimController = graphWalker.model;
         machineHolders.remoteStates = this.VisualBinder.GetWeaponStats(machineHolders.machineModel);
 
@@ -194,10 +194,10 @@ internal sealed partial class MachineStore : Svelto.Context.IWaitForFrameworkIni
         if (isLocalPlayer == false)
         {
             // Only other players' machines get a WeaponRaycast, on the transform of
-            // bodyParts[0].aazp, with hitSomething set to true. The local machine's raycaster
+            // bodyParts[0].rigidbody, with hitSomething set to true. The local machine's raycaster
             // is the PlayerWeaponRaycast MachineSetup put on its weapon object.
             machineHolders.raycaster =
-                AddRaycast(machineHolders.bodyParts[0].aazp.transform);
+                AddRaycast(machineHolders.bodyParts[0].rigidbody.transform);
             machineHolders.raycaster.hitSomething = true;
 
             TaskRunner.Instance.Run(SetupWeapons(machineHolders.bodyParts), true);

@@ -358,10 +358,10 @@ internal class RemoteMachineSpawner
 
     private void PlaceMachine(int playerId, WeaponTargetingData data, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation)
     {
-        data.bodyParts[0].aazp.position = position;
-        data.bodyParts[0].aazp.rotation = rotation;
-        data.bodyParts[0].aazp.transform.localPosition = position;
-        data.bodyParts[0].aazp.transform.localRotation = rotation;
+        data.bodyParts[0].rigidbody.position = position;
+        data.bodyParts[0].rigidbody.rotation = rotation;
+        data.bodyParts[0].rigidbody.transform.localPosition = position;
+        data.bodyParts[0].rigidbody.transform.localRotation = rotation;
         this.RegisterTicker(playerId, data);
     }
 
@@ -376,7 +376,7 @@ internal class RemoteMachineSpawner
     {
         WheelGraphics wheelGraphics;
         UnityEngine.WheelCollider wheelCollider;
-        CubeWheel[] wheels = data.bodyParts[0].aazp.GetComponentsInChildren<CubeWheel>();
+        CubeWheel[] wheels = data.bodyParts[0].rigidbody.GetComponentsInChildren<CubeWheel>();
         foreach (CubeWheel wheel in wheels)
         {
             wheelGraphics = wheel.gameObject.GetComponent<WheelGraphics>();
@@ -397,7 +397,7 @@ internal class RemoteMachineSpawner
     {
         foreach (BodyPart part in parts)
         {
-            part.aazp.gameObject.AddComponent<EnablePhysicsOnCollision>();
+            part.rigidbody.gameObject.AddComponent<EnablePhysicsOnCollision>();
         }
     }
 
@@ -407,7 +407,7 @@ internal class RemoteMachineSpawner
         foreach (BodyPart part in parts)
         {
             BodyPart input = part;
-            MachineInputWrapperRemoteClient wrapper = this.GameObjectBuilder.Build<MachineInputWrapperRemoteClient>(() => input.aazp.gameObject.AddComponent<MachineInputWrapperRemoteClient>());
+            MachineInputWrapperRemoteClient wrapper = this.GameObjectBuilder.Build<MachineInputWrapperRemoteClient>(() => input.rigidbody.gameObject.AddComponent<MachineInputWrapperRemoteClient>());
             wrappers.Add(wrapper);
             this.MachineInputWrapperRegistry.RegisterClient(playerId, wrapper);
         }
@@ -418,7 +418,7 @@ internal class RemoteMachineSpawner
     protected void RegisterTicker(int playerId, WeaponTargetingData data)
     {
         this.MachineTickerRegistry.Store(playerId, data.lockedIndex, data.bodyParts);
-        RemoteMachineTicker ticker = data.bodyParts[0].aazp.gameObject.AddComponent<RemoteMachineTicker>();
+        RemoteMachineTicker ticker = data.bodyParts[0].rigidbody.gameObject.AddComponent<RemoteMachineTicker>();
         IMachineUpdater updater = new ClientPredictor(playerId, this.MachineTickerRegistry.GetCubeList(data.lockedIndex), data.bodyParts, data.raycaster, this.ServerTimeSource, this.MachineCommandSource, data.candidateTargets);
         ticker.updater = updater;
         this.MachineUpdateRegistry.SetUpdater(playerId, updater);
@@ -450,7 +450,7 @@ internal class RemoteMachineSpawner
         this.MachineStateRegistry.Register(TargetType.Player, playerId, targetIndex);
         this.MachineOwnership.Register(TargetType.Player, targetIndex, data.aimController);
         this.WeaponRegistry.accb(TargetType.Player, targetIndex, data.weaponObject);
-        this.PhysicsRegistry.AddBody(TargetType.Player, targetIndex, data.bodyParts[0].aazp);
+        this.PhysicsRegistry.AddBody(TargetType.Player, targetIndex, data.bodyParts[0].rigidbody);
         this.MachineInfoRegistry.lhy(targetIndex, data.remoteStates);
         this.TargetRegistry.AddGrid(TargetType.Player, targetIndex, data.targetSelector);
         this.MachineIdRegistry.Register(TargetType.Player, targetIndex, data.aimPivot);

@@ -58,15 +58,15 @@ internal sealed class SnapshotInterpolator : IMachineUpdater
 
         foreach (var part in positionProps)
         {
-            if (part.aazp == null)
+            if (part.rigidbody == null)
             {
                 continue;
             }
             Vector3 lPosition = Vector3.Lerp(current_snapshot.entities[currentPointer].position, next_snapshot.entities[currentPointer].position, _currentTime / dif);
             Quaternion lrotation = Quaternion.Slerp(current_snapshot.entities[currentPointer].rotation, next_snapshot.entities[currentPointer].rotation, _currentTime / dif);
 
-            part.aazp.MovePosition(lPosition);
-            part.aazp.MoveRotation(lrotation);
+            part.rigidbody.MovePosition(lPosition);
+            part.rigidbody.MoveRotation(lrotation);
 
             currentPointer++;
         }

@@ -12,7 +12,7 @@ internal sealed class TankPhysicsProbe
 	{
 		if (Bodies != null && Bodies.Count > 0)
 		{
-			Gizmos.DrawSphere(Bodies[0].aazp.rotation * Bodies[0].aazp.centerOfMass + Bodies[0].aazp.position, 0.2f);
+			Gizmos.DrawSphere(Bodies[0].rigidbody.rotation * Bodies[0].rigidbody.centerOfMass + Bodies[0].rigidbody.position, 0.2f);
 		}
 	}
 
@@ -43,9 +43,9 @@ internal sealed class TankPhysicsProbe
 	{
 		for (int i = 0; i < Bodies.Count; i++)
 		{
-			if (Bodies[i].aazp != null && Bodies[i].aazp.gameObject.activeInHierarchy)
+			if (Bodies[i].rigidbody != null && Bodies[i].rigidbody.gameObject.activeInHierarchy)
 			{
-				_body = Bodies[i].aazp;
+				_body = Bodies[i].rigidbody;
 				return;
 			}
 		}
