@@ -67,9 +67,9 @@ internal sealed class HeadLightController : ComponentBase2, Svelto.Ticker.ITicka
     //when someone changes his machine...
     void AddMachineByPilotIdDelegate(CubeViewInfo data)
     {
-        if (data.Machine.hvh != null)
+        if (data.Machine.remoteInputs != null)
         {
-            AddLightState(data.PlayerId, data.Machine.hvh[0]);
+            AddLightState(data.PlayerId, data.Machine.remoteInputs[0]);
         }
         else
         {

@@ -51,7 +51,7 @@ internal sealed class MinimapPresenter : ComponentBase2
         }
         else
         {
-            AddPlayer(npe.PlayerId, npe.Machine.hvr);
+            AddPlayer(npe.PlayerId, npe.Machine.id);
         }
     }
 

@@ -63,7 +63,7 @@ internal sealed class PlayerPowerTracker : ComponentBase2, IWaitForFrameworkDest
 	private void OnCubeViewUpdated(CubeViewInfo viewInfo)
 	{
 		CubeViewInfo info = viewInfo;
-		Svelto.DataStructures.FasterList<CubeData> cubes = info.Machine.hvc;
+		Svelto.DataStructures.FasterList<CubeData> cubes = info.Machine.cubes;
 		uint totalPower = 0u;
 		for (int i = 0; i < cubes.Count; i++)
 		{

@@ -23,24 +23,9 @@ internal sealed class WeaponTargetingData
         get { return lockedIndex; }
     }
 
-    public int hvr
-    {
-        get { return lockedIndex; }
-    }
-
-    public Svelto.DataStructures.FasterList<CubeData> hvc
-    {
-        get { return candidateTargets; }
-    }
-
     public Svelto.DataStructures.FasterList<CubeData> cubes
     {
         get { return candidateTargets; }
-    }
-
-    public System.Collections.Generic.List<MachineInputWrapperRemoteClient> hvh
-    {
-        get { return remoteInputs; }
     }
 
     public System.Collections.Generic.List<BodyPart> playerKartSetupRef
