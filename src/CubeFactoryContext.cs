@@ -1,6 +1,6 @@
 /*
  * Turns the cubes of a saved model into live cubes in a grid. The editor primes it with the
- * model's grid (lyc) and hands it each cube object it builds (AddCube); a battle has it build
+ * model's grid (SetGrid) and hands it each cube object it builds (AddCube); a battle has it build
  * every cube of a model itself (BuildCubes), from one template object a type, join neighbouring
  * cubes in the connection graph, hang that graph from the pilot seat and put the cubes' boxes in
  * a bounding-volume tree for their colliders. The cube objects are copied through the context's
@@ -36,7 +36,7 @@ internal sealed class CubeFactoryContext
         this.templates = templates;
     }
 
-    public void lyc(TrackedItemCollection model, ChunkStorage storage)
+    public void SetGrid(TrackedItemCollection model, ChunkStorage storage)
     {
         this.storage = storage;
     }

@@ -1,7 +1,7 @@
 /*
  * Rebuilds a saved machine in the editor. PlaceMachine can first trim the model against the
  * player's cube inventory. It then builds a CubeFactoryContext from the cube catalog and
- * owned-cube table, primes it with lyc, and starts a PlacementRoutine on the task runner that
+ * owned-cube table, primes it with SetGrid, and starts a PlacementRoutine on the task runner that
  * carries onPlaced. If trimming removed cubes, an error window appears, and confirming it calls
  * ResetAndSave on the injected SaveController. ShowLoadingScreen and HideLoadingScreen bracket a
  * keyboard lockout, and UpdateBounds grows minBounds and maxBounds.
@@ -83,13 +83,13 @@ internal sealed partial class FrameScheduler
 
 	public void PlaceMachine(MachineModel model, System.Action onPlaced, bool checkOwnership)
 	{
-		// Trimming runs before the context is built, so lyc and the placement routine see only the
+		// Trimming runs before the context is built, so SetGrid and the placement routine see only the
 		// cubes left afterwards.
 		if (checkOwnership)
 			ReconcileInventory(model);
 		
 		CubeFactoryContext context = new CubeFactoryContext(CubeCatalog, OwnedCubes);
-		context.lyc(model.GetCubes(), ModelCatalog);
+		context.SetGrid(model.GetCubes(), ModelCatalog);
 		TaskRunner.Instance.CreateTask().Start(PlaceCubes(model.GetCubes(), ModelCatalog, context, onPlaced, checkOwnership), true);
 	}
 
