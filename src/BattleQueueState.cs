@@ -1,19 +1,19 @@
 /*
- * The player's place in the battle queue as the platoon sees it: gbo tells when the player is
- * queued (true) or no longer (false), and gez takes the player out of the queue. PlatoonStatus is the
+ * The player's place in the battle queue as the platoon sees it: onQueuedChanged tells when the player is
+ * queued (true) or no longer (false), and LeaveQueue takes the player out of the queue. PlatoonStatus is the
  * platoon's resulting status, as PlatoonStatusNotifier reports it.
  */
 using System;
 
 internal sealed class BattleQueueState
 {
-    public Action<bool> gbo;
+    public Action<bool> onQueuedChanged;
 
-    public void gez()
+    public void LeaveQueue()
     {
-        if (gbo != null)
+        if (onQueuedChanged != null)
         {
-            gbo(false);
+            onQueuedChanged(false);
         }
     }
 }

@@ -114,12 +114,12 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		closure.presenter = this;
 		if (!NameSanitizer.TryNormalizeName(ref closure.targetName))
 		{
-			this.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.INVALID_USERNAME));
+			this.platoonLayout.ShowMessage(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.INVALID_USERNAME));
 			return;
 		}
 		if (this.waitingForInviteResponse)
 		{
-			this.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.WAITING_FOR_INVITE_RESPONSE));
+			this.platoonLayout.ShowMessage(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.WAITING_FOR_INVITE_RESPONSE));
 			return;
 		}
 		this.RequestPlatoonData(new Action<ChatMessage>(closure.OnInviteTarget));
@@ -186,7 +186,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	public void OpenPlatoonView()
 	{
-		this.platoonLayout.aito();
+		this.platoonLayout.Open();
 	}
 
 	public void UpdateBlockerState()
@@ -288,7 +288,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	private void ApplyPlatoon(ChatMessage platoon)
 	{
-		this.platoonLayout.aitj(PlatoonInvitePresenter.GetLocalUsername(), platoon);
+		this.platoonLayout.ShowPlatoon(PlatoonInvitePresenter.GetLocalUsername(), platoon);
 		this.UpdateBlocker();
 		this.CommandBuilder.Build<InitializeServicesCommand>(new object[]
 		{
@@ -303,7 +303,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 
 	private void OnPlatoonLayoutRefresh(ChatMessage platoon)
 	{
-		this.platoonLayout.aitj(PlatoonInvitePresenter.GetLocalUsername(), platoon);
+		this.platoonLayout.ShowPlatoon(PlatoonInvitePresenter.GetLocalUsername(), platoon);
 	}
 
 	private void OnPlatoonSubscribed(ChatMessage platoon)
@@ -329,7 +329,7 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		}
 		else
 		{
-			this.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(reason));
+			this.platoonLayout.ShowMessage(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(reason));
 		}
 	}
 
@@ -513,19 +513,19 @@ internal sealed class PlatoonInvitePresenter : IWaitForFrameworkDestruction, IWa
 		{
 			if (this.targetName == PlatoonInvitePresenter.GetLocalUsername())
 			{
-				this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.USER_IS_SELF));
+				this.presenter.platoonLayout.ShowMessage(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.USER_IS_SELF));
 				return;
 			}
 			if (data.HasPlatoon())
 			{
 				if (data.GetMembers().Length >= this.presenter.GetMaxPlatoonSize())
 				{
-					this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.PLATOON_IS_FULL));
+					this.presenter.platoonLayout.ShowMessage(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.PLATOON_IS_FULL));
 					return;
 				}
 				if (data.HasMember(this.targetName))
 				{
-					this.presenter.platoonLayout.aitn(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.ALREADY_INVITED));
+					this.presenter.platoonLayout.ShowMessage(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(PlatoonErrorCode.ALREADY_INVITED));
 					return;
 				}
 			}

@@ -184,7 +184,7 @@ internal sealed class RailGunWeapon : WeaponController
                     beamHitInformation.hitPoint,
                     targetOffset,
                     PlayerId,
-                    abdh(),
+                    GetWeaponCell(),
                     syncTargetData,
                     GameTime.GetTime()
                     );
@@ -553,7 +553,7 @@ internal sealed class RailGunWeapon : WeaponController
     {
         if (GetTargetSelector().IsPlayerSlot(TargetId))
         {
-            RailGunStateData stateData = new RailGunStateData(PlayerId, TargetId, abdh(), chargingState);
+            RailGunStateData stateData = new RailGunStateData(PlayerId, TargetId, GetWeaponCell(), chargingState);
             RailGunStateCommand stateCommand = GetContainerBuilder().Build<RailGunStateCommand>();
             stateCommand.Inject(stateData);
             stateCommand.Execute();

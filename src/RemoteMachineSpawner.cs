@@ -142,7 +142,7 @@ internal sealed class PlayerNameLabelPresenter : IDamageLabelAnimator
                 yield return null;
             }
 
-            int machineId = this.PlayerTargets.accf(TargetType.Player, target);
+            int machineId = this.PlayerTargets.FindTargetId(TargetType.Player, target);
             int playerId = this.PlayerStateRegistry.Get(TargetType.Player, machineId);
             string playerName = this.NameRegistry.GetName(playerId);
             string formattedName = GameTime.GetPlayerDisplayName(playerName);
@@ -449,9 +449,9 @@ internal class RemoteMachineSpawner
         data.lockedIndex = targetIndex;
         this.MachineStateRegistry.Register(TargetType.Player, playerId, targetIndex);
         this.MachineOwnership.Register(TargetType.Player, targetIndex, data.aimController);
-        this.WeaponRegistry.accb(TargetType.Player, targetIndex, data.weaponObject);
+        this.WeaponRegistry.AddTarget(TargetType.Player, targetIndex, data.weaponObject);
         this.PhysicsRegistry.AddBody(TargetType.Player, targetIndex, data.bodyParts[0].rigidbody);
-        this.MachineInfoRegistry.lhy(targetIndex, data.remoteStates);
+        this.MachineInfoRegistry.RegisterWeapons(targetIndex, data.remoteStates);
         this.TargetRegistry.AddGrid(TargetType.Player, targetIndex, data.targetSelector);
         this.MachineIdRegistry.Register(TargetType.Player, targetIndex, data.aimPivot);
         this.WeaponRaycastRegistry.RegisterWeaponRaycast(targetIndex, data.raycaster);

@@ -16,8 +16,8 @@ internal interface ISaveMachineRequest : IServiceRequest<MachineModelHolder>, IA
 
 internal sealed class SaveMachineAnswer
 {
-    public int hif;
-    public uint hig;
+    public int resultCode;
+    public uint garageSlot;
 }
 
 internal enum SaveMachineResult
@@ -72,11 +72,11 @@ internal sealed class SaveMachineRequest : BaseService, ISaveMachineRequest, ITa
     protected override void ParseData(Message message)
     {
         SaveMachineAnswer result = new SaveMachineAnswer();
-        result.hif = message.GetInt(0);
-        result.hig = message.GetUInt(1);
-        if (result.hif == (int)SaveMachineResult.Success && SessionState2.GarageSlots.ContainsKey(result.hig))
+        result.resultCode = message.GetInt(0);
+        result.garageSlot = message.GetUInt(1);
+        if (result.resultCode == (int)SaveMachineResult.Success && SessionState2.GarageSlots.ContainsKey(result.garageSlot))
         {
-            SessionState2.GarageSlots[result.hig].machineModel = new MachineModel(_model);
+            SessionState2.GarageSlots[result.garageSlot].machineModel = new MachineModel(_model);
         }
         _onSuccessCallback = () =>
         {
