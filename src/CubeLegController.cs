@@ -16,7 +16,7 @@ internal abstract class CubeLegController
 
 	public virtual void Attach(CubeLeg leg)
 	{
-		leg.akll().wyd = false;
+		leg.GetFootState().wyd = false;
 		attachedLegs.Add(leg);
 		cubeRegistry.uny(leg);
 	}
@@ -29,46 +29,46 @@ internal abstract class CubeLegController
 
 	protected void UpdateVelocity(CubeLeg leg, float deltaTime)
 	{
-		leg.akll().wyh = (leg.akkt() - leg.akll().wyj) / deltaTime;
-		leg.akll().wyi = leg.akll().wyh.magnitude;
-		leg.akll().wyj = leg.akkt();
-		Debug.DrawRay(leg.akkv(), leg.akll().wyh, Color.yellow);
+		leg.GetFootState().wyh = (leg.GetLegBasePosition() - leg.GetFootState().wyj) / deltaTime;
+		leg.GetFootState().wyi = leg.GetFootState().wyh.magnitude;
+		leg.GetFootState().wyj = leg.GetLegBasePosition();
+		Debug.DrawRay(leg.GetFootPosition(), leg.GetFootState().wyh, Color.yellow);
 	}
 
 	protected void UpdateFootPlacement(CubeLeg leg, float deltaTime)
 	{
 		if (!legsDisabled)
 		{
-			float speedFactor = Mathf.Clamp01(leg.akll().wyi / leg.aklp().hzf());
-			Vector3 origin = leg.akkt() + leg.aklh() * leg.footOffsetToLegBase;
-			Vector3 direction = leg.aklb();
-			if (!leg.akll().wyl)
+			float speedFactor = Mathf.Clamp01(leg.GetFootState().wyi / leg.GetLegMovement().hzf());
+			Vector3 origin = leg.GetLegBasePosition() + leg.GetUp() * leg.footOffsetToLegBase;
+			Vector3 direction = leg.GetDown();
+			if (!leg.GetFootState().wyl)
 			{
-				direction += leg.akll().wyh.normalized * leg.validLegRadius * speedFactor;
+				direction += leg.GetFootState().wyh.normalized * leg.validLegRadius * speedFactor;
 			}
 
 			RaycastHit hit;
 			if (TryPlaceFoot(leg, origin, direction, leg.maxLegLength, out hit, deltaTime))
 			{
-				leg.akll().wyy(true);
+				leg.GetFootState().wyy(true);
 				legDistance = Vector3.Distance(origin, hit.point);
 				return;
 			}
 
-			origin = leg.akkt() + leg.aklh() * leg.footOffsetToLegBase * 0.25f;
-			float upSpeed = Vector3.Dot(leg.aklh(), leg.akll().wyh);
-			Vector3 planarVelocity = leg.akll().wyh - leg.aklh() * upSpeed;
-			Quaternion tilt = Quaternion.AngleAxis(45f * speedFactor, Vector3.Cross(planarVelocity.normalized, leg.aklb()));
-			Vector3 tiltedDirection = tilt * leg.aklb();
+			origin = leg.GetLegBasePosition() + leg.GetUp() * leg.footOffsetToLegBase * 0.25f;
+			float upSpeed = Vector3.Dot(leg.GetUp(), leg.GetFootState().wyh);
+			Vector3 planarVelocity = leg.GetFootState().wyh - leg.GetUp() * upSpeed;
+			Quaternion tilt = Quaternion.AngleAxis(45f * speedFactor, Vector3.Cross(planarVelocity.normalized, leg.GetDown()));
+			Vector3 tiltedDirection = tilt * leg.GetDown();
 			if (TryPlaceFoot(leg, origin, tiltedDirection, leg.maxLegLength, out hit, deltaTime))
 			{
-				leg.akll().wyy(true);
-				legDistance = Vector3.Distance(leg.akkt(), hit.point);
+				leg.GetFootState().wyy(true);
+				legDistance = Vector3.Distance(leg.GetLegBasePosition(), hit.point);
 				return;
 			}
 		}
 
-		leg.akll().wyy(false);
+		leg.GetFootState().wyy(false);
 		legDistance = float.MaxValue;
 	}
 
@@ -77,12 +77,12 @@ internal abstract class CubeLegController
 		Debug.DrawRay(origin, direction * length, Color.green);
 		if (Physics.Raycast(origin, direction, out hit, length, groundLayerMask) && IsWalkableSurface(hit, direction))
 		{
-			if ((leg.akln().wxn && !leg.akln().wxo) || !IsFootWithinRadius(leg, hit.point, leg.validLegRadius, deltaTime))
+			if ((leg.GetJumpState().wxn && !leg.GetJumpState().wxo) || !IsFootWithinRadius(leg, hit.point, leg.validLegRadius, deltaTime))
 			{
-				leg.akll().wyf = hit.point + leg.akll().wyh * deltaTime;
-				if (leg.akll().wyl)
+				leg.GetFootState().wyf = hit.point + leg.GetFootState().wyh * deltaTime;
+				if (leg.GetFootState().wyl)
 				{
-					leg.akll().wym = leg.akll().wyf;
+					leg.GetFootState().wym = leg.GetFootState().wyf;
 				}
 			}
 			return true;
@@ -92,8 +92,8 @@ internal abstract class CubeLegController
 
 	private bool IsFootWithinRadius(CubeLeg leg, Vector3 point, float radius, float deltaTime)
 	{
-		Vector3 offset = leg.akkt() + leg.aklh() * leg.footOffsetToLegBase + leg.aklb() * leg.akll().wyg
-			- leg.akll().wyf + leg.akll().wyh * deltaTime;
+		Vector3 offset = leg.GetLegBasePosition() + leg.GetUp() * leg.footOffsetToLegBase + leg.GetDown() * leg.GetFootState().wyg
+			- leg.GetFootState().wyf + leg.GetFootState().wyh * deltaTime;
 		return offset.sqrMagnitude <= radius * radius;
 	}
 

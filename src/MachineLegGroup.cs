@@ -38,16 +38,16 @@ internal sealed class MachineLegGroup
         for (int i = 0; i < _legs.Count; i++)
         {
             CubeLeg leg = _legs[i];
-            if (leg.aklt() || !leg.akll().wyk)
+            if (leg.IsDetached() || !leg.GetFootState().wyk)
             {
                 continue;
             }
             CubeLegMovementBlend blend = _blends[leg];
-            float height = Vector3.Dot(leg.akkt() - leg.akll().wyf, leg.aklh());
+            float height = Vector3.Dot(leg.GetLegBasePosition() - leg.GetFootState().wyf, leg.GetUp());
             float push = Mathf.Clamp01((blend.GetIdealHeight() - height) / Mathf.Max(blend.GetIdealHeightRange(), 0.01f));
-            float upSpeed = Vector3.Dot(_body.velocity, leg.aklh());
-            Vector3 force = leg.aklh() * (push * blend.GetMaxUpwardsForce() - upSpeed * blend.GetUpwardsDampingForce()) / _legs.Count;
-            _body.AddForceAtPosition(force, leg.akkt());
+            float upSpeed = Vector3.Dot(_body.velocity, leg.GetUp());
+            Vector3 force = leg.GetUp() * (push * blend.GetMaxUpwardsForce() - upSpeed * blend.GetUpwardsDampingForce()) / _legs.Count;
+            _body.AddForceAtPosition(force, leg.GetLegBasePosition());
         }
     }
 }

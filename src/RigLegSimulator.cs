@@ -1,7 +1,7 @@
 /*
  * Advances a rig's legs each frame. The constructor wraps the first child Rigidbody's object in an
- * MachineLegGroup. Step advances that object by deltaTime, and LateStep runs akly plus velocity and foot
- * updates for each leg with akjw set and aklt() false. Both return early when no legs are
+ * MachineLegGroup. Step advances that object by deltaTime, and LateStep runs UpdateFootState plus velocity and foot
+ * updates for each leg with parentRigidbody set and IsDetached() false. Both return early when no legs are
  * attached.
  */
 using UnityEngine;
@@ -32,12 +32,12 @@ internal sealed class RigLegSimulator:CubeLegController
 		for (int i = 0; i < historyBuffer.Count; ++i)
 		{
 			var leg = historyBuffer[i];
-			if (leg.akjw == null)
+			if (leg.parentRigidbody == null)
 				continue;
 
-			if (!leg.aklt())
+			if (!leg.IsDetached())
 			{
-				leg.akly();
+				leg.UpdateFootState();
 				UpdateVelocity(leg, deltaTime);
 				UpdateFootPlacement(leg, deltaTime);
 			}

@@ -62,7 +62,7 @@ namespace Simulation
         public int tier = 7;
         public Transform targetCrater;
 
-        internal Rigidbody akjw;
+        internal Rigidbody parentRigidbody;
 
         readonly FootState _foot = new FootState();
         readonly JumpState _jump = new JumpState();
@@ -79,10 +79,10 @@ namespace Simulation
 
         void Start()
         {
-            akjw = GameObjectUtility.FindRigidbodyInParents(transform);
-            if (akjw != null)
+            parentRigidbody = GameObjectUtility.FindRigidbodyInParents(transform);
+            if (parentRigidbody != null)
             {
-                _modelData.Speed = akjw.mass;
+                _modelData.Speed = parentRigidbody.mass;
             }
         }
 
@@ -96,56 +96,56 @@ namespace Simulation
             return _modelData;
         }
 
-        internal FootState akll()
+        internal FootState GetFootState()
         {
             return _foot;
         }
 
-        internal JumpState akln()
+        internal JumpState GetJumpState()
         {
             return _jump;
         }
 
-        internal LegMovementData aklp()
+        internal LegMovementData GetLegMovement()
         {
             return _modelData.Speed > (lightLegMass + heavyLegMass) * 0.5f ? heavyLegMovement : lightLegMovement;
         }
 
         /* The leg's base. */
-        internal Vector3 akkt()
+        internal Vector3 GetLegBasePosition()
         {
             return transform.position;
         }
 
         /* The foot. */
-        internal Vector3 akkv()
+        internal Vector3 GetFootPosition()
         {
             return _foot.wyl ? _foot.wym : _foot.wyf;
         }
 
-        internal Vector3 aklh()
+        internal Vector3 GetUp()
         {
             return transform.up;
         }
 
-        internal Vector3 aklb()
+        internal Vector3 GetDown()
         {
             return -transform.up;
         }
 
         /* A detached leg is no longer moved. */
-        internal bool aklt()
+        internal bool IsDetached()
         {
             return _foot.wyd;
         }
 
         /* Updates the foot's state before it is placed: planted while the leg stands still, its
            extension, and its height for the sounds. */
-        internal void akly()
+        internal void UpdateFootState()
         {
             _foot.wyl = _foot.wyi < 0.1f && _foot.wyk;
-            Vector3 foot = akkv();
-            _foot.wyg = Vector3.Dot(foot - akkt(), aklb());
+            Vector3 foot = GetFootPosition();
+            _foot.wyg = Vector3.Dot(foot - GetLegBasePosition(), GetDown());
             _interpolator.w_heightPercentage = Mathf.Clamp01(_foot.wyg / maxLegLength);
             _interpolator.w_isFar = !_foot.wyk;
             _landing.isLanding = _jump.wxn && !_jump.wxo;
