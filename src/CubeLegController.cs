@@ -16,7 +16,7 @@ internal abstract class CubeLegController
 
 	public virtual void Attach(CubeLeg leg)
 	{
-		leg.GetFootState().wyd = false;
+		leg.GetFootState().detached = false;
 		attachedLegs.Add(leg);
 		cubeRegistry.uny(leg);
 	}
@@ -29,46 +29,46 @@ internal abstract class CubeLegController
 
 	protected void UpdateVelocity(CubeLeg leg, float deltaTime)
 	{
-		leg.GetFootState().wyh = (leg.GetLegBasePosition() - leg.GetFootState().wyj) / deltaTime;
-		leg.GetFootState().wyi = leg.GetFootState().wyh.magnitude;
-		leg.GetFootState().wyj = leg.GetLegBasePosition();
-		Debug.DrawRay(leg.GetFootPosition(), leg.GetFootState().wyh, Color.yellow);
+		leg.GetFootState().velocity = (leg.GetLegBasePosition() - leg.GetFootState().lastPosition) / deltaTime;
+		leg.GetFootState().speed = leg.GetFootState().velocity.magnitude;
+		leg.GetFootState().lastPosition = leg.GetLegBasePosition();
+		Debug.DrawRay(leg.GetFootPosition(), leg.GetFootState().velocity, Color.yellow);
 	}
 
 	protected void UpdateFootPlacement(CubeLeg leg, float deltaTime)
 	{
 		if (!legsDisabled)
 		{
-			float speedFactor = Mathf.Clamp01(leg.GetFootState().wyi / leg.GetLegMovement().hzf());
+			float speedFactor = Mathf.Clamp01(leg.GetFootState().speed / leg.GetLegMovement().hzf());
 			Vector3 origin = leg.GetLegBasePosition() + leg.GetUp() * leg.footOffsetToLegBase;
 			Vector3 direction = leg.GetDown();
-			if (!leg.GetFootState().wyl)
+			if (!leg.GetFootState().planted)
 			{
-				direction += leg.GetFootState().wyh.normalized * leg.validLegRadius * speedFactor;
+				direction += leg.GetFootState().velocity.normalized * leg.validLegRadius * speedFactor;
 			}
 
 			RaycastHit hit;
 			if (TryPlaceFoot(leg, origin, direction, leg.maxLegLength, out hit, deltaTime))
 			{
-				leg.GetFootState().wyy(true);
+				leg.GetFootState().SetFoundGround(true);
 				legDistance = Vector3.Distance(origin, hit.point);
 				return;
 			}
 
 			origin = leg.GetLegBasePosition() + leg.GetUp() * leg.footOffsetToLegBase * 0.25f;
-			float upSpeed = Vector3.Dot(leg.GetUp(), leg.GetFootState().wyh);
-			Vector3 planarVelocity = leg.GetFootState().wyh - leg.GetUp() * upSpeed;
+			float upSpeed = Vector3.Dot(leg.GetUp(), leg.GetFootState().velocity);
+			Vector3 planarVelocity = leg.GetFootState().velocity - leg.GetUp() * upSpeed;
 			Quaternion tilt = Quaternion.AngleAxis(45f * speedFactor, Vector3.Cross(planarVelocity.normalized, leg.GetDown()));
 			Vector3 tiltedDirection = tilt * leg.GetDown();
 			if (TryPlaceFoot(leg, origin, tiltedDirection, leg.maxLegLength, out hit, deltaTime))
 			{
-				leg.GetFootState().wyy(true);
+				leg.GetFootState().SetFoundGround(true);
 				legDistance = Vector3.Distance(leg.GetLegBasePosition(), hit.point);
 				return;
 			}
 		}
 
-		leg.GetFootState().wyy(false);
+		leg.GetFootState().SetFoundGround(false);
 		legDistance = float.MaxValue;
 	}
 
@@ -79,10 +79,10 @@ internal abstract class CubeLegController
 		{
 			if ((leg.GetJumpState().wxn && !leg.GetJumpState().wxo) || !IsFootWithinRadius(leg, hit.point, leg.validLegRadius, deltaTime))
 			{
-				leg.GetFootState().wyf = hit.point + leg.GetFootState().wyh * deltaTime;
-				if (leg.GetFootState().wyl)
+				leg.GetFootState().target = hit.point + leg.GetFootState().velocity * deltaTime;
+				if (leg.GetFootState().planted)
 				{
-					leg.GetFootState().wym = leg.GetFootState().wyf;
+					leg.GetFootState().plantedPosition = leg.GetFootState().target;
 				}
 			}
 			return true;
@@ -92,8 +92,8 @@ internal abstract class CubeLegController
 
 	private bool IsFootWithinRadius(CubeLeg leg, Vector3 point, float radius, float deltaTime)
 	{
-		Vector3 offset = leg.GetLegBasePosition() + leg.GetUp() * leg.footOffsetToLegBase + leg.GetDown() * leg.GetFootState().wyg
-			- leg.GetFootState().wyf + leg.GetFootState().wyh * deltaTime;
+		Vector3 offset = leg.GetLegBasePosition() + leg.GetUp() * leg.footOffsetToLegBase + leg.GetDown() * leg.GetFootState().extension
+			- leg.GetFootState().target + leg.GetFootState().velocity * deltaTime;
 		return offset.sqrMagnitude <= radius * radius;
 	}
 

@@ -38,12 +38,12 @@ internal sealed class MachineLegGroup
         for (int i = 0; i < _legs.Count; i++)
         {
             CubeLeg leg = _legs[i];
-            if (leg.IsDetached() || !leg.GetFootState().wyk)
+            if (leg.IsDetached() || !leg.GetFootState().foundGround)
             {
                 continue;
             }
             CubeLegMovementBlend blend = _blends[leg];
-            float height = Vector3.Dot(leg.GetLegBasePosition() - leg.GetFootState().wyf, leg.GetUp());
+            float height = Vector3.Dot(leg.GetLegBasePosition() - leg.GetFootState().target, leg.GetUp());
             float push = Mathf.Clamp01((blend.GetIdealHeight() - height) / Mathf.Max(blend.GetIdealHeightRange(), 0.01f));
             float upSpeed = Vector3.Dot(_body.velocity, leg.GetUp());
             Vector3 force = leg.GetUp() * (push * blend.GetMaxUpwardsForce() - upSpeed * blend.GetUpwardsDampingForce()) / _legs.Count;

@@ -11,24 +11,23 @@ namespace Simulation
 {
     public sealed class CubeLeg : MonoBehaviour
     {
-        /* Where the foot is and how the leg moves: detached (wyd), velocity (wyh), speed (wyi),
-           last position (wyj), foot target (wyf), extension (wyg), planted (wyl) with its planted
-           position (wym) and whether the foot found ground (wyk, set by wyy). */
+        /* Where the foot is and how the leg moves: detached, velocity, speed, last position, foot
+           target, extension, planted with its planted position, and whether the foot found ground. */
         public sealed class FootState
         {
-            public bool wyd;
-            public Vector3 wyh;
-            public float wyi;
-            public Vector3 wyj;
-            public Vector3 wyf;
-            public float wyg;
-            public bool wyl;
-            public Vector3 wym;
-            public bool wyk;
+            public bool detached;
+            public Vector3 velocity;
+            public float speed;
+            public Vector3 lastPosition;
+            public Vector3 target;
+            public float extension;
+            public bool planted;
+            public Vector3 plantedPosition;
+            public bool foundGround;
 
-            public void wyy(bool grounded)
+            public void SetFoundGround(bool grounded)
             {
-                wyk = grounded;
+                foundGround = grounded;
             }
         }
 
@@ -73,8 +72,8 @@ namespace Simulation
         void Awake()
         {
             _modelData = new CubeFaceTracker(transform, 0f);
-            _foot.wyj = transform.position;
-            _foot.wyf = transform.position - transform.up * maxLegLength;
+            _foot.lastPosition = transform.position;
+            _foot.target = transform.position - transform.up * maxLegLength;
         }
 
         void Start()
@@ -88,7 +87,7 @@ namespace Simulation
 
         void OnDisable()
         {
-            _foot.wyd = true;
+            _foot.detached = true;
         }
 
         internal CubeFaceTracker GetAttachedModelData()
@@ -120,7 +119,7 @@ namespace Simulation
         /* The foot. */
         internal Vector3 GetFootPosition()
         {
-            return _foot.wyl ? _foot.wym : _foot.wyf;
+            return _foot.planted ? _foot.plantedPosition : _foot.target;
         }
 
         internal Vector3 GetUp()
@@ -136,20 +135,20 @@ namespace Simulation
         /* A detached leg is no longer moved. */
         internal bool IsDetached()
         {
-            return _foot.wyd;
+            return _foot.detached;
         }
 
         /* Updates the foot's state before it is placed: planted while the leg stands still, its
            extension, and its height for the sounds. */
         internal void UpdateFootState()
         {
-            _foot.wyl = _foot.wyi < 0.1f && _foot.wyk;
+            _foot.planted = _foot.speed < 0.1f && _foot.foundGround;
             Vector3 foot = GetFootPosition();
-            _foot.wyg = Vector3.Dot(foot - GetLegBasePosition(), GetDown());
-            _interpolator.w_heightPercentage = Mathf.Clamp01(_foot.wyg / maxLegLength);
-            _interpolator.w_isFar = !_foot.wyk;
+            _foot.extension = Vector3.Dot(foot - GetLegBasePosition(), GetDown());
+            _interpolator.w_heightPercentage = Mathf.Clamp01(_foot.extension / maxLegLength);
+            _interpolator.w_isFar = !_foot.foundGround;
             _landing.isLanding = _jump.wxn && !_jump.wxo;
-            _landing.isLanded = _foot.wyk;
+            _landing.isLanded = _foot.foundGround;
             if (targetCrater != null)
             {
                 targetCrater.position = foot;
@@ -168,7 +167,7 @@ namespace Simulation
 
         internal Vector3 GetLandingPosition()
         {
-            return _foot.wyf;
+            return _foot.target;
         }
     }
 }
