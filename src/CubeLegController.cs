@@ -77,7 +77,7 @@ internal abstract class CubeLegController
 		Debug.DrawRay(origin, direction * length, Color.green);
 		if (Physics.Raycast(origin, direction, out hit, length, groundLayerMask) && IsWalkableSurface(hit, direction))
 		{
-			if ((leg.GetJumpState().wxn && !leg.GetJumpState().wxo) || !IsFootWithinRadius(leg, hit.point, leg.validLegRadius, deltaTime))
+			if ((leg.GetJumpState().started && !leg.GetJumpState().landed) || !IsFootWithinRadius(leg, hit.point, leg.validLegRadius, deltaTime))
 			{
 				leg.GetFootState().target = hit.point + leg.GetFootState().velocity * deltaTime;
 				if (leg.GetFootState().planted)

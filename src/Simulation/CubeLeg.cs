@@ -31,11 +31,11 @@ namespace Simulation
             }
         }
 
-        /* A jump: started (wxn) and back on the ground (wxo). */
+        /* A jump: started, and back on the ground (landed). */
         public sealed class JumpState
         {
-            public bool wxn;
-            public bool wxo = true;
+            public bool started;
+            public bool landed = true;
         }
 
         /* The foot's height for its sounds: far from the ground and how far up the leg it is. */
@@ -147,7 +147,7 @@ namespace Simulation
             _foot.extension = Vector3.Dot(foot - GetLegBasePosition(), GetDown());
             _interpolator.w_heightPercentage = Mathf.Clamp01(_foot.extension / maxLegLength);
             _interpolator.w_isFar = !_foot.foundGround;
-            _landing.isLanding = _jump.wxn && !_jump.wxo;
+            _landing.isLanding = _jump.started && !_jump.landed;
             _landing.isLanded = _foot.foundGround;
             if (targetCrater != null)
             {
