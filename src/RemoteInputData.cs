@@ -7,7 +7,7 @@ using System.IO;
 
 internal sealed class RemoteInputData : SerializableData
 {
-    public Dictionary<int, PlayerInput> lfr = new Dictionary<int, PlayerInput>();
+    public Dictionary<int, PlayerInput> playerInputs = new Dictionary<int, PlayerInput>();
 
     internal sealed class PlayerInput
     {
@@ -21,7 +21,7 @@ internal sealed class RemoteInputData : SerializableData
 
     public RemoteInputData(Dictionary<int, PlayerInput> inputs)
     {
-        lfr = inputs;
+        playerInputs = inputs;
     }
 
     public RemoteInputData(byte[] data) : base(data)
@@ -34,8 +34,8 @@ internal sealed class RemoteInputData : SerializableData
         {
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
-                writer.Write(lfr.Count);
-                foreach (KeyValuePair<int, PlayerInput> input in lfr)
+                writer.Write(playerInputs.Count);
+                foreach (KeyValuePair<int, PlayerInput> input in playerInputs)
                 {
                     writer.Write(input.Key);
                     writer.Write(input.Value.lfv);
@@ -67,7 +67,7 @@ internal sealed class RemoteInputData : SerializableData
                     input.lfy = reader.ReadBoolean();
                     input.lfz = reader.ReadBoolean();
                     input.lga = reader.ReadBoolean();
-                    lfr[playerId] = input;
+                    playerInputs[playerId] = input;
                 }
             }
         }

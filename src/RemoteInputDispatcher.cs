@@ -25,7 +25,7 @@ internal sealed class RemoteInputDispatcher
 
     public void ApplyInputs(RemoteInputData a)
     {
-        foreach (var kvp in a.lfr)
+        foreach (var kvp in a.playerInputs)
         {
             if (!Thresholds.IsPlayerSlot(kvp.Key) && clientsByPlayer.ContainsKey(kvp.Key))
             {
