@@ -11,12 +11,12 @@ internal sealed class RemoteInputData : SerializableData
 
     internal sealed class PlayerInput
     {
-        public float lfv;
-        public float lfw;
-        public bool lfx;
-        public bool lfy;
-        public bool lfz;
-        public bool lga;
+        public float horizontalAxis;
+        public float forwardAxis;
+        public bool moveUpwards;
+        public bool moveDown;
+        public bool toggleLight;
+        public bool pulseAR;
     }
 
     public RemoteInputData(Dictionary<int, PlayerInput> inputs)
@@ -38,12 +38,12 @@ internal sealed class RemoteInputData : SerializableData
                 foreach (KeyValuePair<int, PlayerInput> input in playerInputs)
                 {
                     writer.Write(input.Key);
-                    writer.Write(input.Value.lfv);
-                    writer.Write(input.Value.lfw);
-                    writer.Write(input.Value.lfx);
-                    writer.Write(input.Value.lfy);
-                    writer.Write(input.Value.lfz);
-                    writer.Write(input.Value.lga);
+                    writer.Write(input.Value.horizontalAxis);
+                    writer.Write(input.Value.forwardAxis);
+                    writer.Write(input.Value.moveUpwards);
+                    writer.Write(input.Value.moveDown);
+                    writer.Write(input.Value.toggleLight);
+                    writer.Write(input.Value.pulseAR);
                 }
                 return stream.ToArray();
             }
@@ -61,12 +61,12 @@ internal sealed class RemoteInputData : SerializableData
                 {
                     int playerId = reader.ReadInt32();
                     PlayerInput input = new PlayerInput();
-                    input.lfv = reader.ReadSingle();
-                    input.lfw = reader.ReadSingle();
-                    input.lfx = reader.ReadBoolean();
-                    input.lfy = reader.ReadBoolean();
-                    input.lfz = reader.ReadBoolean();
-                    input.lga = reader.ReadBoolean();
+                    input.horizontalAxis = reader.ReadSingle();
+                    input.forwardAxis = reader.ReadSingle();
+                    input.moveUpwards = reader.ReadBoolean();
+                    input.moveDown = reader.ReadBoolean();
+                    input.toggleLight = reader.ReadBoolean();
+                    input.pulseAR = reader.ReadBoolean();
                     playerInputs[playerId] = input;
                 }
             }

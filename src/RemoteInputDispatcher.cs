@@ -32,12 +32,12 @@ internal sealed class RemoteInputDispatcher
                 this.RecordInput(kvp.Key, kvp.Value);
                 foreach (MachineInputWrapperRemoteClient item in clientsByPlayer[kvp.Key])
                 {
-                    item.horizontalAxis = kvp.Value.lfv;
-                    item.forwardAxis = kvp.Value.lfw;
-                    item.moveUpwards = kvp.Value.lfx;
-                    item.moveDown = kvp.Value.lfy;
-                    item.pulseAR = kvp.Value.lga;
-                    item.toggleLight = kvp.Value.lfz;
+                    item.horizontalAxis = kvp.Value.horizontalAxis;
+                    item.forwardAxis = kvp.Value.forwardAxis;
+                    item.moveUpwards = kvp.Value.moveUpwards;
+                    item.moveDown = kvp.Value.moveDown;
+                    item.pulseAR = kvp.Value.pulseAR;
+                    item.toggleLight = kvp.Value.toggleLight;
                 }
             }
         }
@@ -49,12 +49,12 @@ internal sealed class RemoteInputDispatcher
         if (history != null && b != null)
         {
             Timeline timeline = new Timeline();
-            timeline.aavg(b.lfv);
-            timeline.aavh(b.lfw);
-            timeline.aavi(b.lfx);
-            timeline.aavj(b.lfy);
-            timeline.pulseAR = b.lga;
-            timeline.aavo(b.lfz);
+            timeline.aavg(b.horizontalAxis);
+            timeline.aavh(b.forwardAxis);
+            timeline.aavi(b.moveUpwards);
+            timeline.aavj(b.moveDown);
+            timeline.pulseAR = b.pulseAR;
+            timeline.aavo(b.toggleLight);
             history.Add(timeline);
         }
     }
