@@ -28,11 +28,11 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<Loaded
 
 	public override void Execute()
 	{
-		if (SessionState2.eec)
+		if (SessionState2.ownRobotShown)
 		{
-			if (SessionState2.eeb == null
-				|| !SessionState2.eee.ContainsKey(SessionState2.eeb[0])
-				|| SessionState2.eee[SessionState2.eeb[0]].machineModel == null)
+			if (SessionState2.playerRobotIds == null
+				|| !SessionState2.eee.ContainsKey(SessionState2.playerRobotIds[0])
+				|| SessionState2.eee[SessionState2.playerRobotIds[0]].machineModel == null)
 			{
 				base.Execute();
 			}
@@ -42,9 +42,9 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<Loaded
 				onCompleteCallback();
 			}
 		}
-		else if (SessionState2.eea == null
-			|| !SessionState2.eed.ContainsKey(SessionState2.eea[0])
-			|| SessionState2.eed[SessionState2.eea[0]].machineModel == null)
+		else if (SessionState2.opponentRobotIds == null
+			|| !SessionState2.eed.ContainsKey(SessionState2.opponentRobotIds[0])
+			|| SessionState2.eed[SessionState2.opponentRobotIds[0]].machineModel == null)
 		{
 			base.Execute();
 		}
@@ -67,14 +67,14 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<Loaded
 			var result = new LoadedMachine();
 			uint robotIDOpponent = 0;
 			uint robotIDMe = 0;
-			if (SessionState2.eea != null)
-				robotIDOpponent = SessionState2.eea[0];
-			if (SessionState2.eeb != null)
-				robotIDMe = SessionState2.eeb[0];
+			if (SessionState2.opponentRobotIds != null)
+				robotIDOpponent = SessionState2.opponentRobotIds[0];
+			if (SessionState2.playerRobotIds != null)
+				robotIDMe = SessionState2.playerRobotIds[0];
 
-			result.isOpponent = !SessionState2.eec;
+			result.isOpponent = !SessionState2.ownRobotShown;
 
-			if (SessionState2.eec)
+			if (SessionState2.ownRobotShown)
 			{
 				result.robotId = robotIDMe;
 				result.model = new MachineModel(SessionState2.eee[robotIDMe].machineModel);
@@ -113,9 +113,9 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<Loaded
 
 		if (isMe)
 		{
-			if (SessionState2.eeb == null)
-				SessionState2.eeb = new uint[1];
-			SessionState2.eeb[0] = robotID;
+			if (SessionState2.playerRobotIds == null)
+				SessionState2.playerRobotIds = new uint[1];
+			SessionState2.playerRobotIds[0] = robotID;
 
 			if (!SessionState2.eee.ContainsKey(robotID))
 				SessionState2.eee.Add(robotID, new GarageSlotData());
@@ -129,9 +129,9 @@ internal sealed class LoadMachineRequest : BaseService, IAnswerOnComplete<Loaded
 		}
 		else
 		{
-			if (SessionState2.eea == null)
-				SessionState2.eea = new uint[1];
-			SessionState2.eea[0] = robotID;
+			if (SessionState2.opponentRobotIds == null)
+				SessionState2.opponentRobotIds = new uint[1];
+			SessionState2.opponentRobotIds[0] = robotID;
 
 			if (!SessionState2.eed.ContainsKey(robotID))
 				SessionState2.eed.Add(robotID, new GarageSlotData());
