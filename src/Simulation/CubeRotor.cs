@@ -58,7 +58,7 @@ namespace Simulation
             get { return transform; }
         }
 
-        public Placement akmk()
+        public Placement GetPlacement()
         {
             return _placement;
         }
