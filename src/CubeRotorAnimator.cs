@@ -73,7 +73,7 @@ internal sealed class CubeRotorAnimator : Svelto.Ticker.ITickable
 
     void UpdateTilt(Simulation.CubeRotor _CR, float i)
     {
-        if (_CR.tiltPivot != null && _CR.GetPlacement().fnp)
+        if (_CR.tiltPivot != null && _CR.GetPlacement().canTilt)
         {
             Vector3 _tiltVector = Vector3.zero;
 
@@ -87,7 +87,7 @@ internal sealed class CubeRotorAnimator : Svelto.Ticker.ITickable
             }
             if (canRotor.isMovingRight)
             {
-                if (_CR.GetPlacement().fnr)
+                if (_CR.GetPlacement().onRightSide)
                 {
                     _tiltVector = _tiltVector + Vector3.forward;
                 }
@@ -98,7 +98,7 @@ internal sealed class CubeRotorAnimator : Svelto.Ticker.ITickable
             }
             if (canRotor.isMovingLeft)
             {
-                if (_CR.GetPlacement().fnr)
+                if (_CR.GetPlacement().onRightSide)
                 {
                     _tiltVector = _tiltVector + Vector3.back;
                 }

@@ -28,12 +28,12 @@ namespace Simulation
             public List<ParticleSystem> particleSystems = new List<ParticleSystem>();
         }
 
-        /* Where the rotor sits on the machine: whether its blades lean (fnp) and whether it is on
-           the machine's right side (fnr), which turns the lean of a sideways move round. */
+        /* Where the rotor sits on the machine: whether its blades lean (canTilt) and whether it is on
+           the machine's right side (onRightSide), which turns the lean of a sideways move round. */
         public sealed class Placement
         {
-            public bool fnp;
-            public bool fnr;
+            public bool canTilt;
+            public bool onRightSide;
         }
 
         /* The rotor's state as the rotor ticker keeps it. */
@@ -75,8 +75,8 @@ namespace Simulation
             Transform machine = body != null ? body.transform : transform.root;
             Vector3 up = Quaternion.Inverse(machine.rotation) * transform.up;
             _data.face = FaceOf(up);
-            _placement.fnp = _data.face == CubeFace.Up;
-            _placement.fnr = (Quaternion.Inverse(machine.rotation) * (transform.position - machine.position)).x > 0f;
+            _placement.canTilt = _data.face == CubeFace.Up;
+            _placement.onRightSide = (Quaternion.Inverse(machine.rotation) * (transform.position - machine.position)).x > 0f;
         }
 
         static CubeFace FaceOf(Vector3 up)
