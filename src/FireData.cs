@@ -6,17 +6,17 @@ using System.IO;
 
 internal sealed class FireData : SerializableData
 {
-    public int rmo;
-    public int rmp;
-    public int rmq;
-    public int rmr;
+    public int warmupDuration;
+    public int intervalDuration;
+    public int batchSize;
+    public int totalDuration;
 
     public FireData(int warmup, int interval, int batch, int total)
     {
-        rmo = warmup;
-        rmp = interval;
-        rmq = batch;
-        rmr = total;
+        warmupDuration = warmup;
+        intervalDuration = interval;
+        batchSize = batch;
+        totalDuration = total;
     }
 
     public FireData(byte[] data) : base(data)
@@ -29,10 +29,10 @@ internal sealed class FireData : SerializableData
         {
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
-                writer.Write(rmo);
-                writer.Write(rmp);
-                writer.Write(rmq);
-                writer.Write(rmr);
+                writer.Write(warmupDuration);
+                writer.Write(intervalDuration);
+                writer.Write(batchSize);
+                writer.Write(totalDuration);
                 return stream.ToArray();
             }
         }
@@ -44,10 +44,10 @@ internal sealed class FireData : SerializableData
         {
             using (BinaryReader reader = new BinaryReader(stream))
             {
-                rmo = reader.ReadInt32();
-                rmp = reader.ReadInt32();
-                rmq = reader.ReadInt32();
-                rmr = reader.ReadInt32();
+                warmupDuration = reader.ReadInt32();
+                intervalDuration = reader.ReadInt32();
+                batchSize = reader.ReadInt32();
+                totalDuration = reader.ReadInt32();
             }
         }
     }

@@ -92,6 +92,6 @@ internal sealed class FireCommand : ICommand, IInjectableCommand {
         return this;
     }
     public void Execute() {
-        WeaponProvider.Configure(_fireData.rmo, _fireData.rmp, _fireData.rmq, _fireData.rmr);
+        WeaponProvider.Configure(_fireData.warmupDuration, _fireData.intervalDuration, _fireData.batchSize, _fireData.totalDuration);
     }
 }
