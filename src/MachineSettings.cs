@@ -1,8 +1,8 @@
 /*
  * The settings of a computer-controlled machine: how far off its shots may go (aimInaccuracy, in
  * degrees), how close it closes in on a target it chases (aiChaseSpeed, the arrival radius), the
- * half angle of its sight cone in degrees (mdu), how far it sees and shoots (mdv) and whether it
- * needs a clear line of sight to shoot (mdy).
+ * half angle of its sight cone in degrees (sightHalfAngle), how far it sees and shoots (sightRange)
+ * and whether it needs a clear line of sight to shoot (needsLineOfSight).
  */
 using System;
 
@@ -11,7 +11,7 @@ internal sealed class MachineSettings
 {
     public float aimInaccuracy = 5f;
     public float aiChaseSpeed = 20f;
-    public float mdu = 45f;
-    public float mdv = 150f;
-    public bool mdy = true;
+    public float sightHalfAngle = 45f;
+    public float sightRange = 150f;
+    public bool needsLineOfSight = true;
 }

@@ -31,7 +31,7 @@ internal sealed class TargetTracker
         nj_agent = _nj_agent;
 
         //init params used in IsTargetInSight()
-        _cosmaxdegree = Mathf.Cos(nj_agent.mdu * 0.017453292f);
+        _cosmaxdegree = Mathf.Cos(nj_agent.sightHalfAngle * 0.017453292f);
 
         Simulation.FireTimingMonoBehaviour fireTiming = tranfrom.GetComponent<Simulation.FireTimingMonoBehaviour>();
         if (fireTiming != null)
@@ -82,7 +82,7 @@ internal sealed class TargetTracker
         }
         SetTargetPosition(_target.position);
         float distance = (GetTargetPosition() - _transform.position).sqrMagnitude;
-        if (distance < nj_agent.mdv * nj_agent.mdv)
+        if (distance < nj_agent.sightRange * nj_agent.sightRange)
         {
             if (_should_fire == false)
             {
@@ -97,13 +97,13 @@ internal sealed class TargetTracker
 
                     if (dot > _cosmaxdegree)
                     {
-						if (nj_agent.mdy == false) {
+						if (nj_agent.needsLineOfSight == false) {
 	                        _should_fire = true;
 	                    }
 	                    else {
 		                    _should_fire = false;
 		                    RaycastHit hit;
-		                    if(Physics.Raycast(_transform.position, directionOfFire, out hit, nj_agent.mdv, _layersNoRam)) {
+		                    if(Physics.Raycast(_transform.position, directionOfFire, out hit, nj_agent.sightRange, _layersNoRam)) {
 			                    _should_fire = hit.collider.gameObject.layer == Layers.LayerIndex02;
 		                    }
 	                    }

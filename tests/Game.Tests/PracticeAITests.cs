@@ -26,7 +26,7 @@ public class PracticeAITests : IDisposable
         Simulation.AIMind mind = UnityEngine.Object.FindObjectsOfType<Simulation.AIMind>()[0];
         EngineHost.RunFrames(5);
         BaseWeapon laser = mind.GetComponentInChildren<BaseWeapon>();
-        mind.GetAgentData().mdy = false;
+        mind.GetAgentData().needsLineOfSight = false;
         Rigidbody player = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, 0));
         player.position = mind.transform.position + Quaternion.Euler(0f, 30f, 0f) * mind.transform.forward * 20f;
         float placed = Time.time;
