@@ -23,7 +23,7 @@ internal sealed class DriverZoomView
     /// <summary>
     /// The view's scale: 1, or ZoomScale while zoomed.
     /// </summary>
-    public float aawk()
+    public float GetScale()
     {
         return _scale;
     }
@@ -31,7 +31,7 @@ internal sealed class DriverZoomView
     /// <summary>
     /// The driver leaves: a zoomed view goes back to normal.
     /// </summary>
-    public void aawl()
+    public void ResetZoom()
     {
         if (_zoomed)
         {
@@ -42,7 +42,7 @@ internal sealed class DriverZoomView
     /// <summary>
     /// Takes the driver's input of this frame.
     /// </summary>
-    public void aawm(InputCharacterData data)
+    public void HandleInput(InputCharacterData data)
     {
         bool zoom = data[CharacterInputAxis.ZOOM_IN_OUT] > 0f;
         if (zoom != _zoomed)

@@ -39,7 +39,7 @@ internal sealed class ZoomInputComponent : ComponentBase2, IAuthorityComponent, 
 	{
 		if (this.activeInput != null)
 		{
-			return this.activeInput.aawk();
+			return this.activeInput.GetScale();
 		}
 		return 1f;
 	}
@@ -57,7 +57,7 @@ internal sealed class ZoomInputComponent : ComponentBase2, IAuthorityComponent, 
 		}
 		foreach (KeyValuePair<DriverZoomView, GameObject> current in this.avatarInputs)
 		{
-			current.Key.aawl();
+			current.Key.ResetZoom();
 		}
 	}
 
@@ -65,7 +65,7 @@ internal sealed class ZoomInputComponent : ComponentBase2, IAuthorityComponent, 
 	{
 		if (this.activeInput != null)
 		{
-			this.activeInput.aawm(data);
+			this.activeInput.HandleInput(data);
 		}
 	}
 
