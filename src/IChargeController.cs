@@ -45,12 +45,12 @@ internal sealed class IChargeController : ITickable
     /// <summary>
     /// Whether a charge was started since the last clear.
     /// </summary>
-    public bool ljv()
+    public bool IsChargeRequested()
     {
         return _chargeRequested;
     }
 
-    public void ljw()
+    public void ClearChargeRequest()
     {
         _chargeRequested = _charging;
     }

@@ -54,8 +54,8 @@ internal sealed class NetworkInputSender : IAuthorityComponent, IInputComponent,
 		bool extraButtonA = input.data[6] != 0f;
 		bool extraButtonB = input.data[7] != 0f;
 		bool lightOn = Resolver.IsLightOn(LocalPlayer.GetPlayerSlot());
-		bool charging = InputTracker.ljv();
-		InputTracker.ljw();
+		bool charging = InputTracker.IsChargeRequested();
+		InputTracker.ClearChargeRequest();
 		int horizontalSign = 0;
 		int verticalSign = 0;
 		if (horizontal > 0f)
