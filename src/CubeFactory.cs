@@ -2,12 +2,12 @@ internal sealed class CubeFactory : CubeFactoryBase, ICubeFactory, ISimulationCu
 {
     public UnityEngine.GameObject BuildCube(CubeTypeID cubeType, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation, TargetType targetType)
     {
-        return upp(cubeType, false, position, rotation, targetType);
+        return BuildCubeInternal(cubeType, false, position, rotation, targetType);
     }
 
     public UnityEngine.GameObject BuildCube(CubeTypeID cubeType)
     {
-        return upp(cubeType, false, false, default(Byte3));
+        return BuildCubeInternal(cubeType, false, false, default(Byte3));
     }
 
     protected override UnityEngine.GameObject CreateCubeObject(CubeTypeID cubeTypeID, bool forMenu, bool buildForSimulation, Byte3 standardByte3Position)

@@ -30,16 +30,6 @@ internal abstract class CubeFactoryBase
         return cube;
     }
 
-    protected GameObject upp(CubeTypeID cubeTypeID, bool forMenu, bool buildForSimulation, Byte3 standardByte3Position)
-    {
-        return BuildCubeInternal(cubeTypeID, forMenu, buildForSimulation, standardByte3Position);
-    }
-
-    protected GameObject upp(CubeTypeID cubeTypeID, bool forMenu, Vector3 position, Quaternion rotation, TargetType targetType)
-    {
-        return BuildCubeInternal(cubeTypeID, forMenu, position, rotation, targetType);
-    }
-
     protected GameObject BuildHologramCube(CubeTypeID cubeTypeID, bool forMenu, bool buildForSimulation, Byte3 standardByte3Position)
     {
         return BuildCubeInternal(cubeTypeID, forMenu, buildForSimulation, standardByte3Position);
