@@ -41,7 +41,7 @@ internal sealed class CubeContactTracker : ComponentBase2
         {
             HashSet<GameObject> tmpContacts = new HashSet<GameObject>();
             tmpContacts.Add(other);
-            CollisionToggler.rwz(cube, false);
+            CollisionToggler.SetCollidersEnabled(cube, false);
             _contacts.Add(cube, tmpContacts);
         }
         else
@@ -63,7 +63,7 @@ internal sealed class CubeContactTracker : ComponentBase2
                 tmpOtherContacts.Remove(cube);
                 if (tmpOtherContacts.Count == 0)
                 {
-                    CollisionToggler.rwz(other, true);
+                    CollisionToggler.SetCollidersEnabled(other, true);
                     _contacts.Remove(other);
                 }
             }

@@ -1,7 +1,7 @@
 /*
- * Switches the colliders of cube objects on and off (rwz): the placement checks turn off a cube
- * that touches another one until the contact is gone. A cube that leaves the robot is forgotten,
- * and a cube that joins it starts with its colliders on.
+ * Switches the colliders of cube objects on and off (SetCollidersEnabled): the placement checks
+ * turn off a cube that touches another one until the contact is gone. A cube that leaves the robot
+ * is forgotten, and a cube that joins it starts with its colliders on.
  */
 using System.Collections.Generic;
 using Svelto.IoC;
@@ -14,7 +14,7 @@ internal sealed class TimerEngine
     [Inject]
     internal ChunkStorage Cubes { private get; set; }
 
-    public void rwz(GameObject cube, bool enable)
+    public void SetCollidersEnabled(GameObject cube, bool enable)
     {
         Collider[] colliders = cube.GetComponentsInChildren<Collider>();
         for (int i = 0; i < colliders.Length; i++)
@@ -36,7 +36,7 @@ internal sealed class TimerEngine
         GameObject cubeObject = Cubes.GetCubeObject(cube.gridPosition);
         if (cubeObject != null && switchedOff.Contains(cubeObject))
         {
-            rwz(cubeObject, true);
+            SetCollidersEnabled(cubeObject, true);
         }
     }
 
