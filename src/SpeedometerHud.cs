@@ -1,6 +1,6 @@
 /*
  * Shows a speed monitor's value in a label, scaled by unitMultiplier and formatted with
- * stringFormat, and shows or hides itself on the monitor's display signal. alwz stores both
+ * stringFormat, and shows or hides itself on the monitor's display signal. SetSources stores both
  * sources and subscribes to the monitor each time the source fires; OnDestroy removes both.
  */
 using UnityEngine;
@@ -22,7 +22,7 @@ public sealed class SpeedometerHud : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    internal void alwz(SpeedMonitor monitor, ButtonService2 source)
+    internal void SetSources(SpeedMonitor monitor, ButtonService2 source)
     {
         _monitor = monitor;
         _source = source;

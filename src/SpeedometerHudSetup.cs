@@ -28,6 +28,6 @@ internal sealed class SpeedometerHudSetup : SpeedMonitor
     {
         var go = factory.Build(StringResolver.ResolveString(85239037));
         SpeedometerHud speedometerHud = go.GetComponent<SpeedometerHud>();
-        speedometerHud.alwz(this, buttonService);
+        speedometerHud.SetSources(this, buttonService);
     }
 }
