@@ -17,7 +17,7 @@ internal sealed class EventBusService
         _onPlayerId -= listener;
     }
 
-    public void kvj(string playerName, int playerId)
+    public void NotifyPlayerId(string playerName, int playerId)
     {
         _onPlayerId(playerName, playerId);
     }

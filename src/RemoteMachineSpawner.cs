@@ -320,7 +320,7 @@ internal class RemoteMachineSpawner
         this.PlaceMachine(playerId, primary, position, rotation);
         CubeViewInfo viewInfo = new CubeViewInfo(playerId, playerName, teamId, isLocalTeam, primary);
         this.ReplicationSender.RaiseStatusChanged(viewInfo);
-        this.MachineSnapshotRegistry.kvj(playerName, playerId);
+        this.MachineSnapshotRegistry.NotifyPlayerId(playerName, playerId);
         Utility.Console.Log(StringResolver.ResolveString(85244725));
     }
 
