@@ -92,11 +92,6 @@ internal sealed class ChunkEventRegistry
         RemoveDespawnedListener(val);
     }
 
-    public void fzq(Action<int, int, Svelto.DataStructures.FasterList<CubeData>, TargetType> val)
-    {
-        AddDespawnedListener(val);
-    }
-
     public void AddCubesHealedListener(Action<int, int, Svelto.DataStructures.FasterList<CubeData>, TargetType> val)
     {
         AddSpawnedListener(val);

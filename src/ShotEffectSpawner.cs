@@ -83,7 +83,7 @@ internal sealed class ShotEffectSpawner : ComponentBase2
 
     public void OnDependenciesInjected()
     {
-        TargetSource.fzq(new Action<int, int, FasterList<CubeData>, TargetType>(OnHit));
+        TargetSource.AddDespawnedListener(new Action<int, int, FasterList<CubeData>, TargetType>(OnHit));
         EffectPool.Preallocate(StringResolver.ResolveString(85288959), 1, 5, delegate(GameObject pooled)
         {
             pooled.SetActive(false);
