@@ -49,12 +49,12 @@ internal sealed class RemoteInputDispatcher
         if (history != null && b != null)
         {
             Timeline timeline = new Timeline();
-            timeline.aavg(b.horizontalAxis);
-            timeline.aavh(b.forwardAxis);
-            timeline.aavi(b.moveUpwards);
-            timeline.aavj(b.moveDown);
+            timeline.SetHorizontalAxis(b.horizontalAxis);
+            timeline.SetForwardAxis(b.forwardAxis);
+            timeline.SetMoveUpwards(b.moveUpwards);
+            timeline.SetMoveDown(b.moveDown);
             timeline.pulseAR = b.pulseAR;
-            timeline.aavo(b.toggleLight);
+            timeline.SetToggleLight(b.toggleLight);
             history.Add(timeline);
         }
     }

@@ -17,27 +17,27 @@ internal sealed class Timeline : PlayerHistoryFrame, IMachineControl
     public bool pulseAR { get; set; }
     public bool toggleLight { get; private set; }
 
-    public void aavg(float horizontal)
+    public void SetHorizontalAxis(float horizontal)
     {
         horizontalAxis = horizontal;
     }
 
-    public void aavh(float forward)
+    public void SetForwardAxis(float forward)
     {
         forwardAxis = forward;
     }
 
-    public void aavi(bool up)
+    public void SetMoveUpwards(bool up)
     {
         moveUpwards = up;
     }
 
-    public void aavj(bool down)
+    public void SetMoveDown(bool down)
     {
         moveDown = down;
     }
 
-    public void aavo(bool light)
+    public void SetToggleLight(bool light)
     {
         toggleLight = light;
     }
