@@ -2,7 +2,7 @@ internal sealed class InitializeSessionCommand : Svelto.Command.ICommand
 {
     public void Execute()
     {
-        playerEngine.acbm();
+        playerEngine.ResetCooldownViews();
 
         RecycleCommand recycleCommand = commandFactory.Build<RecycleCommand>(targetAssignments.GetPlayerSlot());
         recycleCommand.Execute();

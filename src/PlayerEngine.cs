@@ -25,7 +25,7 @@ internal sealed class PlayerEngine : IEngine, ITickable, IComponent
     /// <summary>
     /// The session starts over: the cooldown views are reset.
     /// </summary>
-    public void acbm()
+    public void ResetCooldownViews()
     {
         foreach (AlignmentRectifierCooldownView view in _cooldownViews)
         {
