@@ -26,7 +26,7 @@ internal sealed class CubeContactTracker : ComponentBase2
         CubeEvents.AddCubeAddedListener(new Action<Byte3, Cube>((Byte3 key, Cube cube) =>
         {
             GameObject tmpCubeObject = cube.GetGameObject();
-            tmpCubeObject.GetComponent<Mothership.CubeCollisionCheck>().aguj(this);
+            tmpCubeObject.GetComponent<Mothership.CubeCollisionCheck>().SetContactTracker(this);
         }));
         CubeEvents.AddCubeRemovedListener(new Action<Byte3, Cube>((Byte3 key, Cube cube) =>
         {

@@ -1,5 +1,5 @@
 /*
- * Sits on every cube object in the garage and tells the contact tracker (handed over by aguj)
+ * Sits on every cube object in the garage and tells the contact tracker (handed over by SetContactTracker)
  * when the cube's colliders touch another cube's.
  */
 using UnityEngine;
@@ -10,7 +10,7 @@ namespace Mothership
     {
         CubeContactTracker tracker;
 
-        public void aguj(CubeContactTracker contactTracker)
+        public void SetContactTracker(CubeContactTracker contactTracker)
         {
             tracker = contactTracker;
         }
