@@ -1,7 +1,7 @@
 /*
  * A snapshot of the local machine's body that the client sends the game server a few times a
  * second: where the body is and how it turns, how fast it moves and spins, its centre of mass,
- * the point its weapons aim at and when it was taken. kxc gives its bytes.
+ * the point its weapons aim at and when it was taken. ToBytes gives its bytes.
  */
 using System.IO;
 using UnityEngine;
@@ -27,7 +27,7 @@ internal sealed class MachineBodySnapshot
         _time = time;
     }
 
-    public byte[] kxc()
+    public byte[] ToBytes()
     {
         using (MemoryStream stream = new MemoryStream())
         {

@@ -36,7 +36,7 @@ internal sealed class TankPhysicsProbe
 			return null;
 		}
 		MachineBodySnapshot snapshot = new MachineBodySnapshot(_body, _body.centerOfMass, Weapon.aimPoint, Time.time);
-		return snapshot.kxc();
+		return snapshot.ToBytes();
 	}
 
 	private void FindActiveBody()
