@@ -75,9 +75,9 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
     }
     public void BindCommunityListView(Mothership.RobotShopCommunityListView listView) {
         _listView = listView;
-        _listView.ahqx(SelectItem);
-        _listView.ahqz(RentItem);
-        _listView.ahrb((ItemFilterState filterState) => {
+        _listView.SetOnSelect(SelectItem);
+        _listView.SetOnRent(RentItem);
+        _listView.SetOnFilterChanged((ItemFilterState filterState) => {
 			_filter.SetSortMode(filterState.SortMode);
 			_filter.GetRobots().Clear();
 			int movementIndex = (int)filterState.Movement - 1;
@@ -117,7 +117,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
 			_filter.SetIncludeAll(filterState.Enabled);
 			RefreshIfVisible();
         });
-        _listView.ahrd(LoadNextPage);
+        _listView.SetOnShowMore(LoadNextPage);
         _listView.OnClaimCommunityShopEarningsEvent += ClaimEarnings;
     }
     public void BindModelView(Mothership.RobotShopModelView modelView) {
@@ -163,14 +163,14 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
         _reachedEnd = false;
         _filter.SetPageIndex(1u);
         _filter.SetPageSize(100u);
-        _listView.ahrl(Catalog.__n099967b691801096d72e1857());
+        _listView.ShowCostTiers(Catalog.__n099967b691801096d72e1857());
         RequestPage();
     }
     private void RefreshEarnings() {
         _listView.earningButton.isEnabled = false;
         EarningsInfoRequest request = RequestFactory.Create<EarningsInfoRequest>();
         request.SetAnswer(new Svelto.ServiceLayer.ServiceAnswer<ClaimShopEarningsAnswer>((ClaimShopEarningsAnswer answer) => {
-			_listView.ahrm(answer);
+			_listView.ShowEarnings(answer);
         }, HandleServiceError));
         request.Execute();
     }
@@ -209,7 +209,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
                 _items.Add(item);
             }
         }
-        _listView.ahrr(_items, !_reachedEnd);
+        _listView.ShowItems(_items, !_reachedEnd);
         LoadingPresenter.NotifyLoadingDone();
         if (_selectedItem != null) {
             SelectItem(_selectedItem);

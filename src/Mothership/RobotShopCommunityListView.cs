@@ -54,34 +54,34 @@ namespace Mothership
             Presenter.BindCommunityListView(this);
         }
 
-        internal void ahqx(Action<uint> onSelect)
+        internal void SetOnSelect(Action<uint> onSelect)
         {
             _onSelect = onSelect;
         }
 
-        internal void ahqz(Action<uint> onRent)
+        internal void SetOnRent(Action<uint> onRent)
         {
             _onRent = onRent;
         }
 
-        internal void ahrb(Action<ItemFilterState> onFilterChanged)
+        internal void SetOnFilterChanged(Action<ItemFilterState> onFilterChanged)
         {
             _onFilterChanged = onFilterChanged;
         }
 
-        internal void ahrd(Action onShowMore)
+        internal void SetOnShowMore(Action onShowMore)
         {
             _onShowMore = onShowMore;
         }
 
         /// <summary>Fills the cost filter with the cost tiers.</summary>
-        internal void ahrl(List<ValueSet> costTiers)
+        internal void ShowCostTiers(List<ValueSet> costTiers)
         {
             costFilter.ShowCostFilters(costTiers, index => { _filterState.Level = index; _onFilterChanged(_filterState); });
         }
 
         /// <summary>Shows the earnings waiting to be claimed; the claim button is enabled when there are any.</summary>
-        internal void ahrm(ClaimShopEarningsAnswer earnings)
+        internal void ShowEarnings(ClaimShopEarningsAnswer earnings)
         {
             firstEarningsLabel.text = earnings.tqu.ToString();
             secondEarningsLabel.text = earnings.tqv.ToString();
@@ -89,7 +89,7 @@ namespace Mothership
         }
 
         /// <summary>Rebuilds the list from the loaded robots; the "more" button shows while more pages may follow.</summary>
-        internal void ahrr(IList<CommunityItemModel> items, bool hasMore)
+        internal void ShowItems(IList<CommunityItemModel> items, bool hasMore)
         {
             for (int i = 0; i < _entries.Count; i++)
             {
