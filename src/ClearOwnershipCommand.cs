@@ -16,7 +16,7 @@ internal sealed class ClearOwnershipCommand : Svelto.Command.ICommand, Svelto.Co
 
     public void Execute()
     {
-        OwnerService.lhm(commandData.Position);
+        OwnerService.RaiseCoreSpawned(commandData.Position);
     }
 
     CoreEventBus ownerService;

@@ -27,18 +27,18 @@ internal sealed class CoreEventBus
     [Inject]
     internal BodyLookup Bodies { private get; set; }
 
-    public void lgz(Action listener) { _onPreSpawnNotice += listener; }
-    public void lha(Action listener) { _onPreSpawnNotice -= listener; }
-    public void lhb(Action<Vector3> listener) { _onCoreAppeared += listener; }
-    public void lhc(Action<Vector3> listener) { _onCoreAppeared -= listener; }
-    public void lhd(Action<int> listener) { _onCoreTaken += listener; }
-    public void lhe(Action<int> listener) { _onCoreTaken -= listener; }
-    public void lhf(Action<Vector3> listener) { _onCoreSpawned += listener; }
-    public void lhg(Action<Vector3> listener) { _onCoreSpawned -= listener; }
-    public void lhh(Action listener) { _onPreSpawn += listener; }
-    public void lhi(Action listener) { _onPreSpawn -= listener; }
-    public void lhj(Action<int, int> listener) { _onOpBotSpawned += listener; }
-    public void lhk(Action<int, int> listener) { _onOpBotSpawned -= listener; }
+    public void AddOnPreSpawnNotice(Action listener) { _onPreSpawnNotice += listener; }
+    public void RemoveOnPreSpawnNotice(Action listener) { _onPreSpawnNotice -= listener; }
+    public void AddOnCoreAppeared(Action<Vector3> listener) { _onCoreAppeared += listener; }
+    public void RemoveOnCoreAppeared(Action<Vector3> listener) { _onCoreAppeared -= listener; }
+    public void AddOnCoreTaken(Action<int> listener) { _onCoreTaken += listener; }
+    public void RemoveOnCoreTaken(Action<int> listener) { _onCoreTaken -= listener; }
+    public void AddOnCoreSpawned(Action<Vector3> listener) { _onCoreSpawned += listener; }
+    public void RemoveOnCoreSpawned(Action<Vector3> listener) { _onCoreSpawned -= listener; }
+    public void AddOnPreSpawn(Action listener) { _onPreSpawn += listener; }
+    public void RemoveOnPreSpawn(Action listener) { _onPreSpawn -= listener; }
+    public void AddOnOpBotSpawned(Action<int, int> listener) { _onOpBotSpawned += listener; }
+    public void RemoveOnOpBotSpawned(Action<int, int> listener) { _onOpBotSpawned -= listener; }
 
     public void AddOnProtoniumCoreDropped(Action<Vector3> listener) { _onDropped += listener; }
     public void RemoveOnProtoniumCoreDropped(Action<Vector3> listener) { _onDropped -= listener; }
@@ -61,7 +61,7 @@ internal sealed class CoreEventBus
     /// <summary>
     /// A core spawned at that place, where it lies on the ground until it is picked up.
     /// </summary>
-    public void lhm(Vector3 position)
+    public void RaiseCoreSpawned(Vector3 position)
     {
         _onCoreAppeared(position);
         _onCoreSpawned(position);
@@ -89,7 +89,7 @@ internal sealed class CoreEventBus
     /// <summary>
     /// A player spawned a megabot with the core.
     /// </summary>
-    public void lhq(int playerId, int megabotId)
+    public void RaiseOpBotSpawned(int playerId, int megabotId)
     {
         _onOpBotSpawned(playerId, megabotId);
     }

@@ -2,20 +2,20 @@ internal sealed class GameEventListener
 {
     public void SubscribeEvents(CoreEventBus window)
     {
-        window.lgz(OnInitialized);
-        window.lhb(OnBaseInitialized);
-        window.lhd(OnAllyCoreSpawned);
-        window.lhf(OnCoreSpawned);
-        window.lhh(OnPreSpawn);
+        window.AddOnPreSpawnNotice(OnInitialized);
+        window.AddOnCoreAppeared(OnBaseInitialized);
+        window.AddOnCoreTaken(OnAllyCoreSpawned);
+        window.AddOnCoreSpawned(OnCoreSpawned);
+        window.AddOnPreSpawn(OnPreSpawn);
     }
 
     public void UnsubscribeEvents(CoreEventBus window)
     {
-        window.lha(OnInitialized);
-        window.lhc(OnBaseInitialized);
-        window.lhe(OnAllyCoreSpawned);
-        window.lhg(OnCoreSpawned);
-        window.lhi(OnPreSpawn);
+        window.RemoveOnPreSpawnNotice(OnInitialized);
+        window.RemoveOnCoreAppeared(OnBaseInitialized);
+        window.RemoveOnCoreTaken(OnAllyCoreSpawned);
+        window.RemoveOnCoreSpawned(OnCoreSpawned);
+        window.RemoveOnPreSpawn(OnPreSpawn);
     }
 
     void OnInitialized() { }

@@ -7,18 +7,18 @@ internal sealed class ProtoCoreAudioListener
     {
         targetAssignments = matchDataSetter;
         commandFactory = serviceContextFactory;
-        window.lgz(OnInitialized);
-        window.lhb(OnBaseInitialized);
-        window.lhd(OnAllyCoreSpawned);
-        window.lhj(OnOpBotSpawned);
+        window.AddOnPreSpawnNotice(OnInitialized);
+        window.AddOnCoreAppeared(OnBaseInitialized);
+        window.AddOnCoreTaken(OnAllyCoreSpawned);
+        window.AddOnOpBotSpawned(OnOpBotSpawned);
     }
 
     public void Unsubscribe(CoreEventBus window)
     {
-        window.lha(OnInitialized);
-        window.lhc(OnBaseInitialized);
-        window.lhe(OnAllyCoreSpawned);
-        window.lhk(OnOpBotSpawned);
+        window.RemoveOnPreSpawnNotice(OnInitialized);
+        window.RemoveOnCoreAppeared(OnBaseInitialized);
+        window.RemoveOnCoreTaken(OnAllyCoreSpawned);
+        window.RemoveOnOpBotSpawned(OnOpBotSpawned);
     }
 
     void OnInitialized()

@@ -53,7 +53,7 @@ internal class RespawnPlayerCommand : Svelto.Command.ICommand, Svelto.Command.II
 
 		if (!TargetIndexTable.IsLeftChildOf(targetPlayerId, targetSkillTypeId))
 		{
-			RecoveryService.lhq(targetPlayerId, targetSkillTypeId);
+			RecoveryService.RaiseOpBotSpawned(targetPlayerId, targetSkillTypeId);
 		}
 	}
 
