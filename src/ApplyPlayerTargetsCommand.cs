@@ -57,7 +57,7 @@ internal sealed class ApplyPlayerTargetsCommand : ICommand, IInjectableCommand
         {
             this.Preprocessor.RemovePrimaryEffect(this._effectSource, TargetType.Player);
 
-            Dictionary<int, TargetRecord> battleMemberData = this.TargetBuilder.mdf(TargetType.Player, this._effectSource.knm(), this._effectSource
+            Dictionary<int, TargetRecord> battleMemberData = this.TargetBuilder.ApplyDamageHits(TargetType.Player, this._effectSource.knm(), this._effectSource
                 .knc,
                 this._effectSource.knh);
 
@@ -73,7 +73,7 @@ internal sealed class ApplyPlayerTargetsCommand : ICommand, IInjectableCommand
         if (this._effectSource.kni.Count > 0)
         {
             this.Preprocessor.RemoveSecondaryEffect(this._effectSource, TargetType.Player);
-            Dictionary<int, TargetRecord> newPlatoonMembers = this.TargetBuilder.mdg(this._effectSource.knc, this._effectSource.kni);
+            Dictionary<int, TargetRecord> newPlatoonMembers = this.TargetBuilder.ApplyHealHits(this._effectSource.knc, this._effectSource.kni);
 
             int platoonSize = this.TargetProvider.Get(TargetType.Player, this._effectSource.knc);
 

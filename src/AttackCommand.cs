@@ -93,7 +93,7 @@ internal sealed class AttackCommand : ICommand, IInjectableCommand
             return;
         }
         Attacker.RemovePrimaryEffect(actionData, TargetType.TeamBase);
-        var result = Modules.mdf(TargetType.TeamBase, actionData.orl(), actionData.org, actionData.orj);
+        var result = Modules.ApplyDamageHits(TargetType.TeamBase, actionData.orl(), actionData.org, actionData.orj);
         Targets.ProcessTargets(result, actionData.org, actionData.orh, TargetType.TeamBase);
         Dispatcher.FireWeapon(TargetType.TeamBase, actionData.orj[0], false, actionData.orh, actionData.org, actionData.ori);
     }

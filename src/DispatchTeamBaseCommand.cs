@@ -110,7 +110,7 @@ sealed class DispatchTeamBaseCommand : Svelto.Command.ICommand, Svelto.Command.I
             DispatchService.RemovePrimaryEffect (_networkData, TargetType.TeamBase);
 
             Dictionary <int, TargetRecord> newNetworkShotAllocation =
-            TeamService.mdf(TargetType.TeamBase, _networkData.knm(), _networkData.knc, _networkData.knh);
+            TeamService.ApplyDamageHits(TargetType.TeamBase, _networkData.knm(), _networkData.knc, _networkData.knh);
 
             TargetingService.ProcessTargets (newNetworkShotAllocation, _networkData.knc, _networkData.kne, TargetType.TeamBase);
         }

@@ -59,7 +59,7 @@ internal sealed class FusionTowerCommand : ICommand, IInjectableCommand
 			return;
 		}
 		TargetingSetter.RemovePrimaryEffect(_data, TargetType.FusionTower);
-		Dictionary<int, TargetRecord> targets = TargetFinder.mdf(TargetType.FusionTower, _data.orl(), _data.org, _data.orj);
+		Dictionary<int, TargetRecord> targets = TargetFinder.ApplyDamageHits(TargetType.FusionTower, _data.orl(), _data.org, _data.orj);
 		TowerUpdater.ProcessTargets(targets, _data.org, _data.orh, TargetType.FusionTower);
 		EffectPlayer.FireWeapon(TargetType.FusionTower, _data.orj[0], false, _data.orh, _data.org, _data.ori);
 	}

@@ -27,6 +27,6 @@ internal sealed class HealSelfResponseCommand : ICommand, IInjectableCommand
     public void Execute()
     {
         int playerId = Players.GetPlayerSlot();
-        Cubes.UpdateTargetGroups(Heals.mdg(playerId, _data.hits), playerId, TargetType.Player);
+        Cubes.UpdateTargetGroups(Heals.ApplyHealHits(playerId, _data.hits), playerId, TargetType.Player);
     }
 }

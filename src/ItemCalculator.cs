@@ -21,7 +21,7 @@ internal sealed class ItemCalculator
     [Inject]
     internal HealingDistributor Healing { private get; set; }
 
-    public Dictionary<int, TargetRecord> mdf(TargetType targetType, float time, int shooterId, List<FireRequest> hits)
+    public Dictionary<int, TargetRecord> ApplyDamageHits(TargetType targetType, float time, int shooterId, List<FireRequest> hits)
     {
         Dictionary<int, TargetRecord> records = new Dictionary<int, TargetRecord>();
         foreach (FireRequest hit in hits)
@@ -69,18 +69,18 @@ internal sealed class ItemCalculator
 
     public Dictionary<int, TargetRecord> CalculateTargets(TargetType targetType, float time, int shooterId, List<FireRequest> hits)
     {
-        return mdf(targetType, time, shooterId, hits);
+        return ApplyDamageHits(targetType, time, shooterId, hits);
     }
 
     public Dictionary<int, TargetRecord> CalculateHits(TargetType targetType, float time, int shooterId, List<FireRequest> hits)
     {
-        return mdf(targetType, time, shooterId, hits);
+        return ApplyDamageHits(targetType, time, shooterId, hits);
     }
 
     /// <summary>
     /// The records of the repairs of a nano beam, which all fall on players' cubes.
     /// </summary>
-    public Dictionary<int, TargetRecord> mdg(int shooterId, List<FireRequest> hits)
+    public Dictionary<int, TargetRecord> ApplyHealHits(int shooterId, List<FireRequest> hits)
     {
         Dictionary<int, TargetRecord> records = new Dictionary<int, TargetRecord>();
         foreach (FireRequest hit in hits)
