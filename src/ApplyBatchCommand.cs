@@ -31,8 +31,8 @@ sealed class ApplyBatchCommand : Svelto.Command.ICommand, Svelto.Command.IInject
 	
 	public void Execute()
 	{
-        List<int> ids = _hitData.mup;
-        List<float> values = _hitData.muq;
+        List<int> ids = _hitData.playerIds;
+        List<float> values = _hitData.awardedCycles;
 
         for (int i = 0; i < ids.Count; ++i)
         {

@@ -7,13 +7,13 @@ using System.IO;
 
 internal sealed class AwardedClockCyclesData : SerializableData
 {
-    public List<int> mup = new List<int>();
-    public List<float> muq = new List<float>();
+    public List<int> playerIds = new List<int>();
+    public List<float> awardedCycles = new List<float>();
 
     public AwardedClockCyclesData(List<int> playerIds, List<float> awarded)
     {
-        mup = playerIds;
-        muq = awarded;
+        this.playerIds = playerIds;
+        awardedCycles = awarded;
     }
 
     public AwardedClockCyclesData(byte[] data) : base(data)
@@ -26,11 +26,11 @@ internal sealed class AwardedClockCyclesData : SerializableData
         {
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
-                writer.Write(mup.Count);
-                for (int i = 0; i < mup.Count; i++)
+                writer.Write(playerIds.Count);
+                for (int i = 0; i < playerIds.Count; i++)
                 {
-                    writer.Write(mup[i]);
-                    writer.Write(muq[i]);
+                    writer.Write(playerIds[i]);
+                    writer.Write(awardedCycles[i]);
                 }
                 return stream.ToArray();
             }
@@ -46,8 +46,8 @@ internal sealed class AwardedClockCyclesData : SerializableData
                 int count = reader.ReadInt32();
                 for (int i = 0; i < count; i++)
                 {
-                    mup.Add(reader.ReadInt32());
-                    muq.Add(reader.ReadSingle());
+                    playerIds.Add(reader.ReadInt32());
+                    awardedCycles.Add(reader.ReadSingle());
                 }
             }
         }
