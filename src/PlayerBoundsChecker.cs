@@ -39,7 +39,7 @@ internal sealed class PlayerBoundsChecker
 	public void AddTarget(int playerId, IEnumerable<CubeInfo> cubes)
 	{
 		PlayerBoundsTarget target = new PlayerBoundsTarget();
-		target.onh = VoxelMath.GetBoundingBox(cubes, TargetType.Player);
+		target.boundingBox = VoxelMath.GetBoundingBox(cubes, TargetType.Player);
 		targets.Add(playerId, target);
 	}
 
@@ -59,7 +59,7 @@ internal sealed class PlayerBoundsChecker
 	private Vector3[] GetLocalBounds(int playerId)
 	{
 		Vector3[] array = new Vector3[2];
-		Array.Copy(targets[playerId].onh, array, 2);
+		Array.Copy(targets[playerId].boundingBox, array, 2);
 		Vector3 offset = PositionProvider.lzm(playerId);
 		for (int i = 0; i < array.Length; i++)
 		{
@@ -110,6 +110,6 @@ internal sealed class PlayerBoundsChecker
 
 	private void SetInactive(int playerId)
 	{
-		targets[playerId].oni = false;
+		targets[playerId].isActive = false;
 	}
 }

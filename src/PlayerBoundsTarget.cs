@@ -6,7 +6,7 @@ using UnityEngine;
 
 internal sealed class PlayerBoundsTarget
 {
-    public Vector3[] onh;
+    public Vector3[] boundingBox;
 
-    public bool oni = true;
+    public bool isActive = true;
 }
