@@ -136,8 +136,8 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 		{
 			yield return null;
 		}
-		LevelLoader.rju();
-		while (!LevelLoader.rjt())
+		LevelLoader.LoadRewards();
+		while (!LevelLoader.IsLoaded())
 		{
 			yield return null;
 		}
@@ -148,7 +148,7 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 			yield return null;
 		}
 		DestroyLoadingScreen();
-		LevelLoader.rjv();
+		LevelLoader.ShowRewardsScreen();
 		while (LevelLoader.IsWidgetActive())
 		{
 			yield return null;

@@ -1,6 +1,6 @@
 /*
- * The garage's level rewards screen: after a battle it loads what the player earned (rju), says
- * when that answer is in (rjt) and, if there is anything, opens the screen (rjv), which fills and
+ * The garage's level rewards screen: after a battle it loads what the player earned (LoadRewards), says
+ * when that answer is in (IsLoaded) and, if there is anything, opens the screen (ShowRewardsScreen), which fills and
  * shows the rewards panels that have registered with it. Any key dismisses it; the panels then
  * play their closing.
  */
@@ -26,7 +26,7 @@ internal sealed class IRewardsPresenter : IGuiScreen, Svelto.ES.Legacy.IComponen
         _heroBonusesWidget = widget;
     }
 
-    public void rju()
+    public void LoadRewards()
     {
         _loaded = false;
         RequestFactory.Create<ILastResultsRequest>()
@@ -34,12 +34,12 @@ internal sealed class IRewardsPresenter : IGuiScreen, Svelto.ES.Legacy.IComponen
             .Execute();
     }
 
-    public bool rjt()
+    public bool IsLoaded()
     {
         return _loaded;
     }
 
-    public void rjv()
+    public void ShowRewardsScreen()
     {
         if (_rewards != null)
         {
