@@ -18,13 +18,13 @@ internal abstract class CubeLegController
 	{
 		leg.GetFootState().detached = false;
 		attachedLegs.Add(leg);
-		cubeRegistry.uny(leg);
+		cubeRegistry.AddLeg(leg);
 	}
 
 	public virtual void Detach(CubeLeg leg)
 	{
 		attachedLegs.Remove(leg);
-		cubeRegistry.unz(leg);
+		cubeRegistry.RemoveLeg(leg);
 	}
 
 	protected void UpdateVelocity(CubeLeg leg, float deltaTime)

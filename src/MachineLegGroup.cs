@@ -17,19 +17,19 @@ internal sealed class MachineLegGroup
         _body = machine.GetComponent<Rigidbody>();
     }
 
-    public void uny(CubeLeg leg)
+    public void AddLeg(CubeLeg leg)
     {
         _legs.Add(leg);
         _blends[leg] = new CubeLegMovementBlend(leg);
     }
 
-    public void unz(CubeLeg leg)
+    public void RemoveLeg(CubeLeg leg)
     {
         _legs.Remove(leg);
         _blends.Remove(leg);
     }
 
-    public void uoa(float deltaTime)
+    public void ApplyLegForces(float deltaTime)
     {
         if (_body == null)
         {

@@ -20,7 +20,7 @@ internal sealed class RigLegSimulator:CubeLegController
 		if (historyBuffer.Count <= 0)
 			return;
 
-		cubeRegistry.uoa(deltaTime);
+		cubeRegistry.ApplyLegForces(deltaTime);
 	}
 
 	public override void LateStep(float deltaTime)
