@@ -142,8 +142,8 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 			yield return null;
 		}
 		OverlayController.RequestLevelUpData();
-		TransitionHandler.wce();
-		while (!TransitionHandler.wcd())
+		TransitionHandler.TransitionIn();
+		while (!TransitionHandler.HasTransitionEnded())
 		{
 			yield return null;
 		}
@@ -162,8 +162,8 @@ internal sealed class FrameworkStartup : IWaitForFrameworkInitialization
 		{
 			yield return null;
 		}
-		TransitionHandler.wcf();
-		while (!TransitionHandler.wcd())
+		TransitionHandler.TransitionOut();
+		while (!TransitionHandler.HasTransitionEnded())
 		{
 			yield return null;
 		}

@@ -1,6 +1,6 @@
 /*
- * The transitions of the mothership's start, in (wce) and out (wcf) of the post-battle screens,
- * and the range pop-up that registers itself here (rangeWidget). A transition has ended (wcd) once
+ * The transitions of the mothership's start, in (TransitionIn) and out (TransitionOut) of the post-battle screens,
+ * and the range pop-up that registers itself here (rangeWidget). A transition has ended (HasTransitionEnded) once
  * the pop-up is not playing. As a screen it shows the pop-up; leaving it plays the pop-up's closing
  * clip, after which the pop-up closes the screen itself.
  */
@@ -10,17 +10,17 @@ internal sealed class TransitionController : IGuiScreen
 
     public RangeUpWidget rangeWidget;
 
-    public void wce()
+    public void TransitionIn()
     {
         _transitionIn = true;
     }
 
-    public void wcf()
+    public void TransitionOut()
     {
         _transitionIn = false;
     }
 
-    public bool wcd()
+    public bool HasTransitionEnded()
     {
         return rangeWidget == null || rangeWidget.IsActive() == false;
     }
