@@ -9,12 +9,12 @@ internal sealed class ActionService
 {
     Action<Vector3, PingType, int> _onPing = delegate { };
 
-    public void zqc(Action<Vector3, PingType, int> listener)
+    public void AddOnPing(Action<Vector3, PingType, int> listener)
     {
         _onPing += listener;
     }
 
-    public void zqe(Vector3 position, PingType pingType, int playerId)
+    public void RaisePing(Vector3 position, PingType pingType, int playerId)
     {
         _onPing(position, pingType, playerId);
     }

@@ -162,7 +162,7 @@ internal sealed class MapPingEngine : ComponentBase2, IEngine, ITickable, Svelto
             mapCornerStart = start;
             mapCornerEnd = end;
         });
-        Actions.zqc(delegate (UnityEngine.Vector3 position, PingType pingType, int playerId)
+        Actions.AddOnPing(delegate (UnityEngine.Vector3 position, PingType pingType, int playerId)
         {
             UnityEngine.GameObject gameObject = GameObjectFactory.Build(pingPrefabs.GetPingPrefabOfType(pingType).name);
             gameObject.transform.position = position;

@@ -19,6 +19,6 @@ internal sealed class ProcessActionCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        ActionService.zqe(message.position, message.kind, message.tileX);
+        ActionService.RaisePing(message.position, message.kind, message.tileX);
     }
 }
