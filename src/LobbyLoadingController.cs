@@ -154,7 +154,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
 
     public void OnDependenciesInjected()
     {
-        LobbyEventSource.rud(new Action(OnMachineStoreLoaded));
+        LobbyEventSource.AddCompletedListener(new Action(OnMachineStoreLoaded));
         if (GameModeRules.IsStandardMode(AppFlags.GetGameMode()))
         {
             ScreenEvents.AddInitializedCallback(new Action(OnMachineModelInitialized));
@@ -170,7 +170,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
     public void OnFrameworkDestroyed()
     {
         _onLobbyReady = () => { };
-        LobbyEventSource.rue(new Action(OnMachineStoreLoaded));
+        LobbyEventSource.RemoveCompletedListener(new Action(OnMachineStoreLoaded));
         DestroyLobbyRoot();
     }
 

@@ -1,7 +1,6 @@
 /*
- * The rest of MachineStore: the names other code finds the loaded machines and the load's
- * completion under, and the set-up of the weapons of other players' machines, which takes them
- * off local input once they are built.
+ * The rest of MachineStore: the names other code finds the loaded machines under, and the set-up
+ * of the weapons of other players' machines, which takes them off local input once they are built.
  */
 using System;
 using System.Collections;
@@ -10,16 +9,6 @@ using UnityEngine;
 
 internal sealed partial class MachineStore
 {
-    public void rud(Action listener)
-    {
-        AddCompletedListener(listener);
-    }
-
-    public void rue(Action listener)
-    {
-        RemoveCompletedListener(listener);
-    }
-
     public WeaponTargetingData GetTargetingData(string playerName)
     {
         return GetByName(playerName);
@@ -28,16 +17,6 @@ internal sealed partial class MachineStore
     public WeaponTargetingData GetWeaponData(string playerName)
     {
         return GetByName(playerName);
-    }
-
-    public WeaponTargetingData rur(string playerName)
-    {
-        return GetByName(playerName);
-    }
-
-    public WeaponTargetingData rus(string playerName)
-    {
-        return FindSecondaryByName(playerName);
     }
 
     /// <summary>

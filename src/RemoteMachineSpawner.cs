@@ -309,8 +309,8 @@ internal class RemoteMachineSpawner
     protected virtual void SpawnRemoteMachine(int playerId, int teamId, System.Collections.Generic.Dictionary<uint, int> machineData, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation, string playerName, int health)
     {
         Utility.Console.Log(StringResolver.ResolveString(85280733) + playerId);
-        WeaponTargetingData primary = this.MachineSetupProvider.rur(playerName);
-        WeaponTargetingData secondary = this.MachineSetupProvider.rus(playerName);
+        WeaponTargetingData primary = this.MachineSetupProvider.GetByName(playerName);
+        WeaponTargetingData secondary = this.MachineSetupProvider.FindSecondaryByName(playerName);
         this.SetupMachine(playerId, primary, machineData);
         this.RegisterRemoteMachine(playerId, teamId, primary, secondary, playerName, health);
         bool isLocalTeam = teamId == GameTime.GetLocalTeam();
