@@ -1,8 +1,8 @@
 /*
  * Applies one EffectSource to player targets. Execute runs up to two independent branches, one for
- * knh entries and one for kni entries, each clearing an effect through Preprocessor and building
+ * _primaryCubes entries and one for _secondaryCubes entries, each clearing an effect through Preprocessor and building
  * TargetRecord maps through TargetBuilder. It then always calls FireImpactAt with a validity flag,
- * and knj decides which branch supplies that flag. Inject must receive an EffectSource before
+ * and _playSound decides which branch supplies that flag. Inject must receive an EffectSource before
  * Execute, since the as-cast yields null for anything else.
  */
 using System;
@@ -43,50 +43,50 @@ internal sealed class ApplyPlayerTargetsCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        // Sources whose knc is not registered for TargetType.Player are ignored entirely, and no
+        // Sources whose _shooterId is not registered for TargetType.Player are ignored entirely, and no
         // impact is fired for them.
-        if (!this.TargetProvider.Contains(TargetType.Player, this._effectSource.knc))
+        if (!this.TargetProvider.Contains(TargetType.Player, this._effectSource._shooterId))
             return;
 
-        // Trace: with knj false, the flag is ProcessTargets' result, or false if knh is empty.
-        // With knj true, it is UpdateTargetGroups' result, or the ProcessTargets result if kni is
+        // Trace: with _playSound false, the flag is ProcessTargets' result, or false if _primaryCubes is empty.
+        // With _playSound true, it is UpdateTargetGroups' result, or the ProcessTargets result if _secondaryCubes is
         // empty.
         bool isValid = false;
 
-        if (this._effectSource.knh.Count > 0)
+        if (this._effectSource._primaryCubes.Count > 0)
         {
             this.Preprocessor.RemovePrimaryEffect(this._effectSource, TargetType.Player);
 
-            Dictionary<int, TargetRecord> battleMemberData = this.TargetBuilder.ApplyDamageHits(TargetType.Player, this._effectSource.knm(), this._effectSource
-                .knc,
-                this._effectSource.knh);
+            Dictionary<int, TargetRecord> battleMemberData = this.TargetBuilder.ApplyDamageHits(TargetType.Player, this._effectSource.GetTime(), this._effectSource
+                ._shooterId,
+                this._effectSource._primaryCubes);
 
-            isValid = this.TargetAssigner.ProcessTargets(battleMemberData, this._effectSource.knc, this._effectSource.kne, TargetType.Player);
+            isValid = this.TargetAssigner.ProcessTargets(battleMemberData, this._effectSource._shooterId, this._effectSource._weaponCell, TargetType.Player);
 
-            // SetupBots runs only on the knh branch, and only when knj is false.
-            if (!this._effectSource.knj)
+            // SetupBots runs only on the _primaryCubes branch, and only when _playSound is false.
+            if (!this._effectSource._playSound)
             {
                 SetupBots(battleMemberData, TargetType.Player);
             }
         }
 
-        if (this._effectSource.kni.Count > 0)
+        if (this._effectSource._secondaryCubes.Count > 0)
         {
             this.Preprocessor.RemoveSecondaryEffect(this._effectSource, TargetType.Player);
-            Dictionary<int, TargetRecord> newPlatoonMembers = this.TargetBuilder.ApplyHealHits(this._effectSource.knc, this._effectSource.kni);
+            Dictionary<int, TargetRecord> newPlatoonMembers = this.TargetBuilder.ApplyHealHits(this._effectSource._shooterId, this._effectSource._secondaryCubes);
 
-            int platoonSize = this.TargetProvider.Get(TargetType.Player, this._effectSource.knc);
+            int platoonSize = this.TargetProvider.Get(TargetType.Player, this._effectSource._shooterId);
 
             bool flag = this.ConditionEvaluator.UpdateTargetGroups(newPlatoonMembers, platoonSize, TargetType.Player);
 
-            if (this._effectSource.knj)
+            if (this._effectSource._playSound)
             {
                 isValid = flag;
             }
         }
 
-        this.Dispatcher.FireImpactAt(this._effectSource.kng, this._effectSource.knd, isValid, this._effectSource.kne, this._effectSource
-            .knc, this._effectSource.knf, this._effectSource.knk, this._effectSource.knj,
+        this.Dispatcher.FireImpactAt(this._effectSource._targetCell, this._effectSource._targetMachineId, isValid, this._effectSource._weaponCell, this._effectSource
+            ._shooterId, this._effectSource._hitPoint, this._effectSource._showEffect, this._effectSource._playSound,
             TargetType.Player);
     }
 

@@ -100,22 +100,22 @@ sealed class DispatchTeamBaseCommand : Svelto.Command.ICommand, Svelto.Command.I
 	
 	public void Execute()
 	{
-        if (!PermissionService.Contains (TargetType.Player, _networkData.knc))
+        if (!PermissionService.Contains (TargetType.Player, _networkData._shooterId))
         {
             return;
         }
 
-        if (_networkData.knh.Count > 0)
+        if (_networkData._primaryCubes.Count > 0)
         {
             DispatchService.RemovePrimaryEffect (_networkData, TargetType.TeamBase);
 
             Dictionary <int, TargetRecord> newNetworkShotAllocation =
-            TeamService.ApplyDamageHits(TargetType.TeamBase, _networkData.knm(), _networkData.knc, _networkData.knh);
+            TeamService.ApplyDamageHits(TargetType.TeamBase, _networkData.GetTime(), _networkData._shooterId, _networkData._primaryCubes);
 
-            TargetingService.ProcessTargets (newNetworkShotAllocation, _networkData.knc, _networkData.kne, TargetType.TeamBase);
+            TargetingService.ProcessTargets (newNetworkShotAllocation, _networkData._shooterId, _networkData._weaponCell, TargetType.TeamBase);
         }
 
-        ScoringService.FireImpactAt (_networkData.kng, _networkData.knd, false, _networkData.kne, _networkData.knc, _networkData.knf, _networkData.knk, _networkData.knj, TargetType.TeamBase);
+        ScoringService.FireImpactAt (_networkData._targetCell, _networkData._targetMachineId, false, _networkData._weaponCell, _networkData._shooterId, _networkData._hitPoint, _networkData._showEffect, _networkData._playSound, TargetType.TeamBase);
     }
 
     private void _checkForZeroShotAllocationAndSetTargetFree (Dictionary <int, TargetRecord> newNetworkShotAllocation)

@@ -10,28 +10,28 @@ using UnityEngine;
 
 internal class EffectSource : SerializableData
 {
-    public int knc;
-    public int knd;
-    public Byte3 kne;
-    public Vector3 knf;
-    public Byte3 kng;
-    public List<FireRequest> knh = new List<FireRequest>();
-    public List<FireRequest> kni = new List<FireRequest>();
-    public bool knj;
-    public bool knk;
+    public int _shooterId;
+    public int _targetMachineId;
+    public Byte3 _weaponCell;
+    public Vector3 _hitPoint;
+    public Byte3 _targetCell;
+    public List<FireRequest> _primaryCubes = new List<FireRequest>();
+    public List<FireRequest> _secondaryCubes = new List<FireRequest>();
+    public bool _playSound;
+    public bool _showEffect;
     float time;
 
     public EffectSource(int shooterId, int targetMachineId, Byte3 weaponCell, Vector3 hitPoint, Byte3 targetCell, List<FireRequest> primary, List<FireRequest> secondary, bool playSound, bool showEffect, float time)
     {
-        knc = shooterId;
-        knd = targetMachineId;
-        kne = weaponCell;
-        knf = hitPoint;
-        kng = targetCell;
-        knh = primary;
-        kni = secondary;
-        knj = playSound;
-        knk = showEffect;
+        _shooterId = shooterId;
+        _targetMachineId = targetMachineId;
+        _weaponCell = weaponCell;
+        _hitPoint = hitPoint;
+        _targetCell = targetCell;
+        _primaryCubes = primary;
+        _secondaryCubes = secondary;
+        _playSound = playSound;
+        _showEffect = showEffect;
         this.time = time;
     }
 
@@ -41,45 +41,45 @@ internal class EffectSource : SerializableData
 
     public int shooterId
     {
-        get { return knc; }
+        get { return _shooterId; }
     }
 
     public int targetMachineId
     {
-        get { return knd; }
+        get { return _targetMachineId; }
     }
 
     public Byte3 hitCubeLocation
     {
-        get { return kne; }
+        get { return _weaponCell; }
     }
 
     public Vector3 hitPoint
     {
-        get { return knf; }
+        get { return _hitPoint; }
     }
 
     public Byte3 targetCubeLocation
     {
-        get { return kng; }
+        get { return _targetCell; }
     }
 
     public List<FireRequest> hitCubes
     {
-        get { return knh; }
+        get { return _primaryCubes; }
     }
 
     public bool playSound
     {
-        get { return knj; }
+        get { return _playSound; }
     }
 
     public bool showEffect
     {
-        get { return knk; }
+        get { return _showEffect; }
     }
 
-    public float knm()
+    public float GetTime()
     {
         return time;
     }
@@ -89,7 +89,7 @@ internal class EffectSource : SerializableData
         return time;
     }
 
-    public void kno()
+    public void AdvanceTime()
     {
         time += 0.0001f;
     }
@@ -100,15 +100,15 @@ internal class EffectSource : SerializableData
         {
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
-                writer.Write(knc);
-                writer.Write(knd);
-                ActionData.WriteCell(writer, kne);
-                ActionData.WriteVector(writer, knf);
-                ActionData.WriteCell(writer, kng);
-                ActionData.WriteRequests(writer, knh);
-                ActionData.WriteRequests(writer, kni);
-                writer.Write(knj);
-                writer.Write(knk);
+                writer.Write(_shooterId);
+                writer.Write(_targetMachineId);
+                ActionData.WriteCell(writer, _weaponCell);
+                ActionData.WriteVector(writer, _hitPoint);
+                ActionData.WriteCell(writer, _targetCell);
+                ActionData.WriteRequests(writer, _primaryCubes);
+                ActionData.WriteRequests(writer, _secondaryCubes);
+                writer.Write(_playSound);
+                writer.Write(_showEffect);
                 writer.Write(time);
                 return stream.ToArray();
             }
@@ -121,15 +121,15 @@ internal class EffectSource : SerializableData
         {
             using (BinaryReader reader = new BinaryReader(stream))
             {
-                knc = reader.ReadInt32();
-                knd = reader.ReadInt32();
-                kne = ActionData.ReadCell(reader);
-                knf = ActionData.ReadVector(reader);
-                kng = ActionData.ReadCell(reader);
-                knh = ActionData.ReadRequests(reader);
-                kni = ActionData.ReadRequests(reader);
-                knj = reader.ReadBoolean();
-                knk = reader.ReadBoolean();
+                _shooterId = reader.ReadInt32();
+                _targetMachineId = reader.ReadInt32();
+                _weaponCell = ActionData.ReadCell(reader);
+                _hitPoint = ActionData.ReadVector(reader);
+                _targetCell = ActionData.ReadCell(reader);
+                _primaryCubes = ActionData.ReadRequests(reader);
+                _secondaryCubes = ActionData.ReadRequests(reader);
+                _playSound = reader.ReadBoolean();
+                _showEffect = reader.ReadBoolean();
                 time = reader.ReadSingle();
             }
         }

@@ -16,6 +16,6 @@ internal sealed class NanoBeamData : EffectSource
 
     public List<FireRequest> targets
     {
-        get { return knh; }
+        get { return _primaryCubes; }
     }
 }

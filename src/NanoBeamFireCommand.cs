@@ -58,11 +58,11 @@ internal sealed class NanoBeamFireCommand : ICommand, IInjectableCommand
 
 	public void Execute()
 	{
-		if (beamData.knh.Count > 0)
+		if (beamData._primaryCubes.Count > 0)
 		{
 			TargetBroadcast.AddPrimaryEffect((EffectSource)beamData, TargetType.Player);
 		}
-		if (beamData.kni.Count > 0)
+		if (beamData._secondaryCubes.Count > 0)
 		{
 			TargetBroadcast.AddSecondaryEffect(beamData, TargetType.Player);
 		}

@@ -76,43 +76,43 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
   public void AddPrimaryEffect(EffectSource source, TargetType targetType)
   {
-    if (source.knh.Count > 0)
+    if (source._primaryCubes.Count > 0)
     {
-      float previousKey = source.knm();
-      while (this.primaryEffects.ContainsKey(source.knm()))
+      float previousKey = source.GetTime();
+      while (this.primaryEffects.ContainsKey(source.GetTime()))
       {
-        source.kno();
-        if (previousKey == source.knm())
+        source.AdvanceTime();
+        if (previousKey == source.GetTime())
         {
           break;
         }
 
-        previousKey = source.knm();
+        previousKey = source.GetTime();
       }
 
-      this.primaryEffects[source.knm()] = new TimedEffectScheduler.PendingEffect(targetType, source.knh);
-      this.ApplyPrimaryModifiers(source.knh, targetType, true);
+      this.primaryEffects[source.GetTime()] = new TimedEffectScheduler.PendingEffect(targetType, source._primaryCubes);
+      this.ApplyPrimaryModifiers(source._primaryCubes, targetType, true);
     }
   }
 
   public void AddSecondaryEffect(EffectSource source, TargetType targetType)
   {
-    if (source.kni.Count > 0)
+    if (source._secondaryCubes.Count > 0)
     {
-      float previousKey = source.knm();
-      while (this.secondaryEffects.ContainsKey(source.knm()))
+      float previousKey = source.GetTime();
+      while (this.secondaryEffects.ContainsKey(source.GetTime()))
       {
-        source.kno();
-        if (previousKey == source.knm())
+        source.AdvanceTime();
+        if (previousKey == source.GetTime())
         {
           break;
         }
 
-        previousKey = source.knm();
+        previousKey = source.GetTime();
       }
 
-      this.secondaryEffects[source.knm()] = new TimedEffectScheduler.PendingEffect(targetType, source.kni);
-      this.ApplySecondaryModifiers(source.kni, targetType, true);
+      this.secondaryEffects[source.GetTime()] = new TimedEffectScheduler.PendingEffect(targetType, source._secondaryCubes);
+      this.ApplySecondaryModifiers(source._secondaryCubes, targetType, true);
     }
   }
 
@@ -138,15 +138,15 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
   public void RemovePrimaryEffect(EffectSource source, TargetType targetType)
   {
-    if (this.PlayerIdentity.Contains(TargetType.Player, source.knc))
+    if (this.PlayerIdentity.Contains(TargetType.Player, source._shooterId))
     {
-      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source.knc);
+      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source._shooterId);
       if (this.PlayerStatus.IsPlayerSlot(playerIndex))
       {
-        if (this.primaryEffects.ContainsKey(source.knm()))
+        if (this.primaryEffects.ContainsKey(source.GetTime()))
         {
-          this.ApplyPrimaryModifiers(this.primaryEffects[source.knm()].Modifiers, targetType, false);
-          this.primaryEffects.Remove(source.knm());
+          this.ApplyPrimaryModifiers(this.primaryEffects[source.GetTime()].Modifiers, targetType, false);
+          this.primaryEffects.Remove(source.GetTime());
         }
         else
         {
@@ -158,15 +158,15 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
   public void RemoveSecondaryEffect(EffectSource source, TargetType targetType)
   {
-    if (this.PlayerIdentity.Contains(TargetType.Player, source.knc))
+    if (this.PlayerIdentity.Contains(TargetType.Player, source._shooterId))
     {
-      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source.knc);
+      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source._shooterId);
       if (this.PlayerStatus.IsPlayerSlot(playerIndex))
       {
-        if (this.secondaryEffects.ContainsKey(source.knm()))
+        if (this.secondaryEffects.ContainsKey(source.GetTime()))
         {
-          this.secondaryEffects.Remove(source.knm());
-          this.ApplySecondaryModifiers(source.kni, targetType, false);
+          this.secondaryEffects.Remove(source.GetTime());
+          this.ApplySecondaryModifiers(source._secondaryCubes, targetType, false);
         }
         else
         {
