@@ -2,7 +2,7 @@
  * A shot that hit a target, as sent to the game server and passed on to the other players: the
  * shooter, the cell of the weapon that fired, where it was fired from and where it hit, the hit
  * offset on the target, the cubes it hit and the time it was fired. The time is also the key the
- * shot's effects are kept under; orn moves it on when two shots share a time. TimedEffectSource
+ * shot's effects are kept under; AdvanceTime moves it on when two shots share a time. TimedEffectSource
  * is the same shot built by the weapon that fired it.
  */
 using System.Collections.Generic;
@@ -27,27 +27,7 @@ internal class ActionData : SerializableData
     {
     }
 
-    public int org
-    {
-        get { return machineId; }
-    }
-
-    public Byte3 orh
-    {
-        get { return cubePosition; }
-    }
-
-    public Vector3 ori
-    {
-        get { return hitPoint; }
-    }
-
-    public List<FireRequest> orj
-    {
-        get { return hitResults; }
-    }
-
-    public float orl()
+    public float GetTime()
     {
         return time;
     }
@@ -57,7 +37,7 @@ internal class ActionData : SerializableData
         return time;
     }
 
-    public void orn()
+    public void AdvanceTime()
     {
         time += 0.0001f;
     }

@@ -88,13 +88,13 @@ internal sealed class AttackCommand : ICommand, IInjectableCommand
 
     public void Execute()
     {
-        if (!Validator.Contains(TargetType.Player, actionData.org))
+        if (!Validator.Contains(TargetType.Player, actionData.machineId))
         {
             return;
         }
         Attacker.RemovePrimaryEffect(actionData, TargetType.TeamBase);
-        var result = Modules.ApplyDamageHits(TargetType.TeamBase, actionData.orl(), actionData.org, actionData.orj);
-        Targets.ProcessTargets(result, actionData.org, actionData.orh, TargetType.TeamBase);
-        Dispatcher.FireWeapon(TargetType.TeamBase, actionData.orj[0], false, actionData.orh, actionData.org, actionData.ori);
+        var result = Modules.ApplyDamageHits(TargetType.TeamBase, actionData.GetTime(), actionData.machineId, actionData.hitResults);
+        Targets.ProcessTargets(result, actionData.machineId, actionData.cubePosition, TargetType.TeamBase);
+        Dispatcher.FireWeapon(TargetType.TeamBase, actionData.hitResults[0], false, actionData.cubePosition, actionData.machineId, actionData.hitPoint);
     }
 }

@@ -54,13 +54,13 @@ internal sealed class FusionTowerCommand : ICommand, IInjectableCommand
 
 	public void Execute()
 	{
-		if (!Permissions.Contains(TargetType.Player, _data.org))
+		if (!Permissions.Contains(TargetType.Player, _data.machineId))
 		{
 			return;
 		}
 		TargetingSetter.RemovePrimaryEffect(_data, TargetType.FusionTower);
-		Dictionary<int, TargetRecord> targets = TargetFinder.ApplyDamageHits(TargetType.FusionTower, _data.orl(), _data.org, _data.orj);
-		TowerUpdater.ProcessTargets(targets, _data.org, _data.orh, TargetType.FusionTower);
-		EffectPlayer.FireWeapon(TargetType.FusionTower, _data.orj[0], false, _data.orh, _data.org, _data.ori);
+		Dictionary<int, TargetRecord> targets = TargetFinder.ApplyDamageHits(TargetType.FusionTower, _data.GetTime(), _data.machineId, _data.hitResults);
+		TowerUpdater.ProcessTargets(targets, _data.machineId, _data.cubePosition, TargetType.FusionTower);
+		EffectPlayer.FireWeapon(TargetType.FusionTower, _data.hitResults[0], false, _data.cubePosition, _data.machineId, _data.hitPoint);
 	}
 }

@@ -55,22 +55,22 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
   public void AddPrimaryEffect(TimedEffectSource source, TargetType targetType)
   {
-    if (source.orj.Count > 0)
+    if (source.hitResults.Count > 0)
     {
-      float previousKey = source.orl();
-      while (this.primaryEffects.ContainsKey(source.orl()))
+      float previousKey = source.GetTime();
+      while (this.primaryEffects.ContainsKey(source.GetTime()))
       {
-        source.orn();
-        if (previousKey == source.orl())
+        source.AdvanceTime();
+        if (previousKey == source.GetTime())
         {
           break;
         }
 
-        previousKey = source.orl();
+        previousKey = source.GetTime();
       }
 
-      this.primaryEffects[source.orl()] = new TimedEffectScheduler.PendingEffect(targetType, source.orj);
-      this.ApplyPrimaryModifiers(source.orj, targetType, true);
+      this.primaryEffects[source.GetTime()] = new TimedEffectScheduler.PendingEffect(targetType, source.hitResults);
+      this.ApplyPrimaryModifiers(source.hitResults, targetType, true);
     }
   }
 
@@ -118,15 +118,15 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
   public void RemovePrimaryEffect(ActionData action, TargetType targetType)
   {
-    if (this.PlayerIdentity.Contains(TargetType.Player, action.org))
+    if (this.PlayerIdentity.Contains(TargetType.Player, action.machineId))
     {
-      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, action.org);
+      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, action.machineId);
       if (this.PlayerStatus.IsPlayerSlot(playerIndex))
       {
-        if (this.primaryEffects.ContainsKey(action.orl()))
+        if (this.primaryEffects.ContainsKey(action.GetTime()))
         {
-          this.ApplyPrimaryModifiers(this.primaryEffects[action.orl()].Modifiers, targetType, false);
-          this.primaryEffects.Remove(action.orl());
+          this.ApplyPrimaryModifiers(this.primaryEffects[action.GetTime()].Modifiers, targetType, false);
+          this.primaryEffects.Remove(action.GetTime());
         }
         else
         {
