@@ -1,23 +1,23 @@
 /*
  * The charge state of one of the local player's rail guns as it goes to the other players: the
- * shooter's machine (fby), the player (fbz), the gun's cell (fca) and whether it idles, charges or
- * is charged (fcb). It goes out as the game server passes it on (RailGunFireData).
+ * shooter's machine (shooterId), the player (playerId), the gun's cell (weaponCell) and whether it idles, charges or
+ * is charged (state). It goes out as the game server passes it on (RailGunFireData).
  */
 using System.IO;
 
 internal sealed class RailGunStateData : SerializableData
 {
-    public int fby;
-    public int fbz;
-    public Byte3 fca;
-    public FireTimingController.FireState fcb;
+    public int shooterId;
+    public int playerId;
+    public Byte3 weaponCell;
+    public FireTimingController.FireState state;
 
     public RailGunStateData(int shooterId, int playerId, Byte3 weaponCell, FireTimingController.FireState state)
     {
-        fby = shooterId;
-        fbz = playerId;
-        fca = weaponCell;
-        fcb = state;
+        this.shooterId = shooterId;
+        this.playerId = playerId;
+        this.weaponCell = weaponCell;
+        this.state = state;
     }
 
     public RailGunStateData(byte[] data) : base(data)
@@ -30,10 +30,10 @@ internal sealed class RailGunStateData : SerializableData
         {
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
-                writer.Write(fby);
-                writer.Write((int)fca.GridKey());
-                writer.Write((int)fcb);
-                writer.Write(fbz);
+                writer.Write(shooterId);
+                writer.Write((int)weaponCell.GridKey());
+                writer.Write((int)state);
+                writer.Write(playerId);
                 return stream.ToArray();
             }
         }
@@ -45,10 +45,10 @@ internal sealed class RailGunStateData : SerializableData
         {
             using (BinaryReader reader = new BinaryReader(stream))
             {
-                fby = reader.ReadInt32();
-                fca = Byte3.KeyGrid(reader.ReadInt32());
-                fcb = (FireTimingController.FireState)reader.ReadInt32();
-                fbz = reader.ReadInt32();
+                shooterId = reader.ReadInt32();
+                weaponCell = Byte3.KeyGrid(reader.ReadInt32());
+                state = (FireTimingController.FireState)reader.ReadInt32();
+                playerId = reader.ReadInt32();
             }
         }
     }

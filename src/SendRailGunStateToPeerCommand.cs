@@ -29,7 +29,7 @@ internal sealed class SendRailGunStateToPeerCommand : ICommand, IInjectableComma
 
 	public void Execute()
 	{
-		RailGunStateData value = new RailGunStateData(this.stateData.fby, this.stateData.fbz, this.stateData.fca, this.stateData.fcb);
+		RailGunStateData value = new RailGunStateData(this.stateData.shooterId, this.stateData.playerId, this.stateData.weaponCell, this.stateData.state);
 		this.NetworkSender.SendToPeer(NetworkEvent.RailGunState, this.stateData.SequenceId, value);
 	}
 }
