@@ -1,7 +1,7 @@
 /*
  * One name on the player's friend list with its link state (invite sent, invite pending, accepted)
- * and whether that player is online. Some callers read the name as GetName, GetUsername, naa or
- * AccountName, and set the state through nae or SetStatus: the same values.
+ * and whether that player is online. Some callers read the name as GetName, GetUsername or
+ * AccountName, and set the state through UpdateStatus or SetStatus: the same values.
  */
 internal sealed class FriendEntry
 {
@@ -13,11 +13,6 @@ internal sealed class FriendEntry
     {
         this.name = name;
         this.status = status;
-    }
-
-    public string naa()
-    {
-        return name;
     }
 
     public string GetName()
@@ -40,14 +35,14 @@ internal sealed class FriendEntry
         return status;
     }
 
-    public void nae(FriendStatus status)
+    public void UpdateStatus(FriendStatus status)
     {
         this.status = status;
     }
 
     public void SetStatus(FriendStatus status)
     {
-        nae(status);
+        UpdateStatus(status);
     }
 
     public void SetIsAccepted(bool accepted)
@@ -63,7 +58,7 @@ internal sealed class FriendEntry
         return online;
     }
 
-    public void nad(bool online)
+    public void SetOnline(bool online)
     {
         this.online = online;
     }

@@ -19,7 +19,7 @@ internal sealed class FriendInviteReceivedHandler : ActionEmitter<LabeledItems>,
     {
         string friendName = (string)eventData.Parameters[1];
         FriendEntry friend = new FriendEntry(friendName, FriendStatus.InvitePending);
-        friend.nad((bool)eventData.Parameters[2]);
+        friend.SetOnline((bool)eventData.Parameters[2]);
         List<FriendEntry> friends = FriendList.Get();
         friends.RemoveAll(entry => entry.GetName() == friendName);
         friends.Add(friend);
@@ -122,7 +122,7 @@ internal static class FriendList
         for (int i = 0; i < names.Length; i++)
         {
             FriendEntry friend = new FriendEntry(names[i], (FriendStatus)statuses[i]);
-            friend.nad(online[i]);
+            friend.SetOnline(online[i]);
             friends.Add(friend);
         }
         return friends;

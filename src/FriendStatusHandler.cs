@@ -22,25 +22,25 @@ internal sealed class FriendStatusHandler : ActionEmitter<IList<FriendEntry>>, I
 		{
 			FriendEntry friend = PlatoonSession.friendList.Find(entry =>
 			{
-				return entry.naa() == friendName;
+				return entry.GetName() == friendName;
 			}
 			);
 			if (friend != null)
 			{
-				friend.nae(status);
-				friend.nad(isOnline);
+				friend.UpdateStatus(status);
+				friend.SetOnline(isOnline);
 			}
 			else
 			{
 				friend = new FriendEntry(friendName, status);
-				friend.nad(isOnline);
+				friend.SetOnline(isOnline);
 				PlatoonSession.friendList.Add(friend);
 			}
 		}
 		else
 		{
 			FriendEntry newFriend = new FriendEntry(friendName, status);
-			newFriend.nad(isOnline);
+			newFriend.SetOnline(isOnline);
 			PlatoonSession.friendList = new List<FriendEntry>();
 			PlatoonSession.friendList.Add(newFriend);
 		}
