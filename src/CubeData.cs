@@ -22,7 +22,7 @@ internal sealed class CubeData
     public int maxHealth;
     public int bonusHealth;
     public int pendingDamage;
-    public int nbr;
+    public int pendingHealing;
     public int healAmount;
     public int lastHealReceived;
     public int Dmg_lastHitRecieved;

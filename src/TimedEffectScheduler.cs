@@ -229,11 +229,11 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
           cube = chunk.GetCube(request.Location);
           if (apply)
           {
-            cube.GetData().nbr += request.Amount;
+            cube.GetData().pendingHealing += request.Amount;
           }
           else
           {
-            cube.GetData().nbr -= request.Amount;
+            cube.GetData().pendingHealing -= request.Amount;
           }
         }
       }
