@@ -1,19 +1,19 @@
 /*
- * A ping between a client and the game server: the time it was sent (lbs), the player it is
- * about (lbt) and the sequence number it travels under (lbu).
+ * A ping between a client and the game server: the time it was sent (sendTime), the player it is
+ * about (playerId) and the sequence number it travels under (lbu).
  */
 using System.IO;
 
 internal sealed class PingCommandData : SerializableData
 {
-    public float lbs;
-    public int lbt;
+    public float sendTime;
+    public int playerId;
     public int lbu;
 
     public PingCommandData(float time, int playerId)
     {
-        lbs = time;
-        lbt = playerId;
+        sendTime = time;
+        this.playerId = playerId;
     }
 
     public PingCommandData(byte[] data) : base(data)
@@ -26,8 +26,8 @@ internal sealed class PingCommandData : SerializableData
         {
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
-                writer.Write(lbs);
-                writer.Write(lbt);
+                writer.Write(sendTime);
+                writer.Write(playerId);
                 writer.Write(lbu);
                 return stream.ToArray();
             }
@@ -40,8 +40,8 @@ internal sealed class PingCommandData : SerializableData
         {
             using (BinaryReader reader = new BinaryReader(stream))
             {
-                lbs = reader.ReadSingle();
-                lbt = reader.ReadInt32();
+                sendTime = reader.ReadSingle();
+                playerId = reader.ReadInt32();
                 lbu = reader.ReadInt32();
             }
         }

@@ -18,10 +18,10 @@ internal sealed class PingUpdateCommand : ICommand, IInjectableCommand
 
 	public void Execute()
 	{
-		if (this.MachineRegistry.HasUpdater(this.pingData.lbt))
+		if (this.MachineRegistry.HasUpdater(this.pingData.playerId))
 		{
-			float time = (UnityEngine.Time.time - this.pingData.lbs) * 0.5f;
-			IMachineUpdater machineUpdater = this.MachineRegistry.GetUpdater(this.pingData.lbt);
+			float time = (UnityEngine.Time.time - this.pingData.sendTime) * 0.5f;
+			IMachineUpdater machineUpdater = this.MachineRegistry.GetUpdater(this.pingData.playerId);
 			machineUpdater.SetPing(time);
 		}
 	}
