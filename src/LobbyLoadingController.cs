@@ -197,7 +197,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
             yield return null;
         }
 
-        _progressBar.aggz();
+        _progressBar.SetFull();
         DestroyLobbyRoot();
         CursorMode.PushNoKeyInputMode();
         BuildLobbyRoot();
@@ -230,7 +230,7 @@ internal class LobbyLoadingController : ComponentBase2, ICallbackSource, Svelto.
     {
         _progressBar = LobbyRoot.GetComponent<LobbyProgressBar>();
         Container.Inject<LobbyProgressBar>(_progressBar);
-        _progressBar.aggy(LobbyEventSource);
+        _progressBar.FollowMachines(LobbyEventSource);
     }
 
     private void DestroyLobbyRoot()

@@ -15,7 +15,7 @@ public sealed class LobbyProgressBar : MonoBehaviour
     /// <summary>
     /// Follows the machines the store builds.
     /// </summary>
-    internal void aggy(MachineStore machines)
+    internal void FollowMachines(MachineStore machines)
     {
         machines.AddItemListener(OnMachineLoaded);
     }
@@ -23,7 +23,7 @@ public sealed class LobbyProgressBar : MonoBehaviour
     /// <summary>
     /// The lobby is ready: the bar is full.
     /// </summary>
-    internal void aggz()
+    internal void SetFull()
     {
         SetProgress(1f);
     }
