@@ -36,7 +36,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
             ShowMultipleGunTypesPopup();
             return false;
         }
-        if (ExcessCpu.uel())
+        if (ExcessCpu.HasExcessCpu())
         {
             ShowExcessCpuPopup();
             return false;
@@ -75,7 +75,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
         {
             return false;
         }
-        if (ExcessCpu.uel())
+        if (ExcessCpu.HasExcessCpu())
         {
             return false;
         }
@@ -103,10 +103,10 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     void FixExcessCpu()
     {
-        System.Collections.Generic.IList<CubeData> list = ExcessCpu.uem();
+        System.Collections.Generic.IList<CubeData> list = ExcessCpu.PickExcessCubes();
         CubeRemoval.OnCubesRemoved(list);
         RemoveCubes(list);
-        ExcessCpu.uen();
+        ExcessCpu.ClearExcessCubes();
     }
 
     void FixIncompatibleCubes()

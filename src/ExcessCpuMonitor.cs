@@ -1,7 +1,7 @@
 /*
  * Watches the robot's CPU: the capacity and the use the CPU budget reports, and the order in which
- * the cubes were placed. uel tells whether the robot uses more CPU than it has; uem picks the cubes
- * to take off to get back within it, the last placed first (pilot seats stay); uen forgets that
+ * the cubes were placed. HasExcessCpu tells whether the robot uses more CPU than it has; PickExcessCubes picks the cubes
+ * to take off to get back within it, the last placed first (pilot seats stay); ClearExcessCubes forgets that
  * pick once the cubes are gone.
  */
 using System.Collections.Generic;
@@ -55,12 +55,12 @@ internal sealed class ExcessCpuMonitor : IInjectable
         placementOrder.Remove(cube.GetData());
     }
 
-    public bool uel()
+    public bool HasExcessCpu()
     {
         return capacityKnown && used > capacity;
     }
 
-    public IList<CubeData> uem()
+    public IList<CubeData> PickExcessCubes()
     {
         excessCubes.Clear();
         uint left = used;
@@ -76,7 +76,7 @@ internal sealed class ExcessCpuMonitor : IInjectable
         return new List<CubeData>(excessCubes);
     }
 
-    public void uen()
+    public void ClearExcessCubes()
     {
         excessCubes.Clear();
     }
