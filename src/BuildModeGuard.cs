@@ -31,7 +31,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
             ShowIncompatibleCubesPopup();
             return false;
         }
-        if (!GunTypes.nlw())
+        if (!GunTypes.HasSingleGunType())
         {
             ShowMultipleGunTypesPopup();
             return false;
@@ -71,7 +71,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
         {
             return false;
         }
-        if (!GunTypes.nlw())
+        if (!GunTypes.HasSingleGunType())
         {
             return false;
         }
@@ -97,7 +97,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     void FixGunTypes()
     {
-        System.Collections.Generic.IList<CubeData> list = GunTypes.nlx();
+        System.Collections.Generic.IList<CubeData> list = GunTypes.GetOtherCategoryGuns();
         RemoveCubes(list);
     }
 

@@ -1,7 +1,7 @@
 /*
  * The weapon rule of a robot: all its guns must be of one weapon category. The primary category is
  * the one with the most guns on the robot (the first such one, in the order of the categories, on
- * a tie); nlw tells whether the robot keeps the rule, and nlx lists the guns of the other
+ * a tie); HasSingleGunType tells whether the robot keeps the rule, and GetOtherCategoryGuns lists the guns of the other
  * categories, which have to go for it to keep it.
  */
 using System.Collections.Generic;
@@ -54,12 +54,12 @@ internal sealed class GunTypeValidator
         return primary;
     }
 
-    public bool nlw()
+    public bool HasSingleGunType()
     {
         return GunsByCategory().Count <= 1;
     }
 
-    public IList<CubeData> nlx()
+    public IList<CubeData> GetOtherCategoryGuns()
     {
         WeaponCategory primary = GetSelectedPrimaryWeaponCategory();
         List<CubeData> others = new List<CubeData>();
