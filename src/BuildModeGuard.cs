@@ -21,7 +21,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
             return false;
         }
 
-        if (DetachedCubes.ujz().Count > 0)
+        if (DetachedCubes.GetDetachedCubes().Count > 0)
         {
             ShowDetachedCubesPopup();
             return false;
@@ -63,7 +63,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
             return false;
         }
 
-        if (DetachedCubes.ujz().Count > 0)
+        if (DetachedCubes.GetDetachedCubes().Count > 0)
         {
             return false;
         }
@@ -90,7 +90,7 @@ internal sealed class BuildModeGuard : ComponentBase2, Svelto.Context.IWaitForFr
 
     void FixDetachedCubes()
     {
-        System.Collections.Generic.IList<CubeData> list = DetachedCubes.ujy();
+        System.Collections.Generic.IList<CubeData> list = DetachedCubes.CopyDetachedCubes();
         RemoveCubes(list);
         CubeRemoval.OnCubesRemoved(list);
     }

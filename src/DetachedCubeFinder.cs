@@ -1,6 +1,6 @@
 /*
  * Finds the cubes of the robot being built that are not joined, face to face through other cubes,
- * to its pilot seat. Each cube's isJoined tells whether it is joined; ujz and ujy give the cubes that
+ * to its pilot seat. Each cube's isJoined tells whether it is joined; GetDetachedCubes and CopyDetachedCubes give the cubes that
  * are not. Without a pilot seat no cube is joined, and none counts as detached (the missing seat
  * is a fault of its own). The search runs again whenever a cube comes or goes, and on Initialise
  * and Refresh.
@@ -79,12 +79,12 @@ internal sealed class DetachedCubeFinder
         }
     }
 
-    public IList<CubeData> ujz()
+    public IList<CubeData> GetDetachedCubes()
     {
         return detached;
     }
 
-    public IList<CubeData> ujy()
+    public IList<CubeData> CopyDetachedCubes()
     {
         return new List<CubeData>(detached);
     }

@@ -222,13 +222,13 @@ public class BuildModeTests
         Place(container, input, StandardCube, Face(4, -1, 1, Vector3.up));
 
         DetachedCubeFinder detached = container.Build<DetachedCubeFinder>();
-        Assert.Single(detached.ujz());
-        Assert.Equal(new Byte3(4, 0, 1), detached.ujz()[0].gridPosition);
+        Assert.Single(detached.GetDetachedCubes());
+        Assert.Equal(new Byte3(4, 0, 1), detached.GetDetachedCubes()[0].gridPosition);
         Assert.False(container.Build<BuildModeGuard>().IsBuildModeValid());
 
         Click(input, MouseButton.RIGHT, Face(4, 0, 1, Vector3.up));
 
-        Assert.Empty(detached.ujz());
+        Assert.Empty(detached.GetDetachedCubes());
         Assert.True(container.Build<BuildModeGuard>().IsBuildModeValid());
     }
 
