@@ -17,12 +17,7 @@ internal sealed class ComponentEvents
         _onCreated += listener;
     }
 
-    public void tlc(Action<ControllerBase> listener)
-    {
-        AddOnCreated(listener);
-    }
-
-    public void tld(Action<ControllerBase> listener)
+    public void RemoveOnCreated(Action<ControllerBase> listener)
     {
         _onCreated -= listener;
     }

@@ -16,12 +16,12 @@ internal sealed class MatchInitializer : ComponentBase2, IWaitForFrameworkDestru
     internal ICommandFactory commandFactory { get; private set; }
     public void OnDependenciesInjected() {
         playerSelectedSource.Subscribe(OnPlayerSelected);
-        componentEvents.tlc(OnControllerRegistered);
+        componentEvents.AddOnCreated(OnControllerRegistered);
         selectTargetCommand = commandFactory.Build<SelectPlayerTargetCommand>();
     }
     public void OnFrameworkDestroyed() {
         playerSelectedSource.Unsubscribe(OnPlayerSelected);
-        componentEvents.tld(OnControllerRegistered);
+        componentEvents.RemoveOnCreated(OnControllerRegistered);
     }
 
     void OnControllerRegistered(ControllerBase registeredController) {
