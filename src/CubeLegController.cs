@@ -39,7 +39,7 @@ internal abstract class CubeLegController
 	{
 		if (!legsDisabled)
 		{
-			float speedFactor = Mathf.Clamp01(leg.GetFootState().speed / leg.GetLegMovement().hzf());
+			float speedFactor = Mathf.Clamp01(leg.GetFootState().speed / leg.GetLegMovement().maxWorkingSpeed);
 			Vector3 origin = leg.GetLegBasePosition() + leg.GetUp() * leg.footOffsetToLegBase;
 			Vector3 direction = leg.GetDown();
 			if (!leg.GetFootState().planted)

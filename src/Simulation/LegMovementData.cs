@@ -25,11 +25,5 @@ namespace Simulation
         public float swaggerForce = 1f;
         public float maxLateralSpeed = 10f;
         public float maxWorkingSpeed = 15f;
-
-        /* The speed at which the foot is put furthest ahead of the leg. */
-        public float hzf()
-        {
-            return maxWorkingSpeed;
-        }
     }
 }
