@@ -18,7 +18,7 @@ internal sealed class ApplyRequestCommand : Svelto.Command.ICommand, Svelto.Comm
     public void Execute() {
         PitStatsTracker hangarApi = HangarService as PitStatsTracker;
         hangarApi.__ne346f92d7eefd2cbe245505a(_itemIndex, _itemId);
-        ShopStorage.kjm(_itemIndex, _itemId);
+        ShopStorage.SetItem(_itemIndex, _itemId);
     }
     public Svelto.Command.ICommand Inject(params object[] parameters) {
         _itemIndex = (int)parameters[0];

@@ -15,7 +15,7 @@ internal sealed class SelectItemCommand : ICommand, IInjectableCommand
 	{
 		PitStatsTracker hangar = Session as PitStatsTracker;
 		hangar.__n45e47b0516112f7a49a7f081(itemId);
-		SelectionService.kjm(itemId, 0u);
+		SelectionService.SetItem(itemId, 0u);
 	}
 
 	public ICommand Inject(object value)

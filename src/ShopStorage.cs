@@ -7,7 +7,7 @@ internal sealed class ShopStorage
 {
     readonly Dictionary<int, uint> _items = new Dictionary<int, uint>();
 
-    public void kjm(int slot, uint itemId)
+    public void SetItem(int slot, uint itemId)
     {
         _items[slot] = itemId;
     }
