@@ -40,7 +40,7 @@ internal static partial class SessionState2
     public static uint[] walletBalance;
     public static Dictionary<uint, uint> inventory;
     public static Dictionary<uint, uint> acquiredCubes;
-    public static Dictionary<uint, uint> eff;
+    public static Dictionary<uint, uint> pointsLookup;
     public static Dictionary<uint, uint> LoadedItems;
     public static bool? firstBattleFlag;
     public static object platoonWarStatus;

@@ -9,9 +9,9 @@ internal sealed class StatsRequest : Svelto.ServiceLayer.IAnswerOnComplete<Point
     public void Execute()
     {
         PointsLookupHolder ack = new PointsLookupHolder();
-        if (SessionState2.eff != null)
+        if (SessionState2.pointsLookup != null)
         {
-            ack.pointsLookup = new System.Collections.Generic.Dictionary<uint, uint>(SessionState2.eff);
+            ack.pointsLookup = new System.Collections.Generic.Dictionary<uint, uint>(SessionState2.pointsLookup);
         }
         if (serviceAnswer != null && serviceAnswer.succeed != null)
         {
