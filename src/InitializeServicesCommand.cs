@@ -20,7 +20,7 @@ internal sealed class InitializeServicesCommand : ICommand
 		InventoryService.NotifyMessageListeners(m_Context);
 		SaveService.HandleLobbyUpdate(m_Context);
 		WalletService.ApplyStatus(m_Context);
-		UnlockService.ogr(m_Context);
+		UnlockService.SetPlatoonState(m_Context);
     }
     ChatMessage m_Context;
 }

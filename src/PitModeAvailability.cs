@@ -9,7 +9,7 @@ internal sealed class PitModeAvailability
     /// <summary>
     /// The platoon state the lobby sent.
     /// </summary>
-    public void ogr(ChatMessage platoon)
+    public void SetPlatoonState(ChatMessage platoon)
     {
         _inPlatoon = platoon.IsInPlatoon();
     }
