@@ -253,7 +253,7 @@ internal sealed class RobotShopCommunityPresenter : ComponentBase2 {
     private void ShowItemModel(CommunityItemModel item, RobotShopItemData data) {
         bool hasEnoughStock = 100u <= item.GetItem().GetStock();
         PurchaseManager.tbz(data.data, item.GetItem().GetName(), true, hasEnoughStock);
-        _modelView.ahur(item, item.IsOwnRobot());
+        _modelView.ShowRobot(item, item.IsOwnRobot());
         LoadingPresenter.NotifyLoadingDone();
     }
     private void RefreshIfVisible() {

@@ -62,7 +62,7 @@ namespace Mothership
         }
 
         /// <summary>Shows a robot; the player's own robot offers removal instead of rental.</summary>
-        internal void ahur(CommunityItemModel item, bool isOwnRobot)
+        internal void ShowRobot(CommunityItemModel item, bool isOwnRobot)
         {
             nameLabel.text = item.GetItem().GetName();
             creatorLabel.text = item.GetItem().GetNote();
