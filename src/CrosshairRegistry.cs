@@ -31,7 +31,7 @@ internal sealed class CrosshairRegistry : ITickable
         }
     }
 
-    public bool ldr()
+    public bool IsAnyShown()
     {
         return _anyShown;
     }

@@ -13,6 +13,6 @@ internal sealed class NanoBeamCrosshairWidget : CrosshairView
 	internal override void UpdateColours()
 	{
 		base.UpdateColours();
-		_nanoBeamCrosshair.RangeIndicator.SetActive(registry.ldr());
+		_nanoBeamCrosshair.RangeIndicator.SetActive(registry.IsAnyShown());
 	}
 }
