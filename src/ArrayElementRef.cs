@@ -73,7 +73,7 @@ internal sealed class ArrayElementRef : SerializableValue
 		ArrayElementRef otherRef = (ArrayElementRef)other;
 		if (GetArray() == otherRef.GetArray())
 		{
-			return IndexArrayUtil.achr(GetIndices(), otherRef.GetIndices());
+			return IndexArrayUtil.AreEqual(GetIndices(), otherRef.GetIndices());
 		}
 		return false;
 	}

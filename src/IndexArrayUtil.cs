@@ -1,10 +1,10 @@
 /*
- * Array helpers of the typed-value family: achr tells whether two index arrays hold the same
+ * Array helpers of the typed-value family: AreEqual tells whether two index arrays hold the same
  * indices in the same order (two nulls match).
  */
 internal static class IndexArrayUtil
 {
-    public static bool achr(int[] a, int[] b)
+    public static bool AreEqual(int[] a, int[] b)
     {
         if (a == b)
         {
