@@ -63,7 +63,7 @@ sealed class CubeSelectorScreen : IGuiScreen, Svelto.ES.Legacy.IComponent
 
     public void RequestBuildMode()
     {
-        if(GameConfig.rym.BuildModeEnabled())
+        if(GameConfig.topBar.BuildModeEnabled())
         {
             if (GuiService.GetCurrentScreen() == GuiScreens.BuildMode || PlayerPrefs.GetInt( isPopupShownPlayerPrefKey, 0) == 1)
             {

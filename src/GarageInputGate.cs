@@ -1,7 +1,7 @@
 /*
- * The top bar as a screen: the TopBar view registers itself here (topBar, also read as rym). The
+ * The top bar as a screen: the TopBar view registers itself here (topBar). The
  * navigator sets its style after each change of screen; opening it shows the bar without taking
- * the keyboard from the screen that is up. ryw switches the build-mode button on or off (a rental
+ * the keyboard from the screen that is up. EnableBuildMode switches the build-mode button on or off (a rental
  * robot can't be built on).
  */
 using Mothership;
@@ -10,12 +10,7 @@ internal sealed class GarageInputGate : IGuiScreen
 {
     public TopBar topBar;
 
-    public TopBar rym
-    {
-        get { return topBar; }
-    }
-
-    public void ryw(bool enableBuildMode)
+    public void EnableBuildMode(bool enableBuildMode)
     {
         topBar.EnableBuildMode(enableBuildMode);
     }

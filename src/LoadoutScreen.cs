@@ -62,6 +62,6 @@ internal sealed class LoadoutScreen : IGuiScreen, ITickable
 
     bool CanBuild()
     {
-        return TopBarGate.rym == null || TopBarGate.rym.BuildModeEnabled();
+        return TopBarGate.topBar == null || TopBarGate.topBar.BuildModeEnabled();
     }
 }

@@ -476,7 +476,7 @@ namespace Mothership
             {
                 uibutton.isEnabled = true;
             }
-            this.InputGate.ryw(true);
+            this.InputGate.EnableBuildMode(true);
             float num = 1f / (float)(this.ownedSlotCount + this.rentedSlotCount + 1u) * garageSlotId;
             this._slider.value = num;
             this.ForceUpdateCurrentSlot((int)garageSlotId);
@@ -512,7 +512,7 @@ namespace Mothership
             {
                 uibutton3.isEnabled = false;
             }
-            this.InputGate.ryw(false);
+            this.InputGate.EnableBuildMode(false);
             float num = 1f / (float)(this.ownedSlotCount + this.rentedSlotCount + 1u) * (this.ownedSlotCount + 1u + rental.abkb());
             this._slider.value = num;
             this.ForceUpdateCurrentSlot((int)(this.ownedSlotCount + rental.abkb()));
