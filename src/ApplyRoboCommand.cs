@@ -28,6 +28,6 @@ internal sealed class ApplyRoboCommand : Svelto.Command.ICommand, Svelto.Command
 
   public void Execute()
   {
-    Inventory.ApplyRobo(_state.index);
+    Inventory.RaiseCorePickedUp(_state.index);
   }
 }

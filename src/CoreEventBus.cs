@@ -71,7 +71,7 @@ internal sealed class CoreEventBus
     /// <summary>
     /// A player picked the core up.
     /// </summary>
-    public void ApplyRobo(int playerId)
+    public void RaiseCorePickedUp(int playerId)
     {
         _onCoreTaken(playerId);
         _onPickedUp(playerId);
@@ -80,7 +80,7 @@ internal sealed class CoreEventBus
     /// <summary>
     /// The player carrying the core dropped it where the machine stands.
     /// </summary>
-    public void ApplyItem(int playerId)
+    public void RaiseCoreDropped(int playerId)
     {
         Rigidbody body = Bodies.GetRigidbody(TargetType.Player, Machines.GetExtra(TargetType.Player, playerId));
         _onDropped(body.position);

@@ -28,6 +28,6 @@ internal sealed class DropCoreCommand : Svelto.Command.ICommand, Svelto.Command.
 
   public void Execute()
   {
-    Inventory.ApplyItem(_data.Item);
+    Inventory.RaiseCoreDropped(_data.Item);
   }
 }
