@@ -88,7 +88,7 @@ internal sealed class NetworkBootstrapper : INetworkInitialisation
         this.networkEventHandler.Dispatch<MachinePositionMessage>(NetworkEvents.NetworkEvent.SpawnCore, this.commandFactory.Build<ClearOwnershipCommand>());
         this.networkEventHandler.Dispatch<SerializableData>(NetworkEvents.NetworkEvent.CoreExpired, this.commandFactory.Build<CoreExpiredCommand>());
         this.networkEventHandler.Dispatch<PairStateSerializer>(NetworkEvents.NetworkEvent.MegabotExpired, this.commandFactory.Build<RespawnPlayerCommand>());
-        this.networkEventHandler.Dispatch<IndexStateSerializer>(NetworkEvents.NetworkEvent.PickupCore, this.commandFactory.Build<ApplyRoboCommand>());
+        this.networkEventHandler.Dispatch<IndexStateSerializer>(NetworkEvents.NetworkEvent.PickupCore, this.commandFactory.Build<PickupCoreCommand>());
         this.networkEventHandler.Dispatch<ItemRequestData>(NetworkEvents.NetworkEvent.DropCore, this.commandFactory.Build<DropCoreCommand>());
         this.networkEventHandler.Dispatch<BoolPairData>(NetworkEvents.NetworkEvent.SetShieldStates, this.commandFactory.Build<SetShieldStatesCommand>());
         this.networkEventHandler.Dispatch<PairStateSerializer>(NetworkEvents.NetworkEvent.SpawnMegabot, this.commandFactory.Build<RespawnPlayerCommand>());

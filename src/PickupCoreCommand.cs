@@ -1,8 +1,8 @@
-internal sealed class ApplyRoboCommand : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
+internal sealed class PickupCoreCommand : Svelto.Command.ICommand, Svelto.Command.IInjectableCommand
 {
   private IndexStateSerializer _state;
   private CoreEventBus _inventory;
-  public ApplyRoboCommand()
+  public PickupCoreCommand()
   {
   }
 
