@@ -45,7 +45,7 @@ internal sealed class ApplyPlayerTargetsCommand : ICommand, IInjectableCommand
     {
         // Sources whose _shooterId is not registered for TargetType.Player are ignored entirely, and no
         // impact is fired for them.
-        if (!this.TargetProvider.Contains(TargetType.Player, this._effectSource._shooterId))
+        if (!this.TargetProvider.Contains(TargetType.Player, this._effectSource.shooterId))
             return;
 
         // Trace: with _playSound false, the flag is ProcessTargets' result, or false if _primaryCubes is empty.
@@ -53,18 +53,18 @@ internal sealed class ApplyPlayerTargetsCommand : ICommand, IInjectableCommand
         // empty.
         bool isValid = false;
 
-        if (this._effectSource._primaryCubes.Count > 0)
+        if (this._effectSource.hitCubes.Count > 0)
         {
             this.Preprocessor.RemovePrimaryEffect(this._effectSource, TargetType.Player);
 
             Dictionary<int, TargetRecord> battleMemberData = this.TargetBuilder.ApplyDamageHits(TargetType.Player, this._effectSource.GetTime(), this._effectSource
-                ._shooterId,
-                this._effectSource._primaryCubes);
+                .shooterId,
+                this._effectSource.hitCubes);
 
-            isValid = this.TargetAssigner.ProcessTargets(battleMemberData, this._effectSource._shooterId, this._effectSource._weaponCell, TargetType.Player);
+            isValid = this.TargetAssigner.ProcessTargets(battleMemberData, this._effectSource.shooterId, this._effectSource.hitCubeLocation, TargetType.Player);
 
             // SetupBots runs only on the _primaryCubes branch, and only when _playSound is false.
-            if (!this._effectSource._playSound)
+            if (!this._effectSource.playSound)
             {
                 SetupBots(battleMemberData, TargetType.Player);
             }
@@ -73,20 +73,20 @@ internal sealed class ApplyPlayerTargetsCommand : ICommand, IInjectableCommand
         if (this._effectSource._secondaryCubes.Count > 0)
         {
             this.Preprocessor.RemoveSecondaryEffect(this._effectSource, TargetType.Player);
-            Dictionary<int, TargetRecord> newPlatoonMembers = this.TargetBuilder.ApplyHealHits(this._effectSource._shooterId, this._effectSource._secondaryCubes);
+            Dictionary<int, TargetRecord> newPlatoonMembers = this.TargetBuilder.ApplyHealHits(this._effectSource.shooterId, this._effectSource._secondaryCubes);
 
-            int platoonSize = this.TargetProvider.Get(TargetType.Player, this._effectSource._shooterId);
+            int platoonSize = this.TargetProvider.Get(TargetType.Player, this._effectSource.shooterId);
 
             bool flag = this.ConditionEvaluator.UpdateTargetGroups(newPlatoonMembers, platoonSize, TargetType.Player);
 
-            if (this._effectSource._playSound)
+            if (this._effectSource.playSound)
             {
                 isValid = flag;
             }
         }
 
-        this.Dispatcher.FireImpactAt(this._effectSource._targetCell, this._effectSource._targetMachineId, isValid, this._effectSource._weaponCell, this._effectSource
-            ._shooterId, this._effectSource._hitPoint, this._effectSource._showEffect, this._effectSource._playSound,
+        this.Dispatcher.FireImpactAt(this._effectSource.targetCubeLocation, this._effectSource.targetMachineId, isValid, this._effectSource.hitCubeLocation, this._effectSource
+            .shooterId, this._effectSource.hitPoint, this._effectSource.showEffect, this._effectSource.playSound,
             TargetType.Player);
     }
 

@@ -100,22 +100,22 @@ sealed class DispatchTeamBaseCommand : Svelto.Command.ICommand, Svelto.Command.I
 	
 	public void Execute()
 	{
-        if (!PermissionService.Contains (TargetType.Player, _networkData._shooterId))
+        if (!PermissionService.Contains (TargetType.Player, _networkData.shooterId))
         {
             return;
         }
 
-        if (_networkData._primaryCubes.Count > 0)
+        if (_networkData.hitCubes.Count > 0)
         {
             DispatchService.RemovePrimaryEffect (_networkData, TargetType.TeamBase);
 
             Dictionary <int, TargetRecord> newNetworkShotAllocation =
-            TeamService.ApplyDamageHits(TargetType.TeamBase, _networkData.GetTime(), _networkData._shooterId, _networkData._primaryCubes);
+            TeamService.ApplyDamageHits(TargetType.TeamBase, _networkData.GetTime(), _networkData.shooterId, _networkData.hitCubes);
 
-            TargetingService.ProcessTargets (newNetworkShotAllocation, _networkData._shooterId, _networkData._weaponCell, TargetType.TeamBase);
+            TargetingService.ProcessTargets (newNetworkShotAllocation, _networkData.shooterId, _networkData.hitCubeLocation, TargetType.TeamBase);
         }
 
-        ScoringService.FireImpactAt (_networkData._targetCell, _networkData._targetMachineId, false, _networkData._weaponCell, _networkData._shooterId, _networkData._hitPoint, _networkData._showEffect, _networkData._playSound, TargetType.TeamBase);
+        ScoringService.FireImpactAt (_networkData.targetCubeLocation, _networkData.targetMachineId, false, _networkData.hitCubeLocation, _networkData.shooterId, _networkData.hitPoint, _networkData.showEffect, _networkData.playSound, TargetType.TeamBase);
     }
 
     private void _checkForZeroShotAllocationAndSetTargetFree (Dictionary <int, TargetRecord> newNetworkShotAllocation)

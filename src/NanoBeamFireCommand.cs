@@ -58,7 +58,7 @@ internal sealed class NanoBeamFireCommand : ICommand, IInjectableCommand
 
 	public void Execute()
 	{
-		if (beamData._primaryCubes.Count > 0)
+		if (beamData.hitCubes.Count > 0)
 		{
 			TargetBroadcast.AddPrimaryEffect((EffectSource)beamData, TargetType.Player);
 		}

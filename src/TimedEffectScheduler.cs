@@ -76,7 +76,7 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
   public void AddPrimaryEffect(EffectSource source, TargetType targetType)
   {
-    if (source._primaryCubes.Count > 0)
+    if (source.hitCubes.Count > 0)
     {
       float previousKey = source.GetTime();
       while (this.primaryEffects.ContainsKey(source.GetTime()))
@@ -90,8 +90,8 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
         previousKey = source.GetTime();
       }
 
-      this.primaryEffects[source.GetTime()] = new TimedEffectScheduler.PendingEffect(targetType, source._primaryCubes);
-      this.ApplyPrimaryModifiers(source._primaryCubes, targetType, true);
+      this.primaryEffects[source.GetTime()] = new TimedEffectScheduler.PendingEffect(targetType, source.hitCubes);
+      this.ApplyPrimaryModifiers(source.hitCubes, targetType, true);
     }
   }
 
@@ -138,9 +138,9 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
   public void RemovePrimaryEffect(EffectSource source, TargetType targetType)
   {
-    if (this.PlayerIdentity.Contains(TargetType.Player, source._shooterId))
+    if (this.PlayerIdentity.Contains(TargetType.Player, source.shooterId))
     {
-      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source._shooterId);
+      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source.shooterId);
       if (this.PlayerStatus.IsPlayerSlot(playerIndex))
       {
         if (this.primaryEffects.ContainsKey(source.GetTime()))
@@ -158,9 +158,9 @@ sealed class TimedEffectScheduler : Svelto.Ticker.ITickable, Svelto.Ticker.ITick
 
   public void RemoveSecondaryEffect(EffectSource source, TargetType targetType)
   {
-    if (this.PlayerIdentity.Contains(TargetType.Player, source._shooterId))
+    if (this.PlayerIdentity.Contains(TargetType.Player, source.shooterId))
     {
-      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source._shooterId);
+      int playerIndex = this.PlayerIdentity.Get(TargetType.Player, source.shooterId);
       if (this.PlayerStatus.IsPlayerSlot(playerIndex))
       {
         if (this.secondaryEffects.ContainsKey(source.GetTime()))
