@@ -76,9 +76,11 @@ sealed class ClassicModeRequirementsService : BaseService, IAnswerOnComplete<Flo
 
       SessionState2.classicModeRequirement = new FloatValue(requirement);
 
-      _onSuccessCallback = OnSerializationComplete;
-
-      Complete();
+      _onSuccessCallback = () =>
+      {
+         OnSerializationComplete();
+         Complete();
+      };
    }
 
    void Complete()
