@@ -130,9 +130,9 @@ sealed class LoadOverclockerLevelsTask : BaseService, IAnswerOnComplete<Dictiona
             IServiceAnswer<Dictionary<uint, OverclockerLevelData>> answer = _answer as IServiceAnswer<Dictionary<uint, OverclockerLevelData>>;
             if (answer != null && answer.succeed != null)
                 answer.succeed(createDictionaryCopy());
-        };
 
-        setDone();
+            setDone();
+        };
     }
 
     Dictionary<uint, OverclockerLevelData> createDictionaryCopy()
