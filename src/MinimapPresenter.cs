@@ -336,6 +336,8 @@ internal sealed class MinimapPresenter : ComponentBase2
         RadarEvents.RemoveStateListener(OnRadarRemoved);
         RadarEvents.RemoveContactGainedListener(OnRadarContactGained);
         RadarEvents.RemoveContactLostListener(OnRadarContactLost);
+        MapEvents.RemoveOnEnemySpotted(OnEnemySpotted);
+        MapEvents.RemoveOnSpottedRemoved(OnSpottedRemoved);
     }
 
     void OnRadarContactGained(int gameId, CubeEnemyRadar radar)
