@@ -118,8 +118,8 @@ internal sealed class ColliderPoolManager
         if (boxCollider == null)
         {
             boxCollider = colliderObject.GetComponent<BoxCollider>();
-            boxCollider.material = _physicMaterial;
         }
+        boxCollider.material = _physicMaterial;
         colliderObject.transform.position = bounds.center;
         boxCollider.size = bounds.size;
         return colliderObject;
