@@ -304,7 +304,9 @@ internal sealed class FriendListManager : IWaitForFrameworkDestruction, IWaitFor
             ErrorReporter.ReportError(behaviour.errorTitle, behaviour.errorBody, null, (Dictionary<string, string>)null);
          }
 
-         this.friendLayout.ShowMessage(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(reason), true);
+         if (this.friendLayout != null) {
+            this.friendLayout.ShowMessage(LocalizedStringTable<SingletonHolder>.GetInstance().GetReason(reason), true);
+         }
       }));
       request.ForceRefresh();
       request.Execute();
