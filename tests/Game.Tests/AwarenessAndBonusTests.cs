@@ -165,6 +165,37 @@ public class AwarenessAndBonusTests : IDisposable
         Assert.True(marker().activeSelf);
     }
 
+    /* The game server puts an enemy in the match (no radar on the player's robot to find it),
+       then destroys the player's robot, and the minimap goes off with it: an enemy a teammate
+       spots after that (the game server passes the spotting on) does not show on the minimap. */
+    [Fact]
+    public void AnEnemySpottedAfterThePlayersRobotIsDestroyedDoesNotShowOnTheMinimap()
+    {
+        BattleTests.StartWithRobot();
+        OtherPlayer("Enemy", 1, CubeTypeID.StandardCubeID);
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        int enemy = GameServer.PlayerId + 1;
+        ProgressionTests.RunUntil(() => container.Build<ITargetRegistry>().IsAlive(TargetType.Player, enemy));
+        MinimapView minimap = BattleTests.View<MinimapView>();
+        GameObject marker = null;
+        foreach (Transform shown in minimap.markerRoot)
+        {
+            if (shown.name.StartsWith("EnemyMarker"))
+            {
+                marker = shown.gameObject;
+            }
+        }
+        Assert.False(marker.activeSelf);
+
+        SpectateAndBonusTests.DestroyRobot(container, GameServer.PlayerId);
+        Assert.False(minimap.gameObject.activeSelf);
+        GameServer.Send(NetworkEvent.RemoteEnemySpotted, new EnemySpottedEvent(enemy).Serialize());
+        EngineHost.RunFrames(12);
+
+        Assert.False(marker.activeSelf);
+    }
+
     /* An overclocker level as the game data serves it: its key, the clock cycles it needs and
        its 29 multipliers, all 1. */
     static object[] OverclockerLevel(uint key, uint cycles)
