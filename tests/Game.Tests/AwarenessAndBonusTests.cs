@@ -139,17 +139,7 @@ public class AwarenessAndBonusTests : IDisposable
         IContainer container = BattleWithJammedEnemy(out enemy);
         JammerVisibilityController jammer = container.Build<JammerVisibilityController>();
         Transform markers = BattleTests.View<MinimapView>().markerRoot;
-        Func<GameObject> marker = () =>
-        {
-            foreach (Transform shown in markers)
-            {
-                if (shown.name.StartsWith("EnemyMarker"))
-                {
-                    return shown.gameObject;
-                }
-            }
-            return null;
-        };
+        Func<GameObject> marker = () => EnemyMarker(markers);
 
         ProgressionTests.RunUntil(() => marker() != null && marker().activeSelf);
         int enemyMachine = container.Build<TargetIndexTable>().GetExtra(TargetType.Player, enemy);
@@ -178,14 +168,7 @@ public class AwarenessAndBonusTests : IDisposable
         int enemy = GameServer.PlayerId + 1;
         ProgressionTests.RunUntil(() => container.Build<ITargetRegistry>().IsAlive(TargetType.Player, enemy));
         MinimapView minimap = BattleTests.View<MinimapView>();
-        GameObject marker = null;
-        foreach (Transform shown in minimap.markerRoot)
-        {
-            if (shown.name.StartsWith("EnemyMarker"))
-            {
-                marker = shown.gameObject;
-            }
-        }
+        GameObject marker = EnemyMarker(minimap.markerRoot);
         Assert.False(marker.activeSelf);
 
         SpectateAndBonusTests.DestroyRobot(container, GameServer.PlayerId);
@@ -194,6 +177,19 @@ public class AwarenessAndBonusTests : IDisposable
         EngineHost.RunFrames(12);
 
         Assert.False(marker.activeSelf);
+    }
+
+    /* The minimap's marker of the (one) enemy, or null before it is drawn. */
+    static GameObject EnemyMarker(Transform markers)
+    {
+        foreach (Transform shown in markers)
+        {
+            if (shown.name.StartsWith("EnemyMarker"))
+            {
+                return shown.gameObject;
+            }
+        }
+        return null;
     }
 
     /* An overclocker level as the game data serves it: its key, the clock cycles it needs and
