@@ -21,15 +21,22 @@ public class TechTreeAndSlotTests
         return Array.Find(context.GetComponentsInChildren<T>(true), match);
     }
 
-    /* The node linked from a starting node shows locked beside it, and unlockable once the
-       starting node is unlocked through its button. */
-    [Fact]
-    public void ANodeThatNeedsAnotherIsPlacedAndOpensWhenThatOneIsUnlocked()
+    /* The player with 100 in soft currency and a tech tree of two nodes: the wheel, a starting
+       node, and the laser, which needs the wheel. */
+    static void StartWithLinkedNodes()
     {
         UserStore user = ShopTests.Start();
         user.Set(PlayerServices.SoftCurrency, 100u);
         ShopServices.TechTree.Add(new object[] { Wheel.ID, 0, 1, 0, 1u, 0u, 0u, 40u, 0 });
         ShopServices.TechTree.Add(new object[] { Laser.ID, 0, 2, 0, 1u, 0u, 0u, 30u, 1, Wheel.ID });
+    }
+
+    /* The node linked from a starting node shows locked beside it, and unlockable once the
+       starting node is unlocked through its button. */
+    [Fact]
+    public void ANodeThatNeedsAnotherIsPlacedAndOpensWhenThatOneIsUnlocked()
+    {
+        StartWithLinkedNodes();
         MothershipContext context;
         MothershipTests.LoadMothership(out context);
         MothershipTests.Click(context, GuiScreens.TechTree);
@@ -45,10 +52,7 @@ public class TechTreeAndSlotTests
     [Fact]
     public void TheTechTreeOpenedWhileItIsBuiltDropsItsLoadingScreenOnceBuilt()
     {
-        UserStore user = ShopTests.Start();
-        user.Set(PlayerServices.SoftCurrency, 100u);
-        ShopServices.TechTree.Add(new object[] { Wheel.ID, 0, 1, 0, 1u, 0u, 0u, 40u, 0 });
-        ShopServices.TechTree.Add(new object[] { Laser.ID, 0, 2, 0, 1u, 0u, 0u, 30u, 1, Wheel.ID });
+        StartWithLinkedNodes();
         MothershipContext context;
         Func<bool> started;
         MothershipTests.LoadScene(out context, out started);
