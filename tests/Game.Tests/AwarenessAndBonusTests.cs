@@ -104,6 +104,18 @@ public class AwarenessAndBonusTests : IDisposable
         }
     }
 
+    /* A normal battle with the player's robot and one enemy, a player named Foe on the other
+       team, once the enemy is in play. */
+    internal static IContainer BattleWithEnemy()
+    {
+        BattleTests.StartWithRobot();
+        OtherPlayer("Foe", 1, CubeTypeID.StandardCubeID);
+        int machine;
+        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        ProgressionTests.RunUntil(() => container.Build<ITargetRegistry>().IsAlive(TargetType.Player, GameServer.PlayerId + 1));
+        return container;
+    }
+
     /* Another player the game server puts in the match, on the given team, whose account's robot
        (a pilot seat and the given part) stands in the selected garage slot. */
     internal static void OtherPlayer(string name, int team, uint part)
@@ -161,12 +173,8 @@ public class AwarenessAndBonusTests : IDisposable
     [Fact]
     public void AnEnemySpottedAfterThePlayersRobotIsDestroyedDoesNotShowOnTheMinimap()
     {
-        BattleTests.StartWithRobot();
-        OtherPlayer("Enemy", 1, CubeTypeID.StandardCubeID);
-        int machine;
-        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
+        IContainer container = BattleWithEnemy();
         int enemy = GameServer.PlayerId + 1;
-        ProgressionTests.RunUntil(() => container.Build<ITargetRegistry>().IsAlive(TargetType.Player, enemy));
         MinimapView minimap = BattleTests.View<MinimapView>();
         GameObject marker = EnemyMarker(minimap.markerRoot);
         Assert.False(marker.activeSelf);

@@ -23,11 +23,7 @@ public class BattleResultTests : IDisposable
     [Fact]
     public void ThePlayersBuiltMachineAsksTheGameServerForItsKillBonus()
     {
-        BattleTests.StartWithRobot();
-        AwarenessAndBonusTests.OtherPlayer("Foe", 1, CubeTypeID.StandardCubeID);
-        int machine;
-        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out machine);
-        ProgressionTests.RunUntil(() => container.Build<ITargetRegistry>().IsAlive(TargetType.Player, GameServer.PlayerId + 1));
+        AwarenessAndBonusTests.BattleWithEnemy();
 
         Assert.Single(GameServer.Received.FindAll(sent => sent == NetworkEvent.KillBonusRequest));
         Assert.Equal(ModifierType.KillBonus + " 1", BattleTests.View<Simulation.BonusHudView>().bonusLabel.text);

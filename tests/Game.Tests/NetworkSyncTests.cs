@@ -27,13 +27,9 @@ public class NetworkSyncTests : IDisposable
     [Fact]
     public void AnotherPlayersMachineMovesTowardItsSnapshots()
     {
-        BattleTests.StartWithRobot();
-        AwarenessAndBonusTests.OtherPlayer("Foe", 1, CubeTypeID.StandardCubeID);
-        int own;
-        IContainer container = BattleTests.JoinBattle(GameModeType.Normal, out own);
+        IContainer container = AwarenessAndBonusTests.BattleWithEnemy();
         ITargetRegistry inPlay = container.Build<ITargetRegistry>();
         int other = GameServer.PlayerId + 1;
-        ProgressionTests.RunUntil(() => inPlay.IsAlive(TargetType.Player, other));
         Assert.NotEqual(container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, GameServer.PlayerId),
             container.Build<TargetAssignments>().GetTargetSlot(TargetType.Player, other));
         Transform machine = container.Build<BodyLookup>().GetRigidbody(TargetType.Player, container.Build<TargetIndexTable>().GetExtra(TargetType.Player, other)).transform;
